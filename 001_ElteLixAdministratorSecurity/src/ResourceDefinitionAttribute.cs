@@ -1,0 +1,47 @@
+using System;
+
+namespace ElteLix.Administrator.Security
+{
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public class ResourceDefinitionAttribute : Attribute
+    {
+        #region Constructor
+
+        public ResourceDefinitionAttribute()
+        {
+            this.ObjectLevelPrivileges = false;
+
+            this.ManagementZonePrivileges = false;
+        }
+
+        #endregion
+
+        #region Methods
+
+        public ResourceObject GetResourceObject()
+        {
+            var resourceObject = new ResourceObject()
+            {
+                ReferenceType = this.ReferenceType,
+
+                Name = string.Empty
+            };
+
+            return resourceObject;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public string ReferenceType { get; set; }
+
+        public string NameProperty { get; set; }
+
+        public bool ObjectLevelPrivileges { get; set; }
+
+        public bool ManagementZonePrivileges { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+
+namespace ElteLix.Administrator.Security
+{
+    public sealed class ResourceObject : IComparable, IEquatable<ResourceObject>
+    {
+        #region Constructors
+
+        public ResourceObject()
+        {
+
+        }
+
+        public ResourceObject(string referenceType, string name)
+            : this(referenceType, name, false)
+        {
+            
+        }
+
+        public ResourceObject(string referenceType, string name, bool withGrant)
+        {
+            this.ReferenceType = referenceType;
+
+            this.Name = name ?? string.Empty;
+
+            this.WithGrant = withGrant;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public string Name { get; set; }
+
+        public string ReferenceType { get; set; }
+
+        public int? ReferenceId { get; set; }
+
+        public bool WithGrant { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        public override string ToString()
+        {
+            var withGrant = this.WithGrant ? ", WithGrant: true" : "";
+
+            if (String.IsNullOrWhiteSpace(this.Name) && !String.IsNullOrWhiteSpace(this.ReferenceType))
+            {
+                return string.Format("{0}{1}", this.ReferenceType, withGrant);
+            }
+
+            if (!String.IsNullOrWhiteSpace(this.Name) && String.IsNullOrWhiteSpace(this.ReferenceType))
+            {
+                return string.Format("{0}{1}", this.Name, withGrant);
+            }
+
+            return string.Format("{0} ({1}{2})", this.ReferenceType, this.Name, withGrant);
+
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(obj, null))
+                return false;
+
+            if (ReferenceEquals(obj, this))
+                return true;
+
+            var resourceObject = obj as ResourceObject;
+
+            if (resourceObject != null)
+            {
+                if (String.Compare(resourceObject.ReferenceType, this.ReferenceType, StringComparison.OrdinalIgnoreCase) != 0)
+                    return false;
+
+                if (resourceObject.Name != null && this.Name != null)
+                {
+                    if (String.Compare(resourceObject.Name, this.Name, StringComparison.OrdinalIgnoreCase) != 0)
+                        return false;
+                }
+
+                var otherObjectId = resourceObject.ReferenceId;
+
+                if (otherObjectId.HasValue)
+                {
+                    var thisObjectId = this.ReferenceId;
+
+                    if (thisObjectId.HasValue)
+                    {
+                        if (otherObjectId.Value != thisObjectId.Value)
+                            return false;
+                    }
+                }
+
+                return true;
+            }
+
+            return false;
+        }
+        public static bool operator ==(ResourceObject a, ResourceObject b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+
+            if (ReferenceEquals(a, null))
+                return false;
+
+            if (ReferenceEquals(b, null))
+                return false;
+
+            return a.Equals(b);
+        }
+        public static bool operator !=(ResourceObject a, ResourceObject b)
+        {
+            return (a == b) == false;
+        }
+        public override int GetHashCode()
+        {
+            return (this.ReferenceType + this.Name).ToUpperInvariant().GetHashCode();
+        }
+        int IComparable.CompareTo(object obj)
+        {
+            if (ReferenceEquals(obj, null))
+                return 1;
+
+            if (ReferenceEquals(obj, this))
+                return 0;
+
+            if (obj is ResourceObject)
+            {
+                if (!obj.Equals(this))
+                    return 1;
+
+                return 0;
+            }
+
+            return 1;
+        }
+        public bool Equals(ResourceObject other)
+        {
+            return ((IComparable)this).CompareTo(other) == 0;
+        }
+
+        #endregion
+    }
+}

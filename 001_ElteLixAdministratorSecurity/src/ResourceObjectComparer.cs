@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace ElteLix.Administrator.Security
+{
+    public sealed class ResourceObjectComparer : IEqualityComparer<ResourceObject>
+    {
+        public bool Equals(ResourceObject x, ResourceObject y)
+        {
+            return x == y;
+        }
+
+        public int GetHashCode(ResourceObject obj)
+        {
+            return obj.ToString().GetHashCode();
+        }
+    }
+}

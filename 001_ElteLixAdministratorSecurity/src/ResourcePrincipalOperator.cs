@@ -1,0 +1,8 @@
+namespace ElteLix.Administrator.Security
+{
+	public enum ResourcePrincipalOperator
+	{
+		And,
+		Or
+	}
+}

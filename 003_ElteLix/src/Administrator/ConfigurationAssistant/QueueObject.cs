@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.PrinterDevices;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.ContextViews.Sites;
+using ElteLix.Library.Utility;
+
+namespace ElteLix.Administrator.ConfigurationAssistant
+{
+    [DebuggerDisplay("Queue={Name}")]
+    public class QueueObject : WrapperObject
+    {
+        private string description;
+
+        private Queue queue;
+
+        public QueueObject()
+        {
+            SetBaseObject(mScopeManager.GetNewDataObject<Queue>());
+
+            string[] whiteList =
+            {
+                Queue.NameProperty,
+                Queue.DescriptionProperty,
+                Queue.AssetTagProperty
+            };
+
+            foreach (string fieldName in whiteList)
+            {
+                MakeValueEditable(fieldName);
+            }
+        }
+
+        public QueueObject(Queue queue)
+        {
+            SetBaseObject(queue);
+            if (queue != null)
+            {
+                server = queue.Server;
+                name = queue.Name;
+                Description = queue.Description;
+                driver = queue.Driver;
+            }
+        }
+
+        public QueueObject(QueueObject queueObject)
+        {
+            server = queueObject.server;
+            name = queueObject.name;
+            Description = queueObject.Description;
+            driver = queueObject.driver;
+            SetBaseObject(queueObject.BaseObject);
+            Warnings = new Dictionary<string, string>(queueObject.Warnings);
+        }
+
+        public string Description
+        {
+            get { return description; }
+            set { description = value; }
+        }
+
+        [Browsable(false)]
+        public Queue Queue
+        {
+            get { return queue; }
+            set { queue = value; }
+        }
+
+        [Browsable(false)]
+        private static string ValidateQueueName(string proposed, Server printServer, IList<QueueObject> selectedQueues)
+        {
+            QueueNameValidator queueNameValidator = new QueueNameValidator(printServer);
+            foreach (QueueObject q in selectedQueues.Where(delegate(QueueObject q) { return !Strings.EqualIgnoreCase(q.Name, proposed); }))
+            {
+                queueNameValidator.AddLicensesToCountFromDevice(q.Driver);
+            }
+
+            foreach (PrinterDevice pd in PrinterDevice.List(mScopeManager, ShallowData.Where(delegate(PrinterDevice p) { return !Strings.EqualIgnoreCase(p.Printer.QueueName, proposed); })))
+            {
+                queueNameValidator.AddLicensesToCountFromDevice(pd.Driver);
+            }
+
+            return queueNameValidator.Validate(proposed);
+        }
+
+        public override void ValidateProperty(string propertyName)
+        {
+        }
+
+        public override bool IsPropertyReadOnly(string propertyName)
+        {
+            return false;
+        }
+
+        protected override void NotifyNameChange(string oldName, string newName)
+        {
+        }
+    }
+}

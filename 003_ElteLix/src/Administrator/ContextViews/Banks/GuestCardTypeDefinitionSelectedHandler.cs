@@ -1,0 +1,4 @@
+namespace ElteLix.Administrator.ContextViews.Banks
+{
+    public delegate void GuestCardTypeDefinitionSelectedHandler(GuestCardTypeDefinition guestCardTypeDefinition);
+}

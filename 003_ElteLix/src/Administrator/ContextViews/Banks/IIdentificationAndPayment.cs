@@ -1,0 +1,9 @@
+using ElteLix.Administrator.Logic;
+namespace ElteLix.Administrator.ContextViews.Banks
+{
+    public interface IIdentificationAndPayment
+    {
+        LoginDllDataObject SourceOfIdentification { set; get; }        
+        LoginDllDataObject SourceOfPayment { set; get; }        
+    }
+}

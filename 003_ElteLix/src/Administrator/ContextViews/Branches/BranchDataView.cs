@@ -1,0 +1,9 @@
+using ElteLix.Administrator.Layout.DataView;
+namespace ElteLix.Administrator.ContextViews.Branches {
+    class BranchDataView : DataObjectView {
+        public BranchDataView() 
+            : base(typeof(ElteLix.Administrator.ContextViews.Branches.Branch)) 
+{
+        }
+    }
+}

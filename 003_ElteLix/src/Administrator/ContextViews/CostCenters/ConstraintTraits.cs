@@ -1,0 +1,60 @@
+using ElteLix.Administrator.DAL.Constraints;
+
+namespace ElteLix.Administrator.ContextViews.CostCenters
+{
+    public class AvailableParentTraits : IConstraintTraits
+    {
+        public AvailableParentTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
+        public bool IsAvailable() { return true; }
+    }
+
+    public class SelectedParentTraits : IConstraintTraits
+    {
+        public SelectedParentTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
+        public bool IsAvailable() { return false; }
+    }
+
+    public class AvailableChildTraits : IConstraintTraits
+    {
+        public AvailableChildTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
+        public bool IsAvailable() { return false; }
+    }
+
+    public class SelectedChildTraits : IConstraintTraits
+    {
+        public SelectedChildTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
+        public bool IsAvailable() { return true; }
+    }
+
+    public class AvailableUserTraits : IConstraintTraits
+    {
+        public AvailableUserTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
+        public bool IsAvailable() { return true; }
+    }
+
+    public class SelectedUserTraits : IConstraintTraits
+    {
+        public SelectedUserTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
+        public bool IsAvailable() { return false; }
+    }
+
+    public class AvailableUserGroupTraits : IConstraintTraits
+    {
+        public AvailableUserGroupTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
+        public bool IsAvailable() { return true; }
+    }
+
+    public class SelectedUserGroupTraits : IConstraintTraits
+    {
+        public SelectedUserGroupTraits() { }
+        public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
+        public bool IsAvailable() { return false; }
+    }
+}

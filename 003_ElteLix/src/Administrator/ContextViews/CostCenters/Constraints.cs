@@ -1,0 +1,15 @@
+using ElteLix.Uniprint.BaseComClient;
+using System;
+using ElteLix.Administrator.Logic;
+
+namespace ElteLix.Administrator.ContextViews.CostCenters
+{
+    [Flags]
+    public enum Constraints
+    {
+        Users = 0x1,
+        UserGroups = 0x2,
+        Queues = 0x4,
+        ParentCostCenters = 0x8,
+    }
+}

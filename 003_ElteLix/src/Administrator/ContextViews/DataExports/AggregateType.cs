@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.ContextViews.DataExports
+{
+    public enum AggregateType
+    {
+        DateTime,
+        Summable,
+        Countable,
+    }
+}

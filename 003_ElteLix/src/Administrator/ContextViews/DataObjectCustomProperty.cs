@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+
+
+namespace ElteLix.Administrator.ContextViews
+{
+    public class DataObjectCustomProperty : DataObjectPropertyBehaviour
+    {
+        private object value;
+        private string category;
+        private Type componentType;
+        private List<Attribute> attributes = new List<Attribute>();
+        private int maxLength;
+
+        /// <summary>
+        /// We use manual serialization to Smallxml - it cuts down on file size. This is
+        /// the copy constructor.
+        /// </summary>
+        /// <param name="dataObjectCustomProperty"></param>
+        public DataObjectCustomProperty(DataObjectCustomProperty dataObjectCustomProperty)
+            : base(dataObjectCustomProperty)
+        {
+            this.Value = dataObjectCustomProperty.Value;
+            this.Category = dataObjectCustomProperty.Category;
+            this.Attributes = new List<Attribute>(dataObjectCustomProperty.Attributes);
+            this.MaxLength = dataObjectCustomProperty.MaxLength;
+        }
+
+        /// <summary>
+        /// We must have a default constructor.
+        /// </summary>
+        public DataObjectCustomProperty()
+            : this("DataObject_Property")
+        {
+        }
+
+        /// <summary>
+        /// Constructor - attributes are initialized.
+        /// </summary>
+        /// <param name="propertyName">Property name of the data object</param>
+        public DataObjectCustomProperty(string propertyName)
+            : base(propertyName)
+        {
+            this.Attributes = new List<Attribute>();
+        }
+
+        /// <summary>
+        /// Property constructor that takes the data object property and the custom
+        /// property value.
+        /// </summary>
+        /// <param name="propertyName">Property name</param>
+        /// <param name="value">Property value</param>
+        public DataObjectCustomProperty(string propertyName, object value)
+            : this(propertyName)
+        {
+            this.Category = "DataObject_Property";
+            this.Value = value;
+        }
+
+        /// <summary>
+        /// The category of the property e.g. Network, Automatic, Security etc.
+        /// </summary>
+        public string Category
+        {
+            get
+            {
+                return category;
+            }
+            set
+            {
+                category = value;
+            }
+        }
+
+        /// <summary>
+        /// The value of the custom property
+        /// </summary>
+        public object Value
+        {
+            get
+            {
+                return value;
+            }
+            set
+            {
+                this.value = value;
+            }
+        }
+
+        /// <summary>
+        /// Component type - returns the value of the value property type.
+        /// </summary>
+        /// <remarks>This property can be ignored.</remarks>
+        public Type ComponentType
+        {
+            get
+            {
+                return componentType;
+            }
+            set
+            {
+                componentType = value;
+            }
+        }
+
+        /// <summary>
+        /// Property type returns the null type. c.f. Component type
+        /// </summary>
+        public virtual Type PropertyType
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The attributes associated with this custom property e.g. read-only etc.
+        /// </summary>
+        public List<Attribute> Attributes
+        {
+            get
+            {
+                return attributes;
+            }
+            private set
+            {
+                attributes = value;
+            }
+        }
+
+        /// <summary>
+        /// Maximum length that may be entered in the property (in characters).
+        /// </summary>
+        public int MaxLength
+        {
+            get
+            {
+                return maxLength;
+            }
+            set
+            {
+                maxLength = value;
+            }
+        }
+
+    }
+}

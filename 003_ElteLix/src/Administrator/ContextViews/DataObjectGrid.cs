@@ -1,0 +1,688 @@
+#region Using directives
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using System.ComponentModel;
+using System.IO;
+using System.Globalization;
+using Microsoft.ManagementConsole.Advanced;
+using ElteLix.Library;
+using ElteLix.Administrator.Security;
+using ElteLix.Administrator.Report;
+using ElteLix.Administrator.Data;
+using ElteLix.Administrator.Planner;
+using System.Security.Principal;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Permissions;
+using ElteLix.Library.Reporting;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Uniprint.Data;
+using ElteLix.Administrator.Library;
+using System.IO.Compression;
+using ElteLix.SecureRelease.Contracts;
+using ElteLix.Uniprint.BaseComClient;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+#endregion
+namespace ElteLix.Administrator.ContextViews
+{
+    /// <summary>
+    /// A base control for a data object grid control.
+    /// </summary>
+    public class DataObjectGrid : UserControl
+    {
+        private MemoryStream layoutBackup = new MemoryStream();
+        private IContainer components;
+        protected GridControl gridControl1;
+        protected GridView gridView1;
+        private SplitContainer gridAlertsSplitContainer;
+        private Label gridViewWarningLabel;
+        private Label gridViewWarningImage;
+
+        private static string SaveGridViewRegPath = AdminGlobal.RegistryRoot;
+
+        public DataObjectGrid()
+        {
+            InitializeComponent();
+            GridView.ShowFilterPopupListBox += GridView_ShowFilterPopupListBox;
+            GridView.CustomFilterDialog += GridView_CustomFilterDialog;
+            GridView.ColumnFilterChanged += GridView_ColumnFilterChanged;
+        }
+
+        /// <summary>
+        /// A property that indicates whether the grid displays the number of rows returned
+        /// by a query and asks the user if they would like to redo the query to return
+        /// more records.  
+        /// 
+        /// If true, a warning will be displayed and the user may re-execute the query to 
+        /// retrieve more records.
+        /// 
+        /// If false, no warning will be displayed and the user will be unable to query for
+        /// more records.
+        /// </summary>
+        public bool CanDisplayDataListTruncated { get; set; }
+
+        /// <summary>
+        /// The iBindingList with the records in this grid.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public IBindingList BindingList
+        {
+            get { return _bindingList; }
+            set
+            {
+                if (_bindingList != value)
+                {
+                    _bindingList = value;
+                    List = _bindingList;
+                }
+            }
+        }
+        private IBindingList _bindingList;
+
+        /// <summary>
+        /// The iBindingList that is used to populate the grid.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public IBindingList List { get; private set; }
+
+        /// <summary>
+        /// The Type of the data objects shown in the grid (so the type of records on the grid).
+        /// </summary>
+        public Type DataObjectType
+        {
+            get { return _dataObjectType; }
+            set
+            {
+                _dataObjectType = value;
+            }
+        }
+        private Type _dataObjectType;
+
+        public Func<object, bool> Predication
+        {
+            get { return _predication; }
+            set { _predication = value; }
+
+        }
+        private Func<object, bool> _predication;
+
+
+        /// <summary>
+        /// A boolean value that indicates whether this control supports filtering in the database.
+        /// </summary>
+        public bool SupportsDatabaseFiltering { get; set; }
+
+        /// <summary>
+        /// If true, indicates that object-level privileges are supported on the grid.
+        /// </summary>
+        public bool ObjectLevelPrivilegesSupported { get; set; }
+
+        public bool DataListTruncated
+        {
+            get { return _dataListTruncated; }
+            set
+            {
+                _dataListTruncated = value;
+            }
+        }
+        private bool _dataListTruncated;
+
+        public bool FilterActive
+        {
+            get
+            {
+                return _filterActive;
+            }
+            set
+            {
+                _filterActive = value;
+            }
+        }
+
+        public bool CanInsertRecords { get; private set; }
+        /// <summary>
+        /// A boolean represennting whether the grid is currently filtered
+        /// through the user clicking the filter button in the grid header.
+        /// </summary>
+        private bool _filterActive;
+
+        public event EventHandler GridViewColumnFilterChanged;
+
+        public GridView GridView
+        {
+            get { return gridView1; }
+        }
+
+        public GridControl GridControl
+        {
+            get { return gridControl1; }
+        }
+
+        /// <summary>
+        /// Initializes the grid for a type of data object.
+        /// </summary>
+        /// <param name="typeOfDataObject"></param>
+        public void Initialize(Type typeOfDataObject)
+        {
+            DataObjectType = typeOfDataObject;
+
+            RestoreFilterFromRegistry();
+        }
+
+        /// <summary>
+        /// Initialize the grid, optionally refreshing its records.
+        /// </summary>
+        public void Initialize(Boolean refreshRecords)
+        {
+            if (refreshRecords)
+            {
+                RefreshRecords(null);
+            }
+        }
+
+        private void gridView1_LayoutUpgrade(object sender, DevExpress.Utils.LayoutUpgadeEventArgs e)
+        {
+        }
+
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Save the grid's filter to the registry.
+        /// </summary>
+        public void SaveFilterToRegistry()
+        {
+        }
+
+        public void ApplyFilterFromString(string filterValue)
+        {
+        }
+
+        /// <summary>
+        /// Restore the grid's filter from whatever's stored in the registry.
+        /// </summary>
+        public void RestoreFilterFromRegistry()
+        {
+        }
+        public static void CascadeRefresh(Type typeToRefresh, ref List<Type> typesRefreshedAlready, string whereFilter)
+        {
+        }
+
+        private List<string> StoreGroupExpansionState()
+        {
+            List<string> collapsedGroups = new List<string>();
+            for (int rowHandle = -1; gridView1.IsValidRowHandle(rowHandle); rowHandle--)
+            {
+                if (!gridView1.GetRowExpanded(rowHandle))
+                    collapsedGroups.Add(Convert.ToString(gridView1.GetGroupRowValue(rowHandle), CultureInfo.InvariantCulture));
+            }
+            return collapsedGroups;
+        }
+
+        private void RestoreGroupExpansionState(List<string> collapsedGroups)
+        {
+            if (collapsedGroups == null)
+                return;
+
+            for (int rowHandle = -1; gridView1.IsValidRowHandle(rowHandle); rowHandle--)
+            {
+                string groupValue = Convert.ToString(gridView1.GetGroupRowValue(rowHandle), CultureInfo.InvariantCulture);
+                if (collapsedGroups.Contains(groupValue))
+                    gridView1.SetRowExpanded(rowHandle, false);
+            }
+        }
+
+        /// <summary>
+        /// Refresh the records in this grid, reloading from whatever data source is currently
+        /// available.
+        /// </summary>
+        public virtual void RefreshRecords(WaitDialog waitDialog)
+        {
+        }
+
+        /// <summary>
+        /// Displays or hides the truncated data warning banner on the data grid
+        /// </summary>
+        /// <param name="show"></param>
+        public void DisplayTruncatedDataMessage(bool show)
+        {
+        }
+
+        /// <summary>
+        /// Used to clear the filter to return the grid to its default state.
+        /// </summary>
+        public void ClearFilter()
+        {
+        }
+
+        /// <summary>
+        /// A value that can be used to set the default WHERE filter to be used on
+        /// the underlying data source of this grid.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string AdditionalWhereFilter
+        {
+            get { return _additionalWhereFilter; }
+            set
+            {
+                _additionalWhereFilter = value;
+            }
+        }
+        private string _additionalWhereFilter = "";
+
+        /// <summary>
+        /// Did the user apply a filter to this grid?
+        /// </summary>
+        /// <returns></returns>
+        public bool HasUserAppliedFilter()
+        {   
+            return false;
+        }
+
+        /// <summary>
+        /// Gets the WHERE filter in effect
+        /// </summary>
+        /// <returns></returns>
+        public string GetWhereFilter()
+        {
+            return null;
+        }
+
+        internal static string PrefixUnicodeStringLiteral(string str)
+        {
+            return str == null || str.Length == 0 ? str :
+                str.Replace("null", "null[unicodeLiteralPrefix]");
+        }
+
+        internal static string RemoveUnicodeStringPrefix(string str)
+        {
+            return str == null || str.Length == 0 ? str : str.Replace("[unicodeLiteralPrefix]", "");
+        }
+
+        #region Event Handlers
+        private void GridView_ShowFilterPopupListBox(object sender, DevExpress.XtraGrid.Views.Grid.FilterPopupListBoxEventArgs e)
+        {
+        }
+
+        private void GridView_CustomFilterDialog(object sender, DevExpress.XtraGrid.Views.Grid.CustomFilterDialogEventArgs e)
+        {    
+        }
+
+        private void GridView_ColumnFilterChanged(object sender, EventArgs e)
+        {
+        }
+        #endregion
+
+        /// <summary>
+        /// Gets the selected objects in the grid, in the order they are displayed inside of the grid.
+        /// </summary>
+        /// <returns></returns>
+        public List<DataObject> GetSelectedObjects()
+        {
+            return GetSelectedObjects(gridView1);
+        }
+
+
+        /// <summary>
+        /// Gets the selected objects in the grid, in the order they are displayed inside of the grid.
+        /// </summary>
+        /// <returns></returns>
+        public static List<DataObject> GetSelectedObjects(DevExpress.XtraGrid.Views.Grid.GridView gridView)
+        {
+            List<DataObject> selectedObjects = new List<DataObject>();
+            foreach (int rowHandle in gridView.GetSelectedRows())
+            {
+                if (gridView.IsDataRow(rowHandle))
+                {
+                    selectedObjects.Add(gridView.GetRow(rowHandle) as DataObject);
+                }
+            }
+            return selectedObjects;
+        }
+        /// <summary>
+        /// Gets the selected objects in the grid, in the order they are displayed inside of the grid.
+        /// </summary>
+        /// <returns></returns>
+        public static List<DataObject> GetSelectedObjects(DevExpress.XtraGrid.Views.Grid.GridView gridView, bool propertyObject)
+        {
+            List<DataObject> selectedObjects = new List<DataObject>();
+            foreach (int rowHandle in gridView.GetSelectedRows())
+            {
+                if (gridView.IsDataRow(rowHandle))
+                {
+                    if (propertyObject)
+                        selectedObjects.Add((gridView.GetRow(rowHandle) as EvritroObject));
+                    else
+                        selectedObjects.Add(gridView.GetRow(rowHandle) as DataObject);
+                }
+            }
+            return selectedObjects;
+        }
+
+        /// <summary>
+        /// clearSelection will not select any rows in the grid.
+        /// </summary>
+        public void ClearSelection()
+        {
+        }
+
+        /// <summary>
+        /// selectFirstRow will select the first row in the grid.
+        /// </summary>
+        public void SelectFirstRow()
+        {
+        }
+
+        /// <summary>
+        /// selectObjects will select all the objects in the grid.
+        /// </summary>
+        /// <param name="selectedObjects">A List of objects to select. The type of objects should
+        /// be the type this grid displays.</param>
+        public void SelectObjects(List<DataObject> selectedObjects)
+        {
+        }
+
+        /// <summary>
+        /// selectRow will select a row in the grid.
+        /// </summary>
+        /// <param name="rowHandle">The handle of the row to select.</param>
+        public void SelectRow(int rowHandle)
+        {
+        }
+
+        private void ExpandRow(int rowHandle)
+        {
+        }
+
+        public void SelectObject(DataObject selectedObject)
+        {
+        }
+
+        #region Data Manipulation
+        /// <summary>
+        /// insertRecord adds a record and allows the user to define its properties.
+        /// </summary>
+        public bool InsertRecord()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// insertRecord adds a record of a specified type, showing an empty editor.
+        /// </summary>
+        public bool InsertRecord(Type typeOfObject)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// insertRecord adds a record by completing a template object's
+        /// CreateNewDataObject function.
+        /// </summary>
+        public bool InsertRecord(ICreateDataObject templateObject)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// A procedure that will Delete the selected records.
+        /// </summary>
+        /// <param name="objects"></param>
+        public virtual void DeleteRecord(object[] objects)
+        {
+        }
+
+        /// <summary>
+        /// Collapses groups on the grid that have no data in them.
+        /// </summary>
+        public void CollapseEmptyGroups()
+        {
+        }
+
+        /// <summary>
+        /// Performs a database action on a data object held in a binding list.
+        /// </summary>
+        /// <param name="bindingList"></param>
+        /// <param name="databaseAction"></param>
+        /// <param name="dbClient"></param>
+        /// <param name="whereFilter"></param>
+        /// <param name="dataObject"></param>
+        public static void dataObjectAction(IBindingList bindingList, DatabaseAction databaseAction, PSComDBClient dbClient, string whereFilter, DataObject dataObject)
+        {
+        }
+
+        public static bool dataObjectActionOnSelectedObject(DatabaseAction databaseAction, string whereFilter, params Object[] selectedObjects)
+        {
+            List<Exception> failures = new List<Exception>();
+            var principal = AdminGlobal.ActiveAdminPrincipal;
+            foreach (var selectedObject in selectedObjects)
+            {
+                var resourceObject =
+                    (selectedObject is ResourceObject)
+                    ? ((ResourceObject)selectedObject) : null;
+                var dataObject = selectedObject as DataObject;
+
+                if (dataObject == null)
+                {
+                    continue;
+                }
+
+                #region Perform Action
+                {
+                    try
+                    {
+                        using (var client =
+                            EvritroObject.ConnectToActiveDatabase())
+                        {
+                            if (client == null)
+                                throw new InvalidOperationException("Can't connect to database!");
+
+                            if (resourceObject != null && principal != null)
+                            {
+                                var interfaceType = Interface.InterfaceType.FAT_Interface;
+
+                                if (null !=
+                                    resourceObject.TryXpSpecificUpdateDataObject(
+                                        AdminDataSet.Tx_DSADMIN_EXISTS(client, principal.EncryptedText), client,
+                                        interfaceType, principal.PrivilegesString, databaseAction))
+                                {
+                                    if (DataObject.UpdateObjectOnClientRightNow(databaseAction, resourceObject,
+                                        AdminDataSet.Tx_DSADMIN_EXISTS(client, principal.EncryptedText),
+                                        client, interfaceType, principal.PrivilegesString, whereFilter))
+                                    {
+                                        EvritroObject.RequestContextViewRefresh(dataObject.ToType(), whereFilter);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                try
+                                {
+                                    dataObject.UpdateDataObjectAsLicensed(client, Interface.InterfaceType.FAT_Interface,
+                                        AdminGlobal.privilegeString, databaseAction);
+                                }
+                                catch
+                                {
+                                    if (resourceObject == null)
+                                        return false;
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        AppLog.Current.Logger.Error(
+                            typeof(DataObjectGrid).FullName,
+                            "Failure updating data object in database", ex);
+                        failures.Add(ex);
+                        continue;
+                    }
+                }
+                #endregion
+            }
+
+            return failures.Count == 0;
+        }
+        #endregion
+
+        public static void ShowFailures(List<Exception> failures, string actionText)
+        {
+            ShowFailures(failures, actionText, "EditorActionFailuresDescriptionLabel.Text",
+                "EditorActionFailuresDescriptionTitle.Text");
+        }
+
+        public static void ShowFailures(List<Exception> failures, string actionText,
+            string descriptionResourceKey, string titleResourceKey)
+        {
+        }
+
+        public static void ShowFailures(IEnumerable<string> failures, string actionText,
+            string descriptionResourceKey, string titleResourceKey)
+        {
+        }
+
+        #region UI Event Handler
+        private void OnGridControlEditorKeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
+        #endregion
+
+        /// <summary>
+        /// Updates the selected objects of this grid.
+        /// </summary>
+        /// <param name="selectedObjects"></param>
+        public bool dataGridUpdateSelectedObjects(params Object[] selectedObjects)
+        {
+            return false;
+        }
+
+        private delegate void SelectObjectDelegate(DataObject selectedObject);
+        private delegate void SelectRowDelegate(int rowHandle);
+
+        #region Component Designer generated code
+        private void InitializeComponent()
+        {
+            gridControl1 = new DevExpress.XtraGrid.GridControl();
+            gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView(gridControl1);
+            gridAlertsSplitContainer = new System.Windows.Forms.SplitContainer();
+            gridViewWarningLabel = new System.Windows.Forms.Label();
+            gridViewWarningImage = new System.Windows.Forms.Label();
+            ((System.ComponentModel.ISupportInitialize)gridControl1).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)gridView1).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)gridAlertsSplitContainer).BeginInit();
+            gridAlertsSplitContainer.Panel1.SuspendLayout();
+            gridAlertsSplitContainer.Panel2.SuspendLayout();
+            gridAlertsSplitContainer.SuspendLayout();
+            SuspendLayout();
+            //
+            // gridControl1
+            //
+            gridControl1.Cursor = System.Windows.Forms.Cursors.Default;
+            gridControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+            gridControl1.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            gridControl1.Location = new System.Drawing.Point(0, 0);
+            gridControl1.MainView = gridView1;
+            gridControl1.Name = "gridControl1";
+            gridControl1.Size = new System.Drawing.Size(477, 628);
+            gridControl1.TabIndex = 0;
+            gridControl1.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            gridView1});
+            gridControl1.KeyPress += OnGridControlEditorKeyPress;
+            //
+            // gridView1
+            //
+            gridView1.Appearance.FocusedRow.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(112)))), ((int)(((byte)(146)))), ((int)(((byte)(190)))));
+            gridView1.Appearance.FocusedRow.Font = new System.Drawing.Font("Tahoma", 9.75F);
+            gridView1.Appearance.FocusedRow.Options.UseBackColor = true;
+            gridView1.Appearance.FocusedRow.Options.UseFont = true;
+            gridView1.Appearance.Row.Font = new System.Drawing.Font("Tahoma", 9.75F);
+            gridView1.Appearance.Row.Options.UseFont = true;
+            gridView1.OptionsSelection.InvertSelection = true;
+            gridView1.OptionsView.RowAutoHeight = true;
+            gridView1.OptionsView.ShowGroupExpandCollapseButtons = false;
+            gridView1.ShowButtonMode = DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum.ShowOnlyInEditor;
+            gridView1.LayoutUpgrade += gridView1_LayoutUpgrade;
+            //
+            // gridAlertsSplitContainer
+            //
+            gridAlertsSplitContainer.BackColor = System.Drawing.SystemColors.ControlLightLight;
+            gridAlertsSplitContainer.Dock = System.Windows.Forms.DockStyle.Fill;
+            gridAlertsSplitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+            gridAlertsSplitContainer.IsSplitterFixed = true;
+            gridAlertsSplitContainer.Location = new System.Drawing.Point(0, 0);
+            gridAlertsSplitContainer.Name = "gridAlertsSplitContainer";
+            gridAlertsSplitContainer.Orientation = System.Windows.Forms.Orientation.Horizontal;
+            //
+            // gridAlertsSplitContainer.Panel1
+            //
+            gridAlertsSplitContainer.Panel1.AutoScroll = true;
+            gridAlertsSplitContainer.Panel1.BackgroundImage = global::ElteLix.Administrator.Administrator.Resource2.ActiveAlert;
+            gridAlertsSplitContainer.Panel1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            gridAlertsSplitContainer.Panel1.Controls.Add(gridViewWarningLabel);
+            gridAlertsSplitContainer.Panel1.Controls.Add(gridViewWarningImage);
+            //
+            // gridAlertsSplitContainer.Panel2
+            //
+            gridAlertsSplitContainer.Panel2.Controls.Add(gridControl1);
+            gridAlertsSplitContainer.SplitterWidth = 1;
+            gridAlertsSplitContainer.Size = new System.Drawing.Size(477, 670);
+            gridAlertsSplitContainer.SplitterDistance = 42;
+            gridAlertsSplitContainer.TabIndex = 2;
+            //
+            // gridViewWarningLabel
+            //
+            gridViewWarningLabel.AutoSize = true;
+            gridViewWarningLabel.BackColor = System.Drawing.Color.Transparent;
+            gridViewWarningLabel.Cursor = System.Windows.Forms.Cursors.Default;
+            gridViewWarningLabel.ForeColor = System.Drawing.Color.Red;
+            gridViewWarningLabel.Location = new System.Drawing.Point(75, 11);
+            gridViewWarningLabel.Name = "gridViewWarningLabel";
+            gridViewWarningLabel.Size = new System.Drawing.Size(383, 26);
+            gridViewWarningLabel.TabIndex = 1;
+            gridViewWarningLabel.Text = global::ElteLix.Administrator.Administrator.Resource2.NoticeText;
+            gridViewWarningLabel.Visible = false;
+            //
+            // gridViewWarningImage
+            //
+            gridViewWarningImage.BackgroundImage = global::ElteLix.Administrator.Administrator.Resource2.OrangeExclamationMark;
+            gridViewWarningImage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
+            gridViewWarningImage.Cursor = System.Windows.Forms.Cursors.Default;
+            gridViewWarningImage.Location = new System.Drawing.Point(50, 6);
+            gridViewWarningImage.Name = "gridViewWarningImage";
+            gridViewWarningImage.Size = new System.Drawing.Size(32, 32);
+            gridViewWarningImage.TabIndex = 0;
+            gridViewWarningImage.Visible = false;
+            //
+            // DataObjectGrid
+            //
+            AutoScaleDimensions = new System.Drawing.SizeF(9.0F, 19.0F);
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            BackColor = System.Drawing.Color.Transparent;
+            Controls.Add(gridAlertsSplitContainer);
+            Name = "DataObjectGrid";
+            Size = new System.Drawing.Size(477, 670);
+            ((System.ComponentModel.ISupportInitialize)gridControl1).EndInit();
+            ((System.ComponentModel.ISupportInitialize)gridView1).EndInit();
+            gridAlertsSplitContainer.Panel1.ResumeLayout(false);
+            gridAlertsSplitContainer.Panel1.PerformLayout();
+            gridAlertsSplitContainer.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)gridAlertsSplitContainer).EndInit();
+            gridAlertsSplitContainer.ResumeLayout(false);
+            ResumeLayout(false);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,1101 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing.Design;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+
+using DevExpress.XtraTreeList.Nodes;
+
+using ElteLix.Administrator.ContextViews.Devices.Snmp;
+using ElteLix.Administrator.ContextViews.Helpers;
+using ElteLix.Administrator.ContextViews.JobCostMethods;
+using ElteLix.Administrator.ContextViews.OutputManagementOverview;
+using ElteLix.Administrator.ContextViews.EvritroStations;
+using ElteLix.Administrator.ContextViews.PrinterTypes;
+using ElteLix.Administrator.ContextViews.PrintGroups;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.ContextViews.TypeConverters;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using ElteLix.Administrator.ContextViews.UITypeEditors.PluginEditorControl;
+using ElteLix.Administrator.Security;
+using ElteLix.Administrator.StringResources;
+
+using ElteLix.ManagedPrintServices.Interfaces;
+using ElteLix.ManagedPrintServices.Interfaces.CPPS;
+using ElteLix.Shared.Library;
+using ElteLix.Uniprint.BaseComClient;
+using ElteLix.AssetManagement.Snmp;
+
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+  [ResourceDefinition(ReferenceType = "Context:Devices")]
+  [RefreshDataObjectPolicy(typeof(PrinterType), DisableCascadeRefresh = true)]
+  public class ControlledDevice : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction,
+    IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IPluginEditor, IDiagramObjectInterface,
+    IPropertyGridOnPropertyChanged, IFindObjectWithDataRow, IListBoxItemPredication, ILicensable, IEnumItemPredication, IRefreshRelated 
+  {
+    public const int RAW_PORT = 9100;
+    public const int LPR_PORT = 515;
+
+    #region Constructors
+
+    public ControlledDevice()
+      : this(null)
+    {
+      Master_MD = DBNull.Value;
+      Support_MD = DBNull.Value;
+      MFD_MD = DBNull.Value;
+    }
+
+    public ControlledDevice(DataRow dataRow)
+      : base(dataRow)
+    {
+      Categorise("Category.General").Find("Active")
+        .SetBrowseable(Local.Configuration.IsPlus);
+
+      Categorise("Category.General").Find("Permission")
+        .SetIntRange(1, 15);
+
+      Categorise("Category.Printer").Find("PrinterType")
+        .SetBrowseable(Local.Configuration.IsPlus);
+
+      Categorise("Category.General").Find("DeviceFunctions")
+        .SetBrowseable(Local.Configuration.IsPlus);
+
+      Categorise("Category.General").Find("ManagedDeviceFunctions")
+        .SetBrowseable(Local.Configuration.IsPlus);
+
+      Categorise("Category.General").Find("ResourceUsage")
+        .SetBrowseable(Local.Configuration.IsPlus);
+
+      Categorise("Category.Printer").Find("Weight")
+        .SetIntRange(0, 9);
+
+      Categorise("Category.NetworkInformation").Find("SNMPPort")
+        .SetIntRange(1, UInt16.MaxValue);
+
+      Categorise("Category.Printer").Find("HoldPeriod")
+        .SetIntRange(0, 9999);
+    }
+
+    #endregion Constructors
+
+    public override void Populate(DataRow dataRow)
+    {
+      base.Populate(dataRow);
+
+      if (dataRow != null)
+      {
+        MigrationDeviceFunctions = ManagedDeviceFunctions;
+      }
+
+      if (!PrintGroups.IsNullOrEmpty())
+      {
+        PrintGroups.OfType<IListBoxItem>().ForEach(item => ((XtraListBoxItem)item).Device = this);
+      }
+
+      if (!ReleaseStations.IsNullOrEmpty())
+      {
+        ReleaseStations.OfType<IListBoxItem>().ForEach(item => ((XtraListBoxItem)item).Device = this);
+      }
+
+      if (PrintGroups == null)
+      {
+        PrintGroups = new List<IListBoxItem>();
+      }
+
+      if (ReleaseStations == null)
+      {
+        ReleaseStations = new List<IListBoxItem>();
+      }
+
+      if (JobAttributes == null)
+      {
+        JobAttributes = new List<IListBoxItem>();
+      }
+    }
+
+    #region Database actions
+
+    public override void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+      if (e.PropertyName == "ManagedDeviceFunctions")
+      {
+        var oldManagedDeviceFunctionType = MigrationDeviceFunctions;
+
+        if (ManagedDeviceFunctions != oldManagedDeviceFunctionType)
+        {
+          if (ManagedDeviceFunctions.HasFlag(ManagedDeviceFunctionType.Copy) &&
+            oldManagedDeviceFunctionType.HasNoFlags(ManagedDeviceFunctionType.Copy))
+          {
+            AddCopierFunction(this);
+          }
+
+          if (ManagedDeviceFunctions.HasFlag(ManagedDeviceFunctionType.Print) &&
+            oldManagedDeviceFunctionType.HasNoFlags(ManagedDeviceFunctionType.Print))
+          {
+            AddPrinterFunction(this);
+          }
+
+          MigrationDeviceFunctions = ManagedDeviceFunctions;
+        }
+      }
+    }
+    #endregion
+
+    [Browsable(false)]
+    public byte[] Timestamp { get; set; }
+
+    [Browsable(false)]
+    public int Id { get; set; }
+
+    [DataObjectEntry(Length = 32)]
+    [MergableProperty(false)]
+    [PropertySortOrder(1)]
+    [SRCategory("ControlledDevice.Category.General")]
+    [DataObjectGridColumn]
+    public string Name { get; set; }
+
+    [SRCategory("ControlledDevice.Category.General")]
+    [PropertySortOrder(2)]
+    [DataObjectGridColumn]
+    [DataObjectEntry(Length = 255)]
+    public string Description { get; set; }
+
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public string ListBoxDisplayName
+    {
+      get
+      {
+        return Name;
+      }
+    }
+
+    [Browsable(false)]
+    public PluginTypes PluginType { get { return PluginTypes.MFD; } }
+
+    [PropertySortOrder(3)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    [TypeConverter(typeof(NullableListBoxItemTypeConverter<PrinterType>))]
+    [DataObjectGridColumn(HideByDefault = true, FormatProvider = typeof(NullableListBoxItemTypeConverter<PrinterType>))]
+    [Editor(typeof(ListBoxEditor<PrinterType>), typeof(UITypeEditor))]
+    public PrinterType PrinterType { get; set; }
+
+    [Browsable(false)]
+    protected ManagedDeviceFunctionType MigrationDeviceFunctions { get; set; }
+
+    [DataObjectGridColumn(FormatProvider = typeof(EnumValueFormatter), Alignment = DataObjectGridColumnAlignment.Near)]
+    [TypeConverter(typeof(FlagsEnumConverter))]
+    [Editor(typeof(EnumCheckListBoxEditor<ManagedDeviceFunctionType>), typeof(UITypeEditor))]
+    [MergableProperty(false)]
+    [DefaultValue(ManagedDeviceFunctionType.Printer)]
+    [SRCategory("ControlledDevice.Category.General")]
+    public ManagedDeviceFunctionType ManagedDeviceFunctions { get; set; }
+
+    [TypeConverter(typeof(FlagsEnumConverter))]
+    [Editor(typeof(EnumCheckListBoxEditor<DeviceFunctionType>), typeof(UITypeEditor))]
+    [MergableProperty(false)]
+    [SRCategory("ControlledDevice.Category.General")]
+    public DeviceFunctionType DeviceFunctions { get; set; }
+
+    [DataObjectGridColumn(FormatProvider = typeof(YesNoTypeConverter))]
+    [Editor(typeof(EnumListBoxEditor<bool>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(YesNoTypeConverter))]
+    [SRCategory("ControlledDevice.Category.General")]
+    public bool Active { get; set; }
+
+    [DataObjectGridColumn(HideByDefault = true)]
+    [DataObjectEntry(4, KeySetPattern = @"^\d$")]
+    [DefaultValue(1)]
+    [PropertySortOrder(7)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public int Weight { get; set; }
+
+    [DataObjectGridColumn]
+    [DataObjectEntry(Length = 255)]
+    [PropertySortOrder(1)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    [MergableProperty(false)]
+    public string NetworkAddress { get; set; }
+
+    [DataObjectGridColumn(HideByDefault = false, FormatProvider = typeof(EnumValueFormatter), Alignment = DataObjectGridColumnAlignment.Near)]
+    [PropertySortOrder(2)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    [Editor(typeof(EnumListBoxEditor<PrinterProtocol>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(EnumDescriptionConverter))]
+    [DefaultValue(PrinterProtocol.RAW)]
+    [Browsable(true)]
+    public PrinterProtocol Protocol { get; set; }
+
+    [DataObjectGridColumn(HideByDefault = true)]
+    [DefaultValue(RAW_PORT)]
+    [PropertySortOrder(3)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    [Browsable(true)]
+    public int TCPPort { get; set; }
+
+    [DataObjectEntry(Length = 50)]
+    [PropertySortOrder(4)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    public string LPRQueue { get; set; }
+
+    [DataObjectGridColumn]
+    [DataObjectEntry(Length = 100)]
+    [MergableProperty(false)]
+    [PropertySortOrder(9)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public string Make { get; set; }
+
+    [DataObjectGridColumn]
+    [DataObjectEntry(Length = 100)]
+    [MergableProperty(false)]
+    [PropertySortOrder(10)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public string Model { get; set; }
+
+    [TypeConverter(typeof(EnumDescriptionConverter))]
+    [Editor(typeof(EnumListBoxEditor<DiscoverMakeAndModelType>), typeof(UITypeEditor))]
+    [PropertySortOrder(8)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    [DefaultValue(DiscoverMakeAndModelType.Automatic)]
+    public DiscoverMakeAndModelType DiscoverMakeAndModel { get; set; }
+
+    [Editor(typeof(EnumListBoxEditor<bool>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(YesNoTypeConverter))]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    [PropertySortOrder(12)]
+    [DefaultValue(true)]
+    public bool SNMPStateCheck { get; set; }
+
+    [DataObjectEntry(Length = 64)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    [DefaultValue("public")]
+    [PropertySortOrder(10)]
+    public string SNMPCommunity { get; set; }
+
+    [PropertySortOrder(11)]
+    [SRCategory("ControlledDevice.Category.NetworkInformation")]
+    [DefaultValue(161)]
+    public int? SNMPPort { get; set; }
+
+    [Editor(typeof(CheckListBoxEditor<JobAttribute>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(ListBoxItemTypeConverter<JobAttribute>))]
+    [PropertySortOrder(2)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public List<IListBoxItem> JobAttributes { get; set; }
+
+    [DataObjectGridColumn(HideByDefault = true)]
+    [DataObjectEntry(Length = 4)]
+    [DefaultValue(0)]
+    [PropertySortOrder(1)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public int HoldPeriod { get; set; }
+
+    [Editor(typeof(FilterCheckListItemEditor<PrintGroup>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(ListBoxItemTypeConverter<PrintGroup>))]
+    [ElteLix.Administrator.ContextViews.UITypeEditors.FilterListBoxAttribute(
+      UnChecked = "ControlledDevice.PrintGroups.CheckedList.Filter.UnChecked",
+      Checked = "ControlledDevice.PrintGroups.CheckedList.Filter.Checked", DisplayMember = "Name")]
+    [PropertySortOrder(4)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public List<IListBoxItem> PrintGroups { get; set; }
+
+    private List<IListBoxItem> PreviousPrintGroups { get; set; }
+
+    [Editor(typeof(FilterCheckListItemEditor<ReleaseStation>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(ListBoxItemTypeConverter<ReleaseStation>))]
+    [ElteLix.Administrator.ContextViews.UITypeEditors.FilterListBoxAttribute(
+      UnChecked = "ControlledDevice.ReleaseStations.CheckedList.Filter.UnChecked",
+      Checked = "ControlledDevice.ReleaseStations.CheckedList.Filter.Checked")]
+    [PropertySortOrder(5)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public List<IListBoxItem> ReleaseStations { get; set; }
+
+    private List<IListBoxItem> PreviousReleaseStations { get; set; }
+
+    [PropertySortOrder(6)]
+    [SRCategory("ControlledDevice.Category.Printer")]
+    public string Servers
+    {
+      get
+      {
+        return ReleaseStations
+          .Where(
+            item => item is ReleaseStation && ((ReleaseStation)item).Queue != null && ((ReleaseStation)item).Queue.Server != null)
+          .Select(item => ((ReleaseStation)item).Queue.Server)
+          .Distinct()
+          .OrderBy(server => server.Name)
+          .Select(server => server.Name)
+          .Concatenate(", ");
+      }
+    }
+
+    [Browsable(false)]
+    [DataObjectGridColumn(HideByDefault = true, ExcludedIfNotBrowsable = false)]
+    public string ServersDisplayValue
+    {
+      get
+      {
+        return ReleaseStations
+          .Where(
+            item => item is ReleaseStation && ((ReleaseStation)item).Queue != null && ((ReleaseStation)item).Queue.Server != null)
+          .Select(item => ((ReleaseStation)item).Queue.Server)
+          .Where(server => !PrintGroups
+                .OfType<PrintGroup>()
+                .Where(pg => pg.RestrictedServers != null)
+                .SelectMany(pg => pg.RestrictedServers)
+                .Contains(server))
+          .Distinct()
+          .OrderBy(server => server.Name)
+          .Select(server => server.Name)
+          .Concatenate(", ");
+      }
+    }
+
+    [Editor(typeof(NullFilterListBoxEditor<EDIEvritroStation>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(NullListBoxItemTypeConverter<EDIEvritroStation>))]
+    [ElteLix.Administrator.ContextViews.UITypeEditors.ListBox("Name")]
+    [PropertySortOrder(2)]
+    [MergableProperty(false)]
+    [SRCategory("ControlledDevice.Category.Copier")]
+    public EDIEvritroStation CopyStation { get; set; }
+
+    protected EDIEvritroStation PreviousCopyStation { get; set; }
+
+    [Editor(typeof(CopyLineEditor), typeof(UITypeEditor))]
+    [PropertySortOrder(2)]
+    [SRCategory("ControlledDevice.Category.Copier")]
+    public CopyLineConfiguration CopyLines { get; set; }
+
+    [Editor(typeof(ListBoxEditor<JobCostMethod>), typeof(UITypeEditor))]
+    [TypeConverter(typeof(ListBoxItemTypeConverter<JobCostMethod>))]
+    [DataObjectGridColumn(HideByDefault = true,
+      FormatProvider = typeof(ListBoxItemTypeConverter<JobCostMethod>))]
+    [PropertySortOrder(1)]
+    [SRCategory("ControlledDevice.Category.Copier")]
+    public JobCostMethod JobCostMethod { get; set; }
+
+    [Browsable(false)]
+    public DataTable PluginDataTable
+    {
+      get
+      {
+        return
+          this.Local.LocalCache<DataTable>
+            (this,
+              (device) =>
+              {
+                var result = new DataTable
+                  { Columns = { new DataColumn("Id", typeof(int)), new DataColumn("Name", typeof(string)) } };
+
+                foreach (Plugin plugin in Local.Plugins)
+                {
+                  result.Rows.Add(new object[] { plugin.Id, plugin.Name });
+                }
+
+                return result;
+              });
+      }
+    }
+
+    [Editor(typeof(MFDPluginEditor), typeof(UITypeEditor))]
+    [SRCategory("ControlledDevice.Category.MFD")]
+    [MergableProperty(false)]
+    [PropertySortOrder(5)]
+    public string Plugin { get; set; }
+
+    [Editor(typeof(GroupAccessTimePermissions.GroupAccessTimePermissionsEditor), typeof(UITypeEditor))]
+    [TypeConverter(typeof(GroupAccessTimePermissionsTypeConverter))]
+    [SRCategory("ControlledDevice.Category.General")]
+    public GroupAccessTimePermissions Permission { get; set; }
+
+    [Editor(typeof(ResourceUsageEditor), typeof(UITypeEditor))]
+    [TypeConverter(typeof(ReadOnlyStringConverter))]
+    [MergableProperty(false)]
+    [SRCategory("ControlledDevice.Category.General")]
+    public string ResourceUsage
+    {
+      get
+      {
+        return "ControlledDevice.ResourceUsage.Button";
+      }
+    }
+
+    #region Type Properties
+
+    /// <summary>
+    /// Returns whether the device type is a printer.
+    /// </summary>
+    [Browsable(false)]
+    public bool IsPrinter
+    {
+      get
+      {
+        return (PrinterType >= PrinterType.PRINTER_STANDARD && PrinterType <= PrinterType.PRINTER_PERSONAL);
+      }
+    }
+
+    /// <summary>
+    /// Returns whether the device type is COPIER or MFD.
+    /// </summary>
+    [Browsable(false)]
+    public bool IsCopier
+    {
+      get
+      {
+        return (PrinterType == PrinterType.COPIER_CENTRALISED) || (PrinterType == PrinterType.MFD);
+      }
+    }
+
+    /// <summary>
+    /// Returns whether the device type is MFD.
+    /// </summary>
+    [Browsable(false)]
+    public bool IsMFD
+    {
+      get
+      {
+        return (PrinterType == PrinterType.MFD);
+      }
+    }
+
+    [Browsable(false)]
+    public bool IsUnmanaged
+    {
+      get
+      {
+        return (PrinterType >= PrinterType.UNMANAGED_COPIER_STANDARD);
+      }
+    }
+
+    [Browsable(false)]
+    public string SNMPConnectionString
+    {
+      get
+      {
+        return string.Format("{0}:{1}:{2}", NetworkAddress, SNMPPort, SNMPCommunity);
+      }
+    }
+
+    #endregion Type Properties
+
+    #region Type Methods
+
+    public bool CanPrint()
+    {
+      return Local.Configuration.IsMPA
+        ? (ManagedDeviceFunctions & ManagedDeviceFunctionType.Print) != 0
+        : PrinterType < PrinterType.COPIER_CENTRALISED;
+    }
+
+    public bool CanCopy()
+    {
+      return Local.Configuration.IsMPA
+        ? (ManagedDeviceFunctions & ManagedDeviceFunctionType.Copy) != 0
+        : PrinterType > PrinterType.PRINTER_PERSONAL && PrinterType < PrinterType.UNMANAGED_COPIER_STANDARD;
+    }
+    #endregion
+
+    [Browsable(false)]
+    public OnlineState SnmpOnlineState { get; set; }
+
+    #region Database and diagram methods
+
+    public void Refresh(PSComDBClient dbClient)
+    {
+      RefreshSnmpData();
+
+      DataTable dt;
+      DataResult result;
+      DataRow dr;
+
+      dt = dbClient.QueryDB("SELECT Plugin_id, Script_Id FROM mfd_to_plugin WHERE mfd_id=" + Id, out result);
+      if (result == DataResult.DataOk)
+      {
+        if (!String.IsNullOrEmpty(Plugin))
+        {
+          var pluginRow =
+            from row in PluginDataTable.AsEnumerable()
+            where row.Field<string>("Name") == Plugin
+            select row;
+          dr = pluginRow.FirstOrDefault();
+          if (dr != null)
+          {
+            SetPluginID((int)dr[0]);
+          }
+        }
+      }
+
+      GroupAccessTimePermissions permission = null;
+
+      dt = dbClient.QueryDB(
+        "SELECT t.* "
+          + "FROM to_station ts INNER JOIN timeperiod t"
+          + " ON ts.Time_id = t.Id AND ts.station_id=" + Id,
+        out result);
+
+      if (result == DataResult.DataOk)
+      {
+        permission = GroupAccessTimePermissions.Create(ExtractTimePeriodEntries(dt));
+      }
+
+      Permission = permission ?? Local.Configuration.DefaultGroupAccessTimePermissions;
+
+      if (!(DBJobAttributes = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.JobAttribute, "Station_id", "Value")).IsNullOrEmpty())
+      {
+        DBJobAttributes.ForEach(
+          s => JobAttributes.Select(s.Split('|')));
+      }
+
+      if (!(DBPrintGroups = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.Group, "Station_id", "Group_id")).IsNullOrEmpty())
+      {
+        DBPrintGroups.ForEach(
+          value => PrintGroups.Add(new PrintGroup() { Id = value, Device = this }));
+      }
+
+      if (!(DBReleaseStations = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.Term, "Station_id", "Term_id")).IsNullOrEmpty())
+      {
+        DBReleaseStations.ForEach(
+          value => ReleaseStations.Add(new ReleaseStation() { Device = this, Id = value }));
+      }
+
+      if (DBCopyStation != null)
+      {
+        CopyStation =
+          dbClient.GetDataFromDB(
+            TickType.Operator,
+            typeof(EDIEvritroStation),
+            DBCopyStation.ToString()) as
+          EDIEvritroStation;
+      }
+
+      if (Local.UseMFPIntegrator2Database && Id >= 0)
+      {
+        DataResult drResult;
+        var data_table = dbClient.QueryDB(string.Format("Select mo.opts_42, mo.opts_43 from pmserver p inner join opts mo"
+          + " on mo.Optable_id = (select Optable_id from optable where Name = 'MFP')"
+          + " and mo.Foreign_id = p.Id and Foreign_type_id = (select id from foreign_type where name = 'PMServer')"
+          + " Where p.Timeformat_id = {0}", Id), out drResult);
+
+        int opts_43 = DataResult.DataOk == drResult && data_table != null && data_table.Rows.Count > 0 ? Convert.ToInt32(data_table.Rows[0]["opts_43"]) : 0;
+
+        CopyLines = CopyLineConfiguration.Create(dbClient, Id, opts_43 == 0, (Action<DataRow>)(row =>
+        {
+          CopyStation = new EDIEvritroStation();
+          CopyStation.Populate(row);
+        }));
+      }
+
+      DBJobCostMethodName = dbClient.GetAssociatedDataFromDB(TickType.Operator, typeof(JobCostMethod), Id);
+
+      if (JobCostMethod == null && !string.IsNullOrEmpty(DBJobCostMethodName))
+      {
+        JobCostMethod = dbClient.GetDataFromDB(TickType.Operator, typeof(JobCostMethod), DBJobCostMethodName) as JobCostMethod;
+      }
+
+      DBPrinterTypeName = dbClient.GetAssociatedDataFromDB(TickType.Operator, typeof(PrinterType), Id);
+    }
+
+    #region Private Refresh methods
+
+    private IEnumerable<string> DBJobAttributes { get; set; }
+    private IEnumerable<int> DBPrintGroups { get; set; }
+    private IEnumerable<int> DBReleaseStations { get; set; }
+    private int? DBCopyStation { get; set; }
+    private string DBJobCostMethodName { get; set; }
+    private string DBPrinterTypeName { get; set; }
+    
+    public override bool OnPropertyChanging(object sender, CancelPropertyNotificationEventArgs e)
+    {
+      if (e.PropertyName == "Active")
+      {
+        e.RestrictedValueCollection = DevicesContext.CanSetDeviceToActive(this);
+      }
+      else if (e.PropertyName == "ManagedDeviceFunctions")
+      {
+        e.RestrictedValueCollection = DevicesContext.CanSetToManagedDevice(this);
+      }
+
+      return base.OnPropertyChanging(sender, e);
+    }
+
+    #endregion Private Refresh methods
+
+    public void Update(PSComDBClient dbClient)
+    {
+      DataRow result;
+
+      if (dbClient.UpdateDB(Id, "mfd_to_plugin", "mfd_id", "Plugin_id", "Script_id",
+          (from row in PluginDataTable.AsEnumerable()
+           where Equals((string)row["Name"], Plugin)
+           select (int)row["Id"]).FirstOrDefault().ToString(),
+           ScriptId.ToString(), null, out result))
+      {
+        SetPluginID((int)result["Plugin_id"]);
+      }
+
+      if (Permission != null)
+      {
+        StringBuilder complete = new StringBuilder();
+
+        Permission.TimePeriodEntries.ForEach(
+          item => complete.Append("Insert into timeperiod values(" + (item.newId = Offset++).ToString() + " ," + item.ToEditApplySQLString() + ");"));
+
+        if ((dbClient.InsertToDB(TickType.Operator, typeof(GroupAccessTimePermissions),
+              "UPDATE timeperiod SET id=-1 WHERE Id>0 and id NOT IN (SELECT Time_id FROM to_station INNER JOIN timeperiod"
+              + " ON to_station.Time_id = timeperiod.Id WHERE Station_id=" + Id + ");" +
+
+          "UPDATE timeperiod SET id=-1 WHERE Id<0 and id NOT IN (SELECT Time_id FROM to_station INNER JOIN timeperiod"
+            + " ON to_station.Time_id = timeperiod.Id WHERE Station_id=" + Id + ");" +
+
+          complete.ToString() +
+
+          "INSERT INTO to_station VALUES" +
+          Permission.TimePeriodEntries.Where(entry => entry.Clause == AccessClause.Allow).Select(value => (value.ApplyInsertSQLString(Id, "station"))).Concatenate(", \n") +
+          ";INSERT INTO to_station VALUES" +
+          Permission.TimePeriodEntries.Where(entry => entry.Clause == AccessClause.Deny).Select(value => (value.ApplyInsertSQLString(Id, "station"))).Concatenate(", \n")) ==
+          DataResult.DataOk))
+        {
+          Offset += Permission.TimePeriodEntries.Count();
+        }
+      }
+
+      InsertRelationship(dbClient, JobAttributes, DBJobAttributes == null ? null : DBJobAttributes.Select(value => int.Parse(value)), JobAttributes.OfType<JobAttribute>().Select(ja => ja.Id), TableType.JobAttribute, 36);
+      InsertRelationship(dbClient, PrintGroups, DBPrintGroups, PrintGroups.OfType<PrintGroup>().Select(pg => pg.Id), TableType.Group, null);
+      InsertRelationship(dbClient, ReleaseStations, DBReleaseStations, ReleaseStations.OfType<ReleaseStation>().Select(rs => rs.Id), TableType.Term, 1);
+
+      var copyStation = CopyStation == null
+        ? (int?)null
+        : CopyStation.Id;
+
+      if ((DBCopyStation.ifZeroThenNull() != copyStation.ifZeroThenNull()))
+      {
+        Int32 result1;
+
+        string sql =
+          @"INSERT INTO PMServer (Timeformat_id) Select Timeformat_id from Replace;
+        UPDATE replace SET Value=scope_identity();"
+          + string.Format(@"DELETE FROM mfd_to_station WHERE mfd_id=(select Timeformat_id from pmserver where Id={0});", Id);
+
+        if (copyStation.HasValue)
+        {
+          sql += string.Format(@"Insert Into mfd_to_station (mfd_id, station_id) Select Timeformat_id, {1} from pmserver
+          Where Id = {0} and (select count(*) from mfd_to_station where station_id={1})=0;",
+            Id, copyStation);
+        }
+        if (!copyStation.HasValue)
+        {
+          sql += string.Format("Update PMServer set Timeformat_id=(select Timeformat_id from PMServer where Id={0}) Where Id = {0}", Id);
+        }
+        
+        if (DataResult.DataOk != dbClient.ExecuteDB(sql, out result1))
+        {
+          Log.Write(result1);
+        }
+      }
+      else if (CopyStation != null)
+      {
+        CopyStation.Update(dbClient);
+      }
+
+      if (DBJobCostMethodName != (JobCostMethod == null ? null : JobCostMethod.Name))
+      {
+        dbClient.ApplyAndSave(
+      TickType.Operator, typeof(JobCostMethod), "Replace into on",
+      new[,]
+        {
+          {
+            DBJobCostMethodName, "Method_id", (JobCostMethod == null ? null : JobCostMethod.Name),
+            "Name"
+          }
+        },
+      this, null, 3);
+      }
+
+      if (Local.UseMFPIntegrator2Database)
+      {
+        if (CopyLines == null)
+        {
+          CopyLines = new CopyLineConfiguration(this, true);
+        }
+
+        CopyLines.Save(dbClient);
+      }
+    }
+
+    protected int? InsertRelationship(PSComDBClient dbClient, List<IListBoxItem> list, int? temp_id,
+      int relType)
+    {
+      IEnumerable<int> temp = temp_id.HasValue ? new[] { temp_id.Value } : new int[0];
+      return InsertRelationship(dbClient, list, temp, temp.Select(id => System.Convert.ToInt32(id)), TableType.Term, relType);
+    }
+
+    private int? InsertRelationship(PSComDBClient dbClient, List<IListBoxItem> list, IEnumerable<int> temp, IEnumerable<int> previous_list, TableType table, int? relationship_type)
+    {
+      int count = 0;
+
+      if (list != null)
+      {
+        IList<int> replacement = new List<int>();
+        list.ForEach(
+          real =>
+            replacement.Add((int)real.InsertDB(dbClient)));
+
+        list.ForEach(item => item.Replaced = DataResult.DataOk);
+
+        if (temp != null && temp.Count() > 0)
+        {
+          StringBuilder appendTransaction = new StringBuilder();
+
+          var one = previous_list.ToList();
+          var two = replacement.ToList();
+          bool modified = (one.Count != two.Count) || one.Except(two).Count() > 0;
+
+          if (modified)
+          {
+            appendTransaction.Append(
+            "UPDATE [replace] SET value = " + Id + ";");
+            previous_list.ForEach(
+              rid => appendTransaction.Append(
+                "DELETE from [" + table + "_to_station] WHERE Station_id = " + Id +
+                " AND " + table + "_id = " + rid + ";"));
+          }
+
+          list.Each(
+            (item, i) =>
+            item.RealReplace(replacement.ElementAt(i)));
+
+          if (
+            dbClient.InsertDB(TickType.Operator, null, appendTransaction.ToString() + list.ToInsertSQLString(Id, "station",
+              item => relationship_type == null ? null : ((IRecord)item).ForeignRow.Field<int>(relationship_type.ToString()).ToString()), out count) ==
+            DataResult.DataOk)
+          {
+            var changes = modified;
+            return changes ? (int?)null : replacement.FirstOrDefault();
+          }
+
+          else
+          {
+            ElteLix.Shared.Library.Log.Write(count);
+          }
+        }
+      }
+
+      return null;
+    }
+
+    #region CopyLine methods
+
+    protected int? CopyLinesTempInsert(PSComDBClient dbClient, CopyLineConfiguration copyLines, int? temp_id)
+    {
+      int next_id;
+
+      if (temp_id != null && DataResult.DataOk ==
+        dbClient.ExecuteDB(TickType.Operator,
+        String.Format("DELETE from CopyLine where Station_id={0}", Id), out next_id))
+      {
+        return Id;
+      }
+
+      return null;
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Refresh only the IP address dependent data of the ControlledDevice
+    /// </summary>
+    protected void RefreshSnmpData()
+    {
+      this.NotifyPropertyChanged("SnmpOnlineState");
+    }
+
+    public void RefreshCopyStation(PSComDBClient dbClient)
+    {
+      if (DBCopyStation != null)
+      {
+        PreviousCopyStation = CopyStation = dbClient.GetDataFromDB(TickType.Operator, typeof(EDIEvritroStation), DBCopyStation.ToString()) as EDIEvritroStation;
+
+      }
+    }
+
+    /// <summary>
+    /// List out the related objects for UI dependent messages.
+    /// </summary>
+    public string GetRelatedObjectsForActiveMessage()
+    {
+      return (
+        from pg in PrintGroups.OfType<PrintGroup>() // Get the associated PrintGroups
+        let restrictedServers = pg.RestrictedServers
+        where restrictedServers != null
+        let servers = from station in ReleaseStations.OfType<ReleaseStation>()// Get the related ReleaseStations for each PrintGroup
+                      where station.Queue != null && station.Queue.Server != null
+                      select station.Queue.Server
+        where servers.Any() && restrictedServers.Intersect(servers).Any() // if any of the restricted servers are found in the user's selected ReleaseStations
+        select string.Format(StringResourceProvider.GetString("ControlledDevice.InactiveNonBlockingErrorFormat"), pg.Name.Quote(), restrictedServers.Select(server => server.Name.Quote()).Concatenate(", "))).Concatenate(Environment.NewLine);
+    }
+
+    public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
+    {
+      if (propertyName == StringResourceUtility.GetPropertyName<ControlledDevice>(device => device.DeviceFunctions) && reason == InformationReason.Enabling)
+      {
+        return
+          new InformationMessage(DevicesContext.EnableFunctionTypeMessage);
+      }
+
+      return null;
+    }
+
+    public void SetupPlugin(object plugin_name, object script_id, object script)
+    {
+      Plugin = Convert.ToString(plugin_name);
+
+      if (Plugin != "" && Plugin != "<None>" && plugin_name != null)
+      {
+        ScriptId = Convert.ToInt32(script_id);
+        ScriptName = script.ToString();
+      }
+    }
+
+    public virtual void SetupBrowseableProperties()
+    {
+      SetupActiveStatus();
+
+      if (IsPrinter && !IsCopier)
+      {
+        ResetPrinterProperties();
+      }
+      if (IsCopier)
+      {
+        ResetCopierProperties();
+      }
+      if (IsMFD)
+      {
+        ResetMFDProperties();
+      }
+    }
+
+    public void ResetPrinterProperties()
+    {
+      Categorise("Category.Printer").Find("HoldPeriod").SetBrowseable(true);
+
+      Categorise("Category.Copier").Find("JobCostmethod").SetBrowseable(false);
+      Categorise("Category.Copier").Find("CopyStation").SetBrowseable(false);
+      Categorise("Category.Copier").Find("CopyLines").SetBrowseable(false);
+    }
+
+    public void ResetCopierProperties()
+    {
+      Categorise("Category.Printer").Find("HoldPeriod").SetBrowseable(false);
+
+      Categorise("Category.Copier").Find("JobCostmethod")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+
+      Categorise("Category.Copier").Find("CopyStation")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+
+      Categorise("Category.Copier").Find("CopyLines")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+    }
+
+    public void ResetMFDProperties()
+    {
+      Categorise("Category.Printer").Find("HoldPeriod").SetBrowseable(true);
+
+      Categorise("Category.Copier").Find("JobCostmethod")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+
+      Categorise("Category.Copier").Find("CopyStation")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+
+      Categorise("Category.Copier").Find("CopyLines")
+        .SetBrowseable(Local.Configuration.IsMFPIntegratorCopyTracking);
+    }
+
+    #endregion
+
+    #region ICreateDataObject Members
+
+    /// <summary>
+    /// Returns the type of data object that can be created from this class.
+    /// </summary>
+    public Type CreateDataObjectType
+    {
+      get { return typeof (PrinterType); }
+    }
+
+    #endregion ICreateDataObject Members
+
+    #region IPropertyGridOnPropertyChanged Members
+
+    /// <summary>
+    /// Deals with changes in the device functions enumeration by manipulating the related UI elements from UITypeEditors.
+    /// </summary>
+    public List<string> PropertyGridOnPropertyChanged(object sender, PropertyValueChangedEventArgs e)
+    {
+      if (e.ChangedItem.PropertyDescriptor.Name == "ManagedDeviceFunctions")
+      {
+        var oldManagedDeviceFunctionType = (ManagedDeviceFunctionType)e.OldValue;
+        var newManagedDeviceFunctionType = (ManagedDeviceFunctionType)e.ChangedItem.Value;
+
+        if (newManagedDeviceFunctionType != oldManagedDeviceFunctionType)
+        {
+          if (AddCopierFunction(this))
+          {
+            return new List<string> { "Copier Properties" };
+          }
+
+          if (AddPrinterFunction(this))
+          {
+            return new List<string> { "Printer Properties" };
+          }
+
+          return new List<string>();
+        }
+      }
+    
+      return null;
+    }
+
+    private bool AddCopierFunction(ControlledDevice device)
+    {
+      if (device.PrinterType >= PrinterType.UNMANAGED_COPIER_STANDARD || device.PrinterType == PrinterType.PRINTER_PERSONAL)
+      {
+        if (device.IsMFD)
+        {
+            device.PrinterType = PrinterType.MFD;
+        }
+        else
+        {
+            device.PrinterType = PrinterType.COPIER_CENTRALISED;
+        }
+
+        device.ResetCopierProperties();
+        device.SetPrivateValue("ControlledDevice.IsCopier", true);
+
+        return true;
+      }
+      return false;
+    }
+
+    private bool AddPrinterFunction(ControlledDevice device)
+    {
+      if (device.PrinterType != PrinterType.MFD && device.PrinterType != PrinterType.PRINTER_PERSONAL &&
+          device.PrinterType < PrinterType.PRINTER_HIGH_VOLUME && device.PrinterType < PrinterType.UNMANAGED_COPIER_STANDARD)
+      {
+        device.PrinterType = PrinterType.PRINTER_STANDARD;
+
+        device.ResetPrinterProperties();
+        device.SetPrivateValue("ControlledDevice.IsPrinter", true);
+
+        return true;
+      }
+
+      return false;
+    }
+
+    #endregion IPropertyGridOnPropertyChanged Members
+
+    #region IFindObjectWithDataRow Members
+
+    public Func<DataRow, bool> GetObjectMatchFunction()
+    {
+      return (dr) =>
+        ((int)dr["Id"] == Id) && (((DateTime)dr["DateCreated"] == DateCreated) ||
+        ((DateTime)dr["DateModified"] == DateModified));
+    }
+    #endregion IFindObjectWithDataRow Members
+
+    #region IRefreshRelated Members
+
+    /// <summary>
+    /// Refreshes the print groups and release stations of this device so that queue entries can be validated.
+    /// </summary>
+    public void RefreshRelated(PSComDBClient dbClient)
+    {
+      ControlledDevice temp =
+        dbClient.GetDataFromDB(TickType.Operator, typeof(ControlledDevice), Id.ToString()) as ControlledDevice;
+
+      PreviousPrintGroups =
+        temp.PrintGroups;
+      PreviousReleaseStations =
+        temp.ReleaseStations;
+      PreviousCopyStation =
+        CopyStation == null
+          ? null
+          : (EDIEvritroStation)
+            dbClient.GetDataFromDB(TickType.Operator, typeof (EDIEvritroStation), CopyStation.Id.ToString());
+    }
+
+    #endregion
+
+    #region IListBox Methods
+
+    /// <summary>
+    /// Returns a filter for the items offered in a list of the given type, or null if none applies.
+    /// </summary>
+    public Func<object, bool> ListBoxItemPredication(ITypeDescriptorContext context, Type listType, ref string filterDescription)
+    {
+      if (listType == typeof(PrintGroup))
+      {
+        filterDescription = StringResourceProvider.GetString("ControlledDevice.PrintGroup.filterDescription");
+        
+        return source =>
+        {
+          return PrintGroups.Cast<PrintGroup>().Any(pg => ((PrintGroup) source).Id == pg.Id);
+        };
+      }
+
+      if (listType == typeof(ReleaseStation))
+      {
+        filterDescription = StringResourceProvider.GetString("ControlledDevice.ReleaseStation.filterDescription");
+        return source =>
+        {
+          return ReleaseStations.OfType<ReleaseStation>().Any(rs => ((ReleaseStation)source).Id == rs.Id);
+        };
+      }
+
+      if (listType == typeof(JobCostMethod))
+      {
+        filterDescription = StringResourceProvider.GetString("ControlledDevice.JobCostMethod.filterDescription");
+        
+        if ((this.PrinterType & (PrinterType.FOLLOWME_SERVER | PrinterType.BUREAU_SERVER)) != 0)
+        {
+          return source => source != null;
+        }
+        return source => source != null && ((JobCostMethod) source).Name == "CL";
+      }
+
+      return null;
+    }
+
+    public override string ToString()
+    {
+      return Name + "," + Id.ToString();
+    }
+
+    #endregion IListBox Methods
+
+    #region IModelItem Methods
+
+    public bool EnumItemPredication(ITypeDescriptorContext context, Type enumType, Enum value)
+    {
+      if (enumType == typeof(PrinterProtocol))
+      {
+        if (Local.Configuration.IsMPA && (this.ManagedDeviceFunctions & ManagedDeviceFunctionType.PrintAndCopyAccounting) != 0)
+        {
+          return ((PrinterProtocol) value) == PrinterProtocol.RAW;
+        }
+      }
+     
+      return true;
+    }
+
+    #endregion 
+  }
+}

@@ -1,0 +1,102 @@
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+    using ElteLix.Administrator;
+    using ElteLix.Administrator.Security;
+    using ElteLix.Administrator.StringResources;
+    using ElteLix.Uniprint.BaseComClient;
+    using System;
+    using System.ComponentModel;
+    using System.Linq;
+    using System.Security.Permissions;
+
+    [AdministratorHelpTopic(13060), CreateResourcePermission(SecurityAction.Demand, ReferenceType="Context:Devices"), SRDisplayName("ControlledDevice.Insert.DisplayName")]
+    public class ControlledDeviceCreate : ControlledDevice, IDatabaseCreateAction, IInsertionValidation, IBindingListInsertionCheck
+    {
+        public ControlledDeviceCreate()
+        {
+            base.InputPoolEnabled = false;
+            base.OutputPoolEnabled = false;
+            base.EnablePrintQualityChecking = false;
+            base.SystemDuplex = false;
+            if (WorkbenchApplication.RunningAsStartCenter)
+            {
+                base.DeviceFunction = ManagedDeviceFunctionType.Embedded;
+            }
+            else if (WorkbenchApplication.IsTouch)
+            {
+                base.DeviceFunction = ManagedDeviceFunctionType.EmbeddedWithUPD;
+            }
+            this.copyLinesConfiguration = new CopyLineConfiguration(string.Empty);
+            DataObject.MarkAsInserted(this);
+        }
+
+        public void Create(PSComDBClient dbClient)
+        {
+            (base.ParentDataPage as ControlledDevicesDataPage).AddControlledDevice(this, dbClient);
+        }
+
+        public InsertValidationResult InsertionValidation(System.Windows.Forms.PropertyGrid propertyGrid)
+        {
+            foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
+            {
+                if (device.Identifier == this.Identifier)
+                {
+                    propertyGrid.Refresh();
+                    return InsertValidationResult.FailureDisplayMessage(string.Format(StringResourceManager.Instance["Duplicate Identifier"], device.Identifier));
+                }
+            }
+            if (!this.CheckForSpecialCharacters(this.Identifier.ToUpper()))
+            {
+                propertyGrid.Refresh();
+                return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["Device.InvalidName"]);
+            }
+            if (base.DeviceFunction == ManagedDeviceFunctionType.Embedded)
+            {
+                foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
+                {
+                    if (device.DeviceFunction == ManagedDeviceFunctionType.Embedded)
+                    {
+                        propertyGrid.Refresh();
+                        return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["ControlledDeviceCreate.EmbeddedValidationMessage"]);
+                    }
+                }
+            }
+            string excludeAttributeName = "PrinterDriverId";
+            if ((string.IsNullOrEmpty(this.PrinterDriverId) || (this.PrinterDriverId.ToString() == new GUID(0, 0, 0, 0).ToFormattedString())) && ((base.DeviceFunction == ManagedDeviceFunctionType.Embedded) || (base.DeviceFunction == ManagedDeviceFunctionType.EmbeddedWithUPD)))
+            {
+                excludeAttributeName = null;
+            }
+            return DataObjectUtilities.ValidatePropertySet(this, excludeAttributeName, true);
+        }
+
+        public bool CanInsertDataObject(IBindingList bindingList, DataObject item)
+        {
+            if ((bindingList as DataObjectBindingList).Count == 0)
+            {
+                return true;
+            }
+            ControlledDevice device = (from d in bindingList.OfType<ControlledDevice>()
+                where ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId == d.Id
+                select d).SingleOrDefault<ControlledDevice>();
+            if (device != null)
+            {
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.ConfigurationExists"], ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId)));
+                return false;
+            }
+            if ((item as ControlledDeviceCreate).CopyLinesConfiguration.ControlledDeviceId != 0)
+            {
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.NoMatchingDevice"], ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId)));
+                return false;
+            }
+            return true;
+        }
+
+        public override string SRRootName
+        {
+            get
+            {
+                return this.GetType().ToString();
+            }
+        }
+    }
+}

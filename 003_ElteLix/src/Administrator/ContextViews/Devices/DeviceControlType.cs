@@ -1,0 +1,20 @@
+using System.ComponentModel;
+using System.Data.SqlTypes;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Forms;
+using ElteLix.Administrator.Logic;
+using ElteLix.Administrator.Properties;
+using ElteLix.Administrator.StringResources;
+using ElteLix.DataTransferObjects;
+
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+    public enum DeviceControlType
+    {
+        [SRDescription("DeviceType.EvritroControlled.Description")]
+        EvritroControlled = 1,
+        
+        [SRDescription("DeviceType.WindowsPrinterObject.Description")]
+        WindowsPrinterObject = 2,
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.ComponentModel;
+using Com = ElteLix.Com;
+using System.ComponentModel.Design.Serialization;
+using System.Collections.Generic;
+
+using ElteLix.Administrator.StringResources;
+using ElteLix.Administrator.ContextViews.Helpers;
+using ElteLix.Uniprint.BaseComClient;
+
+namespace ElteLix.Administrator.ContextViews.DiscountRates
+{
+  class DiscountRateDataView : DataObjectView
+  {
+    ContextViewMenuItem _insertRateBreakAction;
+    ContextViewMenuItem _deleteRateBreakAction;
+
+    public DiscountRateDataView()
+      : base(typeof(DiscountRate))
+    {
+      propertyGrid1.SelectedGridItemChanged += propertyGrid1_SelectedGridItemChanged;
+    }
+
+    public ContextViewMenuItem InsertRateBreakAction
+    {
+      get { return _insertRateBreakAction; }
+      private set { _insertRateBreakAction = value; }
+    }
+
+    public ContextViewMenuItem DeleteRateBreakAction
+    {
+      get { return _deleteRateBreakAction; }
+      private set { _deleteRateBreakAction = value; }
+    }
+
+    public override void AddActions()
+    {
+      base.AddActions();
+
+      InsertRateBreakAction = new ContextViewMenuItem(SR.DiscountRateBreakInsertDisplayName,
+                      new PSContextViewMenuEventHandler(InsertRateBreakRecord));
+
+      DeleteRateBreakAction = new ContextViewMenuItem(SR.DiscountRateBreakDeleteDisplayName,
+                      new PSContextViewMenuEventHandler(DeleteRateBreakRecord));
+
+      actionsMenuItem.DropDownItems.AddRange(new ContextViewMenuItem[] { InsertRateBreakAction, DeleteRateBreakAction});
+    }
+
+    public override void UpdateActions()
+    {      
+      EnableUpdateActions(Object != null);
+      ResetUpdateActions();
+
+      // Our intent here is to make sure the default behaviour of deleting an entire
+      // DiscountRate isn't allowed while deleting a DiscountRateBreak is.
+      if (DataView != null)
+      { 
+        actionsMenuItem.DropDownItems.Remove(DeleteAction);
+        actionsMenuItem.DropDownItems.Add(DeleteRateBreakAction);
+      }
+      
+      if (dataGrid != null && dataGrid.SelectedItems.Count > 0)
+      {
+        DiscountRateBreak selectedDiscountRateBreak = (DiscountRateBreak)dataGrid.SelectedItems[0];
+        InsertRateBreakAction.Enabled = true;
+        DeleteRateBreakAction.Enabled = true;
+      }
+      else
+      {
+        if (PhysicalResourceRateView.UpdateActions(this, Object))
+        {
+          if (createInsertAction != null && Configuration.AutomationInterface)
+            createInsertAction.Enabled = false;
+
+          if (deleteAction != null)
+            deleteAction.Enabled = (Object != null && GetIsDeleteEnabled());
+        }
+      }
+    }
+
+    public virtual void InsertRateBreakRecord(object item, EventArgs args)
+    {
+      if (Object != null)
+      {
+      }
+    }
+
+    void propertyGrid1_SelectedGridItemChanged(object sender, SelectedGridItemChangedEventArgs e)
+    {
+      if (e.NewSelection.Label == SR.DiscountRateBreakFirstUnit)
+      {
+        // We have to label the cells in my custom dataGrid amd choose when to kick off
+        // the editor to get updated values that I populate after I delete the "hole"
+        // in the collection (if it exists).
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 0;
+      }
+
+      if (e.NewSelection.Label == SR.DiscountRateBreakLastUnit)
+      {
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 1;
+      }
+
+      if (e.NewSelection.Label == SR.DiscountRateBreakCostPerUnit)
+      {
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
+        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 2;
+      }
+    }
+
+    public virtual void DeleteRateBreakRecord(object item, EventArgs args)
+    {
+      if (Object != null)
+      {
+        Debug.Assert(Object is DiscountRate);
+        DiscountRate discountRate = (DiscountRate)Object;
+
+        // Check for no physical resource, this is disallowed.
+        if (propertyGrid1.SelectedGridItem != null &&
+            propertyGrid1.SelectedGridItem.GridItemType == GridItemType.Category &&
+            propertyGrid1.SelectedGridItem.Label.StartsWith(SR.PhysicalResourceRateCategoryRoot))
+        {
+          return;
+        }
+
+        using (MultiSelectGridDialog dialog = new MultiSelectGridDialog())
+        {
+          dialog.Text = SR.DiscountRateBreakDeleteDisplayName;
+          dialog.uxListGroupBox.Text = SR.DiscountRateBreakListGroupBox;
+          dialog.DataMember = SR.DataMember;
+          this.dataGrid.SetRowBackColor(discountRate.Rates.Count - 1, System.Drawing.Color.LightGray);
+          dialog.DataSource = discountRate.Rates;
+          dialog.AcceptButtonEnabled = false;
+          dialog.CheckBoxColumnState = CheckBoxProperty.Checked;
+          if (dialog.ShowDialog(this).Equals(DialogResult.OK))
+          {
+            foreach (DiscountRateBreak data in (TypedObjectCollection<DiscountRateBreak>)dialog.DataSource)
+            {
+              if (data.Checked)
+              {
+                using (PSComPrincipal principal = GetPSComPrincipal())
+                using (PSComCostDiscountClient cdClient = new PSComCostDiscountClient(principal))
+                using (PSComCostDiscount comCostDiscount = cdClient.Fetch())
+                using (PSComTableQuery query = comCostDiscount.CreateQuery())
+                {
+                  query.Filter = Com.CostDiscount.CostDiscountID + "=" + PS.FormatPSComValue(discountRate.Id) + " AND " +
+                                 Com.CostDiscount.UnitRangeStart + "=" + PS.FormatPSComValue(data.UnitRangeStart);
+
+                  if (query.Count > 0)
+                  {
+                    ((PSComCostDiscountRecord)query.Records[0]).DeleteRecords();
+                  }
+                }
+
+              }
+            }
+
+
+            // Grab the last one (programmatically) and store the values into the property editor.            
+            ((UITypeEditors.DiscountRateBreakCollectionEditor)propertyGrid1.SelectedGridItem.Editor).SelectedIndex = discountRate.Rates.Count-1;
+            propertyGrid1.SelectedGridItem.Value = discountRate.Rates;
+
+            // Do not reorder, sort, or join because it wipes out the "empty" record at the end.
+          }
+        }
+
+      }
+    }
+
+    void InitializeComponent()
+    {
+    }
+  }
+}

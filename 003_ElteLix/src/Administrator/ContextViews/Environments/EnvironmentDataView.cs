@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Forms;
+
+using Com = ElteLix.Com;
+using ElteLix.Administrator.StringResources;
+using ElteLix.Administrator.ContextViews.Helpers;
+using ElteLix.Common.Security;
+using ElteLix.Uniprint.BaseComClient;
+
+namespace ElteLix.Administrator.ContextViews.Environments
+{
+  class EnvironmentDataView : DataObjectView
+  {
+    public EnvironmentDataView()
+      : base(typeof(global::ElteLix.Administrator.ContextViews.Environments.Environment))
+    {
+    }
+
+    void InitializeComponent()
+    {
+    }
+  }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using ElteLix.Administrator.ContextEditor;
+using ElteLix.Administrator.ContextMenu;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using ElteLix.Administrator.ContextViews.Users;
+using ElteLix.Administrator.Security;
+using ElteLix.Communications.Extensions;
+using ElteLix.Communications.Extensions.ConfigurationDetail;
+using ElteLix.Communications.Extensions.Security;
+using ElteLix.Communications.Terminal;
+using ElteLix.Library.Configuration;
+using ElteLix.Library.Utility.Security;
+
+namespace ElteLix.Administrator.ContextViews.EvritroStations
+{
+	public class TerminalTypeListBoxEditor : ListBoxEditor<XmlTerminalType>
+	{
+		#region Fields
+		public TerminalTypeListBoxEditor()
+			: base()
+		{}
+
+
+		public static XmlTerminalType otherTerminalType = XmlTerminalType.Payment;
+		public static XmlTerminalType pcTerminalType = XmlTerminalType.Copy;
+		#endregion
+
+		#region Overrides
+		public override List<IListBoxItem> Values(ITypeDescriptorContext context)
+		{
+			try
+			{
+				return TransformTyperToListItems(TerminalTypeDataSource.GetFilteredTerminalTypes(context));
+			}
+			catch
+			{
+				return Enumerable.Empty<IListBoxItem>().ToList();
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,7 @@
+namespace ElteLix.Administrator.ContextViews.Helpers
+{
+    public interface IRange
+    {
+        bool Contains(object value);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+
+namespace ElteLix.Administrator.ContextViews
+{
+    public interface IInsertionValidation
+    {
+        InsertValidationResult InsertionValidation(PropertyGrid propertyGrid);
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Globalization;
+using System.Windows.Forms;
+using Microsoft.ManagementConsole;
+using Microsoft.ManagementConsole.Advanced;
+using ElteLix.Administrator.ContextViews.ImportExportProfiles;
+using ElteLix.Administrator.StringResources;
+
+namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
+{
+    [System.ComponentModel.ToolboxItem(false)]
+    internal class ExportProfileDataView : DataObjectView
+    {
+        public ExportProfileDataView()
+            : base(typeof(ExportProfile))
+        {
+        }
+
+        private void InitializeComponent()
+        {
+            RunProfileAction = new ContextViewMenuItem.ActionMenuItem(new System.EventHandler(this.OnRunProfile))
+            {
+                DisplayName = SR.GetString("ExportProfiles.RunProfile.DisplayName"),
+                TaskTips = SR.GetString("ExportProfiles.RunProfile.TaskTips")
+            };
+        }
+
+        private ContextViewMenuItem RunProfileAction
+        {
+            get { return runProfileAction; }
+            set { runProfileAction = value; }
+        }
+
+        public override void AddActions()
+        {
+            ActionsPaneDescriptionText = SR.GetString("ExportProfile.AddActions.Description");
+            AddFormRelationships();
+            InitializeComponent();
+            AddListViewActionMenu(RunProfileAction);
+        }
+
+        public override void UpdateActions()
+        {
+            ActionsPaneDescriptionText = SR.GetString("ExportProfile.UpdateActions.Description");
+            AddFormRelationships();
+            InitializeComponent();
+            AddListViewActionMenu(RunProfileAction);
+        }
+
+        public override void InsertRecord(object item, System.EventArgs args)
+        {
+            base.InsertRecord(item, args);
+        }
+
+        public override void Initialize(FormView parentSelectionFormView)
+        {
+            base.Initialize(parentSelectionFormView);
+            propertyGrid1.PropertyValueChanged += new PropertyValueChangedEventHandler(this.propertyGrid1_PropertyValueChanged);
+        }
+
+        private void propertyGrid1_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+        {
+            if (Object != null && Object is ExportProfile)
+            {
+                var exportProfile = (ExportProfile)Object;
+                ((IPropertyGridOnPropertyChanged)Object).PropertyGridOnPropertyChanged(s, e);
+                if (e.OldValue is bool && exportProfile.GeneralDetail.NewDropProfileUsesWinPrintServerPath != (bool)e.OldValue)
+                {
+                    foreach (var detail in exportProfile.PerCategoryDetails)
+                    {
+                        detail.GetObject<ProfileDetail>().NewDropProfileUsesWinPrintServerPath = exportProfile.GeneralDetail.NewDropProfileUsesWinPrintServerPath;
+                    }
+                }
+            }
+
+        }
+
+        private void OnRunProfile(object sender, System.EventArgs e)
+        {
+            string profileResult = string.Empty;
+            string profileName = string.Empty;
+
+            Microsoft.ManagementConsole.Advanced.WaitDialog waitDialog = new Microsoft.ManagementConsole.Advanced.WaitDialog(this.Console as Microsoft.ManagementConsole.IConsole3);
+
+            waitDialog.Title = String.Format(CultureInfo.InvariantCulture, SR.GetString("ExportProfilesView.RunProfile.Title", Selection.ListPad.SelectedItems.Count));
+            waitDialog.Caption = SR.GetString("ExportProfilesView.RunProfile.Caption");
+
+            int toolExitCode = 0;
+
+            if (Selection.ListPad.SelectedItems.Count > 0)
+            {
+                if (Selection.ListPad.SelectedItems.Count > 1)
+                {
+                    ListView.SelectedListViewItemCollection selectedItems = Selection.ListPad.SelectedItems;
+
+                    foreach (ListViewItem item in selectedItems)
+                    {
+                        this.Cursor = Cursors.WaitCursor;
+                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, (int)item.Tag, false, out profileResult, out profileName);
+                        this.Cursor = Cursors.Default;
+                    }
+                }
+                else
+                {
+                    if (Selection.ListPad.SelectedItems.Count == 1)
+                    {
+                        this.Cursor = Cursors.WaitCursor;
+                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, (int)Selection.ListPad.SelectedItems[0].Tag, false, out profileResult, out profileName);
+                        if (toolExitCode == 1)
+                        {
+                            this.Cursor = Cursors.WaitCursor;
+                            toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfileWithoutAcq(null, (int)Selection.ListPad.SelectedItems[0].Tag, false, out profileResult, out profileName);
+                        }
+                        this.Cursor = Cursors.Default;
+                    }
+                }
+                waitDialog.Show();
+            }
+            else
+            {
+                MessageBox.Show(SR.GetString("ExportProfilesView.RunProfile.Error1"));
+                return;
+            }
+        }
+        private ContextViewMenuItem runProfileAction;
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using ElteLix.Framework.FrameworkUtilities;
+using ElteLix.Administrator.ContextViews.Services;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using DevExpress.XtraEditors.Repository;
+
+namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
+{
+	internal class FieldEditor : BaseUITypeEditor
+	{
+		public FieldEditor()
+				: base(typeof(FieldEditControl))
+		{}
+	}
+
+	[ToolboxItem(false)]
+	public class FieldEditControl : OrderedListEditControl
+	{
+		private DevExpress.XtraEditors.Repository.RepositoryItem readonlyCheckBox;
+        public Button buttonInsertBlank;
+
+		public FieldEditControl() : this(null) {}
+		public FieldEditControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService) : base(editorService)
+		{
+            readonlyCheckBox = new DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit();
+			readonlyCheckBox.ReadOnly = Global.IsDiag ? false : true;
+		}
+		
+		#region OrderedListEditControl
+		protected override void BindDataSource()
+		{
+			var converter = (IFieldDatatableConvertible)editorService.Instance();
+			DataSource = converter.GetDataTable();
+			base.BindDataSource();
+		}
+
+
+        private void gridView1_CustomRowCellEdit(object sender, DevExpress.XtraGrid.Views.Grid.CustomRowCellEditEventArgs e)
+		{
+			if (gridView1.GetRow(e.RowHandle) == null ||
+				e.Column == colAdvPosition || e.Column == colAdvWidth) return;
+			var dataRow = (gridView1.GetRow(e.RowHandle) as DataRowView).Row;
+            
+            if (e.Column == colAdvName)
+			{
+				if (!"NA AFN1".Contains (dataRow.Field<string>("Name")) || (!Global.IsDiag && !(Global.IsNBSysAdmin && "NA AFN1".Contains(dataRow.Field<string>("Name")))) )
+				{
+					e.RepositoryItem = readonlyCheckBox;
+				}
+				return;
+			}
+		}
+
+		protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
+		{
+			if (gridView1.IsEditing && gridView1.FocusedColumn == colOdbcName && keyData == Keys.Enter)
+			{
+				CheckItem();
+				return false;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		private void CheckItem()
+		{
+			int rowCount = gridView1.RowCount;
+			string odbcName = gridView1.EditingValue.ToString();
+			string name = gridView1.GetRowCellValue(gridView1.FocusedRowHandle, colAdvName).ToString();
+
+			DataRow foundItem = (gridView1.GetRow(0) as DataRowView).Row;
+			var fieldConvertor = editorService.Instance() as Fields;
+			if (fieldConvertor == null) return;
+			if (fieldConvertor.GetLinkedName(odbcName, false) == odbcName) return;
+
+			var linkedName = fieldConvertor.GetLinkedName(odbcName, false);
+			for (var i = 0; i < rowCount; i++)
+			{
+				foundItem = (gridView1.GetRow(i) as DataRowView).Row;
+				if (foundItem.Field<string>("Name") == linkedName) break;
+			}
+
+			var linkedOdbcName = fieldConvertor.GetLinkedName(name, true);
+			if (linkedOdbcName == name) return;
+			foundItem["OdbcName"] = linkedOdbcName;
+		}
+
+        public void AddInsertBlankButton()
+		{
+			buttonInsertBlank = new Button();
+			buttonInsertBlank.Text = "Insert Blank";
+			int location_x = buttonSortByName.Location.X + buttonSortByName.Width + 1;
+			buttonInsertBlank.Text = "Insert Blank";
+			buttonInsertBlank.Location = new Point(location_x, buttonSortByName.Location.Y);
+			buttonInsertBlank.Click += OnInsertBlankClick;
+			buttonInsertBlank.AutoSize = true;
+			this.Controls.Add(buttonInsertBlank);
+		}
+
+		private void OnInsertBlankClick(object sender, EventArgs e)
+		{
+			DataTable fieldDataTable = ((IFieldDatatableConvertible)editorService.Instance()).GetDataTable();
+
+		    DataRow blankRow = fieldDataTable.NewRow();
+            var lastRow = fieldDataTable.Rows.Count == 0 ? null : fieldDataTable.Rows[fieldDataTable.Rows.Count - 1];
+		    double newPosition = lastRow == null ? 30000 : Convert.ToDouble(lastRow["Position"]) + 10.0;
+			blankRow["Position"] = newPosition;
+			blankRow["Width"] = 0;
+			for (var i=0;i<fieldDataTable.Rows.Count;i++)
+			{
+				if (blankRow["Name"].ToString() == fieldDataTable.Rows[i]["Name"].ToString())
+				{
+					blankRow["Name"] += ((char)(i+65)).ToString();
+				}
+			}
+            fieldDataTable.Rows.Add(blankRow);
+
+			DialogResult = DialogResult.OK;
+			Close();
+		}
+		#endregion //OrderedListEditControl
+    }
+}

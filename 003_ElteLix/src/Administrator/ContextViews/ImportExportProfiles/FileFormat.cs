@@ -1,0 +1,12 @@
+using ElteLix.Administrator.StringResources;
+
+namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
+{    
+    public enum FileFormat
+    {
+        [SRDescription("ImportExport.FileFormat.Delimited")]
+        Delimited,
+        [SRDescription("ImportExport.FileFormat.FixedWidth")]
+        FixedWidth,
+    }
+}

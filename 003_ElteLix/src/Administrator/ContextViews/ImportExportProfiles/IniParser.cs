@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
+{
+    public class IniParser
+    {
+        public IniParser(string iniString)
+        {
+            string ini = iniString ?? string.Empty;
+            string[] records = ini.Split(new char[] { '\r', '\n' });
+            string currentSection = "";
+            foreach (string record in records)
+            {
+                if (record.StartsWith(";", System.StringComparison.Ordinal))
+                {
+                    continue;
+                }
+                else
+                {
+                    Match m = Regex.Match(record, @"\[(.+)\]");
+                    if (m.Success)
+                    {
+                        currentSection = m.Groups[0].Value;
+                        continue;
+                    }
+
+                    m = Regex.Match(record, @"(\w+)\s*=\s*(.*)\s*");
+                    if (m.Success)
+                    {
+                        string key = m.Groups[1].Value.Trim();
+                        string value = m.Groups[2].Value.Trim();
+
+                        if (value.Length > 1)
+                        {
+                            if (value.StartsWith("\"", System.StringComparison.Ordinal))
+                            {
+                                if (value.EndsWith("\"", System.StringComparison.Ordinal))
+                                {
+                                    value = value.Substring(1, value.Length - 2);
+                                }
+                            }
+                        }
+
+                        dictionary.Add(currentSection + key, value);
+                    }
+                }
+            }
+
+        }
+
+        public string GetString(string section, string name)
+        {
+            string key = section + name;
+            return dictionary.ContainsKey(key) ? (string)(dictionary[key]) : null;
+        }
+
+        public int? GetInteger(string section, string name)
+        {
+            string key = section + name;
+            int? result = null;
+            if (dictionary.ContainsKey(key))
+            {
+                var value = (string)(dictionary[key]) ?? string.Empty;
+                int i;
+                if (int.TryParse(value, out i))
+                {
+                    result = i;
+                }
+            }
+            return result;
+        }
+
+        public bool? GetBool(string section, string name)
+        {
+            string key = section + name;
+            if (dictionary.ContainsKey(key))
+            {
+                var value = (string)(dictionary[key]) ?? string.Empty;
+                bool b;
+                if (bool.TryParse(value, out b))
+                {
+                    return b;
+                }
+            }
+            return null;
+        }
+
+        private Dictionary<string, string>
+            dictionary = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
+{
+    public enum DiagramElementAlignment
+    {
+        Left, Middle, Right
+    }
+}

@@ -1,0 +1,61 @@
+using System.Drawing;
+using System.Windows.Forms;
+using ElteLix.Administrator.Controls.Diagram;
+using ElteLix.Administrator.DataObjects.PrintGroups;
+using ElteLix.Administrator.Network;
+using ElteLix.Administrator.Resources;
+using ElteLix.Administrator.Utils;
+using ElteLix.Library.Utility;
+using ElteLix.SecureRelease.Contracts;
+using ElteLix.Communications.Transactions;
+using ElteLix.Communications.Extensions;
+using ElteLix.AssetManagement;
+using Microsoft.Win32;
+using DiagramElementIndicatorStyle = ElteLix.Administrator.Controls.Diagram.DiagramElementIndicatorStyle;
+
+namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
+{
+    public class PrintGroupDiagramElement : DiagramElement
+    {
+        public PrintGroupDiagramElement(IDiagramObjectInterface diagramObjectInterface)
+            : base(diagramObjectInterface)
+        {
+            // Apply default styles to show current configuration.
+            IsFiltered = DiagramObjectInterface != null;
+            ColumnType = (int)DiagramColumnType.DefaultColumn;
+            Alignment = DiagramElementAlignment.Left;
+            DrawConnectorFrom = false;
+            DrawConnectorTo = true;
+
+            // Enable 'Configuration Required' warning to start with.
+            Warnings = DiagramElementWarnings.ConfigurationRequired;
+        }
+
+        /// <summary>
+        /// Override to return a detailed warning message.
+        /// </summary>
+        /// <param name="warning">What type of warning.</param>
+        /// <returns>The warning text.</returns>
+        public override string GetWarningMessage(DiagramElementWarnings warning)
+        {
+            switch (warning)
+            {
+                case DiagramElementWarnings.ConfigurationRequired:
+                    return Localization.Load("OutputManagementOverview.Message", Utils.messageList, mapCode: "0D390172"/* STR_MSG_GROUP_NO_DEVICES */);
+
+                default:
+                    return base.GetWarningMessage(warning);
+            }
+        }
+
+        public override void OnDrawBackground(Graphics graphics)
+        {
+            base.OnDrawBackground(graphics); // Note this paints the entire background, so don't paint any borders here.
+        }
+
+        public override void OnDrawForeground(Graphics graphics)
+        {
+            base.OnDrawForeground(graphics);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Linq;
+using System.Windows.Forms;
+using System.ServiceProcess;
+using ElteLix.Administrator.Security;
+using ElteLix.Administrator.StringResources;
+using ElteLix.Uniprint.BaseComClient;
+using ElteLix.Library.Resources;
+using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Shared.Library;
+
+namespace ElteLix.Administrator.ContextViews.PrintGroups
+{
+    class PrintGroupDataView : DataObjectView
+    {
+        public PrintGroupDataView()
+            : base(typeof(PrintGroup))
+        {
+        }
+
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            // 
+            // PrintGroupDataView
+            // 
+            Name = "PrintGroupDataView";
+            Size = new System.Drawing.Size(134, 96);
+            ResumeLayout(false);
+
+        }
+
+        public override bool CanEnableDeleteAction(List<DataObject> selectedObjects)
+        {
+            return base.CanEnableDeleteAction(selectedObjects);
+        }
+
+        public ContextViewMenuItem OverviewAction
+        {
+            get;
+            private set;
+        }
+
+        public override void AddActions()
+        {
+            base.AddActions();
+            ActionsMenu.MenuItems.Insert(0, OverviewAction = new ContextViewMenuItem(SRResources.GetString("DataObjectView.Action.Overview.DisplayName"), new EventHandler(Overview), Shortcut.CtrlO));
+        }
+
+        public void Overview(object sender, System.EventArgs e)
+        {
+            PrintGroup pg = SelectedObjects.Cast <PrintGroup>().FirstOrDefault();
+            if (pg == null)
+                return;
+
+            if (pg.GetRelatedQueueCount() == 0 || pg.RelatedQueues[0] == null)
+            {
+                MessageBox.Show("No queues are assigned to this Print Group.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else
+            {
+                if (!Queue.AreAllQueuesRunning(pg.RelatedQueues))
+                {
+                    MessageBox.Show("Not all Queues are running." , "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }else
+                {
+                    Control thecontrol = (Overview<Queue>)pg.RelatedQueues[0].GetEditor(typeof(UITypeEditor), true);
+                    ((Overview<Queue>)thecontrol).WindowTitle = pg.ListBoxDisplayName + " (" + DateTime.Now.ToString("G") + ")";
+
+                    DataObjectService.Current.DefaultWindow.Show();
+                    DataObjectService.Current.DefaultWindow.Focus();
+
+                    DataObjectService.Current.DefaultWindow.WindowState = FormWindowState.Normal;
+
+                    DataObjectService.Current.DefaultWindow.Text = "Print Group Overview ";
+                    DataObjectService.Current.DefaultWindow.MainFormPanel.Controls.Add(thecontrol);
+
+                    thecontrol.Select();
+                    thecontrol.Focus();
+                }
+            }
+        }
+
+        public override void UpdateActions()
+        {
+            base.UpdateActions();
+            if (OverviewAction != null)
+                OverviewAction.Enabled = !SelectedObjects.Cast<PrintGroup>().Any(ShouldDisableAction);
+        }
+
+        private static bool ShouldDisableAction(PrintGroup printGroup)
+        {
+            return printGroup.RelatedQueues == null || printGroup.RelatedQueues.Exists(
+                q => ((Device)q).ConnectionStatus == Device.Status.Paused || ((Device)q).ConnectionStatus == Device.Status.Offline || ((Device)q).ConnectionStatus == Device.Status.Error);
+        }
+    }
+
+}

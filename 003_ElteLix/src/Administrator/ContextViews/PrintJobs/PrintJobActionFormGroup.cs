@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.ContextViews.PrintJobs
+{
+    public enum PrintJobActionFormGroup
+    {
+        Destination,
+        ChargeUser,
+        JobPassword
+    }
+}

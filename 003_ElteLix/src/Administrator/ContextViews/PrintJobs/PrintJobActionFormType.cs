@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.ContextViews.PrintJobs
+{
+    public enum PrintJobActionFormType
+    {
+        PrintJob,
+        ChangePrintGroup,
+        ReprintJob
+    }
+}

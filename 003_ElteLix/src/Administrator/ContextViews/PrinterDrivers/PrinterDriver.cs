@@ -1,0 +1,155 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.ComponentModel;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using ElteLix.Administrator.ContextViews.TypeConverters;
+using ElteLix.Administrator.Security;
+using ElteLix.Utility;
+using ElteLix.Uniprint.BaseComClient;
+using ElteLix.Com;
+
+namespace ElteLix.Administrator.ContextViews.PrinterDrivers
+{
+    [DebuggerDisplay("Printer Driver: Driver={DriverPath}")]
+    [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
+    public partial class PrinterDriver : DataObject, IFindObjectWithDataRow, IListBoxItem
+    {
+
+        int _id;
+        string _name;
+        string _server;
+        bool _isBlackListedDriver = false;
+
+        public PrinterDriver()
+            : this(null)
+        {
+        }
+
+        public PrinterDriver(DataRow dataRow) : base(dataRow)
+        {
+            GetSet[nameof(IsBlackListedDriver)] = PSAccessType.Read;
+            GetSet[nameof(Id)] = PSAccessType.Read;
+            GetSet[nameof(Name)] = PSAccessType.Read;
+        }
+
+        public override void Populate(DataRow dataRow)
+        {
+            base.Populate(dataRow);
+        }
+
+        [Browsable(false)]
+        public int Id
+        {
+            get { return DataRow.Fetch<int>(nameof(Id)); }
+            set { DataRow[nameof(Id)] = value; }
+        }
+
+        [Browsable(false)]
+        public bool IsBlackListedDriver
+        {
+            get { return DataRow.Fetch<bool>(nameof(IsBlackListedDriver)); }
+            private set { DataRow[nameof(IsBlackListedDriver)] = value; }
+        }
+
+        [ReadOnly(true)]
+        public string Name
+        {
+            get { return DataRow.Fetch<string>(nameof(Name)); }
+            set { DataRow[nameof(Name)] = value; }
+        }
+
+        [ReadOnly(true)]
+        public string Server
+        {
+            get { return DataRow.Fetch<string>(nameof(Server)); }
+            set { DataRow[nameof(Server)] = value; }
+        }
+
+        public string ListBoxDisplayName
+        {
+            get { return Name; }
+        }
+
+        public override string ToString()
+        {
+            return DataRow.Fetch<string>(nameof(Name));
+        }
+
+        public override bool HasPermission(string privilege)
+        {
+            if (true == OverridesHasPermission)
+            {
+                BlackListedPrinterDrivers blackListedPrinterDrivers = BlackListedPrinterDrivers.Instance;
+                if (true == blackListedPrinterDrivers.IsBlackListedDriver(this.Name))
+                {
+                    return false;
+                }
+            }
+
+            return base.HasPermission(privilege);
+        }
+
+        public static DataTable Populate(PSComDBClient dbClient)
+        {
+            DataTable unqiueDrivers = new DataTable();
+
+            try
+            {
+                dbClient.SQLBuilderSelect(PSComDBClient.Table.Drivers);
+                DataSet result = GetData(dbClient);
+                unqiueDrivers = result.Tables[0].Clone();
+                foreach (DataRow dataRow in result.Tables[0].AsEnumerable().Distinct(new DriverDataRowComparer()))
+                {
+                    unqiueDrivers.ImportRow(dataRow);
+                }
+            }
+            catch ( PSComException ex )
+            {
+                PSComDBClient.ExceptionHandler(ex);
+            } catch
+            {
+            }
+
+            return unqiueDrivers;
+        }
+
+        private class DriverDataRowComparer : IEqualityComparer<DataRow>
+        {
+            public bool Equals(DataRow x, DataRow y)
+            {
+                return x["DriverPath"].Equals(y["DriverPath"]);
+            }
+
+            public int GetHashCode(DataRow dataRow) 
+            {
+                return dataRow["DriverPath"].GetHashCode(); 
+            }
+        }
+
+        [Browsable(false)]
+        public string DriverPath
+        {
+            get { return DataRow.Fetch<string>("DriverPath"); }
+        }
+
+        #region Instance creation
+        public static string CreateDriverPath(string server, string name)
+        {
+            return @"\\" + server + @"\" + name;
+        }
+        #endregion
+
+        public override Func<object, bool> UniqueObjectFunc()
+        {
+            return IsSameDriver;
+        }
+
+        public Func<DataRow, bool> GetObjectMatchFunction()
+        {
+            return MatchesDataRow;
+        }
+    }
+}

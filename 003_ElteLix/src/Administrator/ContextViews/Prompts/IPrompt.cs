@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.ContextViews.Prompts
+{
+    internal interface IPrompt
+    {
+        int Id { get; }
+        string Description { get; }
+        int PlaceholderCount { get; }
+    }
+}

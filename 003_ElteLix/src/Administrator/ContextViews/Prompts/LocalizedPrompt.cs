@@ -1,0 +1,70 @@
+using System.Data;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Columns;
+using ElteLix.Administrator.ContextViews.TypeConverters;
+using ElteLix.Administrator.Resources;
+using ElteLix.Administrator.Security;
+using ElteLix.Administrator.StringResources;
+
+namespace ElteLix.Administrator.ContextViews.Prompts
+{
+    internal class LocalizedPrompt : DataObjectCustomProperty, IPrompt
+    {
+        int _id = 0;
+        int _placeholderCount = 0;
+
+        public LocalizedPrompt(LocalizedPrompt localizedPrompt) : base(localizedPrompt)
+        {
+            _id = localizedPrompt.Id;
+        }
+
+        public LocalizedPrompt(DataRow dataRow, string category)
+        {
+            _id = dataRow.Fetch<int>("PromptLocalizations.LocalizationId");
+            this.Description = dataRow.Fetch<string>("PromptLocalizations.Prompt");
+            this.Name = this.Description.Replace(".", "") + "[";
+            if (dataRow.Fetch<int>("PromptLocalizations.LocalizeFlags") == (int)LocalizationFlags.Localize
+                && dataRow["PromptLocalizations.MacroValue"] != System.DBNull.Value)
+            {
+                this.Value = dataRow.Fetch<string>("PromptLocalizations.MacroValue");
+            }
+            else
+            {
+                this.Value = SRPromptManager.GetString("Prompt.LocalizedPrompt.MacroValue");
+            }
+            this.Group = dataRow.Fetch<string>("Prompt");
+            this.PlaceholderCount = dataRow.Fetch<int>("PromptLocalizations.PlaceHolders");
+            this.Category = SRPromptManager.GetString(category);
+            this.ConverterType = typeof(LocalizedPromptTypeConverter);
+            this.EditorType = typeof(LocalizedPromptEditor);
+            this.IsReadOnly = true;
+        }
+
+        public override System.Type PropertyType
+        {
+            get { return typeof(string); }
+        }
+
+        public int Id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        public string PromptText
+        {
+            get { return base.Value as string; }
+        }
+
+        public int PlaceholderCount
+        {
+            get { return _placeholderCount; }
+            set { _placeholderCount = value; }
+        }
+
+        public bool IsOverriding()
+        {
+            return false == this.IsReadOnly;
+        }
+    }
+}

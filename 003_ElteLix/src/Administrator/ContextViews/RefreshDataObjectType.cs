@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.ContextViews
+{
+    public enum RefreshDataObjectType
+    {
+        Automatic,
+        Static,
+        Volatile,
+    }
+}

@@ -1,0 +1,123 @@
+/*
+ * Extends a zone with the fields needed to create one: one custom property per matching role, each
+ * holding the permission level to grant that role on the new zone. The constructor builds these
+ * properties from the role pool, EnumItemPredication hides level choices that clash with a
+ * property's current settings, and Create writes a privilege row for each role left at Permit.
+ * Create reads the zone's Id, so it needs that Id to be set before the call.
+ */
+namespace ElteLix.Administrator.ContextViews.Roles
+{
+    using ElteLix.Administrator.ContextViews.TypeConverters;
+    using ElteLix.Administrator.ContextViews.UITypeEditors;
+    using ElteLix.Administrator.ModelLinkage;
+    using ElteLix.Administrator.Security;
+    using ElteLix.Administrator.StringResources;
+    using ElteLix.Uniprint.BaseComClient;
+    using System;
+    using System.ComponentModel;
+    using System.Linq;
+
+    [SRDisplayName("ManagementZone.Insert.DisplayName"), AdministratorHelpTopic(39500)]
+    public class ManagementZoneCreate : ManagementZone, IDatabaseCreateAction, IEnumItemPredication
+    {
+        public ManagementZoneCreate()
+        {
+            // Template copied for every role; by default a role's privilege and criterion are both
+            // Permit.
+            DataObjectCustomProperty template = new DataObjectCustomProperty();
+            template.Name = "MZRMZ";
+            template.CriterionOsqlParameter = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit;
+            template.CreatePrivilegeNature = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit;
+            template.ValueType = typeof(ElteLix.Administrator.ContextViews.TypeConverters.EnumDescriptionConverter);
+            template.Editor = typeof(EnumListBoxEditor<ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel>);
+            // Takes the roles whose Scope passes the high-byte mask test and whose Usage is
+            // TownCrier, reading them all from the object pool at once.
+            foreach (Role role in (from r in (Program.DataProductManager.ObjectPool.GetDataObjectGreedy(typeof(Role)) as BindingList<Role>)
+                where (((int) r.Scope & unchecked((int) 0xff000000)) == 0x1000000) && (r.Usage == Policy.RoleUsage.TownCrier)
+                select r))
+            {
+                DataObjectCustomProperty property = new DataObjectCustomProperty(template);
+                property.RequiredPrivilegeOwner = role.Name;
+                property.Key = role.Name;
+                // The display name gets the role name appended only when both bits of the 0xa00000
+                // mask are set in the role's Scope.
+                property.AppendDisplayName = (((int) role.Scope & 0xa00000) == 0xa00000);
+                // Roles whose names end in "Owner" default to Inherit, so Create writes no
+                // privilege row for them unless the user changes the level to Permit.
+                if (role.Name.EndsWith("Owner"))
+                {
+                    property.CreatePrivilegeNature = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Inherit;
+                    property.CriterionOsqlParameter = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Inherit;
+                }
+                base.CustomProperties.Add(property);
+            }
+        }
+
+        public void Create(PSComDBClient dbClient)
+        {
+            // Only properties whose privilege level is Permit produce an insert; Inherit and the
+            // other levels write nothing.
+            foreach (var prop in this.CustomProperties.Where(cp => (ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) cp.CreatePrivilegeNature == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit))
+            {
+                // Role and type reference are embedded as quoted literals after escaping, and the
+                // zone Id is passed as the integer parameter.
+                dbClient.Execute(string.Format(@"INSERT privileges WITH PARAM(role = '{0}', tsref = '{1}', inst = ?) UNIQUE COMPARE " +
+                    @"(tsref = '{1}' AND  role = '{0}' AND inst = ?) UNIQUE RETURN (ret_id = id, ret_is_new = is_new)",
+                    EscapeOsqlLiteral(prop.RequiredPrivilegeOwner), EscapeOsqlLiteral(prop.CriterionOsqlType)), AdmUtilities.CreateOsqlParameter("instance", KnownOsqlTypes.Integer, this.Id));
+            }
+        }
+
+        /// <summary>
+        /// Turns the value into text and doubles every single quote, so a'b becomes a''b inside the
+        /// quoted literal; a null value becomes an empty string.
+        /// </summary>
+        private static string EscapeOsqlLiteral(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Returns false to hide an enum value from the level list editor; any context that is not
+        /// a custom property shows every value.
+        /// </summary>
+        public bool EnumItemPredication(ITypeDescriptorContext context, Type enumType, Enum value)
+        {
+            DataObjectCustomProperty instance;
+            if (!(context.Instance is DataObjectCustomProperty))
+            {
+                return true;
+            }
+            instance = (DataObjectCustomProperty) context.Instance;
+            bool flag = (ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) instance.CreatePrivilegeNature == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit;
+            object enableOsqlParameter = instance.CriterionOsqlParameter;
+            // Two cases hide a value: with a Permit privilege and a Deny criterion, the Deny
+            // choice is hidden; with a non-Permit privilege and a criterion that is not a
+            // permission level, Permit and Select are hidden.
+            if (((flag && (enableOsqlParameter != null)) &&
+                ((enableOsqlParameter is ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) &&
+                (((ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) enableOsqlParameter == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Deny)) &&
+                (((ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) ((int) (object) value) == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Deny)))) ||
+                ((!flag &&
+                (!(enableOsqlParameter is ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel))) &&
+                (((((ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) ((int) (object) value) == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit)) ||
+                (((ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) ((int) (object) value) ==
+                ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Select))))))
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Gives this class its own root for string resource lookup, separate from the one for
+        /// plain zones.
+        /// </summary>
+        public override string SRRootName
+        {
+            get
+            {
+                return "ManagementZoneCreate";
+            }
+        }
+    }
+}

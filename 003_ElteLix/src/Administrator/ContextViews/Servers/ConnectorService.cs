@@ -1,0 +1,27 @@
+using System.Data;
+using System.Net.NetworkInformation;
+
+namespace ElteLix.Administrator.ContextViews.Servers
+{
+    [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
+    class ConnectorService : Service
+    {
+        public ConnectorService(DataRow dataRow, Server hostingServer)
+            : base(dataRow, hostingServer) { }
+
+        public static int ConnectorPort = 52220;
+
+        protected override ServerStatusEnum CheckStatus()
+        {
+            var ping = new Ping();
+            var reply = ping.Send(this.Server.Name);
+
+            if (reply.Status != IPStatus.Success)
+            {
+                return ServerStatusEnum.Unknown;
+            }
+
+            return ServerStatusEnum.Ok;
+        }
+    }
+}

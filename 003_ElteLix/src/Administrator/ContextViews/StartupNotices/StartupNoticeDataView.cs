@@ -1,0 +1,20 @@
+using ElteLix.Administrator.StringResources;
+using ElteLix.Administrator.Views;
+using System.Windows.Forms;
+
+namespace ElteLix.Administrator.ContextViews.StartupNotices
+{
+    internal class StartupNoticeDataView : DataObjectView
+    {
+        public StartupNoticeDataView()
+            : base(typeof(StartupNotice))
+        {
+        }
+
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            ResumeLayout(false);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElteLix.Administrator.ContextViews.SystemSettings
+{
+    public enum AuthenticationSettings
+    {
+        KeepMeLoggedIn = 0
+    }
+}

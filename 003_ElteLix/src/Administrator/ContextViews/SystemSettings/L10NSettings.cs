@@ -1,0 +1,8 @@
+namespace ElteLix.Administrator.ContextViews.SystemSettings
+{
+    public enum L10NSettings
+    {
+        DateFormat = 0,
+        TimeFormat = 1
+    }
+}

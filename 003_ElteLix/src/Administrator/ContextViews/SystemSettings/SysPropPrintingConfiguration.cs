@@ -1,0 +1,67 @@
+using System;
+using System.Windows.Forms;
+using ElteLix.Administrator.Context;
+using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.StringResources;
+using ElteLix.Uniprint.BaseComClient;
+using BusinessConstants = ElteLix.Administrator.Common.Constants;
+using ElteLix.Uniprint.BaseCom;
+
+namespace ElteLix.Administrator.ContextViews.SystemSettings
+{
+    public partial class SysPropPrintingConfiguration : SystemPropertiesPageControl
+	{
+        private System.ComponentModel.IContainer components;
+        private ElteLix.Administrator.Controls.ComboBox OnPrintFailureAction;
+        private System.Windows.Forms.Label OnPrintFailureLabel;
+        private System.Windows.Forms.ToolTip toolTip1;
+        private System.Windows.Forms.Label FreeReprintTagLabel;
+        private System.Windows.Forms.TextBox FreeReprintTag;
+
+        public SysPropPrintingConfiguration()
+        {
+            InitializeComponent();
+            SetupBindings();
+            SetToolTips();
+        } // SysPropPrintingConfiguration()
+
+        public override void Reload()
+        {
+            this.ReloadProperties();
+        }
+
+        protected void ReloadProperties()
+        {
+            try
+            {
+                SystemContext.Current.RefreshData();// latest refresh details are added here
+                this.FreeReprintTag.Text = SystemContext.Current.FreeReprintTag;
+                this.OnPrintFailureAction.SelectedIndex = (int)SystemContext.Current.OnPrintError;
+            }
+            catch (Exception ex)
+            {
+                SystemContext.Current.Log(ex);
+            }
+        }
+
+        private void SetToolTips()
+        {
+            this.toolTip1.SetToolTip(OnPrintFailureAction, SR.GetDescription(SystemContext.Current.GetType().GetProperty("OnPrintError")));
+            this.toolTip1.SetToolTip(FreeReprintTag, SR.GetDescription(SystemContext.Current.GetType().GetProperty("FreeReprintTag")));
+        }
+
+        protected void SetupBindings()
+        {
+            this.OnPrintFailureAction.Items.AddRange(SR.GetEnumDescriptions(typeof(PrintFailureActionTypeEnum)));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Windows.Forms;
+using ElteLix.Administrator.Context;
+
+namespace ElteLix.Administrator.ContextViews.SystemSettings
+{
+    public partial class SystemPropertiesPageControl : UserControl
+    {
+        public HelpLink helpLink;
+
+        private System.ComponentModel.IContainer components;
+
+        public delegate void HelpLink(string helpPage);
+
+        public SystemPropertiesPageControl()
+        {
+            InitializeComponent();
+        } // SystemPropertiesPageControl()
+
+        public virtual void Reload()
+        {
+            /* Description:
+             * Reloads the system property settings from the database to display on the current context view
+             */
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+        }
+
+        public void OnHelpClicked(object sender, EventArgs e)
+        {
+            helpLink("sys_props");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

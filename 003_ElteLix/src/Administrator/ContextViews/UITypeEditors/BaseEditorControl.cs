@@ -1,0 +1,240 @@
+using System;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+
+namespace ElteLix.Administrator.ContextViews.UITypeEditors
+{
+    /// <summary>
+    /// Base control for drop-down property editors with OK and Cancel buttons.
+    /// </summary>
+    public class BaseEditorControl : UserControl
+    {
+        private System.ComponentModel.IContainer components = null;
+        protected System.Windows.Forms.Button okButton;
+        protected System.Windows.Forms.Button cancelButton;
+        protected System.Windows.Forms.Panel contentsPanel;
+
+        private IWindowsFormsEditorService editorService;
+        private bool escapeKeyPressed;
+        private bool modified;
+        private bool closeOnLeftArrow;
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public BaseEditorControl()
+        {
+            InitializeComponent();
+            Modified = false;
+            okButton.Enabled = false;
+            EscapeKeyPressed = false;
+            CloseOnLeftArrow = false;
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="editorService">The service that shows this editor</param>
+        public BaseEditorControl(IWindowsFormsEditorService editorService) : this()
+        {
+            EditorService = editorService;
+        }
+
+        /// <summary>
+        /// The service that shows this editor
+        /// </summary>
+        public IWindowsFormsEditorService EditorService
+        {
+            get
+            {
+                return editorService;
+            }
+            protected set
+            {
+                editorService = value;
+            }
+        }
+
+        /// <summary>
+        /// True when the editor was left with Escape or Cancel
+        /// </summary>
+        public bool EscapeKeyPressed
+        {
+            get
+            {
+                return escapeKeyPressed;
+            }
+            set
+            {
+                escapeKeyPressed = value;
+            }
+        }
+
+        /// <summary>
+        /// True when the edited values have been changed and the editor was not cancelled
+        /// </summary>
+        public bool ChangesToBeSaved
+        {
+            get
+            {
+                return Modified && !EscapeKeyPressed;
+            }
+        }
+
+        /// <summary>
+        /// True when the edited values have been changed
+        /// </summary>
+        public virtual bool Modified
+        {
+            get
+            {
+                return modified;
+            }
+            set
+            {
+                modified = value;
+                okButton.Enabled = value;
+            }
+        }
+
+        /// <summary>
+        /// When true the left arrow key closes the editor
+        /// </summary>
+        public bool CloseOnLeftArrow
+        {
+            get
+            {
+                return closeOnLeftArrow;
+            }
+            set
+            {
+                closeOnLeftArrow = value;
+            }
+        }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == Keys.Escape)
+            {
+                EscapeKeyPressed = true;
+                if (EditorService != null)
+                {
+                    EditorService.CloseDropDown();
+                }
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            return base.ProcessMnemonic(charCode);
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == Keys.Left && CloseOnLeftArrow)
+            {
+                if (EditorService != null)
+                {
+                    EditorService.CloseDropDown();
+                }
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// Hides the OK and Cancel buttons
+        /// </summary>
+        protected void HideOkCancelButtons()
+        {
+            okButton.Visible = false;
+            cancelButton.Visible = false;
+        }
+
+        private void cancelButton_Click(object sender, EventArgs e)
+        {
+            EscapeKeyPressed = true;
+            if (EditorService != null)
+            {
+                EditorService.CloseDropDown();
+            }
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            EscapeKeyPressed = false;
+            if (EditorService != null)
+            {
+                EditorService.CloseDropDown();
+            }
+        }
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.okButton = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.contentsPanel = new System.Windows.Forms.Panel();
+            this.SuspendLayout();
+            // 
+            // okButton
+            // 
+            this.okButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.okButton.Location = new System.Drawing.Point(166, 274);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 1;
+            this.okButton.Text = "OK";
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
+            // 
+            // cancelButton
+            // 
+            this.cancelButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.cancelButton.Location = new System.Drawing.Point(247, 274);
+            this.cancelButton.Name = "cancelButton";
+            this.cancelButton.Size = new System.Drawing.Size(75, 23);
+            this.cancelButton.TabIndex = 2;
+            this.cancelButton.Text = "Cancel";
+            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
+            // 
+            // contentsPanel
+            // 
+            this.contentsPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.contentsPanel.Location = new System.Drawing.Point(0, 0);
+            this.contentsPanel.Name = "contentsPanel";
+            this.contentsPanel.Size = new System.Drawing.Size(325, 268);
+            this.contentsPanel.TabIndex = 0;
+            // 
+            // BaseEditorControl
+            // 
+            this.Controls.Add(this.contentsPanel);
+            this.Controls.Add(this.okButton);
+            this.Controls.Add(this.cancelButton);
+            this.Name = "BaseEditorControl";
+            this.Size = new System.Drawing.Size(325, 300);
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+    }
+}

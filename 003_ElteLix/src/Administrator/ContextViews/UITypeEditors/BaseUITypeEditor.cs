@@ -1,0 +1,99 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms;
+
+namespace ElteLix.Administrator.ContextViews.UITypeEditors
+{
+    public abstract class BaseUITypeEditor : UITypeEditor
+    {
+        /// <summary>
+        /// The control to use for graphical property editing.
+        /// </summary>
+        Type _controlType;
+
+        /// <summary>
+        /// The hosted control instance.
+        /// </summary>
+        Control _controlInstance;
+
+        /// <summary>
+        /// Used to call SetupEntryControl and Value without explicitly passing the
+        /// required meta-data for these methods.  This is possible so long as we know
+        /// that these methods are not required to determine how to display or how to
+        /// get the values of sub-properties.  The property must have a UITypeEditor
+        /// with the UITypeEditorEditStyle set to DropDown.
+        /// </summary>
+        public abstract void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value);
+        public abstract object Value(Control control, object originalValue);
+
+        /// <summary>
+        /// Creates a new <see cref="BaseUITypeEditor"/> instance.
+        /// </summary>
+        /// <param name="controlType">The type of control to host for editing.</param>
+        public BaseUITypeEditor(Type controlType)
+        {
+            ControlType = controlType;
+        }
+
+        public virtual void SaveConfiguration(Control control)
+        {
+            // The base class doesn't support storing configuration data local to the
+            // control instance.
+        }
+
+        public virtual void ResetEntryControl(Control control)
+        {
+            // The base class doesn't support storing configuration data local to the
+            // control instance.
+        }
+
+        /// <summary>
+        /// See <see cref="UITypeEditor.EditValue(ITypeDescriptorContext, IServiceProvider, object)"/> for details.
+        /// </summary>
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            // Create an instance of our UI control to do the editing:
+            EntryForm = (Control)Activator.CreateInstance(ControlType);
+
+            // Load the control with the initial values:
+            SetupEntryControl(EntryForm, context, provider, value);
+
+            // Return the editor's value:
+            return Value(EntryForm, value);
+        }
+
+        /// <summary>
+        /// The type of control to host for editing.
+        /// </summary>
+        public Type ControlType
+        {
+            get { return _controlType; }
+            private set { _controlType = value; }
+        }
+
+        public Control EntryForm
+        {
+            get { return _controlInstance; }
+            private set { _controlInstance = value; }
+        }
+
+        public void ValidateWithConverter(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            var characteristics = GetType().GetCustomAttributes(typeof(EditorAttribute), true);
+            if (characteristics.Length >= 1)
+            {
+                var editorAttribute = (EditorAttribute)characteristics[0];
+                var uitype = Type.GetType(editorAttribute.EditorBaseTypeName);
+                var converter = TypeDescriptor.GetConverter(context.PropertyDescriptor.PropertyType);
+                if (converter != null)
+                {
+                    if (!converter.CanConvertFrom(context, value.GetType()))
+                        throw new PropertyConverterException(PropertyConverterException.PropertyConverterError.InvalidSourceType);
+                    if (!converter.CanConvertFrom(context, uitype))
+                        throw new PropertyConverterException(PropertyConverterException.PropertyConverterError.InvalidTargetType);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.ComponentModel.Design;
+using System.Linq;
+
+
+using ElteLix.Administrator.Security.Authorization;
+using ElteLix.Administrator.ContextViews;
+using Common = ElteLix.Administrator.ContextViews.Common;
+using ElteLix.Administrator.ContextViews.UIServiceProviders;
+using ElteLix.Administrator.ContextViews.Framework;
+using ElteLix.Utility;
+
+namespace ElteLix.Administrator.ContextViews.UITypeEditors
+{
+    public class ListBoxItemComparer : IEqualityComparer<IListBoxItem>
+    {
+        public System.Collections.CaseInsensitiveComparer myComparer = new System.Collections.CaseInsensitiveComparer();
+
+        public ListBoxItemComparer() { }
+        public ListBoxItemComparer(System.Globalization.CultureInfo myCulture)
+        {
+            myComparer = new System.Collections.CaseInsensitiveComparer(myCulture);
+        }
+
+        #region IEqualityComparer<IListBoxItem> Members
+        public bool Equals(IListBoxItem x, IListBoxItem y)
+        {
+            return myComparer.Compare(x.ToString(), y.ToString()) == 0;
+        }
+
+        public int GetHashCode(IListBoxItem obj)
+        {
+            return obj.ToString().GetHashCode();
+        }
+        #endregion
+
+
+    }
+
+    class ListBoxItem : IListBoxItem
+    {
+        #region Constructors
+        public ListBoxItem(int id, string text)
+        {
+            Id = id;
+            Name = text;
+        }
+
+        public ListBoxItem(string text) : this(Common.InvalidIdentity, text) { }
+        #endregion
+
+        #region Properties
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string ListBoxDisplayName => ToString();
+
+        #endregion
+
+        #region Overrides
+        public override string ToString()
+        {
+            return Name;
+        }
+        #endregion
+
+    }
+
+    [System.AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class ListBoxAttribute : Attribute
+    {
+        #region Private Data Members
+        private string displayMember;
+        private string privileges;
+        #endregion
+
+        #region Constructors
+        public ListBoxAttribute(string displayMember)
+        {
+            this.displayMember = displayMember;
+            this.privileges = Administrator.ContextViews.Common.DefaultPrivileges;
+        }
+
+        public ListBoxAttribute() : this(Administrator.ContextViews.Common.DefaultDisplayMember) { }
+        #endregion
+
+        #region Properties
+        public string DisplayMember
+        {
+            get { return displayMember; }
+            set { displayMember = value; }
+        }
+
+        public string Privileges
+        {
+            get { return privileges; }
+            set { privileges = value; }
+        }
+        #endregion
+    }
+
+    [System.AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class FilterListBoxAttribute : ListBoxAttribute
+    {
+        #region Private Data Members
+        private string showAll;
+        private string emanager;
+        private string unchecked_;
+        #endregion
+
+        #region Constructors
+
+        public FilterListBoxAttribute()
+        {
+        }
+        #endregion
+
+        #region Properties
+        public string ShowAll
+        {
+            get { return showAll; }
+            set { showAll = value; }
+        }
+
+        public string Checked
+        {
+            get { return emanager; }
+            set { emanager = value; }
+        }
+
+        public string UnChecked
+        {
+            get { return unchecked_; }
+            set { unchecked_ = value; }
+        }
+
+        public bool DisplayFQN
+        {
+            get { return false; }
+        }
+        #endregion
+
+    }
+
+    public class FilterListBoxEditor<T> : ListBoxEditor<T>
+        where T : IListBoxItem
+    {
+
+        public FilterListBoxEditor() : base(typeof(FilterListItemControl))
+        {
+        }
+
+
+        #region Overrides
+        #region Orderings
+        public override IEnumerable<IListBoxItem> OrderBy(IEnumerable<IListBoxItem> items)
+        {
+            return items;
+        }
+
+        public override System.Collections.Generic.List<IListBoxItem> Sort(System.Collections.Generic.List<IListBoxItem> items)
+        {
+            if (items == null)
+            {
+                throw new ArgumentNullException("items");
+            }
+
+            return base.Sort(items);
+        }
+
+        #region EntryControl methods
+
+        public override void SetupEntryControl(System.Windows.Forms.Control control
+            , System.ComponentModel.ITypeDescriptorContext context
+            , IServiceProvider provider
+            , object value)
+        {
+            FilterListItemControl c = control as FilterListItemControl;
+            List<IListBoxItem> current = this.MergeCurrentValue(context);
+            c.SetAvailableItems(current);
+
+            ListBoxAttribute lba = ((ListBoxAttribute)context
+                .PropertyDescriptor.Attributes[typeof(ListBoxAttribute)]);
+            if (lba != null)
+                c.DisplayMember = lba.DisplayMember;
+            else
+                c.DisplayMember = Administrator.ContextViews.Common.DefaultDisplayMember;
+            c.SelectedItem = value;
+            c.ReadOnly = context.PropertyDescriptor.IsReadOnly;
+
+            string text = ExpandingDisplaySetText(context);
+            if (value is DataObject)
+            {
+                string[] privileges = ParsePrivileges(context);
+                if (privileges.Length != privileges.Where(p => Role.IsRoleSet(value as DataObject, p)).Count())
+                {
+                    c.ListBox.Enabled = false;
+                    text = Common.AdministratorRestricted + " (" + string.Join(", ", privileges) + ")";
+                }
+            }
+            c.SetDisplayText(text);
+            c.SelectedObjectChanged += new SelectedValueChangedHandler<object>(FilterListBoxEditor_SelectedObjectChanged);
+        }
+
+        void FilterListBoxEditor_SelectedObjectChanged(object sender, SelectedObjectChanged<object> e)
+        {
+            IsValueChanged = true;
+        }
+
+        public override void ResetEntryControl(System.Windows.Forms.Control control)
+        { }
+
+        /// <summary>
+        /// Returns the value of the object being edited. Typically it would be value, but
+        /// there can be occasions where this changes, e.g. PropertyTab
+        /// </summary>
+        /// <param name="control">the entry control</param>
+        /// <param name="originalValue">The current value, in case you want to compare it</param>
+        /// <returns>the edited value</returns>
+        public override object Value(System.Windows.Forms.Control control, object originalValue)
+        {
+            FilterListItemControl c = control as FilterListItemControl;
+            if (IsValueChanged)
+            {
+                object value = c.SelectedItem;
+                if (value != originalValue)
+                    return value;
+            }
+            return originalValue;
+        }
+
+
+        #endregion
+
+        #endregion
+
+        #endregion Overrides
+    }
+
+}

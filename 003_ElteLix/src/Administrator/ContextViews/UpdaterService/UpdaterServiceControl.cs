@@ -1,0 +1,26 @@
+using System;
+using System.Windows;
+using System.Windows.Forms;
+using Microsoft.ManagementConsole;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.Updater.Service.Client;
+
+namespace ElteLix.Administrator.ContextViews.UpdaterService
+{
+    public partial class UpdaterServiceControl : ContextViewControl
+    {
+        public UpdaterServiceControl()
+            : base(null)
+        {
+            InitializeComponent();
+        }
+
+        public void OnRefresh(object item, ActionEventArgs args)
+        {
+            UpdateEnabled enabled = new UpdateEnabled { ServiceUri = item as Uri};
+            this.packageManager.DataContext = enabled;
+            
+        }       
+    }
+}

@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using Microsoft.ManagementConsole;
+using ElteLix.Administrator.ContextViews;
+
+
+namespace ElteLix.Administrator.ContextViews.UpdaterService
+{
+	internal class UpdaterServiceFormView : ContextFormView
+	{
+        private UpdaterServiceControl _updaterServiceControl;        
+
+        /// <summary>
+		/// Constructor
+        /// </summary>
+		public UpdaterServiceFormView()
+        {
+		}
+
+        /// <summary>
+        /// Intialises the form
+		/// </summary>
+        protected override void OnInitialize(AsyncStatus status)
+        {                        
+        }
+
+        /// <summary>
+        /// Adds action pane items that are displayed vertically on the right side of the form
+        /// </summary>
+        private void AddActions()
+        {
+        }
+
+        protected override void OnHide()
+        {
+            SaveActionsViewState();
+            base.OnHide();
+        }
+       
+        public override void Refresh(object item, ActionEventArgs args)
+        {
+           
+        }
+	}
+}

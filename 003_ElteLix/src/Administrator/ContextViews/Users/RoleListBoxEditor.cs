@@ -1,0 +1,24 @@
+using ElteLix.Administrator.ContextViews.Roles;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using ElteLix.Administrator.SnapIn;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace ElteLix.Administrator.ContextViews.Users
+{
+    public partial class RoleListBoxEditor : ListBoxEditor<Role>
+    {
+        public RoleListBoxEditor()
+            : this(typeof(ListBoxEditorControl)) { }
+
+        protected override string[] Privileges(ITypeDescriptorContext context)
+        {
+            return User.RolePrivileges;
+        }
+
+        public override bool PrivilegeCheck(DataObject item, string privilege)
+        {
+            return! Scope.CurrentAuthority.HasPrivilege(((User)item).Fields["ParentGUID"].ToString(), privilege, true);
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+
+
+namespace ElteLix.Administrator.ContextViews.Users {
+    using System.Collections.Generic;
+    using System.Data;
+    using TypeConverters;
+
+    internal class UserPursesConverter: PropertySortOrderExpandableObjectConverter {
+        public UserPursesConverter(): base() {
+        }
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) {
+            bool result = base.CanConvertFrom(context, sourceType);
+            if (!result)
+                if ((sourceType == typeof(int)) || (sourceType == typeof(double)) || (sourceType == typeof(string)))
+                    result = true;
+            return result;
+        }
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
+            object result = null;
+            if (destinationType == typeof(string)) {
+                result = "Updates the various purses belonging to this user (Sum of the three purses is equal to the Purse sum displayed).";
+            }
+            else
+                result = base.ConvertTo(context, culture, value, destinationType);
+            return result;
+        }
+    }
+    [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
+    [TypeConverter(typeof(UserPursesConverter))]
+    public class UserPurses:DataObject {
+        private double _purse1;
+        private double _purse2;
+        private double _purse3;
+        
+        public UserPurses()
+            : base((DataRow)null) {
+        }
+        public UserPurses(DataRow dataRow)
+            : base(dataRow) {
+        }
+        public override void Populate(DataRow dataRow) {
+            base.Populate(dataRow);
+            IEnumerable<DataRow> query = from xml in dataRow.Table.DataSet.Tables["config"].Rows.Cast<DataRow>()
+                                                    where xml.Field<string>("service") == "Windows User Console" && xml.Field<string>("keyname") == "Label"
+                                                    orderby xml.Field<int>("ID")
+                                                    select xml;
+            if(query != null && query.Count()>1) {
+                this.Purse1 = Convert.ToDouble(dataRow.IsNull("PurseLabel1") ? 0 : dataRow["PurseLabel1"]);
+                this.Purse2 = Convert.ToDouble(dataRow.IsNull("PurseLabel2") ? 0 : dataRow["PurseLabel2"]);
+                this.Purse3 = Convert.ToDouble(dataRow.IsNull("PurseLabel3") ? 0 : dataRow["PurseLabel3"]);
+            }
+        }
+        [TypeConverter(typeof(CurrencyConverter))]
+        [PropertySortOrder(1)]
+        [ReadOnly(true)]
+        public double Purse1 {
+            get {
+                return this._purse1;
+            }
+            set {
+                this._purse1 = value;
+            }
+        }
+        [TypeConverter(typeof(CurrencyConverter))]
+        [PropertySortOrder(2)]
+        [ReadOnly(true)]
+        public double Purse2 {
+            get {
+                return this._purse2;
+            }
+            set {
+                this._purse2 = value;
+            }
+        }
+        [TypeConverter(typeof(CurrencyConverter))]
+        [PropertySortOrder(3)]
+        [ReadOnly(true)]
+        public double Purse3 {
+            get {
+                return this._purse3;
+            }
+            set {
+                this._purse3 = value;
+            }
+        }
+        [TypeConverter(typeof(CurrencyConverter))]
+        [PropertySortOrder(4)]
+        [ReadOnly(true)]
+        public double Value {
+            get {
+                return Purse1 + Purse2 + Purse3;
+            }
+        }
+    }
+}

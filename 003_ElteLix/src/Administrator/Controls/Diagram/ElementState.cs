@@ -1,0 +1,10 @@
+namespace ElteLix.Administrator.Controls.Diagram {
+    public enum ElementState {
+        Normal,
+        Hover,
+        Pushed,
+        Disabled,
+        DragSource,
+        DragTarget
+    }
+}

@@ -1,0 +1,4 @@
+namespace ElteLix.Administrator.Controls
+{
+    public enum HotTrackStyle { Both, LinesOnly, FillingOnly, None }
+}

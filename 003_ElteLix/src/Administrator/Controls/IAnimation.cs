@@ -1,0 +1,10 @@
+namespace ElteLix.Administrator.Controls {
+    using System.Drawing;
+
+    public interface IAnimation {
+        void Begin(AnimationPanel animationPanel);
+        void FrameTick();
+        void Render(Graphics graphics);
+        void End();
+    }
+}

@@ -1,0 +1,4 @@
+namespace ElteLix.Administrator.Dashboard
+{
+    public enum ActionLinkType { HelpLink, AdministratorNode }
+}

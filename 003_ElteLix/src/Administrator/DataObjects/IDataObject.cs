@@ -1,0 +1,8 @@
+namespace ElteLix.Administrator.DataObjects
+{
+    public interface IDataObject
+    {
+        string GetName();
+        int GetId();
+    }
+}

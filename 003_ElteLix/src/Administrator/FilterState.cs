@@ -1,0 +1,12 @@
+/*
+ * Three-state filter flag where Default, the zero value, is distinct from False.
+ */
+namespace ElteLix.Administrator
+{
+    public enum FilterState
+    {
+        Default,
+        False,
+        True
+    }
+}

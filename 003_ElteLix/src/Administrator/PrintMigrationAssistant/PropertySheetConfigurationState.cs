@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.PrintMigrationAssistant {
+
+    public enum PropertySheetConfigurationState {
+        NotSet,
+        Error,
+        Warning,
+        Ok
+    }
+}

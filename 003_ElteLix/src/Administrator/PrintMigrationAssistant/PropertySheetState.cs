@@ -1,0 +1,9 @@
+namespace ElteLix.Administrator.PrintMigrationAssistant {
+
+    public enum PropertySheetState {
+        Closed,
+        Closing,
+        Opened,
+        Opening
+    }
+}

@@ -1,0 +1,456 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using ElteLix.Administrator.ConfigurationAssistant;
+using ElteLix.Administrator.ContextViews.PrintGroups;
+using System;
+using System.Drawing;
+using DevExpress.XtraGrid.Views.Editors;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.PrintDrivers;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Base;
+using ElteLix.Administrator.Controls;
+using ElteLix.Administrator.Library;
+using ElteLix.Administrator.Resources;
+
+namespace ElteLix.Administrator.PrintMigrationAssistant
+{
+    [ToolboxItem(false)]
+    public partial class PrintGoupSelectionControl : AssistantPopupControl
+    {
+        private readonly BindingList<QueueObject> selectedQueuesDataSource = new BindingList<QueueObject>();
+
+        private readonly VerificationContext VerificationContext;
+
+        public PrintGoupSelectionControl()
+            : base()
+        {
+            InitializeComponent();
+
+            VerificationContext = new VerificationContext()
+                                      {
+                                          PrintQueues = selectedQueuesDataSource
+                                      };
+
+            this.driverRepositoryItemComboBox.EditValueChanged += new System.EventHandler(this.driverRepositoryItemComboBox_EditValueChanged);
+            this.serverRepositoryItemComboBox.EditValueChanged += new System.EventHandler(this.serverRepositoryItemComboBox_EditValueChanged);
+
+
+            gridView1.OptionsCustomization.AllowFilter = AppPreferencesCache.Settings.UserInterfaceEnableFiltering;
+            gridView1.OptionsHint.ShowFooterHints = AppPreferencesCache.Settings.UserInterfaceGridColumnInformation;
+
+
+            this.printGroupName.TextChanged += new System.EventHandler(this.printGroupName_TextChanged);
+            this.selectedQueuesDataSource.ListChanged += new System.ComponentModel.ListChangedEventHandler(this.selectedQueuesDataSource_ListChanged);
+
+            this.gridView1.RowCellStyle += new DevExpress.XtraGrid.Views.Grid.RowCellStyleEventHandler(this.gridView1_RowCellStyle);
+            this.gridView1.ShowingEditor += new System.ComponentModel.CancelEventHandler(this.gridView1_ShowingEditor);
+            this.gridView1.ShowGridMenu += new DevExpress.XtraGrid.Views.Grid.GridMenuEventHandler(this.gridView1_ShowGridMenu);
+            this.gridView1.CustomDrawCell += new DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventHandler(this.gridView1_CustomDrawCell);
+            this.gridView1.CustomRowCellEditForEditing += this.gridView1_CustomRowCellEditForEditing;
+            printGroupLabel.Text = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintGroupLabel);
+            gridControl1.DataSource = selectedQueuesDataSource;
+
+            var queueColumn = gridView1.Columns.Add();
+            queueColumn.FieldName = GlobalConstants.ASSET_FIELD_NAME;
+            queueColumn.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintQueueNameFieldColumn);
+            RepositoryItemTextEdit rit1 = new RepositoryItemTextEdit();
+            this.gridControl1.RepositoryItems.Add(rit1);
+            rit1.AllowHtmlDraw = true;
+            queueColumn.ColumnEdit = rit1;
+
+
+            var driverColumn = gridView1.Columns.Add();
+            driverColumn.FieldName = GlobalConstants.PRINT_DRIVER;
+            driverColumn.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintDriverFieldColumn);
+            RepositoryItemTextEdit rit2 = new RepositoryItemTextEdit();
+            this.gridControl1.RepositoryItems.Add(rit2);
+            rit2.AllowHtmlDraw = true;
+            driverColumn.ColumnEdit = rit2;
+
+
+            var serverColumn = gridView1.Columns.Add();
+            serverColumn.FieldName = GlobalConstants.RESC_HOSTNAME;
+            serverColumn.Caption = GlobalConstants.RESC_HOSTNAME;
+            this.serverRepositoryItemComboBox.Items.AddRange(DBConn.Conectro.Enumerate("ListSpoolerNames"));
+
+            var isSecureRelease = gridView1.Columns.Add();
+            isSecureRelease.FieldName = GlobalConstants.ASSET_IS_SECURE;
+            isSecureRelease.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintIsSecureReleaseColumn);
+
+
+            var printGroups = DBConn.Conectro.GetAll(typeof(PrintGroup)).Cast<PrintGroup>();
+            this.printGroupName.DataSource = printGroups.Where(pg => IsEnabledPrintGroup(pg))
+                                             .OrderBy(pg => pg.Name)
+                                             .ToList();
+            this.printGroupName.DisplayMember = GlobalConstants.ASSET_FIELD_NAME;
+            this.printGroupName.SelectedItem = null;
+
+            this.Update += this.AssistantPopupControl_Update;
+
+        }
+
+        private void UpdateDescriptions()
+        {
+            Runner.Run(this, () =>
+            {
+                queueDescriptionLabel.Text =
+                    string.Format(Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectInformationSentence),
+                    printGroupLabel.Text);
+            });
+        }
+
+        private void UpdateDataBinding()
+        {
+            Runner.Run(this, () =>
+            {
+                printGroupName.SelectedItem = null;
+                printGroupName.SelectedItem = configurationAssistantDataObject.PrintGroup;
+                selectedQueuesDataSource.Clear();
+                foreach (var queue in configurationAssistantDataObject.PrintQueues)
+                {
+                    selectedQueuesDataSource.Add(queue);
+                }
+
+                dxErrorProvider1.ClearErrors();
+                if (configurationAssistantDataObject.PrintGroup != null &&
+                    configurationAssistantDataObject.PrintGroup.Errors.Any() == true)
+                {
+                    dxErrorProvider1.SetError(printGroupName, configurationAssistantDataObject.PrintGroup.Errors.First());
+                }
+
+                if (configurationAssistantDataObject.PrintQueues.Any() == false)
+                {
+                    dxErrorProvider1.SetError(gridControl1, Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintQueuesRequired));
+                }
+
+                gridView1.RefreshEditor(true);
+            }
+            );
+        }
+
+
+        protected override void configurationAssistantDataObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Runner.Run(this, () =>
+             {
+                 if (e.PropertyName == "PrintGroup")
+                 {
+                     this.UpdateDataBinding();
+                 }
+
+                 this.UpdateDescriptions();
+             });
+        }
+
+        public string PrintGroupName
+        {
+            get
+            {
+                return this.printGroupName.Text;
+            }
+            set
+            {
+                printGroupName.Text = value;
+            }
+        }
+
+        public PrintGroup ExistingPrintGroup
+        {
+            get
+            {
+                return printGroupName.SelectedItem as PrintGroup;
+            }
+        }
+
+        public List<QueueObject> SelectedQueues
+        {
+            get
+            {
+                return configurationAssistantDataObject.PrintQueues;
+
+            }
+            set
+            {
+                Runner.Run(this, () =>
+                {
+                    configurationAssistantDataObject.PrintQueues = value;
+                });
+                this.UpdateDataBinding();
+            }
+        }
+
+        public override bool IsAcceptable
+        {
+            get
+            {
+                return Runner.Run(this, () => this.VerificationContext != null && this.configurationAssistantDataObject.AssistantState != null && VerificationContext.CanContinue(configurationAssistantDataObject.AssistantState));
+            }
+        }
+
+        private void selectedQueuesDataSource_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            Runner.Run(this, () =>
+            {
+                configurationAssistantDataObject.PrintQueues = selectedQueuesDataSource.ToList();
+            });
+        }
+
+        void driverRepositoryItemComboBox_EditValueChanged(object sender, EventArgs e)
+        {
+            Runner.Run(this, () =>
+            {
+                if (this.Visible == false) // user has not clicked on it yet
+                    return;
+
+                var comboBox = sender as LookUpEdit;
+
+                if (comboBox != null && gridView1.FocusedRowHandle >= 0)
+                {
+                    gridView1.CloseEditor();
+                }
+            });
+            this.UpdateDescriptions();
+            this.UpdateDataBinding();
+        }
+
+        void serverRepositoryItemComboBox_EditValueChanged(object sender, EventArgs e)
+        {
+            Runner.Run(this, () =>
+           {
+               var comboBox = sender as LookUpEdit;
+
+               if (comboBox != null && gridView1.FocusedRowHandle >= 0)
+               {
+                   QueueObject qo = (QueueObject)gridView1.GetFocusedRow();
+                   qo.Driver = String.Empty;
+                   selectedQueuesDataSource.ResetItem(gridView1.FocusedRowHandle);
+                   dxErrorProvider1.ClearErrors();
+                   selectedQueuesDataSource.EndNew(gridView1.FocusedRowHandle);
+                   gridView1.RefreshEditor(false);
+               }
+           });
+        }
+
+        private void gridView1_CustomRowCellEditForEditing(object sender, CustomRowCellEditEventArgs e)
+        {
+            Runner.Run(this, () =>
+                {
+                    var qo = e.Row as QueueObject;
+                    string queueName = qo == null ? string.Empty : qo.Asset;
+                    if (e.Column.FieldName == GlobalConstants.PRINT_DRIVER)
+                    {
+                        RepositoryItemLookUpEdit rit = new RepositoryItemLookUpEdit();
+                        this.gridControl1.RepositoryItems.Add(rit);
+
+                        Driver driver =
+                            (Driver)
+                            DBConn.Conectro.GetById(typeof (Driver), DBConn.Conectro.SystemAdministration,
+                                                    new List<string>() {GlobalConstants.ASSET_ID}, qo.DriverID);
+
+
+                        List<String> driversName = new List<string>();
+                        driversName.Add(Localizer.GetString(TranslationStringsAddNewDevices.StringsNoPrintDriver));
+                        DriversMigrationMaping drivers;
+                        var system = (ElteLix.Administrator.ContextViews.Systems.System) DBConn.Conectro.GetById(typeof (ElteLix.Administrator.ContextViews.Systems.System), DBConn.Conectro.SystemAdministration);
+
+                        drivers = new DriversMigrationMaping(
+                              parseString(system.LegacyVersion),
+                              parseString(system.NewVersion));
+
+
+                        foreach (Driver vendorPrintDriver in DBConn.Conectro.GetAll(typeof(Driver)))
+                        {
+                            if ((vendorPrintDriver.State == AssetState.Enabled) && drivers.OldDriverList.Contains(vendorPrintDriver.DriverName,StringComparer.OrdinalIgnoreCase))
+                            {
+                                driversName.Add(vendorPrintDriver.DriverName);
+                            }
+                        }
+
+
+                        rit.DataSource = driversName;
+
+
+                        rit.NullValuePrompt = "Print Driver Name";
+
+                        e.RepositoryItem = rit;
+                    }
+                });
+        }
+
+        //For highlight Queuename if it is renamed
+        private void gridView1_RowCellStyle(object sender, RowCellStyleEventArgs e)
+        {
+            Runner.Run(this, () =>
+                {
+                    QueueObject focusedQueueObject =
+                        gridView1.GetRow(e.RowHandle) as QueueObject;
+
+                    if (e.Column.FieldName == GlobalConstants.ASSET_FIELD_NAME
+                        && focusedQueueObject != null &&
+                        (focusedQueueObject.OriginalQueueName != focusedQueueObject.Asset))
+                    {
+                        e.Appearance.Font = new Font(e.Appearance.Font, FontStyle.Bold);
+                    }
+                });
+        }
+
+        private void gridView1_CustomDrawCell(object sender, RowCellCustomDrawEventArgs e)
+        {
+            Runner.Run(this, () =>
+                {
+                    var qo = gridView1.GetRow(e.RowHandle) as QueueObject;
+                    if (e.Column.FieldName == GlobalConstants.PRINT_DRIVER)
+                    {
+                        if (qo != null && qo.Driver != null &&
+                            qo.Driver.Equals(Localizer.GetString(TranslationStringsAddNewDevices.StringsNoPrintDriver)))
+                        {
+
+                            e.Appearance.ForeColor = Color.Gray;
+                            e.Appearance.FontStyleDelta = FontStyle.Italic;
+                        }
+                    }
+                    else if (e.Column.FieldName == GlobalConstants.ASSET_FIELD_NAME)
+                    {
+                        if (qo != null && qo.OriginalQueueName != qo.Asset)
+                        {
+                            e.Appearance.ForeColor = Color.Crimson;
+                        }
+                    }
+
+                });
+        }
+
+        private void gridView1_ShowGridMenu(object sender, GridMenuEventArgs e)
+        {
+            Runner.Run(this, () =>
+                {
+                    if (e.MenuType == GridMenuType.Column)
+                    {
+                        GridColumn gc = e.Menu.Items
+                                            .Cast<DevExpress.Utils.Menu.DXMenuItem>()
+                                            .Where(mi => mi.Caption == Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintIsSecureReleaseColumn)).First()
+                                            .Tag as
+                                        GridColumn
+                                        ;
+
+                        if (gc != null)
+                        {
+                            gc.Visible = false;
+                        }
+                        foreach (var col in e.Menu.Items.Cast<DevExpress.Utils.Menu.DXMenuItem>().Where(mi => mi.GetType() == typeof(DevExpress.XtraGrid.Menu.DXSortMenuItem)).ToList())
+                        {
+                            e.Menu.Items.Remove(col);
+                        }
+                    }
+                });
+        }
+
+        private void gridView1_ShowingEditor(object sender, CancelEventArgs e)
+        {
+            Runner.Run(this, () =>
+            {
+                if (gridView1.FocusedColumn.FieldName == GlobalConstants.PRINT_DRIVER)
+                {
+                    QueueObject queueObject = (QueueObject)gridView1.GetFocusedRow();
+                    e.Cancel = queueObject.Driver != DriverType.LEGACY;
+                }
+            });
+        }
+
+        private void printGroupName_TextChanged(object sender, EventArgs e)
+        {
+            Runner.Run(this, () =>
+            {
+                if (ExistingPrintGroup != null)
+                {
+                    if (ExistingPrintGroup == configurationAssistantDataObject.PrintGroup)
+                        return;
+                    configurationAssistantDataObject.PrintGroup = ExistingPrintGroup;
+                    UpdateDataBinding();
+                }
+                else
+                {
+                    configurationAssistantDataObject.PrintGroup = new PrintGroup { Asset = PrintGroupName };
+                }
+
+                configurationAssistantDataObject.PrintGroup.Validate();
+
+                if (this.PrintGroupName != string.Empty)
+                {
+                    try
+                    {
+                        this.configurationAssistantDataObject.AssistantState = new PrintGroupAssistantState(this.configurationAssistantDataObject);
+                    }
+                    catch (Exception exp)
+                    {
+                        Log.Error(MethodInfo.GetCurrentMethod(), exp);
+                    }
+                    UpdateDataBinding();
+                }
+                else
+                    this.configurationAssistantDataObject.wasRunSuccessfully = false;
+            });
+        }
+
+        private void addQueueButton_Click(object sender, EventArgs e)
+        {
+            this.AssistantPopupControl_Update(this, null);
+
+            bool canAddQueue = Runner.Run(this, () =>
+            {
+                if ((string.IsNullOrWhiteSpace(printGroupName.Text)) || (!VerificationContext.CanContinue(configurationAssistantDataObject.AssistantState, true)))
+                {
+                    MessageHandler mh = new MessageHandler();
+                    mh.ShowMessage("Can't add new queue if Print group is not selected.");
+                    return false;
+                }
+                return true;
+            });
+            if (!canAddQueue)
+                return;
+            Runner.Run(this, () =>
+                {
+                    
+                    configurationAssistantDataObject.PrintQueues.Add(
+                        new QueueObject()
+                            {
+                                PageCount = 0,
+                                Asset="",
+                                OriginalQueueName = "",
+                                IsSecure = false,
+                                State = AssetState.Enabled,
+                                IsValidState = true
+                            });
+                    gridView1.RefreshEditor(false);
+                    gridView1.ClearSelection();
+                    gridControl1.RefreshDataSource();
+                    gridView1.FocusedRowHandle = selectedQueuesDataSource.Count-1;//For highlighting last added row
+
+                });
+            this.AssistantPopupControl_Update(this, null);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private bool IsEnabledPrintGroup(PrintGroup pg)
+        {
+            return pg.State == AssetState.Enabled;
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+using ElteLix.Administrator.Controls;
+
+namespace ElteLix.Administrator.PrintMigrationAssistant
+{
+    public class PropertySheet : PanelWithShadow
+    {
+
+        public event OpenedEventHandler Opened;
+
+        public delegate void OpenedEventHandler(object sender, EventArgs e);
+
+        public event ClosedEventHandler Closed;
+
+        public delegate void ClosedEventHandler(object sender, EventArgs e);
+
+
+        private PropertySheetState state;
+
+
+        public PropertySheet()
+            : base()
+        {
+        }
+
+
+        public AssistantPopupControl AssistantPopupControl
+        {
+            get
+            {
+                AssistantPopupControl assistantPopupControl = null;
+                if (this.Controls.Count == 1)
+                {
+                    assistantPopupControl = this.Controls[0] as AssistantPopupControl;
+                }
+                return assistantPopupControl;
+            }
+            set
+            {
+                Runner.Run(this, () =>
+                {
+                    bool setValue = true;
+                    if (this.AssistantPopupControl != null)
+                    {
+                        if (this.AssistantPopupControl == value)
+                        {
+                            setValue = false;
+                        }
+                        this.AssistantPopupControl.SizeChanged -= new EventHandler(value_SizeChanged);
+                        this.AssistantPopupControl.Visible = false;
+                        this.Controls.RemoveAt(0);
+
+                    }
+                    if (setValue)
+                    {
+                        value.SizeChanged += new EventHandler(value_SizeChanged);
+                        this.Controls.Add(value);
+                        this.Size = value.Size;
+                    }
+                    if (value != null)
+                    {
+                        value.Location = new Point(1, 1);
+                    }
+                });
+            }
+        }
+
+        public PropertySheetState State
+        {
+            get
+            {
+                return this.state;
+            }
+            protected set
+            {
+                if (this.state != value)
+                {
+                    PropertySheetState oldValue = this.state;
+                    this.state = value;
+
+                    if (oldValue == PropertySheetState.Opened && value == PropertySheetState.Closed)
+                    {
+                        if (Closed != null)
+                        {
+                            this.Closed(this, new EventArgs());
+                        }
+
+                    }
+                    else if (oldValue == PropertySheetState.Closed && value == PropertySheetState.Opened)
+                    {
+                        if (Opened != null)
+                        {
+                            this.Opened(this, new EventArgs());
+                        }
+                    }
+                }
+            }
+
+        }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            {
+                if (keyData == Keys.Escape)
+                {
+                    this.Close();
+                    return true;
+                }
+                else return base.ProcessDialogKey(keyData);
+            }
+        }
+
+        public void Open()
+        {
+            Runner.Run(this, () =>
+            {
+                this.BringToFront();
+
+                this.Visible = true;
+
+
+                this.State = PropertySheetState.Opened;
+            }
+            );
+        }
+
+        public void Close()
+        {
+            Runner.Run(this, () =>
+            {
+                this.Visible = false;
+                this.State = PropertySheetState.Closed;
+            }
+                );
+        }
+
+
+        private void value_SizeChanged(object sender, EventArgs e)
+        {
+            Runner.Run(this, () =>
+                {
+                    this.Size = new Size(((AssistantPopupControl)sender).MinimumSize.Width, ((AssistantPopupControl)sender).MinimumSize.Height);
+                });
+        }
+    }
+}

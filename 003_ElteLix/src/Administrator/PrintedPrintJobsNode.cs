@@ -1,0 +1,18 @@
+namespace ElteLix.Administrator
+{
+    using Microsoft.ManagementConsole;
+    using ElteLix.Administrator.ContextViews;
+    using ElteLix.Administrator.ContextViews.PrintJobs;
+    using ElteLix.Administrator.Query;
+    using ElteLix.Administrator.Security;
+
+    public class PrintedPrintJobsNode : AdminLeafScopeNode
+    {
+        public PrintedPrintJobsNode() : base(Application.LocalizedString.GetString("K013938063B"))
+        {
+            base.EnabledStandardVerbs = StandardVerbs.Delete | StandardVerbs.Refresh;
+            base.Children.Add(new SelectionNode(((AdminSnapIn) base.Scope).SingleSelectionState, Application.LocalizedString.GetString("K014638100Z")));
+            FormViewDescription item = base.AddFormViewDescription(base.DisplayName, typeof(DataObjectFormView), typeof(PrintedPrintJobDataView), true);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+namespace ElteLix.Administrator.Updater.Service.Client
+{
+    using ElteLix.Updater.UI.Controls;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Controls;
+    using ElteLix.Updater.Logging;
+    using ElteLix.Administrator.Updater.Service.Client.Logging;
+    using ElteLix.Updater.Core.Configuration;
+    using ElteLix.Updater.Core.Exceptions;
+
+    /// <summary>
+    /// A user control allowing the viewing and updating of all deployed packages.
+    /// </summary>
+    public partial class PackageManager : UserControl
+    {
+        /// <summary>
+        /// The machines to manage.
+        /// </summary>
+        private IEnumerable<string> _machines;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PackageManager"/> class.
+        /// </summary>
+        public PackageManager()
+        {
+            if (Application.Current == null)
+            {
+                new Application();
+            }
+
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Updates the view with machines which are managed by the service with the current configuration. 
+        /// </summary>
+        /// <param name="machines">The machines to manage (optional)</param>
+        public void UpdateView(IEnumerable<string> machines)
+        {
+            this._machines = machines;
+
+            this.PackageView.GetPackages +=
+                delegate (object sender, GetResultsByMachineEventArgs<IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>, Dictionary<string, IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>>> result)
+                    {
+                        if (this._machines != null)
+                        {
+                            // Pass in the list of machines managed by the service (restrict the view).
+                            result.Machines = this._machines;
+                        }
+                    };
+
+            this.PackageView.GetPackageUpdates +=
+                delegate (object sender, GetResultsByMachineEventArgs<IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>, Dictionary<string, IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>>> result)
+                {
+                    if (this._machines != null)
+                    {
+                        // Pass in the list of machines managed by the service (restrict the view).
+                        result.Machines = this._machines;
+                    }
+                };
+
+            this.PackageView.UpdatePackageView();
+         }
+    }
+}

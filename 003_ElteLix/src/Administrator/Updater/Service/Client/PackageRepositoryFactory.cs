@@ -1,0 +1,32 @@
+namespace ElteLix.Administrator.Updater.Service.Client
+{
+    using NuGet;
+    using ElteLix.Updater.Core.Configuration;
+using ElteLix.Administrator.Updater.Service.Client.Logging;
+
+    /// <summary>
+    /// Creates package repositories for use by http clients.
+    /// </summary>
+    public class PackageRepositoryFactory : ElteLix.Updater.Core.Repositories.PackageRepositoryFactory
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PackageRepositoryFactory"/> class.
+        /// </summary>
+        public PackageRepositoryFactory() : this(Configuration.Current)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PackageRepositoryFactory"/> class.
+        /// </summary>
+        /// <param name="configuration">The configuration for the package repository.</param>
+        public PackageRepositoryFactory(ElteLix.Updater.Core.Configuration.Configuration configuration) : base(configuration)
+        {
+        }
+
+        public override IPackageRepository CreateRepository(string packageSource)
+        {
+            return new AggregateRepository(new WebServiceRepository(this.Configuration.UpdaterService.Url, this.Configuration.UpdaterService.Uses64BitProgramFiles, null, new EvritroLogAdapter(this.GetType().Name)));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElteLix.Administrator.Wizards.UserBatchLoad {
+    public interface IWizardCommandLineOption {
+
+        string CommandLineOption();
+        
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace ElteLix.Com
+{
+
+	/// <summary>
+	/// Exception thrown by Ps integration framework when connection
+	/// errors occur
+	/// </summary>
+	[ComVisible(true)]
+
+	[Serializable]
+	public class PSComConnectionException : PSComException
+	{
+		/// <summary>
+		/// Instantiate an instance of a PSComConnectionException with 
+		///	a message to explain the context of the problem
+		/// </summary>
+		/// <param name="message">Context of this problem</param>
+		public PSComConnectionException(string message)
+			: base(message)
+		{
+		}
+
+		/// <summary>
+		/// Instantiate an instance of a PSComConnectionException class
+		/// </summary>
+		public PSComConnectionException()
+		{
+		}
+
+		///<Summary>
+		/// Instantiate an instance of a PSComConnectionException with 
+		///	a message to explain the context of the problem AND a previously handled
+		///	exception in this context.
+		///</Summary>
+		///<param name="message">Context of this problem</param>
+		///<param name="innerException">Previously handled exception that caused a related exception</param>
+		public PSComConnectionException(string message, Exception innerException)
+			: base(message, innerException)
+		{
+		}
+
+		/// <summary>
+		/// Serialization Constructor
+		/// </summary>
+		protected PSComConnectionException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context) { }
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace ElteLix.Com
+{
+	/// <summary>
+	/// Exception thrown by Ps integration framework when server
+	/// errors occur
+	/// </summary>
+	[ComVisible(true)]
+
+	[Serializable]
+	public class PSComServerException : PSComException
+	{
+		/// <summary>
+		/// Instantiate an instance of a PSComServerException with 
+		///	a message to explain the context of the problem
+		/// </summary>
+		/// <param name="message">Context of this problem</param>
+		public PSComServerException(string message)
+			: base(message)
+		{
+		}
+
+		/// <summary>
+		/// Instantiate an instance of a PSComServerException class
+		/// </summary>
+		public PSComServerException()
+		{
+		}
+
+		///<Summary>
+		/// Instantiate an instance of a PSComServerException with 
+		///	a message to explain the context of the problem AND a previously handled
+		///	exception in this context.
+		///</Summary>
+		///<param name="message">Context of this problem</param>
+		///<param name="innerException">Previously handled exception that caused a related exception</param>
+		public PSComServerException(string message, Exception innerException)
+			: base(message, innerException)
+		{
+		}
+
+		/// <summary>
+		/// Serialization Constructor
+		/// </summary>
+		protected PSComServerException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context) { }
+	}
+}

@@ -1,0 +1,671 @@
+using System;
+using System.Data;
+
+namespace ElteLix.Com
+{
+	class PSComTableAdapter : System.Data.Common.DbDataAdapter
+	{
+		public PSComTableAdapter()
+		{
+		}
+
+		public int FillFromReader( System.Data.DataTable dataTable, System.Data.IDataReader dataReader )
+		{
+			return Fill( dataTable, dataReader );
+		}
+	}
+
+	[System.Runtime.InteropServices.ComVisible( true )]
+	public class PSComTable : System.Data.IDataReader, System.Data.IDataRecord, IDisposable
+	{
+		struct SColumn
+		{
+			public string Name;
+			public PSComValue.EType ColType;
+		}
+
+		SColumn[] columns;
+		int columnCount;
+		int currentRowCount;
+		int rowCount;
+		PSComValue[] tableData;
+		PSComPacket encodePacket;
+		bool encoding;
+		bool started;
+		int rowsPosition;
+		int currentColumn;
+		private bool _isDisposed;
+		bool dataReaderOpened;
+
+		public PSComTable()
+		{
+			encoding = true;
+			columns = null;
+			columnCount = 0;
+			currentRowCount = 0;
+			rowCount = 0;
+			tableData = null;
+			currentColumn = 0;
+		}
+
+		public PSComTable( PSComPacket encodePkt, int numColumn )
+		{
+			encoding = true;
+			encodePacket = encodePkt;
+			columns = new SColumn[numColumn];
+			columnCount = numColumn;
+			rowCount = 0;
+			started = false;
+			rowsPosition = 0;
+			currentColumn = 0;
+		}
+
+		public PSComTable( int numColumns, int numRows, PSComPacket srcPacket )
+		{
+			encoding = false;
+			columns = null;
+			columnCount = numColumns;
+			currentRowCount = 0;
+			currentColumn = 0;
+			rowCount = numRows;
+			tableData = null;
+			DecodeFromPacket( srcPacket );
+		}
+
+		public void AddColumn( string columnName, PSComValue.EType columnType )
+		{
+			if ( columns != null )
+			{
+				columns[currentColumn].Name = columnName;
+				columns[currentColumn].ColType = columnType;
+				currentColumn++;
+			}
+		}
+
+		public void Start()
+		{
+			if ( encoding && columns != null && !started )
+			{
+				PSComTableStart tableStart = new PSComTableStart( ( uint ) columnCount );
+				encodePacket.AddField( tableStart );
+				for ( int i = 0; i < columns.Length; i++ )
+				{
+					encodePacket.EncodeUInteger8( ( byte ) columns[i].ColType );
+					encodePacket.EncodeString( columns[i].Name );
+				}
+				started = true;
+			}
+		}
+
+		public void EncodeInteger8( sbyte data, bool converted )
+		{
+			if ( encoding && started )
+				encodePacket.EncodeInteger8( data, converted );
+		}
+
+		public void EncodeInteger32( int data, bool converted )
+		{
+			if ( encoding && started )
+				encodePacket.EncodeInteger32( data, converted );
+		}
+
+		public void EncodeNull( ElteLix.Com.PSComValue.EType valueType )
+		{
+			if ( encoding && started )
+				encodePacket.EncodeNull( valueType );
+		}
+
+		public void EncodeString( string data, bool converted )
+		{
+			if ( encoding && started )
+				encodePacket.EncodeString( data, converted );
+		}
+
+		public void AddRow()
+		{
+			rowCount++;
+		}
+
+		public void End()
+		{
+			encodePacket.AddField( (uint)rowCount );
+		}
+
+		public string ColNameFromIndex( int index )
+		{
+			string result = string.Empty;
+			if ( columns != null && index >= 0 && index < columnCount )
+				result = columns[index].Name;
+			return result;
+		}
+
+		public int ColIndexFromName( string colName )
+		{
+			int result = -1;
+			if ( columns != null )
+				for ( int i = 0; i < columnCount; i++ )
+				{
+					if ( columns[i].Name.CompareTo( colName ) == 0 )
+					{
+						result = i;
+						break;
+					}
+				}
+			return result;
+		}
+
+		public PSComValue.EType ColTypeFromIndex( int index )
+		{
+			PSComValue.EType result = PSComValue.EType.kNone;
+			if ( columns != null && index >= 0 && index < columnCount )
+				result = columns[index].ColType;
+			return result;
+		}
+
+		public PSComValue ColumnByIndex( int index )
+		{
+			PSComValue result;
+			if ( tableData != null && index >= 0 && index < columnCount )
+				result = tableData[index];
+			else
+				result = new PSComValue();
+			return result;
+		}
+
+		public PSComValue ColumnByName( string colName )
+		{
+			return ColumnByIndex( ColIndexFromName( colName ) );
+		}
+
+		void DecodeFromPacket( PSComPacket srcPacket )
+		{
+// Need to read from the packet
+			// Columns first
+			columns = new SColumn[columnCount];
+			tableData = new PSComValue[columnCount];
+			for ( int i = 0; i < columnCount; i++ )
+			{
+				columns[i].ColType = ( PSComValue.EType ) srcPacket.NextUInteger8();
+				columns[i].Name = srcPacket.NextString();
+			}
+		}
+
+		public bool GetRow()
+		{
+			bool result = false;
+			if ( !encoding && rowCount > currentRowCount )
+			{
+				currentRowCount++;
+				result = true;
+			}
+
+			return result;
+		}
+
+		public void ResetRows()
+		{
+			currentRowCount = 0;
+		}
+
+		public int NumColumns
+		{
+			get { return columnCount; }
+		}
+
+		#region IDisposable Members
+
+		public void Dispose()
+		{
+			Dispose( true );
+			GC.SuppressFinalize( this );
+		}
+
+		protected virtual void Dispose( bool disposing )
+		{
+			// Only dispose once!
+			if ( !this._isDisposed )
+			{
+				System.Diagnostics.Debug.WriteLine( "Disposing PSComTable" );
+
+				this._isDisposed = true;
+			}
+		}
+		#endregion
+
+		#region Casting operator
+		public static implicit operator System.Data.DataTable( PSComTable psComTable )
+		{
+			System.Data.DataTable dataTable = new DataTable();
+			int columnCount, rowCount;
+
+#region Set up the table parameters
+			// Ahh - the joys of ACTUALLY having to know what is going on...
+			for ( columnCount = 0; columnCount < psComTable.NumColumns; columnCount++ )
+			{
+				System.Data.DataColumn column;
+				switch ( psComTable.ColTypeFromIndex( columnCount ) )
+				{
+				case PSComValue.EType.kInteger8: // sbyte
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( sbyte ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( sbyte ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( sbyte ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kUInteger8: // byte
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( byte ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( byte ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( byte ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kInteger16: // short
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( short ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( short ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( short ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kUInteger16: // ushort
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( ushort ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( ushort ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( ushort ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kInteger32: // int
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( int ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( int ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( int ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kUInteger32: // uint
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( uint ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( uint ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( uint ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kFloat: // float
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( float ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( float ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( float ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kDouble: // double
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( double ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( double ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( double ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kDateTime: // System.DateTime
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( System.DateTime ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( System.DateTime ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( System.DateTime ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kString: // string
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( string ) );
+						#region Add extended properties to the DataColumn to ensure consistency
+						column.ExtendedProperties.Add( "UnconvertedType", typeof( string ).FullName );
+						column.ExtendedProperties.Add( "ConvertedType", typeof( string ).FullName );
+						#endregion
+
+						dataTable.Columns.Add( column );
+						break;
+
+					default:
+						throw new Exception( "Unexpected psValue type - " + psComTable.ColTypeFromIndex( columnCount ) );
+				}
+			}
+#endregion
+
+#region Populate the table
+			for ( rowCount = 0; rowCount < psComTable.rowCount; rowCount++ )
+			{
+				object[] tableRow = new object[dataTable.Columns.Count];
+				for ( columnCount = 0; columnCount < psComTable.NumColumns; columnCount++ )
+				{
+					PSComValue psValue = psComTable.ColumnByIndex( columnCount );
+					switch ( psComTable.ColTypeFromIndex( columnCount ) )
+					{
+						case PSComValue.EType.kInteger8: // sbyte
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( sbyte ) psValue.AsInteger8();
+							break;
+
+						case PSComValue.EType.kUInteger8: // byte
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( byte ) psValue.AsInteger8();
+							break;
+
+						case PSComValue.EType.kInteger16: // short
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( short ) psValue.AsInteger16();
+							break;
+
+						case PSComValue.EType.kUInteger16: // ushort
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( ushort ) psValue.AsUInteger16();
+							break;
+
+						case PSComValue.EType.kInteger32: // int
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( int ) psValue.AsInteger32();
+							break;
+
+						case PSComValue.EType.kUInteger32: // uint
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( uint ) psValue.AsUInteger32();
+							break;
+
+						case PSComValue.EType.kFloat: // float
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( float ) psValue.AsFloat();
+							break;
+
+						case PSComValue.EType.kDouble: // double
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( double ) psValue.AsDouble();
+							break;
+
+						case PSComValue.EType.kDateTime: // System.DateTime
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = psValue.AsDateTime();
+
+							break;
+
+						case PSComValue.EType.kString: // string
+							if ( psValue.IsNull() )
+								tableRow[columnCount] = System.DBNull.Value;
+							else
+								tableRow[columnCount] = ( string ) psValue.AsString();
+							break;
+
+						default:
+							throw new Exception( "Unexpected psValue type - " + psComTable.ColTypeFromIndex( columnCount ) );
+					}
+				}
+
+				dataTable.Rows.Add( tableRow );
+			}
+#endregion
+		return dataTable;
+		}
+#endregion
+		#region IDataReader Members
+
+		int System.Data.IDataReader.Depth
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		bool System.Data.IDataReader.IsClosed
+		{
+			get { return dataReaderOpened; }
+		}
+
+		int System.Data.IDataReader.RecordsAffected
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		void System.Data.IDataReader.Close()
+		{
+			dataReaderOpened = false;
+		}
+
+		bool System.Data.IDataReader.NextResult()
+		{
+			throw new NotSupportedException();
+		}
+
+		bool System.Data.IDataReader.Read()
+		{
+			return GetRow();
+		}
+
+		System.Data.DataTable System.Data.IDataReader.GetSchemaTable()
+		{
+			throw new NotSupportedException();
+		}
+
+		#endregion
+
+		#region IDataRecord Members
+
+		int System.Data.IDataRecord.FieldCount
+		{
+			get { return this.NumColumns; }
+		}
+
+		object System.Data.IDataRecord.this[string name]
+		{
+			get { return this.ColumnByName( name ); }
+		}
+
+		object System.Data.IDataRecord.this[int index]
+		{
+			get { return this.ColumnByIndex( index ); }
+		}
+
+		bool System.Data.IDataRecord.GetBoolean( int index )
+		{
+			return this.ColumnByIndex( index ).AsBinary().GetEnumerator().MoveNext();
+		}
+
+		byte System.Data.IDataRecord.GetByte( int index )
+		{
+			return this.ColumnByIndex( index ).AsBinary()[0];
+		}
+
+		long System.Data.IDataRecord.GetBytes( int index, long fieldOffset, byte[] buffer, int bufferOffset, int length )
+		{
+			throw new NotSupportedException();
+		}
+
+		char System.Data.IDataRecord.GetChar( int index )
+		{
+			throw new NotSupportedException();
+		}
+
+		long System.Data.IDataRecord.GetChars( int index, long fieldOffset, char[] buffer, int bufferOffset, int length )
+		{
+			throw new NotSupportedException();
+		}
+
+		IDataReader System.Data.IDataRecord.GetData( int index )
+		{
+			throw new NotSupportedException();
+		}
+
+		string System.Data.IDataRecord.GetDataTypeName( int index )
+		{
+			return this.ColumnByIndex( index ).GetValueType().ToString();
+		}
+
+		DateTime System.Data.IDataRecord.GetDateTime( int index )
+		{
+			return this.ColumnByIndex( index ).AsDateTime();
+		}
+
+		decimal System.Data.IDataRecord.GetDecimal( int index )
+		{
+			throw new NotSupportedException();
+		}
+
+		double System.Data.IDataRecord.GetDouble( int index )
+		{
+			return this.ColumnByIndex( index ).AsDouble();
+		}
+
+		Type System.Data.IDataRecord.GetFieldType( int index )
+		{
+			PSComValue cv = this.ColumnByIndex( index );
+			Type result;
+			switch ( cv.GetValueType() )
+			{
+				case PSComValue.EType.kInteger8: // sbyte
+					result = typeof( SByte );
+					break;
+
+				case PSComValue.EType.kUInteger8: // byte
+					result = typeof( Byte );
+					break;
+
+				case PSComValue.EType.kInteger16: // short
+					result = typeof( Int16 );
+					break;
+
+				case PSComValue.EType.kUInteger16: // ushort
+					result = typeof( UInt16 );
+					break;
+
+				case PSComValue.EType.kInteger32: // int
+					result = typeof( Int32 );
+					break;
+
+				case PSComValue.EType.kUInteger32: // uint
+					result = typeof( UInt32 );
+					break;
+
+				case PSComValue.EType.kFloat: // float
+					result = typeof( float );
+					break;
+
+				case PSComValue.EType.kDouble: // double
+					result = typeof( double );
+					break;
+
+				case PSComValue.EType.kDateTime: // System.DateTime
+					result = typeof( System.DateTime );
+					break;
+
+				case PSComValue.EType.kString: // string
+					result = typeof( string );
+					break;
+
+				default:
+					throw new Exception( "Unexpected psValue type - " + cv.GetValueType() );
+			}
+			return result;
+		}
+
+		float System.Data.IDataRecord.GetFloat( int index )
+		{
+			return (float)this.ColumnByIndex( index ).AsFloat();
+		}
+
+		System.Guid System.Data.IDataRecord.GetGuid( int index )
+		{
+			throw new NotSupportedException();
+		}
+
+		short System.Data.IDataRecord.GetInt16( int index )
+		{
+			return this.ColumnByIndex( index ).AsInteger16();
+		}
+
+		int System.Data.IDataRecord.GetInt32( int index )
+		{
+			return this.ColumnByIndex( index ).AsInteger32();
+		}
+
+		long System.Data.IDataRecord.GetInt64( int index )
+		{
+			return this.ColumnByIndex( index ).AsInteger32();
+		}
+
+		string System.Data.IDataRecord.GetName( int index )
+		{
+			return this.ColNameFromIndex( index );
+		}
+
+		int System.Data.IDataRecord.GetOrdinal( string name )
+		{
+			return this.ColIndexFromName( name );
+		}
+
+		string System.Data.IDataRecord.GetString( int index )
+		{
+			return this.ColumnByIndex( index ).AsString();
+		}
+
+		object System.Data.IDataRecord.GetValue( int index )
+		{
+			return this.ColumnByIndex( index );
+		}
+
+		int System.Data.IDataRecord.GetValues( object[] values )
+		{
+			if ( values != null )
+			{
+				for ( int i = 0; i < values.Length && i < this.NumColumns; i++ )
+				{
+					values[i] = this.ColumnByIndex( i );
+				}
+				return Math.Min( values.Length, this.NumColumns );
+			}
+			else
+			{
+				return this.NumColumns;
+			}
+		}
+
+		bool System.Data.IDataRecord.IsDBNull( int index )
+		{
+			return this.ColumnByIndex( index ).IsNull();
+		}
+
+		#endregion
+	}
+}

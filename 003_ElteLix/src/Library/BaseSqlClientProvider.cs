@@ -1,0 +1,60 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+
+namespace ElteLix.Library
+{
+	public sealed class BaseSqlClientProvider : IDataProvider, IDisposable
+	{
+		private string parameterPrefix;
+		private SqlConnection connection;
+
+		public BaseSqlClientProvider()
+		{
+			parameterPrefix = "@";
+			connection = new SqlConnection();
+		}
+
+		public void ExecuteScript(string fileName)
+		{
+			FileInfo fileInfo = new FileInfo(fileName);
+			StreamReader reader = fileInfo.OpenText();
+			string lines = reader.ReadToEnd();
+			reader.Close();
+
+			string[] commands = lines.Split(new string[] {"\r\ngo\r\n"}, StringSplitOptions.RemoveEmptyEntries);
+
+			if(commands != null)
+			{
+				foreach(string command in commands)
+				{
+					SqlCommand cmd = (SqlCommand) connection.CreateCommand();
+					cmd.CommandType = CommandType.Text;
+					cmd.CommandText = command;
+					cmd.CommandText = cmd.CommandText.Trim();
+					cmd.ExecuteNonQuery();
+				}
+			}
+		}
+
+    public string ParameterPrefix
+    {
+      get { return parameterPrefix; }
+    }
+
+    public System.Data.Common.DbConnection Connection
+    {
+      get { return connection; }
+    }
+
+		#region IDisposable Members
+
+		public void Dispose()
+		{
+			this.connection.Dispose();
+		}
+
+		#endregion
+	}
+}

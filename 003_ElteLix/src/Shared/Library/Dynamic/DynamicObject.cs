@@ -1,0 +1,34 @@
+/*
+ * Gives a PropertyNotifications-based object a text form built by PropertyDispatcher.ToStringList,
+ * using "None" in its place when that text comes back empty.
+ */
+using ElteLix.Library.Utility;
+
+namespace ElteLix.Shared.Library.Dynamic
+{
+    /// <summary>
+    /// Represents an object whose members can be dynamically added and removed
+    /// at run time.
+    /// </summary>
+    public class DynamicObject : PropertyNotifications
+    {
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        public DynamicObject()
+        {
+        }
+
+        /// <summary>
+        /// Returns a string representation of this object.
+        /// </summary>
+        /// <returns>A string representation.</returns>
+        public override string ToString()
+        {
+            string s = PropertyDispatcher.ToStringList(this);
+            // Only an exactly empty result is replaced; a null result does not equal string.Empty
+            // and is returned as is.
+            return s == string.Empty ? "None" : s;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Runtime.Serialization;
+using System.Security.Permissions;
+using ElteLix.Shared.Library;
+
+namespace ElteLix.Shared.Library
+{
+    [Serializable]
+    public class PSException : Exception
+    {
+        private string originalExceptionType = null;
+        private string originalStackTrace = null;
+
+        public PSException()
+            : base("Error: ")
+        {
+            ExceptionFormatter ef = new ExceptionFormatter();
+            ef.LogException("", this);
+        }
+
+        public PSException(string message)
+            : base(message)
+        {
+            ExceptionFormatter ef = new ExceptionFormatter();
+            ef.LogException("", this);
+        }
+
+        /// <summary>
+        /// Initializes a new instance with a message and inner exception.
+        /// </summary>
+        public PSException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+            ExceptionFormatter ef = new ExceptionFormatter();
+            ef.LogException("", this);
+        }
+
+        /// <summary>
+        /// Restores the original exception type and stack trace from the serialized data.
+        /// </summary>
+        /// <param name="info">the serialized object data</param>
+        /// <param name="context">the streaming context</param>
+        protected PSException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            if (info == null)
+            {
+                throw new ArgumentNullException("info");
+            }
+
+            this.originalExceptionType = info.GetString("originalExceptionType");
+            this.originalStackTrace = info.GetString("originalStackTrace");
+        }
+
+        [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+
+            if (this.OriginalExceptionType != null)
+            {
+                info.AddValue("originalExceptionType", this.OriginalExceptionType);
+                info.AddValue("originalStackTrace", this.OriginalStackTrace);
+            }
+            else
+            if (this.originalExceptionType != null)
+            {
+                info.AddValue("originalExceptionType", this.originalExceptionType);
+                info.AddValue("originalStackTrace", this.originalStackTrace);
+            }
+        }
+
+        /// <summary>
+        /// The original exception type that we are converting.
+        /// </summary>
+        public string OriginalExceptionType
+        {
+            get { return this.originalExceptionType; }
+            set { this.originalExceptionType = value; }
+        }
+
+        /// <summary>
+        /// The original exception's stack trace when we are converting.
+        /// </summary>
+        public string OriginalStackTrace
+        {
+            get { return this.originalStackTrace; }
+            set { this.originalStackTrace = value; }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.ComponentModel;
+
+namespace ElteLix.Shared.Library
+{
+	public class PropertyNotificationEventArgs : PropertyChangedEventArgs
+	{
+		public PropertyNotificationEventArgs(string propertyName)
+			: this(propertyName, null, null)
+		{
+		}
+ 
+		public PropertyNotificationEventArgs(string propertyName, object oldValue, object newValue)
+			: base(propertyName)
+		{
+			this.OldValue = oldValue;
+			this.NewValue = newValue;
+		}
+
+		public object NewValue
+		{
+			get;
+			private set;
+		}
+
+		public object OldValue
+		{
+			get;
+			private set;
+		}
+	}
+
+	public class CancelPropertyNotificationEventArgs : PropertyNotificationEventArgs
+	{
+		public CancelPropertyNotificationEventArgs(string propertyName)
+			: this(propertyName, null, null)
+		{
+		}
+
+		public CancelPropertyNotificationEventArgs(string propertyName, object oldValue, object newValue)
+			: base(propertyName, oldValue, newValue)
+		{
+		}
+
+		public bool Cancel
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,29 @@
+/*
+ * Describes a package entry at the given folder plus the _._ placeholder name, whose GetStream
+ * returns an empty stream, so the entry has no content.
+ */
+using System;
+using System.IO;
+using NuGet;
+
+namespace ElteLix.Updater.Core.Authoring
+{
+    internal sealed class EmptyFrameworkFolderFile : PhysicalPackageFile
+    {
+        public EmptyFrameworkFolderFile(string directoryPathInPackage)
+        {
+            if (directoryPathInPackage == null)
+            {
+                throw new ArgumentNullException("directoryPathInPackage");
+            }
+
+            // For example, "lib\net40" gives the target "lib\net40\_._", and a null folder throws.
+            TargetPath = Path.Combine(directoryPathInPackage, PackageFiles.PackageEmptyFileName);
+        }
+
+        public Stream GetStream()
+        {
+            return Stream.Null;
+        }
+    }
+}

@@ -1,6 +1,8 @@
 namespace ElteLix.Updater.Core {
     using NuGet;
+    using System;
     using System.Configuration;
+    using System.Threading;
     
     
     /// <summary>Configuration and data constants.</summary>
@@ -22,7 +24,7 @@ namespace ElteLix.Updater.Core {
         public static readonly string DefaultLocalRepositoryCachePath = @"%AllUsersProfile%\ElteLix\UpdaterService\cache";
         
         /// <summary>The default log path.</summary>
-        public static readonly string DefaultLogPath = @"%AllUsersProfile%\ElteLix\UpdaterService\Packages";
+        public static readonly string DefaultLogPath = @"%AllUsersProfile%\ElteLix\UpdaterService\Logs";
         
         /// <summary>The default package task file.</summary>
         public static readonly string DefaultPackageTaskFile = @"%RepositoryPath%\packages.tasks";
@@ -40,5 +42,13 @@ namespace ElteLix.Updater.Core {
     /// mutex to execute at any one time.
     /// </summary>
     public class SingleMutexInstance : GlobalMutex {
+        
+        /// <summary>Waits for the mutex of the key as long as it takes.</summary>
+        public SingleMutexInstance(string key) : this(key, Timeout.InfiniteTimeSpan) {
+        }
+        
+        /// <summary>Waits for the mutex of the key; a TimeoutException when it is not free in time.</summary>
+        public SingleMutexInstance(string key, TimeSpan timeOut) : base((int)timeOut.TotalMilliseconds, () => key) {
+        }
     }
 }

@@ -26,7 +26,14 @@ namespace ElteLix.Updater.Core
                     MutexRights.FullControl, AccessControlType.Allow);
             var securitySettings = new MutexSecurity();
             securitySettings.AddAccessRule(allowEveryoneRule);
-            mutex.SetAccessControl(securitySettings);
+            try
+            {
+                mutex.SetAccessControl(securitySettings);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono keeps no access control on mutexes; the mutex still locks within this machine's runtime.
+            }
             return mutex;
         }
 

@@ -227,7 +227,7 @@ namespace ElteLix.Updater.Core {
         /// <returns>The clustered service or null if none found.</returns>
         private static MSClusterLib.ClusResource ClusteredResourceForService(ServiceController service) {
             return m_ClusteredServices.Value.Where(delegate (MSClusterLib.ClusResource svc) {
-                    return (svc.PrivateProperties["ServiceName"].Value == service.ServiceName);
+                    return Equals(svc.PrivateProperties["ServiceName"].Value, service.ServiceName);
                 }).FirstOrDefault();
         }
         

@@ -86,8 +86,8 @@ namespace ElteLix.Updater.Core.Authoring
                 throw new ArgumentNullException("repository");
             if (fileSystem == null)
                 throw new ArgumentNullException("fileSystem");
-            PackageCommand.EnsurePackageRepositoryFileExists(fileSystem, Path.Combine(fileSystem.Root, Constants.PackageReferenceFile));
-            var packageReferenceFile = new Repositories.PackageReferenceFile(fileSystem, Path.Combine(fileSystem.Root, Constants.PackageReferenceFile));
+            PackageCommand.EnsurePackageRepositoryFileExists(fileSystem, Path.Combine(fileSystem.Root, NuGet.Constants.PackageReferenceFile));
+            var packageReferenceFile = new NuGet.PackageReferenceFile(fileSystem, Path.Combine(fileSystem.Root, NuGet.Constants.PackageReferenceFile));
             // A version string SemanticVersion cannot parse throws here, before any reference
             // entry is changed.
             var packageVerion = new SemanticVersion(package.Version);
@@ -115,7 +115,7 @@ namespace ElteLix.Updater.Core.Authoring
             // For id Foo and version 1.2.0 the target is <root>\Foo.1.2.0\Foo.1.2.0 followed by
             // Constants.PackageExtension, matching the side-by-side layout.
             string packageId = String.Format("{0}.{1}", package.Id, package.Version);
-            string targetFileName = Path.Combine(fileSystem.Root, packageId, packageId + Constants.PackageExtension);
+            string targetFileName = Path.Combine(fileSystem.Root, packageId, packageId + NuGet.Constants.PackageExtension);
             var parentDirectory = fileSystem.Root;
 
             

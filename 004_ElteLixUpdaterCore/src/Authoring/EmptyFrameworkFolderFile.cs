@@ -8,7 +8,7 @@ using NuGet;
 
 namespace ElteLix.Updater.Core.Authoring
 {
-    internal sealed class EmptyFrameworkFolderFile : PhysicalPackageFile
+    internal sealed class EmptyFrameworkFolderFile : PhysicalPackageFile, IPackageFile
     {
         public EmptyFrameworkFolderFile(string directoryPathInPackage)
         {
@@ -18,7 +18,7 @@ namespace ElteLix.Updater.Core.Authoring
             }
 
             // For example, "lib\net40" gives the target "lib\net40\_._", and a null folder throws.
-            TargetPath = Path.Combine(directoryPathInPackage, PackageFiles.PackageEmptyFileName);
+            TargetPath = System.IO.Path.Combine(directoryPathInPackage, PackageFiles.PackageEmptyFileName);
         }
 
         public Stream GetStream()

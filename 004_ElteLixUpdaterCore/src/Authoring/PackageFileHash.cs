@@ -72,7 +72,7 @@ namespace ElteLix.Updater.Core.Authoring
 
         public int GetHashCode(PackageFileHash obj)
         {
-            return obj.File.GetHashCode() ^ obj.Hash.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(obj.File) ^ obj.Hash.GetHashCode();
         }
     }
 

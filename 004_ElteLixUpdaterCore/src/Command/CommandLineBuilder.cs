@@ -148,7 +148,7 @@ namespace ElteLix.Updater.Core.Command
                     Log.Info( @"Execute command '{0}' in '{1}' with arugments '{2}'", _arguments.First(), workingDirectory, arguments );
                     // This path uses Process.Start with a file name and arguments, so the working
                     // directory computed above is only logged, not applied.
-                    Process.Start( _arguments.First(), arguments );
+                    System.Diagnostics.Process.Start( _arguments.First(), arguments );
                     return;
                 }
 
@@ -167,7 +167,7 @@ namespace ElteLix.Updater.Core.Command
 
                 Log.Info( @"Execute command '{0}' in '{1}' with arugments '{2}'", startInfo.FileName, startInfo.WorkingDirectory, startInfo.Arguments );
 
-                using (var process = Process.Start(startInfo))
+                using (var process = System.Diagnostics.Process.Start(startInfo))
                 {
                     try
                     {

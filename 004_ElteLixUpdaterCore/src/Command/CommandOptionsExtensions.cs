@@ -36,6 +36,7 @@ namespace ElteLix.Updater.Core.Command
             catch (Exception ex)
             {
                 Log.Error("Error occured trying to execute command: {0}", ex.Message);
+                throw;
             }
         }
         #endregion

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NuGet;
 
 namespace ElteLix.Updater.Core.Command
 {

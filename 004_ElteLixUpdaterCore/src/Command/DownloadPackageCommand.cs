@@ -13,7 +13,7 @@ using ElteLix.Updater.Logging;
 
 using NuGet;
 
-using PackageReferenceFile = ElteLix.Updater.Core.Repositories.PackageReferenceFile;
+using PackageReferenceFile = NuGet.PackageReferenceFile;
 
 namespace ElteLix.Updater.Core.Command
 {
@@ -57,7 +57,7 @@ namespace ElteLix.Updater.Core.Command
                     new PackageReferenceFile(packageManager.FileSystem,
                         Path.Combine(packageManager.FileSystem.Root, NuGet.Constants.PackageReferenceFile));
 
-                PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Constants.PackageTaskFile);
+                PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
                 var packageTaskFile =
                     new PackageTaskFile(packageManager.FileSystem,
                         Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
@@ -147,7 +147,7 @@ namespace ElteLix.Updater.Core.Command
             else
             {
                 // Download package or dependencies here.
-                PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Constants.PackageTaskFile);
+                PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
                 var packageTaskFile = new PackageTaskFile(packageManager.FileSystem,
                     Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
                 SemanticVersion version = options.Version == null ? null : new SemanticVersion(options.Version);

@@ -83,7 +83,7 @@ namespace ElteLix.Updater.Core.Command
             }
             else
             {
-                Command.PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Constants.PackageTaskFile);
+                Command.PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
                 PackageTaskFile packageTaskFile = new PackageTaskFile(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
 
                 SemanticVersion version = options.Version != null ? new SemanticVersion(options.Version) : null;

@@ -19,6 +19,8 @@ using ElteLix.Updater.Core.Command.Options;
 using ElteLix.Updater.Core.Logging;
 using ElteLix.Updater.Core.Repositories;
 using ElteLix.Updater.Logging;
+using AggregateRepository = ElteLix.Updater.Core.Repositories.AggregateRepository;
+using PackageRepositoryFactory = ElteLix.Updater.Core.Repositories.PackageRepositoryFactory;
 
 namespace ElteLix.Updater.Core.Command
 {

@@ -87,7 +87,7 @@ namespace ElteLix.Updater.Core.Command
             }
 
             // Create or get a default package task file
-            PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Constants.PackageTaskFile);
+            PackageCommand.EnsurePackageRepositoryFileExists(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
             // For a single package, entries go into the task file at the root of the deployment
             // folder.
             var taskFile = new PackageTaskFile(packageManager.FileSystem, Path.Combine(packageManager.FileSystem.Root, Constants.PackageTaskFile));
@@ -230,7 +230,7 @@ namespace ElteLix.Updater.Core.Command
                 // Force is set on the shared options object and is not reset afterwards, so in a
                 // task-file run every later entry is also handled as forced.
                 options.IgnoreDependencyUpdates = ignoreDependencyUpdates;
-                Log.Error("Package {0} has missing dependenices, running as --download instead",packageId, version == null ? "(Latest)" : version.ToString() );
+                Log.Error("Package {0} {1} has missing dependenices, running as --download instead",packageId, version == null ? "(Latest)" : version.ToString() );
                 PackageDownloadTask(packageManager, packageReferenceFile, packageTaskFile, options, packageId, version);
                 return;
             }

@@ -10,6 +10,7 @@ using ElteLix.Updater.Core.Packages;
 using ElteLix.Updater.Core.Repositories;
 using ElteLix.Updater.Logging;
 using NuGet;
+using LocalPackage = ElteLix.Updater.Core.Packages.LocalPackage;
 
 namespace ElteLix.Updater.Core.Extensions
 {
@@ -23,9 +24,9 @@ namespace ElteLix.Updater.Core.Extensions
             {
                 var installPath = packagePathResolver.GetInstallPath(package);
 
-                var installedHashes = PackageFileHashManifest.LoadManifest(installPath.ChecksumManifestFileName());
+                var installedHashes = PackageFileHashManifest.LoadManifest(PackageFileHashManifest.ChecksumManifestFileName(installPath));
 
-                var filesToHash = PackageFiles.AddFiles(installPath, "**")
+                var filesToHash = PackageFiles.AddFiles(installPath, "**", null, PackageFiles.DefaultFileExclusion)
                                               .OrderBy(packageFile => packageFile.Path)
                                               .ToArray();
 
@@ -89,7 +90,7 @@ namespace ElteLix.Updater.Core.Extensions
                     }))
                 {
                     Log.Info("Execute installer '{0}' in '{1}'", processStartInfo.FileName, processStartInfo.WorkingDirectory);
-                    using (var process = Process.Start(processStartInfo))
+                    using (var process = System.Diagnostics.Process.Start(processStartInfo))
                     {
                         process.OutputDataReceived += (sender, args) =>
                         {

@@ -27,7 +27,7 @@ namespace ElteLix.Updater.Core.Extensions
             }
 
 
-            var packageVersions = from v in repo.FindPackagesById(id)
+            IEnumerable<IPackage> packageVersions = from v in repo.FindPackagesById(id)
                                   orderby v.Version descending
                                   select v;
 
@@ -84,7 +84,7 @@ namespace ElteLix.Updater.Core.Extensions
             var constraintProvider = new DefaultConstraintProvider();
             foreach (var dependency in package.GetCompatiblePackageDependencies(null))
             {
-                var dependentPackage = repository.ResolveDependency(dependency, constraintProvider, prerelease, allowUnlisted: true, dependencyVersion: dependencyVersion);
+                var dependentPackage = repository.ResolveDependency(dependency, constraintProvider, prerelease, preferListedPackages: true, dependencyVersion: dependencyVersion);
                 dependencies.Add(dependentPackage);
                 dependencies.AddRange(repository.GetCompatiblePackageDependencies(dependentPackage, prerelease, dependencyVersion));
             }

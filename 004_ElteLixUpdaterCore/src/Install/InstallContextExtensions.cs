@@ -69,7 +69,7 @@ namespace ElteLix.Updater.Core.Install
 			this InstallContext installContext,
 			params string[] paths)
 		{
-			return Path.Combine(paths);
+			return Path.Combine(installContext.BasePath(), Path.Combine(paths));
 		}
 
 		public static void ValidateBackupFolder(this InstallContext installContext)
@@ -250,7 +250,7 @@ namespace ElteLix.Updater.Core.Install
 					throw new InvalidOperationException(
 						$"Service image path not found for '{serviceName}'");
 				}
-				var processName = Path.GetFileName(processPath);
+				var processName = Path.GetFileNameWithoutExtension(processPath);
 				installContext.LogFormattedMessage("Installer waiting for process to exit: '{0}'", processName);
 				Process.WaitForProcessToExit(processName, 30000);
 				return dependentServices;

@@ -58,6 +58,9 @@ namespace ElteLix.Updater.Core.Packages
 
         }
 
+        /// <summary>Set by the service repository from the package's address on the service.</summary>
+        public new Uri DownloadUrl { get; set; }
+
         Uri IReferencedDataServicePackage.DownloadUrl { get { return DownloadUrl; } }
 
 

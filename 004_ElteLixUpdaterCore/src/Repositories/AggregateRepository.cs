@@ -56,7 +56,7 @@ namespace ElteLix.Updater.Core.Repositories
             Log.Debug("(AggregateRepository.InstallPackages) package(s) {0} : {1}",
                          packages.Count(),
                          string.Join(",", packages.Select(package => string.Format("[{0}]", package.GetFullName()))));
-            ExecuteActionOnRepositories("Download", repository =>
+            ExecuteActionOnRepositories("Install", repository =>
             {
                 if (repository != null) repository.InstallPackages(packages);
             });

@@ -72,5 +72,44 @@ namespace ElteLix.Updater.Core.Repositories {
         
         /// <summary>Package has been restored.</summary>
         Restored = 0x0000000B,
+        
+        /// <summary>Pending for installation over an installed version.</summary>
+        UpdatePending = 0x0000000C,
+        
+        /// <summary>Ready to be downloaded.</summary>
+        DownloadIsReady = 0x0000000D,
+        
+        /// <summary>Downloaded and ready to be installed.</summary>
+        InstallIsReady = 0x0000000E,
+        
+        /// <summary>This version is installed already.</summary>
+        AlreadyInstalled = 0x0000000F,
+        
+        /// <summary>No task.</summary>
+        None = 0x00000010,
+        
+        /// <summary>Updating.</summary>
+        Updating = 0x00000011,
+        
+        /// <summary>Submitting the request.</summary>
+        Submitting = 0x00000012,
+        
+        /// <summary>Publishing.</summary>
+        Publishing = 0x00000013,
+        
+        /// <summary>Indexing.</summary>
+        Indexing = 0x00000014,
+        
+        /// <summary>Promoting.</summary>
+        Promoting = 0x00000015,
+        
+        /// <summary>Waiting for a request.</summary>
+        Pending = 0x00000016,
+        
+        /// <summary>The request has completed.</summary>
+        Completed = 0x00000017,
+        
+        /// <summary>The request is in progress.</summary>
+        InProgress = 0x00000018,
     }
 }

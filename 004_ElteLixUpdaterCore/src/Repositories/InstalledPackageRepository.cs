@@ -286,7 +286,7 @@ namespace ElteLix.Updater.Core.Repositories
 
 			if (multiplePackages)
 			{
-				commands.Add(new CommandLineBuilder("").WithArgument("download")
+				commands.Add(new CommandLineBuilder(Path.Combine(directory, updaterExecutable)).WithArgument("download")
 				                                       .WithArgument(Path.Combine(_fileSystem.Root, Updater.Core.Constants.PackageTaskFile))
 				                                       .WithParameters("--source", sources)
 				                                       .WithParameter("--repositorypath", _fileSystem.Root)

@@ -15,6 +15,11 @@ namespace ElteLix.Updater.Core.Repositories
         {
         }
 
+        public PackageRepositoryException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
         public PackageRepositoryException(string action, Uri repository, Exception innerException)
             : base(
                 String.Format("Error occured while performing action '{0}' from source '{1}'", action, repository.OriginalString),

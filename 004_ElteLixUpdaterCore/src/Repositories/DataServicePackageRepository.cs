@@ -1,4 +1,4 @@
-namespace ElteLix.Updater.PackageManager.Uniprint
+namespace ElteLix.Updater.Core.Repositories
 {
     using System;
     using System.Collections.Generic;
@@ -6,13 +6,14 @@ namespace ElteLix.Updater.PackageManager.Uniprint
     using System.Linq;
     using System.Net;
     using System.Runtime.Versioning;
-    using ElteLix.Administrator.Updater.Service.Client;
+    using ElteLix.Updater.Logging;
     using ElteLix.Updater.Core.Packages;
     using ElteLix.Updater.Core.Repositories;
     using NuGet;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using Newtonsoft.Json.Converters;
+    using DataServicePackage = ElteLix.Updater.Core.Packages.DataServicePackage;
 
     public class DataServicePackageRepository<T> : PackageRepositoryBase, IPackageLookup, ILatestPackageLookup, ICloneableRepository, IUpdaterServiceRepository, IServiceBasedRepository where T : DataServicePackage
     {
@@ -80,9 +81,8 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             JToken jtoken;
             try
             {
-                HttpStatusCode httpStatusCode;
                 WebRequest request = HttpWebRequest.Create(requestUri);
-                return HttpHelper.HttpRequestHelper<T[]>(request, out httpStatusCode, null, (response) =>
+                using (WebResponse response = request.GetResponse())
                 {
                     using (StreamReader streamReader = new StreamReader(response.GetResponseStream()))
                     {
@@ -95,11 +95,11 @@ namespace ElteLix.Updater.PackageManager.Uniprint
                         }
                         return result;
                     }
-                });
+                }
             }
             catch (WebException ex)
             {
-                Trace.WriteLine(ex, "Web exception while requesting package list from {0}", requestUri, ex.Message);
+                Trace.WriteLine(ex, "Web exception while requesting package list from {0}: {1}", requestUri, ex.Message);
                 if (ex.Response != null)
                 {
                     jobject = JObject.Load(new JsonTextReader(new StreamReader(ex.Response.GetResponseStream())));
@@ -180,7 +180,7 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             var cultureAwareRepository = repository as ICultureAwareRepository;
             if (cultureAwareRepository != null)
             {
-                packageId = packageId.ToLower(cultureAwareRepository.CultureInfo);
+                packageId = packageId.ToLower(cultureAwareRepository.Culture);
             }
             else
             {
@@ -212,7 +212,7 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             catch (Exception exception)
             {
                 string message = string.Format("Failed to get list of packages from `{0}`. Check that ElteLix.Updater.Service is installed and running and is available at that URI. Error: ({1})", _httpClient.Uri, exception.Message);
-                throw new RepositoryException(message, exception);
+                throw new PackageRepositoryException(message, exception);
             }
         }
 
@@ -230,7 +230,7 @@ namespace ElteLix.Updater.PackageManager.Uniprint
         {
             latestVersion = null;
             var latestPackages = from package in this.InstalledPackageQuery()
-                                 where package.IsLatestVersion == true
+                                 where package.Id == id && package.IsLatestVersion == true
                                  select new { id = package.Id, version = package.Version };
             var list = latestPackages.ToList();
             var latest = list.FirstOrDefault();
@@ -248,11 +248,11 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             var installedPackageQuery = this.InstalledPackageQuery();
             if (!includePrerelease)
             {
-                t = installedPackageQuery.Where(p => p.IsLatestVersion == true).OrderByDescending(p => p.Version).FirstOrDefault();
+                t = installedPackageQuery.Where(p => p.Id == id && p.IsLatestVersion == true).OrderByDescending(p => p.Version).FirstOrDefault();
             }
             else
             {
-                t = installedPackageQuery.Where(p => p.IsAbsoluteLatestVersion == true).OrderByDescending(p => p.Version).FirstOrDefault();
+                t = installedPackageQuery.Where(p => p.Id == id && p.IsAbsoluteLatestVersion == true).OrderByDescending(p => p.Version).FirstOrDefault();
             }
             package = t;
             return package != null;
@@ -269,13 +269,13 @@ namespace ElteLix.Updater.PackageManager.Uniprint
         {
             Uri uri = new Uri(string.Format("{0}/{1}", _httpClient.Uri, "UpdatablePackages"));
             BatchPackageStateChange batchPackageStateChange = new BatchPackageStateChange();
-            batchPackageStateChange.Action = PackageStateChangeAction.Download;
+            batchPackageStateChange.State = PackageStateChangeAction.Download;
             BatchPackageStateChange packageStateChange = batchPackageStateChange;
             packageStateChange.Packages = (from package in packages select new PackageIdVersion() { Id = package.Id, Version = package.Version.ToString() }).ToList();
             var version = ExecutePackageStateChange(uri, packageStateChange);
             if (version <= DataServicePackageRepository<T>.ServiceVersion11)
             {
-                throw new RepositoryException(Messages.PackageManager_Updater_DownloadOldService_Operation_Failed, _httpClient.Uri, new UriFormatException(Messages.PackageManager_Updater_DownloadOldService_Url_Not_Supporting_Library_Installation));
+                throw new PackageRepositoryException(Messages.PackageManager_Updater_DownloadOldService_Operation_Failed, _httpClient.Uri, new UriFormatException(Messages.PackageManager_Updater_DownloadOldService_Url_Not_Supporting_Library_Installation));
             }
         }
 
@@ -283,13 +283,13 @@ namespace ElteLix.Updater.PackageManager.Uniprint
         {
             Uri uri = new Uri(string.Format("{0}/{1}", _httpClient.Uri, "UpdatablePackages"));
             BatchPackageStateChange batchPackageStateChange = new BatchPackageStateChange();
-            batchPackageStateChange.Action = PackageStateChangeAction.Install;
+            batchPackageStateChange.State = PackageStateChangeAction.Install;
             BatchPackageStateChange packageStateChange = batchPackageStateChange;
             packageStateChange.Packages = (from package in packages select new PackageIdVersion() { Id = package.Id, Version = package.Version.ToString() }).ToList();
             var version = ExecutePackageStateChange(uri, packageStateChange);
             if (version <= DataServicePackageRepository<T>.ServiceVersion11)
             {
-                throw new RepositoryException(Messages.PackageManager_Updater_InstallOldService_Operation_Failed, _httpClient.Uri, new UriFormatException(Messages.PackageManager_Updater_InstallOldService_Url_Not_Supporting_Library_Installation));
+                throw new PackageRepositoryException(Messages.PackageManager_Updater_InstallOldService_Operation_Failed, _httpClient.Uri, new UriFormatException(Messages.PackageManager_Updater_InstallOldService_Url_Not_Supporting_Library_Installation));
             }
         }
 
@@ -305,7 +305,7 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             {
                 Id = packageId,
                 Version = version.ToString(),
-                Action = PackageStateChangeAction.Download
+                State = PackageStateChangeAction.Download
             };
             var version2 = ExecutePackageStateChange(uri, ps);
         }
@@ -322,7 +322,7 @@ namespace ElteLix.Updater.PackageManager.Uniprint
             {
                 Id = packageId,
                 Version = version.ToString(),
-                Action = PackageStateChangeAction.Install
+                State = PackageStateChangeAction.Install
             };
             var version2 = ExecutePackageStateChange(uri, ps);
         }
@@ -375,13 +375,16 @@ namespace ElteLix.Updater.PackageManager.Uniprint
                 request.ContentType = "application/json";
                 request.Method = "POST";
                 HttpStatusCode httpStatusCode;
-                var version = ElteLix.Administrator.Updater.Service.Client.HttpHelper.HttpRequestHelper<Version>(request, out httpStatusCode, (stream) =>
+                using (Stream stream = request.GetRequestStream())
                 {
                     StreamWriter streamWriter = new StreamWriter(stream);
                     var json = JsonConvert.SerializeObject(packageStateChange, new JsonSerializerSettings() { Converters = new JsonConverter[] { new StringEnumConverter() } });
                     streamWriter.Write(json);
                     streamWriter.Flush();
-                }, (response) => GetServiceVersionFromHeaders(response.Headers));
+                }
+                var response = (HttpWebResponse)request.GetResponse();
+                httpStatusCode = response.StatusCode;
+                var version = GetServiceVersionFromHeaders(response.Headers);
                 if (httpStatusCode != HttpStatusCode.OK && httpStatusCode != HttpStatusCode.Accepted)
                 {
                     throw new WebException("Error executing package state change on remote library service. " + httpStatusCode);

@@ -45,7 +45,7 @@ namespace ElteLix.Administrator.Security
             if (principal == null)
                 throw new NullReferenceException("Invalid Thread.Current.Principal value");
             privileges.Add(new ResourcePrivilege { ReferenceType = "ElteLix.Administrator.Security.Principal", Name = principal.Name, RequiredOwnershipLevel = 0, Privileges = new string[] { "Read", "Write" } });
-            return new ResourcePermission(ResourcePrincipalOperator.And, privileges);
+            return new ResourcePrincipalPermission(ResourcePrincipalOperator.And, privileges);
         }
 
         #region Equality Operations

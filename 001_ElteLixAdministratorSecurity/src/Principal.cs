@@ -22,6 +22,11 @@ namespace ElteLix.Administrator.Security
             get { return identity; }
         }
 
+        public string Name
+        {
+            get { return identity.Name; }
+        }
+
         public long LicensedFeatures { get; private set; }
         public string Role
         {
@@ -249,9 +254,9 @@ namespace ElteLix.Administrator.Security
                                             {
                                                 ResourceObject = new ResourceObject
                                                 {
-                                                    Namespace = groupPriv.Key.@namespace ?? string.Empty,
-                                                    Type = groupPriv.Key.typeName,
-                                                    KeyId = groupPriv.Key.keyId,
+                                                    Name = groupPriv.Key.@namespace ?? string.Empty,
+                                                    ReferenceType = groupPriv.Key.typeName,
+                                                    ReferenceId = groupPriv.Key.keyId,
                                                     IncludeOnWildcard = groupPriv.Key.includeOnWildcard
                                                 },
                                                 Privileges = groupPriv.Select(dr => dr.Field<string>("privilege")).ToList()
@@ -345,9 +350,9 @@ namespace ElteLix.Administrator.Security
                                         ResourceIds = from dr in gp.AsEnumerable()
                                                       select new ResourceObject
                                                       {
-                                                          Type = dr.Field<string>("resource_type_name"),
-                                                          Namespace = dr.Field<string>("resource_namespace"),
-                                                          KeyId = dr.Field<int?>("key_id")
+                                                          ReferenceType = dr.Field<string>("resource_type_name"),
+                                                          Name = dr.Field<string>("resource_namespace"),
+                                                          ReferenceId = dr.Field<int?>("key_id")
                                                       }
                                     };
 
@@ -424,6 +429,11 @@ namespace ElteLix.Administrator.Security
             return false;
         }
 
+        public bool HasPermission(ResourceObject resourceObject, IEnumerable<string> privileges)
+        {
+            return HasPermissions(resourceObject, privileges);
+        }
+
         /// <summary>
         /// Returns Yes/No only
         /// if the user has a grant on ADMIN then all permission checks
@@ -485,7 +495,7 @@ namespace ElteLix.Administrator.Security
         public bool HasTemporaryPermission(ResourceObject resourceObject, string privilege)
         {
             var privList = GetResourcePrivileges(tempPermissions, resourceObject, false)
-                .Union(GetResourcePrivileges(tempPermissions, new ResourceObject { Type = resourceObject.GetResourceType(), Namespace = string.Empty, KeyId = null }, false))
+                .Union(GetResourcePrivileges(tempPermissions, new ResourceObject { ReferenceType = resourceObject.GetResourceType(), Name = string.Empty, ReferenceId = null }, false))
                 .Union(this.GetResourcePrivileges("ADMIN", string.Empty)).ToList();
 
             if (HasPrivilege(privList, privilege))

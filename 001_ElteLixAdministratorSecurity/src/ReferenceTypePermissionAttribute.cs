@@ -50,7 +50,7 @@ namespace ElteLix.Administrator.Security
             {
                 resourcePrivileges.Add(new ResourcePrivilege { ReferenceType = this.ReferenceType, Name = null, Privileges = this.Privileges.Split(new char[] { ';' }) });
             }
-            return new ResourcePermission(resourcePrivileges);
+            return new ResourcePrincipalPermission(resourcePrivileges);
         }
     }
 }

@@ -26,6 +26,15 @@ namespace ElteLix.Administrator.Security
             this.WithGrant = withGrant;
         }
 
+        public ResourceObject(Type type)
+        {
+            var definition = (ResourceDefinitionAttribute)Attribute.GetCustomAttribute(type, typeof(ResourceDefinitionAttribute), true);
+
+            this.ReferenceType = definition != null ? definition.ReferenceType : type.FullName;
+
+            this.Name = string.Empty;
+        }
+
         #endregion
 
         #region Properties
@@ -38,9 +47,21 @@ namespace ElteLix.Administrator.Security
 
         public bool WithGrant { get; set; }
 
+        public bool IncludeOnWildcard { get; set; }
+
         #endregion
 
         #region Methods
+
+        public static ResourceObject FromReferenceTypeAndName(string referenceType, string name)
+        {
+            return new ResourceObject(referenceType, name);
+        }
+
+        public string GetResourceType()
+        {
+            return this.ReferenceType;
+        }
 
         public override string ToString()
         {

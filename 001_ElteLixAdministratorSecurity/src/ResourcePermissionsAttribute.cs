@@ -58,7 +58,7 @@ namespace ElteLix.Administrator.Security
             {
                 resourcePrivileges.Add(new ResourcePrivilege { ReferenceType = this.ReferenceType, Name = this.Name, RequiredOwnershipLevel = null, Privileges = this.Privileges.Split(new char[] { ';' })});
             }
-            return new ResourcePermission(resourcePrincipalOperator: this.ResourcePrincipalOperator, resourcePrivileges: resourcePrivileges);
+            return new ResourcePrincipalPermission(resourcePrincipalOperator: this.ResourcePrincipalOperator, resourcePrivileges: resourcePrivileges);
         }
         #region Equality Operations
         /// <summary>

@@ -42,7 +42,7 @@ namespace ElteLix.Administrator.Security
         
         public IPermission Copy()
         {
-            return new ResourcePrincipalPermission(this.resourcePrivileges);
+            return new ResourcePrincipalPermission(this.resourcePrincipalOperator, this.resourcePrivileges);
         }
 
         public void Demand()
@@ -65,7 +65,7 @@ namespace ElteLix.Administrator.Security
                 if (!Security.Principal.HasPermission(resourceObject, resourcePrivilege.Privileges))
                 {
                     throw new PermissionDeniedException(string.Format("User has not been granted the required privilege '{2}' on {0}: {1}.",
-                        resourcePrivilege.ReferenceType, resourcePrivilege.Name, resourcePrivilege.Privileges));
+                        resourcePrivilege.ReferenceType, resourcePrivilege.Name, string.Join(";", resourcePrivilege.Privileges)));
                 }
             }
             else
@@ -111,7 +111,7 @@ namespace ElteLix.Administrator.Security
                                 if (!Security.Principal.HasPermission(resourceObject, resourcePrivilege.Privileges))
                                 {
                                     throw new PermissionDeniedException(string.Format("User has not been granted the required privilege '{2}' on {0}: {1}.",
-                                        resourcePrivilege.ReferenceType, resourcePrivilege.Name, resourcePrivilege.Privileges));
+                                        resourcePrivilege.ReferenceType, resourcePrivilege.Name, string.Join(";", resourcePrivilege.Privileges)));
                                 }
                             });
 

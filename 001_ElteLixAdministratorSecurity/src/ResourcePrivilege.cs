@@ -19,6 +19,8 @@ namespace ElteLix.Administrator.Security
 
         public int? Id { get; set; }
 
+        public int? RequiredOwnershipLevel { get; set; }
+
         public string[] Privileges { get; set; }
 
         #endregion

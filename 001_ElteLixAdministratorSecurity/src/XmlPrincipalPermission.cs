@@ -32,12 +32,12 @@ namespace ElteLix.Administrator.Security
 
             var xDocument = XDocument.Parse(this.xml);
 
-            var permissionSets = xDocument.Descendants("Permissions");
+            var permissionSets = xDocument.Descendants("permission");
 
             foreach (var permissionSet in permissionSets)
             {
                 var grantedResources = permissionSet
-                    .Descendants("Resource").Select(resource => new ResourcePrivilege() { ReferenceType = resource.Element("ReferenceType").Value, Name = resource.Element("Name").Value, Privileges = resource.Element("Id").Value.Split(',') })
+                    .Descendants("resource").Select(resource => new ResourcePrivilege() { ReferenceType = (string)resource.Attribute("type"), Name = (string)resource.Attribute("name"), Privileges = ((string)resource.Attribute("privileges")).Split(',') })
                     .ToList();
 
                 if (grantedResources.Count(rp => Security.Principal.HasPermission(new ResourceObject() { Name = !String.IsNullOrWhiteSpace(rp.Name) ? rp.Name : null, ReferenceType = rp.ReferenceType, ReferenceId = null, WithGrant = false }, rp.Privileges)) == grantedResources.Count())
@@ -64,19 +64,19 @@ namespace ElteLix.Administrator.Security
 
                 var documentOther = XDocument.Parse((target as XmlPrincipalPermission).xml);
 
-                var permissionSetsThis = documentThis.Descendants("Permissions");
+                var permissionSetsThis = documentThis.Descendants("permission");
 
-                var permissionSetsOther = documentOther.Descendants("Permissions");
+                var permissionSetsOther = documentOther.Descendants("permission");
 
                 foreach (var permissionSetThis in permissionSetsThis)
                 {
-                    var grantedResourcesThis = permissionSetThis.Descendants("Resource");
+                    var grantedResourcesThis = permissionSetThis.Descendants("resource");
 
                     var isSubSet = false;
 
                     foreach (var permissionSetOther in permissionSetsOther)
                     {
-                        var grantedResourcesCommon = grantedResourcesThis.Intersect(permissionSetOther.Descendants("Resource"));
+                        var grantedResourcesCommon = grantedResourcesThis.Intersect(permissionSetOther.Descendants("resource"));
 
                         if (grantedResourcesCommon.Count() == grantedResourcesThis.Count())
                         {

@@ -205,7 +205,7 @@ namespace ElteLix.Library
     {
       for (int i = 0; i < this.selectCommands.Count; i++)
       {
-        if (String.Compare(((SelectCommand)selectCommands[i]).DataTable, tableName, StringComparison.OrdinalIgnoreCase) == 0)
+        if (String.Compare(((SelectCommand)selectCommands[i]).TableName, tableName, StringComparison.OrdinalIgnoreCase) == 0)
         {
           return ((SelectCommand)selectCommands[i]);
         }
@@ -223,7 +223,7 @@ namespace ElteLix.Library
     {
       for (int i = 0; i < this.storedProcs.Count; i++)
       {
-        if (String.Compare(((StoredProc)storedProcs[i]).Name, storedProcName, StringComparison.OrdinalIgnoreCase) == 0)
+        if (String.Compare(((StoredProc)storedProcs[i]).StoredProcName, storedProcName, StringComparison.OrdinalIgnoreCase) == 0)
         {
           return ((StoredProc)storedProcs[i]);
         }

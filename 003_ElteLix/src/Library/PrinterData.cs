@@ -51,7 +51,7 @@ namespace ElteLix.Library
         public static void DeletePrinterData(string printerName, string keyName, string valueName)
         {
             CheckResult(PrinterNativeMethods.SetPrinterData(
-                printerName, keyName, 0, 0, IntPtr.Zero, 0));
+                printerName, keyName, valueName, 0, IntPtr.Zero, 0));
         }
 
         /// <summary>
@@ -148,8 +148,8 @@ namespace ElteLix.Library
             string printerName, string keyName, string valueName, int data)
         {
             CheckResult(PrinterNativeMethods.SetPrinterData(
-                printerName, keyName, (uint)RegistryValueKind.DWord,
-                sizeof(int), ref data, sizeof(int)));
+                printerName, keyName, valueName, (uint)RegistryValueKind.DWord,
+                ref data, sizeof(int)));
         }
 
         /// <summary>
@@ -171,9 +171,8 @@ namespace ElteLix.Library
                 });
 
             CheckResult(PrinterNativeMethods.SetPrinterData(
-                printerName, keyName, (uint)RegistryValueKind.String,
-                buffer.Length * sizeof(ushort), buffer, 
-                buffer.Length * sizeof(ushort)));
+                printerName, keyName, valueName, (uint)RegistryValueKind.String,
+                buffer, buffer.Length * sizeof(ushort)));
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Configuration.Install;
 using System.Diagnostics;
 using System.Threading;
 using ElteLix.Library.Properties;
+using ElteLix.Shared.Library;
 
 namespace ElteLix.Library
 {
@@ -202,9 +203,9 @@ namespace ElteLix.Library
                 serviceName,
                 serviceDisplayName,
                 SERVICE.QUERY_STATUS,
-                SERVICE_TYPE_FLAGS.WIN32_OWN_PROCESS,
-                SERVICE_START.AUTO_START,
-                SERVICE_ERROR_CONTROL.NORMAL,
+                ServiceType.SERVICE_WIN32_OWN_PROCESS,
+                ServiceStartType.SERVICE_AUTO_START,
+                ServiceErrorControl.SERVICE_ERROR_NORMAL,
                 servicePath,
                 null,
                 0,

@@ -5,6 +5,7 @@ namespace ElteLix.LoggingLibrary
     [Flags]
     public enum EventEntryKeywords : int
     {
+        None = 0,
         General = 1,
         System = 2,
         ActivityScope = 4,
@@ -15,6 +16,7 @@ namespace ElteLix.LoggingLibrary
 
     public enum EventEntryLevel : int
     {
+        None = -1,
         LogAlways = 0,
         Critical = 1,
         Error = 2,

@@ -87,7 +87,7 @@ namespace ElteLix.LoggingLibrary.Etw
     [Serializable]
     internal struct WNODE_HEADER
     {
-        public int BufferSize;
+        public uint BufferSize;
         public uint ProviderId;
         public ulong HistoricalContext;
         public ulong TimeStamp;

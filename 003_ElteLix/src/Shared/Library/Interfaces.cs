@@ -17,7 +17,7 @@ namespace ElteLix.Shared.Library
         event PropertyChangingEventHandler PropertyChanging;
     }
 
-    public interface INotifyPropertySuspendEvents
+    public interface INotifyPropertySuspendEvents : INotifyPropertyChanging
     {
         void SuspendPropertyEvents();
         void ResumePropertyEvents();

@@ -363,7 +363,7 @@ namespace ElteLix.Shared.Library
         {
             // The equality test short-circuits, so an unchanged value never reaches the changing
             // handlers; a null comparer fails here with a NullReferenceException.
-            if (equalityComparer.Equals(value, propertyField) == false && OnPropertyChanging(propertyName, propertyField, value))
+            if (equalityComparer.Equals(value, propertyField) == false && !OnPropertyChanging(propertyName, propertyField, value))
             {
                 // The old value is captured before the assignment so the changed notification can
                 // report it; propertyField refers to the caller's backing field, so the assignment

@@ -2,6 +2,8 @@
  * Gives a PropertyNotifications-based object a text form built by PropertyDispatcher.ToStringList,
  * using "None" in its place when that text comes back empty.
  */
+using System.Data;
+using System.Reflection;
 using ElteLix.Library.Utility;
 
 namespace ElteLix.Shared.Library.Dynamic
@@ -29,6 +31,21 @@ namespace ElteLix.Shared.Library.Dynamic
             // Only an exactly empty result is replaced; a null result does not equal string.Empty
             // and is returned as is.
             return s == string.Empty ? "None" : s;
+        }
+
+        /// <summary>
+        /// Sets each field of this object to the row's value of the column of the same name.
+        /// </summary>
+        /// <returns>This object.</returns>
+        public DynamicObject SetValues(DataRow dataRow)
+        {
+            foreach (DataColumn column in dataRow.Table.Columns)
+            {
+                FieldInfo field = this.GetType().GetField(column.ColumnName);
+                if (field != null)
+                    field.SetValue(this, dataRow.IsNull(column) ? null : dataRow[column]);
+            }
+            return this;
         }
     }
 }

@@ -1,0 +1,10 @@
+namespace ElteLix.Administrator.Security
+{
+    internal static class HashCodeProvider
+    {
+        public static int GetHashCode(string value)
+        {
+            return value.GetHashCode();
+        }
+    }
+}

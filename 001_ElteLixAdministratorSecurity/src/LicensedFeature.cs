@@ -1,0 +1,10 @@
+using System;
+
+namespace ElteLix.Administrator.Security
+{
+    [Flags]
+    public enum LicensedFeature : long
+    {
+        LicenseNotLoaded = 0
+    }
+}

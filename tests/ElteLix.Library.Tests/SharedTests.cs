@@ -124,6 +124,7 @@ namespace ElteLix.Library.Tests
         private sealed class Connection : IConnectionDetails
         {
             public string Name { get { return "server1"; } }
+            public string Location { get { return "server1"; } }
         }
 
         private sealed class Proxy<T> : IProxyExecute<T> where T : class

@@ -11,7 +11,7 @@ namespace ElteLix.Com
 	[ComVisible(true)]
 
 	[Serializable]
-	public class PSComConnectionException : PSComException
+	public class PSComConnectionException : PSComClientException
 	{
 		/// <summary>
 		/// Instantiate an instance of a PSComConnectionException with 

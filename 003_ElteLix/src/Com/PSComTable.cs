@@ -16,7 +16,7 @@ namespace ElteLix.Com
 	}
 
 	[System.Runtime.InteropServices.ComVisible( true )]
-	public class PSComTable : System.Data.IDataReader, System.Data.IDataRecord, IDisposable
+	public class PSComTable : System.Data.IDataReader, System.Data.IDataRecord, IDisposable, System.Collections.Generic.IEnumerable<DataTable>
 	{
 		struct SColumn
 		{
@@ -29,6 +29,7 @@ namespace ElteLix.Com
 		int currentRowCount;
 		int rowCount;
 		PSComValue[] tableData;
+		System.Collections.Generic.List<PSComValue[]> rows = new System.Collections.Generic.List<PSComValue[]>();
 		PSComPacket encodePacket;
 		bool encoding;
 		bool started;
@@ -188,6 +189,57 @@ namespace ElteLix.Com
 				columns[i].ColType = ( PSComValue.EType ) srcPacket.NextUInteger8();
 				columns[i].Name = srcPacket.NextString();
 			}
+			// Then the rows
+			for ( int row = 0; row < rowCount; row++ )
+			{
+				PSComValue[] values = new PSComValue[columnCount];
+				for ( int i = 0; i < columnCount; i++ )
+					values[i] = srcPacket.NextValue();
+				rows.Add( values );
+			}
+		}
+
+		/// <summary>
+		/// Adds the rows of a text table (see PSComPacket) that starts at startIndex; its columns are strings.
+		/// </summary>
+		public bool Add( string text, int startIndex )
+		{
+			if ( text == null || startIndex >= text.Length || text[startIndex] != 'T' )
+				return false;
+			string[] lines = text.Substring( startIndex + 1 ).Split( '\n' );
+			string[] names = lines[0].Split( '\t' );
+			encoding = false;
+			columnCount = names.Length;
+			columns = new SColumn[columnCount];
+			for ( int i = 0; i < columnCount; i++ )
+			{
+				columns[i].Name = Unescape( names[i] );
+				columns[i].ColType = PSComValue.EType.kString;
+			}
+			for ( int line = 1; line < lines.Length; line++ )
+			{
+				string[] fields = lines[line].Split( '\t' );
+				PSComValue[] values = new PSComValue[columnCount];
+				for ( int i = 0; i < columnCount; i++ )
+					values[i] = i < fields.Length ? new PSComString( Unescape( fields[i] ), false ) : new PSComString();
+				rows.Add( values );
+			}
+			rowCount = rows.Count;
+			return true;
+		}
+
+		static string Unescape( string field )
+		{
+			return field.IndexOf( '\\' ) < 0 ? field
+				: System.Text.RegularExpressions.Regex.Replace( field, @"\\(.)", m => m.Groups[1].Value == "t" ? "\t" : m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value );
+		}
+
+		/// <summary>
+		/// A field of a text table, escaped as PSComPacket describes.
+		/// </summary>
+		public static string Escape( string field )
+		{
+			return ( field ?? string.Empty ).Replace( "\\", "\\\\" ).Replace( "\t", "\\t" ).Replace( "\n", "\\n" );
 		}
 
 		public bool GetRow()
@@ -195,6 +247,7 @@ namespace ElteLix.Com
 			bool result = false;
 			if ( !encoding && rowCount > currentRowCount )
 			{
+				tableData = rows[currentRowCount];
 				currentRowCount++;
 				result = true;
 			}
@@ -207,10 +260,133 @@ namespace ElteLix.Com
 			currentRowCount = 0;
 		}
 
+		/// <summary>
+		/// Fills connection details from the first row's server, port and timeout columns.
+		/// </summary>
+		public void PopulateConnectionDetails( PSComClientConnectionDetails details )
+		{
+			ResetRows();
+			if ( GetRow() )
+			{
+				string server = ColumnByName( "server" ).AsString();
+				if ( !string.IsNullOrEmpty( server ) )
+					details.Server = server;
+				details.Port = Convert.ToInt32( ColumnByName( "port" ).AsString() );
+				details.Timeout = Convert.ToInt32( ColumnByName( "timeout" ).AsString() );
+			}
+			ResetRows();
+		}
+
 		public int NumColumns
 		{
 			get { return columnCount; }
 		}
+
+		#region A database call's answer
+
+		System.Collections.Generic.List<DataTable> tables;
+
+		/// <summary>
+		/// Every result set of the call; this table reads the first.
+		/// </summary>
+		public System.Collections.Generic.List<DataTable> Tables
+		{
+			get { return tables ?? ( tables = new System.Collections.Generic.List<DataTable> { this } ); }
+			set { tables = value; }
+		}
+
+		public int RecordsAffected { get; set; }
+
+		public long LastIdentity { get; set; }
+
+		public int FirstResult { get; set; }
+
+		public string FirstErrorMessage { get; set; }
+
+		public System.Collections.Generic.Dictionary<string, object> Outputs { get; set; }
+
+		public static implicit operator int( PSComTable psComTable )
+		{
+			return psComTable.RecordsAffected;
+		}
+
+		public System.Collections.Generic.IEnumerator<DataTable> GetEnumerator()
+		{
+			return Tables.GetEnumerator();
+		}
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		public System.Collections.Generic.List<PSComRow> Rows
+		{
+			get
+			{
+				var result = new System.Collections.Generic.List<PSComRow>();
+				foreach ( PSComValue[] values in rows )
+					result.Add( new PSComRow( this, values ) );
+				return result;
+			}
+		}
+
+		public bool Next()
+		{
+			return GetRow();
+		}
+
+		public bool MoveNext()
+		{
+			return GetRow();
+		}
+
+		public PSComValue Fields( string colName )
+		{
+			return ColumnByName( colName );
+		}
+
+		public object GetValue( int index )
+		{
+			return ColumnByIndex( index ).Value;
+		}
+
+		public DataTable ToDataTable()
+		{
+			return this;
+		}
+
+		/// <summary>
+		/// Copies the row's values onto the target's writable properties of the same names.
+		/// </summary>
+		public void SetPropertiesFromDataRow( object target, DataRow row )
+		{
+			if ( row == null )
+				return;
+			foreach ( DataColumn column in row.Table.Columns )
+			{
+				var property = target.GetType().GetProperty( column.ColumnName,
+					System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase );
+				if ( property == null || !property.CanWrite || row[column] is DBNull )
+					continue;
+				Type type = Nullable.GetUnderlyingType( property.PropertyType ) ?? property.PropertyType;
+				property.SetValue( target, type.IsEnum ? Enum.ToObject( type, row[column] )
+					: type.IsInstanceOfType( row[column] ) ? row[column] : Convert.ChangeType( row[column], type ), null );
+			}
+		}
+
+		public static implicit operator DataRow( PSComTable psComTable )
+		{
+			return psComTable.FirstRow();
+		}
+
+		public DataRow FirstRow()
+		{
+			DataTable table = this;
+			return table.Rows.Count > 0 ? table.Rows[0] : null;
+		}
+
+		#endregion
 
 		#region IDisposable Members
 
@@ -335,6 +511,16 @@ namespace ElteLix.Com
 						dataTable.Columns.Add( column );
 						break;
 
+					case PSComValue.EType.kBinary: // byte[]
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( byte[] ) );
+						dataTable.Columns.Add( column );
+						break;
+
+					case PSComValue.EType.kBoolean: // bool
+						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( bool ) );
+						dataTable.Columns.Add( column );
+						break;
+
 					case PSComValue.EType.kString: // string
 						column = new DataColumn( psComTable.ColNameFromIndex( columnCount ), typeof( string ) );
 						#region Add extended properties to the DataColumn to ensure consistency
@@ -352,8 +538,10 @@ namespace ElteLix.Com
 #endregion
 
 #region Populate the table
+			psComTable.ResetRows();
 			for ( rowCount = 0; rowCount < psComTable.rowCount; rowCount++ )
 			{
+				psComTable.GetRow();
 				object[] tableRow = new object[dataTable.Columns.Count];
 				for ( columnCount = 0; columnCount < psComTable.NumColumns; columnCount++ )
 				{
@@ -424,6 +612,11 @@ namespace ElteLix.Com
 
 							break;
 
+						case PSComValue.EType.kBinary: // byte[]
+						case PSComValue.EType.kBoolean: // bool
+							tableRow[columnCount] = psValue.Value;
+							break;
+
 						case PSComValue.EType.kString: // string
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
@@ -438,6 +631,7 @@ namespace ElteLix.Com
 
 				dataTable.Rows.Add( tableRow );
 			}
+			psComTable.ResetRows();
 #endregion
 		return dataTable;
 		}
@@ -667,5 +861,41 @@ namespace ElteLix.Com
 		}
 
 		#endregion
+	}
+
+	/// <summary>
+	/// A row of a PSComTable.
+	/// </summary>
+	[System.Runtime.InteropServices.ComVisible( true )]
+	public class PSComRow
+	{
+		readonly PSComTable table;
+		readonly PSComValue[] values;
+
+		public PSComRow( PSComTable table, PSComValue[] values )
+		{
+			this.table = table;
+			this.values = values;
+		}
+
+		public PSComValue this[int index]
+		{
+			get { return values[index]; }
+		}
+
+		public PSComValue this[string colName]
+		{
+			get
+			{
+				int index = table.ColIndexFromName( colName );
+				if ( index < 0 )
+					throw new PSComTableException( colName );
+				return values[index];
+			}
+		}
+
+		public int GetInt32( int index ) { return values[index].AsInteger32(); }
+		public string GetString( int index ) { return values[index].AsString(); }
+		public byte[] GetBytes( int index ) { return values[index].AsBinary(); }
 	}
 }

@@ -21,7 +21,8 @@ namespace ElteLix.Com
 			kString,
 			kBinary,
 			kArray,
-			kTable
+			kTable,
+			kBoolean
 		};
 
 		public enum EConst
@@ -158,6 +159,38 @@ namespace ElteLix.Com
 		{
 			get { return rawData != null ? rawData.Length : 0; }
 		}
+
+		/// <summary>
+		/// The value as its .NET type, DBNull when null.
+		/// </summary>
+		public object Value
+		{
+			get
+			{
+				if ( IsNull() )
+					return DBNull.Value;
+				switch ( GetValueType() )
+				{
+					case EType.kInteger8: return ( sbyte ) AsInteger8();
+					case EType.kUInteger8: return AsInteger8();
+					case EType.kInteger16: return AsInteger16();
+					case EType.kUInteger16: return AsUInteger16();
+					case EType.kInteger32: case EType.kArray: return AsInteger32();
+					case EType.kUInteger32: return AsUInteger32();
+					case EType.kFloat: return AsFloat();
+					case EType.kDouble: return AsDouble();
+					case EType.kDateTime: return AsDateTime();
+					case EType.kBinary: return AsBinary();
+					case EType.kBoolean: return valUInt != 0;
+					default: return AsString();
+				}
+			}
+		}
+
+		public object OleData
+		{
+			get { return Value; }
+		}
 	}
 
 	[System.Runtime.InteropServices.ComVisible( true )]
@@ -185,6 +218,7 @@ namespace ElteLix.Com
 			rawData = new byte[1];
 			rawData[0] = ( byte ) val;
 			valInt = ( int )val;
+			valUInt = ( byte ) val;
 		}
 	}
 
@@ -356,6 +390,22 @@ namespace ElteLix.Com
 		{
 			rawData = new byte[size];
 			Buffer.BlockCopy( val, 0, rawData, 0, size );
+		}
+	}
+
+	[System.Runtime.InteropServices.ComVisible( true )]
+	public class PSComBoolean : PSComValue
+	{
+		public PSComBoolean()
+			: base( EType.kBoolean )
+		{
+		}
+
+		public PSComBoolean( bool val, bool converted )
+			: base( EType.kBoolean, converted )
+		{
+			rawData = new byte[] { val ? ( byte ) 1 : ( byte ) 0 };
+			valUInt = rawData[0];
 		}
 	}
 

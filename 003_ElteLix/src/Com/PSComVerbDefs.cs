@@ -83,9 +83,23 @@ namespace ElteLix.Com
 			Server = string.Empty;
 		}
 
+		public PSComClientConnectionDetails( string server, int port )
+			: this( server )
+		{
+			Server = server;
+			Port = port;
+		}
+
 		public string Name
 		{
 			get { return name; }
+		}
+
+		public string ApplicationName { get; set; }
+
+		public string Location
+		{
+			get { return server + ":" + port; }
 		}
 
 		public string Server

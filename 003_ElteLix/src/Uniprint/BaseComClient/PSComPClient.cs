@@ -123,6 +123,29 @@ namespace ElteLix.Uniprint.BaseComClient
             Conversation(request);
         }
 
+        /// <summary>The print server's host name, as connected to.</summary>
+        public string HostName
+        {
+            get { return serverAddress; }
+        }
+
+        /// <summary>The DNS domain of the print server's host name; empty for a plain name or an address.</summary>
+        public string DomainName
+        {
+            get
+            {
+                System.Net.IPAddress address;
+                int dot = serverAddress.IndexOf('.');
+                return dot < 0 || System.Net.IPAddress.TryParse(serverAddress, out address) ? string.Empty : serverAddress.Substring(dot + 1);
+            }
+        }
+
+        /// <summary>Moves a queued job to another print group; a password, when given, is checked.</summary>
+        public void MoveQueuedPrintJobTo(int jobId, string printGroup, string tagPassword)
+        {
+            MoveJob((uint)jobId, printGroup, string.IsNullOrEmpty(tagPassword) ? 0 : 1, tagPassword, ApplicationName);
+        }
+
         public void DeleteJob(uint jobId, string tagPassword, int verify)
         {
             string request = "@DELETE_JOB" +

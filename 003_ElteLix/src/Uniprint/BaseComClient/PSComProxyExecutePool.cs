@@ -18,10 +18,10 @@ namespace ElteLix.Uniprint.BaseComClient
             this.proxyExecutePool = new Dictionary<string, IPool<object>>();
         }
 
-        private IPool<object> GetPool(IConnectionDetails connectionDetails)
+        private IPool<object> GetPool<T>(IConnectionDetails connectionDetails)
         {
             IPool<object> pool = default(IPool<object>);
-            string key = connectionDetails.Location;
+            string key = typeof(T).FullName + "@" + connectionDetails.Location;
 
             if (!this.proxyExecutePool.TryGetValue(key, out pool))
             {
@@ -34,7 +34,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public virtual IProxyExecute<T> Take<T>(IConnectionDetails connectionDetails) where T : class
         {
-            var pool = this.GetPool(connectionDetails);
+            var pool = this.GetPool<T>(connectionDetails);
 
             var result = pool.Take();
 
@@ -50,7 +50,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public virtual void Return<T>(IConnectionDetails connectionDetails, IProxyExecute<T> proxyExecute) where T : class
         {
-            var pool = this.GetPool(connectionDetails);
+            var pool = this.GetPool<T>(connectionDetails);
             if (!pool.Return(proxyExecute))
             {
                 if (proxyExecute is IDisposable)
@@ -75,7 +75,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public virtual void Clear<T>(IConnectionDetails connectionDetails) where T : class
         {
-            IPool<object> pool = this.GetPool(connectionDetails);
+            IPool<object> pool = this.GetPool<T>(connectionDetails);
             pool.Clear();
         }
     }

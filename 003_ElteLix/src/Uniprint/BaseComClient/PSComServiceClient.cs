@@ -63,6 +63,11 @@ namespace ElteLix.Uniprint.BaseComClient
             return this.GetConnection<T>();
         }
 
+        public void Clear<T>(IConnectionDetails connectionDetails) where T : class
+        {
+            this.ProxyExecutePool.Clear<T>(connectionDetails);
+        }
+
         public PSComClientConnectionDetails GetConnection<T>()
         {
             string service = null;

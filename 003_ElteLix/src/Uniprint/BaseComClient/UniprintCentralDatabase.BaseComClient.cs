@@ -62,28 +62,28 @@ namespace ElteLix.Uniprint.BaseComClient
                 throw new ApplicationException(Surveyor.Common.Global.regKeyNotFound);
 
             var details = connectionDetails as Com.PSComClientConnectionDetails;
-            if (string.IsNullOrEmpty(details.ServerAddress))
+            if (string.IsNullOrEmpty(details.Server))
             {
                 if (regKey.GetValue(Surveyor.Common.Global.svrRegValue) == null)
                     throw new ApplicationException(Surveyor.Common.Global.svrRegNotFound);
 
-                details.ServerAddress = serverAddress = (string)regKey.GetValue(Surveyor.Common.Global.svrRegValue);
+                details.Server = serverAddress = (string)regKey.GetValue(Surveyor.Common.Global.svrRegValue);
             }
 
-            if (details.seckTimeout <= 0)
+            if (details.Timeout <= 0)
             {
                 if (regKey.GetValue(Surveyor.Common.Global.svrTimeoutValue) == null)
-                    details.seckTimeout = comTimeout = opDefaultTimeout;
+                    details.Timeout = comTimeout = opDefaultTimeout;
                 else
-                    details.seckTimeout = comTimeout = (int)regKey.GetValue(Surveyor.Common.Global.svrTimeoutValue);                    
+                    details.Timeout = comTimeout = (int)regKey.GetValue(Surveyor.Common.Global.svrTimeoutValue);                    
             }
 
-            if (details.nPort <= 0)
+            if (details.Port <= 0)
             {
                 if (regKey.GetValue(Surveyor.Common.Global.svrPortValue) == null)
-                    details.nPort = portNumber = regDefaultPort;
+                    details.Port = portNumber = regDefaultPort;
                 else
-                    details.nPort = portNumber = Convert.ToInt32((string)regKey.GetValue(Surveyor.Common.Global.svrPortValue));
+                    details.Port = portNumber = Convert.ToInt32((string)regKey.GetValue(Surveyor.Common.Global.svrPortValue));
             }
         }
         finally

@@ -5,6 +5,7 @@ namespace ElteLix.Shared.Library.Service
     public interface IConnectionDetails
     {
         string Name { get; }
+        string Location { get; }
     }
 
     public interface IProxyExecute

@@ -1,0 +1,258 @@
+// Part of the PSCom server stand-in: the database calls of PSComDBClient (verb DB_EXECUTE, layout in
+// PSComDBClient.Data.cs), run on an SQLite file through Mono.Data.Sqlite. Database/schema.sql is its schema,
+// Database/procedures.sql the procedures the console names. The few T-SQL forms the console's SQL uses are
+// rewritten for SQLite before it runs.
+namespace PSComServer
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.IO;
+    using System.Linq;
+    using System.Text.RegularExpressions;
+    using ElteLix.Com;
+    using Mono.Data.Sqlite;
+
+    public class DatabaseService : IDisposable
+    {
+        public const string ExecuteVerbName = "DB_EXECUTE";
+
+        private static readonly KeyValuePair<Regex, string>[] Rewrites =
+        {
+            Rule(@"\[dbo\]\.|\bdbo\.", string.Empty),
+            Rule(@"@@IDENTITY", "last_insert_rowid()"),
+            Rule(@"^\s*select\s+(\w+)\s*=\s*(.+)$", "select $2 as $1"),
+            Rule(@"^\s*select\s+top\s+(\d+)\s+(.+?)\s*;?\s*$", "select $2 limit $1"),
+            Rule(@"^\s*delete\s+(?!from\b)", "delete from "),
+            Rule(@"\bgetdate\(\)", "datetime('now','localtime')"),
+            Rule(@"\bisnull\(", "ifnull("),
+            Rule(@"\blen\(", "length(")
+        };
+
+        private readonly SqliteConnection connection;
+        private readonly Dictionary<string, string> procedures = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Opens (and, when new, creates) the database file.</summary>
+        public DatabaseService(string path)
+        {
+            bool create = !File.Exists(path);
+            connection = new SqliteConnection("Data Source=" + path);
+            connection.Open();
+            if (create)
+                using (var command = new SqliteCommand(Resource("schema.sql"), connection))
+                    command.ExecuteNonQuery();
+            string name = null;
+            foreach (string line in Resource("procedures.sql").Split('\n'))
+            {
+                Match header = Regex.Match(line, @"^--\s*PROCEDURE\s+(\S+)");
+                if (header.Success)
+                    procedures[name = header.Groups[1].Value] = string.Empty;
+                else if (name != null)
+                    procedures[name] += line + "\n";
+            }
+        }
+
+        /// <summary>
+        /// Answers the database calls of the server, which enters itself in the database's servers and its alerts
+        /// in the database's alerts.
+        /// </summary>
+        public void Register(Server server)
+        {
+            Run("INSERT OR IGNORE INTO Server (Name, Status, Timestamp) VALUES (@p0, 1, randomblob(8))", Environment.MachineName);
+            server.Print.AlertRaised += alert => Run(
+                "INSERT INTO Alerts (Server, Severity, error_code, message, username, operation, item, Timestamp) " +
+                "SELECT Id, @p1, @p2, @p3, @p4, @p5, @p6, randomblob(8) FROM Server WHERE Name = @p0",
+                new object[] { Environment.MachineName }.Concat(alert).ToArray());
+            server.Register(ExecuteVerbName, Handle);
+        }
+
+        private void Run(string sql, params object[] values)
+        {
+            lock (connection)
+                using (var command = new SqliteCommand(sql, connection))
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        command.Parameters.Add(new SqliteParameter("@p" + i, values[i]));
+                    command.ExecuteNonQuery();
+                }
+        }
+
+        public void Dispose()
+        {
+            connection.Dispose();
+        }
+
+        private static KeyValuePair<Regex, string> Rule(string pattern, string replacement)
+        {
+            return new KeyValuePair<Regex, string>(new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline), replacement);
+        }
+
+        private static string Resource(string name)
+        {
+            using (Stream stream = typeof(DatabaseService).Assembly.GetManifestResourceStream("PSComServer.Database." + name))
+            using (var reader = new StreamReader(stream))
+                return reader.ReadToEnd();
+        }
+
+        /// <summary>The procedure a call names: "[dbo].[Name]", "Name(@p0,...)" or "Name".</summary>
+        private string FindProcedure(string text)
+        {
+            string name = Regex.Replace(text.Trim(), @"^(\[?dbo\]?\.)", string.Empty, RegexOptions.IgnoreCase);
+            name = Regex.Replace(name, @"\(.*\)$", string.Empty, RegexOptions.Singleline).Trim().Trim('[', ']');
+            string body;
+            return procedures.TryGetValue(name, out body) ? body : null;
+        }
+
+        public static string Translate(string sql)
+        {
+            foreach (var rule in Rewrites)
+                sql = rule.Key.Replace(sql, rule.Value);
+            return sql;
+        }
+
+        private PSComEncodePacket Handle(PSComDecodePacket request)
+        {
+            request.NextString();
+            string text = request.NextString();
+            bool procedure = request.NextUInteger8() != 0;
+            var parameters = new List<KeyValuePair<string, object>>();
+            for (int count = request.NextInteger32(); count > 0; count--)
+            {
+                string name = request.NextString();
+                request.NextUInteger8();
+                parameters.Add(new KeyValuePair<string, object>(name, request.NextValue().Value));
+            }
+
+            string body = FindProcedure(text);
+            if (body == null && procedure)
+                throw new InvalidOperationException("Could not find stored procedure '" + text + "'.");
+
+            var tables = new List<DataTable>();
+            int recordsAffected;
+            long identity;
+            lock (connection)
+            {
+                // A call runs whole or not at all.
+                using (SqliteTransaction transaction = connection.BeginTransaction())
+                using (var command = new SqliteCommand(Translate(body ?? text), connection, transaction))
+                {
+                    bool positional = body == null && text.Contains("?");
+                    for (int i = 0; i < parameters.Count; i++)
+                    {
+                        object value = parameters[i].Value is DBNull ? null : parameters[i].Value;
+                        if (positional)
+                            command.Parameters.Add(new SqliteParameter { Value = value });
+                        else
+                        {
+                            command.Parameters.Add(new SqliteParameter("@" + Regex.Replace(parameters[i].Key.TrimStart('@'), @"\W", "_"), value));
+                            command.Parameters.Add(new SqliteParameter("@p" + i, value));
+                        }
+                    }
+                    // A procedure's parameters that the call leaves out are null.
+                    if (body != null)
+                        foreach (string name in Regex.Matches(body, @"@\w+").Cast<Match>().Select(m => m.Value).Distinct())
+                            if (!command.Parameters.Contains(name))
+                                command.Parameters.Add(new SqliteParameter(name, null));
+                    using (SqliteDataReader reader = command.ExecuteReader())
+                    {
+                        do
+                        {
+                            if (reader.FieldCount > 0)
+                                tables.Add(Read(reader));
+                        }
+                        while (reader.NextResult());
+                        recordsAffected = reader.RecordsAffected;
+                    }
+                    transaction.Commit();
+                }
+                using (var command = new SqliteCommand("select last_insert_rowid()", connection))
+                    identity = Convert.ToInt64(command.ExecuteScalar());
+            }
+
+            PSComEncodePacket reply = new PSComServerSuccessPacket(request);
+            reply.EncodeInteger32(recordsAffected, false);
+            reply.EncodeDouble(identity, false);
+            DataTable last = tables.LastOrDefault();
+            if (last != null && last.Rows.Count > 0)
+            {
+                reply.EncodeInteger32(last.Columns.Count, false);
+                foreach (DataColumn column in last.Columns)
+                {
+                    reply.EncodeString(column.ColumnName, false);
+                    reply.EncodeValue(last.Rows[0][column]);
+                }
+            }
+            else
+                reply.EncodeInteger32(0, false);
+            reply.EncodeInteger32(tables.Count, false);
+            foreach (DataTable table in tables)
+            {
+                reply.EncodeInteger32(table.Rows.Count, false);
+                Encode(reply, table);
+            }
+            return reply;
+        }
+
+        private static DataTable Read(SqliteDataReader reader)
+        {
+            var rows = new List<object[]>();
+            while (reader.Read())
+            {
+                var values = new object[reader.FieldCount];
+                reader.GetValues(values);
+                rows.Add(values);
+            }
+            var table = new DataTable();
+            for (int i = 0; i < reader.FieldCount; i++)
+            {
+                object sample = rows.Select(r => r[i]).FirstOrDefault(v => v != null && !(v is DBNull));
+                Type type = sample != null ? sample.GetType() : reader.GetFieldType(i);
+                table.Columns.Add(reader.GetName(i), type == typeof(object) ? typeof(string) : type);
+            }
+            foreach (object[] values in rows)
+                table.Rows.Add(values.Select((v, i) => v == null || v is DBNull || table.Columns[i].DataType.IsInstanceOfType(v)
+                                                          ? v : Convert.ChangeType(v, table.Columns[i].DataType)).ToArray());
+            return table;
+        }
+
+        private static void Encode(PSComEncodePacket packet, DataTable table)
+        {
+            var columns = new PSComTable(packet, table.Columns.Count);
+            var types = table.Columns.Cast<DataColumn>().Select(c => TypeOf(c.DataType)).ToArray();
+            for (int i = 0; i < types.Length; i++)
+                columns.AddColumn(table.Columns[i].ColumnName, types[i]);
+            columns.Start();
+            foreach (DataRow row in table.Rows)
+            {
+                for (int i = 0; i < types.Length; i++)
+                {
+                    object value = row[i];
+                    if (value is DBNull) packet.EncodeNull(types[i]);
+                    else if (types[i] == PSComValue.EType.kInteger32) packet.EncodeInteger32(Convert.ToInt32(value), false);
+                    else if (types[i] == PSComValue.EType.kDouble) packet.EncodeDouble(Convert.ToDouble(value), false);
+                    else if (types[i] == PSComValue.EType.kDateTime) packet.EncodeDateTime((DateTime)value, false);
+                    else if (types[i] == PSComValue.EType.kBinary) packet.EncodeBinary((byte[])value, false);
+                    else if (types[i] == PSComValue.EType.kBoolean) packet.EncodeBoolean(Convert.ToBoolean(value), false);
+                    else packet.EncodeString(Convert.ToString(value), false);
+                }
+                columns.AddRow();
+            }
+            columns.End();
+        }
+
+        private static PSComValue.EType TypeOf(Type type)
+        {
+            if (type == typeof(long) || type == typeof(int) || type == typeof(short) || type == typeof(byte))
+                return PSComValue.EType.kInteger32;
+            if (type == typeof(bool))
+                return PSComValue.EType.kBoolean;
+            if (type == typeof(double) || type == typeof(float) || type == typeof(decimal))
+                return PSComValue.EType.kDouble;
+            if (type == typeof(DateTime))
+                return PSComValue.EType.kDateTime;
+            if (type == typeof(byte[]))
+                return PSComValue.EType.kBinary;
+            return PSComValue.EType.kString;
+        }
+    }
+}

@@ -335,15 +335,19 @@ namespace ElteLix.Updater.Core.Repositories
             {
                 var request = HttpWebRequest.Create(uri);
                 request.ContentType = "application/json";
-                var response = request.GetResponse();
-                return this.GetServiceVersionFromHeaders(response.Headers);
+                using (var response = request.GetResponse())
+                {
+                    return this.GetServiceVersionFromHeaders(response.Headers);
+                }
             }
             catch (WebException ex2)
             {
-                var response = ex2.Response;
-                if (response != null)
+                using (var response = ex2.Response)
                 {
-                    return this.GetServiceVersionFromHeaders(response.Headers);
+                    if (response != null)
+                    {
+                        return this.GetServiceVersionFromHeaders(response.Headers);
+                    }
                 }
             }
             catch (Exception ex)
@@ -382,9 +386,12 @@ namespace ElteLix.Updater.Core.Repositories
                     streamWriter.Write(json);
                     streamWriter.Flush();
                 }
-                var response = (HttpWebResponse)request.GetResponse();
-                httpStatusCode = response.StatusCode;
-                var version = GetServiceVersionFromHeaders(response.Headers);
+                Version version;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                {
+                    httpStatusCode = response.StatusCode;
+                    version = GetServiceVersionFromHeaders(response.Headers);
+                }
                 if (httpStatusCode != HttpStatusCode.OK && httpStatusCode != HttpStatusCode.Accepted)
                 {
                     throw new WebException("Error executing package state change on remote library service. " + httpStatusCode);
@@ -393,9 +400,12 @@ namespace ElteLix.Updater.Core.Repositories
             }
             catch (WebException ex)
             {
-                if (ex.Response != null)
+                using (var response = ex.Response)
                 {
-                    return this.GetServiceVersionFromHeaders(ex.Response.Headers);
+                    if (response != null)
+                    {
+                        return this.GetServiceVersionFromHeaders(response.Headers);
+                    }
                 }
                 throw;
             }

@@ -10,6 +10,7 @@ using System.Windows.Input;
 using ElteLix.Updater.UI.ViewModel;
 using ElteLix.Updater.Core.Extensions;
 using ElteLix.Updater.Core.Repositories;
+using AggregateRepository = ElteLix.Updater.UI.Repositories.AggregateRepository;
 
 namespace ElteLix.Updater.UI.Controls
 {
@@ -26,6 +27,7 @@ namespace ElteLix.Updater.UI.Controls
         public MachinePackageView()
         {
             InitializeComponent();
+            CommunicationErrorImage.Source = Properties.Resources.CommunicationErrorImage;
             CommunicationErrorImageVisibility();
             PackageViewRefreshingVisibility();
             DataContextChanged += MachinePackageView_DataContextChanged;
@@ -213,7 +215,7 @@ namespace ElteLix.Updater.UI.Controls
             {
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
-                    Updates.ServiceVersion = Installed.ServiceVersion = new Version(1, 1, 0, 1);
+                    Updates.ServiceVersion = Installed.ServiceVersion = Updates.Repository.GetServiceVersion();
                     Updates.Refresh();
                     CommunicationErrorImageVisibility();
                 });
@@ -222,9 +224,9 @@ namespace ElteLix.Updater.UI.Controls
 
         private void OnApplyFilter(Func<IPackage, bool> filter, bool allRepositories)
         {
-            Updates.AllRepositories = Installed.AllRepositories = allRepositories;
             if (Updates != null)
             {
+                Updates.AllRepositories = Installed.AllRepositories = allRepositories;
                 System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     Updates.Refresh();

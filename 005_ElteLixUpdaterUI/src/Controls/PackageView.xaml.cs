@@ -77,6 +77,10 @@ namespace ElteLix.Updater.UI.Controls
                 return;
             }
 
+            EmptyPackageList.Visibility = packages.Packages.Any() ? Visibility.Collapsed : Visibility.Visible;
+            DownloadAllButton.GetBindingExpression(VisibilityProperty).UpdateTarget();
+            InstallAllButton.GetBindingExpression(VisibilityProperty).UpdateTarget();
+
             if (!packages.Packages.Any(WithPackageProcessingAction))
             {
                 return;

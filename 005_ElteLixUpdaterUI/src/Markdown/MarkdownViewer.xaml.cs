@@ -9,7 +9,7 @@ namespace ElteLix.Updater.UI.Markdown
     {
         public static readonly DependencyProperty MarkdownProperty =
             DependencyProperty.Register("Markdown", typeof(string), typeof(MarkdownViewer),
-                new FrameworkPropertyMetadata(string.Empty));
+                new FrameworkPropertyMetadata(string.Empty, OnMarkdownChanged));
 
         public MarkdownViewer()
         {
@@ -21,6 +21,11 @@ namespace ElteLix.Updater.UI.Markdown
         {
             get { return (string)GetValue(MarkdownProperty); }
             set { SetValue(MarkdownProperty, value); }
+        }
+
+        private static void OnMarkdownChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((MarkdownViewer)d).Viewer.Document = Markdig.Wpf.Markdown.ToFlowDocument((string)e.NewValue ?? string.Empty);
         }
 
         private void ScrollViewer_PreviewMouseWheel(object Sender, MouseWheelEventArgs e)

@@ -46,5 +46,15 @@ namespace ElteLix.Updater.UI.Properties {
                 resourceCulture = value;
             }
         }
+
+        /// <summary>
+        ///   The image beside the machine list that shows communication errors. Its resource file is absent, so this
+        ///   is a blank 16x16 placeholder made in code.
+        /// </summary>
+        internal static global::System.Windows.Media.ImageSource CommunicationErrorImage {
+            get {
+                return global::System.Windows.Media.Imaging.BitmapSource.Create(16, 16, 96, 96, global::System.Windows.Media.PixelFormats.Bgra32, null, new byte[16 * 16 * 4], 16 * 4);
+            }
+        }
     }
 }

@@ -15,16 +15,19 @@ namespace ElteLix.Updater.UI.Repositories
             HttpClientFactory = uri => new HttpClient(uri);
         }
 
+        private readonly Configuration _configuration;
+
         public PackageRepositoryFactory(Configuration configuration)
             : base(configuration)
         {
+            _configuration = configuration;
         }
 
         public override IPackageRepository CreateRepository(string packageSource)
         {
             /* building any packagesource based on the fact the distination is the packages/installed endpoint */
-            var packagesInstalledSource = "https://$machine$:2350/ElteLix/Updater/packages/installed".Replace("$machine$",
-                packageSource);
+            /* the host address of the settings (https://localhost:2350/ElteLix/Updater/ by default) with the machine as its host */
+            var packagesInstalledSource = new Uri(new UriBuilder(_configuration.HostAddress) { Host = packageSource }.Uri, "packages/installed").ToString();
 
             var uri = new Uri(packagesInstalledSource);
 

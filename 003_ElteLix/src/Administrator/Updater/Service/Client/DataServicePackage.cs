@@ -278,12 +278,12 @@ namespace ElteLix.Administrator.Updater.Service.Client
         public string MinClientVersion
         {
             get { return _minClientVersionString; }
-            set { _minClientVersionString = null; }
+            set { _minClientVersionString = value; }
         }
 
         Version IPackageMetadata.MinClientVersion
         {
-            get { return new Version(MinClientVersion); }
+            get { return string.IsNullOrEmpty(MinClientVersion) ? null : new Version(MinClientVersion); }
         }
 
         public Nullable<DateTimeOffset> Downloaded
@@ -367,7 +367,7 @@ namespace ElteLix.Administrator.Updater.Service.Client
                 var minimumVersion = dependency["VersionSpec"].Value<string>("MinVersion");
                 var maximumVersion = dependency["VersionSpec"].Value<string>("MaxVersion");
                 // assume that the maximum version is always exclusive, if it's present.
-                var versionString = minimumVersion + (!string.IsNullOrEmpty(maximumVersion)
+                var versionString = (!string.IsNullOrEmpty(maximumVersion) ? "[" : null) + minimumVersion + (!string.IsNullOrEmpty(maximumVersion)
                     ? ", " + maximumVersion + ")"
                     : null);
                 return new PackageDependency(id, VersionUtility.ParseVersionSpec(versionString));
@@ -389,7 +389,7 @@ namespace ElteLix.Administrator.Updater.Service.Client
                 if (string.IsNullOrEmpty(result))
                     return result;
 
-                var installResult = (PackageInstallResult)Enum.Parse(typeof(PackageInstallResult), result, true);
+                var installResult = result.AsEnum<PackageInstallResult>();
                 return installResult.AsString();
             }
 

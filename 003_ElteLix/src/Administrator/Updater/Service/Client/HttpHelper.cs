@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.Updater.Service.Client
             // Keep the current callback so that it can be restored once the request has completed.
             RemoteCertificateValidationCallback validationCallback = ServicePointManager.ServerCertificateValidationCallback;
 
-            Logger.Debug("Processing HTTP request for {0} {1}", request.Method, request.RequestUri);
+            Log.Debug("Processing HTTP request for {0} {1}", request.Method, request.RequestUri);
 
             try
             {
@@ -59,7 +59,7 @@ namespace ElteLix.Administrator.Updater.Service.Client
             catch (Exception ex)
             {
                 // Log the exception.
-                Logger.Error(ex, "Exception processing web request for {0} {1}. {2}", request.Method, request.RequestUri, ex);
+                Log.Error(ex, "Exception processing web request for {0} {1}. {2}", request.Method, request.RequestUri, ex);
                 throw;
             }
             finally
@@ -105,9 +105,8 @@ namespace ElteLix.Administrator.Updater.Service.Client
                 {
                     if (status.Status == X509ChainStatusFlags.PartialChain)
                     {
-                        X509Extension notAfter = new X509Certificate2(cert).Extensions.Cast<X509Extension>().Where((e) => e.Oid.FriendlyName == "Certificate Authority Information Access").First();
                         chain.ChainPolicy.ExtraStore.AddRange(chain.ChainElements.Cast<X509ChainElement>().Select((e) => e.Certificate).ToArray());
-                        isValid = chain.Build((X509Certificate2)cert);
+                        isValid = chain.Build(new X509Certificate2(cert));
                     }
                     else if (status.Status == X509ChainStatusFlags.RevocationStatusUnknown)
                     {
@@ -154,14 +153,14 @@ namespace ElteLix.Administrator.Updater.Service.Client
         private static string BuildBasicAuthorizationParameter()
         {
             // If there is no username set then nothing more to return.
-            string username = ElteLix.Updater.Core.Configuration.Configuration.Current.UpdaterService.UpdateHttpMethodUsername;
+            string username = ElteLix.Updater.Core.Configuration.Configuration.Default.UpdaterService().UpdateHttpMethodUsername;
             if (string.IsNullOrEmpty(username))
             {
                 return null;
             }
 
             // Return the basic authorization parameter.
-            string password = ElteLix.Updater.Core.Configuration.Configuration.Current.UpdaterService.UpdateHttpMethodPassword;
+            string password = ElteLix.Updater.Core.Configuration.Configuration.Default.UpdaterService().UpdateHttpMethodPassword;
             return string.Format("Basic {0}", Convert.ToBase64String(Encoding.ASCII.GetBytes(
                 string.Concat(username, ":", CalculatePassword(string.IsNullOrEmpty(password) ? username : password)))));
         }

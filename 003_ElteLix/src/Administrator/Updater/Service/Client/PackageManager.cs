@@ -7,7 +7,6 @@ namespace ElteLix.Administrator.Updater.Service.Client
     using ElteLix.Updater.Logging;
     using ElteLix.Administrator.Updater.Service.Client.Logging;
     using ElteLix.Updater.Core.Configuration;
-    using ElteLix.Updater.Core.Exceptions;
 
     /// <summary>
     /// A user control allowing the viewing and updating of all deployed packages.
@@ -40,27 +39,12 @@ namespace ElteLix.Administrator.Updater.Service.Client
         {
             this._machines = machines;
 
-            this.PackageView.GetPackages +=
-                delegate (object sender, GetResultsByMachineEventArgs<IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>, Dictionary<string, IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>>> result)
-                    {
-                        if (this._machines != null)
-                        {
-                            // Pass in the list of machines managed by the service (restrict the view).
-                            result.Machines = this._machines;
-                        }
-                    };
-
-            this.PackageView.GetPackageUpdates +=
-                delegate (object sender, GetResultsByMachineEventArgs<IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>, Dictionary<string, IEnumerable<ElteLix.Updater.Core.PackageManager.PackageDescriptor>>> result)
-                {
-                    if (this._machines != null)
-                    {
-                        // Pass in the list of machines managed by the service (restrict the view).
-                        result.Machines = this._machines;
-                    }
-                };
-
-            this.PackageView.UpdatePackageView();
+            // Pass in the list of machines managed by the service (restrict the view), else the machine of the
+            // configured service; the view lists their packages and updates as soon as it has the repository.
+            this.PackageView.DataContext = new ElteLix.Updater.UI.Repositories.AggregateRepository(
+                new ElteLix.Updater.UI.Repositories.PackageRepositoryFactory(),
+                this._machines ?? new[] { new System.Uri(Configuration.Default.UpdaterService().Url).Host },
+                true);
          }
     }
 }

@@ -1005,7 +1005,7 @@ namespace ElteLix.Administrator
         }
     }
 
-    public class AdminScopeNode : ScopeNode, IDisposable
+    public partial class AdminScopeNode : ScopeNode, IDisposable
     {
         private bool disposed = false;
         private string _description;
@@ -1025,7 +1025,7 @@ namespace ElteLix.Administrator
             if (NewImageIndex > -1) {
                 this.ImageIndex = this.SelectedImageIndex = NewImageIndex;
             } else {
-                this.ImageIndex = this.SelectedImageIndex = ((AdminSnapIn)SnapIn).GetImageIndex(DisplayName);
+                this.ImageIndex = this.SelectedImageIndex = AdminGlobal.adminSnapIn.GetImageIndex(DisplayName);
             }
             if (!bHideExpandIcon) {
                 HasChildren = true;
@@ -1036,7 +1036,7 @@ namespace ElteLix.Administrator
                 DisplayName, DisplayName + "Task", false));
 
             if(Node is BaseContext) {
-                ((BaseContext)Node).GetImageIndex = ((AdminSnapIn)SnapIn).GetImageIndex;
+                ((BaseContext)Node).GetImageIndex = AdminGlobal.adminSnapIn.GetImageIndex;
                 ((BaseContext)Node).OnRecordActionEvent = new BaseContext.RecordActionEvent(AdminGlobal.RecordActionEvent);
             }
         }
@@ -1474,7 +1474,7 @@ namespace ElteLix.Administrator
         public SystemNode()
             : base("System", true)
         {
-            DisplayName = ((AdminSnapIn)SnapIn).ServerName;
+            DisplayName = AdminGlobal.adminSnapIn.ServerName;
             ClipBoardFormats.Add(clipBoardFormat);
         }
 
@@ -1510,7 +1510,7 @@ namespace ElteLix.Administrator
         public OverviewNode()
             : base("Overview")
         {
-            DisplayName = ((AdminSnapIn)SnapIn).ServerName;
+            DisplayName = AdminGlobal.adminSnapIn.ServerName;
             ClipBoardFormats.Add(clipBoardFormat);
             AddFormView("Overview",
                 typeof(ElteLix.Administrator.ContextViews.OutputManagementOverview.OverviewForm),
@@ -1537,7 +1537,7 @@ namespace ElteLix.Administrator
         public SystemPropertiesNode()
             : base("System Settings")
         {
-            DisplayName = ((AdminSnapIn)SnapIn).ServerName;
+            DisplayName = AdminGlobal.adminSnapIn.ServerName;
             ClipBoardFormats.Add(clipBoardFormat);
             AddFormView(this.Text,
                typeof(ElteLix.Administrator.ContextViews.SystemSettings.SystemPropertiesControl.SystemPropertiesFormView),

@@ -6,6 +6,11 @@ namespace ElteLix.Administrator
     public enum AdminInitializationIssue
     {
         None,
+        NoIssue,
+        UserDisabled,
+        ConnectionFailed,
+        InitialisationError,
+        NoPermission,
         Online,
         Offline,
         WrongVersion

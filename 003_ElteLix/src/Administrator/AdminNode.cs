@@ -17,6 +17,7 @@ namespace ElteLix.Administrator
     public class AdminNode : AdminScopeNode
     {
         private readonly CancellationTokenSource _cancellationTokenSource;
+        private readonly AdminContextMenu contextMenu = new AdminContextMenu();
 
         public AdminNode()
             : base("Evritro Font Server")
@@ -116,23 +117,22 @@ namespace ElteLix.Administrator
 			{
                 // We have now been authenticated
 
-				// Create Servers node
-				ElteLix.Administrator.ContextViews.Servers.Servers serversNode =
-					new ElteLix.Administrator.ContextViews.Servers.Servers();
-				this.ScopeNodes.Add(serversNode);
-				
-				// do the queue scope
-                ElteLix.Administrator.ContextViews.Queues.Queues queuesNode = null;
-
-                ElteLix.Administrator.ContextViews.FontsInUse.FontsInUse fontsInUseNode = null;
-				
-    			// Create the Queues node
-				queuesNode = new ElteLix.Administrator.ContextViews.Queues.Queues();
-				this.ScopeNodes.Add(queuesNode);
-                
-                // Create the Fonts In Use node.
-                fontsInUseNode = new ElteLix.Administrator.ContextViews.FontsInUse.FontsInUse();
-                this.ScopeNodes.Add(fontsInUseNode);
+				// Create Servers node and the Printing node (queues, devices, pop-ups, overview and
+				// global print settings), then the other containers and contexts: each is added when
+				// the access policy lets the user see it (its permission attributes are granted).
+				foreach (Type nodeType in new Type[] {
+					typeof(ServerNode), typeof(PrintingNode),
+					typeof(DashboardNode), typeof(SystemNode), typeof(SystemPropertiesNode), typeof(UsersParentNode),
+					typeof(ChargingNode), typeof(JobManagementNode), typeof(TransactionsNode), typeof(AlertsNode),
+					typeof(AccessTimesNode), typeof(LicenseLimitsNode), typeof(DataExportProfilesNode), typeof(ScriptsNode),
+					typeof(PromptsNode), typeof(PrintGroupsNode), typeof(ReleaseStationsNode), typeof(ThirdPartyChargingNode),
+					typeof(BanksNode), typeof(BranchesNode), typeof(HolidaysNode), typeof(EnvironmentsNode), typeof(StartupNoticesNode),
+					typeof(ComputersNode), typeof(ComputerGroupsNode), typeof(ComputerTypesNode), typeof(CustomModulesNode),
+					typeof(SignupNode), typeof(SignupGlobalSettingsNode), typeof(PermissionsNode), typeof(PackagesNode),
+					typeof(UpdaterServiceNode), typeof(KnowledgeBaseNode) })
+				{
+					ElteLix.Administrator.Security.AdministratorAccessPolicy.AccessPolicy.CanViewContext(this, nodeType);
+				}
 			} 
 			catch (Exception exception) 
 			{
@@ -197,9 +197,9 @@ namespace ElteLix.Administrator
                     try
                     {
                         // Explicitly called when the logon form is complete, see LogonControl.cs ButtonOK_Click
-                        if (this.ScopeNodes[0].ScopeNodes.Count > 0)
+                        if (AdminGlobal.adminSnapIn.ServerList.Count > 0)
                         {
-                            ElteLix.Administrator.ContextViews.Servers.Server server = this.ScopeNodes[0].ScopeNodes[0] as ElteLix.Administrator.ContextViews.Servers.Server;
+                            ElteLix.Administrator.ContextViews.Servers.Server server = AdminGlobal.adminSnapIn.ServerList[0];
 
                             server.ScanForDevicesEvent += server.OnScanForDevices;
                             server.ListDevicesEvent += server.menuListDevicesMenu_Click;
@@ -310,7 +310,7 @@ namespace ElteLix.Administrator
                     Microsoft.Win32.RegistryKey noMoreAlertsKey = (Microsoft.Win32.RegistryKey)Framework.RegistryToolkits.GetRegistryValue(AdminGlobal.RegistryRoot, ElteLix.Administrator.AdminGlobal.REGISTRY_NOMORE_ALERTS_DATE);
                     if (noMoreAlertsKey == null || (AdminGlobal.FontserverPopupDate.Date > Convert.ToDateTime(noMoreAlertsKey.GetValue("LastUsed"))))
                     {
-                        ShowAlertCrow alertCrow = new ShowAlertCrow(this, 1000, new System.Drawing.Size(369, 370));
+                        RssFeedPopupForm alertCrow = new RssFeedPopupForm(new ElteLix.Administrator.Dashboard.RSSViewer());
                         alertCrow.ShowDialog();
                     }
                     break;

@@ -62,7 +62,7 @@ namespace ElteLix.Administrator
         IconId = 5,
         ApplicationBaseRelative = true)]
 
-    public class AdminSnapIn : SnapIn
+    public partial class AdminSnapIn : SnapIn
     {
         private string _helpTopic;
         private LogActivityScope _logActivityScope;
@@ -104,6 +104,7 @@ namespace ElteLix.Administrator
             AdminGlobal.UnprotectedCheck = true;
 
             AdminGlobal.adminSnapIn = this;
+            AdminGlobal.ConnectDB();
             
             // if localhost uses launched from remote, otherwise remote computer name needs 
             // to be passed in directly from remote command.
@@ -188,6 +189,7 @@ namespace ElteLix.Administrator
             }
 
             // Create the super scope node
+            this.AddImages();
             AdminNode node = new AdminNode();
             this.RootNode = node;
             if (ActivityControlCentre.showHelpTopic == null)
@@ -576,6 +578,8 @@ namespace ElteLix.Administrator
 
             this.LargeImages.Add(largeImage);
             this.SmallImages.Add(smallImage);
+            this.largeImageList.Images.Add(largeImage);
+            this.smallImageList.Images.Add(smallImage);
 
             this.imageIndex.Add(displayName, this.largeImageList.Images.Count - 1);
         }
@@ -586,6 +590,8 @@ namespace ElteLix.Administrator
 
             this.LargeImages.Add(largeImage);
             this.SmallImages.Add(smallImage);
+            this.largeImageList.Images.Add(largeImage);
+            this.smallImageList.Images.Add(smallImage);
 
             this.imageIndex.Add(displayName, this.largeImageList.Images.Count - 1);
         }
@@ -606,18 +612,27 @@ namespace ElteLix.Administrator
 
             this.largeImageList = new ImageList();
             this.smallImageList = new ImageList();
+            this.imageIndex = new Dictionary<string, int>();
+            this.imageAlias = new Dictionary<string, string>();
             this.largeImageList.ImageSize = new Size(32, 32);
 
-            this.AddImage("Evritro Font Server", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Virtual Printer", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Admin Nodes", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Server", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Port Queue", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Users", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("User", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
-            this.AddImage("Group", Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), Image.FromFile(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Evritro Font Server", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Virtual Printer", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Admin Nodes", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Server", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Port Queue", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Users", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("User", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
+            this.AddImage("Group", LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\16\\ServerRei.ico"), LoadImage(AdminGlobal.GetEvritroRemoteImagePath() + "images\\24\\ServerRei.ico"));
         }
 
+
+        /// <summary>Loads an image file; a missing file gives a blank placeholder.</summary>
+        private static Image LoadImage(string path)
+        {
+            path = path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+            return File.Exists(path) ? Image.FromFile(path) : new Bitmap(16, 16);
+        }
 
         public int GetImageIndex(string displayName)
         {

@@ -16,6 +16,7 @@ namespace ElteLix.Administrator {
         protected IAdminDisplay TreeItemAdminDisplay;
         protected IAdminDisplay ListItemAdminDisplay;
         public RecordActionEvent OnRecordActionEvent;
+        public TreeListNodeIconState NodeState { get; set; }
         private ContextUpdatedEvent contextUpdated;
 
         public static System.Windows.Forms.ImageList Images = new System.Windows.Forms.ImageList();

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.ManagementConsole;
 using NotificationAction = Microsoft.ManagementConsole.NotificationAction;
-using LexTrayControl = ElteLix.Administrator.Controls.LexTrayControl;
 
 namespace ElteLix.Administrator
 {
@@ -13,7 +12,7 @@ namespace ElteLix.Administrator
 
         private System.ComponentModel.IContainer components = null;
         private ElteLix.Administrator.Controls.VerticalLayoutPanel NodeListPanel;
-        private SummaryTitleControl tempSummaryTitleControl;
+        private ScopeNodeTitleControl tempSummaryTitleControl;
         private ElteLix.Administrator.Controls.AutoSizeVerticalLayoutPanel verticalLayoutPanel1;
         private System.Windows.Forms.Panel ContentPanel;
 
@@ -69,7 +68,7 @@ namespace ElteLix.Administrator
         {
             this.ContentPanel = new System.Windows.Forms.Panel();
             this.verticalLayoutPanel1 = new ElteLix.Administrator.Controls.AutoSizeVerticalLayoutPanel();
-            this.tempSummaryTitleControl = new SummaryTitleControl();
+            this.tempSummaryTitleControl = new ScopeNodeTitleControl();
             this.NodeListPanel = new ElteLix.Administrator.Controls.VerticalLayoutPanel();
             this.ContentPanel.SuspendLayout();
             this.verticalLayoutPanel1.SuspendLayout();

@@ -6,7 +6,7 @@ using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator
 {
-	public class DefaultNodeFormView : ContextViews.ContextFormView
+	public partial class DefaultNodeFormView : ContextViews.ContextFormView
 	{
         protected DefaultNodeControl defaultNodeControl;
 

@@ -73,5 +73,18 @@ namespace ElteLix.Administrator {
         }
 
         public delegate void ShowHelpCallBack(string helpTopic);
+
+        /// <summary>Reads the console's settings under HKEY_CURRENT_USER.</summary>
+        public static class RegistryToolkits {
+            /// <summary>Returns the subkey of that name under the root when there is one, else the value of that name (null when absent).</summary>
+            public static object GetRegistryValue(string root, string name) {
+                Microsoft.Win32.RegistryKey rootKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(root, false);
+                if (rootKey == null) {
+                    return null;
+                }
+                Microsoft.Win32.RegistryKey subKey = rootKey.OpenSubKey(name, false);
+                return (object)subKey ?? rootKey.GetValue(name);
+            }
+        }
     }
 }

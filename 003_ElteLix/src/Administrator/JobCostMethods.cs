@@ -36,19 +36,19 @@ namespace ElteLix.Administrator
             }
             if (Application.GetPrivileges("Context:Export Profiles").Length == 1)
             {
-                base.Children.Add(new ExportProfileNode());
+                base.Children.Add(new ExportProfilesNode());
             }
             if (Application.GetPrivileges("Context:Import Profiles").Length == 1)
             {
-                base.Children.Add(new ImportProfileNode());
+                base.Children.Add(new ImportProfilesNode());
             }
             if (Application.GetPrivileges("Context:Charging Models").Length == 1)
             {
-                base.Children.Add(new ChargingModelNode());
+                base.Children.Add(new ChargeModelingNode());
             }
             if (Application.GetPrivileges("Context:Discount Rate Schedules").Length == 1)
             {
-                base.Children.Add(new DiscountRateScheduleNode());
+                base.Children.Add(new DiscountRateSchedulesNode());
             }
         }
     }

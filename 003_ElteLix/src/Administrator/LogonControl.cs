@@ -11,6 +11,7 @@ namespace ElteLix.Administrator
     public class LogonControl : UserControl, IFormViewControl
     {
         private LogonFormView logonFormView;
+        private readonly FormViewManager formViewManager = new FormViewManager();
         private static int FailedLogonCount;
         private Thread SleepThread;
 
@@ -226,6 +227,10 @@ namespace ElteLix.Administrator
                 Cursor = Cursors.WaitCursor;
 
                 SvrCfg.ReloadServices((logonFormView as ITreeHierarchy));
+
+                AdminNode adminNode = (AdminNode)AdminGlobal.adminSnapIn.RootNode;
+                adminNode.CreateAdministratorNodes();
+                adminNode.OnLogin();
 
                 if (Strings.Differ(Environment.GetEnvironmentVariable(Strings.SecureAdminLogonId), LogonID.Text, true))
                 {
@@ -470,7 +475,7 @@ namespace ElteLix.Administrator
         private System.Windows.Forms.Label logonStatusLabel;
     }
 
-    class LogonFormView : FormView
+    class LogonFormView : FormView, ITreeHierarchy
     {
         protected LogonControl logonControl;
 

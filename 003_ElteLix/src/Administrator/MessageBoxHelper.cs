@@ -31,15 +31,15 @@ namespace ElteLix.Administrator {
         }
 
         public static DialogResult ShowMessageBox(Control owner, string text, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, MessageBoxOptions options) {
-            return MessageBox.Show(owner, text, StringResources.GetString("ElteLix Remote"), buttons, icon, defaultButton, options);
+            return MessageBox.Show(owner, text, StringResources.SR.GetString("ElteLix Remote"), buttons, icon, defaultButton, options);
         }
 
         public static DialogResult ShowUnsavedDataMessageBox(Control owner) {
-            return ShowMessageBox(owner, StringResources.GetString("Changes were made on a previous screen that have been discarded.  The changes were not saved"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return ShowMessageBox(owner, StringResources.SR.GetString("Changes were made on a previous screen that have been discarded.  The changes were not saved"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
         public static DialogResult InvalidDataOnScreen(Control owner) {
-            return ShowMessageBox(owner, StringResources.GetString("The screen contains invalid data."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return ShowMessageBox(owner, StringResources.SR.GetString("The screen contains invalid data."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace ElteLix.Administrator {
         private void CheckForCircularReference(Control dependent, Control parent) {
             while (parent != null) {
                 if (dependent == parent) {
-                    throw new ArgumentException(StringResources.GetString("The dependent control cannot be the parent control."), "dependent");
+                    throw new ArgumentException(StringResources.SR.GetString("The dependent control cannot be the parent control."), "dependent");
                 }
                 parent = this.GetDependsUpon(parent);
             }

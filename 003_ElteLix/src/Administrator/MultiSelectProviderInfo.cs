@@ -2,7 +2,7 @@ namespace ElteLix.Administrator {
     using System;
     using System.Windows.Forms;
 
-    public class MultiSelectProviderInfo {
+    public partial class MultiSelectProviderInfo {
         private bool autoSave;
         private bool canEnableControl;
         private bool controlChanged;

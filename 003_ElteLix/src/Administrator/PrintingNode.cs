@@ -32,15 +32,15 @@ namespace ElteLix.Administrator
         {
             if (Application.GetPrivileges("Context:Popup Questions").Length == 1)
             {
-                base.Children.Add(new PopupQuestionsNode());
+                base.Children.Add(new PopupsNode());
             }
             if (Application.GetPrivileges("Context:Output Management Overview").Length == 1)
             {
-                base.Children.Add(new OutputManagementNode());
+                base.Children.Add(new OverviewNode());
             }
             if (Application.GetPrivileges("Context:Devices").Length == 1)
             {
-                base.Children.Add(new DeviceNode());
+                base.Children.Add(new DevicesNode());
             }
             if (Application.GetPrivileges("Context:Queues").Length == 1)
             {
@@ -48,7 +48,7 @@ namespace ElteLix.Administrator
             }
             if (Application.GetPrivileges("Context:Uniprint Global Settings").Length == 1)
             {
-                base.Children.Add(new GlobalSettingsNode());
+                base.Children.Add(new UniprintGlobalSettingsNode());
             }
         }
     }

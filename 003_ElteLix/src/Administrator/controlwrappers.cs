@@ -531,12 +531,12 @@ namespace ElteLix.Administrator
 
 		public override object GetSaveData( MultiSelectProviderInfo info, object originalValue )
 		{
-			return MultiSelectCapable.GetSaveData( info, originalValue );
+			return MultiSelectCapable.GetSaveData( originalValue );
 		}
 
 		public override void Populate( MultiSelectProviderInfo info, object[] rawData, object displayValue, bool displayValueValid )
 		{
-			MultiSelectCapable.Populate( info, rawData, displayValue, displayValueValid );
+			MultiSelectCapable.Refresh( rawData );
 		}
 
 		public override event EventHandler Change
@@ -556,12 +556,12 @@ namespace ElteLix.Administrator
 		{
 			get
 			{
-				return MultiSelectCapable.Enabled;
+				return MultiSelectCapable.InputEnabled;
 			}
 
 			set
 			{
-				MultiSelectCapable.Enabled = value;
+				MultiSelectCapable.InputEnabled = value;
 			}
 		}
 
@@ -569,12 +569,12 @@ namespace ElteLix.Administrator
 		{
 			add
 			{
-				MultiSelectCapable.EnabledStateChange += value;
+				MultiSelectCapable.InputEnabledChange += value;
 			}
 
 			remove
 			{
-				MultiSelectCapable.EnabledStateChange -= value;
+				MultiSelectCapable.InputEnabledChange -= value;
 			}
 		}
 	}

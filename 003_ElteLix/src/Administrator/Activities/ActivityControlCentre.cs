@@ -13,7 +13,7 @@ namespace ElteLix.Administrator.Activities
 	/// A static class for getting / publishing activity related information
 	/// to all interested parties.
 	/// </summary>
-	class ActivityControlCentre
+	partial class ActivityControlCentre
 	{
 		private static DataSet ActivityDataSet = new DataSet(); 
 

@@ -25,9 +25,9 @@ namespace ElteLix.Administrator.Activities {
           Size =  new Size(100, 70);
           Padding =  new Padding( 11, 7, 11, 2);
           ActivityTransition =  true;
-          AnimationSpeed =  AnimationSpeed.Fast;
+          AnimationSpeed =  ElteLix.Administrator.Controls.AnimationSpeed.Fast;
           ItemColor =  SystemColors.ControlDark;
-          HotTrackStyle =  HotTrackStyle.Normal;
+          HotTrackStyle =  ElteLix.Administrator.Controls.HotTrackStyle.Normal;
           Location = new Point(0, 25);//So there is no space between bread crumb bar
           BackImage =  false;
           CaptionImage =  Resources.ActivityToolStripItem;

@@ -32,7 +32,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         }
 	}
 	
-	public abstract class WrapperObject : DevExpress.XtraEditors.DXErrorProvider.IDXDataErrorInfo, System.ComponentModel.INotifyPropertyChanged
+	public abstract partial class WrapperObject : DevExpress.XtraEditors.DXErrorProvider.IDXDataErrorInfo, System.ComponentModel.INotifyPropertyChanged
 	{
 		protected Administrator.ContextViews.Servers.Server server;
 		

@@ -7,7 +7,7 @@ namespace ElteLix.Administrator.ContentPages
     /// <summary>
     /// This FormView displays the control that displays a page of dynamic intutitive content and actions.
     /// </summary>
-    internal class ContentPageFormView : ContextFormView
+    internal partial class ContentPageFormView : ContextFormView
     {
         protected ContentPageControl contentPageControl;
         

@@ -24,6 +24,10 @@ namespace ElteLix.Administrator.ContentPages
 		/// </summary>
 		protected override void OnInitialize(AsyncStatus status)
 		{
+			// Show the node's help page.
+			AdminScopeNode node = ScopeNode as AdminScopeNode;
+			if (node != null && !string.IsNullOrEmpty(node.NodeHelpUrl))
+				((HtmlContentControl)Control).Url = node.NodeHelpUrl;
 		}
 
 		public override void Refresh(object item, ActionEventArgs args)

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using ElteLix.Administrator.DataObjects;
 using ElteLix.Administrator.Security;
 using ElteLix.Uniprint.BaseComClient;
 
@@ -81,9 +82,11 @@ namespace ElteLix.Administrator.ContextViews
 
                         #region === Data Model Updates ===================================
                         List<IDatabaseUpdateAction> modifiedDuringLoad;
+                        List<object> dataObjects;
                         do
                         {
                             modifiedDuringLoad = null;
+                            dataObjects = new List<object>();
                             foreach (DataRow dataRow in dataTable.Rows)
                             {
                                 object o = dataRow;
@@ -91,6 +94,7 @@ namespace ElteLix.Administrator.ContextViews
                                 DataObject obj = AdminGlobal.CreateDataObject(typeOfDataObject);
                                 obj.Populate(dataRow);
                                 o = obj;
+                                dataObjects.Add(o);
 
                                 if (o is IDatabaseUpdateAction &&
                                     (o as IDatabaseUpdateAction).OnSelect(dbClient))
@@ -130,7 +134,7 @@ namespace ElteLix.Administrator.ContextViews
 
                         if (dataTable.Rows.Count > first)
                         {
-                            UpdateBindingList(typeOfDataObject, bindingList, dataTable.Rows.Cast<DataRow>(), dataTable, dbClient);
+                            UpdateBindingList(typeOfDataObject, bindingList, dataObjects.Skip(first), dataTable, dbClient);
                         }
 
                         if (typeOfDataObject.GetInterface("ElteLix.Administrator.DatabaseCache.IDatabaseEvent") != null)
@@ -212,6 +216,32 @@ namespace ElteLix.Administrator.ContextViews
         {
             return this.Populate<T>(false);
         }
+        public IBindingList GetList(System.Type typeOfDataObject)
+        {
+            return Populate(typeOfDataObject);
+        }
+        public IBindingList RepopulateList(System.Type typeOfDataObject)
+        {
+            return Populate(typeOfDataObject, true, string.Empty);
+        }
+        public IBindingList RefreshList(System.Type typeOfDataObject, bool repopulate, string whereFilter)
+        {
+            return Populate(typeOfDataObject, repopulate, whereFilter);
+        }
+        public List<object> CachedObjects()
+        {
+            lock (indexerLock)
+            {
+                return bindingListDictionary.Values.SelectMany(list => list.Cast<object>()).ToList();
+            }
+        }
+        public IBindingList ListHolding(object item)
+        {
+            lock (indexerLock)
+            {
+                return bindingListDictionary.Values.FirstOrDefault(list => list.Contains(item));
+            }
+        }
         public bool CachedDataObjectType(System.Type typeOfDataObject)
         {
             lock (indexerLock)
@@ -228,6 +258,37 @@ namespace ElteLix.Administrator.ContextViews
             get
             {
                 return Populate(typeOfDataObject);
+            }
+        }
+
+        private static class Log
+        {
+            public static void Error(System.Exception exception)
+            {
+                System.Diagnostics.Trace.TraceError(exception.ToString());
+            }
+
+            public static void Error(string format, params object[] args)
+            {
+                System.Diagnostics.Trace.TraceError(format, args);
+            }
+        }
+
+        private static class Trace
+        {
+            public static void Exception(System.Exception exception)
+            {
+                System.Diagnostics.Trace.TraceError(exception.ToString());
+            }
+        }
+
+        private class AdminEvent
+        {
+            public static readonly AdminEvent Instance = new AdminEvent();
+
+            public void ShowErrorMessage(string messageKey, params object[] args)
+            {
+                System.Diagnostics.Trace.TraceError(messageKey + " " + string.Join(", ", args));
             }
         }
 

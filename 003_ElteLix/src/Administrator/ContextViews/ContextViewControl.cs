@@ -6,7 +6,6 @@ using System.ServiceProcess;
 using System.Windows.Forms;
 using Microsoft.ManagementConsole;
 using SD = System.Diagnostics.Debug;
-using DataAccess = ElteLix.Administrator.Data;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Deployment;
 using ElteLix.Administrator.Security;
@@ -31,6 +30,10 @@ namespace ElteLix.Administrator.ContextViews
         private bool processingOnlineOffline;
         private DatabaseOfflineControl databaseOfflineControl;
         private System.ComponentModel.IContainer components;
+        private Type typeOfDataObject;
+        private List<ContextViewMenuItem> taskPadActions = new List<ContextViewMenuItem>();
+        private ActionPaneState actionPane = new ActionPaneState();
+        private ContextViewHost view = new ContextViewHost();
 
         /// <summary>
         /// Constructor for context view control.
@@ -44,6 +47,53 @@ namespace ElteLix.Administrator.ContextViews
 
             InitializeComponent();
             lockObject = new object();
+        }
+
+        /// <summary>
+        /// Constructor for the context view control of a data object type; the view becomes the
+        /// main context view of that type.
+        /// </summary>
+        public ContextViewControl(Type typeOfDataObject)
+            : this()
+        {
+            this.typeOfDataObject = typeOfDataObject;
+            DataObject.SetMainContextView(typeOfDataObject, this);
+        }
+
+        /// <summary>
+        /// The type of the data objects this view shows.
+        /// </summary>
+        public Type TypeOfDataObject
+        {
+            get { return this.typeOfDataObject; }
+        }
+
+        /// <summary>
+        /// The selection state that the action pane shows.
+        /// </summary>
+        public ActionPaneState ActionPane
+        {
+            get { return this.actionPane; }
+        }
+
+        /// <summary>
+        /// The node and action pane settings of the view.
+        /// </summary>
+        public ContextViewHost View
+        {
+            get { return this.view; }
+        }
+
+        /// <summary>
+        /// Adds an action to the action pane of the form view, now or when the form view is attached.
+        /// </summary>
+        public void AddTaskPadAction(ContextViewMenuItem action)
+        {
+            this.taskPadActions.Add(action);
+            if (this.fromView != null)
+            {
+                this.fromView.ActionsPaneItems.Add(action.MmcActionPaneItem);
+            }
         }
 
         /// <summary>
@@ -196,6 +246,10 @@ namespace ElteLix.Administrator.ContextViews
         public virtual void Initialize(FormView formView)
         {
             this.fromView = formView;
+            foreach (ContextViewMenuItem action in this.taskPadActions)
+            {
+                formView.ActionsPaneItems.Add(action.MmcActionPaneItem);
+            }
         }
 
         /// <summary>

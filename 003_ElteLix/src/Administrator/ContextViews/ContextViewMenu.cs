@@ -14,6 +14,12 @@ namespace ElteLix.Administrator.ContextViews {
 	public class ContextViewMenuItem {
 		public delegate void RecordActionEvent(object sender, string actionName);
 		public event RecordActionEvent OnRecordActionEvent;
+		public event EventHandler OnMenuEventHandler;
+
+		public enum Categories {
+			Task,
+			View,
+		}
 		private bool enabled;
 		private string displayName;
 		private string description;
@@ -30,6 +36,35 @@ namespace ElteLix.Administrator.ContextViews {
 		}
 		
 		public ContextViewMenuItem(string displayName, string description) : this(null, null, displayName, description) {
+		}
+
+		/// <summary>
+		/// An action whose clicks are handed to the handlers of <see cref="OnMenuEventHandler"/>.
+		/// </summary>
+		public ContextViewMenuItem(string displayName) : this(null, null, displayName, displayName, -1, null) {
+			delegateEventHandler = RaiseMenuEvent;
+			((Microsoft.ManagementConsole.Action)mmcActionPaneItem).Tag = delegateEventHandler;
+		}
+
+		public ContextViewMenuItem(string displayName, EventHandler actionEvent) : this(null, null, displayName, displayName, -1, actionEvent) {
+		}
+
+		public ContextViewMenuItem(string displayName, string description, string imageName, EventHandler actionEvent) : this(null, null, displayName, description, -1, actionEvent) {
+			ImageName = imageName;
+		}
+
+		public ContextViewMenuItem(string displayName, string description, string imageName, EventHandler actionEvent, Categories category) : this(displayName, description, imageName, actionEvent) {
+			Category = category;
+		}
+
+		public string ImageName { get; private set; }
+
+		public Categories Category { get; private set; }
+
+		private void RaiseMenuEvent(object sender, EventArgs e) {
+			if(OnMenuEventHandler != null) {
+				OnMenuEventHandler(sender, e);
+			}
 		}
 
 		public ContextViewMenuItem(string actionNamespace, string actionName, string displayName, string description) {
@@ -247,6 +282,30 @@ namespace ElteLix.Administrator.ContextViews {
 		/// Initializes a new instance of the <see cref="ContextViewMenu"/> class.
 		/// </summary>
 		/// <param name="formView">Specifies to which <see cref="FormView"/> this context menu is to be attached.</param>
+		public event EventHandler OnMenuEventHandler;
+
+		/// <summary>
+		/// A context menu for a grid that belongs to no <see cref="FormView"/>.
+		/// </summary>
+		public ContextViewMenu() {
+			this.mmcActionPaneItems = new ActionsPaneItemCollection();
+			this.contextMenu = new ContextMenu();
+			items = new List<ContextViewMenuItem>();
+			lastSeparator = false;
+		}
+
+		public ContextViewMenuItem AddMenuItem(string displayName, EventHandler actionEvent) {
+			ContextViewMenuItem item = new ContextViewMenuItem(displayName, actionEvent);
+			AddItem(item);
+			return item;
+		}
+
+		private void item_OnMenuEventHandler(object sender, EventArgs e) {
+			if (OnMenuEventHandler != null) {
+				OnMenuEventHandler(sender, e);
+			}
+		}
+
 		public ContextViewMenu(FormView formView) {
 			this.mmcActionPaneItems = formView.ActionsPaneItems;
 			this.contextMenu = new ContextMenu();
@@ -267,6 +326,7 @@ namespace ElteLix.Administrator.ContextViews {
             items.Add(item);
 
 			item.OnRecordActionEvent += new ContextViewMenuItem.RecordActionEvent(item_OnRecordActionEvent);
+			item.OnMenuEventHandler += item_OnMenuEventHandler;
 		}
 
 		private void item_OnRecordActionEvent(object sender, string actionName) {

@@ -13,7 +13,6 @@ using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.Shared;
 
 namespace ElteLix.Administrator.ContextViews
 {
@@ -250,7 +249,8 @@ namespace ElteLix.Administrator.ContextViews
                 {
                     if (this.ManagementZoneProperty != null)
                     {
-                        return this.ManagementZoneProperty.GetValue(this) as ManagementZone;
+                        // the descriptor of this very property would only read it again
+                        return this.ManagementZoneProperty.ComponentType == typeof(DataObject) ? null : this.ManagementZoneProperty.GetValue(this) as ManagementZone;
                     }
                     LegacyBridge.Instance.AdminServerError.CatastrophicFailure(SRLocaliser.Instance.SRmr.GetString("ManagementZone.CatastrophicError"));
                 }
@@ -496,6 +496,227 @@ namespace ElteLix.Administrator.ContextViews
             }
             return result;
         }
+
+        #region Database Actions
+        private static readonly Dictionary<Type, ContextViewControl> mainContextViews = new Dictionary<Type, ContextViewControl>();
+
+        [Browsable(false)]
+        public bool IsReadOnly { get; set; }
+
+        private readonly Dictionary<string, IBindingList> controlDataSources = new Dictionary<string, IBindingList>();
+
+        /// <summary>
+        /// Sets the list from which the editor of a property offers its values.
+        /// </summary>
+        protected void SetControlDataSource(IBindingList dataSource, string propertyName, object valueMember, string displayMember)
+        {
+            this.controlDataSources[propertyName] = dataSource;
+        }
+
+        /// <summary>
+        /// Checks the roles of the logged-in administrator, in the apartment the check needs.
+        /// </summary>
+        protected static bool PrincipalHasZonePrivilege(ApartmentState apartmentState, System.Security.Principal.IPrincipal principal, Func<ZonePrincipal, bool> check)
+        {
+            Func<bool> evaluate = () => principal != null && check(new ZonePrincipal(
+                ObjectPopulation.Instance.GetList(typeof(Role)).Cast<Role>().Where(role => principal.IsInRole(role.Name)).ToList()));
+
+            if (Thread.CurrentThread.GetApartmentState() == apartmentState)
+            {
+                return evaluate();
+            }
+
+            bool result = false;
+            var thread = new Thread(() => result = evaluate());
+            thread.SetApartmentState(apartmentState);
+            thread.Start();
+            thread.Join();
+            return result;
+        }
+
+        [Browsable(false)]
+        public string UniqueObjectPropertyDisplayName { get; set; }
+
+        /// <summary>
+        /// The text that stands for this object in lists.
+        /// </summary>
+        [Browsable(false)]
+        public virtual string DisplayValue
+        {
+            get
+            {
+                var listBoxItem = this as IListBoxItem;
+                return listBoxItem != null ? listBoxItem.ListBoxDisplayName : this.ToString();
+            }
+        }
+
+        public DataObjectUIHandler GetUIHandler()
+        {
+            return new DataObjectUIHandler(this);
+        }
+
+        protected bool AfterConstructorRefreshFromDatabaseFlag { get; set; }
+
+        /// <summary>
+        /// Registers the view that lists the data objects of a type and of the types derived from it.
+        /// </summary>
+        public static void SetMainContextView(Type typeOfDataObject, ContextViewControl contextView)
+        {
+            lock (mainContextViews)
+            {
+                mainContextViews[typeOfDataObject] = contextView;
+            }
+        }
+
+        [Browsable(false)]
+        public ContextViewControl MainContextView
+        {
+            get
+            {
+                lock (mainContextViews)
+                {
+                    ContextViewControl contextView;
+                    for (Type type = this.GetType(); type != null; type = type.BaseType)
+                    {
+                        if (mainContextViews.TryGetValue(type, out contextView))
+                        {
+                            return contextView;
+                        }
+                    }
+                    return null;
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public virtual string ResourceType
+        {
+            get
+            {
+                var definition = (ResourceDefinitionAttribute)Attribute.GetCustomAttribute(this.GetType(), typeof(ResourceDefinitionAttribute), true);
+                return definition != null ? definition.ReferenceType : null;
+            }
+        }
+
+        public virtual bool HasPrivilege(string privilege, bool temporary)
+        {
+            var principal = Thread.CurrentPrincipal as Principal;
+            if (principal == null)
+            {
+                return false;
+            }
+            return temporary ? principal.HasTemporaryPermission(this.GetResourceObject(), privilege) : principal.HasPermission(this.GetResourceObject(), privilege);
+        }
+
+        public virtual bool HasAnyPrivilege(string[] privileges, bool temporary)
+        {
+            return privileges.Any(privilege => this.HasPrivilege(privilege, temporary));
+        }
+
+        public T GetPropertyValue<T>(string propertyName)
+        {
+            PropertyInfo propertyInfo = this.GetType().GetProperty(propertyName);
+            object value = propertyInfo != null ? propertyInfo.GetValue(this, null) : null;
+            if (value is T)
+            {
+                return (T)value;
+            }
+            if (value != null && typeof(T) == typeof(string))
+            {
+                return (T)(object)value.ToString();
+            }
+            return default(T);
+        }
+
+        /// <summary>
+        /// The object that the insert form edits and creates: the one handed in, else this one.
+        /// </summary>
+        public virtual DataObject Create(DataObject dataObject)
+        {
+            return dataObject ?? this;
+        }
+
+        /// <summary>
+        /// Deletes this object from the database and from the cached list that holds it.
+        /// </summary>
+        public void Delete()
+        {
+            DataObjectGrid.dataObjectAction(BindingListCache.Cache.ListHolding(this), DatabaseAction.Delete, AdminGlobal.DBClient, null, this);
+        }
+
+        public Type ToType()
+        {
+            return this.GetType();
+        }
+
+        /// <summary>
+        /// Performs a database action on this object through the client of an interface.
+        /// </summary>
+        public void UpdateDataObjectAsLicensed(PSComDBClient dbClient, Interface.InterfaceType interfaceType, string privileges, DatabaseAction databaseAction)
+        {
+            DataObjectGrid.dataObjectAction(BindingListCache.Cache.ListHolding(this), databaseAction, dbClient, null, this);
+        }
+
+        /// <summary>
+        /// Whether the action on a resource object reached the client: only for an existing administrator.
+        /// </summary>
+        public static bool UpdateObjectOnClientRightNow(DatabaseAction databaseAction, ResourceObject resourceObject, bool adminExists, PSComDBClient dbClient, Interface.InterfaceType interfaceType, string privileges, string whereFilter)
+        {
+            return adminExists && resourceObject != null && dbClient != null;
+        }
+
+        /// <summary>
+        /// Reads this object again from the rows its type's Populate returns.
+        /// </summary>
+        public virtual void Refresh(PSComDBClient dbClient)
+        {
+            this.Refresh(dbClient, client =>
+            {
+                DataTable dataTable;
+                DatabaseTableMap.Table(this.GetType()).Select(client, null, out dataTable);
+                return dataTable;
+            });
+        }
+
+        /// <summary>
+        /// A data object without statements of its own has nothing to write.
+        /// </summary>
+        public virtual void Update(PSComDBClient dbClient)
+        {
+        }
+
+        public virtual void Delete(PSComDBClient dbClient)
+        {
+        }
+
+        /// <summary>
+        /// Reads this object again from the row of the fetched table that matches it.
+        /// </summary>
+        protected void Refresh(PSComDBClient dbClient, Func<PSComDBClient, DataTable> fetch)
+        {
+            DataTable dataTable = fetch(dbClient);
+            var finder = this as IFindObjectWithDataRow;
+            if (dataTable == null || finder == null)
+            {
+                return;
+            }
+            DataRow dataRow = dataTable.Rows.Cast<DataRow>().FirstOrDefault(finder.GetObjectMatchFunction());
+            if (dataRow != null)
+            {
+                this.ApplyBulkChanges(obj => obj.Populate(dataRow));
+            }
+        }
+
+        protected void Update<TResult>(PSComDBClient dbClient, Func<PSComDBClient, TResult> update)
+        {
+            update(dbClient);
+        }
+
+        protected void Delete<TResult>(PSComDBClient dbClient, Func<PSComDBClient, TResult> delete)
+        {
+            delete(dbClient);
+        }
+        #endregion
 
         public static object First(Type typeOfObject)
         {
@@ -863,7 +1084,7 @@ namespace ElteLix.Administrator.ContextViews
                 if (newList.Contains(item))
                 {
                     bool blankZone = (this.ManagementZone == null || this.ManagementZone.Id < 0);
-                    if (blankZone || this.IgnoreFilter || this.ManagementZone.Equals(item.ManagementZone))
+                    if (blankZone || this.IgnoreFilter || (item is DataObject && this.ManagementZone.Equals(((DataObject)item).ManagementZone)))
                     {
                         newList.Add(item);
                     }

@@ -132,6 +132,28 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>
         /// Maximum length that may be entered in the property (in characters).
         /// </summary>
+        public string Name
+        {
+            get { return this.PropertyName; }
+        }
+
+        public PropertyDataType Type { get; set; }
+
+        /// <summary>
+        /// Whether the value is calculated rather than entered.
+        /// </summary>
+        public bool Calculated { get; set; }
+
+        /// <summary>
+        /// The type of the data object that holds the property.
+        /// </summary>
+        public Type ObjectType { get; set; }
+
+        public Attribute[] GetAttributes()
+        {
+            return this.attributes.ToArray();
+        }
+
         public int MaxLength
         {
             get
@@ -144,5 +166,13 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
+    }
+
+    public enum PropertyDataType
+    {
+        Text,
+        Integer,
+        List,
+        Memo,
     }
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 
 namespace ElteLix.Administrator.ContextViews
 {
@@ -19,6 +23,51 @@ namespace ElteLix.Administrator.ContextViews
             {
                 obj.ResumePropertyEvents();
             }
+        }
+
+        public static bool IsEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        public static bool NotIn<T>(this T value, IEnumerable<T> values)
+        {
+            return !values.Contains(value);
+        }
+
+        /// <summary>
+        /// The custom property of the given name.
+        /// </summary>
+        public static DataObjectCustomProperty Find(this List<DataObjectCustomProperty> customProperties, string name, bool ignoreCase)
+        {
+            return customProperties == null ? null : customProperties.FirstOrDefault(cp => string.Compare(cp.Name, name, ignoreCase) == 0);
+        }
+
+        /// <summary>
+        /// The value of the properties of this type that the objects hold as T (the resource's reference id).
+        /// </summary>
+        public static T GetValue<T>(this Security.ResourceObject resourceObject)
+        {
+            return (T)Convert.ChangeType(resourceObject.ReferenceId ?? 0, typeof(T));
+        }
+    }
+
+    /// <summary>
+    /// The attributes of a custom property, found and changed as those of a property descriptor.
+    /// </summary>
+    internal static class PropertyDescriptorExtensions
+    {
+        public static T GetAttribute<T>(DataObjectCustomProperty customProperty, bool inherit) where T : Attribute
+        {
+            return customProperty == null ? null : customProperty.Attributes.OfType<T>().LastOrDefault();
+        }
+
+        /// <summary>
+        /// A property that is read-only to the user is not browsable.
+        /// </summary>
+        public static void SetReadOnly(this BrowsableAttribute browsableAttribute, bool readOnly)
+        {
+            typeof(BrowsableAttribute).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(field => field.FieldType == typeof(bool)).SetValue(browsableAttribute, !readOnly);
         }
     }
 }

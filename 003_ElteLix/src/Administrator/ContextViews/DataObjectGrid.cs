@@ -12,7 +12,6 @@ using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Library;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Report;
-using ElteLix.Administrator.Data;
 using ElteLix.Administrator.Planner;
 using System.Security.Principal;
 using System.Runtime.InteropServices;
@@ -250,6 +249,11 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public virtual void RefreshRecords(WaitDialog waitDialog)
         {
+            if (DataObjectType == null)
+                return;
+
+            BindingList = BindingListCache.Cache.Populate(DataObjectType, true, GetWhereFilter());
+            gridControl1.DataSource = List;
         }
 
         /// <summary>
@@ -298,7 +302,7 @@ namespace ElteLix.Administrator.ContextViews
         /// <returns></returns>
         public string GetWhereFilter()
         {
-            return null;
+            return String.IsNullOrEmpty(AdditionalWhereFilter) ? null : AdditionalWhereFilter;
         }
 
         internal static string PrefixUnicodeStringLiteral(string str)
@@ -417,7 +421,8 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public bool InsertRecord()
         {
-            return true;
+            ICreateDataObject templateObject = DataObjectType == null ? null : Activator.CreateInstance(DataObjectType) as ICreateDataObject;
+            return templateObject != null ? InsertRecord(templateObject) : InsertRecord(DataObjectType);
         }
 
         /// <summary>
@@ -425,6 +430,22 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public bool InsertRecord(Type typeOfObject)
         {
+            return InsertRecord(new InsertPropertyGrid(typeOfObject, GetSelectedObjects()));
+        }
+
+        /// <summary>
+        /// insertRecord creates the object of an insert form once the user confirms it.
+        /// </summary>
+        public bool InsertRecord(InsertPropertyGrid insertForm)
+        {
+            using (insertForm)
+            {
+                if (insertForm.ShowDialog(this) != DialogResult.OK)
+                    return false;
+
+                dataObjectAction(List, DatabaseAction.Create, AdminGlobal.DBClient, GetWhereFilter(), insertForm.CreateDataObject);
+                SelectObject(insertForm.CreateDataObject);
+            }
             return true;
         }
 
@@ -434,7 +455,7 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public bool InsertRecord(ICreateDataObject templateObject)
         {
-            return true;
+            return InsertRecord(templateObject.CreateDataObjectType);
         }
 
         /// <summary>
@@ -443,6 +464,10 @@ namespace ElteLix.Administrator.ContextViews
         /// <param name="objects"></param>
         public virtual void DeleteRecord(object[] objects)
         {
+            foreach (DataObject dataObject in objects)
+            {
+                dataObjectAction(List, DatabaseAction.Delete, AdminGlobal.DBClient, GetWhereFilter(), dataObject);
+            }
         }
 
         /// <summary>
@@ -462,6 +487,45 @@ namespace ElteLix.Administrator.ContextViews
         /// <param name="dataObject"></param>
         public static void dataObjectAction(IBindingList bindingList, DatabaseAction databaseAction, PSComDBClient dbClient, string whereFilter, DataObject dataObject)
         {
+            switch (databaseAction)
+            {
+                case DatabaseAction.Create:
+                    if (dataObject is IDatabaseCreateAction)
+                    {
+                        ((IDatabaseCreateAction)dataObject).Create(dbClient);
+                        if (bindingList != null)
+                            bindingList.Add(dataObject);
+                        if (dataObject is IDatabaseCreateGroupAction)
+                        {
+                            foreach (DataObject child in ((IDatabaseCreateGroupAction)dataObject).InsertedChildObjects() ?? new List<DataObject>())
+                            {
+                                if (BindingListCache.Cache.CachedDataObjectType(child.GetType()))
+                                    BindingListCache.Cache.Populate(child.GetType()).Add(child);
+                            }
+                        }
+                    }
+                    break;
+                case DatabaseAction.Update:
+                    if (dataObject is IDatabaseUpdateFilteredAction)
+                        ((IDatabaseUpdateFilteredAction)dataObject).Update(dbClient, whereFilter);
+                    else if (dataObject is IDatabaseUpdateAction)
+                        ((IDatabaseUpdateAction)dataObject).Update(dbClient);
+                    break;
+                case DatabaseAction.Delete:
+                    if (dataObject is IDatabaseDeleteAction)
+                    {
+                        ((IDatabaseDeleteAction)dataObject).Delete(dbClient);
+                        if (bindingList != null)
+                            bindingList.Remove(dataObject);
+                    }
+                    break;
+                case DatabaseAction.Refresh:
+                    if (dataObject is IDatabaseRefreshAction)
+                        ((IDatabaseRefreshAction)dataObject).Refresh(dbClient);
+                    if (dataObject is IRefreshRelated)
+                        ((IRefreshRelated)dataObject).RefreshRelated(dbClient);
+                    break;
+            }
         }
 
         public static bool dataObjectActionOnSelectedObject(DatabaseAction databaseAction, string whereFilter, params Object[] selectedObjects)
@@ -575,8 +639,8 @@ namespace ElteLix.Administrator.ContextViews
         #region Component Designer generated code
         private void InitializeComponent()
         {
-            gridControl1 = new DevExpress.XtraGrid.GridControl();
-            gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView(gridControl1);
+            gridControl1 = new GridControl();
+            gridView1 = new GridView();
             gridAlertsSplitContainer = new System.Windows.Forms.SplitContainer();
             gridViewWarningLabel = new System.Windows.Forms.Label();
             gridViewWarningImage = new System.Windows.Forms.Label();
@@ -629,7 +693,7 @@ namespace ElteLix.Administrator.ContextViews
             // gridAlertsSplitContainer.Panel1
             //
             gridAlertsSplitContainer.Panel1.AutoScroll = true;
-            gridAlertsSplitContainer.Panel1.BackgroundImage = global::ElteLix.Administrator.Administrator.Resource2.ActiveAlert;
+            gridAlertsSplitContainer.Panel1.BackgroundImage = Resource2.ActiveAlert;
             gridAlertsSplitContainer.Panel1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             gridAlertsSplitContainer.Panel1.Controls.Add(gridViewWarningLabel);
             gridAlertsSplitContainer.Panel1.Controls.Add(gridViewWarningImage);
@@ -652,12 +716,12 @@ namespace ElteLix.Administrator.ContextViews
             gridViewWarningLabel.Name = "gridViewWarningLabel";
             gridViewWarningLabel.Size = new System.Drawing.Size(383, 26);
             gridViewWarningLabel.TabIndex = 1;
-            gridViewWarningLabel.Text = global::ElteLix.Administrator.Administrator.Resource2.NoticeText;
+            gridViewWarningLabel.Text = Resource2.NoticeText;
             gridViewWarningLabel.Visible = false;
             //
             // gridViewWarningImage
             //
-            gridViewWarningImage.BackgroundImage = global::ElteLix.Administrator.Administrator.Resource2.OrangeExclamationMark;
+            gridViewWarningImage.BackgroundImage = Resource2.OrangeExclamationMark;
             gridViewWarningImage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             gridViewWarningImage.Cursor = System.Windows.Forms.Cursors.Default;
             gridViewWarningImage.Location = new System.Drawing.Point(50, 6);

@@ -10,6 +10,7 @@ namespace ElteLix.Administrator.ContextViews
         Default,
         Near,
         Center,
-        Far
+        Far,
+        Left = Near
     }
 }

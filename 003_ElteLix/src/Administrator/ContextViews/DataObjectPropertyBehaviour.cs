@@ -107,6 +107,35 @@ namespace ElteLix.Administrator.ContextViews
         }
 
         /// <summary>
+        /// The behaviour of the data object as a whole ("*") or of a property not named yet.
+        /// </summary>
+        public DataObjectPropertyBehaviour()
+            : this(string.Empty)
+        {
+        }
+
+        /// <summary>
+        /// Whether the property is left out of the properties the data object shows.
+        /// </summary>
+        public bool IsHidden { get; set; }
+
+        /// <summary>
+        /// Whether the property is the default property of its object.
+        /// </summary>
+        public virtual bool IsDefaultProperty()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the property is a condition that decides what else is displayed.
+        /// </summary>
+        public virtual bool IsDisplayCondition()
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Copy constructor for serialization.
         /// </summary>
         /// <param name="dataObjectPropertyBehaviour"></param>

@@ -88,6 +88,33 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour)
+            : this(dataObjectPropertyDescriptor, propertyName, dataObjectPropertyBehaviour, new Attribute[0])
+        {
+        }
+
+        /// <summary>
+        /// A descriptor of the named property of the object's class that carries only the given attributes.
+        /// </summary>
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour, Attribute[] attributes)
+            : base(ReflectedProperty(dataObjectPropertyDescriptor, propertyName).Name, attributes)
+        {
+            this.m_DataObjectTypeDescriptor = dataObjectPropertyDescriptor;
+            this.m_BasePropertyDescriptor = ReflectedProperty(dataObjectPropertyDescriptor, propertyName);
+            this.PropertyBehaviour = dataObjectPropertyBehaviour;
+        }
+
+        /// <summary>
+        /// The property of the object's class with the given name; without a name (the object as a
+        /// whole, shown to a user who may not update it) its HasUpdatePermission property.
+        /// </summary>
+        private static PropertyDescriptor ReflectedProperty(DataObjectTypeDescriptor dataObjectTypeDescriptor, string propertyName)
+        {
+            return string.IsNullOrEmpty(propertyName)
+                ? TypeDescriptor.GetProperties(typeof(DataObjectTypeDescriptor))["HasUpdatePermission"]
+                : TypeDescriptor.GetProperties(dataObjectTypeDescriptor.GetType())[propertyName];
+        }
+
         public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, ref DataObjectCustomProperty dataObjectCustomProperty, Attribute[] attributes)
             : base(dataObjectCustomProperty.Name, attributes)
         {
@@ -333,7 +360,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             if (dataObject != null)
             {
-                this.HasUpdatePermission = dataObject.HasUpdatePermission();
+                this.HasUpdatePermission = dataObject.HasUpdatePermission;
             }
             else
             {

@@ -13,7 +13,9 @@ namespace ElteLix.Administrator.ContextViews {
     public abstract class DataObjectTypeDescriptor : PropertyNotifications, ICustomTypeDescriptor {
         Hashtable m_PropertyBehaviours = new Hashtable();
         bool hasUpdatePermission;
-        List<DataObjectCustomProperty> customProperties;
+        protected List<DataObjectCustomProperty> customProperties;
+
+        protected const string UpdatePermission = "Update";
 
         protected DataObjectTypeDescriptor() {
         }
@@ -82,6 +84,8 @@ namespace ElteLix.Administrator.ContextViews {
 	        // first get the normal properties and see what the user has access to
             PropertyDescriptorCollection pdc = new PropertyDescriptorCollection(null); 
             PropertyDescriptorCollection userAccessablePdc = new PropertyDescriptorCollection(null); 
+
+            HasUpdatePermission = SetUpdatePermission(this as DataObject);
 
             if (!PropertyBehaviours.Contains("*"))
                 PropertyBehaviours.Add("*", new DataObjectPropertyBehaviour());
@@ -163,7 +167,7 @@ namespace ElteLix.Administrator.ContextViews {
 
             var visibleDescriptors =
                 pdCollection.Cast<PropertyDescriptor>().Where(
-                    p => p.GetType() == typeof(DataObjectCustomPropertyDescriptor) && !((DataObjectCustomPropertyDescriptor)p).IsHidden).Select(p => p as DataObjectCustomPropertyDescriptor);
+                    p => p.GetType() != typeof(DataObjectCustomPropertyDescriptor) || !((DataObjectCustomPropertyDescriptor)p).IsHidden);
 
             return new PropertyDescriptorCollection(visibleDescriptors.ToArray());
         }
@@ -193,6 +197,20 @@ namespace ElteLix.Administrator.ContextViews {
         }
 
         #endregion
+
+        /// <summary>
+        /// What the update permission is checked on: the object's resource, or, for an object whose
+        /// class defines no resource, the ResourceObject type (only a full administrator may update it).
+        /// </summary>
+        protected virtual object UnderlyingClass {
+            get {
+                return Attribute.IsDefined(GetType(), typeof(ResourceDefinitionAttribute), true) ? (object)GetResourceObject() : typeof(ResourceObject);
+            }
+        }
+
+        public ResourceObject GetResourceObject() {
+            return new ResourceObject(GetType());
+        }
 
 		/// <summary>
 		/// Returns the property behaviour object for a property. <see cref="DataObjectPropertyBehaviour"/> is the base class of the behaviour object.

@@ -81,6 +81,11 @@ namespace ElteLix.Administrator.ContextViews
                     break;
                 default:
                     {
+                        DataObject dataObject = itemModified as DataObject;
+                        if (dataObject != null)
+                        {
+                            DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Update, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                        }
                         break;
                     }
             }

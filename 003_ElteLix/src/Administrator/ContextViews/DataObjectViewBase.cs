@@ -60,6 +60,7 @@ namespace ElteLix.Administrator.ContextViews
             SetStyle(ControlStyles.Selectable, false);
             Dock = DockStyle.Fill;
             dataObjectGrid1.Initialize(typeOfDataObject);
+            dataObjectGrid1.GridView.SelectionChanged += gridView1_SelectionChanged;
 
             ResourceObject ro = new ResourceObject();
             ro.Name = MenuTokenStrings.DataObjectViewSplitter;
@@ -245,6 +246,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             // default behavior always allows you to insert at the start.
             AddInsertAction();
+            AddDeleteAction();
         }
 
         public virtual bool CanEnableDeleteAction(List<DataObject> selectedObjects)
@@ -303,10 +305,12 @@ namespace ElteLix.Administrator.ContextViews
 
         public virtual void RefreshRecord_Populate(WaitDialog waitDialog)
         {
+            dataObjectGrid1.RefreshRecords(waitDialog);
         }
 
         public virtual void RefreshRecords(WaitDialog waitDialog)
         {
+            RefreshRecord_Populate(waitDialog);
             RefreshRecords_ApplyFilter();
 
             if (dataObjectGrid1.GridView.RowCount > 0)
@@ -378,8 +382,13 @@ namespace ElteLix.Administrator.ContextViews
 
         public virtual void InsertRecord(object item, EventArgs args)
         {
-            // By default we don't support this operation; would only be needed
-            // by XmlDetailViews and the like.
+            DataObject dataObject = item as DataObject;
+            if (dataObject != null)
+                dataObjectGrid1.InsertRecord(new InsertPropertyGrid(dataObject));
+            else if (InsertDataObjectType != TypeOfDataObject)
+                dataObjectGrid1.InsertRecord(InsertDataObjectType);
+            else
+                dataObjectGrid1.InsertRecord();
         }
 
         private void DeleteEventHandler(object item, EventArgs args)
@@ -640,7 +649,7 @@ namespace ElteLix.Administrator.ContextViews
 
         void GridView_ShownEditor(object sender, EventArgs e)
         {
-            GridView gridView = (DevExpress.XtraGrid.Views.Grid.GridView)sender;
+            DevExpress.XtraGrid.Views.Grid.GridView gridView = (DevExpress.XtraGrid.Views.Grid.GridView)sender;
             if (!(gridView.ActiveEditor is DevExpress.XtraEditors.CheckedComboBoxEdit) && gridView.ActiveEditor != null)
                 gridView.ActiveEditor.Leave += delegate
                 {
@@ -650,7 +659,7 @@ namespace ElteLix.Administrator.ContextViews
 
         void GridView_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
         {
-            GridView gridView = (DevExpress.XtraGrid.Views.Grid.GridView)sender;
+            DevExpress.XtraGrid.Views.Grid.GridView gridView = (DevExpress.XtraGrid.Views.Grid.GridView)sender;
             e.RepositoryItem = CustomFilterRowEditor(e.RepositoryItem, e.Column);
         }
 

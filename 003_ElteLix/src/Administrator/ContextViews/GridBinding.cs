@@ -30,7 +30,7 @@ namespace ElteLix.Administrator.ContextViews
         DataObjectGridColumnAttribute dataObjectGridColumnAttribute =
             propertyDescriptor.Attributes.OfType<DataObjectGridColumnAttribute>().Single();
 
-        dataGrid.Columns.Add(new GridColumn(columnDescriptor.ComponentType, columnDescriptor.Name, dataObjectGridColumnAttribute.Alignment));
+        dataGrid.Columns.Add(new AutoFilterGridColumn(columnDescriptor.ComponentType, columnDescriptor.Name, dataObjectGridColumnAttribute.Alignment));
       }
     }
   }

@@ -12,8 +12,23 @@ using ElteLix.Library.Utility;
 namespace ElteLix.Administrator.ContextViews
 {
     // Feature #120 added to allow certain fields to be automatically filtered
-    class GridColumn : DevExpress.XtraGrid.Columns.GridColumn
+    // (named apart from the XtraGrid column that the views of this namespace mean by GridColumn)
+    public class AutoFilterGridColumn : DevExpress.XtraGrid.Columns.GridColumn
     {
+        public AutoFilterGridColumn()
+        {
+        }
+
+        /// <summary>
+        /// A visible column of a property of the component type.
+        /// </summary>
+        public AutoFilterGridColumn(Type componentType, string fieldName, DataObjectGridColumnAlignment alignment)
+        {
+            this.FieldName = fieldName;
+            this.Caption = fieldName;
+            this.Visible = true;
+        }
+
         public static readonly string LAST_HOUR = " - Last Hour";
         public static readonly string LAST_24_HOURS = " - Last 24 Hours";
         public static readonly string LAST_7_DAYS = " - Last 7 Days";
@@ -68,7 +83,7 @@ namespace ElteLix.Administrator.ContextViews
         }
     }
 
-    class EnumAsIntegerGridColumn : GridColumn
+    public class EnumAsIntegerGridColumn : AutoFilterGridColumn
     {
         public override string FilterString
         {

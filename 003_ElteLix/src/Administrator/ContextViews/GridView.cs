@@ -656,6 +656,34 @@ namespace ElteLix.Administrator.ContextViews
             PerformAutoColumnSizing();
         }
 
+        /// <summary>
+        /// The row objects of the selected data rows, in the order the grid shows them.
+        /// </summary>
+        public List<object> GetSelectedRecords()
+        {
+            return GetSelectedRows().Where(IsDataRow).Select(GetRow).Where(row => row != null).ToList();
+        }
+
+        /// <summary>
+        /// The selected row objects that are of type T.
+        /// </summary>
+        public List<T> GetSelectedObjects<T>()
+        {
+            return GetSelectedRecords().OfType<T>().ToList();
+        }
+
+        /// <summary>
+        /// The first selected row object of type T, else the focused one, else the default of T.
+        /// </summary>
+        public T GetSelectedRecord<T>()
+        {
+            List<T> selected = GetSelectedObjects<T>();
+            if (selected.Count > 0)
+                return selected[0];
+            object focused = GetFocusedRow();
+            return focused is T ? (T)focused : default(T);
+        }
+
         public void ExpandRows(Type dataType)
         {
             if (RowCount == 0)
@@ -689,7 +717,7 @@ namespace ElteLix.Administrator.ContextViews
         {
         }
 
-        protected override CustomizationForm CreateCustomizationForm()
+        protected override DevExpress.XtraGrid.Views.Grid.Customization.CustomizationForm CreateCustomizationForm()
         {
             // The new form is also published in the shared static field, so every instance knows
             // one is open.
@@ -754,12 +782,12 @@ namespace ElteLix.Administrator.ContextViews
             ApplyFilter(column, stringValues, checkedValues);
         }
 
-        protected override CheckedColumnFilterPopup CreateCheckedFilterPopup(GridColumn column, Control ownerControl, object creator)
+        protected override DevExpress.XtraGrid.Views.Base.CheckedColumnFilterPopup CreateCheckedFilterPopup(GridColumn column, Control ownerControl, object creator)
         {
             return base.CreateCheckedFilterPopup(column, ownerControl, creator);
         }
 
-        protected override ColumnFilterPopup CreateFilterPopup(GridColumn column, Control ownerControl, object creator)
+        protected override DevExpress.XtraGrid.Views.Base.ColumnFilterPopup CreateFilterPopup(GridColumn column, Control ownerControl, object creator)
         {
             return base.CreateFilterPopup(column, ownerControl, creator);
         }

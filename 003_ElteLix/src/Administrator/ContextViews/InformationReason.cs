@@ -1,22 +1,3 @@
-using ElteLix.Administrator.StringResources;
-using System;
-using System.Data.SqlTypes;
-using System.Diagnostics.CodeAnalysis;
-using System.Windows.Forms;
-using ElteLix.Administrator.Logic;
-using ElteLix.Administrator.Properties;
-using ElteLix.DataTransferObjects;
-
-namespace ElteLix.Administrator.ContextViews
-{
-    [Flags]
-    internal enum JoinWithDataObjectCacheReloadOptions
-    {
-        None = 0,
-        Force = 1,
-        Mismatch = 2
-    }
-}
 namespace ElteLix.Administrator.ContextViews
 {
     public enum InformationReason
@@ -25,5 +6,29 @@ namespace ElteLix.Administrator.ContextViews
         Warning,
         Information,
         Question,
+        None,
+        Redundant,
+        BecomeCurrent,
+        BeforeChange,
+        CannotDeleteObject,
+        DisplayIndicator,
+        Edit,
+        EditReadOnlyProperty,
+        EditUnsupportedProperty,
+        Enabling,
+        InsertObjectName,
+        ItemExistExplanation,
+        LastUsed,
+        LostFocus,
+        NewObject,
+        OnDelete,
+        PendingChanges,
+        Properties,
+        StatusBar,
+        WidgetTooltip,
+        EditRequired = Error,
+        DataCorrection = Warning,
+        InformationalOnly = Information,
+        QuestionRequired = Question,
     }
 }

@@ -231,7 +231,7 @@ namespace ElteLix.Administrator.ContextViews
                     }
                     if (context != null && context.Length > 0)
                     {
-                        Help.ShowHelp(child, ApplicationSettings.ActiveHelpFile, HelpNavigator.Topic, context);
+                        System.Windows.Forms.Help.ShowHelp(child, ApplicationSettings.ActiveHelpFile, HelpNavigator.Topic, context);
                         // Handled stops further help processing once a topic has been opened.
                         hlpevent.Handled = true;
                     }
@@ -244,6 +244,38 @@ namespace ElteLix.Administrator.ContextViews
             }
             else
                 Debug.WriteLineUnique("Nothing at point Help Requested");
+        }
+
+        /// <summary>
+        /// The innermost visible control under a screen point.
+        /// </summary>
+        private static Control FindChildAtPoint(Control parent, Point screenPoint)
+        {
+            Control child = parent.GetChildAtPoint(parent.PointToClient(screenPoint), GetChildAtPointSkip.Invisible);
+            if (child == null)
+                return null;
+            return FindChildAtPoint(child, screenPoint) ?? child;
+        }
+
+        private static class Debug
+        {
+            private static readonly HashSet<string> written = new HashSet<string>();
+
+            /// <summary>Writes a debug line once, however often it is asked for.</summary>
+            public static void WriteLineUnique(string message)
+            {
+                if (written.Add(message))
+                    System.Diagnostics.Debug.WriteLine(message);
+            }
+        }
+
+        private static class ApplicationSettings
+        {
+            /// <summary>The console's help file, beside its installation folder.</summary>
+            public static string ActiveHelpFile
+            {
+                get { return System.IO.Path.Combine(AdminGlobal.AdminPath, "..", "Help", "EvritroRemote.chm"); }
+            }
         }
 
         #region Windows Form Designer generated code

@@ -311,6 +311,52 @@ namespace ElteLix.Administrator.ContextViews
             get { return this.propertyGridView; }
         }
 
+        public PropertyValueUIService PropertyValueUIService
+        {
+            get { return this.ValueUIService; }
+        }
+
+        /// <summary>
+        /// Shows the data object that the create function hands out, with its values reset first
+        /// when asked.
+        /// </summary>
+        public void Initialize(Func<DataObject, DataObject> create, bool resetValues)
+        {
+            DataObject dataObject = create(null);
+            if (resetValues)
+            {
+                dataObject.ResetValues();
+            }
+            this.SelectedObject = dataObject;
+        }
+
+        /// <summary>
+        /// Whether every mandatory property of the shown object holds a value.
+        /// </summary>
+        public bool GetRequiredPropertiesSet()
+        {
+            object selectedObject = this.SelectedObject;
+            if (selectedObject == null)
+            {
+                return false;
+            }
+
+            foreach (PropertyDescriptor propertyDescriptor in TypeDescriptor.GetProperties(selectedObject))
+            {
+                DataObjectPropertyDescriptor dataObjectPropertyDescriptor = propertyDescriptor as DataObjectPropertyDescriptor;
+                if (dataObjectPropertyDescriptor != null && dataObjectPropertyDescriptor.PropertyBehaviour != null
+                    && dataObjectPropertyDescriptor.PropertyBehaviour.IsMandatory)
+                {
+                    object value = propertyDescriptor.GetValue(selectedObject);
+                    if (value == null || (value is string && ((string)value).Length == 0))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
         // This is an overloaded version of IndexOf that compares GridItems in a GridItemCollection
         // by reference or by comparing the underlying PropertyDescriptors.
 

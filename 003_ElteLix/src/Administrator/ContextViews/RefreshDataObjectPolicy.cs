@@ -83,6 +83,14 @@ namespace ElteLix.Administrator.ContextViews
 			get { return this.disableCascadeRefresh; }
 			set { this.disableCascadeRefresh = value; }
 		}
+
+		public RefreshAllDataObjectsPolicy RefreshAllDataObjects { get; set; }
+	}
+
+	internal enum RefreshAllDataObjectsPolicy
+	{
+		False,
+		True,
 	}
 
 	#endregion

@@ -5,5 +5,6 @@ namespace ElteLix.Administrator.ContextViews
         Automatic,
         Static,
         Volatile,
+        Default,
     }
 }

@@ -17,6 +17,11 @@ namespace ElteLix.Administrator.ContextViews
     {
       return TypeExtension.IsAssignableFromTypeImpl(type, otherType);
     }
+
+    private static bool IsAssignableFromTypeImpl(Type type, Type otherType)
+    {
+      return otherType.IsAssignableFrom(type);
+    }
   }
 
 }

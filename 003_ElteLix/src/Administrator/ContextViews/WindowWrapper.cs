@@ -31,5 +31,10 @@ namespace ElteLix.Administrator.ContextViews
     {
       get { return this.IWin32WindowHandleGet(); }
     }
+
+    private IntPtr IWin32WindowHandleGet()
+    {
+      return this.windowHandle;
+    }
   }
 }

@@ -43,6 +43,11 @@ namespace ElteLix.Administrator.Controls {
 
 		public GraphicsPainter GraphicsPainter { get; private set; }
 
+		/// <summary>Paints the panel again.</summary>
+		protected void Render() {
+			Invalidate();
+		}
+
 		#endregion
 	}
 
@@ -50,6 +55,9 @@ namespace ElteLix.Administrator.Controls {
 		List<IAnimation> animations = new List<IAnimation>();
 
 		int duration;
+
+		/// <summary>The control the running animation moves; null means the animation's own control.</summary>
+		public static Control AnimationControl { get; set; }
 
 		public delegate void AnimationEventHandler(object sender, EventArgs e);
 		public event AnimationEventHandler OnAnimationStarted;

@@ -1,3 +1,3 @@
 namespace ElteLix.Administrator.Controls {
-    public enum AnimationSpeed { NoAnimation = 0, High, Medium, Low }
+    public enum AnimationSpeed { NoAnimation = 0, High, Medium, Low, Fast = High }
 }

@@ -30,7 +30,7 @@ namespace ElteLix.Administrator.Controls
             lstValues.Items.Add(Resource.AnimationSpeedFayre);
 
             for (int i = 0; i < lstValues.Items.Count; i++)
-                if (context.PropertyDescriptor.GetValue(context.Instance).Equals((BrowserAnimationSpeeds)i))
+                if (context.PropertyDescriptor.GetValue(context.Instance).Equals((AnimationSpeed)i))
                     lstValues.SelectedIndex = i;
 
             wfes = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
@@ -42,7 +42,7 @@ namespace ElteLix.Administrator.Controls
                 if (lstValues.SelectedIndex == -1)
                     return value;
                 else
-                    return (BrowserAnimationSpeeds)lstValues.SelectedIndex;
+                    return (AnimationSpeed)lstValues.SelectedIndex;
             }
             return value;
         }

@@ -101,7 +101,6 @@ namespace ElteLix.Administrator.Controls
         {
             Label label = new Label();
             label.AutoSize = true;
-            label.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             label.Location = new Point(this.selectionGroupBox.Left + 10, this.selectionGroupBox.Top + 30 + 30 * index);
             label.Width = this.selectionGroupBox.Width - 15;
             label.Text = prompt;
@@ -312,8 +311,8 @@ namespace ElteLix.Administrator.Controls
             this.checkBoxCSV = new System.Windows.Forms.CheckBox();
             this.buttonOpenText = new System.Windows.Forms.Button();
             this.buttonOpenCSV = new System.Windows.Forms.Button();
-            this.textBoxTextFilename = new System.Windows.Forms.TextBox();
-            this.textBoxCSVFilename = new System.Windows.Forms.TextBox();
+            this.textBoxTextFilename = new ElteLix.Administrator.Controls.TextBox();
+            this.textBoxCSVFilename = new ElteLix.Administrator.Controls.TextBox();
             this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             tableLayoutPanel.Controls.Add(this.tableLayoutPanel1, 0, 1);
@@ -457,11 +456,11 @@ namespace ElteLix.Administrator.Controls
         public RangeArchiveForm(string selectAllRecordsText)
         {
             this.timeRange = new TimeRangeControl();
-            this.timeRange.Validate += new System.EventHandler(this.ValidateAll);
+            this.timeRange.RangeChanged += new System.EventHandler(this.ValidateAll);
 
             if (!string.IsNullOrEmpty(selectAllRecordsText))
             {
-                this.timeRange.SelectAllRecordChoice = selectAllRecordsText;
+                this.timeRange.SelectAllRecordsText = selectAllRecordsText;
             }
             this.AddSelectionControl(this.timeRange);
         }
@@ -470,7 +469,7 @@ namespace ElteLix.Administrator.Controls
 
         protected override bool ValidateSelection(ErrorProvider errorProvider)
         {
-            return this.timeRange.ValidateControl(errorProvider);
+            return this.timeRange.ValidateSelection(errorProvider);
         }
 
         // Date range

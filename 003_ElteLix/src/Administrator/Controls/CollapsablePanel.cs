@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.Controls
 	/// it happens when the panel is collapsed or extended and in this case it
 	/// handles the panel visibility.
 	/// </summary>
-	public class CollapsablePanel : DoubleBufferPanel
+	public partial class CollapsablePanel : DoubleBufferPanel
 	{
 		#region Vars
 		

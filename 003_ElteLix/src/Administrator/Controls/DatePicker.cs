@@ -9,7 +9,7 @@ using DevExpress.XtraEditors.Mask;
 namespace ElteLix.Administrator.Controls
 {
     [ToolboxBitmap(typeof(DateEdit))]
-    public class DatePicker : DateEdit
+    public partial class DatePicker : DateEdit
     {
         static DatePicker()
         {

@@ -10,7 +10,7 @@ using DevExpress.Utils;
 
 namespace ElteLix.Administrator.Controls
 {
-    public class DateTimePicker : UserControl
+    public partial class DateTimePicker : UserControl
     {
         public DateTimePicker() : base()
         {

@@ -12,6 +12,16 @@ namespace ElteLix.Administrator.Controls
 
 		public Image Image { get; protected set; }
 		public Point Location { get; set; }
+
+		/// <summary>The area the animation draws in: the control's size at Location.</summary>
+		public System.Drawing.Drawing2D.GraphicsPath ClipPath
+		{
+			get {
+				System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
+				path.AddRectangle(new Rectangle(Location, Control.Size));
+				return path;
+			}
+		}
 		private Control baseControl;
 		public Control Control
 		{

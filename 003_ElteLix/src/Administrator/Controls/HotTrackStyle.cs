@@ -1,4 +1,4 @@
 namespace ElteLix.Administrator.Controls
 {
-    public enum HotTrackStyle { Both, LinesOnly, FillingOnly, None }
+    public enum HotTrackStyle { Both, LinesOnly, FillingOnly, None, Normal = Both }
 }

@@ -29,7 +29,7 @@ namespace ElteLix.Administrator.Controls
             lstValues.Items.Add(Resource.HotTrackStyleText);
 
             for (int i = 0; i < lstValues.Items.Count; i++)
-                if (context.PropertyDescriptor.GetValue(context.Instance).Equals((BrowserHotTrackStyles)i))
+                if (context.PropertyDescriptor.GetValue(context.Instance).Equals((HotTrackStyle)i))
                     lstValues.SelectedIndex = i;
 
             wfes = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
@@ -41,7 +41,7 @@ namespace ElteLix.Administrator.Controls
                 if (lstValues.SelectedIndex == -1)
                     return value;
                 else
-                    return (BrowserHotTrackStyles)lstValues.SelectedIndex;
+                    return (HotTrackStyle)lstValues.SelectedIndex;
             }
             return value;
         }

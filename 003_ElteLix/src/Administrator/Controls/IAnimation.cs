@@ -6,5 +6,6 @@ namespace ElteLix.Administrator.Controls {
         void FrameTick();
         void Render(Graphics graphics);
         void End();
+        System.Drawing.Drawing2D.GraphicsPath ClipPath { get; }
     }
 }

@@ -220,7 +220,6 @@ namespace ElteLix.Administrator.Controls
             // 
             this.radioButtonAllRecords.Checked = true;
             this.radioButtonAllRecords.AutoSize = true;
-            this.radioButtonAllRecords.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.radioButtonAllRecords.Location = new System.Drawing.Point(7, 7);
             this.radioButtonAllRecords.Name = "radioButtonAllRecords";
             this.radioButtonAllRecords.Size = new System.Drawing.Size(69, 17);
@@ -234,7 +233,6 @@ namespace ElteLix.Administrator.Controls
             // radioButtonRangeRecords
             // 
             this.radioButtonRangeRecords.AutoSize = true;
-            this.radioButtonRangeRecords.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.radioButtonRangeRecords.Location = new System.Drawing.Point(7, 34);
             this.radioButtonRangeRecords.Name = "radioButtonRangeRecords";
             this.radioButtonRangeRecords.Size = new System.Drawing.Size(97, 17);

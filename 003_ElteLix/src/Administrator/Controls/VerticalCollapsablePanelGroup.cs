@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.Controls
     /// <summary>
     /// Vertical, expandible panel, that aggregates any number of PanelWithAutoHeight inside 
     /// </summary>
-    internal class VerticalCollapsablePanelGroup : VerticalLayoutPanel
+    internal partial class VerticalCollapsablePanelGroup : VerticalLayoutPanel
     {
         #region Constructors
 

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Systems;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 
 namespace ElteLix.Administrator.Controls
 {

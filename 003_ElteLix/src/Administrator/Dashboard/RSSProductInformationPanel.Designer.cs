@@ -13,7 +13,7 @@ using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.Dashboard
 {
-    public class RSSProductInformationPanel : CollapsablePanel
+    public partial class RSSProductInformationPanel : CollapsablePanel
     {
 		#region designer code
         /// <summary>

@@ -135,7 +135,6 @@ namespace ElteLix.Administrator.Dashboard
             this.OverAllStatusLabel.Image = image;
             this.OverAllStatusLabel.ImageAlign = ContentAlignment.MiddleLeft;
             this.OverAllStatusLabel.TextAlign = ContentAlignment.MiddleLeft;
-            this.OverAllStatusLabel.TextImageRelation = TextImageRelation.TextBeforeImage;
         }
 
         /// <summary>

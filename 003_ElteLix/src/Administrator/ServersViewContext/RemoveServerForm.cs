@@ -8,7 +8,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Library.UtilityControls;
 
 namespace ElteLix.Administrator.ServersViewContext

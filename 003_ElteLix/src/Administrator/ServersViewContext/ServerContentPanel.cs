@@ -16,7 +16,7 @@ using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Admins;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Library.Configuration;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
@@ -24,7 +24,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ServersViewContext
 {
     [ToolboxItem(false)]
-    class ServerContentPanel : CollapsablePanel
+    partial class ServerContentPanel : CollapsablePanel
     {
         /// <summary>
         /// Null until AddServerDetail creates it; the ServerName and ServerID properties

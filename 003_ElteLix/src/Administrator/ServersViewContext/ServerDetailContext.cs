@@ -11,7 +11,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Networking;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Library.Configuration;
 using ElteLix.Library.Utility;
 using ElteLix.Shared.Library;

@@ -18,9 +18,11 @@ using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 
 using ElteLix.Administrator.Security;
+using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.Servers;
+using static ElteLix.Administrator.ServersViewContext.ServerContentPanel;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Library.Configuration;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
@@ -28,7 +30,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ServersViewContext
 {
     [ToolboxItem(false)]
-    public class ServerServicesControl : ElteLix.Administrator.ContextViews.ContextViewControl
+    public partial class ServerServicesControl : ElteLix.Administrator.ContextViews.ContextViewControl
     {
         private ContextMenu contextMenu;
         #region Component Designer generated code
@@ -134,7 +136,7 @@ namespace ElteLix.Administrator.ServersViewContext
         private bool repopulate;
 
         public ServerServicesControl()
-            : base(typeof(Server).TypeHandle)
+            : base(typeof(Server))
         {
             InitializeComponent();
 
@@ -150,6 +152,7 @@ namespace ElteLix.Administrator.ServersViewContext
         {
             base.Initialize(formView);
             SystemProperties.StateChanged += new EventHandler<StateChangedEventArgs>(SystemProperties_StateChanged);
+            RePopulateServers();
         }
         void SystemProperties_StateChanged(object sender, System.EventArgs e)
         {
@@ -167,12 +170,12 @@ namespace ElteLix.Administrator.ServersViewContext
                 }
 
                 // Refresh the FormView
-                this.FormView.Refresh();
+                this.FromView.Refresh();
 
                 RePopulateServers();
 
                 // Our visible controls have changed.
-                OnRefresh(null, new ActionEventArgs(this.FormView.ScopeNode, null));
+                OnRefresh(null, new ActionEventArgs(this.FromView.ScopeNode, null));
             }
         }
 
@@ -183,7 +186,7 @@ namespace ElteLix.Administrator.ServersViewContext
         /// </summary>
         private void SelectActionNode(string actionNode)
         {
-            ScopeNode node = FormView.ScopeNode.ScopeNodes[actionNode] as ScopeNode;
+            ScopeNode node = FromView.ScopeNode.ScopeNodes[actionNode] as ScopeNode;
             ScopeNodeRefreshDelegate refreshDelegate = delegate(object o)
             {
                 node.PerformDefaultAction();
@@ -219,10 +222,10 @@ namespace ElteLix.Administrator.ServersViewContext
             {
                 ServerResourceObject sro = args.CallbackArg as ServerResourceObject;
                 // Replaces a non-empty selection with a fresh copy of itself.
-                if (!FormView.SelectionData.Empty)
+                if (!FromView.SelectionData.Empty)
                 {
-                    SelectionData data = new SelectionData(FormView.SelectionData);
-                    FormView.SelectionData = data;
+                    SelectionData data = new SelectionData(FromView.SelectionData);
+                    FromView.SelectionData = data;
                 }
                 foreach (Control control in ContentPanel.Controls)
                 {
@@ -251,11 +254,11 @@ namespace ElteLix.Administrator.ServersViewContext
                 // 0 or more than one target, or when the action is the delete-server menu.
                 // RemoveServer passes its own action arguments here, so a removal meets the second
                 // test.
-                if ((!this.FormView.SelectionData.Empty && (this.FormView.SelectionData.ErrorCode == 0 || this.FormView.SelectionData.Targets.Count > 1)) || (args.Action != null && args.Action.DisplayName == ObjectNames.DeleteServerMenu))
+                if ((!this.FromView.SelectionData.Empty && (this.FromView.SelectionData.ErrorCode == 0 || this.FromView.SelectionData.Targets.Count > 1)) || (args.Action != null && args.Action.DisplayName == ObjectNames.DeleteServerMenu))
                 {
                     // The parent nodes are refreshed synchronously, and each completion runs the
                     // server-services node's default action.
-                    ScopeNode node = FormView.ScopeNode.ScopeNodes[ObjectNames.ScopeNode_ServerServices] as ScopeNode;
+                    ScopeNode node = FromView.ScopeNode.ScopeNodes[ObjectNames.ScopeNode_ServerServices] as ScopeNode;
                     ScopeNodeRefreshDelegate refreshScopeNodeDelegate = delegate(object o)
                     {
                         node.PerformDefaultAction();
@@ -362,6 +365,14 @@ namespace ElteLix.Administrator.ServersViewContext
                             break;
                         }
                     }
+                }
+                // The server's panel (it loads the server directly) is added when the view has none.
+                if (ContentPanel.Controls.Count == 0 && connectedServers.Length > 0)
+                {
+                    ExpandablePanel wrapper = new ExpandablePanel(ObjectNames.ScopeNode_ServerServices, false);
+                    wrapper.Dock = DockStyle.Top;
+                    wrapper.Controls.Add(new ServerContentPanel());
+                    ContentPanel.Controls.Add(wrapper);
                 }
             }
             finally

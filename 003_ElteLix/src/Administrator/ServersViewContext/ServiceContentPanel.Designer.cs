@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ServersViewContext
 	/// Represents a node in servers pane that has properties panel
 	/// </summary>
 	[ToolboxItem(false)]
-	class ServiceContentPanel : CollapsablePanel
+	partial class ServiceContentPanel : CollapsablePanel
 	{
 		#region Internal Data Members
 

@@ -11,12 +11,9 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
     using System.Drawing.Design;
     using System.Security.Principal;
     using System.Threading;
-    using ElteLix.Administrator.ContextViews.Bundling;
     using ElteLix.Administrator.ContextViews.Roles;
-    using ElteLix.Administrator.ContextViews.Shared;
     using ElteLix.Administrator.ContextViews.TypeConverters;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
-    using System.Windows;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
 

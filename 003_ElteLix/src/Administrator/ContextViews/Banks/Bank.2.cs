@@ -11,7 +11,6 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.AdministratorIconResources;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Shared.Library;
@@ -114,12 +113,12 @@ namespace ElteLix.Administrator.ContextViews.Banks
         [DefaultValue(true)]
         public bool LogonIdAndPassword
         {
-            get { return _terminalAuthenticationMode == AuthenticationModeType.LogonIdAndPassword; }
+            get { return _terminalAuthenticationMode == AuthenticationModeType.LogonIdandPassword; }
             set
             {
                 if (value == true)
                 {
-                    _terminalAuthenticationMode = AuthenticationModeType.LogonIdAndPassword;
+                    _terminalAuthenticationMode = AuthenticationModeType.LogonIdandPassword;
                     _tryBlankPassword = false;
                     _passwordRequired = false;
                 }
@@ -140,7 +139,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
                 if (value == true)
                 {
                     _passwordRequired = false;
-                    _terminalAuthenticationMode = AuthenticationModeType.LogonIdAndPassword;
+                    _terminalAuthenticationMode = AuthenticationModeType.LogonIdandPassword;
                 }
             }
         }
@@ -152,8 +151,8 @@ namespace ElteLix.Administrator.ContextViews.Banks
         [DefaultValue(false)]
         public bool CardSwipe
         {
-            get { return TerminalAuthenticationMode == AuthenticationModeType.SwipeCard; }
-            set { TerminalAuthenticationMode = value == true ? AuthenticationModeType.SwipeCard : AuthenticationModeType.LogonIdAndPassword; }
+            get { return TerminalAuthenticationMode == AuthenticationModeType.CardSwipe; }
+            set { TerminalAuthenticationMode = value == true ? AuthenticationModeType.CardSwipe : AuthenticationModeType.LogonIdandPassword; }
         }
 
         [PropertySortOrder( 8 )]
@@ -265,7 +264,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
             if (TransferDll.Name == "Evritro.StradaTransfer.dll")
             {
                 _canTransferFunds = true;
-                _terminalAuthenticationMode = AuthenticationModeType.LogonIdAndPassword;
+                _terminalAuthenticationMode = AuthenticationModeType.LogonIdandPassword;
             }
             _sourceOfPayment = TransferDll;
         }
@@ -323,7 +322,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
         {
             if (!bank._canTransferFunds)
             {
-                bank._terminalAuthenticationMode = AuthenticationModeType.LogonIdAndPassword;
+                bank._terminalAuthenticationMode = AuthenticationModeType.LogonIdandPassword;
             }
         }
 

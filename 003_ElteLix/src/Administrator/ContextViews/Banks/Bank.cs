@@ -12,7 +12,6 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.AdministratorIconResources;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Shared.Library;
@@ -43,7 +42,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
 
         public Bank()
         {
-            TerminalAuthenticationMode = AuthenticationModeType.Unknown;
+            TerminalAuthenticationMode = AuthenticationModeType.None;
             TruncateToDecimalPlaces = true;
         }
 

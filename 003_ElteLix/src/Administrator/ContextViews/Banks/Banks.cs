@@ -1,9 +1,9 @@
 using System;
+using ComboBox = System.Windows.Forms.ComboBox;
 using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Wizard;
 using ElteLix.Administrator.Controls;
-using Debug = ElteLix.Administrator.Debug;
 using System.ComponentModel;
 
 namespace ElteLix.Administrator.ContextViews.Banks

@@ -3,7 +3,6 @@ using ElteLix.Uniprint.BaseComClient;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
 
 namespace ElteLix.Administrator.ContextViews.Banks

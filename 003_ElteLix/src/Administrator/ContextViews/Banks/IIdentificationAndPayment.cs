@@ -1,4 +1,3 @@
-using ElteLix.Administrator.Logic;
 namespace ElteLix.Administrator.ContextViews.Banks
 {
     public interface IIdentificationAndPayment

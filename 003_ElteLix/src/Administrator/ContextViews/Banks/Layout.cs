@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Wizard;
 using ElteLix.Administrator.Controls;
-using Debug = ElteLix.Administrator.Debug;
 using System.ComponentModel;
 
 namespace ElteLix.Administrator.ContextViews.Banks

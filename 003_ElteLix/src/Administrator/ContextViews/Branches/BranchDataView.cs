@@ -1,4 +1,3 @@
-using ElteLix.Administrator.Layout.DataView;
 namespace ElteLix.Administrator.ContextViews.Branches {
     class BranchDataView : DataObjectView {
         public BranchDataView() 

@@ -1,4 +1,6 @@
 using System;
+using ElteLix.Administrator.ContextViews.GeneralSQLStatements;
+using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -15,21 +17,16 @@ using ElteLix.Library.Utility;
 using ElteLix.Administrator.StringResources;
 
 using ElteLix.Administrator.ContextViews;
-using ElteLix.Administrator.ContextViews.Operators;
 using ElteLix.Administrator.ContextViews.Branches;
 using ElteLix.Administrator.ContextViews.AccessTimes;
 using ElteLix.Administrator.ContextViews.Holidays;
-using ElteLix.Administrator.ContextViews.RelationTypes;
 using ElteLix.Administrator.ContextViews.Prompts;
-using ElteLix.Administrator.ContextViews.DatabaseChanger;
 using ElteLix.Administrator.ContextViews.Groups;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.TypeConverters;
-using ElteLix.Administrator.ContextViews.GeneralSQLStatements;
 using ElteLix.Administrator.ContextViews.StartupNotices;
 
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Uniprint.BaseComContract;
 
 namespace ElteLix.Administrator.ContextViews.ComputerGroups
 {

@@ -1,4 +1,6 @@
 using System;
+using ElteLix.Administrator.ContextViews.GeneralSQLStatements;
+using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -10,7 +12,6 @@ using ElteLix.Administrator.ContextViews.AccessTimes;
 using ElteLix.Administrator.ContextViews.Holidays;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.GeneralSQLStatements;
 
 namespace ElteLix.Administrator.ContextViews.ComputerGroups
 {

@@ -12,6 +12,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
         [SRDescription("ReservationTypeFlags.QueuedReservationFlag.Description")]
         QueuedReservationFlag = 2,
         [SRDescription("ReservationTypeFlags.ScheduledReservationFlag.Description")]
-        ScheduledReservationFlag = 4
+        ScheduledReservationFlag = 4,
+        All = ImmediateReservationFlag | QueuedReservationFlag | ScheduledReservationFlag
     }
 }

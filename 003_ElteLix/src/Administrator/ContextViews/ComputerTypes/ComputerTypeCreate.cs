@@ -4,7 +4,6 @@ using System.Linq;
 using ElteLix.Administrator.StringResources;
 using SR = ElteLix.Administrator.Properties.Resources;
 using OR = ElteLix.Administrator.Properties.AdministratorRsc;
-using ElteLix.Administrator.Dialogs;
 using ElteLix.Uniprint.BaseComClient;
 using System.Data;
 using ElteLix.Administrator.ContextViews.Branches;

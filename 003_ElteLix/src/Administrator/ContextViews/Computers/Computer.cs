@@ -8,7 +8,6 @@ using System.Linq;
 using ElteLix.Administrator.ContextViews.Branches;
 using ElteLix.Administrator.ContextViews.ComputerGroups;
 using ElteLix.Administrator.ContextViews.ComputerTypes;
-using ElteLix.Administrator.ContextViews.MercuryGroups;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.StringResources;

@@ -9,10 +9,7 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Uniprint.Ocs;
-using ElteLix.Uniprint.Ocs.CostCenters;
 using System.Collections.Generic;
-using ElteLix.Administrator.ContextViews.ChargingModels;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {

@@ -9,7 +9,6 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Uniprint.Ocs.UniFlow;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {

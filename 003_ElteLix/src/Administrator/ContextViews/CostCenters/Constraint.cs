@@ -1,8 +1,5 @@
 using System.ComponentModel;
 using System.Data;
-using Evritro.Lms.Common.Database;
-using ElteLix.Administrator.DAL;
-using ElteLix.Administrator.DAL.Constraints;
 using ElteLix.Com;
 using ElteLix.Uniprint.BaseComClient;
 

@@ -3,8 +3,6 @@ using System.Data;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.DAL;
-using ElteLix.Administrator.DAL.Constraints;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters

@@ -2,8 +2,6 @@ using System.Data;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.Groups;
 using ElteLix.Administrator.ContextViews.TypeConverters;
-using ElteLix.Administrator.DAL;
-using ElteLix.Administrator.DAL.Constraints;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters

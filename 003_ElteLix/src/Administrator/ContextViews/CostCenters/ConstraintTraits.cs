@@ -1,4 +1,3 @@
-using ElteLix.Administrator.DAL.Constraints;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {

@@ -1,6 +1,5 @@
 using ElteLix.Uniprint.BaseComClient;
 using System;
-using ElteLix.Administrator.Logic;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {

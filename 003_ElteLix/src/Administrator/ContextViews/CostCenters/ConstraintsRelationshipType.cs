@@ -1,5 +1,4 @@
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.Logic;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {

@@ -1,11 +1,11 @@
 using System;
+using UserGroup = ElteLix.Administrator.ContextViews.Groups.Group;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.UIExtensions.IntervalTimeSelectorView;
 using ElteLix.Uniprint.BaseComClient;
 using System.Drawing.Design;
 

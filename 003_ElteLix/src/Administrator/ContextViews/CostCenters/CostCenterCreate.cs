@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.UIExtensions.IntervalTimeSelectorView;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.Security;
 

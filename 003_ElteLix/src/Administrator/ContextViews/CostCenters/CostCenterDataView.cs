@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing.Design;
-using System.EnterpriseServices;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -36,6 +35,11 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         protected ContextViewMenuItem showOfflineAction;
 
         private bool hideOffline;
+
+        private GridView gridView
+        {
+            get { return this.Grid == null ? null : this.Grid.GridView; }
+        }
 
         public CostCenterDataView()
             : base(typeof(CostCenter))

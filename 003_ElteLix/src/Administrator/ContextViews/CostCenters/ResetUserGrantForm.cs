@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ElteLix.Administrator.Config;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
@@ -78,6 +77,43 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         {
             if (checkBoxSetUserQuota.Checked)
                 textBoxUserQuota.Focus();
+        }
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.okButton = new System.Windows.Forms.Button();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.checkBoxResetTotalCharged = new System.Windows.Forms.CheckBox();
+            this.checkBoxResetUserGrantUsage = new System.Windows.Forms.CheckBox();
+            this.checkBoxSetUserQuota = new System.Windows.Forms.CheckBox();
+            this.textBoxUserQuota = new ElteLix.Administrator.Controls.BasicControls.CurrencyTextBox();
+            this.toolTip = new System.Windows.Forms.ToolTip(this.components);
+            this.SuspendLayout();
+            this.checkBoxResetTotalCharged.AutoSize = true;
+            this.checkBoxResetTotalCharged.Location = new System.Drawing.Point(12, 12);
+            this.checkBoxResetUserGrantUsage.AutoSize = true;
+            this.checkBoxResetUserGrantUsage.Location = new System.Drawing.Point(12, 38);
+            this.checkBoxSetUserQuota.AutoSize = true;
+            this.checkBoxSetUserQuota.Location = new System.Drawing.Point(12, 64);
+            this.checkBoxSetUserQuota.CheckedChanged += new System.EventHandler(this.checkBoxSetUserQuota_CheckedChanged);
+            this.textBoxUserQuota.Location = new System.Drawing.Point(200, 62);
+            this.textBoxUserQuota.Size = new System.Drawing.Size(100, 20);
+            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.okButton.Location = new System.Drawing.Point(144, 100);
+            this.okButton.Text = "OK";
+            this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.cancelButton.Location = new System.Drawing.Point(225, 100);
+            this.cancelButton.Text = "Cancel";
+            this.AcceptButton = this.okButton;
+            this.CancelButton = this.cancelButton;
+            this.ClientSize = new System.Drawing.Size(312, 135);
+            this.Controls.AddRange(new System.Windows.Forms.Control[] { this.checkBoxResetTotalCharged, this.checkBoxResetUserGrantUsage, this.checkBoxSetUserQuota, this.textBoxUserQuota, this.okButton, this.cancelButton });
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "ResetUserGrantForm";
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }

@@ -17,15 +17,9 @@ using System.ComponentModel;
 using ElteLix.Administrator.ContextViews.ImportExportProfiles;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.TypeConverters;
-using ElteLix.Administrator.JobsShared;
-using ElteLix.Administrator.PrinterQueueContextViews;
-using ElteLix.Administrator.Reporting;
 using ElteLix.Com;
-using ElteLix.PQueue;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Utilities.Config;
 using Utils = ElteLix.Administrator.ContextViews.DataExports.Utils;
-using ElteLix.Licensing;
 
 namespace ElteLix.Administrator.ContextViews.DataExports
 {

@@ -20,7 +20,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using ElteLix.Administrator.ContextViews.ImportExportProfiles;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.ContextViews.Utils;
 using ElteLix.Administrator.StringResources;
 
 namespace ElteLix.Administrator.ContextViews.DataExports

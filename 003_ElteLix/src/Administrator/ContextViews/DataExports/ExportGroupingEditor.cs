@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using ElteLix.Administrator.ContextViews.Product;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 
 namespace ElteLix.Administrator.ContextViews.DataExports

@@ -1,5 +1,4 @@
 using DevExpress.XtraGrid;
-using ElteLix.Administrator.ContextViews.Product;
 namespace ElteLix.Administrator.ContextViews.DataExports
 {
     partial class ExportPreviewFrom

@@ -14,8 +14,6 @@ using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.ImportExportProfiles;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.Utils;
-using ElteLix.Utilities;
 
 namespace ElteLix.Administrator.ContextViews.DataExports
 {

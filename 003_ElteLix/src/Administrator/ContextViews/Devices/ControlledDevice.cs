@@ -10,7 +10,6 @@ using System.Windows.Forms;
 
 using DevExpress.XtraTreeList.Nodes;
 
-using ElteLix.Administrator.ContextViews.Devices.Snmp;
 using ElteLix.Administrator.ContextViews.Helpers;
 using ElteLix.Administrator.ContextViews.JobCostMethods;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
@@ -25,11 +24,8 @@ using ElteLix.Administrator.ContextViews.UITypeEditors.PluginEditorControl;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 
-using ElteLix.ManagedPrintServices.Interfaces;
-using ElteLix.ManagedPrintServices.Interfaces.CPPS;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.AssetManagement.Snmp;
 
 namespace ElteLix.Administrator.ContextViews.Devices
 {

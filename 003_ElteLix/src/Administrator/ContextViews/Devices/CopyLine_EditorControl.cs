@@ -15,12 +15,13 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Views.Base;
-using ElteLix.Framework.FrameworkUtilities;
 
 namespace ElteLix.Administrator.ContextViews.Devices
 {
 	public class CopyLineEditorControl : OrderedListEditControl
 	{
+        private GridColumn gridColumn4;
+
         #region Constructors
 
         public CopyLineEditorControl() : this(null) {}
@@ -28,6 +29,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
 		public CopyLineEditorControl(IWindowsFormsEditorService editorService) 
 			: base(editorService)
 		{
+			gridColumn4 = new GridColumn { FieldName = "Quantity", Caption = "Quantity", Visible = true };
+			gridView1.Columns.Add(gridColumn4);
 			gridView1.OptionsBehavior.Editable = Global.IsDiag;
            gridView1.RowCellDefaultAlignment += new DevExpress.XtraGrid.Views.Base.RowCellAlignmentEventHandler(gridView1_RowCellDefaultAlignment);
             gridView1.ValidatingEditor += new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler(gridView1_ValidatingEditor);

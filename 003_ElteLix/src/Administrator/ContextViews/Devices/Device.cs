@@ -6,33 +6,19 @@ using System.Diagnostics;
 using System.Drawing.Design;
 using System.Linq;
 
-using ElteLix.Administrator.ContextViews.CommandHelpers;
-using ElteLix.Administrator.ContextViews.CommencementMethods;
-using ElteLix.Administrator.ContextViews.DeviceGroups;
-using ElteLix.Administrator.ContextViews.Exports;
-using ElteLix.Administrator.ContextViews.ImportRecords;
-using ElteLix.Administrator.ContextViews.InputDevices;
 using ElteLix.Administrator.ContextViews.JobCostMethods;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
 using ElteLix.Administrator.ContextViews.PrinterDrivers;
-using ElteLix.Administrator.ContextViews.PrinterDrivers.Validators;
-using ElteLix.Administrator.ContextViews.PrinterMappings;
 using ElteLix.Administrator.ContextViews.PrinterTypes;
-using ElteLix.Administrator.ContextViews.Properties;
-using ElteLix.Administrator.ContextViews.Quotas;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Roles;
-using ElteLix.Administrator.ContextViews.ServerGroups;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.ContextViews.User;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Services;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.Utilities;
-using ElteLix.Administrator.Validation;
-using ElteLix.AssetManagement.Client;
 using ElteLix.Communications.Extensions;
 using ElteLix.Uniprint.BaseComClient;
 
@@ -373,7 +359,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 {
                     return ControlledDevice;
                 }
-                else if (DeviceControl == DeviceControlType.NotEvritroControlled)
+                else if (DeviceControl == DeviceControlType.WindowsPrinterObject)
                 {
                     return UncontrolledDevice;
                 }
@@ -405,7 +391,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 {
                     case DeviceControlType.EvritroControlled:
                         return ControlledDevice.DeviceDriver;
-                    case DeviceControlType.NotEvritroControlled:
+                    case DeviceControlType.WindowsPrinterObject:
                         return null;
                     default:
                         throw new Exception(string.Format("The DeviceControl {0} is currently not supported", DeviceControl));
@@ -445,7 +431,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 uncontrolledDevice = value;
                 if (value != null)
                 {
-                    deviceControl = DeviceControlType.NotEvritroControlled;
+                    deviceControl = DeviceControlType.WindowsPrinterObject;
                 }
             }
         }
@@ -483,7 +469,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                         nullDevice = new ControlledDevice();
                         break;
                     }
-                case DeviceControlType.NotEvritroControlled:
+                case DeviceControlType.WindowsPrinterObject:
                     {
                         nullDevice = new PrinterDevice();
                         break;
@@ -596,7 +582,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 PrinterDevice cashier = PrinterDeviceMgr.GetInstance().Find((int)row[PrinterMapping.ColumnName.device]);
                 if (cashier != null)
                 {
-                    Device newDevice = new Device(DeviceControlType.NotEvritroControlled);
+                    Device newDevice = new Device(DeviceControlType.WindowsPrinterObject);
                     newDevice.UncontrolledDevice = cashier; // This will set DeviceControl
                     AddDevice(newDevice);
                 }
@@ -716,7 +702,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             // Now create a Device for every remaining unused Device.
             for (int i = 0; i < devices.Count; ++i)
             {
-                Device NewDevice = new Device(notEvritroControlled ? DeviceControlType.NotEvritroControlled : DeviceControlType.EvritroControlled);
+                Device NewDevice = new Device(notEvritroControlled ? DeviceControlType.WindowsPrinterObject : DeviceControlType.EvritroControlled);
                 if (notEvritroControlled)
                 {
                     NewDevice.UncontrolledDevice = (PrinterDevice)devices[i];

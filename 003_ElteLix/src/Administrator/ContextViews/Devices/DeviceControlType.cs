@@ -2,10 +2,8 @@ using System.ComponentModel;
 using System.Data.SqlTypes;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
 using ElteLix.Administrator.StringResources;
-using ElteLix.DataTransferObjects;
 
 namespace ElteLix.Administrator.ContextViews.Devices
 {

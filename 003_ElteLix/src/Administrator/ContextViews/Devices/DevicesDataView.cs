@@ -1,4 +1,6 @@
 using System;
+using Queue = ElteLix.Administrator.ContextViews.Queues.Queue;
+using Action = System.Action;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -7,27 +9,16 @@ using System.Threading;
 using System.Windows.Forms;
 
 using ElteLix.Administrator.ContextViews;
-using ElteLix.Administrator.ContextViews.Archives;
-using ElteLix.Administrator.ContextViews.CommandHelpers;
-using ElteLix.Administrator.ContextViews.CommencementMethods;
-using ElteLix.Administrator.ContextViews.ConfigurationAssistants.ConfigurationWizards;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
-using ElteLix.Administrator.ContextViews.Properties;
 using ElteLix.Administrator.ContextViews.Queues;
-using ElteLix.Administrator.ContextViews.ReportLogs;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.ContextViews.User;
 using ElteLix.Administrator.Library;
-using ElteLix.Administrator.Library.OID;
-using ElteLix.Administrator.Library.Properties;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Services;
 
 using DevExpress.XtraGrid.Columns;
 
-using ElteLix.AssetManagement.Library;
 using ElteLix.Administrator.Utilities;
-using ElteLix.AssetManagement.Client;
 
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;

@@ -1,10 +1,8 @@
 namespace ElteLix.Administrator.ContextViews.Devices
 {
     using ElteLix.Administrator;
-    using ElteLix.Administrator.ContextViews.ControlledUsers;
     using ElteLix.Administrator.ContextViews.Helpers;
     using ElteLix.Administrator.ContextViews.PrintGroups;
-    using ElteLix.Administrator.ContextViews.RuleLibrary;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;

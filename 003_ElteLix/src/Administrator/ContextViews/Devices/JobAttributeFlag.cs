@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using ElteLix.Administrator.ContextViews.Devices;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
 using ElteLix.Administrator.StringResources;
-using ElteLix.DataTransferObjects;
 
 namespace ElteLix.Administrator.ContextViews.Devices
 {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
 using ElteLix.Administrator.StringResources;
 

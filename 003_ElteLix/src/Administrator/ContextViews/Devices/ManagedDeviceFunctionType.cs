@@ -15,6 +15,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
         Printer = 0x1,
 
         [SRDescription("ManagedDeviceFunctionType.Copier.Description")]
-        Copier = 0x2
+        Copier = 0x2,
+        Print = Printer,
+        Copy = Copier,
+        Both = Printer | Copier,
+        PrintAndCopyAccounting = Printer | Copier,
+        Embedded = 0x4,
+        EmbeddedWithUPD = 0x8,
+        PrintCopyScan = 0x10
     }
 }

@@ -4,16 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.ServiceModel;
 using System.Threading;
-using ElteLix.Administrator.Common;
-using ElteLix.Administrator.Common.Security;
-using ElteLix.AssetManagement;
-using ElteLix.AssetManagement.Asset;
-using ElteLix.AssetManagement.Snmp;
-using ElteLix.AssetManagement.Snmp.V1;
 using ElteLix.Communications.Extensions;
 using ElteLix.Library.Utility;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Security;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.Devices

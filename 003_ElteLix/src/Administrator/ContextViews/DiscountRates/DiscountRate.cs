@@ -1,6 +1,7 @@
 namespace ElteLix.Administrator.ContextViews.DiscountRates
 {
   using System;
+  using DataObject = ElteLix.Administrator.ContextViews.DataObject;
   using System.Windows.Forms;
   using System.Data;
   using System.Drawing.Design;
@@ -8,7 +9,6 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
   using System.Security.Permissions;
 
   using Com = ElteLix.Com;
-  using ElteLix.Common.Security;
   using ElteLix.Administrator.Security;
   using ElteLix.Administrator.StringResources;
   using ElteLix.Administrator.ContextViews;

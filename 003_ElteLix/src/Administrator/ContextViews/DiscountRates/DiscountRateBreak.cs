@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using ElteLix.Administrator.ContextViews.Helpers;
-using ElteLix.Administrator.ContextViews.Utility;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Library.Utility;

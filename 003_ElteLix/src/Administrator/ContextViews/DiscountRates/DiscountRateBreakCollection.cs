@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using ElteLix.AssetManagement;
 using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews.DiscountRates

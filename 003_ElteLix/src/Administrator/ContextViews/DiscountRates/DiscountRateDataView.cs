@@ -17,10 +17,15 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
   {
     ContextViewMenuItem _insertRateBreakAction;
     ContextViewMenuItem _deleteRateBreakAction;
+    DiscountRateBreakDataGrid dataGrid;
+    ContextViewMenuItem actionsMenuItem;
+    ContextViewMenuItem createInsertAction;
+    ContextViewMenuItem deleteAction;
 
     public DiscountRateDataView()
       : base(typeof(DiscountRate))
     {
+      InitializeComponent();
       propertyGrid1.SelectedGridItemChanged += propertyGrid1_SelectedGridItemChanged;
     }
 
@@ -173,6 +178,12 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
     void InitializeComponent()
     {
+      this.dataGrid = new DiscountRateBreakDataGrid();
+      this.dataGrid.Dock = DockStyle.Bottom;
+      this.Controls.Add(this.dataGrid);
+      this.actionsMenuItem = new ContextViewMenuItem(SR.DiscountRateBreakListGroupBox);
+      this.createInsertAction = this.InsertAction;
+      this.deleteAction = this.DeleteAction;
     }
   }
 }

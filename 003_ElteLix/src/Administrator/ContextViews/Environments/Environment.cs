@@ -1,6 +1,7 @@
 namespace ElteLix.Administrator.ContextViews.Environments
 {
   using System;
+  using DataObject = ElteLix.Administrator.ContextViews.DataObject;
   using System.Windows.Forms;
   using System.Data;
   using System.Drawing.Design;
@@ -9,7 +10,6 @@ namespace ElteLix.Administrator.ContextViews.Environments
   using System.Collections.Generic;
   
   using Com = ElteLix.Com;
-  using ElteLix.Common.Security;
   using ElteLix.Administrator.Security;
   using ElteLix.Administrator.StringResources;
   using ElteLix.Administrator.ContextViews;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Com = ElteLix.Com;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.Helpers;
-using ElteLix.Common.Security;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.Environments

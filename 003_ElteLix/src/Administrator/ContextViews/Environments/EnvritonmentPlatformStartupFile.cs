@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
-using ElteLix.Administrator.ContextViews.Actions;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using System.ComponentModel;
 

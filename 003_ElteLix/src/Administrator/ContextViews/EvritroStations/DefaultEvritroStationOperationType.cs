@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
-using ElteLix.DataTransferObjects;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
@@ -15,6 +13,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         [SRDescription("EvritroStationOperationTypes.Reservation.Description")]
         Reservation = 4,
         [SRDescription("EvritroStationOperationTypes.Account.Description")]
-        Account = 8
+        Account = 8,
+        PPMT = 0x40
     }
 }

@@ -16,7 +16,6 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Shared.Library;
-using ElteLix.Uniprint.AdministratorResources;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations

@@ -12,7 +12,6 @@ using ElteLix.Administrator.ContextViews.Helpers;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Shared.Library;
-using ElteLix.Uniprint.AdministratorResources;
 using ElteLix.Uniprint.BaseComClient;
 using System.Windows.Forms;
 

@@ -11,7 +11,6 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Shared.Library;
-using ElteLix.Uniprint.AdministratorResources;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {

@@ -20,6 +20,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         Account = 0x08,
 
         [SRDescription("EvritroStationOperationTypes.AddValue.Description")]
-        AddValue = 0x10
+        AddValue = 0x10,
+        None = 0x0,
+        Signup = 0x20,
+        PPMT = 0x40,
+        PCManaged = 0x100,
+        EDIMask = 0x200,
+        EXMask = 0x400
     }
 }

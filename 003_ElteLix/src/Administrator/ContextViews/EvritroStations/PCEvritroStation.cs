@@ -8,10 +8,7 @@ using System.Data.SqlClient;
 using System.ComponentModel;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.Prompts;
-using ElteLix.Administrator.ContextViews.Jobs;
-using ElteLix.Administrator.ContextViews.EvritroStationGroups;
 using ElteLix.Administrator.ContextViews.Queues;
-using ElteLix.Administrator.ContextViews.Nodes;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.ComputerGroups;
@@ -559,13 +556,13 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			SortTitleType sortTitles = pcEvritroStation.GetValue<SortTitleType> ("SortTitles");
 
-			if ((sortTitles & SortTitleType.DateTime) > 0 && string.IsNullOrEmpty(pcEvritroStation.DateTimeTitle))
+			if ((sortTitles & SortTitleType.Datetime) > 0 && string.IsNullOrEmpty(pcEvritroStation.DateTimeTitle))
 				pcEvritroStation.DateTimeTitle = Properties.Resources.DateTimeTitle;
 
-			if ((sortTitles & SortTitleType.JobName ) > 0 && string.IsNullOrEmpty(pcEvritroStation.JobNameTitle))
+			if ((sortTitles & SortTitleType.Docname ) > 0 && string.IsNullOrEmpty(pcEvritroStation.JobNameTitle))
 				pcEvritroStation.JobNameTitle  = Properties.Resources.JobNameTitle;
 
-			if ((sortTitles & SortTitleType.User    ) > 0 && string.IsNullOrEmpty(pcEvritroStation.OwnerTitle))
+			if ((sortTitles & SortTitleType.Owner    ) > 0 && string.IsNullOrEmpty(pcEvritroStation.OwnerTitle))
 				pcEvritroStation.OwnerTitle    = Properties.Resources.OwnerTitle;
 		}
 		#endregion

@@ -5,13 +5,10 @@ using System.Drawing.Design;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.Security.Policy;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.StringResources;
-using ElteLix.ServiceContracts;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.Sites;
 

@@ -9,15 +9,12 @@ using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.Security.Policy;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 using ElteLix.Administrator.ContextViews.Sites;
-using ElteLix.Administrator.ContextViews.Locations;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {

@@ -9,7 +9,6 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 	using ElteLix.Administrator.ContextViews.CostCenters;
 	using ElteLix.Library.Utility;
 	using ElteLix.Uniprint.BaseComClient;
-	using ElteLix.Uniprint.BaseDB;
 
 	#endregion Namespaces
     /// <summary>

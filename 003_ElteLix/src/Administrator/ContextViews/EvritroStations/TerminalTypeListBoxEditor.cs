@@ -2,17 +2,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using ElteLix.Administrator.ContextEditor;
-using ElteLix.Administrator.ContextMenu;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.Users;
 using ElteLix.Administrator.Security;
 using ElteLix.Communications.Extensions;
-using ElteLix.Communications.Extensions.ConfigurationDetail;
-using ElteLix.Communications.Extensions.Security;
-using ElteLix.Communications.Terminal;
 using ElteLix.Library.Configuration;
-using ElteLix.Library.Utility.Security;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {

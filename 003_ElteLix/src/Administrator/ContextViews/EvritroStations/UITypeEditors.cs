@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.Security.Policy;
-using ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.Sites;

@@ -234,4 +234,22 @@ namespace ElteLix.Administrator.ContextViews.Helpers
             }
         }
     }
+
+    internal static class nMath
+    {
+        public static bool InRange(double min, double max, double value)
+        {
+            return value >= min && value <= max;
+        }
+
+        public static double Min(double[] values)
+        {
+            return System.Linq.Enumerable.Min(values);
+        }
+
+        public static double Max(double[] values)
+        {
+            return System.Linq.Enumerable.Max(values);
+        }
+    }
 }

@@ -3,9 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.Logic;
 using ElteLix.Administrator.Properties;
-using ElteLix.DataTransferObjects;
 
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {

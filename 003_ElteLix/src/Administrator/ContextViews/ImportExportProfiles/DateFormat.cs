@@ -10,5 +10,16 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         ddddMMMMyyyy,
         [DateTimeFormatDescription("yyMMdd")]
         yyMMdd,
+        DDMMYY,
+        DDMMMYY,
+        DDMMYYYY,
+        DDMMMYYYY,
+        MMDDYY,
+        MMDDYYYY,
+        MMMDDYY,
+        MMMDDYYYY,
+        YYYYMMDD,
+        YYYYMMMDD,
+        Other,
     }
 }

@@ -13,6 +13,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         [SRDescription("ImportExport.Delimiter.SemiColon")]
         SemiColon,
         [SRDescription("ImportExport.Delimiter.Colon")]
-        Colon
+        Colon,
+        Other
     }
 }

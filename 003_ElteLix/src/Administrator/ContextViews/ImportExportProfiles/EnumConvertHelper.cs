@@ -7,15 +7,15 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (s == "Windows")
             {
-                return EndOfLine.Windows;
+                return EndOfLine.CRLF_Dos;
             }
             else if (s == "Unix")
             {
-                return EndOfLine.Unix;
+                return EndOfLine.LF_Unix;
             }
             else
             {
-                return EndOfLine.Mac;
+                return EndOfLine.CR_Mac;
             }
         }
 
@@ -23,11 +23,11 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             switch (eol)
             {
-                case EndOfLine.Windows:
+                case EndOfLine.CRLF_Dos:
                     return "Windows";
-                case EndOfLine.Unix:
+                case EndOfLine.LF_Unix:
                     return "Unix";
-                case EndOfLine.Mac:
+                case EndOfLine.CR_Mac:
                     return "Mac";
             }
             return null;
@@ -37,7 +37,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (s == "Tab")
             {
-                return Delimiter.Tab;
+                return Delimiter.TAB;
             }
             else if (s == "Colon")
             {
@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                     return "Comma";
                 case Delimiter.Other:
                     return "Other";
-                case Delimiter.Tab:
+                case Delimiter.TAB:
                     return "Tab";
             }
             return null;
@@ -70,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public static TextQualifier ToTextQualifier(string s)
         {
             if (s == "Apostrophe") {
-                return TextQualifier.Apostrophe;
+                return TextQualifier.Quote;
             }
             else if (s == "DoubleQuote") {
                 return TextQualifier.DoubleQuote;
@@ -90,7 +90,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             switch (qualifier)
             {
-            case TextQualifier.Apostrophe:
+            case TextQualifier.Quote:
                 return "Apostrophe";
             case TextQualifier.DoubleQuote:
                 return "DoubleQuote";

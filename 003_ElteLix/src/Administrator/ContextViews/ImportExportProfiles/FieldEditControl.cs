@@ -4,8 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ElteLix.Framework.FrameworkUtilities;
-using ElteLix.Administrator.ContextViews.Services;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using DevExpress.XtraEditors.Repository;
 
@@ -23,12 +21,26 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 	{
 		private DevExpress.XtraEditors.Repository.RepositoryItem readonlyCheckBox;
         public Button buttonInsertBlank;
+		private Button buttonSortByName;
+		private DevExpress.XtraGrid.Columns.GridColumn colAdvName;
+		private DevExpress.XtraGrid.Columns.GridColumn colOdbcName;
+		private DevExpress.XtraGrid.Columns.GridColumn colAdvPosition;
+		private DevExpress.XtraGrid.Columns.GridColumn colAdvWidth;
 
 		public FieldEditControl() : this(null) {}
 		public FieldEditControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService) : base(editorService)
 		{
             readonlyCheckBox = new DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit();
 			readonlyCheckBox.ReadOnly = Global.IsDiag ? false : true;
+			colAdvName = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "Name", Caption = "Name", Visible = true };
+			colOdbcName = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "OdbcName", Caption = "ODBC Name", Visible = true };
+			colAdvPosition = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "Position", Caption = "Position", Visible = true };
+			colAdvWidth = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "Width", Caption = "Width", Visible = true };
+			gridView1.Columns.AddRange(new[] { colAdvName, colOdbcName, colAdvPosition, colAdvWidth });
+			gridView1.CustomRowCellEdit += gridView1_CustomRowCellEdit;
+			buttonSortByName = new Button { Text = "Sort By Name", AutoSize = true };
+			buttonSortByName.Click += (sender, e) => colAdvName.SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
+			this.Controls.Add(buttonSortByName);
 		}
 		
 		#region OrderedListEditControl

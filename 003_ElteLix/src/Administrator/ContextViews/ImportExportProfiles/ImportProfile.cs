@@ -2,14 +2,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
     using ElteLix.Administrator;
     using ElteLix.Administrator.ContextViews;
-    using ElteLix.Administrator.ContextViews.ContentManagement;
     using ElteLix.Administrator.ContextViews.CostCenters;
     using ElteLix.Administrator.ContextViews.Printers;
     using ElteLix.Administrator.ContextViews.TypeConverters;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
-    using ElteLix.Administrator.Utility;
     using ElteLix.Com;
     using ElteLix.Uniprint.BaseComClient;
     using System;

@@ -4,17 +4,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using ElteLix.Administrator;
     using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.CostCenters;
-    using ElteLix.Administrator.ContextViews.DirectionalMessaging;
     using ElteLix.Administrator.ContextViews.Printers;
-    using ElteLix.Administrator.ContextViews.Progress;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
-    using ElteLix.Administrator.ToolLauncher;
-    using ElteLix.Administrator.Utility;
     using ElteLix.Library.Utility;
     using ElteLix.Uniprint.BaseComClient;
-    using ElteLix.Uniprint.Database;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -5,11 +5,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using ElteLix.Administrator.ContextViews.CostCenters;
     using ElteLix.Administrator.ContextViews.TypeConverters;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
-    using ElteLix.Administrator.Ini;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
-    using ElteLix.Administrator.ToolLauncher;
-    using ElteLix.Administrator.Utility;
     using System;
     using System.ComponentModel;
     using System.Data;

@@ -8,5 +8,6 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         Single,
         [SRDescription("ImportExport.NumberTarget.Multiple")]
         Multiple,
+        AnyChargingModel,
     }
 }

@@ -10,6 +10,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         [SRDescription("ImportExport.TextQualifier.Quote")]
         Quote,
         [SRDescription("ImportExport.TextQualifier.DoubleQuote")]
-        DoubleQuote
+        DoubleQuote,
+        Other
     }
 }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
-using ElteLix.SOAP.JobCostClient;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods

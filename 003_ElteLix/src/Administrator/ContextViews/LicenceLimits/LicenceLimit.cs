@@ -6,14 +6,11 @@ using System.Data;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.Configuration;
 using ElteLix.Administrator.Controls;
 using System.Collections;
 using ElteLix.Administrator.Security;
 using System.Diagnostics;
-using ElteLix.Administrator.ContextViews.Common;
 using System.Linq;
-using ElteLix.Administrator.Utility;
 
 namespace ElteLix.Administrator.ContextViews.LicenceLimits
 {
@@ -151,6 +148,12 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 
 		#region Static methods
 
+		/// <summary>Hands the value to the action.</summary>
+		public static void Visit<T>(T value, Action<T> action)
+		{
+			action(value);
+		}
+
 		public static void ShowLicenceWarningIfAny()
 		{
 			LicenceLimit licenceLimit = null;
@@ -285,6 +288,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 			private string _siteCode;
 			private string _licenseTo;
 			private LicenceStatus overallStatus = LicenceStatus.Invalid;
+			private readonly BindingList<LicenceLimit> resourceUsages = new BindingList<LicenceLimit>();
 
 			#endregion
 
@@ -307,12 +311,14 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 				string expiryDate = string.Empty;
 
 				dbClient.ExecuteQuery(new LicenceLimitQueryAction(null));
+				this.resourceUsages.Clear();
 				foreach (DataRow dataRow in dbClient.CurrentTable.Rows)
 				{
 					this.usages[(PSLicence.ELimitIDs)dataRow["ID"]] = (long)dataRow["InUse"];
+					this.resourceUsages.Add(new LicenceLimit(dataRow));
 				}
-				this.overallStatus = LicenceStatus.Valid;
-				LicenceStatus licenceStatus = LicenceStatus.Valid;
+				this.overallStatus = LicenceStatus.Normal;
+				LicenceStatus licenceStatus = LicenceStatus.Normal;
 
                 var id = PSLicence.ELimitIDs.PSLMTSupportExpiryDate;
                 expiryDate = SupportLimitedToServer.GetExpiryDateValue(id, dbClient);
@@ -344,6 +350,12 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 				{
 					this.usages[id] = value;
 				}
+			}
+
+			/// <summary>The limits the last read returned, one entry for each limit.</summary>
+			public BindingList<LicenceLimit> ResourceUsages
+			{
+				get { return this.resourceUsages; }
 			}
 
 			public string SiteCode

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.Configuration;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Controls;
 

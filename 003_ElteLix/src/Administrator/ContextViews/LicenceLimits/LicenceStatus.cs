@@ -9,6 +9,8 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
         EarlyWarning = 1, // "Early Warning"
         CriticalWarning = 2, // "Critical Warning"
         Expired = 3, // "Expired"
-        Exceeded = 4
+        Exceeded = 4,
+        Invalid = 5,
+        NoExpiryDate = 6
     }
 }

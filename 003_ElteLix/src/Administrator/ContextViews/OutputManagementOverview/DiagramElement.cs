@@ -7,12 +7,9 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Diagram;
 using ElteLix.Administrator.ContextViews.PrintGroups;
-using ElteLix.Administrator.Navigation;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.ReleaseStations;
-using ElteLix.Administrator.Utils;
-using ElteLix.AssetManagement;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

@@ -211,5 +211,6 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             _view.CleanToolTip();
         }        public void MouseWheel(MouseEventArgs e, ElteLix.Administrator.Controls.Diagram.Element element) { /* NOOP */ }
+        public void Draw(System.Drawing.Graphics graphics) { /* NOOP */ }
     }
 }

@@ -106,5 +106,6 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         }
 
         public void MouseWheel(MouseEventArgs e, ElteLix.Administrator.Controls.Diagram.Element element) { /* NOOP */ }
+        public void Draw(System.Drawing.Graphics graphics) { /* NOOP */ }
     }
 }

@@ -19,22 +19,14 @@ using DevExpress.Utils.Menu;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 
-using ElteLix.Administrator.ContextViews.Clients;
-using ElteLix.Administrator.ContextViews.Controls;
 using ElteLix.Administrator.ContextViews.Devices;
-using ElteLix.Administrator.ContextViews.New;
-using ElteLix.Administrator.ContextViews.PCEvritroStations;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
-using ElteLix.Administrator.ContextViews.PrintManagementObserver;
 using ElteLix.Administrator.ContextViews.Queues;
-using ElteLix.Administrator.ContextViews.Quotas;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.ContextViews.TranslationTables;
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.Resources;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview

@@ -3,18 +3,12 @@ using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using System.ComponentModel;
-using ElteLix.SharedObjects.Enumerations;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
-using ElteLix.SharedObjects.Interfaces.Administration;
-using ElteLix.SharedObjects.Search;
 using ElteLix.Administrator.ContextViews.PrintGroups;
-using ElteLix.Administrator.ContextViews.DeviceGroups;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Messages;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
-using ElteLix.Administrator.Help;
 using ElteLix.Administrator.ContextViews.Servers;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview

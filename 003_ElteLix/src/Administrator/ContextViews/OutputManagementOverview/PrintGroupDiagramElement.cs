@@ -1,17 +1,10 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.DataObjects.PrintGroups;
-using ElteLix.Administrator.Network;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 using ElteLix.Library.Utility;
 using ElteLix.SecureRelease.Contracts;
-using ElteLix.Communications.Transactions;
 using ElteLix.Communications.Extensions;
-using ElteLix.AssetManagement;
 using Microsoft.Win32;
-using DiagramElementIndicatorStyle = ElteLix.Administrator.Controls.Diagram.DiagramElementIndicatorStyle;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

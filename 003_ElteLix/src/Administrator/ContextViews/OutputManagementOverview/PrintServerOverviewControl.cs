@@ -13,8 +13,6 @@ using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.Properties;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.SharedObjects.Interfaces.Administration;
-using ElteLix.SharedObjects.Enumerations;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

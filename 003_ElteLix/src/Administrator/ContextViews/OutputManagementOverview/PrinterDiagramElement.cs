@@ -1,10 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.DataObjects.Devices;
-using ElteLix.Administrator.DataObjects.ReleaseStations;
-using ElteLix.Administrator.Network;
-using ElteLix.AssetManagement;
 
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

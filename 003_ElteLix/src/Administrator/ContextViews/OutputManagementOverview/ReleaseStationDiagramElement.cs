@@ -1,10 +1,5 @@
 using System.Drawing;
-using ElteLix.Common.Licensing;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.DataObjects.ReleaseStations;
-using ElteLix.Administrator.Network;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

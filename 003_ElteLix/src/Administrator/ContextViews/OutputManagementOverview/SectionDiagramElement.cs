@@ -2,11 +2,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 using ElteLix.Library.Utility;
 using Microsoft.Win32;
-using ElteLix.AssetManagement;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {

@@ -4,11 +4,6 @@ using ElteLix.Administrator.Controls.Diagram;
 using ElteLix.Administrator.ContextViews.ReleaseStations;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.PrintGroups;
-using ElteLix.Administrator.DataObjects.Devices;
-using ElteLix.Administrator.DataObjects.ReleaseStations;
-using ElteLix.Administrator.Network;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview

@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview

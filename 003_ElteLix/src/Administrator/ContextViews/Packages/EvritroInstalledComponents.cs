@@ -9,15 +9,11 @@ using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.CustomModules;
 using System.Data;
-using ElteLix.Administrator.Messaging;
 using System.Messaging;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.ContextViews.FilterQueries;
 using System.Reflection;
 using ElteLix.Updater.Core.Extensions;
 using System.IO;
-using ElteLix.Administrator.Log;
-using ElteLix.Administrator.Forms.Extensions;
 using ElteLix.Updater.UI;
 using System.Windows.Forms;
 
@@ -25,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 {
     [RefreshDataObjectPolicy(DisableCascadeRefresh=true)]
     [ResourceDefinition(ReferenceType="Context:Package Definitions")]
-    public class Package : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IFindObjectWithDataRow
+    public partial class Package : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IFindObjectWithDataRow
     {
         private Byte[] _timestamp;
         private int _id;
@@ -510,13 +506,13 @@ namespace ElteLix.Administrator.ContextViews.Packages
                     "insert into {0}.dbo.package (name, description, baseName, supportedArchitectures, lastBuildTime, eulaFilename, packageGroup) " +
                     "values ('{1}', '{2}','{3}','{4}','{5}', {6}, '{7}'); select @result = @@IDENTITY",
                     dbClient.DatabaseName,
-                    dbClient.AddQuotesToSqlStatements(out quotes, Name),
-                    dbClient.AddQuotesToSqlStatements(out quotes, Description),
-                    dbClient.AddQuotesToSqlStatements(out quotes, BaseName),
+                    AddQuotesToSqlStatements(out quotes, Name),
+                    AddQuotesToSqlStatements(out quotes, Description),
+                    AddQuotesToSqlStatements(out quotes, BaseName),
                     (int)SupportedArchitectures,
                     DateTime.Now,
                     EulaFilename == null ? "null" : "'" + AddQuotesToSqlStatements(out quotes, EulaFilename) + "'",
-                    dbClient.AddQuotesToSqlStatements(out quotes, PackageGroup));
+                    AddQuotesToSqlStatements(out quotes, PackageGroup));
 
                 RaiseTraceMessage(TraceTypes.Sql, sqlCommand);
                 dbClient.ExecuteNonQuery(sqlCommand,

@@ -1,17 +1,12 @@
 using System;
-using ElteLix.Administrator.Installer.Utility;
 using System.ComponentModel;
 using System.Drawing.Design;
-using ElteLix.Administrator.Collections;
 using System.Resources;
 using System.Globalization;
 using System.ServiceProcess;
-using ElteLix.PrintServer.ProxyServer;
 using ElteLix.Library.Utility;
 using System.IO.Ports;
 using System.Windows.Forms;
-using ElteLix.SharedObjects;
-using ElteLix.SharedObjects.Search;
 
 
 namespace ElteLix.Administrator.ContextViews.Packages

@@ -21,18 +21,9 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.Users;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.ContextViews.Spools;
-using ElteLix.Administrator.ContextViews.JobStorage;
-using Printer = ElteLix.Administrator.ContextViews.Devices.Printer;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Library.LibraryException;
-using ElteLix.Library.Resources;
-using ElteLix.Library.Communication;
-using ElteLix.Administrator.ContextViews.JobAccounting;
-using ElteLix.Administrator.ContextViews.Logging;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
-using ElteLix.AssetManagement.Reader.QueueManager.ConfigManager.Configurations;
 
 namespace ElteLix.Administrator.ContextViews.PrintGroups
 {
@@ -145,11 +136,11 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             switch (e.PropertyName)
             {
                 case "BannerPath":
-                    if (BannerType == BannerOptionType.Nothing || BannerType == BannerOptionType.UseTemplate)
+                    if (BannerType == BannerOptionType.None || BannerType == BannerOptionType.Template)
                         e.CancelReason = "Invalid it";
                     break;
                 case "BannerTemplate":
-                    if (BannerType == BannerOptionType.Nothing || BannerType == BannerOptionType.UseFile)
+                    if (BannerType == BannerOptionType.None || BannerType == BannerOptionType.Program)
                         e.CancelReason = "Invalid it";
                     break;
             }

@@ -9,8 +9,6 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.JobCostMethods;
 using ElteLix.Administrator.ContextViews.Users;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Library.Resources;
-using ElteLix.Library.LibraryException;
 
 namespace ElteLix.Administrator.ContextViews.PrintGroups
 {

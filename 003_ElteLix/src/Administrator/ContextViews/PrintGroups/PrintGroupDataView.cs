@@ -9,7 +9,6 @@ using System.ServiceProcess;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Library.Resources;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Shared.Library;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.Printers;
 using ElteLix.Administrator.ContextViews.Transactions;
-using ElteLix.Administrator.ContextViews.Accounts;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.Security;
@@ -12,7 +11,6 @@ using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Library.Utility;
 using System.ComponentModel;
-using ElteLix.Administrator.ContextViews.PrinterGroups;
 using ElteLix.Administrator.ContextViews.Devices;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs

@@ -1,10 +1,8 @@
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
-    using ElteLix.Administrator.ContextViews.CostCodes;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.PrintGroups;
     using ElteLix.Administrator.ContextViews.PrinterDevices;
-    using ElteLix.Administrator.ContextViews.Scheduling;
     using ElteLix.Administrator.Security;
     using System;
     using System.Collections.Generic;
@@ -18,7 +16,6 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     using DevExpress.XtraGrid.Columns;
     using DevExpress.XtraGrid.Views.Base;
     using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-    using ElteLix.Core.ErrorHandling;
 
     public partial class PrintJobActionForm : Form
     {

@@ -1,14 +1,11 @@
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
     using ElteLix.Administrator;
-    using ElteLix.Administrator.ContextViews.CostCodes;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.PrintGroups;
     using ElteLix.Administrator.ContextViews.PrinterDevices;
     using ElteLix.Administrator.Security;
     using ElteLix.Uniprint.BaseComClient;
-    using ElteLix.Core.ErrorHandling;
-    using ElteLix.DataAccess;
     using DevExpress.XtraEditors;
     using Microsoft.ManagementConsole;
     using Microsoft.ManagementConsole.Advanced;

@@ -4,7 +4,6 @@
  */
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
-using ElteLix.Library.Strings;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {

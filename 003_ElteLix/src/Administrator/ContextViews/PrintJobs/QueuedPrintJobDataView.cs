@@ -16,12 +16,7 @@ using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.UI;
 using ElteLix.Com;
-using ElteLix.Library.Logging;
-using ElteLix.Library.Strings;
-using ElteLix.Library.Utility.Xml;
-using ElteLix.SecureRelease.Contracts.Data_Contracts;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs

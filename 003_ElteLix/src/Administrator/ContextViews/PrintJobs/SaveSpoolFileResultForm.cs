@@ -9,8 +9,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraGrid;
-using ElteLix.Administrator.UI;
-using ElteLix.Library.Strings;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {

@@ -12,20 +12,12 @@ using System.Globalization;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
-using ControlsLibrary;
 using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.UI;
 using ElteLix.Com;
-using ElteLix.Com.Services.Clients.Jobs;
-using ElteLix.Library.Logging;
-using ElteLix.Library.Strings;
-using ElteLix.SecureRelease.Contracts.Data_Contracts;
-using ElteLix.SecureRelease.Contracts.Service_Contracts;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.ContextViews.Asset;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {

@@ -10,15 +10,12 @@ using System.Drawing.Design;
 
 using ElteLix.Uniprint.BaseComClient;
 
-using ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
-using ElteLix.Administrator.ContextViews.PrintServers;
 using ElteLix.Administrator.ContextViews.PrinterDrivers;
 using ElteLix.Administrator.ContextViews.Sites;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.Logging;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.UserControls;
 

@@ -1,6 +1,5 @@
 using System.Data;
 using ElteLix.Administrator.ContextViews.PrinterDrivers;
-using ElteLix.Administrator.ContextViews.PrintServers;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.Sites;
 using ElteLix.Administrator.StringResources;

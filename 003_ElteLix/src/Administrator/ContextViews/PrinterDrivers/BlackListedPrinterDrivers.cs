@@ -18,7 +18,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
             this.Expressions = new List<Regex>();
             try
             {
-                AdminGlobal.dbConnectionManager.Using(PopulateBlackListedDrivers);
+                AdminGlobal.dbConnectionManager.RunAction(PopulateBlackListedDrivers);
             }
             catch (PSComException ex)
             {

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.Security;
-using ElteLix.Utility;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Com;
 
@@ -145,6 +144,12 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
         public override Func<object, bool> UniqueObjectFunc()
         {
             return IsSameDriver;
+        }
+
+        private bool IsSameDriver(object other)
+        {
+            PrinterDriver driver = other as PrinterDriver;
+            return driver != null && string.Equals(driver.DriverPath, DriverPath, StringComparison.OrdinalIgnoreCase);
         }
 
         public Func<DataRow, bool> GetObjectMatchFunction()

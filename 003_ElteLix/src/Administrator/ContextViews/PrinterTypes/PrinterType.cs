@@ -3,7 +3,6 @@ using System.Data;
 using System.ComponentModel;
 using ElteLix.Uniprint;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Utility;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
 

@@ -5,5 +5,6 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         int Id { get; }
         string Description { get; }
         int PlaceholderCount { get; }
+        string PromptText { get; }
     }
 }

@@ -2,7 +2,6 @@ using System.Data;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
 using ElteLix.Administrator.ContextViews.TypeConverters;
-using ElteLix.Administrator.Resources;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 

@@ -1,14 +1,11 @@
 using System;
 using System.Data;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.Resources;
 using ElteLix.Administrator.StringResources;
 using System.Windows.Forms.Design;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.ConnectionPool;
 using ElteLix.Com;
-using ElteLix.Administrator.Icons;
-using ElteLix.Administrator.Dialogs;
 
 namespace ElteLix.Administrator.ContextViews.Prompts
 {
@@ -73,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
                 try
                 {
                     // Query the database to find the available placeholders in the current request context
-                    AdminGlobal.dbConnectionManager.Using((dbClient) =>
+                    AdminGlobal.dbConnectionManager.RunAction((dbClient) =>
                     {
                         dbClient.SQLBuilderSelect(PSComDBClient.Table.PlaceholdersForPrompt);
                         dbClient.SQLBuilderAddFilter(1, promptId);
@@ -123,7 +120,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         private void revertButton_Click(object sender, EventArgs e)
         {
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-            AdminGlobal.dbConnectionManager.Using((dbClient) =>
+            AdminGlobal.dbConnectionManager.RunAction((dbClient) =>
             {
                 int promptId = (int)this.Tag;
                 dbClient.SQLBuilderSelect(PSComDBClient.Table.Prompts);

@@ -5,7 +5,6 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.ConnectionPool;
 using ElteLix.Com;
-using ElteLix.Administrator.Dialogs;
 
 namespace ElteLix.Administrator.ContextViews.Prompts
 {

@@ -4,7 +4,6 @@
  */
 using System;
 using System.Windows.Forms;
-using ElteLix.Library.Strings;
 
 namespace ElteLix.Administrator.ContextViews.QuestionGroups
 {

@@ -15,7 +15,6 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
-    using ElteLix.Uniprint.BaseComClient.UniPrintBaseDBServiceReference;
 
     /// <summary> Encapsulation of action to make a new QuestionGroup. </summary>
     [DebuggerDisplay("QuestionCreate: name={_name}")]

@@ -7,7 +7,6 @@ using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.CostCenters;
-using ElteLix.Administrator.ExceptionHandling;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;

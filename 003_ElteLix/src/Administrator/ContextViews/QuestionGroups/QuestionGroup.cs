@@ -14,17 +14,9 @@ using Microsoft.ManagementConsole;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.Printers;
-using ElteLix.Administrator.ContextViews.Media;
-using ElteLix.Administrator.ContextViews.DMSTerminals;
-using ElteLix.Administrator.ContextViews.PrinterCodes;
-using ElteLix.Administrator.ContextViews.QuotaHandling;
 using ElteLix.Administrator.ContextViews.Users;
-using ElteLix.Administrator.ContextViews.LdapDomain;
-using ElteLix.Administrator.ContextViews.WorkingDays;
-using ElteLix.Administrator.Configuration;
 using ElteLix.Administrator;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.DataAccess.Host.DataTransferObjects;
 using Microsoft.ManagementConsole.Advanced;
 
 namespace ElteLix.Administrator.ContextViews.QuestionGroups

@@ -15,7 +15,6 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
-    using ElteLix.Uniprint.BaseComClient.UniPrintBaseDBServiceReference;
 
     /// <summary>Encapsulation of a new QuestionGroup (a collection of Questions).</summary>
     [DebuggerDisplay("QuestionGroupCreate: name={_name}")]

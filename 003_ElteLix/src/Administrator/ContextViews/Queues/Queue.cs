@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using ElteLix.Administrator.ContextViews.ConfirmationDialogs;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
 using ElteLix.Administrator.ContextViews.PrinterDrivers;
@@ -21,9 +20,7 @@ using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.ContextViews.UIControls;
 using ElteLix.Administrator.ContextViews.CustomModules;
-using ElteLix.Administrator.LicensingManagement;
 using ElteLix.Administrator.ContextViews.PrinterTypes;
 
 using ElteLix.Shared.Library;

@@ -10,14 +10,9 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList.Nodes;
 using Microsoft.ManagementConsole;
 using ElteLix.Administrator.ContextViews.Printers;
-using ElteLix.Administrator.ContextViews.PrintEvents;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.Government;
-using ElteLix.Administrator.Utility;
 using ElteLix.Communications.Contracts;
 using ElteLix.Library.Utility;
-using ElteLix.Administrator.ContextViews.ControlledPrinting;
-using ElteLix.Communications.Utility;
 namespace ElteLix.Administrator.ContextViews.Queues
 {
     class QueueDataView : DataObjectView

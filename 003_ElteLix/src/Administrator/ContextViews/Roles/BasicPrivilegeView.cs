@@ -9,15 +9,11 @@ using ElteLix.Uniprint.BaseComClient;
 using System.Drawing;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Security.UI;
+using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using ElteLix.Administrator.Library;
-using ElteLix.Administrator.Managers;
-using ElteLix.Administrator.Security.DB;
-using ElteLix.Administrator.Library.Lib;
-using ElteLix.Administrator.Library.Enums;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Library.DB;
 using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace ElteLix.Administrator.ContextViews.Roles

@@ -16,6 +16,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.Security.UI;
+    using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
     using ElteLix.Administrator.StringResources;
     using System;
     using System.Collections.Generic;
@@ -371,7 +372,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             private System.Windows.Forms.CheckState checkStateValue;
             private ElteLix.Administrator.Security.UI.ResourcePrivilege resource;
             private ElteLix.Administrator.Security.ReferenceTypePermissionAttribute permissionAttribute;
-            private ElteLix.Administrator.Security.UI.AdminScopeNode scopeNode;
+            private ElteLix.Administrator.AdminScopeNode scopeNode;
 
             #endregion Fields
 

@@ -8,7 +8,6 @@
 namespace ElteLix.Administrator.ContextViews.Roles
 {
     using ElteLix.Administrator.ContextViews.UITypeEditors;
-    using ElteLix.Administrator.ModelLinkage;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;

@@ -133,6 +133,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
             FullControl = 3,
             [SRDescription("ResourceObject.PermissionLevel.Custom.Description")]
             Custom = 0,
+            Permit = 4,
+            Deny = 5,
+            Inherit = 6,
+            Select = 7,
         }
 
         #region Text Editing

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 
 
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.VirtualTables;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Library.Utility;

@@ -11,20 +11,13 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 
-using ElteLix.Administrator.VirtualTables;
 using DevExpress.XtraEditors;
 
 using System.Windows.Forms.Design;
 using ElteLix.Updater.Logging;
 using ElteLix.Administrator.ContextViews;
-using ElteLix.Administrator.ClientAccess.User;
 using System.ServiceModel;
-using ClientStatus = ElteLix.Administrator.ClientAccess.User.ClientStatus;
 using ElteLix.Library.Utility;
-using ElteLix.ManagedDevices;
-using ElteLix.Administrator.Security.Data;
-using ElteLix.Updater.UI.Logging;
-using ElteLix.Utilities;
 using DevExpress.XtraScheduler;
 
 namespace ElteLix.Administrator.ContextViews.Roles

@@ -6,11 +6,9 @@ namespace ElteLix.Administrator.ContextViews.Roles {
     using Microsoft.ManagementConsole;
     using Communications;
     using ElteLix.Administrator.Security.UI;
+    using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
     using ElteLix.Administrator.Security;
-    using ElteLix.Security.Utility;
-    using ElteLix.Administrator.ContextViews.PrinterSettings.NetworkPrinting;
     using ElteLix.Library.Utility;
-    using MMC.Controls;
 
     public partial class RolePrivilegeControl : ContextViewControl {
         private bool canGrantPrivileges;

@@ -13,13 +13,8 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.Handler;
-using InsertPropertyGrid;
-using ElteLix.Administrator.Common;
-using ElteLix.Administrator.Context;
-using ElteLix.Administrator.Factory;
 using ElteLix.Administrator.Security.UI;
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.UI;
 using ElteLix.Uniprint.BaseComClient;
 using BaseConstants = ElteLix.Administrator.Common.Constants;
 
@@ -28,10 +23,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
     public partial class RoleZonePermissionEditor : UserControl, INotifyPropertyChanged
     {
         private static readonly string LevelNone = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.None.ToString();
-        private static readonly string LevelView = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.ViewConfiguration.ToString();
-        private static readonly string LevelModify = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.ModifyConfiguration.ToString();
+        private static readonly string LevelView = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.View.ToString();
+        private static readonly string LevelModify = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Modify.ToString();
         private static readonly string LevelFullControl = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.FullControl.ToString();
-        private static readonly string LevelCustom = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.CustomPermission.ToString();
+        private static readonly string LevelCustom = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Custom.ToString();
 
         private const string ZONEOBJECT = " #ZoneObject# ";
         private const string ZONE = " Zone ";

@@ -6,7 +6,6 @@ namespace ElteLix.Administrator.ContextViews.Roles {
     using Microsoft.ManagementConsole;
     using Microsoft.ManagementConsole.Advanced;
     using ElteLix.Library.Utility;
-    using ElteLix.Security.Utility;
 
     internal partial class RolesDataView : DataObjectView {
 

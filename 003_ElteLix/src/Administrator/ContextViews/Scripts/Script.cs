@@ -1,15 +1,13 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Drawing.Design;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using Microsoft.ManagementConsole;
 using ElteLix.Administrator;
-using ElteLix.Administrator.ContextViews.Scripts.Dialogs;
-using ElteLix.Administrator.ContextViews.Validators;
 using ElteLix.Administrator.Security;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Uniprint.JobServicesDatabase;
 using System.ComponentModel;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.ContextViews.Generic.Extensions;
@@ -26,6 +24,9 @@ namespace ElteLix.Administrator.ContextViews.Scripts
         private byte[] _objectCode;
 
         public Script() : this((DataRow)null) { }
+
+        [Browsable(false)]
+        public bool IsCreateDataObject { get; set; }
 
         public Script(DataRow dataRow): base(dataRow)
         {
@@ -109,6 +110,15 @@ namespace ElteLix.Administrator.ContextViews.Scripts
         {
             dbClient.UExecuteNonQuery("dScriptDel.Code",
                     DeleteProcedures.DScriptDel(dbClient, this.Id));
+        }
+
+        private static void Populate(Script script, DataTable dataTable, EIDaEnumValue match)
+        {
+            DataRow dataRow = dataTable.Rows.Cast<DataRow>().FirstOrDefault(script.GetObjectMatchFunction());
+            if (dataRow != null)
+            {
+                script.Populate(dataRow);
+            }
         }
 
         public static DataTable Populate(PSComDBClient dbClient)

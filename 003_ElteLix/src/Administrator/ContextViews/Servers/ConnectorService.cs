@@ -21,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
                 return ServerStatusEnum.Unknown;
             }
 
-            return ServerStatusEnum.Ok;
+            return ServerStatusEnum.Running;
         }
     }
 }

@@ -25,10 +25,7 @@ using ElteLix.Administrator.StringResources;
 using ElteLix.Library.Utility;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Com;
-using ElteLix.Extensions;
 using System.Collections;
-using ElteLix.Administrator.ContextViews.Reporting;
-using ElteLix.Administrator.Views;
 using System.Net.NetworkInformation;
 using Microsoft.Win32;
 using ElteLix.Administrator.ContextViews.CostCenters;
@@ -79,6 +76,14 @@ namespace ElteLix.Administrator.ContextViews.Servers {
     /// </summary>
     public static readonly string CopierServerName = "copier";
     #endregion
+
+    /// <summary>The service that makes a server a print server.</summary>
+    public static readonly string PrintServerServiceName = "Print Server";
+
+    private ServerStatusEnum FindServiceStatusByName(string serviceName) {
+      Service service = Services.FirstOrDefault(s => string.Equals(s.Name, serviceName, StringComparison.OrdinalIgnoreCase));
+      return service == null ? ServerStatusEnum.Unknown : service.Status;
+    }
 
     /// <summary>
     /// A null row marks the status Unknown before base population, so a cleared object does not
@@ -321,7 +326,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
             // After a delay, check status for all services.
             Thread.Sleep(delay);
             foreach(Service service in Services) {
-              service.CheckStatus();
+              service.CheckStatus(null);
             }
           }
         }
@@ -378,7 +383,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       if(stoppedList.Any()) {
         message += "Unexpected stopped services:\n";
         foreach(var service in stoppedList) {
-          message += String.Format("  {0}({1})\n", service.Name, service.Category);
+          message += String.Format("  {0}({1})\n", service.Name, service.ServiceType);
         }
       }
 
@@ -386,7 +391,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       if(pausedList.Any()) {
         message += "Paused services:\n";
         foreach(var service in pausedList) {
-          message += String.Format("  {0}({1})\n", service.Name, service.Category);
+          message += String.Format("  {0}({1})\n", service.Name, service.ServiceType);
         }
       }
 
@@ -394,7 +399,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       if(runnningList.Any()) {
         message += "Running services:\n";
         foreach(var service in runnningList) {
-          message += String.Format("  {0}({1})\n", service.Name, service.Category);
+          message += String.Format("  {0}({1})\n", service.Name, service.ServiceType);
         }
       }
 
@@ -402,7 +407,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       if(unknownList.Any()) {
         message += "Unknown status services:\n";
         foreach(var service in unknownList) {
-          message += String.Format("  {0}({1})\n", service.Name, service.Category);
+          message += String.Format("  {0}({1})\n", service.Name, service.ServiceType);
         }
       }
       return message;

@@ -7,6 +7,9 @@ namespace ElteLix.Administrator.ContextViews.Servers
         Unknown = 0,
         Stopped = 1,
         Running = 2,
-        Error = 3
+        Error = 3,
+        Paused = 4,
+        Offline = 5,
+        BadRoute = 6
     }
 }

@@ -21,6 +21,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         private int _timeout;
         private ServerStatusEnum _status;
         private int _displayOrder;
+        private bool _active = true;
         private object _serviceLock = new object();
         #endregion
 
@@ -46,6 +47,10 @@ namespace ElteLix.Administrator.ContextViews.Servers
             this.Timeout = (int)dataRow["RequestTimeout"];
             this.Status = (ServerStatusEnum)dataRow["Status"];
             this.DisplayOrder = (int)dataRow["DisplayOrder"];
+            if (dataRow.Table.Columns.Contains("Active"))
+            {
+                this.Active = Convert.ToBoolean(dataRow["Active"]);
+            }
         }
 
         [System.ComponentModel.Browsable(false)]
@@ -74,6 +79,14 @@ namespace ElteLix.Administrator.ContextViews.Servers
         {
             get { return this._name; }
             set { this._name = value; }
+        }
+
+        /// <summary>Whether the server's status counts this service; a row without the column counts it.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool Active
+        {
+            get { return this._active; }
+            set { this._active = value; }
         }
 
         [System.ComponentModel.Browsable(false)]
@@ -173,7 +186,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
             }
             catch (Exception ex)
             {
-                this.Status = ServerStatusEnum.Down;
+                this.Status = ServerStatusEnum.Stopped;
             }
         }
 

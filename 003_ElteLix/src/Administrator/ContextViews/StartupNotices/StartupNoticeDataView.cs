@@ -1,5 +1,4 @@
 using ElteLix.Administrator.StringResources;
-using ElteLix.Administrator.Views;
 using System.Windows.Forms;
 
 namespace ElteLix.Administrator.ContextViews.StartupNotices

@@ -1,4 +1,3 @@
-using ElteLix.Administrator.Resources;
 
 namespace ElteLix.Administrator.ContextViews.SystemSettings
 {

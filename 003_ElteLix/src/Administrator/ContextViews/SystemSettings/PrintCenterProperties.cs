@@ -1,5 +1,4 @@
 using ElteLix.Library;
-using ElteLix.Administrator.Resources;
 
 namespace ElteLix.Administrator.ContextViews.SystemSettings
 {

@@ -1,4 +1,3 @@
-using ElteLix.Administrator.ContextViews.NetworkConfigurations;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.StringResources;

@@ -10,13 +10,9 @@ using System.Web.Script.Serialization;
 using System.Linq;
 
 using ElteLix.Administrator;
-using ElteLix.Administrator.Common;
-using ElteLix.Administrator.UI;
 using ElteLix.Administrator.ContextViews.Devices;
-using ElteLix.Administrator.ContextViews.DeviceTypes;
 using ElteLix.Administrator.ContextViews.Banks;
 using ElteLix.Administrator.ContextViews.CostCenters;
-using ElteLix.AssetManagement;
 
 using DevExpress.XtraGrid.Columns;
 using ElteLix.Administrator.ContextViews.TypeConverters;

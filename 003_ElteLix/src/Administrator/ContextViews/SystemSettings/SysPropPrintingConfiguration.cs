@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
-using ElteLix.Administrator.Context;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using BusinessConstants = ElteLix.Administrator.Common.Constants;
 using ElteLix.Uniprint.BaseCom;
 
 namespace ElteLix.Administrator.ContextViews.SystemSettings

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ElteLix.Administrator.Context;
 
 namespace ElteLix.Administrator.ContextViews.SystemSettings
 {

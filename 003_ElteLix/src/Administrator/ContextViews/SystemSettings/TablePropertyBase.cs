@@ -1,9 +1,6 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using ElteLix.Administrator.ConnectionPool;
-using ElteLix.Administrator.ContextViews.SystemConfiguration;
-using ElteLix.Administrator.Resources;
-using ElteLix.Administrator.Utils;
 using ElteLix.Com;
 using ElteLix.Library;
 using ElteLix.Uniprint.BaseComClient;

@@ -1,4 +1,5 @@
 using System;
+using DevExpress.Data;
 using System.Collections.Generic;
 using System.Data;
 using System.ComponentModel;
@@ -12,10 +13,8 @@ using ElteLix.Administrator.ContextViews.Banks;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Administrator.Util;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using System.Linq;
-using ElteLix.Com.DataTypes;
 using ElteLix.Com;
 
 namespace ElteLix.Administrator.ContextViews.Transactions

@@ -11,10 +11,8 @@ using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
 using System.Threading;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.ContextViews.Filter;
 using ElteLix.Administrator.ContextViews.Servers;
 using DevExpress.XtraGrid.Columns;
-using ElteLix.Administrator.ContextViews.Settings;
 using ElteLix.Administrator.Controls;
 
 namespace ElteLix.Administrator.ContextViews.Transactions

@@ -93,7 +93,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
             {
                 var num = value.ToString();
                 num = num.Replace(".", culture.NumberFormat.NumberDecimalSeparator).Replace(",", culture.NumberFormat.NumberDecimalSeparator);
-                return CurrencyConverter.Instance.ValidateInput((string)num) ? Double.Parse((string)num, culture) : null;
+                return CurrencyConverter.Instance.ValidateInput((string)num) ? (object)Double.Parse((string)num, culture) : null;
             }
             else
             {

@@ -138,7 +138,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
                     NullListBoxtItemTextAttribute nullText = context.PropertyDescriptor.Attributes[typeof(NullListBoxtItemTextAttribute)] as NullListBoxtItemTextAttribute;
                     if (nullText != null)
                     {
-                        return nullText.Value;
+                        return nullText.ResourceString;
                     }
 
                     DataObject dataObject = context.Instance as DataObject;

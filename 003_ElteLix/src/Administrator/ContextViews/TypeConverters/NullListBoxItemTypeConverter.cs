@@ -28,7 +28,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 						{
 							NullListBoxtItemTextAttribute attribute = context.PropertyDescriptor.Attributes[typeof(NullListBoxtItemTextAttribute)] as NullListBoxtItemTextAttribute;
 							if (attribute != null)
-								return attribute.Text;
+								return attribute.ResourceString;
 						}
 					return I18N.GetText("<Any>");
 				}

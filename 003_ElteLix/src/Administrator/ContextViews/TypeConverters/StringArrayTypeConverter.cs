@@ -205,7 +205,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
                 string[] items = (string[])value;
                 return sorted ? items.OrderBy(o => o).ToArray() : items;
             }
-            return string.Join(sep, sorted ? ((string[])value).OrderBy(o => o) : (string[])value);
+            return string.Join(sep, sorted ? ((string[])value).OrderBy(o => o).ToArray() : (string[])value);
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value

@@ -27,6 +27,26 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
             propertyValueUIQuestionImage = System.Drawing.SystemIcons.Question.ToBitmap();
         }
 
+        /// <summary>
+        /// Adds the images of the information messages the data object holds for the property.
+        /// </summary>
+        public static void InformationService(ITypeDescriptorContext context, PropertyDescriptor propertyDescriptor, System.Collections.ArrayList valueUIItemList)
+        {
+            DataObject dataObject = context == null ? null : context.Instance as DataObject;
+            if (dataObject == null || propertyDescriptor == null)
+                return;
+
+            foreach (InformationReason reason in new[] { InformationReason.EditRequired, InformationReason.DataCorrection, InformationReason.InformationalOnly, InformationReason.QuestionRequired })
+            {
+                if (dataObject.GetInformationMessage(propertyDescriptor.Name, reason) != null)
+                {
+                    PropertyValueUIItem item = CreatePropertyValueUIItem(propertyDescriptor.Name, reason, dataObject);
+                    if (item != null)
+                        valueUIItemList.Add(item);
+                }
+            }
+        }
+
         #region PropertyValueUIItem methods
         public static PropertyValueUIItem CreatePropertyValueUIItem(InformationReason reason, string message)
         {
@@ -119,7 +139,7 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
         /// remove a handler that retrieves these Value/Icon combos
         /// </summary>
         /// <param name="newHandler">PropertyValueUIHandler</param>
-        void IPropertyValueUIService.RemovePropertyValueUIHandler(PropertyValueUIHandler newHandler)
+        public void RemovePropertyValueUIHandler(PropertyValueUIHandler newHandler)
         {
             QueryPropertyUIValueItems -= newHandler;
         }
@@ -128,7 +148,7 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
         /// add a handler to retrieve these Value/Icon combos
         /// </summary>
         /// <param name="newHandler">PropertyValueUIHandler</param>
-        void IPropertyValueUIService.AddPropertyValueUIHandler(PropertyValueUIHandler newHandler)
+        public void AddPropertyValueUIHandler(PropertyValueUIHandler newHandler)
         {
             QueryPropertyUIValueItems += newHandler;
         }
@@ -144,7 +164,7 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
         #region Private Data Members
         Dictionary<Type, object> services;
 
-        readonly IContainer container = new Container();
+        IContainer container = new Container();
 
         IComponent component;
         bool designMode;
@@ -161,6 +181,15 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
         IContainer ISite.Container
         {
             get { return container; }
+        }
+
+        /// <summary>
+        /// The container of the site; none given keeps the site's own.
+        /// </summary>
+        public IContainer Container
+        {
+            get { return container; }
+            set { container = value ?? container; }
         }
 
         public bool DesignMode

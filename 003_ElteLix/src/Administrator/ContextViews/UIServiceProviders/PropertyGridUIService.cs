@@ -27,6 +27,16 @@ namespace ElteLix.Administrator.ContextViews.UIServiceProviders
             this.styles = new Hashtable();
         }
 
+        /// <summary>
+        /// The editor of the selected property when it is of the type asked for.
+        /// </summary>
+        public object GetEditor(Type editorType, object component)
+        {
+            GridItem gridItem = this.propertyGrid.SelectedGridItem;
+            object editor = (gridItem == null || gridItem.PropertyDescriptor == null) ? null : gridItem.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+            return editorType.IsInstanceOfType(editor) ? editor : null;
+        }
+
         #region IUIService Members
         public bool CanShowComponentEditor(object component)
         {

@@ -14,7 +14,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         protected System.Windows.Forms.Button cancelButton;
         protected System.Windows.Forms.Panel contentsPanel;
 
-        private IWindowsFormsEditorService editorService;
+        protected IWindowsFormsEditorService editorService;
         private bool escapeKeyPressed;
         private bool modified;
         private bool closeOnLeftArrow;
@@ -58,6 +58,58 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// <summary>
         /// True when the editor was left with Escape or Cancel
         /// </summary>
+        /// <summary>
+        /// The value the user picked in the control.
+        /// </summary>
+        public object Value { get; set; }
+
+        /// <summary>
+        /// How the user left the control: OK once he picked a value.
+        /// </summary>
+        public DialogResult DialogResult { get; set; }
+
+        /// <summary>
+        /// The tallest the control asks to be in its drop-down: its own designed height.
+        /// </summary>
+        protected int MaxPreferredHeight
+        {
+            get { return Height; }
+        }
+
+        /// <summary>
+        /// The icon of the filter strip of the list pickers (a system icon stands in: no image ships).
+        /// </summary>
+        protected static class FilterIcon
+        {
+            public static System.Drawing.Icon Icon
+            {
+                get { return System.Drawing.SystemIcons.Application; }
+            }
+        }
+
+        /// <summary>
+        /// The controls of the editor beside its contents: the OK and Cancel buttons.
+        /// </summary>
+        protected System.Collections.Generic.IEnumerable<Control> controls
+        {
+            get { return new Control[] { okButton, cancelButton }; }
+        }
+
+        /// <summary>
+        /// The height that shows the rows of a grid (at most maxRows of them) and the visible controls
+        /// beside it, at most maxHeight.
+        /// </summary>
+        protected static int BestFitHeight(DevExpress.XtraGrid.Views.Grid.GridView view, DevExpress.XtraGrid.GridControl grid, int maxHeight, int rowHeight, int maxRows, int margin, System.Collections.Generic.IEnumerable<Control> controls)
+        {
+            int height = Math.Min(view.DataRowCount, maxRows) * rowHeight + margin;
+            foreach (Control control in controls)
+            {
+                if (control.Visible)
+                    height += control.Height;
+            }
+            return Math.Min(height, maxHeight);
+        }
+
         public bool EscapeKeyPressed
         {
             get

@@ -131,7 +131,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 						if (propertyInstance is IListBoxItemPredication)
 						{
 							var t = string.Empty;
-							predicate = (propertyInstance as IListBoxItemPredication).Predicate(context, typeof(T), out t);
+							predicate = (propertyInstance as IListBoxItemPredication).ListBoxItemPredication(context, typeof(T), ref t);
 							FilterDescription = t;
 						}
 						if (predicate == null)

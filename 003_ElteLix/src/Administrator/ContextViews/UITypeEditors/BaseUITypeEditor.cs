@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {
@@ -24,8 +25,29 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// get the values of sub-properties.  The property must have a UITypeEditor
         /// with the UITypeEditorEditStyle set to DropDown.
         /// </summary>
-        public abstract void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value);
-        public abstract object Value(Control control, object originalValue);
+        public virtual void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            // The base class sets up nothing beyond the control itself.
+        }
+
+        public virtual object Value(Control control, object originalValue)
+        {
+            // The base class keeps the original value.
+            return originalValue;
+        }
+
+        /// <summary>
+        /// Whether the value is taken from the entry control: once the user has changed it and
+        /// not escaped.
+        /// </summary>
+        protected bool DoValueUsingControl
+        {
+            get
+            {
+                BaseEditorControl editorControl = EntryForm as BaseEditorControl;
+                return editorControl != null && editorControl.ChangesToBeSaved;
+            }
+        }
 
         /// <summary>
         /// Creates a new <see cref="BaseUITypeEditor"/> instance.
@@ -51,13 +73,28 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// <summary>
         /// See <see cref="UITypeEditor.EditValue(ITypeDescriptorContext, IServiceProvider, object)"/> for details.
         /// </summary>
+        /// <summary>
+        /// The editors show their entry control in a drop-down of the property grid.
+        /// </summary>
+        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+        {
+            return UITypeEditorEditStyle.DropDown;
+        }
+
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            // Create an instance of our UI control to do the editing:
-            EntryForm = (Control)Activator.CreateInstance(ControlType);
+            // Create an instance of our UI control to do the editing, handing it the grid's drop-down service:
+            IWindowsFormsEditorService editorService = provider == null ? null : provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
+            EntryForm = (Control)(ControlType.GetConstructor(new[] { typeof(IWindowsFormsEditorService) }) != null
+                ? Activator.CreateInstance(ControlType, editorService)
+                : Activator.CreateInstance(ControlType));
 
             // Load the control with the initial values:
             SetupEntryControl(EntryForm, context, provider, value);
+
+            // Let the user edit in the drop-down:
+            if (editorService != null)
+                editorService.DropDownControl(EntryForm);
 
             // Return the editor's value:
             return Value(EntryForm, value);

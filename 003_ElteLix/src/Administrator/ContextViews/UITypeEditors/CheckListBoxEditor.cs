@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			List<IListBoxItem> combinedFilterItems;
 			try
 			{
-				IEnumerable<IListBoxItem> source = ((IEnumerable)ElteLix.Administrator.Core.Common.GetGlobalListItems(typeof(T))).Cast<IListBoxItem>();
+				IEnumerable<IListBoxItem> source = ((IEnumerable)ObjectPopulation.Instance.GetList(typeof(T))).Cast<IListBoxItem>();
 				if (source == null || source.Count<IListBoxItem>() < 1)
 				{
 					combinedFilterItems = Enumerable.Empty<IListBoxItem>().ToList();
@@ -57,7 +57,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 						if (obj is IListBoxItemPredication)
 						{
 							string text = string.Empty;
-							itemPredication = ((IListBoxItemPredication)obj).Predication(context, typeof(T), out text);
+							itemPredication = ((IListBoxItemPredication)obj).ListBoxItemPredication(context, typeof(T), ref text);
 							if (!disabledByReference)
 							{
 								base.DisabledByControlReference = text;
@@ -89,7 +89,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 		public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			CheckListItemEditorControl checkListItemEditorControl = control as CheckListItemEditorControl;
-			base.SetupCellValue(context, checkListItemEditorControl.CheckListBox);
+			base.SetupCellValue(context, checkListItemEditorControl.ListBox);
 			string text = base.SetTextForGroupedControl();
 			if (context != null && context.Instance is Array)
 			{
@@ -111,10 +111,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			{
 				foreach (IListBoxItem item in list)
 				{
-					int num = checkListItemEditorControl.CheckListBox.Items.IndexOf(item);
+					int num = checkListItemEditorControl.ListBox.Items.IndexOf(item);
 					if (num != -1)
 					{
-						((CheckedListBox)checkListItemEditorControl.CheckListBox).SetItemChecked(num, true);
+						((CheckedListBox)checkListItemEditorControl.ListBox).SetItemChecked(num, true);
 					}
 					if (item is DataObject)
 					{
@@ -126,18 +126,18 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 						}
 					}
 				}
-				checkListItemEditorControl.Label = text;
+				checkListItemEditorControl.SetFilterDescription(text);
 			}
-			checkListItemEditorControl.Height = checkListItemEditorControl.PreferredHeight;
+			checkListItemEditorControl.Height = checkListItemEditorControl.PreferredHeight();
 			CheckedListBox checkedListBox;
-			if ((checkedListBox = (checkListItemEditorControl.CheckListBox as CheckedListBox)) != null)
+			if ((checkedListBox = (checkListItemEditorControl.ListBox as CheckedListBox)) != null)
 			{
 				checkedListBox.ItemCheck += delegate(object sender, ItemCheckEventArgs e)
 				{
 					if (e.NewValue != e.CurrentValue)
 					{
 						this.UserModifiable = true;
-						checkListItemEditorControl.SetupUserModifyMode(true);
+						checkListItemEditorControl.Modified = true;
 					}
 				};
 			}
@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 		public override void ResetEntryControl(Control control)
 		{
 			CheckListItemEditorControl checkListItemEditorControl = control as CheckListItemEditorControl;
-			base.ResetCellValue(checkListItemEditorControl.CheckListBox, true);
+			base.ResetCellValue(checkListItemEditorControl.ListBox, true);
 		}
 
 		public override object Value(Control control, object originalValue)
@@ -154,7 +154,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			if (base.EntryControlValueSet)
 			{
 				CheckListItemEditorControl checkListItemEditorControl = control as CheckListItemEditorControl;
-				return base.ConvertCheckedListItems(checkListItemEditorControl.CheckedItems, originalValue as List<IListBoxItem>);
+				return base.ConvertCheckedListItems(checkListItemEditorControl.SelectedItems, originalValue as List<IListBoxItem>);
 			}
 			return originalValue;
 		}

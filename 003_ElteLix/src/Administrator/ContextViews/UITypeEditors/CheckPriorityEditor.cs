@@ -49,7 +49,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             IList<IListBoxItem> result;
             try
             {
-                IEnumerable<IListBoxItem> items = ((IEnumerable)AdminGlobal.dbManager.Retrieve(typeof(T))).Cast<IListBoxItem>();
+                IEnumerable<IListBoxItem> items = ((IEnumerable)ObjectPopulation.Instance.GetList(typeof(T))).Cast<IListBoxItem>();
 
                 if ((items != null) && (items.Count() >= 1))
                 {
@@ -70,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                             if (a is IListBoxItemPredication)
                             {
                                 string function = string.Empty;
-                                filter = (a as IListBoxItemPredication).CreatePredicateFromAttributes(context, typeof(T), out function);
+                                filter = (a as IListBoxItemPredication).ListBoxItemPredication(context, typeof(T), ref function);
                             }
                             // only filter if the given instance has a filter already manifested.
                             filter = filter ?? (source => source != null);

@@ -38,6 +38,16 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// <param name="context">The context.</param>
         /// <param name="provider">The provider.</param>
         /// <param name="value">The value.</param>
+        private static string NameFromDisplayName(ITypeDescriptorContext context)
+        {
+            return (context == null || context.PropertyDescriptor == null) ? null : context.PropertyDescriptor.DisplayName;
+        }
+
+        private static ConstraintId ValueAsConstraintIdObject(object value)
+        {
+            return value as ConstraintId;
+        }
+
         public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             // The control is expected to be a ConstraintsEditorControl; with any other type editor

@@ -235,7 +235,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 							{
 								continue;
 							}
-							if (enumItemPredication != null && !enumItemPredication.PreviewFilter(context, typeof(T), obj))
+							if (enumItemPredication != null && !enumItemPredication.EnumItemPredication(context, typeof(T), obj))
 							{
 								continue;
 							}
@@ -264,13 +264,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 					IListBoxItem current = enumerator.Current;
 					if (typeFromHandle.IsEnum)
 					{
-						Enum enum2 = (Enum)Enum.ToObject(typeof(T), current.ItemValue);
+						Enum enum2 = (Enum)Enum.ToObject(typeof(T), current.Id);
 						if (value is Enum && Enum.Equals(value, enum2))
 						{
 							break;
 						}
 					}
-					else if (typeFromHandle == typeof(bool) && Convert.ToInt32(value) == current.ItemValue)
+					else if (typeFromHandle == typeof(bool) && Convert.ToInt32(value) == current.Id)
 					{
 						break;
 					}
@@ -288,7 +288,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 		{
 			ListBoxEditorControl listBoxEditorControl = control as ListBoxEditorControl;
 			base.SetupCellValue(context, listBoxEditorControl.ListBox);
-			listBoxEditorControl.Label = base.SetTextForGroupedControl();
+			listBoxEditorControl.SetFilterDescription(base.SetTextForGroupedControl());
 			this.UserModifiable = false;
 			listBoxEditorControl.ListBox.SelectedIndex = this.IndexOf(Enumerable.Cast<IListBoxItem>(listBoxEditorControl.ListBox.Items), value);
 			int num = listBoxEditorControl.ListBox.ItemHeight * listBoxEditorControl.ListBox.Items.Count;
@@ -297,7 +297,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			listBoxEditorControl.ListBox.SelectedIndexChanged += delegate(object sender, EventArgs e)
 			{
 				this.UserModifiable = true;
-				listBoxEditorControl.SetupUserModifyMode(true);
+				listBoxEditorControl.Modified = true;
 			};
 		}
 
@@ -324,7 +324,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			Type typeFromHandle = typeof(T);
 			if (typeFromHandle.IsEnum)
 			{
-				object obj = Enum.ToObject(typeof(T), listBoxItem.ItemValue);
+				object obj = Enum.ToObject(typeof(T), listBoxItem.Id);
 				if (originalValue == null || !Enum.Equals(originalValue, obj as Enum))
 				{
 					return obj;
@@ -332,7 +332,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			}
 			else if (typeFromHandle == typeof(bool))
 			{
-				object obj2 = Convert.ToBoolean(listBoxItem.ItemValue);
+				object obj2 = Convert.ToBoolean(listBoxItem.Id);
 				if (originalValue == null || !Enum.Equals(originalValue, obj2))
 				{
 					return obj2;
@@ -385,11 +385,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 				int i = -1;
 				if (num < list.Count - 1)
 				{
-					i = list.FindIndex(num + 1, item => item.ItemText.StartsWith(text, StringComparison.CurrentCultureIgnoreCase));
+					i = list.FindIndex(num + 1, item => item.ListBoxDisplayName.StartsWith(text, StringComparison.CurrentCultureIgnoreCase));
 				}
 				if (i == -1 && num > 0)
 				{
-					i = list.FindIndex(0, num, item => item.ItemText.StartsWith(text, StringComparison.CurrentCultureIgnoreCase));
+					i = list.FindIndex(0, num, item => item.ListBoxDisplayName.StartsWith(text, StringComparison.CurrentCultureIgnoreCase));
 				}
 				if (i > -1)
 				{
@@ -444,7 +444,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 							{
 								continue;
 							}
-							if (enumItemPredication != null && !enumItemPredication.PreviewFilter(context, typeof(T), obj))
+							if (enumItemPredication != null && !enumItemPredication.EnumItemPredication(context, typeof(T), obj))
 							{
 								continue;
 							}
@@ -460,7 +460,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 		public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			CheckListItemEditorControl checkListItemEditorControl = control as CheckListItemEditorControl;
-			base.SetupCellValue(context, checkListItemEditorControl.CheckListBox);
+			base.SetupCellValue(context, checkListItemEditorControl.ListBox);
 			if (context != null && context.Instance is Array)
 			{
 				value = null;
@@ -478,28 +478,28 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			}
 			if (value != null)
 			{
-				for (int j = 0; j < checkListItemEditorControl.CheckListBox.Items.Count; j++)
+				for (int j = 0; j < checkListItemEditorControl.ListBox.Items.Count; j++)
 				{
 					IListBoxItem listBoxItem;
-					if ((listBoxItem = (checkListItemEditorControl.CheckListBox.Items[j] as IListBoxItem)) != null && listBoxItem.ItemValue != 0 && ((int)value & listBoxItem.ItemValue) == listBoxItem.ItemValue)
+					if ((listBoxItem = (checkListItemEditorControl.ListBox.Items[j] as IListBoxItem)) != null && listBoxItem.Id != 0 && ((int)value & listBoxItem.Id) == listBoxItem.Id)
 					{
-						((CheckedListBox)checkListItemEditorControl.CheckListBox).SetItemChecked(j, true);
+						((CheckedListBox)checkListItemEditorControl.ListBox).SetItemChecked(j, true);
 					}
 				}
 			}
-			checkListItemEditorControl.Label = string.Empty;
-			int num = checkListItemEditorControl.CheckListBox.ItemHeight * checkListItemEditorControl.CheckListBox.Items.Count;
+			checkListItemEditorControl.SetFilterDescription(string.Empty);
+			int num = checkListItemEditorControl.ListBox.ItemHeight * checkListItemEditorControl.ListBox.Items.Count;
 			num += checkListItemEditorControl.Padding.Vertical;
 			checkListItemEditorControl.Height = Math.Max(num, 5) + 20;
 			CheckedListBox checkedListBox;
-			if ((checkedListBox = (checkListItemEditorControl.CheckListBox as CheckedListBox)) != null)
+			if ((checkedListBox = (checkListItemEditorControl.ListBox as CheckedListBox)) != null)
 			{
 				checkedListBox.ItemCheck += delegate(object sender, ItemCheckEventArgs e)
 				{
 					if (e.NewValue != e.CurrentValue)
 					{
 						this.UserModifiable = true;
-						checkListItemEditorControl.SetupUserModifyMode(true);
+						checkListItemEditorControl.Modified = true;
 					}
 				};
 			}
@@ -517,11 +517,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			}
 			int num = 0;
 			CheckListItemEditorControl checkListItemEditorControl = control as CheckListItemEditorControl;
-			foreach (object current in checkListItemEditorControl.CheckedItems)
+			foreach (object current in checkListItemEditorControl.SelectedItems)
 			{
 				if (current is IListBoxItem)
 				{
-					num |= ((IListBoxItem)current).ItemValue;
+					num |= ((IListBoxItem)current).Id;
 				}
 			}
 			return Enum.ToObject(typeof(T), num);

@@ -364,7 +364,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             components = new System.ComponentModel.Container();
             this.gridControl1 = new GridControl();
-            this.gridView1 = new ElteLix.Administrator.ContextViews.UITypeEditors.NotCustomizableGridView();
+            this.gridView1 = new NotCustomizableGridView();
             this.checkBoxEdit = new DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit();
             this.filterPanel = new System.Windows.Forms.Panel();
             this.filterLabel = new System.Windows.Forms.Label();

@@ -220,7 +220,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FilterListItemControl));
             this.gridControl1 = new GridControl();
-            this.gridView1 = new ElteLix.Administrator.ContextViews.UITypeEditors.NotCustomizableGridView();
+            this.gridView1 = new NotCustomizableGridView();
             this.valueColumn = new DevExpress.XtraGrid.Columns.GridColumn();
             this.filterPanel = new System.Windows.Forms.Panel();
             this.filterLabel = new System.Windows.Forms.Label();

@@ -7,6 +7,7 @@ using System.Linq;
 
 using ElteLix.Administrator.Security.Authorization;
 using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Roles;
 using Common = ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.UIServiceProviders;
 using ElteLix.Administrator.ContextViews.Framework;
@@ -180,7 +181,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             FilterListItemControl c = control as FilterListItemControl;
             List<IListBoxItem> current = this.MergeCurrentValue(context);
-            c.SetAvailableItems(current);
+            c.DataSource = current;
 
             ListBoxAttribute lba = ((ListBoxAttribute)context
                 .PropertyDescriptor.Attributes[typeof(ListBoxAttribute)]);
@@ -189,7 +190,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             else
                 c.DisplayMember = Administrator.ContextViews.Common.DefaultDisplayMember;
             c.SelectedItem = value;
-            c.ReadOnly = context.PropertyDescriptor.IsReadOnly;
+            c.Enabled = !context.PropertyDescriptor.IsReadOnly;
 
             string text = ExpandingDisplaySetText(context);
             if (value is DataObject)
@@ -197,12 +198,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 string[] privileges = ParsePrivileges(context);
                 if (privileges.Length != privileges.Where(p => Role.IsRoleSet(value as DataObject, p)).Count())
                 {
-                    c.ListBox.Enabled = false;
+                    c.GridControl.Enabled = false;
                     text = Common.AdministratorRestricted + " (" + string.Join(", ", privileges) + ")";
                 }
             }
-            c.SetDisplayText(text);
-            c.SelectedObjectChanged += new SelectedValueChangedHandler<object>(FilterListBoxEditor_SelectedObjectChanged);
+            c.SetFilterDescription(text);
+            c.SelectedValueChanged += new SelectedValueChangedHandler<object>(FilterListBoxEditor_SelectedObjectChanged);
         }
 
         void FilterListBoxEditor_SelectedObjectChanged(object sender, SelectedObjectChanged<object> e)

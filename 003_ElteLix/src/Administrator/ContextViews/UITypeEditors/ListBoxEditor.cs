@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Linq;
-using ElteLix.Administrator.ContextMenu;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Library.Asset_Management_Assistance.Queries.Data_Context.VMs;
@@ -27,6 +26,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         public ListBoxEditor()
             : base(typeof(ListBoxEditorControl))
+        {
+        }
+
+        /// <summary>
+        /// Constructor for an editor that shows its items in another entry control
+        /// </summary>
+        public ListBoxEditor(Type controlType)
+            : base(controlType)
         {
         }
 
@@ -62,7 +69,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     Func<object, bool> f = null;//Default
                     var s = string.Empty;
                     if (o is IListBoxItemPredication)
-                        f = ListBoxFilterSourceHelper.FilterSourcePredicate(o as IListBoxItemPredication, context, typeof(T), out s);
+                        f = (o as IListBoxItemPredication).ListBoxItemPredication(context, typeof(T), ref s);
                     if (!found)
                     {
                         HelpDescription = s;
@@ -164,6 +171,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         #region Methods
         /// <summary>
+        /// The ordered items as the list the control shows
+        /// </summary>
+        protected List<IListBoxItem> Convert(IEnumerable<IListBoxItem> items)
+        {
+            return Sort(items.ToList());
+        }
+
+        /// <summary>
         /// Find the index of a value in a list of items
         /// </summary>
         /// <param name="items">The items to search</param>
@@ -238,12 +253,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 var i = -1;
                 if (indx < list.Count() - 1)
                 {
-                    comparison = (item => item.Text.StartsWith(text, StringComparison.CurrentCulture));
+                    comparison = (item => item.ListBoxDisplayName.StartsWith(text, StringComparison.CurrentCulture));
                     i = list.FindIndex(indx + 1, comparison);
                 }
                 if (i == -1 && indx > 0)
                 {
-                    comparison = (item => item.Text.StartsWith(text, StringComparison.CurrentCulture));
+                    comparison = (item => item.ListBoxDisplayName.StartsWith(text, StringComparison.CurrentCulture));
                     i = list.FindIndex(0, indx, comparison);
                 }
                 if (i != -1)

@@ -59,6 +59,53 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             return MaxPreferredHeight;
         }
 
+        public event EventHandler DropDowning;
+
+        /// <summary>Whether the list is sized to its items when they are read in.</summary>
+        public bool AutoSetListBoxHeight { get; set; }
+
+        /// <summary>Whether an item is drawn by its display text (the list's display member).</summary>
+        public bool UseGetDisplayValue { get; set; }
+
+        /// <summary>Whether the editor is to be set up again before it drops down.</summary>
+        public bool RequiresEditorSetup { get; set; }
+
+        public int Index
+        {
+            get { return listBox1.SelectedIndex; }
+            set { listBox1.SelectedIndex = value; }
+        }
+
+        public bool EditorEnabled
+        {
+            get { return listBox1.Enabled; }
+            set { listBox1.Enabled = value; }
+        }
+
+        public string HelpDescription
+        {
+            get { return filterLabel.Text; }
+            set { SetFilterDescription(value); }
+        }
+
+        /// <summary>
+        /// Reads the current value into the list: selects it, and fits the list to its items.
+        /// </summary>
+        public void Read(object value)
+        {
+            if (value != null && listBox1.Items.Contains(value))
+                listBox1.SelectedItem = value;
+            if (AutoSetListBoxHeight && listBox1.Items.Count > 0)
+                listBox1.Height = listBox1.ItemHeight * listBox1.Items.Count + listBox1.Margin.Vertical;
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible && DropDowning != null)
+                DropDowning(this, EventArgs.Empty);
+        }
+
         public ListBox ListBox
         {
             get

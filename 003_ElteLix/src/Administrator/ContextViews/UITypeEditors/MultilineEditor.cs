@@ -7,7 +7,6 @@
 using System;
 using ElteLix.Administrator.Controls;
 using System.Windows.Forms;
-using ElteLix.Administrator.Localization;
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {
@@ -24,6 +23,16 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             _waterMarkText = CommonStrings._WATERMARK + " " + CommonStrings.NEWLINE + " " + CommonStrings.SHIFT_ENTER;
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Whether Return inserts a line break into the text.
+        /// </summary>
+        public bool EnableMultilineCarriageReturn { get; set; }
+
+        /// <summary>
+        /// The number of lines the text is meant to hold.
+        /// </summary>
+        public int MaxLines { get; set; }
 
         public System.Windows.Forms.Design.IWindowsFormsEditorService EditorService
         {
@@ -56,7 +65,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             }
             else
             {
-                if (e.KeyValue == (int)Keys.Return) // Allow newline if there is no Control key
+                if (e.KeyValue == (int)Keys.Return && EnableMultilineCarriageReturn) // Allow newline if there is no Control key
                 {
                     // The line break is inserted at SelectionStart, and SelectionStart is then
                     // moved forward by its length, 2 characters for the Windows CR LF pair, with

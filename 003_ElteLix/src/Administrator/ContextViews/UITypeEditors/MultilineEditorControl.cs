@@ -25,12 +25,27 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             textEntry.EditorService = EditorService;
             textEntry.Multiline = true;
             textEntry.SizeChanged += new EventHandler(textEntry_SizeChanged);
+            textEntry.TextChanged += (sender, e) => Modified = true;
+        }
+
+        /// <summary>
+        /// The text being edited.
+        /// </summary>
+        public override string Text
+        {
+            get { return textEntry.Text; }
+            set { textEntry.Text = value; }
         }
 
         public bool ReadOnly
         {
             get { return textEntry.ReadOnly; }
             set { textEntry.ReadOnly = value; }
+        }
+
+        internal MultilineEditor TextBox
+        {
+            get { return textEntry; }
         }
 
         public string DescriptionLabel

@@ -72,7 +72,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     // flag is set when that type derives directly from DataObject and the instance
                     // has at least one property; types further down the hierarchy are left as they
                     // are.
-                    if (context.PropertyDescriptor.ComponentType.BaseType == typeof(ElteLix.Uniprint.BaseComClient.DataObject))
+                    if (context.PropertyDescriptor.ComponentType.BaseType == typeof(DataObject))
                     {
                         editor.TextBox.EnableMultilineCarriageReturn = true;
                     }

@@ -231,7 +231,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         void obscureStringForm_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Help.ShowHelp(this, "amHelp.chm", HelpTopic);
+            System.Windows.Forms.Help.ShowHelp(this, "amHelp.chm", HelpTopic);
             hlpevent.Handled = true;
         }
     }

@@ -36,8 +36,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             this.btnMoveDown = new System.Windows.Forms.Button();
             this.styleController1 = new DevExpress.XtraEditors.StyleController(this.components);
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.gridControl1 = new DevExpress.XtraGrid.GridControl();
-            this.gridView1 = new ElteLix.Administrator.ContextViews.Product.NotCustomizableStyledGridView();
+            this.gridControl1 = new GridControl();
+            this.gridView1 = new NotCustomizableStyledGridView();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.tableLayoutPanel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).BeginInit();
@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             // 
             this.btnMoveUp.FlatAppearance.BorderSize = 0;
             this.btnMoveUp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnMoveUp.Image = global::ElteLix.Administrator.ContextViews.Properties.Resources.History_Up;
+            this.btnMoveUp.Image = Resource2.History_Up;
             this.btnMoveUp.Location = new System.Drawing.Point(305, 0);
             this.btnMoveUp.Margin = new System.Windows.Forms.Padding(0);
             this.btnMoveUp.Name = "btnMoveUp";
@@ -62,7 +62,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             // 
             this.btnMoveDown.FlatAppearance.BorderSize = 0;
             this.btnMoveDown.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnMoveDown.Image = global::ElteLix.Administrator.ContextViews.Properties.Resources.History_Down;
+            this.btnMoveDown.Image = Resource2.History_Down;
             this.btnMoveDown.Location = new System.Drawing.Point(305, 20);
             this.btnMoveDown.Margin = new System.Windows.Forms.Padding(0);
             this.btnMoveDown.Name = "btnMoveDown";

@@ -206,7 +206,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         private void btnMove_Click(object sender, EventArgs e)
         {
-            GridView view = this.gridView1;
+            var view = this.gridView1;
             int[] selectedRows = view.GetSelectedRows();
             if (selectedRows == null || selectedRows.Length == 0)
                 return;
@@ -239,7 +239,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         // getInsertionIndex is + 1 that matches the sorting on the GridView
         private int GridViewGetInsertionIndex(Point point)
         {
-            GridView view = this.gridView1;
+            var view = this.gridView1;
             Rectangle bounds = view.GridControl.ClientRectangle;
             if (point.X < 0 || point.X > bounds.Width || point.Y < 0 || point.Y > bounds.Bottom || point.Y < bounds.Top)
             {
@@ -252,7 +252,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public void MoveRow(int sourceHanle, int targetHandle)
         {
-            GridView view = this.gridView1;
+            var view = this.gridView1;
             if (sourceHanle != targetHandle && sourceHanle >= 0 && targetHandle >= 0 && dataSource != null)
             {
                 DataRow sourceRow = view.GetDataRow(sourceHanle);

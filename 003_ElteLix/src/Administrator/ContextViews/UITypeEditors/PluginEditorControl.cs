@@ -270,7 +270,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             this.PluginListComboBox = new DevExpress.XtraEditors.Repository.RepositoryItemComboBox();
             this.openExecutableFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.PluginEventGridControl = new GridControl();
-            this.PluginEventGridView = new ElteLix.Administrator.Controls.NotCustomizableStyledGridView();
+            this.PluginEventGridView = new NotCustomizableStyledGridView();
             this.flowLayoutPanel2.SuspendLayout();
             this.flowLayoutPanel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.PluginListComboBox)).BeginInit();

@@ -36,7 +36,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             InitializeComponent();
             Text = title;
-            IBindingList resourceDataList = AdminGlobal.dbManager.GetBindingList(typeof(ResourceUsage));
+            IBindingList resourceDataList = ObjectPopulation.Instance.GetList(typeof(ResourceUsage));
             resourceDataList.Clear();
             // load the usage records for the given reference
             AdminGlobal.dbConnectionManager.Execute((dbClient) =>

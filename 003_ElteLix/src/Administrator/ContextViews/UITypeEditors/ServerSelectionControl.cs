@@ -8,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.Servers;
-using ElteLix.Administrator.ContextViews.Security;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;

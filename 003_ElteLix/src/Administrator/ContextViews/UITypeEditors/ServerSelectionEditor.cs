@@ -23,8 +23,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
   using System.Windows.Forms.Design;
 
   using ElteLix.Administrator.ContextViews.Users;
-  using ElteLix.Administrator.Controls.Button;
-
+  
   class ServerSelectionEditor : BaseUITypeEditor, IListEditorNavigation
   {
     public ServerSelectionEditor() : this(typeof(ServerSelectionControl), null) { }

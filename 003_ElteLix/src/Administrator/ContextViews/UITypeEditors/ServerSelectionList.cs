@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
-using ElteLix.Administrator.ContextViews.Security;
 using ElteLix.Administrator.ContextViews.Sites;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ServerOperations;

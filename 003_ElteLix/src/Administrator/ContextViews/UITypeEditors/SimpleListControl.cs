@@ -21,8 +21,6 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
   using DevExpress.XtraGrid.Views.Grid;
 
   using ElteLix.Administrator.ContextViews.Printers;
-  using ElteLix.Administrator.Controls.Grid;
-  using ElteLix.Administrator.Controls.Grid.ViewInfo;
 
   [ToolboxItem(false)]
   public class SimpleListControl : BaseEditorControl
@@ -135,7 +133,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     /// label.
     /// </summary>
     private void InitializeComponent() {
-      this.gridControl1 = new ElteLix.Administrator.Controls.Grid.GridControl();
+      this.gridControl1 = new GridControl();
       this.gridView1 = new NotCustomizableGridView();
       this.descriptionPanel = new System.Windows.Forms.Panel();
       this.descriptionImage = new System.Windows.Forms.Label();

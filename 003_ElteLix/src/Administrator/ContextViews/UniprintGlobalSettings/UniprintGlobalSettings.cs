@@ -2,11 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using ElteLix.Administrator.ConnectionPool;
+using ElteLix.Database;
+using ElteLix.Database.DBOperations;
 using ElteLix.Administrator.ContextViews.DataObjects;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.Controls;
-using ElteLix.Database;
-using ElteLix.Database.DBOperations;
 using ElteLix.Shared;
 using ElteLix.Shared.Library;
 using ElteLix.Uniprint.BaseComClient;
@@ -96,12 +96,14 @@ namespace ElteLix.Administrator.ContextViews.UniprintGlobalSettings
             _costInformation = (settings & (Int32)Notifications.CostInformation) != 0;
             _costAcceptance = (settings & (Int32)Notifications.CostAcceptance) != 0;
             _colourOnly = (settings & (Int32)Notifications.OnlyColour) != 0;
+            _storedNotification = settings;
+            _storedCostThreshold = _costThreshold;
         }
         private UniprintGlobalSettings()
         {
             try
             {
-                AdminGlobal.dbConnectionManager.Execute(dbClient => RetrieveFromDatabase(dbClient));
+                AdminGlobal.dbConnectionManager.RunAction(dbClient => RetrieveFromDatabase(dbClient));
             }
             catch (Exception e)
             {
@@ -143,6 +145,61 @@ namespace ElteLix.Administrator.ContextViews.UniprintGlobalSettings
             Commit(dbClient);
 
         }
+        private void RetrieveFromDatabase(PSComDBClient dbClient)
+        {
+            DataTable dataTable = dbClient.ExecuteDataTable("SELECT Timestamp, PpeNotification, PcostThreshold FROM " + DBTable.TableName_);
+            if (dataTable.Rows.Count > 0)
+            {
+                _timestamp = dataTable.Rows[0]["Timestamp"] as Byte[];
+                Populate(dataTable.Rows[0]);
+            }
+        }
+
+        /// <summary>The stored values of the settings as a row of the settings table.</summary>
+        public DataRow ToDataRow()
+        {
+            DataRow dataRow = DB.NewDataRow<DBTable>();
+            dataRow[DBColumn.PpeNotification] = _storedNotification;
+            dataRow[DBColumn.PcostThreshold] = _storedCostThreshold;
+            return dataRow;
+        }
+
+        private Boolean ToggleModified(Boolean modified, String columnName)
+        {
+            if (modified)
+            {
+                _modifiedColumns.Add(columnName);
+            }
+            else
+            {
+                _modifiedColumns.Remove(columnName);
+            }
+            return modified;
+        }
+
+        private void CheckObjectIsOk()
+        {
+            if (_costThreshold < 0)
+            {
+                throw new ArgumentOutOfRangeException("CostThreshold");
+            }
+        }
+
+        private void Commit(PSComDBClient dbClient)
+        {
+            if (_modifiedColumns.Count == 0)
+            {
+                return;
+            }
+            Int32 notification = (_costInformation ? (Int32)Notifications.CostInformation : 0) | (_costAcceptance ? (Int32)Notifications.CostAcceptance : 0) | (_colourOnly ? (Int32)Notifications.OnlyColour : 0);
+            dbClient.ExecuteNonQuery("UPDATE " + DBTable.TableName_ + " SET PpeNotification = @p0, PcostThreshold = @p1", notification, (Int32)_costThreshold);
+            _modifiedColumns.Clear();
+            RetrieveFromDatabase(dbClient);
+        }
+
+        private readonly System.Collections.Generic.HashSet<String> _modifiedColumns = new System.Collections.Generic.HashSet<String>();
+        private Int32 _storedNotification;
+        private Double _storedCostThreshold;
         private Byte[] _timestamp;
         private int _reapTime;
         private Double _costThreshold;

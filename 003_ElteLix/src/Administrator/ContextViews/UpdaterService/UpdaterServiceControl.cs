@@ -18,9 +18,9 @@ namespace ElteLix.Administrator.ContextViews.UpdaterService
 
         public void OnRefresh(object item, ActionEventArgs args)
         {
-            UpdateEnabled enabled = new UpdateEnabled { ServiceUri = item as Uri};
-            this.packageManager.DataContext = enabled;
-            
+            // the service's machine when the node hands in its address, else the configured service
+            Uri serviceUri = item as Uri;
+            this.packageManager.UpdateView(serviceUri == null ? null : new[] { serviceUri.Host });
         }       
     }
 }

@@ -22,7 +22,10 @@ namespace ElteLix.Administrator.ContextViews.UpdaterService
         /// Intialises the form
 		/// </summary>
         protected override void OnInitialize(AsyncStatus status)
-        {                        
+        {
+            base.OnInitialize(status);
+            _updaterServiceControl = (UpdaterServiceControl)this.Control;
+            _updaterServiceControl.OnRefresh(null, null);
         }
 
         /// <summary>
@@ -40,7 +43,7 @@ namespace ElteLix.Administrator.ContextViews.UpdaterService
        
         public override void Refresh(object item, ActionEventArgs args)
         {
-           
+            _updaterServiceControl.OnRefresh(item, args);
         }
 	}
 }

@@ -3,9 +3,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
     using System.ComponentModel;
     using System.Windows.Forms;
 
-    using ElteLix.Administrator.Controls.BasicControls;
     using ElteLix.Administrator.ContextViews.TypeConverters;
-    using ElteLix.Administrator.SnapIn;
 
     public class BalanceUpdate:Form {
         bool batchOperation;
@@ -70,9 +68,9 @@ namespace ElteLix.Administrator.ContextViews.Users {
             }
             set {
                 balanceOperation = value;
-                if (value == BalanceOperation.Add)
+                if (value == BalanceOperation.Credit)
                     Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.Add");
-                else if (value == BalanceOperation.Redeem)
+                else if (value == BalanceOperation.Debit)
                     Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.Redeem");
                 else
                     Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.ResetBalances");
@@ -130,7 +128,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
             return (purseLabelId == 1 && checkBoxSetPurse1.Checked ||
                 purseLabelId == 2 && checkBoxSetPurse2.Checked ||
                 purseLabelId == 3 && checkBoxSetPurse3.Checked ||
-                BalanceOperation != BalanceOperation.Reset);
+                BalanceOperation != BalanceOperation.Set);
         }
         public double Purse(int purseLabelId) {
             return (purseLabelId == 1) ? threePurses.Purse1 :
@@ -147,15 +145,15 @@ namespace ElteLix.Administrator.ContextViews.Users {
             EnableOrDisableOKButton();
         }
         private void EnableOrDisableOKButton() {
-            if (BalanceOperation == BalanceOperation.Reset)
+            if (BalanceOperation == BalanceOperation.Set)
                 okButton.Enabled = (checkBoxSetPurse1.Checked ||
                     checkBoxSetPurse2.Checked ||
                     checkBoxSetPurse3.Checked);
             else
                 okButton.Enabled = true;
-            purseTextBox1.Enabled = BalanceOperation != BalanceOperation.Reset || checkBoxSetPurse1.Checked;
-            purseTextBox2.Enabled = BalanceOperation != BalanceOperation.Reset || checkBoxSetPurse2.Checked;
-            purseTextBox3.Enabled = BalanceOperation != BalanceOperation.Reset || checkBoxSetPurse3.Checked;
+            purseTextBox1.Enabled = BalanceOperation != BalanceOperation.Set || checkBoxSetPurse1.Checked;
+            purseTextBox2.Enabled = BalanceOperation != BalanceOperation.Set || checkBoxSetPurse2.Checked;
+            purseTextBox3.Enabled = BalanceOperation != BalanceOperation.Set || checkBoxSetPurse3.Checked;
         }
 
         private void BalanceUpdate_MouseClick(object sender, MouseEventArgs e) {

@@ -1,6 +1,5 @@
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.SnapIn;
 using System.ComponentModel;
 using System.Windows.Forms;
 

@@ -11,8 +11,6 @@ using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.SystemSettings;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.Framework;
-using ElteLix.Administrator.Framework.Extensions;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;

@@ -24,14 +24,10 @@ using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.Transactions;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.CustomFormControls;
 using ElteLix.Administrator.Library;
 using ElteLix.Administrator.Properties;
 using ElteLix.Administrator.Security;
-using ElteLix.Shared.AdministratorMonitoring;
-using ElteLix.Shared.Controls;
 using ElteLix.Uniprint.BaseComClient;
-using ElteLix.Uniprint.BaseComClient.DataStructures;
 
 namespace ElteLix.Administrator.ContextViews.Users
 {
@@ -271,6 +267,12 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 return allowedRoles.Where(r => r.ID != RoleLibrary.AdministratorRole.ID).Select(r => new ResourceObject(Roles.RolesLibrary.GetRoleResourceID(r.ID), Action.Delete, r)).ToList();
             }
+        }
+
+        /// <summary>The form that hosts this view: message boxes and the wait cursor belong to it.</summary>
+        private System.Windows.Forms.Form integratedForm
+        {
+            get { return this.FindForm(); }
         }
 
         #region Windows Form Designer generated code

@@ -5,6 +5,9 @@ namespace ElteLix.Administrator.Controls.Diagram {
         Pushed,
         Disabled,
         DragSource,
-        DragTarget
+        DragTarget,
+        Selected,
+        ActiveSelected,
+        Empty
     }
 }

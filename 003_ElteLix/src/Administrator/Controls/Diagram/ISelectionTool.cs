@@ -12,5 +12,6 @@ namespace ElteLix.Administrator.Controls.Diagram {
         void MouseMove(MouseEventArgs e, Element element);
         void MouseUp(MouseEventArgs e, Element element);
         void MouseWheel(MouseEventArgs e, Element element);
+        void Draw(System.Drawing.Graphics graphics);
     }
 }

@@ -8,6 +8,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     using ElteLix.Administrator.ConfigurationAssistant;
     using ElteLix.Administrator.Controls.Wizard;
     using ElteLix.Administrator.Contexts;
+    using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.EvritroStations;
     using System.ComponentModel;
@@ -40,9 +41,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private int printGroupOption;
 
-        private string printGroupName;
+        internal string printGroupName;
 
-        private string queueName;
+        internal string queueName;
 
         private string serverName;
 
@@ -54,7 +55,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private int stationOption;
 
-        private string releaseStationName;
+        internal string releaseStationName;
 
         private string releaseStationNameNew;
 
@@ -63,6 +64,18 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         private string printGroupNameNew;
 
         private BindingList<QueueObject> selectedQueues;
+
+        private readonly Dictionary<string, object> options = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The kind of queue the direct print page describes.
+        /// </summary>
+        internal string queueType;
+
+        /// <summary>
+        /// Whether the device is attached by USB rather than reached over the network.
+        /// </summary>
+        internal bool usbAttachedDevice;
         #endregion
 
         #region Constructors
@@ -96,6 +109,56 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         #endregion
 
         #region Public Properties
+
+        /// <summary>
+        /// Gets or sets a value kept for a new or an existing device under the given key.
+        /// </summary>
+        public object this[DataObjectOptions option, string key]
+        {
+            get
+            {
+                object value;
+                return this.options.TryGetValue(option + key, out value) ? value : null;
+            }
+
+            set { this.options[option + key] = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the queue prints directly to the device.
+        /// </summary>
+        public bool isDirectPrint
+        {
+            get { return this.printEnvironment == 1; }
+            set { this.printEnvironment = value ? 1 : 2; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether a new print group is made.
+        /// </summary>
+        public bool useNewPrintGroup
+        {
+            get { return this.printGroupOption == 1; }
+            set { this.printGroupOption = value ? 1 : 2; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether an existing print group is used.
+        /// </summary>
+        public bool useExistingPrintGroup
+        {
+            get { return this.printGroupOption == 2; }
+            set { this.printGroupOption = value ? 2 : 1; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether an existing release station is used.
+        /// </summary>
+        public bool useExistingReleaseStation
+        {
+            get { return this.stationOption == 2; }
+            set { this.stationOption = value ? 2 : 1; }
+        }
 
         /// <summary>
         /// Gets or sets the device name.
@@ -153,7 +216,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                     return null;
                 }
 
-                return ControlledEntityCollection.Current.Populate<PrintGroup>(false)
+                return BindingListCache.Cache.Populate<PrintGroup>(false)
                         .FirstOrDefault(pg => pg.Name == this.printGroupName);
             }
         }
@@ -256,7 +319,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                     return null;
                 }
 
-                return ControlledEntityCollection.Current.Populate<Server>(false)
+                return BindingListCache.Cache.Populate<Server>(false)
                         .FirstOrDefault(s => s.Name == this.stationServerName);
             }
         }
@@ -268,7 +331,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         {
             get
             {
-                return ControlledEntityCollection.Current.Populate<ReleaseStation>(false)
+                return BindingListCache.Cache.Populate<ReleaseStation>(false)
                         .FirstOrDefault(rs => rs.Name == this.releaseStationName);
             }
         }

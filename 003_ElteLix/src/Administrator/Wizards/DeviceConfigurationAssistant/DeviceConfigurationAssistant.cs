@@ -9,7 +9,6 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     using ElteLix.Administrator.Controls.Wizard;
     using ElteLix.Administrator.Contexts;
     using ElteLix.Administrator.Security;
-    using ElteLix.Administrator.Contexts.Searching;
     using System.ComponentModel;
     using ElteLix.Administrator.ContextViews.PrintGroups;
     using ElteLix.Administrator.ContextViews.Queues;
@@ -30,7 +29,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     CreateResourcePermission(SecurityAction.Demand, ReferenceType = @"Context:Queues"),
     CreateResourcePermission(SecurityAction.Demand, ReferenceType = @"Context:Devices")
     ]
-    internal class DeviceConfigurationAssistant : WizardWorkFlowForm
+    internal class DeviceConfigurationAssistant : ConfigurationAssistantWiz
     {
         /// <summary>
         /// Label describing the wizard.
@@ -49,7 +48,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.Text = StringResources.Is(@"Evritro Device Configuration Assistant");
             this.labelDescription.Text = StringResources.Is(@"Use this wizard to configure Print devices.");
 
-            var wizardController = new WizardController(new DataObjectDCA());
+            var wizardController = new WizardController(this.WizardDataObject);
 
             wizardController.AssociateWizardPageWithTerminalAction(typeof(DeviceDetails), this.DeviceDetails_WizardPage);
             wizardController.AssociateWizardPageWithTerminalAction(typeof(PrintEnvironmentTypePage), this.PrintEnvironmentType_WizardPage);
@@ -63,7 +62,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             wizardController.AssociateWizardPageWithTerminalAction(typeof(ReleaseStationOptionExisting), this.ReleaseStationOptionExisting_WizardPage);
 
             // Preload all the available print drivers to get the initial search performed once.
-            var drivers = ControlledEntityCollection.Current.Populate<PrinterDriver>(false);
+            var drivers = BindingListCache.Cache.Populate<PrinterDriver>(false);
 
             this.WizardControllerInstance = wizardController;
             this.MinimumSize = new Size(620, 560);
@@ -244,7 +243,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         private void DeviceConfigurationAssistant_Load(object sender, EventArgs e)
         {
             // Pick the first driver if there are any.
-            BindingList<PrinterDriver> drivers = ControlledEntityCollection.Current.Populate<PrinterDriver>(false);
+            BindingList<PrinterDriver> drivers = BindingListCache.Cache.Populate<PrinterDriver>(false);
             DataObjectDCA dataObject = ((WizardController)this.WizardControllerInstance).WizardDataObject as DataObjectDCA;
 
             if (dataObject != null && drivers != null && drivers.Count > 0)

@@ -8,6 +8,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
     using ElteLix.Administrator.Contexts;
     using ElteLix.Administrator.Controls.Wizard;
+    using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.JobCostMethods;
 
@@ -140,7 +141,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         /// <returns><c>true</c> if job cost methods are available for copying; otherwise <c>false</c>.</returns>
         private bool CanCreateCopier()
         {
-            BindingList<JobCostMethod> jobCostMethods = ControlledEntityCollection.Current.Populate<JobCostMethod>(false);
+            BindingList<JobCostMethod> jobCostMethods = BindingListCache.Cache.Populate<JobCostMethod>(false);
 
             return jobCostMethods != null && jobCostMethods.Count > 0;
         }
@@ -254,7 +255,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 return;
             }
 
-            ControlledDevice existingDevice = ControlledEntityCollection.Current.Populate<ControlledDevice>(false)
+            ControlledDevice existingDevice = BindingListCache.Cache.Populate<ControlledDevice>(false)
                 .FirstOrDefault(d => string.Equals(d.Name, this.textBoxDeviceName.Text.Trim(), StringComparison.OrdinalIgnoreCase));
 
             if (existingDevice != null && existingDevice.NetworkAddress != null)

@@ -60,10 +60,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // than when focus leaves. DataBinding is meant to run once per page instance, because
             // WinForms throws ArgumentException when a second binding is added to the same control
             // property.
-            this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "devicesServer"));
-            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "devicesServer", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.driver.DataBindings.Add(new Binding("Text", dataObjectDCA, "queueDriver"));
-            this.comboBoxDriver.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "queueDriver", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "ServerName"));
+            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "ServerName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.driver.DataBindings.Add(new Binding("Text", dataObjectDCA, "DriverName"));
+            this.comboBoxDriver.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "DriverName", true, DataSourceUpdateMode.OnPropertyChanged));
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
             QueueCollection queues = QueueCollection.GetAllQueues(program.Context);
 
-            return (queues.FindByServer(dataObjectDCA.devicesServer).Find(q => q.Name == textBoxQueueName.Text) == null);
+            return (queues.FindByServer(dataObjectDCA.ServerName).Find(q => q.Name == textBoxQueueName.Text) == null);
         }
 
         /// <summary>
@@ -113,13 +113,13 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
             DataObjectDCA dataObjectDCA = (DataObjectDCA)wizardDataObject;
 
-            if (string.IsNullOrEmpty(dataObjectDCA.devicesServer))
+            if (string.IsNullOrEmpty(dataObjectDCA.ServerName))
             {
                 // need to select a server
                 valid = false;
             }
 
-            if (string.IsNullOrEmpty(dataObjectDCA.queueDriver))
+            if (string.IsNullOrEmpty(dataObjectDCA.DriverName))
             {
                 // need to select a driver
                 valid = false;
@@ -195,7 +195,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
             dataObjectDCA.usbAttachedDevice = false;
             dataObjectDCA.queueName = textBoxQueueName.Text.Trim();
-            dataObjectDCA.queueType = string.Format("Direct Print to {0}", dataObjectDCA.queueDriver);
+            dataObjectDCA.queueType = string.Format("Direct Print to {0}", dataObjectDCA.DriverName);
 
             this.ValidateName();
         }

@@ -31,6 +31,11 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         private RadioButton newPrintGroup;
         private Label labelDescription;
 
+        /// <summary>
+        /// The index the page has in the wizard's page list.
+        /// </summary>
+        internal int startingActivePageIndex;
+
         public PrintGroupOption()
         {
             this.InitializeComponent();

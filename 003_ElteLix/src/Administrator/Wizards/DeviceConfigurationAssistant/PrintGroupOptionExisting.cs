@@ -25,6 +25,11 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         private Label printGroupName;
         private ComboBox comboBoxPrintGroup;
 
+        /// <summary>
+        /// The index the page has in the wizard's page list.
+        /// </summary>
+        internal int startingActivePageIndex;
+
         public PrintGroupOptionExisting()
         {
             this.InitializeComponent();

@@ -1,5 +1,5 @@
 /*
- * Edits a grid of queues to create. Each row is a QueueObject in DataObjectDCA.queueObjects
+ * Edits a grid of queues to create. Each row is a QueueObject in DataObjectDCA.SelectedQueues
  * holding server, driver, name and a verificationId that links the row to its error in
  * VerificationContext. The buttons add rows, grid events style the name column, block editing a
  * name before a server is chosen and rerun validation after every cell change. IsValid walks every
@@ -90,7 +90,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             QueueCollection queues = QueueCollection.GetAllQueues(program.Context);
 
             // validate queues and check for duplicates
-            foreach (QueueObject queueObject in ((DataObjectDCA)wizardDataObject).queueObjects)
+            foreach (QueueObject queueObject in ((DataObjectDCA)wizardDataObject).SelectedQueues)
             {
                 // Each row's error is reset before its checks, so a row fixed since the last pass
                 // loses its old message.
@@ -137,7 +137,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             queues.Dispose();
 
             // queue names cannot be duplicated and printer driver must be filled
-            if (((DataObjectDCA)wizardDataObject).queueObjects.Count == 0)
+            if (((DataObjectDCA)wizardDataObject).SelectedQueues.Count == 0)
             {
                 {
                     // need to add at least 1 queue
@@ -172,7 +172,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             get
             {
                 DataObjectDCA dataObjectDCA = (DataObjectDCA)this.WizardDataObject;
-                return dataObjectDCA.queueObjects;
+                return dataObjectDCA.SelectedQueues;
             }
         }
 
@@ -186,7 +186,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
             // we manuall add the row b/c the designer cannot figure out the generic type
             QueueObject queueObject = new QueueObject();
-            dataObjectDCA.queueObjects.Add(queueObject);
+            dataObjectDCA.SelectedQueues.Add(queueObject);
 
             return queueObject;
         }
@@ -219,7 +219,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
                 // remove rows from the underlying data
                 DataObjectDCA dataObjectDCA = (DataObjectDCA)this.WizardDataObject;
-                dataObjectDCA.queueObjects.RemoveAt(this.gridView1.GetDataSourceRowIndex(selectedRows[0]));
+                dataObjectDCA.SelectedQueues.RemoveAt(this.gridView1.GetDataSourceRowIndex(selectedRows[0]));
 
                 // remove the grid rows in reverse order b/c of deletion
                 for (int i = selectedRows.Length - 1; i >= 0; i--)
@@ -330,7 +330,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // BeginUpdate and EndUpdate wrap the data source assignment so the grid redraws once,
             // after the list is attached.
             this.gridControl1.BeginUpdate();
-            this.gridControl1.DataSource = dataObjectDCA.queueObjects;
+            this.gridControl1.DataSource = dataObjectDCA.SelectedQueues;
             this.gridControl1.EndUpdate();
         }
 

@@ -138,12 +138,12 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 this.ErrorText = Resources.ReleaseStationIdCollisionError;
                 valid = false;
             }
-            else if (string.IsNullOrEmpty(dataObjectDCA.devicesServer))
+            else if (string.IsNullOrEmpty(dataObjectDCA.StationServerName))
             {
                 // need to select a server
                 valid = false;
             }
-            else if (string.IsNullOrEmpty(dataObjectDCA.stationModelCode))
+            else if (string.IsNullOrEmpty(dataObjectDCA.StationTypeName))
             {
                 // need to select a station type
                 valid = false;
@@ -160,10 +160,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // Each label shows the raw bound value, and each editor writes back on every change.
             // DataBinding is meant to run once per page instance, because WinForms throws
             // ArgumentException when a second binding is added to the same control property.
-            this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "devicesServer"));
-            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "devicesServer", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.stationType.DataBindings.Add(new Binding("Text", dataObjectDCA, "stationModelCode"));
-            this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "stationModelCode", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "StationServerName"));
+            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationServerName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.stationType.DataBindings.Add(new Binding("Text", dataObjectDCA, "StationTypeName"));
+            this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationTypeName", true, DataSourceUpdateMode.OnPropertyChanged));
             this.name.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName"));
             this.textBoxName.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName", true, DataSourceUpdateMode.OnPropertyChanged));
         }

@@ -1,6 +1,6 @@
 /*
  * Lets the user choose how aliases are made for a batch user import and turns that choice into a
- * command-line switch. Both radio buttons are bound two-way to separate flags on DataObjectUBL,
+ * command-line switch. Both radio buttons are bound two-way to separate flags on UserBatchLoadDataObject,
  * while CommandLineOption reads the buttons themselves.
  */
 namespace ElteLix.Administrator.Wizards.UserBatchLoad
@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         public override void DataBinding(WizardDataObject wizardDataObject)
         {
             // data binding support
-            DataObjectUBL dataObjectUBL = (DataObjectUBL)wizardDataObject;
+            UserBatchLoadDataObject dataObjectUBL = (UserBatchLoadDataObject)wizardDataObject;
             // With OnPropertyChanged each button writes its Checked state to its own flag on every
             // change.
             this.sameAsLogonId.DataBindings.Add(new Binding("Checked", dataObjectUBL, "aliasGenerationSameAsLogonId", true, DataSourceUpdateMode.OnPropertyChanged));

@@ -43,7 +43,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         public override void DataBinding(WizardDataObject wizardDataObject)
         {
             // data binding support
-            DataObjectUBL dataObjectUBL = (DataObjectUBL)wizardDataObject;
+            UserBatchLoadDataObject dataObjectUBL = (UserBatchLoadDataObject)wizardDataObject;
             this.fileName.DataBindings.Add(new Binding("Text", dataObjectUBL, "archiveFilename", true, DataSourceUpdateMode.OnPropertyChanged));
         }
 
@@ -78,10 +78,10 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 
         private void fileName_TextChanged(object sender, EventArgs e)
         {
-            ConfigurationAssistantWiz wizard = this.ParentWizard as ConfigurationAssistantWiz;
+            WizardWorkFlowForm wizard = this.ParentWizard;
             // Every edit of the path, typed or chosen through the dialog, makes the wizard refresh
             // its buttons.
-            wizard.RefreshWizardPageButtons();
+            wizard.UpdateFinishButtonVisibility();
         }
 
         protected override void Dispose(bool disposing)

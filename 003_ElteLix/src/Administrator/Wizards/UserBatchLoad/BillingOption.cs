@@ -1,6 +1,6 @@
 /*
  * Lets the user choose arrears or advance billing for a batch user import and turns it into a
- * command-line switch. Each radio button is bound two-way to its own flag on DataObjectUBL, while
+ * command-line switch. Each radio button is bound two-way to its own flag on UserBatchLoadDataObject, while
  * CommandLineOption reads the buttons themselves.
  */
 namespace ElteLix.Administrator.Wizards.UserBatchLoad
@@ -34,7 +34,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         public override void DataBinding(WizardDataObject wizardDataObject)
         {
             // data binding support
-            DataObjectUBL dataObjectUBL = (DataObjectUBL)wizardDataObject;
+            UserBatchLoadDataObject dataObjectUBL = (UserBatchLoadDataObject)wizardDataObject;
             // With OnPropertyChanged each button writes its Checked state to its flag on every
             // change.
             this.arrears.DataBindings.Add(new Binding("Checked", dataObjectUBL, "billingIsArrears", true, DataSourceUpdateMode.OnPropertyChanged));

@@ -3,6 +3,7 @@ using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Wizard;
 using System;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 #endregion
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad

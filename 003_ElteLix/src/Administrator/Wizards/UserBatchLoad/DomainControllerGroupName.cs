@@ -8,6 +8,7 @@ using ElteLix.Communications.Contracts;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 using ElteLix.AssetManagement.ClientProxies;
 
 #endregion
@@ -57,8 +58,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		private void processAllGroupsButton_CheckedChanged(object sender, EventArgs e)
 		{
 			// Set the dataobject.
-			WizardDataObject.DomainControllerGroup = -1;
-			WizardDataObject.DomainControllerGroupName = string.Empty;
+			((UserBatchLoadDataObject)WizardDataObject).DomainControllerGroup = -1;
+			((UserBatchLoadDataObject)WizardDataObject).DomainControllerGroupName = string.Empty;
 		}
 
 		private void processGroupButton_CheckedChanged(object sender, EventArgs e)
@@ -68,8 +69,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			// Set the dataobject.
 			if (processGroupButton.Checked)
 			{
-				WizardDataObject.DomainControllerGroup = -1;
-				WizardDataObject.DomainControllerGroupName = domainControllerGroupSelection.Text;
+				((UserBatchLoadDataObject)WizardDataObject).DomainControllerGroup = -1;
+				((UserBatchLoadDataObject)WizardDataObject).DomainControllerGroupName = domainControllerGroupSelection.Text;
 			}
 
 		}
@@ -90,7 +91,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		{
 			if (e.PropertyName == "DomainControllerGroup")
 			{
-				if (WizardDataObject.DomainControllerGroup == 1)
+				if (((UserBatchLoadDataObject)WizardDataObject).DomainControllerGroup == 1)
 				{
 					domainControllerGroupSelection.Enabled = false;
 				}

@@ -1,7 +1,6 @@
 #region Using directives
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Wizard;
-using ElteLix.Administrator.Security.Domain;
 #endregion
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad

@@ -3,6 +3,7 @@ using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Wizard;
 using System;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 #endregion
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad
@@ -43,8 +44,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		private void evritroUserGroup_CheckedChanged(object sender, EventArgs e)
 		{
 			// Set the dataobject.
-			WizardDataObject.EvritroUserGroup = -1;
-			WizardDataObject.EvritroUserGroupName = evritroUserGroupSelection.Text;
+			((UserBatchLoadDataObject)WizardDataObject).EvritroUserGroup = -1;
+			((UserBatchLoadDataObject)WizardDataObject).EvritroUserGroupName = evritroUserGroupSelection.Text;
 		}
 
 		#region Command Line options

@@ -3,6 +3,7 @@ using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Wizard;
 using System;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 #endregion
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad
@@ -47,8 +48,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		private void useEvritroGroup_CheckedChanged(object sender, EventArgs e)
 		{
 			//  Set the dataobject.
-			WizardDataObject.ExtractionGroup = 1;
-			WizardDataObject.ExtractionGroupName = extractionGroupSelection.Text;
+			((UserBatchLoadDataObject)WizardDataObject).ExtractionGroup = 1;
+			((UserBatchLoadDataObject)WizardDataObject).ExtractionGroupName = extractionGroupSelection.Text;
 		}
 
 		#region Command Line options

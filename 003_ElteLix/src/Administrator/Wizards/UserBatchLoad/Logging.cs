@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			//
 			// panelLabel
 			//
-			this.panelLabel.TabStop = true;
+			this.panelLabel1.TabStop = true;
 			//
 			// panelLabel1
 			//

@@ -2,8 +2,10 @@
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Controls.Wizard;
 using ElteLix.Administrator.ContextViews.SystemSettings;
+using ElteLix.Administrator.DataProcessingUtilities;
 using System;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 #endregion
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad

@@ -7,7 +7,7 @@ using ElteLix.Administrator.DataProcessingUtilities;
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad
 {
-    public class UserBatchLoadDataObject : WizardDataObject
+    public partial class UserBatchLoadDataObject : WizardDataObject
     {
         #region Member Variables
 

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Wizard;
 using ElteLix.Library.Utility;
+using ElteLix.Administrator.DataProcessingUtilities;
 using ElteLix.Updater.Logging;
 
 namespace ElteLix.Administrator.Wizards.UserBatchLoad {
@@ -222,7 +223,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
         }
 
         private bool AskForArchiveLogFile(UserBatchLoadDataObject userDataObject) {
-            if ((userDataObject.ArchiveLogFile) ||
+            if ((!string.IsNullOrEmpty(userDataObject.ArchiveLogFile)) ||
                 (userDataObject.ArchiveLogOld) ||
                 (userDataObject.ArchiveLogRename)) {
                 return true;
@@ -248,6 +249,11 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
             return null;
         }
         #endregion
+
+        /// <summary>The page type of the page.</summary>
+        private static Type GetType(WizardPage page) {
+            return page.GetType();
+        }
 
         #region // Command Line Interface
         public string CommandLine() {

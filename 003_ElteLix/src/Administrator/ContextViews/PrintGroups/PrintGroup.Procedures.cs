@@ -1,0 +1,14 @@
+namespace ElteLix.Administrator.ContextViews.PrintGroups
+{
+    public partial class PrintGroup
+    {
+        /// <summary>The stored procedures of the print groups; the database client reads, creates, updates and deletes through them.</summary>
+        public enum ProcedureEnum
+        {
+            proc_PrintGroup,
+            proc_PrintGroupGetQueues,
+            proc_PrintGroupGetPrinterByPrintGroup,
+            proc_PrintGroupUpdatePrinterInsert
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace ElteLix.Administrator.ContextViews.Queues
+{
+    public partial class Queue
+    {
+        /// <summary>A stored or assigned value as the property's type; null and DBNull read as the default.</summary>
+        private static T ConvertPropertyValue<T>(object value)
+        {
+            if (value is T)
+            {
+                return (T)value;
+            }
+            if (value == null || value is DBNull)
+            {
+                return default(T);
+            }
+            return (T)Convert.ChangeType(value, typeof(T));
+        }
+
+        /// <summary>Stores a property's new value and tells the listeners when it changed.</summary>
+        private void SetPropertyValue<T>(T value, ref T field, [CallerMemberName] string propertyName = null)
+        {
+            if (Equals(field, value))
+            {
+                return;
+            }
+            T oldValue = field;
+            field = value;
+            OnPropertyChanged(propertyName, oldValue, value);
+        }
+    }
+}

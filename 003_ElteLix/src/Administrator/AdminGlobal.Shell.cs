@@ -75,6 +75,26 @@ namespace ElteLix.Administrator
             }
         }
 
+        private static readonly HashSet<System.Threading.Timer> singleTimers = new HashSet<System.Threading.Timer>();
+
+        /// <summary>Calls the callback once, after the time span (at once when it has passed).</summary>
+        public static void SingleTimeSpan(TimerCallback callback, TimeSpan dueTime)
+        {
+            System.Threading.Timer timer = null;
+            lock (singleTimers)
+            {
+                timer = new System.Threading.Timer(state =>
+                {
+                    lock (singleTimers)
+                        singleTimers.Remove(timer);
+                    timer.Dispose();
+                    callback(state);
+                }, null, Timeout.Infinite, Timeout.Infinite);
+                singleTimers.Add(timer);
+                timer.Change(dueTime < TimeSpan.Zero ? TimeSpan.Zero : dueTime, Timeout.InfiniteTimeSpan);
+            }
+        }
+
         /// <summary>Keeps the build part of the product description.</summary>
         public static void Build(string description)
         {

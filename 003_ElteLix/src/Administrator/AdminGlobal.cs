@@ -161,7 +161,7 @@ namespace ElteLix.Administrator
 
                 AdminGlobal.serviceChecks.Remove(Service);
                 TimeSpan interval = NextStatusCheck.Subtract(DateTime.Now);
-                ElteLix.Timer.SingleTimeSpan(ServiceCheckOnTimer, interval);
+                AdminGlobal.SingleTimeSpan(ServiceCheckOnTimer, interval);
                 AdminGlobal.serviceChecks.Add(Service, this);
             } catch(Exception) {
             }
@@ -1232,7 +1232,7 @@ namespace ElteLix.Administrator
         public static void OnChangeControl(object item, ActionEventArgs args)
         {
             ActionsPaneItem newItem = ((ActionsPaneItem)Array.Find(((Form)args.TargetControl).Tag
-                as ActionsPaneItem[], (IdFound => IdFound.Identifier.CompareTo(args.Action) == 0)));
+                as ActionsPaneItem[], (IdFound => IdFound.Identifier.CompareTo(args.Action.Identifier) == 0)));
             BaseUserControl targetControl = (BaseUserControl)newItem.Tag;
             SearchCriteriaCollection criteria = null;
             DataView dataView;
@@ -1240,7 +1240,7 @@ namespace ElteLix.Administrator
             ElteLix.Administrator.Controls.ComboBox description;
             ElteLix.Administrator.Controls.ComboBox descriptionColumn;
             Boolean result;
-            int itemId = args.Action.LastIndexOf("_");
+            int itemId = args.Action.Identifier.LastIndexOf("_");
             int increment = ((int)item + itemId - 99);
 
 

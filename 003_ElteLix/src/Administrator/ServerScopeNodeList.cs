@@ -163,7 +163,7 @@ namespace ElteLix.Administrator
             this.ActionsPaneDescriptionText = ElteLix.Administrator.Resources.StartStopServices;
 
             // tag
-            this.Tag = ContextTagPrefix.CONTEXT_TAG + ContextTagPrefix.GETOBJECTBYTYPEREQUEST_TAG + typeof(ElteLix.Datalogic.AccessTimes.DataAccessTime).FullName;
+            this.Tag = ContextTagPrefix.CONTEXT_TAG + ContextTagPrefix.GETOBJECTBYTYPEREQUEST_TAG + typeof(ElteLix.Administrator.ContextViews.DataObjects.DataAccessTimesObject).FullName;
 
             AddFormViewDescription(
                 this,
@@ -191,7 +191,7 @@ namespace ElteLix.Administrator
             this.ActionsPaneDescriptionText = ElteLix.Administrator.Resources.GlobalSettingsDefinition;
 
             // tag
-            this.Tag = ContextTagPrefix.CONTEXT_TAG + ElteLix.Datalogic.DataObjects.DataUniprintGlobalSettings.CONTEXT_NAME;
+            this.Tag = ContextTagPrefix.CONTEXT_TAG + ElteLix.Administrator.ContextViews.DataObjects.DataUniprintGlobalSettings.CONTEXT_NAME;
 
             FormViewDescription fv = AddFormViewDescription(
                 this,

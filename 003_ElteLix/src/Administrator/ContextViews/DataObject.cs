@@ -1023,10 +1023,13 @@ namespace ElteLix.Administrator.ContextViews
                 #endregion
 
                 // Iterate over the property grid's data objects to do inter-property and cross-object validation
-                obj.ApplyBulkChanges(this2 =>
+                foreach (DataObject child in obj.GetProperties().Cast<PropertyDescriptor>().Select(pd => pd.GetValue(obj)).OfType<DataObject>().Where(child => !ReferenceEquals(child, obj)))
                 {
-                    this2.ValidatePropertyValues(checkForMessageType);
-                });
+                    child.ApplyBulkChanges(this2 =>
+                    {
+                        this2.ValidatePropertyValues(checkForMessageType);
+                    });
+                }
             });
         }
 

@@ -34,7 +34,7 @@ namespace ElteLix.Administrator.ContextViews
     /// <summary>
     /// A base control for a data object grid control.
     /// </summary>
-    public class DataObjectGrid : UserControl
+    public class DataObjectGrid : UserControl, ISupportInitialize
     {
         private MemoryStream layoutBackup = new MemoryStream();
         private IContainer components;
@@ -184,6 +184,19 @@ namespace ElteLix.Administrator.ContextViews
             {
                 RefreshRecords(null);
             }
+        }
+
+        /// <summary>
+        /// The designer of a view initializes the grid control as a whole.
+        /// </summary>
+        public void BeginInit()
+        {
+            ((ISupportInitialize)gridControl1).BeginInit();
+        }
+
+        public void EndInit()
+        {
+            ((ISupportInitialize)gridControl1).EndInit();
         }
 
         private void gridView1_LayoutUpgrade(object sender, DevExpress.Utils.LayoutUpgadeEventArgs e)

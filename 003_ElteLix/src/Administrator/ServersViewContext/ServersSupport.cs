@@ -287,4 +287,13 @@ namespace ElteLix.Administrator
         Queue,
         IDLE
     }
+
+    /// <summary>The servers context as a securable resource; also the refresh callback of one server's panel.</summary>
+    public class ServerResourceObject : ResourceObject
+    {
+        public ServerResourceObject()
+            : base("Context:Servers", string.Empty)
+        {
+        }
+    }
 }

@@ -30,7 +30,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
     [ResourceDefinition(ReferenceType = "Context:Print Groups")]
     [RefreshDataObjectPolicy(typeof(JobCostMethod), DisableCascadeRefresh=true)]
     [DebuggerDisplay("PrintGroup={Name}, Id={Id}")]
-    public class PrintGroup : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject,
+    public partial class PrintGroup : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject,
         IListBoxItemIcon, IListBoxItem, IFindObjectWithDataRow, IListBoxItemPredication, IDiagramObjectInterface, IDiagramObjectInterfaceToolTip,
         IRefreshRelated
     {

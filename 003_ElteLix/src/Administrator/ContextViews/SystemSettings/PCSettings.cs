@@ -18,6 +18,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         GuestAccounts = 13,
         URI = 14,
         ClientLinks = 15,
-        GuestAccountDurationDays = 16
+        GuestAccountDurationDays = 16,
+        PrintCenterHost = 17
     }
 }

@@ -17,6 +17,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         DaysToKeepTransactionId = 12,
         FieldToStoreTrackId = 13,
         PollingSecondsForIPNWithResponse = 14,
-        PollingSecondsForIPNWithoutResponse = 15
+        PollingSecondsForIPNWithoutResponse = 15,
+        EvritroApiHost = 16
     }
 }

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             settingNames.Add(PCSettings.ChargingModel, PropertyName.PRINTCENTER_CHARGINGMODEL);
             settingNames.Add(PCSettings.FinishingOptionsDefaultPageSize, PropertyName.PRINTCENTER_FINISHINGOPTIONS_DEFAULTPAGESIZE);
             settingNames.Add(PCSettings.PromptConfirmationDialog, PropertyName.PRINTCENTER_PROMPTCONFIRMATIONDIALOG);
-            settingNames.Add(PCSettings.AddFunds, PropertyName.PRINTCENTER_ADDFUNDS);
+            settingNames.Add(PCSettings.AllowAddFunds, PropertyName.PRINTCENTER_ADDFUNDS);
             settingNames.Add(PCSettings.DisplayPrintButton, PropertyName.PRINTCENTER_DISPLAYPRINTBUTTON);
             settingNames.Add(PCSettings.FinishingOptionsDuplex, PropertyName.PRINTCENTER_FINISHINGOPTIONS_DUPLEX);
             settingNames.Add(PCSettings.FinishingOptionsMono, PropertyName.PRINTCENTER_FINISHINGOPTIONS_MONO);
@@ -59,8 +59,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
         public bool AllowAddFunds
         {
-            get { return PrintCenterProperties.YesNoBool(this[PCSettings.AddFunds]); }
-            set { this[PCSettings.AddFunds] = PrintCenterProperties.YesNoString(value); }
+            get { return PrintCenterProperties.YesNoBool(this[PCSettings.AllowAddFunds]); }
+            set { this[PCSettings.AllowAddFunds] = PrintCenterProperties.YesNoString(value); }
         }
 
         public bool DisplayPrintButton

@@ -2,6 +2,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;
+    using ElteLix.Administrator.Controls.BasicControls;
 
     using ElteLix.Administrator.ContextViews.TypeConverters;
 

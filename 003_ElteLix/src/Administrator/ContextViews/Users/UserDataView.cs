@@ -164,7 +164,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 {
                     using (PSComDBClient dbClient = this.CreateNewDbConnection())
                     {
-                        string filter = string.Format("PRI_ID={0}", ((User)selectedObjects[0]).ID);
+                        string filter = string.Format("PRI_ID={0}", ((User)selectedObjects[0]).Id);
                         User user = (User)dbClient.User_Fetch(filter)[0];
                         Purse purse = (Purse)dbClient.Purse_Fetch(user.PRI_PurID);
 
@@ -224,7 +224,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
                 IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
 
-                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.ID).Distinct());
+                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
             }
 
             return base.TotalRecordCount(roleIDFilter);
@@ -241,7 +241,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
                 IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
 
-                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.ID).Distinct());
+                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
             }
 
             return this.FilterItems(column, limit, roleIDFilter);
@@ -265,7 +265,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
                 IList<Role> allowedRoles = dbClient.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
 
-                return allowedRoles.Where(r => r.ID != RoleLibrary.AdministratorRole.ID).Select(r => new ResourceObject(Roles.RolesLibrary.GetRoleResourceID(r.ID), Action.Delete, r)).ToList();
+                return allowedRoles.Where(r => r.Id != RoleLibrary.AdministratorRole.ID).Select(r => new ResourceObject(Roles.RolesLibrary.GetRoleResourceID(r.ID), Action.Delete, r)).ToList();
             }
         }
 
@@ -420,12 +420,12 @@ namespace ElteLix.Administrator.ContextViews.Users
                 {
                     if (creditValue != null)
                     {
-                        dbClient.User_CreditBalance(user.ID, (int)Math.Round(creditValue.Value * 100.0), (int)Math.Round((creditTo != null ? creditTo.Value : 0.0) * 100.0), purseId);
+                        dbClient.User_CreditBalance(user.Id, (int)Math.Round(creditValue.Value * 100.0), (int)Math.Round((creditTo != null ? creditTo.Value : 0.0) * 100.0), purseId);
                         break;
                     }
                     else
                     {
-                        dbClient.User_SetBalance(user.ID, (int)Math.Round(creditTo.Value * 100.0), purseId);
+                        dbClient.User_SetBalance(user.Id, (int)Math.Round(creditTo.Value * 100.0), purseId);
                         break;
                     }
                 }
@@ -641,7 +641,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<int> userIDs = new List<int>();
                 foreach (DataObject user in users.Values)
                 {
-                    userIDs.Add(((User)user).ID);
+                    userIDs.Add(((User)user).Id);
                 }
 
                 waitDialog.SetStatusAndProgress(Resources.BatchCreditDebitSetBalanceUpdating, 0, false);
@@ -669,7 +669,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<int> userIDs = new List<int>();
                 foreach (DataObject user in users.Values)
                 {
-                    userIDs.Add(((User)user).ID);
+                    userIDs.Add(((User)user).Id);
                 }
 
                 if (waitDialog != null)
@@ -698,7 +698,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 List<int> userIDs = new List<int>();
                 foreach (DataObject user in users.Values)
                 {
-                    userIDs.Add(((User)user).ID);
+                    userIDs.Add(((User)user).Id);
                 }
 
                 waitDialog.SetStatusAndProgress(Resources.BatchCreditDebitSetBalanceUpdating, 0, false);
@@ -1092,7 +1092,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                                 try
                                 {
                                     job.UpdateStatus(String.Format(Resources.ArchivingUserDialog_ArchivingUser, u.CommonName, u.Username));
-                                    string filter = string.Format("TRN_USRID={0}", u.ID);
+                                    string filter = string.Format("TRN_USRID={0}", u.Id);
 
                                     // Now use the condition to get the transactions archive date range for this user
                                     dbClient.TransactionArchive_DateRange_Fetch(filter, job.DatabaseOptions.PurgeDatabase, out minDate, out maxDate);
@@ -1105,7 +1105,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                                         maxDate = job.DateRange.MaximumRange;
                                     }
                                     job.DateRange.SetDateRange(minDate, maxDate);
-                                    DumpUserTransactions(dbClient, u.ID, job);
+                                    DumpUserTransactions(dbClient, u.Id, job);
 
                                     if (purge)
                                     {

@@ -82,6 +82,14 @@ namespace ElteLix.Administrator.Security.UI
         public object Parent { get; private set; }
     }
 
+    /// <summary>Cancels a change in a view after the user has been warned.</summary>
+    public class ContextViewWarningException : System.Exception
+    {
+        public ContextViewWarningException(string message, System.Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+
     /// <summary>A role must be chosen for a privilege.</summary>
     public class MustSelectRolePropertyChangedEventArgs : PropertyChangedEventArgs
     {

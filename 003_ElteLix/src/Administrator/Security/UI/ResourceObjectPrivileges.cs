@@ -48,35 +48,35 @@ namespace ElteLix.Administrator.Security.UI
 
             string[] globalPrivilegeSet = selectedResourcePrivileges
                     .Where(srp => srp.Role == null)
-                    .Select(rp => rp.Privilege)
+                    .Select(rp => rp.PrivilegeName)
                     .ToArray();
             var allPrivileges = selectedResourcePrivileges
-                    .Select(rp => rp.Privilege)
+                    .Select(rp => rp.PrivilegeName)
                     .ToArray();
             var inheritedPrivileges = selectedResourcePrivileges
-                    .Where(rp => rp.Role != null && !globalPrivilegeSet.Contains(rp.Privilege))
-                    .Select(rp => rp.Privilege)
+                    .Where(rp => rp.Role != null && !globalPrivilegeSet.Contains(rp.PrivilegeName))
+                    .Select(rp => rp.PrivilegeName)
                     .ToArray();
             var commonPrivileges = selectedResourcePrivileges
-                    .GroupBy(rp => rp.Privilege)
+                    .GroupBy(rp => rp.PrivilegeName)
                     .Where(rp => rp.Count() > 1) // All roles wtih the same privilege
                     .Select(rp => rp.Key)
                     .Distinct()
                     .ToArray();
-            var grantPrivileges = selectedResourcePrivileges.Select(rp => rp.Privilege)
+            var grantPrivileges = selectedResourcePrivileges.Select(rp => rp.PrivilegeName)
                     .Distinct()
                     .ToArray();
             var indeterminatePrivileges = selectedResourcePrivileges
-                    .Where(srp => inheritedPrivileges.Contains(srp.Privilege))
-                    .GroupBy(rp => rp.Privilege)
+                    .Where(srp => inheritedPrivileges.Contains(srp.PrivilegeName))
+                    .GroupBy(rp => rp.PrivilegeName)
                     .Where(rp => rp.Select(iv => iv.Role.Id).Distinct().Count() > 1)
                     .Select(rp => rp.First())
-                    .Select(rp => rp.Privilege)
+                    .Select(rp => rp.PrivilegeName)
                     .Where(rp => !globalPrivilegeSet.Contains(rp))
                     .Where(p => inheritedPrivileges.Contains(p))
                     .ToArray();
             var checkedPrivileges = selectedResourcePrivileges
-                    .Select(rp => rp.Privilege)
+                    .Select(rp => rp.PrivilegeName)
                     .Distinct()
                     .ToArray();
 
@@ -163,9 +163,9 @@ namespace ElteLix.Administrator.Security.UI
                 }
             }
 
-            foreach (var globalPrivilege in selectedResourcePrivileges.Where(rp => globalPrivilegeSet.Contains(rp.Privilege)))
+            foreach (var globalPrivilege in selectedResourcePrivileges.Where(rp => globalPrivilegeSet.Contains(rp.PrivilegeName)))
             {
-                var control = objectPrivilegesPanel.Controls.OfType<Control>().Where(c => c.Text == globalPrivilege.Privilege).FirstOrDefault();
+                var control = objectPrivilegesPanel.Controls.OfType<Control>().Where(c => c.Text == globalPrivilege.PrivilegeName).FirstOrDefault();
                 if (control != null) control.ForeColor = SystemColors.WindowText;
             }
         }
@@ -180,7 +180,7 @@ namespace ElteLix.Administrator.Security.UI
             if ((sender as CheckBox) != null)
             {
                 var checkBox = sender as CheckBox;
-                var resourcePrivilege = selectedResourcePrivileges.First(rp => rp.Privilege.Equals(checkBox.Text, StringComparison.CurrentCultureIgnoreCase));
+                var resourcePrivilege = selectedResourcePrivileges.First(rp => rp.PrivilegeName.Equals(checkBox.Text, StringComparison.CurrentCultureIgnoreCase));
                 //[privilege, role of checkbox in context of privilege]
                 string[] info = (string[])checkBox.Tag; 
 
@@ -209,7 +209,7 @@ namespace ElteLix.Administrator.Security.UI
             else
             {
                 var control = sender as Control;
-                ResourcePrivilege resourcePrivilege = selectedResourcePrivileges.First(rp => rp.Privilege.Equals(control.Text, StringComparison.CurrentCultureIgnoreCase));
+                ResourcePrivilege resourcePrivilege = selectedResourcePrivileges.First(rp => rp.PrivilegeName.Equals(control.Text, StringComparison.CurrentCultureIgnoreCase));
 
                 var forcedInheritedPrivilege = OnPropertyChanged_MustOverrideInherited(control);
                 if (null != forcedInheritedPrivilege)
@@ -258,7 +258,7 @@ namespace ElteLix.Administrator.Security.UI
             get
             {
                 var list = objectPrivilegesPanel.Controls.OfType<CheckBox>().Select(cb=>cb.Text).ToArray();
-                return (selectedResourcePrivileges.Any(srp => list.Contains(srp.Privilege)));
+                return (selectedResourcePrivileges.Any(srp => list.Contains(srp.PrivilegeName)));
             }
         }
 
@@ -268,7 +268,7 @@ namespace ElteLix.Administrator.Security.UI
             {
                 var controls = objectPrivilegesPanel.Controls.OfType<Control>().Select(c => c.Text).ToArray();
                 return selectedResourcePrivileges != null
-                        ? selectedResourcePrivileges.Any(rp => controls.Any(c => c == rp.Privilege))
+                        ? selectedResourcePrivileges.Any(rp => controls.Any(c => c == rp.PrivilegeName))
                         : false;
             }
         }

@@ -193,7 +193,7 @@ namespace ElteLix.Administrator.Security.UI
                 PropertyChanged(this, e);
 
             // acceptchanges on table so we know all changes are actually changed ones.
-            rolePrivileges.AcceptChanges();
+            if (rolePrivileges != null) rolePrivileges.AcceptChanges();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -219,7 +219,7 @@ namespace ElteLix.Administrator.Security.UI
                             "WHERE OBJECT_NAME(major_id) = '{0}'",
                             EscapeSqlLiteral(resourceObject.Name));
 
-            using (PSComDBClient client = new PSComDBClient(Program.mgmtConsole.ComputerName))
+            using (PSComDBClient client = new PSComDBClient())
             {
                 var settings = (from row in client.GetSecurityResourceDataTable(query).Rows.Cast<DataRow>()
                                 where row.ItemArray.Contains("ALTER") == false 
@@ -248,7 +248,7 @@ namespace ElteLix.Administrator.Security.UI
                                         columns, 
                                         EscapeSqlLiteral(role), 
                                         EscapeSqlLiteral(resourceObject.Name));
-            using (PSComDBClient client = new PSComDBClient(Program.mgmtConsole.ComputerName))
+            using (PSComDBClient client = new PSComDBClient())
             {
                 client.SQLNonQuery(query);
             }
@@ -268,7 +268,7 @@ namespace ElteLix.Administrator.Security.UI
             values += ")";
 
             string query = string.Format("INSERT INTO [Security].[ResourceGrantedPrivilege]([Role],[ObjectName],{0}) VALUES {1}", columns, values);
-            using (PSComDBClient client = new PSComDBClient(Program.mgmtConsole.ComputerName))
+            using (PSComDBClient client = new PSComDBClient())
             {
                 client.SQLNonQuery(query);
             }

@@ -201,7 +201,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         /// </summary>
         public PrintingEnvironment PrintingEnvironmentType
         {
-            get { return this.printEnvironment == 1 ? PrintingEnvironment.SelectedDevice : PrintingEnvironment.DeviceIntraNetwork; }
+            get { return this.printEnvironment == 1 ? PrintingEnvironment.DirectPrinting : PrintingEnvironment.SecureReleaseHere; }
         }
 
         /// <summary>
@@ -238,10 +238,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                     {
                         var device = o as ControlledDevice;
                         data.DeviceId = device.Id;
-                        data.DeviceName = device.Name;
+                        data.Name = device.Name;
                         data.DeviceType= device.DeviceType.ToString();
                         data.DeviceFunctionType = (ManagedDeviceFunctionType)device.FunctionType.Value;
-                        data.DeviceNetworkAddress = device.NetworkAddress.ToString();
+                        data.NetworkAddress = device.NetworkAddress.ToString();
                         data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
 
                         devices.Add(data);
@@ -250,10 +250,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                     {
                         var device = o as ControlledExternalDevice;
                         data.DeviceId = device.Id;
-                        data.DeviceName = device.Name;
+                        data.Name = device.Name;
                         data.DeviceType = DeviceType.StandardUSB.ToString();
                         data.DeviceFunctionType = ManagedDeviceFunctionType.PrintCopyScan;
-                        data.DeviceNetworkAddress = device.NetworkAddress.ToString();
+                        data.NetworkAddress = device.NetworkAddress.ToString();
                         data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
 
                         devices.Add(data);
@@ -297,7 +297,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 foreach (ControlledDevice device in this[DataObjectDCA.DataObjectOptions.Existing, "_devices"] as List<object>)
                 {
                     var data = new DeviceObject();
-                    data.DeviceName = device.Name;
+                    data.Name = device.Name;
                     data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
 
                     releaseStations.Add(data, (XmlTerminalType)this[DataObjectDCA.DataObjectOptions.Existing, "stationTypeName" + device.Name]);

@@ -91,7 +91,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         {
             DataObjectDCA dataObject = wizardDataObject as DataObjectDCA;
 
-            return dataObject.PrintingEnvironmentType == PrintingEnvironment.SelectedDevice ? typeof(DirectPrint) : typeof(PrintGroupOption);
+            return dataObject.PrintingEnvironmentType == PrintingEnvironment.DirectPrinting ? typeof(DirectPrint) : typeof(PrintGroupOption);
         }
 
         /// <summary>

@@ -9,11 +9,15 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         private void InitializeComponent()
         {
             this.gridControl1 = new ElteLix.Administrator.ContextViews.GridControl();
-            this.gridView1 = new ElteLix.Administrator.ContextViews.NotCustomizableGridView();
+            this.gridView1 = new CustomizedGridView();
             this.serverRepositoryItemComboBox = new DevExpress.XtraEditors.Repository.RepositoryItemComboBox();
             this.driverRepositoryItemComboBox = new DevExpress.XtraEditors.Repository.RepositoryItemComboBox();
             this.addQueueButton = new System.Windows.Forms.Button();
             this.removeQueueButton = new System.Windows.Forms.Button();
+            DevExpress.XtraGrid.Columns.GridColumn columnName = new DevExpress.XtraGrid.Columns.GridColumn();
+            DevExpress.XtraGrid.Columns.GridColumn columnServer = new DevExpress.XtraGrid.Columns.GridColumn();
+            DevExpress.XtraGrid.Columns.GridColumn columnDriver = new DevExpress.XtraGrid.Columns.GridColumn();
+            DevExpress.XtraGrid.Columns.GridColumn columnVerificationId = new DevExpress.XtraGrid.Columns.GridColumn();
             this.SuspendLayout();
             // 
             // gridControl1
@@ -30,6 +34,28 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
+            columnName.Caption = "Name";
+            columnName.FieldName = "Queue.name";
+            columnName.Name = "Queue.name";
+            columnName.Visible = true;
+            columnName.VisibleIndex = 0;
+            columnServer.Caption = "Server";
+            columnServer.FieldName = "Queue.server";
+            columnServer.Name = "Queue.server";
+            columnServer.ColumnEdit = this.serverRepositoryItemComboBox;
+            columnServer.Visible = true;
+            columnServer.VisibleIndex = 1;
+            columnDriver.Caption = "Driver";
+            columnDriver.FieldName = "Queue.driver";
+            columnDriver.Name = "Queue.driver";
+            columnDriver.ColumnEdit = this.driverRepositoryItemComboBox;
+            columnDriver.Visible = true;
+            columnDriver.VisibleIndex = 2;
+            columnVerificationId.Caption = "Id";
+            columnVerificationId.FieldName = "Queue.verificationId";
+            columnVerificationId.Name = "Queue.verificationId";
+            columnVerificationId.Visible = false;
+            this.gridView1.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] { columnName, columnServer, columnDriver, columnVerificationId });
             this.gridView1.ShowGridMenu += new DevExpress.XtraGrid.Views.Grid.GridMenuEventHandler(this.gridView1_ShowGridMenu);
             // 
             // serverRepositoryItemComboBox

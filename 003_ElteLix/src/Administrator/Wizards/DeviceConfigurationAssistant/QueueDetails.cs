@@ -199,7 +199,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             int rowHandle = this.gridView1.LocateByDisplayText(0, this.gridView1.Columns["Queue.verificationId"], queueObject.verificationId.ToString());
 
             // brings main form to display
-            ConfigurationAssistantForm assistantForm = this.ParentWizard.ParentForm as ConfigurationAssistantForm;
+            ConfigurationAssistantWiz assistantForm = this.ParentWizard as ConfigurationAssistantWiz;
             // The window is restored and brought to the front so the grid row opened for editing
             // below can be seen.
             assistantForm.WindowState = FormWindowState.Normal;

@@ -889,7 +889,7 @@ namespace ElteLix.Administrator
     private static IEnumerable<ElteLix.Administrator.ContextViews.Servers.Service> GetAllServices(
         ElteLix.Administrator.ContextViews.Servers.Server server) 
     {
-        foreach(BaseContext context in server.ChildNodes) {
+        foreach(object context in server.ChildNodes) {
             if(context is ElteLix.Administrator.ContextViews.Servers.Service == false) {
                 continue;
             }
@@ -1277,7 +1277,7 @@ namespace ElteLix.Administrator
                         // move scope node to updatee.
                         AdminGlobal.adminSnapIn.CurrentScopeNode =
                             AdminGlobal.adminSnapIn.ActiveContext.SelectedNodes[i];
-                        (AdminGlobal.adminSnapIn.CurrentScopeNode as BaseContext).TableData = args.Server[i].TableData;
+                        ((object)AdminGlobal.adminSnapIn.CurrentScopeNode as BaseContext).TableData = args.Server[i].TableData;
 
                         // update database and ServerList
                         AdminGlobal.adminSnapIn.OnServerPropertiesChanged(AdminSnapIn.MMCConfigChangeMasks.ChangedNodes,

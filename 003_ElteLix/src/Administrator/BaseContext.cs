@@ -17,6 +17,8 @@ namespace ElteLix.Administrator {
         protected IAdminDisplay ListItemAdminDisplay;
         public RecordActionEvent OnRecordActionEvent;
         public TreeListNodeIconState NodeState { get; set; }
+        /// <summary>The database row the context was read from.</summary>
+        public System.Data.DataRow TableData { get; set; }
         private ContextUpdatedEvent contextUpdated;
 
         public static System.Windows.Forms.ImageList Images = new System.Windows.Forms.ImageList();

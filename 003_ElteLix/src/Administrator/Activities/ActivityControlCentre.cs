@@ -113,6 +113,16 @@ namespace ElteLix.Administrator.Activities
 			return "";
 		}
 
+		private static ElteLix.Uniprint.BaseComClient.PSComService.ELogType logType;
+
+		// selects the log type the activities show -- invokes activityChanged
+		public static void SelectLogType(ElteLix.Uniprint.BaseComClient.PSComService.ELogType type)
+		{
+			logType = type;
+			if (activityChanged != null)
+				activityChanged();
+		}
+
 		// sets the whether the activities should be expanded
 		public static bool ActivityExpanded
 		{

@@ -25,6 +25,7 @@ namespace ElteLix.Administrator.Activities
         private DoubleBufferPanel ActivityActionDescription;
         private TableLayoutPanel ActivityActionTable;
         private ToolTip ToolTip;
+        internal DataGridViewButtonColumn dataGridViewButtonDeleteColumn;
 
 		public ActivityDetail()
         {
@@ -122,6 +123,7 @@ namespace ElteLix.Administrator.Activities
             this.ActivityActionDescription = new DoubleBufferPanel();
             this.ActivityActionTable = new TableLayoutPanel();
             this.ToolTip = new ToolTip(this.components);
+            this.dataGridViewButtonDeleteColumn = new DataGridViewButtonColumn();
             this.SuspendLayout();
             // 
             // ActivityDescription

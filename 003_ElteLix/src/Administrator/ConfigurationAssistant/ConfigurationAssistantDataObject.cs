@@ -150,9 +150,9 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 		public ManagedDeviceFunctionType DeviceFunctionType {
 			get {
 				if (DeviceReleaseStations != null && DeviceReleaseStations.Count > 0)
-					return DeviceReleaseStations.First().Key.FunctionType;
+					return DeviceReleaseStations.First().Key.DeviceFunctionType;
 				else
-					return SelectedDevices[0].FunctionType;
+					return SelectedDevices[0].DeviceFunctionType;
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 		private static Server GetMostCommonServer(IEnumerable<QueueObject> queues) {
 			IEnumerable<Server> servers =
 				from q in queues
-				group q by q.PrintServer into g
+				group q by q.Server into g
 				orderby g.Count()
 				descending
 				select g.Key;
@@ -189,11 +189,11 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 
 		public static Server GetReleaseStationServer(DeviceObject deviceObject, IEnumerable<QueueObject> inboundQueues) {
 			// Release station on device server that supports CORBA
-			if (deviceObject.PrintServer != null &&
-				deviceObject.PrintServer.Support64BitDrivers &&
-				deviceObject.PrintServer.SupportsCorba(Version.DynamicPromotion)) {
+			if (deviceObject.Server != null &&
+				deviceObject.Server.Support64BitDrivers &&
+				deviceObject.Server.SupportsCorba(Version.DynamicPromotion)) {
 
-				return deviceObject.PrintServer;
+				return deviceObject.Server;
 			}
 
 			// Release station on queue server that supports CORBA
@@ -206,10 +206,10 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 			} 
 			
 			// Release station on device server
-			if (deviceObject.FunctionType == ManagedDeviceFunctionType.Release &&
-				deviceObject.PrintServer != null) {
+			if (deviceObject.DeviceFunctionType == ManagedDeviceFunctionType.Release &&
+				deviceObject.Server != null) {
 
-				return deviceObject.PrintServer;
+				return deviceObject.Server;
 			} 
 			
 			// Release station on queue server

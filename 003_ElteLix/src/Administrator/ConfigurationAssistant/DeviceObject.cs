@@ -17,7 +17,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         private string networkAddress;
 
         private static ControlledDevice DeviceValidator =
-            DataObjectControl<ControlledDevice>.NewDataObject(mScopeManager); // Temporary container odject
+            (ControlledDevice)AdminGlobal.CreateDataObject(typeof(ControlledDevice)); // Temporary container odject
 
         private Device device;
 
@@ -78,6 +78,19 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         }
 
         [Browsable(false)]
+        public int DeviceId { get; set; }
+
+        [Browsable(false)]
+        public string DeviceType { get; set; }
+
+        [Browsable(false)]
+        public ManagedDeviceFunctionType DeviceFunctionType { get; set; }
+
+        /// <summary>The release station the device is released from, when it has one.</summary>
+        [Browsable(false)]
+        public ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStation ReleaseStation { get; set; }
+
+        [Browsable(false)]
         public Device Device
         {
             get { return device; }
@@ -130,14 +143,14 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         public override int GetHashCode()
         {
             // Trying to come up with a good hash for devices
-            return (name == null ? 0 : name.ToLower().GetHashCode()) + (driver == null ? 0 : driver.ToLower().GetHashCode());
+            return (name == null ? 0 : name.ToLower().GetHashCode()) + (driver == null ? 0 : driver.GetHashCode());
         }
 
         private bool IsSameDevice(DeviceObject d)
         {
             return server == d.server &&
                    Strings.EqualIgnoreCase(name, d.name) &&
-                   Strings.NullSafeEquals(driver, d.driver) &&
+                   Equals(driver, d.driver) &&
                    Strings.NullSafeEquals(NetworkAddress, d.NetworkAddress);
         }
     }

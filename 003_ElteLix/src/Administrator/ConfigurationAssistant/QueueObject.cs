@@ -18,11 +18,17 @@ namespace ElteLix.Administrator.ConfigurationAssistant
     {
         private string description;
 
+        /// <summary>Links the queue's grid row to its verification result.</summary>
+        public readonly System.Guid verificationId = System.Guid.NewGuid();
+
+        /// <summary>Whether the queue is chosen in the assistant's list.</summary>
+        public bool IsSelected { get; set; }
+
         private Queue queue;
 
         public QueueObject()
         {
-            SetBaseObject(mScopeManager.GetNewDataObject<Queue>());
+            SetBaseObject(AdminGlobal.CreateDataObject(typeof(Queue)));
 
             string[] whiteList =
             {

@@ -503,6 +503,24 @@ namespace ElteLix.Administrator.ContextViews
         [Browsable(false)]
         public bool IsReadOnly { get; set; }
 
+        /// <summary>
+        /// The record id of the object: the Id it declares as a list item or as a property of its own.
+        /// </summary>
+        [Browsable(false)]
+        public int Id
+        {
+            get
+            {
+                var listBoxItem = this as IListBoxItem;
+                if (listBoxItem != null)
+                {
+                    return listBoxItem.Id;
+                }
+                PropertyInfo idProperty = this.GetType().GetProperties().FirstOrDefault(p => p.Name == "Id" && p.DeclaringType != typeof(DataObject) && p.PropertyType == typeof(int));
+                return idProperty != null ? (int)idProperty.GetValue(this, null) : 0;
+            }
+        }
+
         private readonly Dictionary<string, IBindingList> controlDataSources = new Dictionary<string, IBindingList>();
 
         /// <summary>
@@ -611,6 +629,14 @@ namespace ElteLix.Administrator.ContextViews
         public virtual bool HasAnyPrivilege(string[] privileges, bool temporary)
         {
             return privileges.Any(privilege => this.HasPrivilege(privilege, temporary));
+        }
+
+        /// <summary>
+        /// A copy of the object with the same values.
+        /// </summary>
+        public virtual DataObject Clone()
+        {
+            return (DataObject)this.MemberwiseClone();
         }
 
         public T GetPropertyValue<T>(string propertyName)

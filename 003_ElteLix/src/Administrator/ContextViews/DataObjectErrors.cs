@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using ElteLix.Administrator.Config;
 
 namespace ElteLix.Administrator.ContextViews
 {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -157,6 +158,126 @@ namespace ElteLix.Administrator.ContextViews
         public GridView GridView
         {
             get { return gridView1; }
+        }
+
+        public DevExpress.XtraGrid.Views.Base.BaseView MainView
+        {
+            get { return gridControl1.MainView; }
+        }
+
+        public DevExpress.XtraGrid.ViewCollection ViewCollection
+        {
+            get { return gridControl1.ViewCollection; }
+        }
+
+        public object DataSource
+        {
+            get { return gridControl1.DataSource; }
+            set { gridControl1.DataSource = value; }
+        }
+
+        /// <summary>
+        /// The records of a grid that is filled item by item (the constraints editor's grids).
+        /// </summary>
+        public BindingList<DataObject> AsBindingList
+        {
+            get
+            {
+                if (_asBindingList == null)
+                {
+                    _asBindingList = new BindingList<DataObject>();
+                    BindingList = _asBindingList;
+                    gridControl1.DataSource = _asBindingList;
+                }
+                return _asBindingList;
+            }
+        }
+        private BindingList<DataObject> _asBindingList;
+
+        public void AddItem(DataObject item)
+        {
+            AsBindingList.Add(item);
+        }
+
+        /// <summary>
+        /// Where the grid's records come from: by default the cached list of its data object type.
+        /// </summary>
+        public IDataObjectSource Source
+        {
+            get { return _source ?? (_source = new CachedDataObjectSource(this)); }
+            set { _source = value; }
+        }
+        private IDataObjectSource _source;
+
+        public bool AllowGroupColumns
+        {
+            get { return gridView1.OptionsCustomization.AllowGroup; }
+            set { gridView1.OptionsCustomization.AllowGroup = value; }
+        }
+
+        /// <summary>
+        /// Whether a click on a row shows the row's tool tip.
+        /// </summary>
+        public bool RowClickToolTipEnabled { get; set; }
+
+        /// <summary>
+        /// Tells the listeners of the grid that its filter changed.
+        /// </summary>
+        public void FilterChanged()
+        {
+            if (GridViewColumnFilterChanged != null)
+                GridViewColumnFilterChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Shows the columns that another grid shows, in its order.
+        /// </summary>
+        public void CloneVisibleColumns(DataObjectGrid other)
+        {
+            foreach (DevExpress.XtraGrid.Columns.GridColumn column in gridView1.Columns)
+            {
+                DevExpress.XtraGrid.Columns.GridColumn otherColumn = other.GridView.Columns.ColumnByFieldName(column.FieldName);
+                if (otherColumn != null)
+                    column.VisibleIndex = otherColumn.VisibleIndex;
+            }
+        }
+
+        /// <summary>
+        /// Sorts the rows as another grid sorts them.
+        /// </summary>
+        public void CloneSortOrder(DataObjectGrid other)
+        {
+            foreach (DevExpress.XtraGrid.Columns.GridColumn column in gridView1.Columns)
+            {
+                DevExpress.XtraGrid.Columns.GridColumn otherColumn = other.GridView.Columns.ColumnByFieldName(column.FieldName);
+                if (otherColumn != null)
+                {
+                    column.SortOrder = otherColumn.SortOrder;
+                    column.SortIndex = otherColumn.SortIndex;
+                }
+            }
+        }
+
+        public interface IDataObjectSource
+        {
+            IEnumerable<DataObject> Retrieve(PSComDBClient dbClient);
+        }
+
+        private class CachedDataObjectSource : IDataObjectSource
+        {
+            private readonly DataObjectGrid grid;
+
+            public CachedDataObjectSource(DataObjectGrid grid)
+            {
+                this.grid = grid;
+            }
+
+            public IEnumerable<DataObject> Retrieve(PSComDBClient dbClient)
+            {
+                return grid.DataObjectType == null
+                    ? new List<DataObject>()
+                    : BindingListCache.Cache.Populate(grid.DataObjectType, true, grid.GetWhereFilter()).Cast<DataObject>().ToList();
+            }
         }
 
         public GridControl GridControl

@@ -11,6 +11,8 @@ namespace ElteLix.Administrator.ContextViews
         Create,
         Delete,
         Refresh,
-        Update
+        Update,
+        Add,
+        Remove
     }
 }

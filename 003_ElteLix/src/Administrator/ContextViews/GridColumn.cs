@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using ElteLix.Administrator.ContextViews.Helpers;
-using ElteLix.AssetManagement;
 using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews

@@ -21,7 +21,6 @@ using DevExpress.XtraEditors.Controls;
 using ElteLix.Administrator;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
-using ElteLix.AssetManagement;
 using DevExpress.Utils.Menu;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;

@@ -15,7 +15,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using ElteLix.AssetManagement;
 
 namespace ElteLix.Administrator.ContextViews
 {

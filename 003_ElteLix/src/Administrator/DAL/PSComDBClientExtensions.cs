@@ -48,6 +48,29 @@ namespace ElteLix.Administrator
         }
 
         /// <summary>
+        /// The management zone of the name, or null.
+        /// </summary>
+        public static ManagementZone GetManagementZoneInfo(this PSComDBClient dbClient, string name)
+        {
+            DataTable table = dbClient.GetDataTable("SELECT * FROM EVRITRO!PRNTR!MANGD!ZONE WHERE name = @p0", name);
+            return table.Rows.Count == 0 ? null : new ManagementZone(table.Rows[0]);
+        }
+
+        public static ManagementZone[] GetAllManagementZoneInfo(this PSComDBClient dbClient)
+        {
+            return ManagementZone.Populate(dbClient).Rows.Cast<DataRow>().Select(row => new ManagementZone(row)).ToArray();
+        }
+
+        /// <summary>
+        /// Saves the zone's name under its id (a new zone when there is none); returns the count of zones saved.
+        /// </summary>
+        public static int UpdateManagementZoneInfo(this PSComDBClient dbClient, ManagementZone zone)
+        {
+            int count = dbClient.ExecuteNonQuery("UPDATE EVRITRO!PRNTR!MANGD!ZONE SET name = @p0 WHERE id = @p1", zone.Name, zone.Id);
+            return count > 0 ? count : dbClient.ExecuteNonQuery("INSERT INTO EVRITRO!PRNTR!MANGD!ZONE (name) VALUES (@p0)", zone.Name);
+        }
+
+        /// <summary>
         /// The users the where clause finds (procedure sp_get_users).
         /// </summary>
         public static IList<User> User_Fetch(this PSComDBClient dbClient, string whereClause)

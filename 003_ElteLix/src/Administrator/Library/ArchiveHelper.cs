@@ -67,7 +67,7 @@ namespace ElteLix.Administrator.Library
             // when we call the next line
             foreach (ArchiveColumnFormat columnDescriptor in columnList)
             {
-                column = row.IsNull(columnDescriptor.columnName) ? "" : FormatContent(row[columnDescriptor.columnName], columnDescriptor.format);
+                column = row.IsNull(columnDescriptor.DBColumn) ? "" : FormatContent(row[columnDescriptor.DBColumn], columnDescriptor.Format);
 
                 // For CSV, wrap text in quotes, escape quotes within text with duplicate, and put
                 // a delimiter between each field
@@ -102,11 +102,11 @@ namespace ElteLix.Administrator.Library
             {
                 if (dumpAsCSV)
                 {
-                    line = line + '"' + entry.title + '"' + ",";
+                    line = line + '"' + entry.Title + '"' + ",";
                 }
                 else
                 {
-                    line = line + entry.title + "\t";
+                    line = line + entry.Title + "\t";
                 }
             }
             return line.Trim();

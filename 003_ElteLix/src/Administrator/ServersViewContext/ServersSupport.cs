@@ -295,5 +295,8 @@ namespace ElteLix.Administrator
             : base("Context:Servers", string.Empty)
         {
         }
+
+        /// <summary>The server whose panel a refresh with this callback argument updates.</summary>
+        public int ServerId { get; set; }
     }
 }

@@ -26,6 +26,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
     public class AccessTime : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow
     {
         #region Data Members
+        internal const string SqlColumns = "AccessTimeId,Name,TimeTable,TimeTableDay,TimeTableStart,TimeTableEnd";
         private byte[] _timestamp;
         private int _id;
         private string _name;

@@ -1,4 +1,5 @@
 using System;
+using ElteLix.Administrator.ContextViews.Roles;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

@@ -11,6 +11,7 @@ namespace ElteLix.Administrator.ContextViews.Groups
     using System.Linq;
     using ElteLix.Administrator.ContextViews.ComputerGroups;
     using ElteLix.Administrator.ContextViews.CostCenters;
+    using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
     using DataObject = ElteLix.Administrator.ContextViews.DataObject;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using ElteLix.Resources;
 using System.Linq;
 
 namespace ElteLix.Administrator.ContextViews.TypeConverters
@@ -147,7 +146,21 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value
             , System.Attribute[] attributes)
-            => context.PropertyDescriptor.Converter.GetProperties(context, value, attributes);
+            => (context == null || context.PropertyDescriptor == null)
+                ? SortedProperties(value, attributes)
+                : context.PropertyDescriptor.Converter.GetProperties(context, value, attributes);
+
+        /// <summary>
+        /// The properties of an object shown on its own, in the order of their PropertySortOrder.
+        /// </summary>
+        private static PropertyDescriptorCollection SortedProperties(object value, System.Attribute[] attributes)
+        {
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(value, attributes);
+            string[] order = properties.Cast<PropertyDescriptor>()
+                .OrderBy(p => p.Attributes[typeof(PropertySortOrderAttribute)] is PropertySortOrderAttribute ? ((PropertySortOrderAttribute)p.Attributes[typeof(PropertySortOrderAttribute)]).Order : int.MaxValue)
+                .Select(p => p.Name).ToArray();
+            return properties.Sort(order);
+        }
 
     }
 

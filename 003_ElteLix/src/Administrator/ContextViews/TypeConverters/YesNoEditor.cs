@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using ElteLix.Resources;
 
 namespace ElteLix.Administrator.ContextViews.TypeConverters
 {

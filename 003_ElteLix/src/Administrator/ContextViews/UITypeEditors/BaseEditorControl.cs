@@ -110,6 +110,32 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             return Math.Min(height, maxHeight);
         }
 
+        /// <summary>
+        /// Whether the user may change the value in the editor.
+        /// </summary>
+        public bool EnableEditing
+        {
+            get { return enableEditing; }
+            set { enableEditing = value; }
+        }
+        private bool enableEditing = true;
+
+        /// <summary>
+        /// Enables a button for the state it stands for, while the editor may edit.
+        /// </summary>
+        protected void MakeButtonEnabledForState(Control button, bool state)
+        {
+            button.Enabled = state && EnableEditing;
+        }
+
+        /// <summary>
+        /// Lets the user edit in the control when the editor may edit.
+        /// </summary>
+        protected void EnableControlEditable(Control control)
+        {
+            control.Enabled = EnableEditing;
+        }
+
         public bool EscapeKeyPressed
         {
             get

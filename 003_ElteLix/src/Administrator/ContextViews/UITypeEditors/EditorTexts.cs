@@ -96,6 +96,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {
+    using System;
+    using System.ComponentModel;
+
     /// <summary>
     /// The texts of the multiline editor's hint (none ship: a text is its own key).
     /// </summary>
@@ -108,6 +111,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
     public static class EditUtility
     {
+        /// <summary>The text the converter of a property gives for the object's value.</summary>
+        public static string GetDisplayValue(object dataObject, string propertyName, Type propertyType, TypeConverter converter)
+        {
+            PropertyDescriptor propertyDescriptor = TypeDescriptor.GetProperties(dataObject)[propertyName];
+            object value = propertyDescriptor == null ? null : propertyDescriptor.GetValue(dataObject);
+            return converter != null ? converter.ConvertToString(value) : Convert.ToString(value);
+        }
+
         /// <summary>An empty text stands for no value.</summary>
         public static string ApplyToNull(string text)
         {

@@ -10,8 +10,6 @@ using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.Roles;
 using Common = ElteLix.Administrator.ContextViews.Common;
 using ElteLix.Administrator.ContextViews.UIServiceProviders;
-using ElteLix.Administrator.ContextViews.Framework;
-using ElteLix.Utility;
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {

@@ -55,7 +55,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         public readonly PrintGroupOptionExisting printGroupOptionExisting = new PrintGroupOptionExisting();
         public readonly LastWizardPage finalPage = new LastWizardPage();
 
-        /// <summary>The pages of a secure release set-up that precede the print environment page.</summary>
+        /// <summary>Further pages a secure release set-up shows after the first page (the pop-up device pages); none here.</summary>
         public readonly List<WizardPage> wizardPages = new List<WizardPage>();
         public readonly List<WizardPage> printGroupsPages = new List<WizardPage>();
         public readonly List<WizardPage> queuesPages = new List<WizardPage>();
@@ -74,7 +74,6 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         /// <summary>Puts the pages of a new secure release set-up in the page list and shows the first.</summary>
         protected override void OnLoad(EventArgs e)
         {
-            base.OnLoad(e);
             this.AddPage(this.introPage);
             this.AddPage(this.printEnvironmentTypePage);
             this.AddPages(this.printGroupsPages);
@@ -82,6 +81,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.AddPages(this.releaseStationsPages);
             this.AddPage(this.finalPage);
             this.ActivePageIndex = 0;
+            base.OnLoad(e);
         }
 
         /// <summary>Lets the user go on once a page has what it needs.</summary>

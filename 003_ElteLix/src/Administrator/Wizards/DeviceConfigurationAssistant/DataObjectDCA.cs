@@ -462,7 +462,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             {
                 if (this.PrintChecked && this.CopyChecked)
                 {
-                    return ManagedDeviceFunctionType.PrintCopy;
+                    return ManagedDeviceFunctionType.Both;
                 }
 
                 return this.PrintChecked ? ManagedDeviceFunctionType.Print : this.CopyChecked ? ManagedDeviceFunctionType.Copy : ManagedDeviceFunctionType.PrintCopyScan;

@@ -29,6 +29,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             // secureRelease
             // 
+            this.secureRelease.Checked = true;
             this.secureRelease.Location = new System.Drawing.Point(32, 56);
             this.secureRelease.Name = "secureRelease";
             this.secureRelease.Size = new System.Drawing.Size(400, 24);

@@ -29,6 +29,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             // newReleaseStation
             // 
+            this.newReleaseStation.Checked = true;
             this.newReleaseStation.Location = new System.Drawing.Point(32, 64);
             this.newReleaseStation.Name = "newReleaseStation";
             this.newReleaseStation.Size = new System.Drawing.Size(400, 24);

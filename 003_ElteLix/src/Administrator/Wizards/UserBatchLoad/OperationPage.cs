@@ -90,6 +90,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			//
 			this.deleteUsers.Location = new System.Drawing.Point(270, 320);
 			this.deleteUsers.Name = "deleteUsers";
+			this.deleteUsers.Tag = (int)UserBatchLoadDataObject.OperationTypes.Delete;
 			this.deleteUsers.Size = new System.Drawing.Size(140, 25);
 			this.deleteUsers.TabIndex = 12;
 			//
@@ -97,6 +98,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			//
 			this.synchronizeUsers.Location = new System.Drawing.Point(270, 255);
 			this.synchronizeUsers.Name = "synchronizeUsers";
+			this.synchronizeUsers.Tag = (int)UserBatchLoadDataObject.OperationTypes.Synchronize;
 			this.synchronizeUsers.Size = new System.Drawing.Size(140, 25);
 			this.synchronizeUsers.TabIndex = 11;
 			//
@@ -104,6 +106,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			//
 			this.updateUsers.Location = new System.Drawing.Point(270, 190);
 			this.updateUsers.Name = "updateUsers";
+			this.updateUsers.Tag = (int)UserBatchLoadDataObject.OperationTypes.Update;
 			this.updateUsers.Size = new System.Drawing.Size(140, 25);
 			this.updateUsers.TabIndex = 10;
 			//
@@ -112,6 +115,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			this.insertUsers.Checked = true;
 			this.insertUsers.Location = new System.Drawing.Point(270, 125);
 			this.insertUsers.Name = "insertUsers";
+			this.insertUsers.Tag = (int)UserBatchLoadDataObject.OperationTypes.Insert;
 			this.insertUsers.Size = new System.Drawing.Size(140, 25);
 			this.insertUsers.TabIndex = 9;
 			this.insertUsers.TabStop = true;

@@ -84,6 +84,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			//
 			this.no.Location = new System.Drawing.Point(270, 235);
 			this.no.Name = "no";
+			this.no.Tag = (int)UserBatchLoadDataObject.YesNo.No;
 			this.no.Size = new System.Drawing.Size(96, 24);
 			this.no.TabIndex = 8;
 			//
@@ -92,6 +93,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			this.yes.Checked = true;
 			this.yes.Location = new System.Drawing.Point(270, 165);
 			this.yes.Name = "yes";
+			this.yes.Tag = (int)UserBatchLoadDataObject.YesNo.Yes;
 			this.yes.Size = new System.Drawing.Size(96, 24);
 			this.yes.TabIndex = 7;
 			this.yes.TabStop = true;

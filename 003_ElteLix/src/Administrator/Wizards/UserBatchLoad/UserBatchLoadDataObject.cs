@@ -72,6 +72,9 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		{
 			_purseOptions = new int[4];
 			_purseValues = new double[4];
+			_operationType = (int)OperationTypes.Insert;
+			_overwriteGroup = (int)YesNo.Yes;
+			_overwriteComment = (int)YesNo.Yes;
 			_discountRateName = @"Standard Rate".Localized();
 			_archiveLogFile = System.IO.Path.Combine(AdministratorContext.LogDirectory, "UserBatchLoadRecords.log");
         }

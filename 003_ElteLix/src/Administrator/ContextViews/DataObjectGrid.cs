@@ -163,6 +163,12 @@ namespace ElteLix.Administrator.ContextViews
         public DevExpress.XtraGrid.Views.Base.BaseView MainView
         {
             get { return gridControl1.MainView; }
+            set { gridControl1.MainView = value; }
+        }
+
+        public DevExpress.XtraGrid.ControlNavigator EmbeddedNavigator
+        {
+            get { return gridControl1.EmbeddedNavigator; }
         }
 
         public DevExpress.XtraGrid.ViewCollection ViewCollection

@@ -29,6 +29,8 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         }
 
         // Reset any tool state
+        public void Draw(System.Drawing.Graphics graphics) { /* NOOP */ }
+
         public void Reset()
         {
         }

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.Roles;
 using System.Collections.Generic;
 using System.ComponentModel;

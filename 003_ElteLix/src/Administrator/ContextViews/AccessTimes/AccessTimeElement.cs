@@ -149,6 +149,8 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         #region -- Methods --
 
         /// <summary>Reset the selection to display the mouse cursor.</summary>
+        public void Draw(System.Drawing.Graphics graphics) { /* NOOP */ }
+
         public void Reset() { }
         /// <summary>Determines whether the selection is within the bounds of the selection tool.</summary>
         /// <param name="e">MouseEventArgs that contains the event data.</param>

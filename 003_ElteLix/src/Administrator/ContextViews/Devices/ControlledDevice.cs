@@ -20,7 +20,7 @@ using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Administrator.ContextViews.UITypeEditors.PluginEditorControl;
+using static ElteLix.Administrator.ContextViews.UITypeEditors.PluginEditorControl;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;
 

@@ -16,7 +16,6 @@ using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.Services;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Administrator.Utilities;
 using ElteLix.Communications.Extensions;

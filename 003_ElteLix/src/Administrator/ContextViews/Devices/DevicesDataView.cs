@@ -14,7 +14,6 @@ using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Library;
 using ElteLix.Administrator.Security;
-using ElteLix.Administrator.Services;
 
 using DevExpress.XtraGrid.Columns;
 

@@ -47,7 +47,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 }
             });
 
-            dataObjectGrid1.Initialise(typeof(ResourceUsage));
+            dataObjectGrid1.Initialize(typeof(ResourceUsage));
             dataObjectGrid1.GridView.SelectionChanged += new SelectionChangedEventHandler(gridView1_SelectionChanged);
             dataObjectGrid1.GridView.OptionsSelection.UseIndicatorForSelection = true;
             SelectFirstItem();
@@ -104,7 +104,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
         private void gridView1_SelectionChanged(Object sender, SelectionChangedEventArgs e)
         {
-            UpdatePropertyGrid(dataObjectGrid1.GetSelectedDataObjects<DataObject>());
+            UpdatePropertyGrid(dataObjectGrid1.GridView.GetSelectedObjects<DataObject>());
         }
         #endregion Events
 
@@ -113,10 +113,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         private void InitializeComponent()
         {
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.propertyGrid1 = new System.Windows.Forms.PropertyGrid();
+            this.propertyGrid1 = new PropertyGrid();
             this.line1 = new ElteLix.Administrator.Controls.Line();
             this.obButton = new System.Windows.Forms.Button();
-            this.dataObjectGrid1 = new ElteLix.Administrator.ContextViews.DataObjects.DataObjectGrid();
+            this.dataObjectGrid1 = new DataObjectGrid();
             ((System.ComponentModel.ISupportInitialize)(this.dataObjectGrid1)).BeginInit();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();

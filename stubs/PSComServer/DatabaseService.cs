@@ -1,7 +1,8 @@
 // Part of the PSCom server stand-in: the database calls of PSComDBClient (verb DB_EXECUTE, layout in
 // PSComDBClient.Data.cs), run on an SQLite file through Mono.Data.Sqlite. Database/schema.sql is its schema,
 // Database/procedures.sql the procedures the console names. The few T-SQL forms the console's SQL uses are
-// rewritten for SQLite before it runs.
+// rewritten for SQLite before it runs (schema prefixes, #temporary tables, names with '!', WITH PARAM, EXEC). The
+// print service's queued and printed jobs are copied into PrintJob and PrintedJob as they change.
 namespace PSComServer
 {
     using System;
@@ -19,7 +20,11 @@ namespace PSComServer
 
         private static readonly KeyValuePair<Regex, string>[] Rewrites =
         {
-            Rule(@"\[dbo\]\.|\bdbo\.", string.Empty),
+            Rule(@"\b\w+\.dbo\.|\[(?:dbo|Security)\]\.|\b(?:dbo|SN|Security)\.", string.Empty),
+            Rule(@"\bCREATE\s+TABLE\s+#", "CREATE TEMP TABLE "),
+            Rule(@"(?<=[\s(,])#(?=[A-Za-z_])", string.Empty),
+            Rule(@"(?<![\w""])(\w+(?:!\w+)+)", "\"$1\""),
+            Rule(@"\bWITH\s+PARAM\s*\((.*?)\)", "SET $1"),
             Rule(@"@@IDENTITY", "last_insert_rowid()"),
             Rule(@"^\s*select\s+(\w+)\s*=\s*(.+)$", "select $2 as $1"),
             Rule(@"^\s*select\s+top\s+(\d+)\s+(.+?)\s*;?\s*$", "select $2 limit $1"),
@@ -36,6 +41,7 @@ namespace PSComServer
         public DatabaseService(string path)
         {
             bool create = !File.Exists(path);
+            SqliteFunction.RegisterFunction(typeof(RemovePrintJob));
             connection = new SqliteConnection("Data Source=" + path);
             connection.Open();
             if (create)
@@ -44,7 +50,7 @@ namespace PSComServer
             string name = null;
             foreach (string line in Resource("procedures.sql").Split('\n'))
             {
-                Match header = Regex.Match(line, @"^--\s*PROCEDURE\s+(\S+)");
+                Match header = Regex.Match(line, @"^--\s*PROCEDURE\s+(.+?)\s*$");
                 if (header.Success)
                     procedures[name = header.Groups[1].Value] = string.Empty;
                 else if (name != null)
@@ -58,12 +64,49 @@ namespace PSComServer
         /// </summary>
         public void Register(Server server)
         {
-            Run("INSERT OR IGNORE INTO Server (Name, Status, Timestamp) VALUES (@p0, 1, randomblob(8))", Environment.MachineName);
+            Run("INSERT OR IGNORE INTO Server (Name, Status, Timestamp) VALUES (@p0, 1, randomblob(8))", System.Environment.MachineName);
             server.Print.AlertRaised += alert => Run(
                 "INSERT INTO Alerts (Server, Severity, error_code, message, username, operation, item, Timestamp) " +
                 "SELECT Id, @p1, @p2, @p3, @p4, @p5, @p6, randomblob(8) FROM Server WHERE Name = @p0",
-                new object[] { Environment.MachineName }.Concat(alert).ToArray());
+                new object[] { System.Environment.MachineName }.Concat(alert).ToArray());
+            server.Print.JobsChanged += jobs => CopyJobs(server.Print, jobs);
+            RemovePrintJob.Print = server.Print;
             server.Register(ExecuteVerbName, Handle);
+        }
+
+        /// <summary>
+        /// Keeps the print service's queued jobs in PrintJob and adds its printed ones to PrintedJob.
+        /// </summary>
+        private void CopyJobs(PrintService print, IList<PrintService.Job> jobs)
+        {
+            lock (connection)
+                {
+                    Run("DELETE FROM PrintJob WHERE instr(',' || @p0 || ',', ',' || Id || ',') = 0",
+                        string.Join(",", jobs.Where(j => j.Status != "Printed").Select(j => j.Id)));
+                    foreach (PrintService.Job job in jobs)
+                    {
+                        object[] values = { (long)job.Id, job.Name, job.User, job.Queue, job.Printer, job.PrintGroup, job.Pages, job.Copies, print.Cost(job), job.Submitted, job.Status };
+                        if (job.Status == "Printed")
+                            Run("INSERT OR IGNORE INTO PrintedJob (Id, Name, UserName, Queue, Printer, PrintGroup, Pages, Copies, Cost, Submitted) " +
+                                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9)", values);
+                        else
+                            Run("INSERT OR IGNORE INTO PrintJob (Id) VALUES (@p0); UPDATE PrintJob SET Name = @p1, UserName = @p2, Queue = @p3, Printer = @p4, " +
+                                "PrintGroup = @p5, Pages = @p6, Copies = @p7, Cost = @p8, Submitted = @p9, Status = @p10 WHERE Id = @p0", values);
+                    }
+                }
+        }
+
+        /// <summary>remove_print_job(id): the procedures take a job out of the print service's queue.</summary>
+        [SqliteFunction(Name = "remove_print_job", Arguments = 1, FuncType = FunctionType.Scalar)]
+        private class RemovePrintJob : SqliteFunction
+        {
+            public static PrintService Print;
+
+            public override object Invoke(object[] args)
+            {
+                Print.RemoveJob(Convert.ToUInt32(args[0]));
+                return 1;
+            }
         }
 
         private void Run(string sql, params object[] values)
@@ -123,9 +166,27 @@ namespace PSComServer
                 parameters.Add(new KeyValuePair<string, object>(name, request.NextValue().Value));
             }
 
+            // "EXEC name value, ..." runs the procedure with the values as @p0, @p1, ...
+            Match exec = Regex.Match(text, @"^\s*EXEC(?:UTE)?\s+(\S+)\s*(.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (exec.Success && FindProcedure(exec.Groups[1].Value) != null)
+            {
+                text = exec.Groups[1].Value;
+                string[] values = exec.Groups[2].Value.Length == 0 ? new string[0] : exec.Groups[2].Value.Split(',');
+                for (int i = 0; i < values.Length; i++)
+                    parameters.Add(new KeyValuePair<string, object>("@p" + i, values[i].Trim().Trim('\'')));
+            }
+
             string body = FindProcedure(text);
             if (body == null && procedure)
                 throw new InvalidOperationException("Could not find stored procedure '" + text + "'.");
+
+            // A procedure that builds its SQL from a clause it is handed ({@name}) gets the clause's text (no clause: 1 = 1).
+            if (body != null)
+                foreach (var parameter in parameters)
+                {
+                    string clause = Convert.ToString(parameter.Value);
+                    body = body.Replace("{@" + parameter.Key.TrimStart('@') + "}", string.IsNullOrEmpty(clause) ? "1 = 1" : clause);
+                }
 
             var tables = new List<DataTable>();
             int recordsAffected;

@@ -54,7 +54,39 @@ namespace PSComServer
         /// <summary>Raised with severity, error id, message, user, operation and item of each alert.</summary>
         public event Action<string[]> AlertRaised;
 
+        /// <summary>The print jobs as they are after a request or a change (the database keeps a copy).</summary>
+        public event Action<IList<Job>> JobsChanged;
+
         public string Handle(string text)
+        {
+            try
+            {
+                return HandleRequest(text);
+            }
+            finally
+            {
+                OnJobsChanged();
+            }
+        }
+
+        private void OnJobsChanged()
+        {
+            List<Job> snapshot;
+            lock (sync)
+                snapshot = jobs.Values.ToList();
+            if (JobsChanged != null)
+                JobsChanged(snapshot);
+        }
+
+        /// <summary>Takes a job out of its queue.</summary>
+        public void RemoveJob(uint id)
+        {
+            lock (sync)
+                jobs.Remove(id);
+            OnJobsChanged();
+        }
+
+        private string HandleRequest(string text)
         {
             Request r = new Request(text);
             lock (sync)
@@ -285,12 +317,14 @@ namespace PSComServer
         /// <summary>Adds a print job to a queue, as the spooler does when a job arrives.</summary>
         public Job AddJob(string queue, string user, string name, string printer, string printGroup, int pages, string password = "")
         {
+            Job job;
             lock (sync)
             {
-                Job job = new Job { Id = nextJobId++, Queue = queue, User = user, Name = name, Printer = printer, PrintGroup = printGroup, Pages = pages, Password = password, Status = "Queued" };
+                job = new Job { Id = nextJobId++, Queue = queue, User = user, Name = name, Printer = printer, PrintGroup = printGroup, Pages = pages, Password = password, Status = "Queued" };
                 jobs[job.Id] = job;
-                return job;
             }
+            OnJobsChanged();
+            return job;
         }
 
         public User GetUser(string name)
@@ -320,7 +354,7 @@ namespace PSComServer
                 throw new InvalidOperationException("Wrong password for print job " + job.Id);
         }
 
-        private double Cost(Job job)
+        public double Cost(Job job)
         {
             return job.Pages * job.Copies * CostPerPage;
         }

@@ -316,5 +316,14 @@ namespace ElteLix.Administrator
         {
             ErrorLogging.Log(exception.ToString(), ErrorLogging.LogAsError);
         }
+
+        /// <summary>The trace of the data objects' calls, written in debug builds.</summary>
+        public static class LogService
+        {
+            public static void DebugMethod(string message)
+            {
+                System.Diagnostics.Debug.WriteLine(message);
+            }
+        }
     }
 }

@@ -126,7 +126,7 @@ namespace ElteLix.Administrator
             } catch(Exception) {
                 AdminGlobal.SynchronizationContext.Post(__skipThreadChecks => 
                     AdminGlobal.adminSnapIn.OnResetServiceStatus(
-                        ElteLix.Administrator.ContextViews.Servers.Service.Status.Default, Service.ChildNodes), null);
+                        ElteLix.Administrator.ContextViews.Servers.ServerStatusEnum.Unknown, Service.ChildNodes), null);
             } finally {
                 EventWaitHandle.Set();
             }
@@ -753,7 +753,7 @@ namespace ElteLix.Administrator
     /// </summary>
     public static void RecordActionEvent(string Category, string Type, string SubType) {
         AdminGlobal.SynchronizationContext.Send((
-                    __skipThreadChecks => PSComTable.DoDBCall((PSComDBClient DBClient) => {
+                    __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
                                 (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
 
@@ -772,7 +772,7 @@ namespace ElteLix.Administrator
     /// </summary>
     public static void RecordActionEvent(string Type, string SubType) {
         AdminGlobal.SynchronizationContext.Send((
-                    __skipThreadChecks => PSComTable.DoDBCall((PSComDBClient DBClient) => {
+                    __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
                                 (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
 
@@ -792,7 +792,7 @@ namespace ElteLix.Administrator
     /// </summary>
     public static void RecordActionEvent(object Type, string SubType) {
         AdminGlobal.SynchronizationContext.Send((
-                    __skipThreadChecks => PSComTable.DoDBCall((PSComDBClient DBClient) => {
+                    __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
                                 (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
 

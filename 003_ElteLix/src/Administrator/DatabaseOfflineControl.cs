@@ -20,6 +20,18 @@ namespace ElteLix.Administrator
             Location = Definitions.PaddedPopupCenterPoint;
         }
 
+        private bool databaseExists = true;
+
+        /// <summary>Whether the database exists; the control shows itself only while it does not.</summary>
+        public bool DatabaseExists
+        {
+            get { return databaseExists; }
+            set {
+                databaseExists = value;
+                Visible = !value;
+            }
+        }
+
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>

@@ -41,6 +41,13 @@ namespace ElteLix.Administrator
         }
 
         public static Bitmap AMApplicationIcon { get { return GetImage("AMApplicationIcon"); } }
+        /// <summary>The drag cursor over a target that takes no drop: the system's "no" cursor stands in for the missing cursor.</summary>
+        public static System.Windows.Forms.Cursor BlockCursor { get { return System.Windows.Forms.Cursors.No; } }
+        /// <summary>The drag cursor over a target that takes the drop: the system's hand cursor stands in for the missing cursor.</summary>
+        public static System.Windows.Forms.Cursor DragAssosiationCursor { get { return System.Windows.Forms.Cursors.Hand; } }
+        public static string ComputerType_MaximumNormalReservationDurationInformation { get { return GetString("ComputerType_MaximumNormalReservationDurationInformation"); } }
+        public static string ComputerType_MaximumStandbyReservationDurationInformation { get { return GetString("ComputerType_MaximumStandbyReservationDurationInformation"); } }
+        public static string Uniprint_Administrator_List_ComputerTypeControl_NoComputerType { get { return GetString("Uniprint_Administrator_List_ComputerTypeControl_NoComputerType"); } }
         public static string ActionFormCancel { get { return GetString("ActionFormCancel"); } }
         public static string ActionFormOK { get { return GetString("ActionFormOK"); } }
         public static string ActiveDirectoryUser { get { return GetString("ActiveDirectoryUser"); } }

@@ -221,5 +221,55 @@ namespace ElteLix.Administrator
         {
             get { return ResourceLookup.Get(ResourceManager, "ScriptErrorMessage"); }
         }
+
+        public static string R8002_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8002_WizardText"); }
+        }
+
+        public static string R8378_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8378_WizardText"); }
+        }
+
+        public static string R8382_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8382_WizardText"); }
+        }
+
+        public static string R8394_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8394_WizardText"); }
+        }
+
+        public static string R8482_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8482_WizardText"); }
+        }
+
+        public static string R8523_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8523_WizardText"); }
+        }
+
+        public static string R8668_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8668_WizardText"); }
+        }
+
+        public static string R8710_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8710_WizardText"); }
+        }
+
+        public static string R8795_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8795_WizardText"); }
+        }
+
+        public static string R8989_WizardText
+        {
+            get { return ResourceLookup.Get(ResourceManager, "R8989_WizardText"); }
+        }
     }
 }

@@ -305,6 +305,11 @@ namespace ElteLix.Com
 
 		public System.Collections.Generic.Dictionary<string, object> Outputs { get; set; }
 
+		/// <summary>
+		/// Reads a call's answer; true when it was read.
+		/// </summary>
+		public delegate bool Callback( System.Data.IDataReader reader );
+
 		public static implicit operator int( PSComTable psComTable )
 		{
 			return psComTable.RecordsAffected;
@@ -354,6 +359,31 @@ namespace ElteLix.Com
 		public DataTable ToDataTable()
 		{
 			return this;
+		}
+
+		/// <summary>
+		/// The answer as one table.
+		/// </summary>
+		public DataTable Data
+		{
+			get { return Tables.Count > 0 ? Tables[0] : this; }
+		}
+
+		/// <summary>
+		/// The table a record read for saving belongs to, and the values set on it since.
+		/// </summary>
+		public string EntityName { get; set; }
+
+		readonly System.Collections.Generic.Dictionary<string, object> changedValues = new System.Collections.Generic.Dictionary<string, object>();
+
+		public System.Collections.Generic.IDictionary<string, object> ChangedValues
+		{
+			get { return changedValues; }
+		}
+
+		public void SetValue( string colName, object value )
+		{
+			changedValues[colName] = value;
 		}
 
 		/// <summary>
@@ -897,5 +927,16 @@ namespace ElteLix.Com
 		public int GetInt32( int index ) { return values[index].AsInteger32(); }
 		public string GetString( int index ) { return values[index].AsString(); }
 		public byte[] GetBytes( int index ) { return values[index].AsBinary(); }
+
+		/// <summary>
+		/// The row as a row of a table with its table's columns.
+		/// </summary>
+		public static implicit operator DataRow( PSComRow row )
+		{
+			DataTable dataTable = new DataTable();
+			for ( int i = 0; i < row.values.Length; i++ )
+				dataTable.Columns.Add( row.table.ColNameFromIndex( i ), typeof( object ) );
+			return dataTable.Rows.Add( Array.ConvertAll( row.values, v => v.Value ?? DBNull.Value ) );
+		}
 	}
 }

@@ -1,6 +1,7 @@
 -- Procedures of the PSCom server stand-in's database: the ones the console calls, each a header line
 -- "-- PROCEDURE name" followed by its SQL. Parameters come by name (@Name, dots as _) and by position (@p0, @p1, ...);
--- the first row of the last result is the procedure's output values.
+-- the first row of the last result is the procedure's output values. {@name} takes the text of a where clause handed
+-- in (1 = 1 when none is); remove_print_job(id) takes a job out of the print service's queue.
 
 -- PROCEDURE PSAccessTimeCreate
 INSERT INTO PSACCESSTIME (Name, TimeTable, TimeTableDay, TimeTableStart, TimeTableEnd, CreatedBy)
@@ -190,7 +191,12 @@ INSERT INTO COMPUTERGROUPS (COMPUTERGROUP, BRANCH, ACCESSTIME, HOLIDAYGROUP, ALL
     REBOOTONLOGOFF, RESERVATIONTYPE, EXPRESSRESERVATION, SHOWEXPRESSINFO, SHOWLIBRARIANLOGON, POWEROFF, TIMESTAMP)
     VALUES (@COMPUTERGROUP, @BRANCH, @ACCESSTIME, @HOLIDAYGROUP, @ALLOWSTANDALONE, @CANEXTEND, @DESCRIPTION, @STARTUPNOTICE,
     @REBOOTONLOGOFF, @RESERVATIONTYPE, @EXPRESSRESERVATION, @SHOWEXPRESSINFO, @SHOWLIBRARIANLOGON, @POWEROFF, randomblob(8));
-SELECT last_insert_rowid() AS OUTPUT_ID;
+INSERT INTO RELCOMPUTERGROUPSTOUSERGROUPS (COMPUTERGROUPID, USERGROUPID)
+    SELECT (SELECT ID FROM COMPUTERGROUPS WHERE COMPUTERGROUP = @COMPUTERGROUP), Item FROM TempRows WHERE TempId = @BRANCH_TEMP_ID;
+INSERT INTO PROMPTVALUES (COMPUTERGROUPID, PROMPTID)
+    SELECT (SELECT ID FROM COMPUTERGROUPS WHERE COMPUTERGROUP = @COMPUTERGROUP), Item FROM TempRows WHERE TempId IN (@LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+DELETE FROM TempRows WHERE TempId IN (@BRANCH_TEMP_ID, @LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+SELECT ID AS OUTPUT_ID FROM COMPUTERGROUPS WHERE COMPUTERGROUP = @COMPUTERGROUP;
 
 -- PROCEDURE UPDFULLCOMPUTERGROUP
 UPDATE COMPUTERGROUPS SET COMPUTERGROUP = @COMPUTERGROUP, BRANCH = @BRANCH, ACCESSTIME = @ACCESSTIME, HOLIDAYGROUP = @HOLIDAYGROUP,
@@ -199,3 +205,227 @@ UPDATE COMPUTERGROUPS SET COMPUTERGROUP = @COMPUTERGROUP, BRANCH = @BRANCH, ACCE
     SHOWEXPRESSINFO = @SHOWEXPRESSINFO, POWEROFF = @POWEROFF, SHOWLIBRARIANLOGON = @SHOWLIBRARIANLOGON, TIMESTAMP = randomblob(8)
     WHERE ID = @ID AND TIMESTAMP = @TIMESTAMP;
 INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+DELETE FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = @ID AND @BRANCH_TEMP_ID IS NOT NULL;
+INSERT INTO RELCOMPUTERGROUPSTOUSERGROUPS (COMPUTERGROUPID, USERGROUPID) SELECT @ID, Item FROM TempRows WHERE TempId = @BRANCH_TEMP_ID;
+DELETE FROM PROMPTVALUES WHERE COMPUTERGROUPID = @ID AND (@LIMITPROMPT_TEMP_ID IS NOT NULL OR @ADDINFOPROMPT_TEMP_ID IS NOT NULL);
+INSERT INTO PROMPTVALUES (COMPUTERGROUPID, PROMPTID) SELECT @ID, Item FROM TempRows WHERE TempId IN (@LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+DELETE FROM TempRows WHERE TempId IN (@BRANCH_TEMP_ID, @LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+
+-- PROCEDURE NewMenuLookup_AccessTime
+SELECT TimeTableDay AS accesstime_startday, TimeTableStart AS accesstime_start, TimeTableEnd AS accesstime_end
+    FROM PSACCESSTIME WHERE AccessTimeId = @p0;
+
+-- PROCEDURE QueueLoadAll
+SELECT q.*, CASE WHEN instr(',' || @p0 || ',', ',ServerName,') > 0 THEN s.Name END AS ServerName,
+    CASE WHEN instr(',' || @p0 || ',', ',PrintGroup,') > 0 THEN g.Name END AS PrintGroupName,
+    CASE WHEN instr(',' || @p0 || ',', ',QuestionGroup,') > 0 THEN qg.name END AS QuestionGroupName,
+    CASE WHEN instr(',' || @p0 || ',', ',PrinterDevice,') > 0 THEN q.printer_device_id END AS PrinterDeviceId
+    FROM Queue q LEFT JOIN Server s ON s.Id = q.server_id LEFT JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id
+    LEFT JOIN QuestionGroup qg ON qg.id = q.question_group_id ORDER BY q.name;
+
+-- PROCEDURE QueueMaintainTrustees
+DELETE FROM QueueTrustee WHERE queue_id = @p0 AND user_id NOT IN (SELECT PRI_ID FROM Users);
+
+-- PROCEDURE LoadQueueList
+SELECT * FROM Queue WHERE id >= @p4 AND (@p0 = 0 OR id = @p0) AND (@p3 IS NULL OR instr(',' || @p3 || ',', ',' || id || ',') > 0)
+    ORDER BY id LIMIT CASE WHEN @p1 > 0 THEN @p1 ELSE -1 END OFFSET @p2;
+
+-- PROCEDURE GetQueueDataLogList
+SELECT * FROM QueueDataLog WHERE id > @p4 AND (@p0 = 0 OR queue_id = @p0) AND (@p3 IS NULL OR device_name = @p3)
+    ORDER BY id LIMIT CASE WHEN @p1 > 0 THEN @p1 ELSE -1 END OFFSET @p2;
+
+-- PROCEDURE EnvironmentFetch
+SELECT Id, Name, Description, NetworkLogon, NetworkPassword, Timestamp FROM Environment ORDER BY Name;
+
+-- PROCEDURE EnvironmentCreate
+INSERT INTO Environment (Name, Description, NetworkLogon, NetworkPassword, Timestamp)
+    VALUES (@Name, @Description, @NetworkLogon, @NetworkPassword, randomblob(8));
+SELECT Id, Name, Description, NetworkLogon, NetworkPassword, Timestamp FROM Environment WHERE Id = last_insert_rowid();
+
+-- PROCEDURE EnvironmentUpdate
+UPDATE Environment SET Name = @Name, Description = @Description, NetworkLogon = @NetworkLogon, NetworkPassword = @NetworkPassword,
+    Timestamp = randomblob(8) WHERE Id = @Id AND Timestamp = @Timestamp;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE EnvironmentDelete
+DELETE FROM PlatformStartupFile WHERE EnvironmentId = @Id;
+DELETE FROM Environment WHERE Id = @Id;
+
+-- PROCEDURE FetchPlatformStartupFiles
+SELECT PlatformStartupFileID, EnvironmentId, PlatformID, FileName FROM PlatformStartupFile WHERE EnvironmentId = @p0 ORDER BY PlatformID;
+
+-- PROCEDURE DeleteStartupFile
+DELETE FROM PlatformStartupFile WHERE EnvironmentId = @p0 AND PlatformStartupFileID = @p1;
+
+-- PROCEDURE DiscountRateFetch
+SELECT CostDiscountID, CostDiscountID AS Id, Name FROM CostDiscount GROUP BY CostDiscountID ORDER BY Name;
+
+-- PROCEDURE DiscountRateCreate
+INSERT INTO CostDiscount (CostDiscountID, Name, UnitRangeStart, Rate)
+    SELECT ifnull(max(CostDiscountID), 0) + 1, @Name, 0, 0 FROM CostDiscount;
+SELECT CostDiscountID, CostDiscountID AS Id, Name FROM CostDiscount WHERE rowid = last_insert_rowid();
+
+-- PROCEDURE DiscountRateUpdate
+UPDATE CostDiscount SET Name = @Name WHERE CostDiscountID = @Id;
+
+-- PROCEDURE DiscountRateDelete
+DELETE FROM CostDiscount WHERE CostDiscountID = @Id;
+
+-- PROCEDURE fetch import profile data
+SELECT ImportProfileId, ImportProfileId AS Id, Name, ChargingModelId AS DBChargingModelId, Incremental, OverwriteRates, Timestamp
+    FROM ImportProfile WHERE @p0 = 0 OR ImportProfileId BETWEEN @p0 AND @p1 ORDER BY Name;
+
+-- PROCEDURE fetch import profile insert
+SELECT randomblob(8) AS Timestamp;
+
+-- PROCEDURE import profile insert
+INSERT INTO ImportProfile (Name, Timestamp) VALUES (@p5, @p4);
+SELECT last_insert_rowid() AS Id;
+
+-- PROCEDURE import profile update
+UPDATE ImportProfile SET Name = @p5, Timestamp = randomblob(8) WHERE ImportProfileId = @p1 AND Timestamp = @p4;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE import profile delete
+DELETE FROM ImportProfile WHERE ImportProfileId BETWEEN @p2 AND @p3;
+
+-- PROCEDURE iScriptIns.Code
+INSERT INTO Script (Name, Source, TimeStamp) VALUES (@Name, @Source, randomblob(8));
+
+-- PROCEDURE uScript
+UPDATE Script SET Name = @Name, Source = @Source, TimeStamp = randomblob(8) WHERE Id = @Id AND TimeStamp = @TimeStamp;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE dScriptDel.Code
+DELETE FROM Script WHERE Id = @Id;
+
+-- PROCEDURE GetJobAttributes
+SELECT JobAttributeId, DisplayName, JobAttributeFlags, JobAttributeUses, Timestamp FROM JobAttribute ORDER BY DisplayName;
+
+-- PROCEDURE GetJobCostMethodAttributes
+SELECT JobAttributeId AS Id, DisplayName AS Name, PerJob AS Flags FROM JobAttribute WHERE PerJob = (@p0 = 1) ORDER BY JobAttributeId;
+
+-- PROCEDURE GetGroupsForJobCostMethod
+SELECT a.DisplayName AS attrName, g.Cost AS cost FROM JobCostGroup g JOIN JobAttribute a ON a.JobAttributeId = g.AttributeId
+    WHERE g.JobCostMethodId = @p0;
+
+-- PROCEDURE GetPerAttributeCosts
+SELECT c.AttributeId AS attrLookupId, a.DisplayName AS attrName, c.GroupId AS groupId, c.Cost AS cost
+    FROM JobCostAttributeCost c JOIN JobAttribute a ON a.JobAttributeId = c.AttributeId WHERE c.JobCostMethodId = @p0;
+
+-- PROCEDURE BankExecuteSelect
+INSERT INTO Bank (Status, Timestamp) SELECT @p1, randomblob(8) WHERE @p0 IS NULL;
+UPDATE Bank SET Status = @p1, Timestamp = randomblob(8) WHERE @p0 IS NOT NULL AND Id = @p0;
+SELECT Id, Timestamp FROM Bank WHERE Id = ifnull(@p0, last_insert_rowid());
+
+-- PROCEDURE RemovePrintProtect
+UPDATE PrintJob SET PrintProtect = 0 WHERE Id = @p0;
+SELECT remove_print_job(@p0) WHERE @p1;
+
+-- PROCEDURE GetJobCost
+SELECT ifnull((SELECT Cost FROM PrintJob WHERE Id = @p0), (SELECT Cost FROM PrintedJob WHERE Id = @p0)) AS JobCost;
+
+-- PROCEDURE QuestionInsert
+INSERT INTO Question (QuestionGroupId, Name, PrinterId, QuestionType, Enabled, AllowMultipleResponses, OrderedAnswers, ListItems,
+    DefaultValue, MinimumValue, MaximumValue, OrderValue, Language, Timestamp)
+    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, randomblob(8));
+SELECT * FROM Question WHERE Id = last_insert_rowid();
+
+-- PROCEDURE DataExportProfileGet
+SELECT Id, Name, ExportProfile, Timestamp FROM DataExportProfile WHERE @p0 IS NULL OR Id = @p0 ORDER BY Name;
+
+-- PROCEDURE DataExportProfileCreate
+INSERT INTO DataExportProfile (Name, ExportProfile, Timestamp) VALUES (@p0, @p1, randomblob(8));
+
+-- PROCEDURE DataExportProfileUpdate
+UPDATE DataExportProfile SET Name = @p1, ExportProfile = @p2, Timestamp = randomblob(8) WHERE Id = @p0 AND Timestamp = @p3;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE DataExportProfileDelete
+DELETE FROM DataExportProfile WHERE Id = @p0;
+
+-- PROCEDURE GetTransactionReportData
+SELECT t.TRN_DATE AS transactionDate, ifnull(y.TYP_NAME, '') AS jobType, t.TRN_AMOUNT AS amount, t.TRN_USRID AS userId
+    FROM Transactions t LEFT JOIN TransactionType y ON y.TYP_ID = t.TRN_TYPID WHERE t.TRN_DATE >= @p0 AND t.TRN_DATE <= @p1
+    ORDER BY t.TRN_DATE DESC;
+
+-- PROCEDURE sp_get_users
+SELECT * FROM UserList WHERE {@whereClause} ORDER BY PRI_Username;
+
+-- PROCEDURE User_CreditBalance
+UPDATE Purse SET PUR_Balance = CASE WHEN @p2 > 0 THEN min(PUR_Balance + @p1, @p2) ELSE PUR_Balance + @p1 END
+    WHERE PUR_ID = @p3 AND PUR_UserId = @p0;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE User_SetBalance
+UPDATE Purse SET PUR_Balance = @p1 WHERE PUR_ID = @p2 AND PUR_UserId = @p0;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE User_SetOfflineLimit
+UPDATE Purse SET PUR_OfflineLimit = @p1 WHERE instr(',' || @p0 || ',', ',' || PUR_UserId || ',') > 0;
+
+-- PROCEDURE User_UpdateBalance
+UPDATE Purse SET PUR_Balance = CASE @p2 WHEN 0 THEN PUR_Balance + @p3 WHEN 1 THEN PUR_Balance - @p3 ELSE @p3 END
+    WHERE PUR_Label = @p1 AND instr(',' || @p0 || ',', ',' || PUR_UserId || ',') > 0;
+
+-- PROCEDURE LicenceLimitUsage
+SELECT ID, InUse FROM LicenceUsage WHERE @p0 IS NULL OR ID = @p0;
+
+-- PROCEDURE proc_PrintGroupUpdatePrinterInsert
+ALTER TABLE temp.PrintGroupUpdatePrinterInsert ADD COLUMN Inserted INTEGER NOT NULL DEFAULT 0;
+UPDATE PrintGroupUpdatePrinterInsert SET Inserted = 1 WHERE PrinterId NOT IN (SELECT PrinterId FROM Printer);
+INSERT INTO Printer (PrinterId, PrinterName) SELECT PrinterId, trim(PrinterName) FROM PrintGroupUpdatePrinterInsert WHERE Inserted = 1;
+
+-- PROCEDURE UpdateQueue
+UPDATE Queue SET name = @p1, server_id = @p2, def_cost_rule_id = @p3, hold_period = @p4, weight = @p5, printer_type = @p6, active = @p7,
+    visible = @p8, timestamp = randomblob(8) WHERE id = @p0;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+
+-- PROCEDURE usp_DeleteQueue
+DELETE FROM QueueTrustee WHERE queue_id = @p0;
+DELETE FROM Queue WHERE id = @p0;
+
+-- PROCEDURE GetETSTcpipConfigs
+SELECT * FROM TcpipConfig WHERE StationType = @p0 AND Temp = @p1 ORDER BY TcpipConfigName;
+
+-- PROCEDURE CostCenter::Select
+SELECT * FROM CostCenterRow WHERE "cost_centers.id" IN (SELECT id FROM cost_centers WHERE {@p0}) ORDER BY "cost_centers.name";
+
+-- PROCEDURE CostCenter::Refresh
+SELECT * FROM CostCenterRow WHERE "cost_centers.id" = @p0;
+
+-- PROCEDURE CostCenter::Insert
+INSERT INTO cost_centers (charging_model_id, category_id, name, description, active, user_constraint_id, child_constraint_id,
+    grant_constraint_id, user_group_constraint_id, grant_applied, grant_amount, rate_id, time_stamp)
+    VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, ifnull(@p10, 0), @p11, randomblob(8));
+SELECT * FROM CostCenterRow WHERE "cost_centers.id" = last_insert_rowid();
+
+-- PROCEDURE CostCenter::Update
+UPDATE cost_centers SET category_id = @p1, charging_model_id = @p2, name = @p3, description = @p4, active = @p5, user_constraint_id = @p6,
+    child_constraint_id = @p7, grant_constraint_id = @p8, user_group_constraint_id = @p9, grant_applied = @p10, grant_amount = ifnull(@p11, 0),
+    rate_id = @p12, time_stamp = randomblob(8) WHERE id = @p0 AND time_stamp = @p14;
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+SELECT * FROM CostCenterRow WHERE "cost_centers.id" = @p0;
+
+-- PROCEDURE CostCenter::Delete
+DELETE FROM cost_center_users WHERE cost_center_id = @p0;
+DELETE FROM cost_centers WHERE id = @p0;
+
+-- PROCEDURE CostCenter::ResetUserQuota
+UPDATE cost_centers SET total_charged = CASE WHEN @p1 THEN 0 ELSE total_charged END, time_stamp = randomblob(8) WHERE id = @p0;
+UPDATE cost_center_users SET usage = CASE WHEN @p2 THEN 0 ELSE usage END, quota = CASE WHEN @p3 THEN @p4 ELSE quota END WHERE cost_center_id = @p0;
+
+-- PROCEDURE UPSGrantReset
+UPDATE cost_center_users SET usage = 0,
+    tuition_quota = CASE WHEN @p4 THEN @p3 WHEN @p2 THEN ifnull(tuition_quota, 0) ELSE tuition_quota END,
+    technology_quota = CASE WHEN @p6 THEN @p5 WHEN @p2 THEN ifnull(technology_quota, 0) ELSE technology_quota END,
+    quota = CASE WHEN @p8 THEN @p7 WHEN @p2 THEN ifnull(quota, 0) ELSE quota END,
+    renew_date = CASE WHEN @p10 THEN @p11 ELSE renew_date END
+    WHERE cost_center_id = ifnull(@p9, @p0) AND (NOT @p1 OR usage > 0);
+
+-- PROCEDURE UPSGrantResetUsersSelected
+SELECT user_id AS id, quota, usage FROM cost_center_users
+    WHERE cost_center_id = @p0 AND instr(',' || @p1 || ',', ',' || user_id || ',') > 0;
+
+-- PROCEDURE CCostCenterSelectGlyphFilter
+SELECT id, name FROM cost_centers WHERE @p0 IS NULL OR id <> @p0 ORDER BY name;

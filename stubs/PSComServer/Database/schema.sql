@@ -91,3 +91,119 @@ CREATE TABLE Transactions (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NUL
     TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT);
 CREATE TABLE TransactionArchive (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NULL, TRN_TYPID INTEGER NOT NULL, TRN_DATE DATETIME NOT NULL,
     TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT);
+
+CREATE TABLE Privilege (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL);
+CREATE TABLE PCSETTINGS (PSC_CATEGORY TEXT NOT NULL, PSC_NAME TEXT NOT NULL, PSC_VALUE TEXT, PRIMARY KEY (PSC_CATEGORY, PSC_NAME));
+CREATE TABLE SystemLog (Id INTEGER PRIMARY KEY, Category TEXT, Type TEXT, SubType TEXT, UserId TEXT, Created DATETIME DEFAULT CURRENT_TIMESTAMP);
+
+CREATE TABLE Prompts (PromptId INTEGER PRIMARY KEY, Name TEXT NOT NULL, Class TEXT, Prompt TEXT, PromptDescription TEXT,
+    PlaceHolders INTEGER NOT NULL DEFAULT 0, PromptLocalization TEXT, LastWriteTime BLOB);
+CREATE TABLE PlaceholdersForPrompt (PlaceholderId INTEGER PRIMARY KEY, PromptId INTEGER NOT NULL, Position INTEGER, Length INTEGER, Kind INTEGER);
+CREATE TABLE PrinterTypes (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Timestamp BLOB);
+CREATE TABLE Drivers (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, DriverPath TEXT, Environment TEXT);
+CREATE TABLE BlackListedDrivers (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, DriverPath TEXT);
+
+CREATE TABLE Queue (id INTEGER PRIMARY KEY, name TEXT NOT NULL, description TEXT, server_id INTEGER, print_group_id INTEGER,
+    question_group_id INTEGER, printer_device_id INTEGER, def_cost_rule_id INTEGER, hold_period INTEGER, weight INTEGER, printer_type INTEGER,
+    active BOOLEAN NOT NULL DEFAULT 1, visible BOOLEAN NOT NULL DEFAULT 1, timestamp BLOB);
+CREATE TABLE QueueTrustee (queue_id INTEGER, user_id INTEGER);
+CREATE TABLE QueueDataLog (id INTEGER PRIMARY KEY, queue_id INTEGER, device_name TEXT, pages INTEGER, logged DATETIME DEFAULT CURRENT_TIMESTAMP);
+
+CREATE TABLE Environment (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, NetworkLogon TEXT, NetworkPassword TEXT, Timestamp BLOB);
+CREATE TABLE PlatformStartupFile (PlatformStartupFileID INTEGER PRIMARY KEY, EnvironmentId INTEGER NOT NULL, PlatformID INTEGER NOT NULL, FileName TEXT);
+
+CREATE TABLE ImportProfile (ImportProfileId INTEGER PRIMARY KEY, Name TEXT NOT NULL, ChargingModelId INTEGER, Incremental BOOLEAN NOT NULL DEFAULT 0,
+    OverwriteRates BOOLEAN NOT NULL DEFAULT 0, Timestamp BLOB);
+CREATE TABLE Script (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Source TEXT, ObjectCode BLOB, TimeStamp BLOB);
+
+-- Temporary id lists that a later procedure applies.
+CREATE TABLE TempRows (TempId INTEGER NOT NULL, TableName TEXT, RelationType TEXT, Item TEXT);
+
+CREATE TABLE JobAttribute (JobAttributeId INTEGER PRIMARY KEY, DisplayName TEXT NOT NULL, JobAttributeFlags INTEGER NOT NULL DEFAULT 0,
+    JobAttributeUses INTEGER NOT NULL DEFAULT 0, PerJob BOOLEAN NOT NULL DEFAULT 0, Timestamp BLOB);
+CREATE TABLE JobCostGroup (JobCostMethodId INTEGER, AttributeId INTEGER, Cost REAL NOT NULL DEFAULT 0);
+CREATE TABLE JobCostAttributeCost (JobCostMethodId INTEGER, AttributeId INTEGER, GroupId INTEGER, Cost REAL NOT NULL DEFAULT 0);
+
+CREATE TABLE Bank (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL DEFAULT '', SourceOfIdentification TEXT NOT NULL DEFAULT '',
+    SourceOfPayment TEXT NOT NULL DEFAULT '', CanTransferFunds BOOLEAN NOT NULL DEFAULT 0, Plugins INTEGER NOT NULL DEFAULT 0,
+    LogonIdAndPassword BOOLEAN NOT NULL DEFAULT 1, TryBlankPassword BOOLEAN NOT NULL DEFAULT 0, PasswordRequired BOOLEAN NOT NULL DEFAULT 1,
+    GuestCardTypes TEXT NOT NULL DEFAULT '<data />', MaskLogonEntry BOOLEAN NOT NULL DEFAULT 0, AutomaticCardRegistration BOOLEAN NOT NULL DEFAULT 0,
+    CardSwipe BOOLEAN NOT NULL DEFAULT 0, Status INTEGER NOT NULL DEFAULT 1, Timestamp BLOB);
+CREATE VIEW spGetBank AS SELECT * FROM Bank WHERE Status = 1;
+CREATE TABLE LoginTerminalType (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, HasCash BOOLEAN NOT NULL DEFAULT 0, HasId BOOLEAN NOT NULL DEFAULT 0, DllPath TEXT);
+CREATE VIEW spGetLoginTerminalType AS SELECT * FROM LoginTerminalType;
+
+-- The print service's jobs: the queued ones and the printed ones (copied from it as they change).
+CREATE TABLE PrintJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Status TEXT, Pages INTEGER,
+    Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, PrintProtect BOOLEAN NOT NULL DEFAULT 1,
+    IsQueued BOOLEAN NOT NULL DEFAULT 1);
+CREATE TABLE PrintedJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Pages INTEGER,
+    Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, Printed DATETIME DEFAULT CURRENT_TIMESTAMP);
+
+CREATE TABLE Question (Id INTEGER PRIMARY KEY, QuestionGroupId INTEGER NOT NULL, Name TEXT NOT NULL, PrinterId INTEGER, QuestionType INTEGER NOT NULL,
+    Enabled BOOLEAN NOT NULL DEFAULT 1, AllowMultipleResponses BOOLEAN NOT NULL DEFAULT 0, OrderedAnswers TEXT, ListItems TEXT, DefaultValue TEXT,
+    MinimumValue TEXT, MaximumValue TEXT, OrderValue INTEGER NOT NULL, Language TEXT, Timestamp BLOB);
+
+CREATE TABLE DataExportProfile (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, ExportProfile BLOB, Timestamp BLOB);
+
+CREATE TABLE TransactionType (TYP_ID INTEGER PRIMARY KEY, TYP_NAME TEXT NOT NULL);
+-- A user's purses (labels 1 to 3); balances and limits in cents.
+CREATE TABLE Purse (PUR_ID INTEGER PRIMARY KEY, PUR_UserId INTEGER NOT NULL, PUR_Label INTEGER NOT NULL DEFAULT 1,
+    PUR_Balance INTEGER NOT NULL DEFAULT 0, PUR_OfflineLimit INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE Users (PRI_ID INTEGER PRIMARY KEY, PRI_Username TEXT NOT NULL UNIQUE, PRI_PurID INTEGER, PRI_IsService BOOLEAN NOT NULL DEFAULT 0,
+    billing_option INTEGER NOT NULL DEFAULT 0, DBAccessLevel INTEGER NOT NULL DEFAULT 0, DBDiscountRate INTEGER NOT NULL DEFAULT 0, timestamp BLOB);
+CREATE VIEW UserList AS SELECT u.*,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID), 0) / 100.0 AS purse_balance,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 1), 0) / 100.0 AS PurseLabel1,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 2), 0) / 100.0 AS PurseLabel2,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 3), 0) / 100.0 AS PurseLabel3
+    FROM Users u;
+
+-- What counts against the licence limits (ids of PSLicence.ELimitIDs): print servers, printers (queues), sign-up clients.
+CREATE VIEW LicenceUsage AS SELECT 4 AS ID, (SELECT count(*) FROM Server) AS InUse
+    UNION ALL SELECT 6, (SELECT count(*) FROM Queue) UNION ALL SELECT 11, (SELECT count(*) FROM Computer);
+CREATE TABLE Printer (PrinterId INTEGER PRIMARY KEY, PrinterName TEXT NOT NULL);
+CREATE TABLE "EVRITRO!PRNTR!MANGD!ZONE" (id INTEGER PRIMARY KEY, name TEXT NOT NULL UNIQUE);
+CREATE TABLE TcpipConfig (TcpipConfigID INTEGER PRIMARY KEY, TcpipConfigName TEXT NOT NULL, TerminalType80 INTEGER NOT NULL DEFAULT 0,
+    StationType INTEGER NOT NULL DEFAULT 0, Temp INTEGER NOT NULL DEFAULT 0, Address TEXT, Port INTEGER);
+
+-- A device's joins (station = device).
+CREATE TABLE JobAttribute_to_station (Station_id INTEGER, JobAttribute_id INTEGER, Value TEXT);
+CREATE TABLE Group_to_station (Station_id INTEGER, Group_id INTEGER);
+CREATE TABLE Term_to_station (Station_id INTEGER, Term_id INTEGER);
+CREATE TABLE JobCostMethod_to_station (Station_id INTEGER, Method_id INTEGER);
+CREATE VIEW JobCostMethod_of_station AS SELECT s.Station_id, j.Name FROM JobCostMethod_to_station s JOIN JobCostMethod j ON j.Id = s.Method_id;
+CREATE TABLE PrinterType_to_station (Station_id INTEGER, PrinterType_id INTEGER);
+CREATE VIEW PrinterType_of_station AS SELECT s.Station_id, t.Name FROM PrinterType_to_station s JOIN PrinterTypes t ON t.Id = s.PrinterType_id;
+CREATE TABLE "replace" (Timeformat_id INTEGER, Value INTEGER);
+CREATE TABLE CopyLine (Id INTEGER PRIMARY KEY, Station_id INTEGER, Name TEXT);
+-- The global print settings: one row.
+CREATE TABLE UniprintGlobalSettings (PpeNotification INTEGER NOT NULL DEFAULT 0, PcostThreshold INTEGER NOT NULL DEFAULT 0, Timestamp BLOB);
+INSERT INTO UniprintGlobalSettings (Timestamp) VALUES (randomblob(8));
+
+CREATE TABLE USERGROUP (USERGROUP INTEGER PRIMARY KEY, NAME TEXT NOT NULL UNIQUE);
+CREATE TABLE HOLIDAYGROUP (HOLIDAYGROUP INTEGER PRIMARY KEY, NAME TEXT NOT NULL UNIQUE, DESCRIPTION TEXT);
+CREATE TABLE HOLIDAY (HOLIDAYGROUP INTEGER NOT NULL, HOLIDAYDATE DATETIME NOT NULL, DESCRIPTION TEXT);
+CREATE TABLE DeviceAccessTimePerm (DeviceId INTEGER NOT NULL, PermissionType INTEGER NOT NULL, PermissionData BLOB);
+CREATE TABLE EXPORTPROFILE (ID INTEGER PRIMARY KEY, TIMESTAMP BLOB, NAME TEXT NOT NULL, CHARGINGMODEL_ID INTEGER,
+    ACTIVECOSTCENTERONLY BOOLEAN NOT NULL DEFAULT 0, RESETSTATISTICS BOOLEAN NOT NULL DEFAULT 0, TARGET TEXT);
+CREATE TABLE core_module (id INTEGER PRIMARY KEY, name TEXT, type INTEGER NOT NULL DEFAULT 1);
+CREATE VIEW v_EvritroEdiStation AS SELECT * FROM TcpipConfig;
+
+-- Cost centres (rate: a discount rate schedule) and the users' grants on them.
+CREATE TABLE cost_centers (id INTEGER PRIMARY KEY, time_stamp BLOB, charging_model_id INTEGER, category_id INTEGER, name TEXT NOT NULL,
+    description TEXT, active INTEGER NOT NULL DEFAULT 1, user_constraint_id INTEGER, child_constraint_id INTEGER, grant_constraint_id INTEGER,
+    user_group_constraint_id INTEGER, grant_applied INTEGER NOT NULL DEFAULT 0, grant_amount REAL NOT NULL DEFAULT 0,
+    total_charged REAL NOT NULL DEFAULT 0, rate_id INTEGER);
+CREATE VIEW CostCenterRow AS SELECT cost_centers.id AS "cost_centers.id", time_stamp AS "cost_centers.time_stamp",
+    charging_model_id AS "cost_centers.charging_model_id", category_id AS "cost_centers.category_id", cost_centers.name AS "cost_centers.name",
+    description AS "cost_centers.description", active AS "cost_centers.active", grant_applied AS "cost_centers.grant_applied",
+    grant_amount AS "cost_centers.grant_amount", total_charged AS "cost_centers.total_charged",
+    (SELECT Name FROM CostDiscount WHERE CostDiscountID = rate_id LIMIT 1) AS "rates.name",
+    user_constraint_id AS "charging_models.constraint_id", NULL AS "charging_models.constraint_type",
+    NULL AS "categories.parent_constraint_id", NULL AS "categories.parent_constraint_type",
+    child_constraint_id AS "categories.child_constraint_id", NULL AS "categories.child_constraint_type",
+    grant_constraint_id AS "cost_centers.grant_constraint_id", NULL AS "cost_centers.grant_constraint_type"
+    FROM cost_centers;
+CREATE TABLE cost_center_users (cost_center_id INTEGER NOT NULL, user_id INTEGER NOT NULL, quota REAL, usage REAL NOT NULL DEFAULT 0,
+    tuition_quota REAL, technology_quota REAL, renew_date INTEGER);

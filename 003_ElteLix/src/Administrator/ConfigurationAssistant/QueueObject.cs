@@ -18,8 +18,10 @@ namespace ElteLix.Administrator.ConfigurationAssistant
     {
         private string description;
 
+        private static int lastVerificationId;
+
         /// <summary>Links the queue's grid row to its verification result.</summary>
-        public readonly System.Guid verificationId = System.Guid.NewGuid();
+        public readonly int verificationId = System.Threading.Interlocked.Increment(ref lastVerificationId);
 
         /// <summary>Whether the queue is chosen in the assistant's list.</summary>
         public bool IsSelected { get; set; }

@@ -30,6 +30,41 @@ namespace ElteLix.Administrator.ConfigurationAssistant
             get { return printingEnvironmentType; }
             set { printingEnvironmentType = value; }
         }
+
+        private readonly Dictionary<int, string> errors = new Dictionary<int, string>();
+
+        /// <summary>Forgets every recorded failure.</summary>
+        public void ClearErrors()
+        {
+            errors.Clear();
+        }
+
+        /// <summary>Forgets the row's failure; a null message records none.</summary>
+        public void SetError(int verificationId, string message)
+        {
+            errors.Remove(verificationId);
+        }
+
+        /// <summary>Records the result of the row's check: a failure with its message, or a pass.</summary>
+        public void SetError(int verificationId, VerificationResult result, string message)
+        {
+            if (result == VerificationResult.Failed)
+                errors[verificationId] = message ?? string.Empty;
+            else
+                errors.Remove(verificationId);
+        }
+
+        /// <summary>True when the row has no recorded failure.</summary>
+        public bool ValidateError(int verificationId)
+        {
+            return !errors.ContainsKey(verificationId);
+        }
+
+        /// <summary>True when no row has a recorded failure.</summary>
+        public bool ValidateAll()
+        {
+            return errors.Count == 0;
+        }
 	}
 	
 	public abstract partial class WrapperObject : DevExpress.XtraEditors.DXErrorProvider.IDXDataErrorInfo, System.ComponentModel.INotifyPropertyChanged

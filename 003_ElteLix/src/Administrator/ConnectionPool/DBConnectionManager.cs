@@ -26,6 +26,24 @@ namespace ElteLix.Administrator.ConnectionPool
             action(client);
         }
 
+        /// <summary>Runs an action with a database client (RunAction under the name the views call).</summary>
+        public void Execute(Action<PSComDBClient> action)
+        {
+            RunAction(action);
+        }
+
+        /// <summary>Runs an action with a database client under the invariant culture, so values keep one format.</summary>
+        public void RunAsInvariant(Action<PSComDBClient> action)
+        {
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            try {
+                RunAction(action);
+            } finally {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         /// <summary>Logs the current user off: the console forgets the principal.</summary>
         public void Logoff(int reason)
         {

@@ -228,6 +228,15 @@ namespace ElteLix.Administrator.ContextViews
         {
             return Populate(typeOfDataObject, repopulate, whereFilter);
         }
+        /// <summary>The listed object of type T whose property (named as its column, in any case) holds the value.</summary>
+        public T FindObject<T>(UniquenessConstraint constraint) where T : class
+        {
+            return FindObjects<T>().FirstOrDefault(constraint.Matches);
+        }
+        public IEnumerable<T> FindObjects<T>()
+        {
+            return Populate(typeof(T)).Cast<T>().ToList();
+        }
         public List<object> CachedObjects()
         {
             lock (indexerLock)

@@ -32,6 +32,7 @@ namespace ElteLix.Administrator.ContextViews
         private System.ComponentModel.IContainer components;
         private Type typeOfDataObject;
         private List<ContextViewMenuItem> taskPadActions = new List<ContextViewMenuItem>();
+        private TaskPadActionList taskPadMenuItems;
         private ActionPaneState actionPane = new ActionPaneState();
         private ContextViewHost view = new ContextViewHost();
 
@@ -92,7 +93,60 @@ namespace ElteLix.Administrator.ContextViews
             this.taskPadActions.Add(action);
             if (this.fromView != null)
             {
-                this.fromView.ActionsPaneItems.Add(action.MmcActionPaneItem);
+                this.fromView.ActionsPaneItems.Add(PaneItem(action));
+            }
+        }
+
+        private static ActionsPaneItem PaneItem(ContextViewMenuItem action)
+        {
+            return action.IsSeparator ? new ActionSeparator() : action.MmcActionPaneItem;
+        }
+
+        /// <summary>
+        /// The actions of the action pane; an action added here is added through AddTaskPadAction.
+        /// </summary>
+        protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> TaskPadMenuItems
+        {
+            get { return this.taskPadMenuItems ?? (this.taskPadMenuItems = new TaskPadActionList(this)); }
+        }
+
+        protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> ActionsPaneCollection
+        {
+            get { return this.TaskPadMenuItems; }
+        }
+
+        protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> ModifyActions
+        {
+            get { return this.TaskPadMenuItems; }
+        }
+
+        /// <summary>
+        /// Enables or disables the action, in the grid menu and in the action pane.
+        /// </summary>
+        protected void SetMenuItemEnabledState(ContextViewMenuItem action, bool enabled)
+        {
+            if (action == null)
+                return;
+            action.Enabled = enabled;
+            if (action.GridMenuItem != null)
+                action.GridMenuItem.Enabled = enabled;
+            if (action.MmcActionPaneItem != null)
+                action.MmcActionPaneItem.Enabled = enabled;
+        }
+
+        private class TaskPadActionList : System.Collections.ObjectModel.Collection<ContextViewMenuItem>
+        {
+            private readonly ContextViewControl owner;
+
+            public TaskPadActionList(ContextViewControl owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void InsertItem(int index, ContextViewMenuItem item)
+            {
+                base.InsertItem(index, item);
+                this.owner.AddTaskPadAction(item);
             }
         }
 
@@ -248,7 +302,7 @@ namespace ElteLix.Administrator.ContextViews
             this.fromView = formView;
             foreach (ContextViewMenuItem action in this.taskPadActions)
             {
-                formView.ActionsPaneItems.Add(action.MmcActionPaneItem);
+                formView.ActionsPaneItems.Add(PaneItem(action));
             }
         }
 

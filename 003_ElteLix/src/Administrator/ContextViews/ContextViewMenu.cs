@@ -31,6 +31,8 @@ namespace ElteLix.Administrator.ContextViews {
 		string					actionNamespace;
 		bool					fullAdminOnly = false;
 		private EventHandler	delegateEventHandler;
+		bool					visible = true;
+		bool					isChecked;
 
 		protected ContextViewMenuItem() {
 		}
@@ -49,6 +51,17 @@ namespace ElteLix.Administrator.ContextViews {
 		public ContextViewMenuItem(string displayName, EventHandler actionEvent) : this(null, null, displayName, displayName, -1, actionEvent) {
 		}
 
+		public ContextViewMenuItem(string displayName, string description, EventHandler actionEvent) : this(null, null, displayName, description, -1, actionEvent) {
+		}
+
+		public ContextViewMenuItem(string displayName, System.Drawing.Image image, EventHandler actionEvent) : this(displayName, actionEvent) {
+			Image = image;
+		}
+
+		public ContextViewMenuItem(string displayName, EventHandler actionEvent, Shortcut shortcut) : this(displayName, actionEvent) {
+			gridMenuItem.Shortcut = shortcut;
+		}
+
 		public ContextViewMenuItem(string displayName, string description, string imageName, EventHandler actionEvent) : this(null, null, displayName, description, -1, actionEvent) {
 			ImageName = imageName;
 		}
@@ -60,6 +73,40 @@ namespace ElteLix.Administrator.ContextViews {
 		public string ImageName { get; private set; }
 
 		public Categories Category { get; private set; }
+
+		public System.Drawing.Image Image { get; private set; }
+
+		/// <summary>Handlers run when the item is clicked, in the grid menu or in the actions pane.</summary>
+		public event EventHandler Click {
+			add { DelegateEventHandler += value; }
+			remove { DelegateEventHandler -= value; }
+		}
+
+		public bool Visible {
+			get { return visible; }
+			set {
+				visible = value;
+				if(gridMenuItem != null) gridMenuItem.Visible = value;
+			}
+		}
+
+		public bool Checked {
+			get { return isChecked; }
+			set {
+				isChecked = value;
+				if(gridMenuItem != null) gridMenuItem.Checked = value;
+			}
+		}
+
+		/// <summary>The text of the item (its DisplayName).</summary>
+		public string Caption {
+			get { return DisplayName; }
+			set { DisplayName = value; }
+		}
+
+		public static ContextViewMenuItem Separator {
+			get { return ItemSeparator(); }
+		}
 
 		private void RaiseMenuEvent(object sender, EventArgs e) {
 			if(OnMenuEventHandler != null) {
@@ -222,7 +269,11 @@ namespace ElteLix.Administrator.ContextViews {
 
 		protected EventHandler DelegateEventHandler {
 			get { return delegateEventHandler; }
-			set { delegateEventHandler = value; }
+			set {
+				delegateEventHandler = value;
+				Microsoft.ManagementConsole.Action mmcAction = mmcActionPaneItem as Microsoft.ManagementConsole.Action;
+				if(mmcAction != null) mmcAction.Tag = value;
+			}
 		}
 	}
 

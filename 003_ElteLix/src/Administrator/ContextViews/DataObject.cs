@@ -18,7 +18,7 @@ namespace ElteLix.Administrator.ContextViews
 {
     [Serializable]
     [TypeConverter(typeof(PropertySortOrderTypeConverter))]
-    public abstract class DataObject : DataObjectTypeDescriptor, IErrorInfo, IDataErrorInfo, IComparable
+    public abstract partial class DataObject : DataObjectTypeDescriptor, IErrorInfo, IDataErrorInfo, IComparable
     {
         private const string dataObjectPropertyName  = "####DATA_OBJECT####";
 
@@ -153,6 +153,7 @@ namespace ElteLix.Administrator.ContextViews
 
         public DataObject(DataRow dataRow) : this()
         {
+            this.DataRow = dataRow;
             if (dataRow != null)
             {
                 this.ApplyBulkChanges(obj =>

@@ -435,6 +435,15 @@ namespace ElteLix.Administrator.ContextViews
         /// <param name="selectedObjects">The list of selected <see cref="DataObject"/> objects.</param>
         protected virtual void UpdateDetailView(List<DataObject> selectedObjects) { }
 
+        /// <summary>
+        /// The objects selected in the grid (kept by the action pane, which acts on them).
+        /// </summary>
+        protected List<DataObject> SelectedObjects
+        {
+            get { return ActionPane.SelectedObjects ?? (ActionPane.SelectedObjects = new List<DataObject>()); }
+            set { ActionPane.SelectedObjects = value; }
+        }
+
         private bool IsSelectionProcessing { get; set; }
 
         protected void gridView1_SelectionChanged(object sender, DevExpress.Data.SelectionChangedEventArgs e)

@@ -72,6 +72,12 @@ namespace ElteLix.Administrator.Controls
             get { return this.checkBoxText.Checked ? this.textBoxTextFilename.Text : null; }
         }
 
+        /// <summary>Shows the form and tells whether the user chose OK.</summary>
+        public bool Yes
+        {
+            get { return ShowDialog() == DialogResult.OK; }
+        }
+
         public bool DumpToFile
         {
             get { return (this.checkBoxCSV.Checked || this.checkBoxText.Checked); }

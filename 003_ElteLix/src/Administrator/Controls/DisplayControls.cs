@@ -43,6 +43,31 @@ namespace ElteLix.Administrator.Controls
             set { gradientType = value; Invalidate(); }
         }
 
+        /// <summary>The label's text.</summary>
+        public string Label
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
+
+        public Font LabelFont
+        {
+            get { return Font; }
+            set { Font = value; }
+        }
+
+        /// <summary>The lines of the label's text.</summary>
+        public string[] Lines
+        {
+            get { return Text.Replace("\r\n", "\n").Split('\n'); }
+        }
+
+        /// <summary>Whether the text is shown on several lines; the label wraps it either way.</summary>
+        public bool Multiline { get; set; }
+
+        /// <summary>Whether the user may not change the text; a label never lets the user change it.</summary>
+        public bool ReadOnly { get; set; }
+
         /// <summary>Shows the label's text as its tool tip.</summary>
         public void SetToolTip(ToolTip toolTip)
         {
@@ -284,6 +309,24 @@ namespace ElteLix.Administrator.Controls
         {
             BlinkStyle = ErrorBlinkStyle.NeverBlink;
             Icon = icon;
+        }
+
+        private readonly System.Collections.Generic.HashSet<Control> controlsInError = new System.Collections.Generic.HashSet<Control>();
+
+        /// <summary>How many controls show an error set by SetErrorWithCount.</summary>
+        public int ErrorCount
+        {
+            get { return controlsInError.Count; }
+        }
+
+        /// <summary>Sets or clears (empty text) the control's error and counts the controls in error.</summary>
+        public void SetErrorWithCount(Control control, string value)
+        {
+            SetError(control, value);
+            if (string.IsNullOrEmpty(value))
+                controlsInError.Remove(control);
+            else
+                controlsInError.Add(control);
         }
     }
 

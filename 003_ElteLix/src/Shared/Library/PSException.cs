@@ -36,6 +36,14 @@ namespace ElteLix.Shared.Library
         }
 
         /// <summary>
+        /// Throws a PSException with the message and inner exception; the level is the caller's log level.
+        /// </summary>
+        public static void Throw(Enum level, Exception innerException, string message)
+        {
+            throw new PSException(message, innerException);
+        }
+
+        /// <summary>
         /// Restores the original exception type and stack trace from the serialized data.
         /// </summary>
         /// <param name="info">the serialized object data</param>

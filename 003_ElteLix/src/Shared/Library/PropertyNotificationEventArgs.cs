@@ -46,5 +46,33 @@ namespace ElteLix.Shared.Library
 			get;
 			set;
 		}
+
+		/// <summary>Why the change is cancelled.</summary>
+		public string CancelReason
+		{
+			get;
+			set;
+		}
+
+		/// <summary>The message shown to the user about the change.</summary>
+		public string Message
+		{
+			get;
+			set;
+		}
+
+		/// <summary>The property being changed.</summary>
+		public PropertyDescriptor PropertyDescriptor
+		{
+			get;
+			set;
+		}
+
+		/// <summary>The values the property may take instead, when the change is restricted.</summary>
+		public object RestrictedValueCollection
+		{
+			get;
+			set;
+		}
 	}
 }

@@ -153,3 +153,19 @@ namespace ElteLix.Uniprint.BaseComClient
         }
     }
 }
+
+namespace ElteLix.Communications
+{
+    using ElteLix.Uniprint.BaseComClient;
+
+    /// <summary>
+    /// The clients of the server the console works with.
+    /// </summary>
+    public static class CommsManager
+    {
+        public static PSComDBClient GetDatabaseClient()
+        {
+            return PSComDBClientFactory.GetDBClient(PSComDBClientFactory.ClientTypes.Internal);
+        }
+    }
+}

@@ -163,6 +163,20 @@ namespace ElteLix.Uniprint.BaseComClient
         }
 
         /// <summary>
+        /// Sets the two columns of the table's row of the key (a new row when there is none); true with the row saved.
+        /// </summary>
+        public bool UpdateDB(int key, string table, string keyColumn, string column1, string column2, string value1, string value2,
+                             string condition, out DataRow result)
+        {
+            string where = " WHERE " + keyColumn + " = @p0" + (string.IsNullOrEmpty(condition) ? string.Empty : " AND " + condition);
+            if (ExecuteNonQuery("UPDATE " + table + " SET " + column1 + " = @p1, " + column2 + " = @p2" + where, key, value1, value2) == 0)
+                ExecuteNonQuery("INSERT INTO " + table + " (" + keyColumn + ", " + column1 + ", " + column2 + ") VALUES (@p0, @p1, @p2)", key, value1, value2);
+            DataTable saved = ExecuteDataTable("SELECT * FROM " + table + where, key);
+            result = saved.Rows.Count > 0 ? saved.Rows[0] : null;
+            return result != null;
+        }
+
+        /// <summary>
         /// Deletes the record with the id from the first table and the rows of the others that refer to it.
         /// </summary>
         public void DeleteCompleteRecord(string[] tables, string id)
@@ -178,27 +192,27 @@ namespace ElteLix.Uniprint.BaseComClient
 
         #region Procedures named by an enum: <name>_Read, _Create, _Update, _Delete, or <name> itself
 
-        public PSComTable Read(Enum procedure, params object[] args)
+        public PSComTable Read(System.Enum procedure, params object[] args)
         {
             return Procedure(procedure + "_Read", args.Length == 0 ? new object[] { null } : args);
         }
 
-        public PSComTable Create(Enum procedure, object[] args)
+        public PSComTable Create(System.Enum procedure, object[] args)
         {
             return Procedure(procedure + "_Create", args);
         }
 
-        public PSComTable Update(Enum procedure, object[] args)
+        public PSComTable Update(System.Enum procedure, object[] args)
         {
             return Procedure(procedure + "_Update", args);
         }
 
-        public void Delete(Enum procedure, params object[] args)
+        public void Delete(System.Enum procedure, params object[] args)
         {
             Procedure(procedure + "_Delete", args);
         }
 
-        public DataTable GetDataTable(Enum procedure, params object[] args)
+        public DataTable GetDataTable(System.Enum procedure, params object[] args)
         {
             return Procedure(procedure.ToString(), args);
         }

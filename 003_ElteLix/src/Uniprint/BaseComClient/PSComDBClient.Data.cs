@@ -118,15 +118,19 @@ namespace ElteLix.Uniprint.BaseComClient
         }
 
         /// <summary>
-        /// The parameters of a call: PSComDBParameters and ADO parameters by their names, a CommandType followed by
-        /// name and value pairs, or plain values as @p0, @p1, ...
+        /// The parameters of a call: none given sends the client's named Parameters; else PSComDBParameters and ADO
+        /// parameters by their names (unnamed ones and plain values as @p0, @p1, ... by position), or a CommandType
+        /// followed by name and value pairs.
         /// </summary>
-        private static List<PSComDBParameter> Parameters(object[] args, out bool procedure)
+        private List<PSComDBParameter> CallParameters(object[] args, out bool procedure)
         {
             procedure = false;
             var result = new List<PSComDBParameter>();
-            if (args == null)
+            if (args == null || args.Length == 0)
+            {
+                result.AddRange(Parameters);
                 return result;
+            }
             if (args.Length > 0 && args[0] is CommandType)
             {
                 procedure = (CommandType)args[0] == CommandType.StoredProcedure;
@@ -139,7 +143,8 @@ namespace ElteLix.Uniprint.BaseComClient
                 var parameter = args[i] as PSComDBParameter;
                 var adoParameter = args[i] as DbParameter;
                 if (parameter != null)
-                    result.Add(parameter);
+                    // A value without a name is positional.
+                    result.Add(string.IsNullOrEmpty(parameter.Name) ? new PSComDBParameter("@p" + i, parameter.Value, parameter.Type, parameter.Size) : parameter);
                 else if (adoParameter != null)
                     result.Add(new PSComDBParameter(adoParameter.ParameterName, adoParameter.Value) { Direction = adoParameter.Direction });
                 else
@@ -151,7 +156,7 @@ namespace ElteLix.Uniprint.BaseComClient
         private PSComTable Call(string text, object[] args)
         {
             bool procedure;
-            List<PSComDBParameter> parameters = Parameters(args, out procedure);
+            List<PSComDBParameter> parameters = CallParameters(args, out procedure);
             return Call(text, procedure, parameters);
         }
 
@@ -254,6 +259,11 @@ namespace ElteLix.Uniprint.BaseComClient
             return table.Rows.Cast<DataRow>().Select(row => ConvertTo<T>(row[0])).ToList();
         }
 
+        public T ExecuteScalarQuery<T>(string text)
+        {
+            return ConvertTo<T>(Scalar(Call(text, null)));
+        }
+
         public int GetLastRowCount()
         {
             return lastResult == null ? 0 : ((DataTable)lastResult).Rows.Count;
@@ -344,9 +354,12 @@ namespace ElteLix.Uniprint.BaseComClient
             return Call(procedure, true, parameters.Cast<PSComDBParameter>().ToList()).Outputs;
         }
 
+        /// <summary>
+        /// Runs the procedure with the parameters set by SetSpParam.
+        /// </summary>
         public DataTable ExecuteProcForDataTable(string procedure)
         {
-            return Call(procedure, true, new List<PSComDBParameter>());
+            return Call(procedure, true, describedParameters);
         }
 
         public void ExecuteStoredProcedure(string procedure, IEnumerable<DbParameter> parameters)

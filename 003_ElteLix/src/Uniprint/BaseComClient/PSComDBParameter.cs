@@ -85,3 +85,43 @@ namespace ElteLix.Uniprint.BaseComClient
         }
     }
 }
+
+namespace ElteLix.Uniprint.BaseComClient
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A client's named parameters: the one of a name is made when first asked for.
+    /// </summary>
+    public class PSComDBParameterCollection : IEnumerable<PSComDBParameter>
+    {
+        private readonly Dictionary<string, PSComDBParameter> parameters = new Dictionary<string, PSComDBParameter>(StringComparer.OrdinalIgnoreCase);
+
+        public PSComDBParameter this[string name]
+        {
+            get
+            {
+                PSComDBParameter parameter;
+                if (!parameters.TryGetValue(name.TrimStart('@'), out parameter))
+                    parameters[name.TrimStart('@')] = parameter = new PSComDBParameter("@" + name.TrimStart('@'), null);
+                return parameter;
+            }
+        }
+
+        public void Clear()
+        {
+            parameters.Clear();
+        }
+
+        public IEnumerator<PSComDBParameter> GetEnumerator()
+        {
+            return parameters.Values.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

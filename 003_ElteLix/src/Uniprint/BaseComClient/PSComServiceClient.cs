@@ -94,7 +94,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public PSComClientConnectionDetails GetConnection(string service)
         {
-            string computerName = Environment.GetEnvironmentVariable("COMPUTERNAME");
+            string computerName = System.Environment.GetEnvironmentVariable("COMPUTERNAME");
             string server = PSCUtils.GetServer(computerName, service);
 
             return this.GetConnection(server, service);

@@ -28,6 +28,7 @@ namespace ElteLix.Uniprint.BaseComClient
 		
 		public enum ELimitIDs
 		{
+			AnyLimit							= 0,
 			kLILicenceNameCRC					= 1, 
 			kLIDatabaseType						= 2,
 			kLIPrintServerExpiryDate			= 3,

@@ -15,6 +15,12 @@ namespace ElteLix.Administrator.ContextViews.Branches
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
     public class Branch : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IComparable
     {
+        /// <summary>The branches, from the data object cache.</summary>
+        public static IBindingList Branches
+        {
+            get { return BindingListCache.Cache.Populate(typeof(Branch)); }
+        }
+
         byte[] _timestamp;
         int _id;
 

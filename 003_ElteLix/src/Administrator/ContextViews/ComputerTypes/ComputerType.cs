@@ -336,7 +336,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
 
         protected Nullable<int> PermissionTempInsert(PSComDBClient dbClient, List<IListBoxItem> list, Nullable<int> temp_id, int relType)
         {
-            return dbClient.InsertPermissionsToTempTable(list, temp_id, relType);
+            return dbClient.PermissionTempInsert(list.Select(x => x.Id), temp_id, relType);
         }
 
         protected Nullable<int> AlternativeTypesTempInsert(PSComDBClient dbClient, List<IListBoxItem> list, Nullable<int> temp_id)

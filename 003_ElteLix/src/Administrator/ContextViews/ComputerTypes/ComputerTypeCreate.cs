@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElteLix.Administrator.StringResources;
 using SR = ElteLix.Administrator.Properties.Resources;
-using OR = ElteLix.Administrator.Properties.AdministratorRsc;
 using ElteLix.Uniprint.BaseComClient;
 using System.Data;
 using ElteLix.Administrator.ContextViews.Branches;

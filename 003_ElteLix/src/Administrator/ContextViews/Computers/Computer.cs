@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
     /// <summary>Implementation for Computers.
     /// </summary>
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class Computer : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IListBoxItemPredication, IGroupRowObject, ILicensable
+    public partial class Computer : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IListBoxItemPredication, IGroupRowObject, ILicensable
     {
         byte[] _timestamp;
 
@@ -66,7 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         /// <param name="propertyName">The name of the property for which to get information.</param>
         /// <param name="reason">The explanation for the information.</param>
         /// <returns>The information message.</returns>
-        public override DataObject.InformationMessage GetInformationMessage(string propertyName, DataObject.InformationReason reason)
+        public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
         {
             if (propertyName == "Name" && reason == InformationReason.ItemExistExplanation)
             {

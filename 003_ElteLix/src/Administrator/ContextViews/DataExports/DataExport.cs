@@ -19,7 +19,6 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Com;
 using ElteLix.Uniprint.BaseComClient;
-using Utils = ElteLix.Administrator.ContextViews.DataExports.Utils;
 
 namespace ElteLix.Administrator.ContextViews.DataExports
 {

@@ -500,6 +500,27 @@ namespace ElteLix.Administrator.ContextViews.Devices
     [Browsable(false)]
     public OnlineState SnmpOnlineState { get; set; }
 
+    [Browsable(false)]
+    public System.Drawing.Image Image
+    {
+      get { return ElteLix.Administrator.Resources.DiagramImages.Device; }
+    }
+
+    public void OnDrawForeground(System.Drawing.Graphics graphics, DiagramElement diagramElement)
+    {
+      DiagramDrawingHelper.DrawObject(graphics, diagramElement, diagramElement.Data, DiagramDrawingHelper.PrinterFont, DiagramDrawingHelper.DefaultObjectElementSize);
+    }
+
+    public System.Drawing.Size CalculateSize(DiagramElement diagramElement)
+    {
+      return DiagramDrawingHelper.DefaultObjectElementSize;
+    }
+
+    public IEnumerable<int> LimitIDs()
+    {
+      return new int[] { Id };
+    }
+
     #region Database and diagram methods
 
     public void Refresh(PSComDBClient dbClient)

@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             (base.ParentDataPage as ControlledDevicesDataPage).AddControlledDevice(this, dbClient);
         }
 
-        public InsertValidationResult InsertionValidation(System.Windows.Forms.PropertyGrid propertyGrid)
+        public InsertValidationResult InsertionValidation(PropertyGrid propertyGrid)
         {
             foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
             {

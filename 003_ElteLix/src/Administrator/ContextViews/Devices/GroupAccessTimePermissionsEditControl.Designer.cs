@@ -7,7 +7,6 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;
-using Global = ElteLix.Administrator.ContextViews.Global;
 using DevExpress.XtraGrid.Views.Base;
 
 

@@ -87,22 +87,22 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
     public void Refresh(PSComDBClient dbClient)
     {
-      Refresh(dbClient, cdb => cdb.Fetch());      
+      Refresh(dbClient, cdb => cdb.Fetch("DiscountRate"));      
     }
 
     public void Update(PSComDBClient dbClient)
     {
-      Update(dbClient, cdb => cdb.Update());      
+      Update(dbClient, cdb => cdb.Update("DiscountRate", this));      
     }
 
     public void Delete(PSComDBClient dbClient)
     {
-      Delete(dbClient, cdb => cdb.Delete());
+      Delete(dbClient, cdb => cdb.Delete("DiscountRate", this));
     }
 
     public static DataTable Populate(PSComDBClient dbClient)
     {
-      return dbClient.Fetch();
+      return dbClient.Fetch("DiscountRate");
     }
 
     #region ICreateDataObject Members
@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
     public void Create(PSComDBClient dbClient)
     {
-      DataTable result = dbClient.Create();
+      DataTable result = dbClient.Create("DiscountRate", this);
     }
 
     #endregion

@@ -91,7 +91,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
             set;
         }
 
-        public override DataObject.InformationMessage GetInformationMessage(string propertyName, DataObject.InformationReason reason)
+        public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
         {
             if (reason == InformationReason.WidgetTooltip)
             {

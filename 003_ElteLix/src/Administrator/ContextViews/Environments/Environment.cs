@@ -28,6 +28,17 @@ namespace ElteLix.Administrator.ContextViews.Environments
     string _networkPassword;
     EnvironmentPlatformStartupFileCollection _platformStartupFiles;
 
+    public const string DB_Table_EnvironmentID = Com.Environment.EnvironmentID;
+
+    /// <summary>The environment that stands for any environment (no particular one).</summary>
+    public static readonly Environment AnyEnvironment = new Environment();
+
+    /// <summary>The environments, from the data object cache.</summary>
+    public static IBindingList Environments
+    {
+      get { return BindingListCache.Cache.Populate(typeof(Environment)); }
+    }
+
     public Environment()
       : this(null)
     {
@@ -115,22 +126,22 @@ namespace ElteLix.Administrator.ContextViews.Environments
 
     public void Refresh(PSComDBClient dbClient)
     {
-      Refresh(dbClient, cdb => cdb.Fetch());      
+      Refresh(dbClient, cdb => cdb.Fetch("Environment"));      
     }
 
     public void Update(PSComDBClient dbClient)
     {
-      Update(dbClient, cdb => cdb.Update());      
+      Update(dbClient, cdb => cdb.Update("Environment", this));      
     }
 
     public void Delete(PSComDBClient dbClient)
     {
-      Delete(dbClient, cdb => cdb.Delete());
+      Delete(dbClient, cdb => cdb.Delete("Environment", this));
     }
 
     public static DataTable Populate(PSComDBClient dbClient)
     {
-      return dbClient.Fetch();
+      return dbClient.Fetch("Environment");
     }
 
     #region ICreateDataObject Members
@@ -187,7 +198,7 @@ namespace ElteLix.Administrator.ContextViews.Environments
 
     public void Create(PSComDBClient dbClient)
     {
-      DataTable result = dbClient.Create();
+      DataTable result = dbClient.Create("Environment", this);
     }
 
     #endregion

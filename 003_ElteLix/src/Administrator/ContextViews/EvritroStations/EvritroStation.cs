@@ -27,7 +27,6 @@ using ElteLix.Administrator.ContextViews.Helpers;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 using ElteLix.Administrator.StringResources;
-using CommsComClient = ElteLix.Communications.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {

@@ -201,7 +201,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
         }
 
-        public override DataObject.InformationMessage GetInformationMessage(string propertyName, DataObject.InformationReason reason)
+        public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
         {
             return new DataObject.InformationMessage();
         }

@@ -314,7 +314,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 				this.resourceUsages.Clear();
 				foreach (DataRow dataRow in dbClient.CurrentTable.Rows)
 				{
-					this.usages[(PSLicence.ELimitIDs)dataRow["ID"]] = (long)dataRow["InUse"];
+					this.usages[(PSLicence.ELimitIDs)dataRow["ID"]] = Convert.ToInt64(dataRow["InUse"]);
 					this.resourceUsages.Add(new LicenceLimit(dataRow));
 				}
 				this.overallStatus = LicenceStatus.Normal;

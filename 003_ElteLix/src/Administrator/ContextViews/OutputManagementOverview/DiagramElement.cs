@@ -9,7 +9,7 @@ using ElteLix.Administrator.Controls.Diagram;
 using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Administrator.ContextViews.Devices;
 using ElteLix.Administrator.ContextViews.Queues;
-using ElteLix.Administrator.ContextViews.ReleaseStations;
+using ElteLix.Administrator.ContextViews.EvritroStations;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
@@ -121,7 +121,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// </summary>
         public Image Image
         {
-            get { return image; }
+            get { return image ?? (DiagramObjectInterface == null ? null : DiagramObjectInterface.Image); }
             set { image = value; }
         }
 
@@ -562,21 +562,21 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             {
                 case 1:
                     fonts_h = ((float)textHeight) / StockFonts[0].Height;
-                    graphics.DrawString(label, ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[0], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 2, requiredSize.Width, textHeight), stringFormat);
+                    graphics.DrawString(label, ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[0], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 2, imageSize.Width, textHeight), stringFormat);
                     break;
                 case 2:
                     fonts_h = ((float)textHeight) / StockFonts[1].Height;
-                    graphics.DrawString((string)lines[0] + " " + (string)lines[1], ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[1], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 4, requiredSize.Width, textHeight), stringFormat);
+                    graphics.DrawString((string)lines[0] + " " + (string)lines[1], ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[1], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 4, imageSize.Width, textHeight), stringFormat);
                     break;
                 default:
                     {
                         fonts_h = 19.0f / StockFonts[1].Height;
                         Font font = ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[1], fonts_h, GraphicsUnit.Pixel);
-                        graphics.DrawString(lines[0], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8, requiredSize.Width, textHeight), stringFormat);
+                        graphics.DrawString(lines[0], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8, imageSize.Width, textHeight), stringFormat);
 
                         for (int i = 1; i < lc; ++i)
                         {
-                            graphics.DrawString(lines[i], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8 + (textHeight * i), requiredSize.Width, textHeight), stringFormat);
+                            graphics.DrawString(lines[i], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8 + (textHeight * i), imageSize.Width, textHeight), stringFormat);
                         }
                     }
                     break;

@@ -18,6 +18,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         None = 0x00000000,
         NotInReadyState = 0x00000001,
         NotInPausedState = 0x00000002,
-        BadTcpPrinter = 0x00000400
+        BadTcpPrinter = 0x00000400,
+        ServerInoperable = 0x00000800
     }
 }

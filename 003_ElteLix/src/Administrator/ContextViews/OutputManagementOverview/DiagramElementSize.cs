@@ -10,6 +10,9 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         Element,
         Large,
         Medium,
-        Small
+        Small,
+        Minimum = Small,
+        MinSize = Small,
+        Normal = Medium
     }
 }

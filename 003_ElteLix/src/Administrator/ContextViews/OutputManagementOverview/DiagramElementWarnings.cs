@@ -28,6 +28,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         NotAttachedToReleasablePrinter = 512, // "This queue has no printers that can release jobs",
         ByPassedInDirectPrinting = 1024, // "This queue has no printer to release jobs on",
         BadTcpPrinter = 2048, //"This printer device is configured incorrectly. See Help for more details.",
-        NoPrintGroups = 4096
+        NoPrintGroups = 4096,
+        ConfigurationRequired = 8192,
+        NoUnreleasedOutput = 16384
     }
 }

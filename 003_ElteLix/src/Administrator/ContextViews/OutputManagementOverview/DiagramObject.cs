@@ -8,7 +8,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 	/// </summary>
     [System.Diagnostics.DebuggerDisplay("RowId={RowId} IgnoreFilter={IgnoreFilter}")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class DiagramObject : DataObject
+    public partial class DiagramObject : DataObject
     {
         int rowId;
         DiagramElement printGroup;

@@ -12,7 +12,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         bool canDragObjects;
         int sourceObjectCount;
         string sourcePrintServerName;
-        Type sourceObjectType;
+        DiagramObjectType sourceObjectType;
         DragnDropDiagramElement dropElement;
         DiagramElement sourceElement;
         DiagramElement targetElement;

@@ -479,7 +479,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// Assigned in InitializeComponent and disposed in Dispose when not null.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private GridControl gridControl1;
+        private DevExpress.XtraGrid.GridControl gridControl1;
         private FilteredGridView gridView1;
         private GridColumn printGroupColumn;
         private GridColumn userColumn;

@@ -7,7 +7,7 @@ using ElteLix.Administrator.Controls.Diagram;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class OutputManagementDiagram : ElteLix.Administrator.Controls.Diagram.Canvas
+    public partial class OutputManagementDiagram : ElteLix.Administrator.Controls.Diagram.Canvas
     {
         public const int HeaderWidth = 120;
 
@@ -37,6 +37,9 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
         public override void Clear()
         {
+            DiagramObjects.RemoveRange(1, DiagramObjects.Count - 1);
+            Root.ChildElements.Clear();
+            Root.Connections.Clear();
             base.Clear();
         }
 

@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 			if (overviewNodeControl == null)
 			{
 				overviewNodeControl = new OverviewControl();
-				View.Control = this.overviewNodeControl;
+				Control = this.overviewNodeControl;
 			}
 		}
 

@@ -8,7 +8,7 @@ using Microsoft.Win32;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class PrintGroupDiagramElement : DiagramElement
+    public partial class PrintGroupDiagramElement : DataObjectDiagramElement
     {
         public PrintGroupDiagramElement(IDiagramObjectInterface diagramObjectInterface)
             : base(diagramObjectInterface)

@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 					var alertNoteElement = dataObjectElement == null ? null : dataObjectElement.DataObject as AlertNoteDiagramElement;
 					if (dataObjectElement != null && (alertNoteElement == null))
 						dataObjectElement.UpdateElement();
-					((Control)diagramElement).Refresh();
+					Diagram.Invalidate();
 			}
 			BringToFront();
 		}
@@ -90,7 +90,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				var alertNoteElement = dataObjectElement == null ? null : dataObjectElement.DataObject as AlertNoteDiagramElement;
 				if (dataObjectElement != null && (alertNoteElement == null))
 					dataObjectElement.UpdateElement();
-				((Control)diagramElement).Refresh();
+				Diagram.Invalidate();
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if( (deviceDiagramElement != null) && ( deviceDiagramElement.DataObject is DiscoveredDevice ) )
 				{
 					deviceDiagramElement.UpdateElement();
-					((Control)diagramElement).Refresh();
+					Diagram.Invalidate();
 				}
 			}
 		}
@@ -229,9 +229,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				queue.UpdateQuerySettings(querySetting);
 				var queueDiagramElement = new QueueDiagramElement(queue, DiagramElementSize)
 				{
-					Location = new Point(new QueueRules().Start.X, queue.PrintGroup.Queues.IndexOf(queue) * DiagramElementSize.Height * 2),
-					ParentElement = parentElement,
-					ToolTip = queue.Name
+					Location = new Point(new QueueRules().Start.X, queue.PrintGroup.Queues.IndexOf(queue) * ElementSize.Height * 2),
+					ParentElement = parentElement
 				};
 				if (printGroup.EvritroStationSelection == (int)EvritroStationSelection.DefinedPath)
 				{
@@ -267,7 +266,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 			var printGroupElement = Diagram.AddElement(new PrintGroupDiagramElement(
 				PrintGroupDiagramElementSizeRules.Instance, printGroup, 
 				new Point(
-				  (parentElement.Bounds.Right - (PrintGroupDiagramElementSizeRules.Instance.Width * 2) - DiagramElementSize.Width) / 2 + DiagramElementSize.Width + (PrintGroupDiagramElementSizeRules.Instance.Width * 2) + 100, DiagramElementSize.Height),
+				  (parentElement.Bounds.Right - (PrintGroupDiagramElementSizeRules.Instance.Width * 2) - ElementSize.Width) / 2 + ElementSize.Width + (PrintGroupDiagramElementSizeRules.Instance.Width * 2) + 100, ElementSize.Height),
 				parentElement));
 			Diagram.AddConnector(parentElement, printGroupElement);
 			if (printGroupElement is PrintGroupDiagramElement)
@@ -293,7 +292,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 			elements.Each(rs =>
 				AddElementToElementCollection(
 					Diagram.AddElement(new ReleaseStationDiagramElement(rs, DiagramElementSize,
-						new Point(DiagramElementSize.Width * 2 * existingReleaseStations.Count(), DiagramElementSize.Height))),
+						new Point(ElementSize.Width * 2 * existingReleaseStations.Count(), ElementSize.Height))),
 					diagramElements));
 			AddConnectionsToDiagram(diagramElements, false);
 
@@ -311,7 +310,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 			var elements = devicesWithoutReleaseStations.Where(device => device.DataObjectTypeEquals<Printer>());
 			elements.Each(p =>
 							AddElementToElementCollection(Diagram.AddElement(new PrinterDiagramElement(p, DiagramElementSize,
-								new Point(DiagramElementSize.Width * 2 * existingPrinterDiagramElements.Count, DiagramElementSize.Height))),
+								new Point(ElementSize.Width * 2 * existingPrinterDiagramElements.Count, ElementSize.Height))),
 							diagramElements));
 
 			// modifications if there are copy stations
@@ -328,7 +327,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 						foreach (Element element in diagramElements.Keys)
 						{
 							var printerElement = (PrinterDiagramElement)element;
-							printerElement.Location = new Point(printerElement.Location.X + (DiagramElementSize.Width * 2 * numOfCopyStations), printerElement.Location.Y);
+							printerElement.Location = new Point(printerElement.Location.X + (ElementSize.Width * 2 * numOfCopyStations), printerElement.Location.Y);
 						}
 					}
 				}
@@ -360,20 +359,20 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 		{
 			var diagramElements = new Dictionary<CopyStationDiagramElement, IEnumerable<DiagramElement>>();
 			DataCache<CopyStation>.Instance.Each(cs =>
-				AddElementToElementCollection(Diagram.AddElement(new CopyStationDiagramElement((CopyStation)cs, DiagramElementSize, parentElement, DiagramElementSize.Width * 2 * cs.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
+				AddElementToElementCollection(Diagram.AddElement(new CopyStationDiagramElement((CopyStation)cs, DiagramElementSize, parentElement, ElementSize.Width * 2 * cs.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
 		}
 		private void AddInCompletePrintStationsToDiagram(DiagramElement parentElement)
 		{
 			var diagramElements = new Dictionary<PrinterDiagramElement, IEnumerable<DiagramElement>>();
 			DataCache<Printer>.Instance.Each(p =>
-				AddElementToElementCollection(Diagram.AddElement(new PrinterDiagramElement(p, DiagramElementSize, DiagramElementSize.Width * 2 * p.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
+				AddElementToElementCollection(Diagram.AddElement(new PrinterDiagramElement(p, DiagramElementSize, ElementSize.Width * 2 * p.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
 		}
 
 		private void AddKioskStationsToDiagram(DiagramElement parentElement)
 		{
 			var diagramElements = new Dictionary<InvalidObjectDiagramElement, IEnumerable<DiagramElement>>();
 			KioskStation.GetKioskStations().Each(ks =>
-				AddElementToElementCollection(Diagram.AddElement(new InvalidObjectDiagramElement(ks, DiagramElementSize, new Point(DiagramElementSize.Width * 2 * ks.PrintGroup.Printers.Count, DiagramElementSize.Height))), diagramElements));
+				AddElementToElementCollection(Diagram.AddElement(new InvalidObjectDiagramElement(ks, DiagramElementSize, new Point(ElementSize.Width * 2 * ks.PrintGroup.Printers.Count, ElementSize.Height))), diagramElements));
 			AddConnectionsToDiagram(diagramElements, false);
 		}
 
@@ -395,7 +394,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if (DataCache<Queue>.Instance.Count > 0 | DataCache<ReleaseStation>.Instance.Count > 0 | DataCache<Device>.Instance.Count > 0)
 				{
 					GlobalQueueSetDiagramElement globalQueueSetDiagramElement = (GlobalQueueSetDiagramElement)Diagram.AddElement(new GlobalQueueSetDiagramElement(DiagramElementSize,
-						new Point(Diagram.Servers.First().Bounds.Location.X, Diagram.Servers.First().Bounds.Location.Y + DiagramElementSize.Height * 2)));
+						new Point(Diagram.Servers.First().Bounds.Location.X, Diagram.Servers.First().Bounds.Location.Y + ElementSize.Height * 2)));
 
 					((ServerDiagramElement)Diagram.Servers.First()).AttachChildDiagramElement(globalQueueSetDiagramElement);
 					AddConnectionsToDiagram(globalQueueSetDiagramElement, new[] { Diagram.Servers.First() }, false);
@@ -420,14 +419,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if (DataCache<Queue>.Instance.Count == 0 | DataCache<ReleaseStation>.Instance.Count == 0 | DataCache<Device>.Instance.Count == 0)
 				{
 					unknownPrintStationsDiagramElement = (UnknownPrintStationsDiagramElement)Diagram.AddElement(new UnknownPrintStationsDiagramElement(DiagramElementSize,
-						new Point((Diagram.PrintGroups.First().Bounds.Right), DiagramElementSize.Height)));
+						new Point((Diagram.PrintGroups.First().Bounds.Right), ElementSize.Height)));
 					AddInCompletePrintStationsToDiagram(unknownPrintStationsDiagramElement);
 				}
 
 				if (DataCache<ControlledDevice>.Instance.Any(UncontrolledDevice.IsUncontrolledDevice))
 				{
 					uncontrolledDevicesDiagramElement = (UncontrolledDevicesDiagramElement)Diagram.AddElement(new UncontrolledDevicesDiagramElement(DiagramElementSize,
-					  new Point((Diagram.Servers.First().Bounds.Width * 0) + (DiagramElementSize.Width * 5) - 195, Diagram.Servers.First().Bounds.Location.Y)));
+					  new Point((Diagram.Servers.First().Bounds.Width * 0) + (ElementSize.Width * 5) - 195, Diagram.Servers.First().Bounds.Location.Y)));
 					AddInCompleteDevicesToDiagram(uncontrolledDevicesDiagramElement, DataCache<ControlledDevice>.Instance.Where(UncontrolledDevice.IsUncontrolledDevice));
 					uncontrolledDevicesDiagramElement.ParentElement = Diagram.Servers.First();
 					AddConnectionsToDiagram(uncontrolledDevicesDiagramElement, new[] { Diagram.Servers.First() }, false);
@@ -435,22 +434,22 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if (DataCache<CopyStation>.Instance.Count == 0)
 				{
 					unknownCopyStationsDiagramElement = (UnknownCopyStationsDiagramElement)Diagram.AddElement(new UnknownCopyStationsDiagramElement(DiagramElementSize,
-					  new Point((Diagram.Servers.First().Bounds.Width * 0) + (Diagram.Servers.First().Bounds.Width * 2) - DiagramElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (DiagramElementSize.Height * 2))));
+					  new Point((Diagram.Servers.First().Bounds.Width * 0) + (Diagram.Servers.First().Bounds.Width * 2) - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (ElementSize.Height * 2))));
 					AddInCompleteCopyStationsToDiagram(unknownCopyStationsDiagramElement);
 					unknownPrintStationsDiagramElement = (UnknownPrintStationsDiagramElement)Diagram.AddElement(new UnknownPrintStationsDiagramElement(DiagramElementSize,
-					  new Point((Diagram.Servers.First().Bounds.Width * 1) + (Diagram.Servers.First().Bounds.Width * 2) - DiagramElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (DiagramElementSize.Height * 2))));
+					  new Point((Diagram.Servers.First().Bounds.Width * 1) + (Diagram.Servers.First().Bounds.Width * 2) - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (ElementSize.Height * 2))));
 					AddInCompletePrintStationsToDiagram(unknownPrintStationsDiagramElement);
 				}
 				if (KioskStation.GetKioskStations().Count() > 0)
 				{
 					kioskStationsDiagramElement = (InvalidObjectsDiagramElement)Diagram.AddElement(new InvalidObjectsDiagramElement(DiagramElementSize,
-						new Point((DataCache<PrintGroup>.Instance.First().Bounds.Left), DiagramElementSize.Height + (DiagramElementSize.Height * 4))));
+						new Point((Diagram.PrintGroups.First().Bounds.Left), ElementSize.Height + (ElementSize.Height * 4))));
 					AddKioskStationsToDiagram(kioskStationsDiagramElement);
 				}
 				if (DataCache<Copier>.Instance.Count == 0)
 				{
 					globalCopierSetDiagramElement = (GlobalCopierSetDiagramElement)Diagram.AddElement(new GlobalCopierSetDiagramElement(DiagramElementSize,
-					  new Point(Diagram.Servers.First().Bounds.Right - DiagramElementSize.Width, Diagram.Servers.First().Bounds.Location.Y)));
+					  new Point(Diagram.Servers.First().Bounds.Right - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y)));
 					AddConnectionsToDiagram(globalCopierSetDiagramElement, new[] { Diagram.Servers.First() }, false);
 				}
 			}
@@ -544,14 +543,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				DataCache<DiscoveredDevice>.Instance.RemoveAll();
 				DataCache<UncontrolledDevice>.Instance.RemoveAll();
 				DataCache<ControlledDevice>.Instance.RemoveAll();
-				DataObject.Cache[ typeof( Device ) ].Clear();
-				DataObject.Cache[ typeof( DiscoveredDevice ) ].Clear();
-				DataObject.Cache[ typeof( ControlledDevice ) ].Clear();
-				DataObject.Cache[ typeof( UncontrolledDevice ) ].Clear();
-				DataObject.Cache[ typeof( Server ) ].Clear();
-				DataObject.Cache[ typeof( ReleaseStation ) ].Clear();
-				DataObject.Cache[ typeof( PrintGroup ) ].Clear();
-				foreach( OldSyncDataObject dataObject in DataObject.Cache[ typeof( Queue ) ] )
+				BindingListCache.Cache[ typeof( Device ) ].Clear();
+				BindingListCache.Cache[ typeof( DiscoveredDevice ) ].Clear();
+				BindingListCache.Cache[ typeof( ControlledDevice ) ].Clear();
+				BindingListCache.Cache[ typeof( UncontrolledDevice ) ].Clear();
+				BindingListCache.Cache[ typeof( Server ) ].Clear();
+				BindingListCache.Cache[ typeof( ReleaseStation ) ].Clear();
+				BindingListCache.Cache[ typeof( PrintGroup ) ].Clear();
+				foreach( OldSyncDataObject dataObject in BindingListCache.Cache[ typeof( Queue ) ] )
 				{
 					_LastDataUpdateCount = ( uint ) ElteLix.Library.Utility.HighPerformanceTimer.TickCount;
 					dataObject.Delete();

@@ -5,7 +5,7 @@ using ElteLix.Administrator.Controls.Diagram;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class PrinterDiagramElement : DiagramElement
+    public partial class PrinterDiagramElement : DataObjectDiagramElement
     {
         TerminalDeviceDiagramElement terminalDevice;
 
@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <summary>
     /// Secure release queue.
     /// </summary>
-    public class QueueDiagramElement : PrinterDiagramElement
+    public partial class QueueDiagramElement : PrinterDiagramElement
     {
         public QueueDiagramElement(IDiagramObjectInterface diagramObjectInterface)
             : base(diagramObjectInterface)
@@ -115,7 +115,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <summary>
     /// The device hardware.
     /// </summary>
-    public class DeviceDiagramElement : PrinterDiagramElement
+    public partial class DeviceDiagramElement : PrinterDiagramElement
     {
         /// <summary>
         /// Constructor.
@@ -135,7 +135,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// </summary>
         protected void UpdateErrorWarningStatus()
         {
-            DataObjects.Devices.Device device = DiagramObjectInterface as DataObjects.Devices.Device;
+            Devices.Device device = DiagramObjectInterface as Devices.Device;
 
             if (!device.DeviceOperable)
             {

@@ -3,7 +3,7 @@ using ElteLix.Administrator.Controls.Diagram;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class ReleaseStationDiagramElement : DiagramElement
+    public partial class ReleaseStationDiagramElement : DataObjectDiagramElement
     {
         TerminalDeviceDiagramElement terminalDevice;
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Administrator.ContextViews.ReleaseStations;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Library.Utility;
@@ -40,13 +39,13 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 base.IsSelected = value;
                 if (value)
                 {
-                    if (ReleaseStation != null && ReleaseStation.DiagramObjectInterface is ReleaseStation)
+                    if (ReleaseStation != null && ReleaseStation.DiagramObjectInterface is EvritroStations.ReleaseStation)
                     {
-                        ReleaseStation.ConfigurationRequired = ((ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified;
+                        ReleaseStation.ConfigurationRequired = ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified;
                     }
-                    if (Printer != null && Printer.DiagramObjectInterface is Device)
+                    if (Printer != null && Printer.DiagramObjectInterface is Devices.Device)
                     {
-                        ((Device)Printer.DiagramObjectInterface).UpdateDeviceOperability(true);
+                        ((Devices.Device)Printer.DiagramObjectInterface).UpdateDeviceOperability(true);
                     }
                 }
             }
@@ -137,7 +136,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             {
                 graphics.DrawImage(ReleaseStation.Image, new Point(0, ReleaseStation.Location.Y));
 
-                if (ReleaseStation.DiagramObjectInterface is ReleaseStation && ((ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified)
+                if (ReleaseStation.DiagramObjectInterface is EvritroStations.ReleaseStation && ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified)
                 {
                     graphics.DrawImage(Resources.DiagramImages.DeviceSecureReleaseTerminalModified, new Point(32+8, ReleaseStation.Size.Height-8));
                 }
@@ -153,12 +152,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     graphics.FillRectangle(new SolidBrush(Color.FromArgb(128, Color.White)), new Rectangle(32, Printer.Location.Y, Printer.Image.Width, Printer.Image.Height));
                 }
 
-                if (Printer.DiagramObjectInterface is Device && ((Device)Printer.DiagramObjectInterface).LargeMarker)
+                if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).LargeMarker)
                 {
                     graphics.DrawString("36", new Font("Tahoma", 10, FontStyle.Bold), Brushes.Black, new PointF(40, 48));
                 }
 
-                if (Printer.DiagramObjectInterface is Device && ((Device)Printer.DiagramObjectInterface).DataModified)
+                if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).DataModified)
                 {
                     graphics.DrawImage(Resources.DiagramImages.DevicePrinterModified, new Point(72+12, 48-13));
                 }

@@ -184,6 +184,12 @@ namespace ElteLix.Administrator.ContextViews.Roles
             this.SetDataObject(dbClient.ExecuteDataObject(PQ.S0("Role").W(PQ.F("Id").EQ(Id)).U()));
         }
 
+        private void SetDataObject(DataRow dataRow)
+        {
+            if (dataRow != null)
+                this.Populate(dataRow);
+        }
+
         /// <summary>
         /// Update
         /// </summary>

@@ -77,6 +77,22 @@ namespace ElteLix.Administrator.ContextViews.Transactions
     {
         #region Members
 
+        public const string DBTableName = "transactions";
+
+        public const string UniFlowQtyFieldName = "qty";
+        public const string UniFlowQty2FieldName = "qty2";
+        public const string UniFlowReferenceFieldName = "reference";
+        public const string UniFlowAddInfoFieldName = "additional_info";
+        public const string UniFlowAddInfo2FieldName = "additional_info2";
+        public const string UniFlowAddInfo3FieldName = "additional_info3";
+        public const string UniFlowAddInfo4FieldName = "additional_info4";
+        public const string UniFlowAddInfo5FieldName = "additional_info5";
+
+        /// <summary>The names of the columns Populate reads, by their index in an archived row.</summary>
+        public static readonly string[] Columns = { "id", "user", "time", "type", "typeCode", "ttypeId", "cardId", "amount", "costCenters",
+            UniFlowQtyFieldName, UniFlowQty2FieldName, UniFlowReferenceFieldName, UniFlowAddInfoFieldName, UniFlowAddInfo2FieldName,
+            UniFlowAddInfo3FieldName, UniFlowAddInfo4FieldName, UniFlowAddInfo5FieldName, "isOffline" };
+
         private Server _server = null;
 
         private Bank _bank = null;
@@ -317,6 +333,11 @@ namespace ElteLix.Administrator.ContextViews.Transactions
 
         public static DataTable Populate(PSComDBClient dbClient, string whereFilter)
         {
+            return Accessor(dbClient, whereFilter).Fill();
+        }
+
+        internal static DataAccessor Accessor(PSComDBClient dbClient, string whereFilter)
+        {
             DataAccessor accessor = new DataAccessor(dbClient);
             accessor.Table = DBTableName;
             accessor.SelectColumns.Add("t.*");
@@ -333,7 +354,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                 accessor.WhereFilter = whereFilter;
             }
 
-            return accessor.Fill();
+            return accessor;
         }
 
         public int CompareTo(object obj)

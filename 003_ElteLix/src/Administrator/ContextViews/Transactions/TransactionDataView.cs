@@ -35,6 +35,12 @@ namespace ElteLix.Administrator.ContextViews.Transactions
 
         private ContextViewMenuItem ArchiveAction { get; set; }
 
+        /// <summary>The transactions the view's filter selects.</summary>
+        private DataAccessor DataAccessor
+        {
+            get { return Transaction.Accessor(this.ContextView.DbClient, this.BuildWhereFilter()); }
+        }
+
         #endregion //Actions
 
         #region Action Management
@@ -160,12 +166,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                         dataAccessor.WhereFilter = this.BuildWhereFilter();
                         int archiveFileNr = 1;
                         int archiveFairSplit = CSVArchiver.ArchiveFairSplit;
-                        string columnPropertiesKey = TransactionType.DBTableName + "_" + transactionType + "_ArchiveColumnProperties";
-                        IList<ArchiveColumnFormat> columnFormats = new List<ArchiveColumnFormat>();
-                        if (dbClient.ConfigurationLocalCache.Metadata.ContainsKey(columnPropertiesKey))
-                        {
-                            columnFormats = dbClient.ConfigurationLocalCache.Metadata[columnPropertiesKey] as IList<ArchiveColumnFormat>;
-                        }
+                        IList<ArchiveColumnFormat> columnFormats = ArchiveUtils.GetArchiveColumnFormats(dbClient, "Transaction", Transaction.Columns, transactionType);
                         if (columnFormats.Count<=0)
                         {
                             return;

@@ -13,6 +13,8 @@ namespace ElteLix.Administrator.ContextViews.Transactions
     {
         #region Members
 
+        public const string DBTableName = "transaction_types";
+
         private int id;
         private string type;
         private string name;

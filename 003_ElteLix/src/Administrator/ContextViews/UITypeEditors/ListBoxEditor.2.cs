@@ -57,6 +57,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public string ListBoxDisplayName => ToString();
 
+        public int ListBoxId => Id;
+
+        public string DisplayText => ListBoxDisplayName;
+
+        public object Value => this;
+
         #endregion
 
         #region Overrides

@@ -8,7 +8,7 @@ using ElteLix.Administrator.ContextViews;
 
 namespace ElteLix.Administrator.Controls.Diagram
 {
-    public class Canvas : UserControl
+    public partial class Canvas : UserControl
     {
         private GraphicsPainter graphicsPainter;
         private EventHandler selectionChanged;

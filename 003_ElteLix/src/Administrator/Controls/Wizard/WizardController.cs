@@ -24,6 +24,9 @@ namespace ElteLix.Administrator.Controls.Wizard
         /// </summary>
         private WizardDataObject wizardDataObject            ;
 
+        /// <summary>The first page type mapped, the start when no branch from null is defined.</summary>
+        private Type firstPageType;
+
         #endregion
 
         #region Constructors
@@ -88,6 +91,23 @@ namespace ElteLix.Administrator.Controls.Wizard
             wizardPageNavigationBranches.Add(new WizardPageNavigationBranch(fromType, getPageTypeFunction));
         }
 
+        /// <summary>
+        /// Maps a page type to the function that picks the page after it. The first page mapped starts the
+        /// wizard unless a branch from null names the start.
+        /// </summary>
+        public void MapPage(Type pageType, Func<WizardDataObject, Type> getNextPageTypeFunction)
+        {
+            if (firstPageType == null)
+                firstPageType = pageType;
+            AddWizardPageNavigationBranch(pageType, getNextPageTypeFunction);
+        }
+
+        /// <summary>Maps a page type to the function that picks the page (or the end) after it.</summary>
+        public void AssociateWizardPageWithTerminalAction(Type pageType, Func<WizardDataObject, Type> getNextPageTypeFunction)
+        {
+            MapPage(pageType, getNextPageTypeFunction);
+        }
+
         public Type StartWizardPageType()
         {
             WizardPageNavigationBranch navigationBranch = wizardPageNavigationBranches.Find((navBranch) => navBranch.From == null);            
@@ -99,7 +119,7 @@ namespace ElteLix.Administrator.Controls.Wizard
                 // returns null.
                 return navigationBranch.GetPageTypeFunction.Invoke(wizardDataObject);
             }
-            return null;
+            return firstPageType;
         }
 
         public Type NextWizardPageType(Type currentPageType)

@@ -24,6 +24,13 @@ namespace ElteLix.Administrator.Controls.Wizard
         /// <summary>The help page of the page.</summary>
         public string HelpFile { get; set; }
 
+        /// <summary>The help page of the page, as the pages set it.</summary>
+        protected string helpTopic
+        {
+            get { return HelpFile; }
+            set { HelpFile = value; }
+        }
+
         /// <summary>Whether the wizard may finish on this page.</summary>
         public bool IsFinishPage { get; set; }
 
@@ -130,14 +137,67 @@ namespace ElteLix.Administrator.Controls.Wizard
             backButton.Click += (o, e) => ActivePageIndex = activePageIndex - 1;
             nextButton.Click += (o, e) => {
                 WizardPage page = ActivePage;
-                if (page == null || page.IsValid(WizardDataObject))
-                    ActivePageIndex = activePageIndex + 1;
+                if (page == null || page.IsValid(WizardDataObject)) {
+                    if (Controller != null && page != null)
+                        ShowNextControllerPage(Controller.NextWizardPageType(page.GetType()));
+                    else
+                        ActivePageIndex = activePageIndex + 1;
+                }
+            };
+            HelpRequested += (o, e) => {
+                string topic = ActivePage != null && !string.IsNullOrEmpty(ActivePage.HelpFile) ? ActivePage.HelpFile : helpTopic;
+                if (AdminGlobal.showHelp != null && !string.IsNullOrEmpty(topic)) {
+                    AdminGlobal.showHelp(topic);
+                    e.Handled = true;
+                }
             };
             ClientSize = new System.Drawing.Size(600, 360);
         }
 
         /// <summary>The data the pages share.</summary>
         public WizardDataObject WizardDataObject { get; set; }
+
+        /// <summary>The help page of the wizard.</summary>
+        protected string helpTopic;
+
+        private WizardController controller;
+
+        /// <summary>Picks the pages: the first is the controller's start page, each next one what its branch returns.</summary>
+        public WizardController Controller
+        {
+            get { return controller; }
+            set {
+                controller = value;
+                if (value != null && value.WizardDataObject != null)
+                    WizardDataObject = value.WizardDataObject;
+            }
+        }
+
+        /// <summary>The controller, as the assistants hold it.</summary>
+        public object WizardControllerInstance
+        {
+            get { return Controller; }
+            set { Controller = (WizardController)value; }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Controller != null && pages.Count == 0)
+                ShowNextControllerPage(Controller.StartWizardPageType());
+        }
+
+        /// <summary>Drops the pages after the one shown, then adds and shows a new page of the type.</summary>
+        private void ShowNextControllerPage(Type pageType)
+        {
+            if (pageType == null)
+                return;
+            RemoveAllWizardPages();
+            WizardPage page = (WizardPage)Activator.CreateInstance(pageType, true);
+            page.WizardController = Controller;
+            AddPage(page);
+            ActivePageIndex = pages.Count - 1;
+        }
 
         public WizardPage ActivePage
         {
@@ -191,9 +251,12 @@ namespace ElteLix.Administrator.Controls.Wizard
         {
             WizardPage page = ActivePage;
             bool valid = page == null || page.IsValid(WizardDataObject);
-            finishButton.Visible = page != null && (page.IsFinishPage || activePageIndex == pages.Count - 1);
+            bool last = Controller != null
+                ? page != null && Controller.NextWizardPageType(page.GetType()) == null
+                : activePageIndex == pages.Count - 1;
+            finishButton.Visible = page != null && (page.IsFinishPage || last);
             finishButton.Enabled = valid;
-            nextButton.Enabled = valid && activePageIndex < pages.Count - 1;
+            nextButton.Enabled = valid && !last;
             backButton.Enabled = activePageIndex > 0;
         }
     }

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using ElteLix.Uniprint.BaseComClient;
+
+namespace ElteLix.Administrator.ContextViews
+{
+    /// <summary>
+    /// The row-backed side of a data object (its DataRow, the access of its properties, the query builder's data),
+    /// the property helpers its subclasses call and the split information of a create object's children.
+    /// </summary>
+    public abstract partial class DataObject
+    {
+        /// <summary>The separator of the id lists a row holds in one column ("1#2#3").</summary>
+        public const char HASH_SEPARATOR = '#';
+
+        private PropertyAccessTypes getSet;
+        private DataObjectSplitInfo splitInfo;
+
+        /// <summary>The row the object was read from; row-backed objects keep their values in it.</summary>
+        [Browsable(false)]
+        public DataRow DataRow { get; set; }
+
+        /// <summary>How each property may be accessed; a property that is not ReadWrite is read-only in the grids.</summary>
+        [Browsable(false)]
+        protected PropertyAccessTypes GetSet
+        {
+            get { return getSet ?? (getSet = new PropertyAccessTypes(this)); }
+        }
+
+        /// <summary>The lists of the data objects loaded so far, by type.</summary>
+        public static BindingListCache Cache
+        {
+            get { return BindingListCache.Cache; }
+        }
+
+        [Browsable(false)]
+        public bool IsDirty { get; set; }
+
+        /// <summary>Whether the object has no record yet.</summary>
+        [Browsable(false)]
+        public virtual bool IsNew
+        {
+            get { return this.Id == 0; }
+        }
+
+        /// <summary>The record id (Id) under the name some callers use.</summary>
+        [Browsable(false)]
+        public int ID
+        {
+            get { return this.Id; }
+            set
+            {
+                PropertyInfo idProperty = this.GetType().GetProperty("Id", typeof(int));
+                if (idProperty != null && idProperty.CanWrite)
+                    idProperty.SetValue(this, value, null);
+            }
+        }
+
+        /// <summary>The id a list box keys the object by (its Id).</summary>
+        [Browsable(false)]
+        public int ListBoxId
+        {
+            get { return this.Id; }
+        }
+
+        /// <summary>The text a list box shows for the object.</summary>
+        [Browsable(false)]
+        public string DisplayText
+        {
+            get
+            {
+                var listBoxItem = this as UITypeEditors.IListBoxItem;
+                return listBoxItem != null ? listBoxItem.ListBoxDisplayName : this.DisplayValue;
+            }
+        }
+
+        /// <summary>The object a list box item stands for: the object itself.</summary>
+        [Browsable(false)]
+        public object Value
+        {
+            get { return this; }
+        }
+
+        /// <summary>Whether the object's type decides HasPermission itself.</summary>
+        [Browsable(false)]
+        protected bool OverridesHasPermission
+        {
+            get { return this.GetType().GetMethod("HasPermission", new[] { typeof(string) }).DeclaringType != typeof(DataObject); }
+        }
+
+        [Browsable(false)]
+        public DataObjectSplitInfo SplitInfo
+        {
+            get { return splitInfo ?? (splitInfo = new DataObjectSplitInfo()); }
+        }
+
+        /// <summary>The split information of the child list of the name.</summary>
+        protected DataObjectSplitInfo GetChildDataObjectType(string childName)
+        {
+            return SplitInfo.ChildrenInfo[childName];
+        }
+
+        /// <summary>Runs the query the client's builder holds.</summary>
+        public static DataSet GetData(PSComDBClient dbClient)
+        {
+            return dbClient.SQLBuilderGetData();
+        }
+
+        /// <summary>Whether the row is this object's record: the same row, or the same id.</summary>
+        protected virtual bool MatchesDataRow(DataRow dataRow)
+        {
+            if (dataRow == null)
+                return false;
+            if (ReferenceEquals(dataRow, this.DataRow))
+                return true;
+            DataColumn idColumn = dataRow.Table.Columns["Id"];
+            return idColumn != null && dataRow[idColumn] != DBNull.Value && Convert.ToInt32(dataRow[idColumn]) == this.Id;
+        }
+
+        /// <summary>The name of the property the expression reads.</summary>
+        protected static string GetPropertyName<T>(Expression<Func<T>> property)
+        {
+            return ((MemberExpression)property.Body).Member.Name;
+        }
+
+        /// <summary>Sets the field of the property the expression names and tells of the change.</summary>
+        protected void UpdateSetProperty<T>(ref T propertyField, T value, Expression<Func<T>> property)
+        {
+            this.SetProperty(GetPropertyName(property), ref propertyField, value);
+        }
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            this.OnPropertyChanged(propertyName);
+        }
+
+        protected void NotifyPropertyChanged(string propertyName, object oldValue)
+        {
+            PropertyInfo property = this.GetType().GetProperty(propertyName);
+            this.OnPropertyChanged(propertyName, oldValue, property != null && property.CanRead ? property.GetValue(this, null) : null);
+        }
+
+        /// <summary>Tells that the property is about to take the value; false when a listener cancels it.</summary>
+        protected bool ChangingProperty(string propertyName, object newValue)
+        {
+            PropertyInfo property = this.GetType().GetProperty(propertyName);
+            object oldValue = property != null && property.CanRead ? property.GetValue(this, null) : null;
+            return this.OnPropertyChanging(propertyName, oldValue, newValue);
+        }
+
+        /// <summary>The access of the properties of one data object, by property name.</summary>
+        public class PropertyAccessTypes
+        {
+            private readonly DataObject owner;
+            private readonly Dictionary<string, PSAccessType> accessTypes = new Dictionary<string, PSAccessType>();
+
+            public PropertyAccessTypes(DataObject owner)
+            {
+                this.owner = owner;
+            }
+
+            public PSAccessType this[string propertyName]
+            {
+                get
+                {
+                    PSAccessType accessType;
+                    return accessTypes.TryGetValue(propertyName, out accessType) ? accessType : PSAccessType.ReadWrite;
+                }
+                set
+                {
+                    accessTypes[propertyName] = value;
+                    owner.GetPropertyBehaviour(propertyName).IsReadOnly = value != PSAccessType.ReadWrite;
+                }
+            }
+        }
+
+        /// <summary>Whether each child list of a create object is split off with it, by child name.</summary>
+        public class DataObjectSplitInfo
+        {
+            public enum SplitToggle { No, Yes }
+
+            private ChildInfos childrenInfo;
+
+            public SplitToggle EnableAction { get; set; }
+
+            public ChildInfos ChildrenInfo
+            {
+                get { return childrenInfo ?? (childrenInfo = new ChildInfos()); }
+            }
+
+            /// <summary>The children's split information; a child not yet named is added when it is asked for.</summary>
+            public class ChildInfos : Dictionary<string, DataObjectSplitInfo>
+            {
+                public new DataObjectSplitInfo this[string name]
+                {
+                    get
+                    {
+                        DataObjectSplitInfo info;
+                        if (!TryGetValue(name, out info))
+                            Add(name, info = new DataObjectSplitInfo());
+                        return info;
+                    }
+                    set { base[name] = value; }
+                }
+            }
+        }
+    }
+
+    /// <summary>A column (matched to the property of that name, in any case) and the value it must hold.</summary>
+    public class UniquenessConstraint
+    {
+        public UniquenessConstraint(string columnName, object value)
+        {
+            this.ColumnName = columnName;
+            this.Value = value;
+        }
+
+        public string ColumnName { get; private set; }
+
+        public object Value { get; private set; }
+
+        public bool Matches(object item)
+        {
+            PropertyInfo property = item.GetType().GetProperties().FirstOrDefault(p => string.Equals(p.Name, this.ColumnName, StringComparison.OrdinalIgnoreCase));
+            return property != null && object.Equals(Convert.ToString(property.GetValue(item, null)), Convert.ToString(this.Value));
+        }
+    }
+}

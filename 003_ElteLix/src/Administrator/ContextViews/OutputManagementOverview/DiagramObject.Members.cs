@@ -1,0 +1,55 @@
+using System.ComponentModel;
+using System.Drawing;
+using ElteLix.Administrator.ContextViews.EvritroStations;
+using ElteLix.Administrator.ContextViews.Queues;
+
+namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
+{
+    /// <summary>The kinds of data object the overview shows of its own.</summary>
+    public enum DataObjectType : uint
+    {
+        OutputManagementOverview = 1
+    }
+
+    /// <summary>One row of the overview: a path print group - queue - release station - device, as the filter grid shows it.</summary>
+    public partial class DiagramObject
+    {
+        /// <summary>When set, the diagram draws no error and warning markers.</summary>
+        public static bool DisableErrorsWarnings { get; set; }
+
+        /// <summary>The kind of data object this row stands for.</summary>
+        [Browsable(false)]
+        public uint EntityID { get; set; }
+
+        /// <summary>True for the objects that belong to secure release: queues and release stations.</summary>
+        public static bool IsSecureReleaseRelatedDataObject(DataObject dataObject)
+        {
+            return dataObject is Queue || dataObject is ReleaseStation;
+        }
+
+        public string UserFormattedString
+        {
+            get { return PrintGroup == null ? string.Empty : PrintGroup.name; }
+        }
+
+        public string QueueFormattedString
+        {
+            get { return Queue == null ? string.Empty : Queue.name; }
+        }
+
+        public string IPHostName
+        {
+            get { return ReleaseStation == null ? string.Empty : ReleaseStation.name; }
+        }
+
+        public string DeviceIPHostName
+        {
+            get { return Device == null ? string.Empty : Device.name; }
+        }
+
+        /// <summary>Draws the column headings of the diagram's background (none beyond the canvas header).</summary>
+        public static void DrawHeaders(Graphics graphics)
+        {
+        }
+    }
+}

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using ElteLix.Com;
+using Xunit;
+
+namespace ElteLix.Uniprint.BaseComClient.Tests
+{
+    /// <summary>
+    /// The record calls the console's data views make, answered by the server stand-in's database.
+    /// </summary>
+    public class RecordCallTests
+    {
+        private static PSComDBClient Client()
+        {
+            ServerTestFixture.Server.ToString();
+            return new PSComDBClient("DBgeneral");
+        }
+
+        private static string Unique(string name)
+        {
+            return name + " " + Guid.NewGuid().ToString("N");
+        }
+
+        public class EnvironmentRecord
+        {
+            public int Id { get; set; }
+            public byte[] Timestamp { get; set; }
+            public string Name { get; set; }
+            public string Description { get; set; }
+            public List<string> NotSent { get; set; }
+        }
+
+        [Fact]
+        public void DataObjectProcedures_CreateFetchUpdateAndDeleteAnEnvironmentWithItsStartupFiles()
+        {
+            using (var db = Client())
+            {
+                var environment = new EnvironmentRecord { Name = Unique("Lab"), Description = "first" };
+                DataRow created = db.Create("Environment", environment).Rows[0];
+                environment.Id = Convert.ToInt32(created[ElteLix.Com.Environment.EnvironmentID]);
+                environment.Timestamp = (byte[])created["Timestamp"];
+                db.ExecuteNonQuery("INSERT INTO PlatformStartupFile (EnvironmentId, PlatformID, FileName) VALUES (@p0, 2, 'boot.cmd')", environment.Id);
+
+                environment.Description = "second";
+                db.Update("Environment", environment);
+                DataRow fetched = db.Fetch("Environment").Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["Id"]) == environment.Id);
+                Assert.Equal("second", fetched["Description"]);
+                Assert.Throws<PSComServerException>(() => db.Update("Environment", environment));
+
+                DataTable files = db.FetchPlatformStartupFiles(environment.Id);
+                Assert.Equal((byte)2, files.Rows[0][Platform.PlatformID]);
+                db.DeleteStartupFile(environment.Id, Convert.ToInt32(files.Rows[0][ElteLix.Com.Environment.PlatformStartupFileID]));
+                Assert.Equal(0, db.FetchPlatformStartupFiles(environment.Id).Rows.Count);
+
+                db.Delete("Environment", environment);
+                Assert.DoesNotContain(db.Fetch("Environment").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == environment.Id);
+            }
+        }
+
+        [Fact]
+        public void ImportProfile_IsInsertedReadUpdatedAndDeletedThroughItsNamedActions()
+        {
+            using (var db = Client())
+            {
+                string name = Unique("Import");
+                PSComTable defaults = db.FetchTableResource("import profile insert", 0, 0);
+                PSComTable inserted = db.PerformAction("import profile insert", "", 0, 0, 0, ((DataTable)defaults).Rows[0]["Timestamp"], name, null, "", "");
+                int id = Convert.ToInt32(((DataTable)inserted).Rows[0]["Id"]);
+
+                DataRow read = ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0];
+                Assert.Equal(name, read["Name"]);
+                db.PerformAction("import profile update", "", id, 0, 0, read["Timestamp"], name + "!", null, "", "");
+                Assert.Equal(name + "!", ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0]["Name"]);
+
+                db.PerformAction("import profile delete", "", 0, id, id, "", "", "", "", 0, 0f, 0f, "", 0, "", "", "", "", 0, 0);
+                Assert.Equal(0, ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Script_GoesThroughItsNamedProceduresWithTheParametersGiven()
+        {
+            using (var db = Client())
+            {
+                string name = Unique("Script");
+                db.UExecuteNonQuery("iScriptIns.Code", new[] { db.SPInput("@Name", name), db.SPInput("@Source", "print 1") });
+                DataRow row = db.ExecuteDataTable("SELECT TimeStamp, Id FROM Script WHERE Name = @p0", name).Rows[0];
+
+                db.UExecuteNonQuery("uScript", new[] { db.SPInput("@TimeStamp", row["TimeStamp"]), db.SPInput("@Id", row["Id"]), db.SPInput("@Name", name), db.SPInput("@Source", "print 2") });
+                Assert.Equal("print 2", db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
+
+                db.UExecuteNonQuery("dScriptDel.Code", new[] { db.SPInput("@Id", row["Id"]) });
+                Assert.Null(db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
+            }
+        }
+
+        [Fact]
+        public void QueryBuilder_FiltersByColumnIndexOrNameAndSortsByColumns()
+        {
+            using (var db = Client())
+            {
+                int prompt = Convert.ToInt32(db.ExecuteScalar("INSERT INTO Prompts (Name, Class, Prompt) VALUES (@p0, 'b', 'x'); SELECT last_insert_rowid()", Unique("Prompt")));
+                db.ExecuteNonQuery("INSERT INTO PlaceholdersForPrompt (PromptId, Position, Length, Kind) VALUES (@p0, 9, 1, 0), (@p0, 3, 2, 0), (@p1, 1, 1, 0)", prompt, prompt + 1000);
+
+                db.SQLBuilderSelect(PSComDBClient.Table.PlaceholdersForPrompt);
+                db.SQLBuilderAddFilter(1, prompt);
+                db.SQLBuilderAddSort(2);
+                DataTable placeholders = db.SQLBuilderGetData().Tables[0];
+                Assert.Equal(new[] { 3, 9 }, placeholders.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[2])));
+
+                db.SQLBuilderSelect(PSComDBClient.Table.Prompts);
+                db.SQLBuilderAddField(2, "PromptLocalization");
+                db.SQLBuilderAddFilter(PSComDBClient.Enum.Context.PromptId, prompt);
+                Assert.Equal("x", db.SQLBuilderGetData().Tables[0].Rows.Cast<DataRow>().Single()["Prompt"]);
+
+                db.SQLBuilderAddField(0, "NoSuchField");
+                Assert.Throws<PSComTableException>(() => db.SQLBuilderGetData());
+            }
+        }
+
+        [Fact]
+        public void TemporaryLists_AreAppliedToTheComputerGroupThatNamesThem()
+        {
+            using (var db = Client())
+            {
+                int? users = db.PermissionTempInsert(new[] { 7, 8 }, null, "RELCOMPUTERGROUPSTOUSERGROUPS");
+                int? prompts = db.PromptTempInsert("T_LIMITPROMPT", new[] { 5 });
+                Assert.NotEqual(users, prompts);
+                string name = Unique("Group");
+                var parameters = new List<System.Data.SqlClient.SqlParameter>
+                {
+                    new System.Data.SqlClient.SqlParameter("@OUTPUT_ID", SqlDbType.Int) { Direction = ParameterDirection.Output },
+                    new System.Data.SqlClient.SqlParameter("@COMPUTERGROUP", name),
+                    new System.Data.SqlClient.SqlParameter("@LIMITPROMPT_TEMP_ID", prompts),
+                    new System.Data.SqlClient.SqlParameter("@BRANCH_TEMP_ID", users)
+                };
+                foreach (string flag in new[] { "ALLOWSTANDALONE", "CANEXTEND", "REBOOTONLOGOFF", "RESERVATIONTYPE", "EXPRESSRESERVATION", "SHOWEXPRESSINFO", "SHOWLIBRARIANLOGON" })
+                    parameters.Add(new System.Data.SqlClient.SqlParameter("@" + flag, (object)0));
+                db.ExecuteStoredProcedure("INSFULLCOMPUTERGROUP", parameters);
+                int id = db.GetOutPutParameterValue<int>("@OUTPUT_ID");
+
+                Assert.Equal(new[] { 7, 8 }, db.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + id + " ORDER BY 1"));
+                Assert.Equal(new[] { 5 }, db.ExecuteSingleColumnQuery<int>("SELECT PROMPTID FROM PROMPTVALUES WHERE COMPUTERGROUPID = " + id));
+                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM TempRows WHERE TempId IN (@p0, @p1)", users, prompts)));
+            }
+        }
+
+        [Fact]
+        public void DataExportProfile_KeepsItsBytesAndIsChangedOnlyAtItsRowVersion()
+        {
+            using (var db = Client())
+            {
+                string name = Unique("Export");
+                Assert.Equal(0, db.CreateDataExportProfile(name, new byte[] { 1, 2 }));
+                PSComRow row = db.GetAllDataExportProfiles().Rows.Single(r => r.GetString(1) == name);
+                int id = row.GetInt32(0);
+
+                Assert.Equal(0, db.SetDataExportProfile(id, name, new byte[] { 3 }, row.GetBytes(3)));
+                Assert.Equal(new byte[] { 3 }, db.GetDataExportProfile(id).Rows[0].GetBytes(2));
+                Assert.Throws<PSComServerException>(() => db.SetDataExportProfile(id, name, new byte[] { 4 }, row.GetBytes(3)));
+
+                db.DeleteDataExportProfile(id);
+                Assert.Empty(db.GetDataExportProfile(id).Rows);
+            }
+        }
+
+        [Fact]
+        public void UserBalances_AreCreditedUpToTheLimitSetAndReadThroughTheUsersProcedure()
+        {
+            using (var db = Client())
+            {
+                string name = Unique("user");
+                int user = Convert.ToInt32(db.ExecuteScalar("INSERT INTO Users (PRI_Username) VALUES (@p0); SELECT last_insert_rowid()", name));
+                int purse = Convert.ToInt32(db.ExecuteScalar("INSERT INTO Purse (PUR_UserId, PUR_Label, PUR_Balance) VALUES (@p0, 2, 500); SELECT last_insert_rowid()", user));
+
+                db.User_CreditBalance(user, 300, 0, purse);
+                db.User_CreditBalance(user, 300, 1000, purse);
+                db.User_SetOfflineLimit(new[] { user }, 250);
+                Assert.Throws<PSComServerException>(() => db.User_SetBalance(user + 1, 0, purse));
+
+                DataTable read = new DataTable();
+                using (IDbCommand command = db.OpenCommand())
+                using (IDbTransaction transaction = command.Connection.BeginTransaction())
+                {
+                    command.CommandText = "dbo.sp_get_users";
+                    command.CommandParameters().Set("@whereClause", "PRI_Username = '" + name + "'");
+                    Assert.True(command.ExecuteWithReader(transaction, reader => { read.Load(reader); return true; }));
+                }
+                Assert.Equal(10.0, Convert.ToDouble(read.Rows[0]["PurseLabel2"]));
+                Assert.Equal(250, Convert.ToInt32(db.ExecuteScalar("SELECT PUR_OfflineLimit FROM Purse WHERE PUR_ID = @p0", purse)));
+            }
+        }
+
+        [Fact]
+        public void Connection_FillsATemporaryTableInBulkAndRunsTheProcedureOnIt()
+        {
+            using (var db = Client())
+            {
+                int id = 900000 + new Random().Next(99999);
+                PSComDBConnection connection = db.GetConnection();
+                connection.Execute("CREATE TABLE #PrintGroupUpdatePrinterInsert (PrinterId int, PrinterName nchar(64));", CommandType.Text);
+                DataTable table = connection.GetDataTable("SELECT * FROM #PrintGroupUpdatePrinterInsert", CommandType.Text);
+                table.Rows.Add(id, "Laser");
+                connection.BulkCopyDataTable("#PrintGroupUpdatePrinterInsert", new[] { "PrinterId", "PrinterName" }, table);
+                connection.Execute("EXEC proc_PrintGroupUpdatePrinterInsert 0", CommandType.Text);
+                Assert.Equal(1, Convert.ToInt32(connection.GetDataRow("SELECT ISNULL(SUM(Inserted), 0) FROM #PrintGroupUpdatePrinterInsert", CommandType.Text)[0]));
+                connection.Execute("DROP TABLE #PrintGroupUpdatePrinterInsert", CommandType.Text);
+                Assert.Equal("Laser", db.ExecuteScalar("SELECT PrinterName FROM Printer WHERE PrinterId = @p0", id));
+            }
+        }
+
+        [Fact]
+        public void SystemLogRecord_IsSavedThroughAClientOfItsOwn()
+        {
+            ServerTestFixture.Server.ToString();
+            string type = Unique("delete job");
+            Assert.True(PSComDBClient.DoDBCall(client =>
+            {
+                PSComTable record = client.GetIndividualEntity("SystemLog");
+                record.SetValue("Type", type);
+                record.SetValue("SubType", "someone");
+                return client.AddOrUpdateItem(record);
+            }, 5));
+            using (var db = Client())
+                Assert.Equal("someone", db.ExecuteScalar("SELECT SubType FROM SystemLog WHERE Type = @p0", type));
+            Assert.False(PSComDBClient.DoDBCall(client => client.AddOrUpdateItem(client.GetIndividualEntity("NoSuchTable")), 5));
+        }
+
+        [Fact]
+        public void QueueLists_CarryTheFilteredNamesAndPageThroughTheDataLog()
+        {
+            using (var db = Client())
+            {
+                int group = Convert.ToInt32(db.ExecuteScalar("INSERT INTO PrintGroup (Name) VALUES (@p0); SELECT last_insert_rowid()", Unique("Group")));
+                int queue = Convert.ToInt32(db.ExecuteScalar("INSERT INTO Queue (name, print_group_id) VALUES (@p0, @p1); SELECT last_insert_rowid()", Unique("Queue"), group));
+                string device = Unique("device");
+                db.ExecuteNonQuery("INSERT INTO QueueDataLog (queue_id, device_name, pages) VALUES (@p0, @p1, 1), (@p0, @p1, 2), (@p0, @p1, 3)", queue, device);
+
+                DataRow plain = db.QueueLoadAll().Tables[0].Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["id"]) == queue);
+                Assert.True(plain.IsNull("PrintGroupName"));
+                using (new PSComDBClient.DBGuidFilter(PSComDBClient.DBGuidFilterType.PrintGroup))
+                    Assert.False(db.QueueLoadAll().Tables[0].Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["id"]) == queue).IsNull("PrintGroupName"));
+
+                var pages = new List<int>();
+                for (int after = 0; ; )
+                {
+                    DataTable page = db.GetQueueDataLogList(0, 2, 0, device, after).Tables[0];
+                    if (page.Rows.Count == 0)
+                        break;
+                    pages.AddRange(page.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["pages"])));
+                    after = Convert.ToInt32(page.Rows[page.Rows.Count - 1]["id"]);
+                }
+                Assert.Equal(new[] { 1, 2, 3 }, pages);
+                Assert.Equal(queue, Convert.ToInt32(db.LoadQueueList("id", 0, 1, 0, null, queue).Tables[0].Rows[0]["id"]));
+            }
+        }
+
+        [Fact]
+        public void PrintJobs_OfThePrintServiceAreListedCostedAndRemovedThroughTheDatabase()
+        {
+            var server = ServerTestFixture.Server;
+            string queue = Unique("Q");
+            var queued = server.Print.AddJob(queue, "bob", "Queued", "P1", "Group1", 2);
+            var printed = server.Print.AddJob(queue, "bob", "Printed", "P1", "Group1", 5);
+            using (var print = new PSComPClient("tests"))
+                print.PrintJobCommit(Convert.ToUInt32(((DataTable)print.PrintJobBegin(queue, printed.Id, "", "station", "bob", "", 0, null)).Rows[0]["sequence_token"]));
+            using (var db = Client())
+            {
+                string where = "Queue = '" + queue + "'";
+                Assert.Equal(new[] { (int)queued.Id }, db.GetPrintJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
+                Assert.Equal(1, db.GetLastRowCount());
+                Assert.Equal(new[] { (int)printed.Id }, db.GetPrintedJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
+                Assert.Equal(0.5m, db.GetJobCost((int)printed.Id).JobCost);
+
+                db.RemovePrintProtect((int)queued.Id, true);
+                Assert.Equal(0, db.GetPrintJobs(where).Rows.Count);
+                using (var print = new PSComPClient("tests"))
+                    Assert.DoesNotContain(((DataTable)print.ListJobsQueue(queue)).Rows.Cast<DataRow>(), r => Convert.ToString(r["job_id"]) == queued.Id.ToString());
+            }
+        }
+
+        [Fact]
+        public void CostCenter_GoesThroughItsProceduresAndItsUsersGrantsAreReset()
+        {
+            using (var db = Client())
+            {
+                Func<object, PSComDBParameter> value = v => new PSComDBParameter(null, v);
+                string name = Unique("Centre");
+                DataRow created = db.Execute("CostCenter::Insert(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
+                    value(null), value(3), value(name), value("first"), value(1), value(null), value(null), value(null), value(null), value(true), value(5.0), value(null), value(0)).Data.Rows[0];
+                int id = Convert.ToInt32(created["cost_centers.id"]);
+                Assert.Single(((DataTable)db.Execute("[CostCenter::Select](@p0)", "cost_centers.name = '" + name + "'")).Rows);
+
+                DataRow updated = db.Execute("CostCenter::Update(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14)", id, 3, null, name, "second",
+                    1, null, null, null, null, 1, 5.0, null, "", created["cost_centers.time_stamp"]).Data.Rows[0];
+                Assert.Equal("second", updated["cost_centers.description"]);
+
+                db.ExecuteNonQuery("INSERT INTO cost_center_users (cost_center_id, user_id, quota, usage) VALUES (@p0, 1, 2, 3), (@p0, 2, 2, 0)", id);
+                using (db.DescribeCall("UPSGrantReset"))
+                {
+                    db.SetSpParam(0, id);
+                    db.SetSpParam(1, true);
+                    db.SetSpParam(7, 10.0);
+                    db.SetSpParam(8, true);
+                    db.ExecuteProcForDataTable("UPSGrantReset");
+                }
+                db.SetSpParam(0, id);
+                using (DataSet selected = db.ExecuteProcForDataSet(new DataTable { Columns = { "id" }, Rows = { { "1" }, { "2" } } }, "UPSGrantResetUsersSelected"))
+                    Assert.Equal(new[] { 10.0, 2.0 }, selected.Tables[0].Rows.Cast<PSComDBRow>().OrderBy(r => r["id"]).Select(r => Convert.ToDouble(r["quota"])));
+
+                db.Execute("CostCenter::Delete(@p0)", id);
+                Assert.Equal(0, ((DataTable)db.Execute("CostCenter::Refresh(@p0)", id)).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Bank_IsCreatedAndItsRowVersionRenewedWhenSaved()
+        {
+            using (var db = Client())
+            {
+                DataRow created = db.BankExecuteSelect(1).Rows[0];
+                int id = Convert.ToInt32(created["Id"]);
+                DataRow saved = db.BankExecuteSelect(id, 1).Rows[0];
+                Assert.NotEqual((byte[])created["Timestamp"], (byte[])saved["Timestamp"]);
+                Assert.Contains(db.GetTable("spGetBank").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == id);
+            }
+        }
+    }
+}

@@ -16,6 +16,11 @@ namespace ElteLix.Administrator.ContextViews
 
         public const string CRLF = "\r\n";
 
+        public const string Empty = "";
+
+        /// <summary>Joins the parts of a compound column name ("Type_ID").</summary>
+        public const string Separator = "_";
+
         public const char Tab = '\t';
 
         public const char Comma = ',';

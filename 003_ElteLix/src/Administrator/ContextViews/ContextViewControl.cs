@@ -34,7 +34,7 @@ namespace ElteLix.Administrator.ContextViews
         private List<ContextViewMenuItem> taskPadActions = new List<ContextViewMenuItem>();
         private TaskPadActionList taskPadMenuItems;
         private ActionPaneState actionPane = new ActionPaneState();
-        private ContextViewHost view = new ContextViewHost();
+        private ContextViewHost view;
 
         /// <summary>
         /// Constructor for context view control.
@@ -82,7 +82,7 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public ContextViewHost View
         {
-            get { return this.view; }
+            get { return this.view ?? (this.view = new ContextViewHost(this)); }
         }
 
         /// <summary>
@@ -130,8 +130,7 @@ namespace ElteLix.Administrator.ContextViews
             action.Enabled = enabled;
             if (action.GridMenuItem != null)
                 action.GridMenuItem.Enabled = enabled;
-            if (action.MmcActionPaneItem != null)
-                action.MmcActionPaneItem.Enabled = enabled;
+            SetActionEnabled(action.MmcActionPaneItem, enabled);
         }
 
         private class TaskPadActionList : System.Collections.ObjectModel.Collection<ContextViewMenuItem>

@@ -183,7 +183,26 @@ namespace ElteLix.Administrator.ContextViews
     /// </summary>
     public class ContextViewHost
     {
+        private readonly ContextViewControl control;
+
+        public ContextViewHost(ContextViewControl control)
+        {
+            this.control = control;
+        }
+
         public ConnectedScopeNode ConnectedNode { get; set; }
+
+        /// <summary>The data objects selected in the hosted view.</summary>
+        public DataObject[] SelectedDataObjects
+        {
+            get { return (control.ActionPane.SelectedObjects ?? new List<DataObject>()).ToArray(); }
+        }
+
+        /// <summary>The window that holds the hosted view (the owner of its dialogs).</summary>
+        public IWin32Window Form
+        {
+            get { return control.FindForm() ?? (IWin32Window)control; }
+        }
 
         public class ConnectedScopeNode
         {

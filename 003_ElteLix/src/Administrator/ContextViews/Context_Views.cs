@@ -52,6 +52,29 @@ namespace ElteLix.Administrator.ContextViews
     /// </summary>
     internal class DataObjectHelpers
     {
+        public static bool EqualsIgnoreCase(string first, string second)
+        {
+            return string.Equals(first, second, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Whether a database value is set: true, a number other than 0, or the text "true"/"1".</summary>
+        public static bool IsTrue(object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return false;
+            if (value is bool)
+                return (bool)value;
+            if (value is string)
+                return EqualsIgnoreCase((string)value, "true") || (string)value == "1";
+            return Convert.ToDecimal(value) != 0;
+        }
+
+        /// <summary>The text of the column's value; empty for a null value.</summary>
+        public static string DbGetString(string columnName, object value)
+        {
+            return value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value);
+        }
+
         public static IEnumerable<T> FromCSV<T>(string csvLine, Func<string, T> converter)
         {
             return 

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews
@@ -18,6 +19,7 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>The separator of the id lists a row holds in one column ("1#2#3").</summary>
         public const char HASH_SEPARATOR = '#';
 
+        private Dictionary<string, object> values = new Dictionary<string, object>();
         private PropertyAccessTypes getSet;
         private DataObjectSplitInfo splitInfo;
 
@@ -105,6 +107,25 @@ namespace ElteLix.Administrator.ContextViews
             return SplitInfo.ChildrenInfo[childName];
         }
 
+        /// <summary>The behaviour of the property (GetPropertyBehaviour).</summary>
+        public DataObjectPropertyBehaviour GetBehaviour(string propertyName)
+        {
+            return this.GetPropertyBehaviour(propertyName);
+        }
+
+        /// <summary>The settings (behaviour) of the property.</summary>
+        protected DataObjectPropertyBehaviour PropertyAttributes(string propertyName)
+        {
+            return this.GetPropertyBehaviour(propertyName);
+        }
+
+        /// <summary>Sets or clears the behaviour flags of the mask for the property.</summary>
+        public void SetBehaviorMask(string propertyName, int mask, bool set)
+        {
+            if ((mask & DataObjectPropertyBehaviour.PropertyUpdateEnabled) != 0)
+                this.GetPropertyBehaviour(propertyName).IsReadOnly = !set;
+        }
+
         /// <summary>Runs the query the client's builder holds.</summary>
         public static DataSet GetData(PSComDBClient dbClient)
         {
@@ -143,6 +164,55 @@ namespace ElteLix.Administrator.ContextViews
         {
             PropertyInfo property = this.GetType().GetProperty(propertyName);
             this.OnPropertyChanged(propertyName, oldValue, property != null && property.CanRead ? property.GetValue(this, null) : null);
+        }
+
+        /// <summary>The value the object holds under the name (set by SetValue or SetProperty(value)), else default.</summary>
+        public T GetValue<T>(string name)
+        {
+            object value;
+            return values.TryGetValue(name, out value) && value != null ? (T)value : default(T);
+        }
+
+        /// <summary>Holds the value under the name and tells of the change.</summary>
+        public void SetValue<T>(string name, T value)
+        {
+            object oldValue;
+            values.TryGetValue(name, out oldValue);
+            values[name] = value;
+            if (!object.Equals(oldValue, value))
+                this.OnPropertyChanged(name, oldValue, value);
+        }
+
+        /// <summary>A copy that holds its own values (the rest as MemberwiseClone copies it).</summary>
+        private DataObject CopyValues(DataObject clone)
+        {
+            clone.values = new Dictionary<string, object>(this.values);
+            clone.getSet = null;
+            return clone;
+        }
+
+        /// <summary>The value of the calling property.</summary>
+        public T GetProperty<T>([CallerMemberName] string propertyName = null)
+        {
+            return GetValue<T>(propertyName);
+        }
+
+        /// <summary>Sets the value of the calling property.</summary>
+        protected void SetProperty<T>(T value, [CallerMemberName] string propertyName = null)
+        {
+            SetValue(propertyName, value);
+        }
+
+        /// <summary>Sets the field of the calling property and tells of the change.</summary>
+        protected void SetProperty<T>(ref T propertyField, T value, [CallerMemberName] string propertyName = null)
+        {
+            this.SetProperty(propertyName, ref propertyField, value);
+        }
+
+        /// <summary>Tells that the calling property (or the named one) changed.</summary>
+        public new void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
         }
 
         /// <summary>Tells that the property is about to take the value; false when a listener cancels it.</summary>

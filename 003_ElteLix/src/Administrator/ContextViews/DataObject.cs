@@ -172,9 +172,28 @@ namespace ElteLix.Administrator.ContextViews
                 this.Message = message;
             }
 
-            public string PropertyName { get; private set; }
-            public InformationReason Reason { get; private set; }
+            public InformationMessage() : this(null, InformationReason.None, null)
+            {
+            }
+
+            public InformationMessage(string message) : this(null, InformationReason.None, message)
+            {
+            }
+
+            public InformationMessage(string propertyName, InformationReason reason) : this(propertyName, reason, null)
+            {
+            }
+
+            /// <summary>A message with its title (no property, no reason).</summary>
+            public InformationMessage(string message, string title) : this(null, InformationReason.None, message)
+            {
+                this.Title = title;
+            }
+
+            public string PropertyName { get; set; }
+            public InformationReason Reason { get; set; }
             public string Message { get; set; }
+            public string Title { get; set; }
         }
 
         public static void SetReadOnly(DataObject obj, bool bRecursively)
@@ -637,7 +656,7 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public virtual DataObject Clone()
         {
-            return (DataObject)this.MemberwiseClone();
+            return this.CopyValues((DataObject)this.MemberwiseClone());
         }
 
         public T GetPropertyValue<T>(string propertyName)

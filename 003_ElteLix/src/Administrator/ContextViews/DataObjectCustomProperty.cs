@@ -135,6 +135,7 @@ namespace ElteLix.Administrator.ContextViews
         public string Name
         {
             get { return this.PropertyName; }
+            set { this.PropertyName = value; }
         }
 
         public PropertyDataType Type { get; set; }
@@ -165,6 +166,46 @@ namespace ElteLix.Administrator.ContextViews
                 maxLength = value;
             }
         }
+
+        // The editor and converter types under the names the views set.
+        public Type EditorType { get { return this.UITypeEditor; } set { this.UITypeEditor = value; } }
+
+        public Type Editor { get { return this.UITypeEditor; } set { this.UITypeEditor = value; } }
+
+        public Type TypeConverterType { get { return this.TypeConverter; } set { this.TypeConverter = value; } }
+
+        public Type ConverterType { get { return this.TypeConverter; } set { this.TypeConverter = value; } }
+
+        public Type ValueType { get { return this.TypeConverter; } set { this.TypeConverter = value; } }
+
+        // What a role's custom property carries: its key, the role that must hold the privilege, whether the
+        // role's name is added to the display name, and the permission levels of the create and the criterion.
+        public string Key { get; set; }
+
+        public string RequiredPrivilegeOwner { get; set; }
+
+        public bool AppendDisplayName { get; set; }
+
+        public object CreatePrivilegeNature { get; set; }
+
+        public object CriterionOsqlParameter { get; set; }
+
+        public bool Hidden { get { return this.IsHidden; } set { this.IsHidden = value; } }
+
+        /// <summary>Whether the value can be edited (the opposite of IsReadOnly).</summary>
+        public bool WriteMode { get { return !this.IsReadOnly; } set { this.IsReadOnly = !value; } }
+
+        /// <summary>Whether several objects' values are edited at once (IsMergable).</summary>
+        public bool MergeDataTypesSupported { get { return this.IsMergable; } set { this.IsMergable = value; } }
+
+        /// <summary>The name of the resource manager whose strings name the property.</summary>
+        public string ResourceManagerId { get; set; }
+
+        /// <summary>The property the value shows.</summary>
+        public System.Reflection.PropertyInfo PropertyDescriptor { get; set; }
+
+        /// <summary>Works out the value when it is read; null for a plain value.</summary>
+        public Delegate EvaluateDelegate { get; set; }
 
     }
 

@@ -25,6 +25,14 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
+        /// <summary>The value of a data row's column as T; default(T) for a null value.</summary>
+        public static T GetDataRowValue<T>(this object value)
+        {
+            if (value == null || value == DBNull.Value)
+                return default(T);
+            return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+        }
+
         public static bool IsEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);

@@ -119,6 +119,29 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public bool IsHidden { get; set; }
 
+        /// <summary>Whether the property is offered (shown) at all: the opposite of IsHidden.</summary>
+        public bool Availability
+        {
+            get { return !this.IsHidden; }
+            set { this.IsHidden = !value; }
+        }
+
+        // The settings under the names PropertyAttributes(name) callers use.
+        public bool ReadOnly { get { return this.IsReadOnly; } set { this.IsReadOnly = value; } }
+
+        public bool Browsable { get { return this.Availability; } set { this.Availability = value; } }
+
+        public IRange Range { get { return this.RangeChecker; } set { this.RangeChecker = value; } }
+
+        /// <summary>The value the property is reset to: its default value.</summary>
+        public object Reset()
+        {
+            return this.DefaultValue;
+        }
+
+        /// <summary>The flag of SetBehaviorMask that lets the property be updated.</summary>
+        public const int PropertyUpdateEnabled = 1;
+
         /// <summary>
         /// Whether the property is the default property of its object.
         /// </summary>

@@ -444,6 +444,14 @@ namespace ElteLix.Administrator.ContextViews
             set { ActionPane.SelectedObjects = value; }
         }
 
+        /// <summary>
+        /// The first of the selected objects; null when none is selected.
+        /// </summary>
+        protected DataObject SelectedDataObject
+        {
+            get { return SelectedObjects.Count > 0 ? SelectedObjects[0] : null; }
+        }
+
         private bool IsSelectionProcessing { get; set; }
 
         protected void gridView1_SelectionChanged(object sender, DevExpress.Data.SelectionChangedEventArgs e)

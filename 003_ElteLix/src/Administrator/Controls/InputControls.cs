@@ -159,6 +159,10 @@ namespace ElteLix.Administrator.Controls
             get {
                 if (dataBindings == null)
                     dataBindings = new ControlBindingsCollection(this);
+                foreach (RadioButton button in radioButtons) {
+                    button.CheckedChanged -= OnButtonCheckedChanged;
+                    button.CheckedChanged += OnButtonCheckedChanged;
+                }
                 return dataBindings;
             }
         }

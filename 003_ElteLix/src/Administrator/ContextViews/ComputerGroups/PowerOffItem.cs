@@ -69,6 +69,16 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             }
         }
 
+        public int ListBoxId
+        {
+            get { return this._id; }
+        }
+
+        public string DisplayText
+        {
+            get { return this.ListBoxDisplayName; }
+        }
+
         public static PowerOffItem GetItem(object value)
         {
             if (value == null || value == DBNull.Value)

@@ -1,4 +1,5 @@
 using System;
+using ElteLix.Administrator.ContextViews.BillingQueues;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;

@@ -38,6 +38,17 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         /// of the original cost centers must be available to a particular user via membership of a user group.
         /// </summary>
         UserGroupCostCenters = 0x6,
+
+        /// <summary>
+        /// The direction of a constraint list as its traits see it: none, from parent to child, from child to
+        /// parent, between peers, the selected side, or exclusive of the others.
+        /// </summary>
+        Unrelated = 0x0,
+        Parent_To_Child = 0x10,
+        Child_To_Parent = 0x11,
+        Peer = 0x12,
+        Selected = 0x13,
+        Exclusive = 0x14
     }
 
     public interface IConstraintCostCenter

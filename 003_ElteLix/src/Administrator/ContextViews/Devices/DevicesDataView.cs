@@ -1,4 +1,5 @@
 using System;
+using ElteLix.AssetManagement.Library;
 using Queue = ElteLix.Administrator.ContextViews.Queues.Queue;
 using Action = System.Action;
 using System.Collections;

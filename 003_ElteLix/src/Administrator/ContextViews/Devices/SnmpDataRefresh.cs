@@ -1,4 +1,5 @@
 using System;
+using ElteLix.AssetManagement;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;

@@ -511,6 +511,33 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             }
         }
 
+        public int ListBoxId
+        {
+            get { return _id; }
+        }
+
+        public string DisplayText
+        {
+            get { return _displayValue; }
+        }
+
+        object IListBoxItem.Value
+        {
+            get { return this; }
+        }
+
+        /// <summary>The ini value the option stands for.</summary>
+        public string Value
+        {
+            get { return _iniValue; }
+        }
+
+        /// <summary>The text the option is shown by.</summary>
+        public string Display
+        {
+            get { return _displayValue; }
+        }
+
         #endregion IListBoxItem Members
 
         #region IComparable Members

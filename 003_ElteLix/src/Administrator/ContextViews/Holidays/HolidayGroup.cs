@@ -5,6 +5,7 @@
 namespace ElteLix.Administrator.ContextViews.Holidays
 {
     using System;
+    using ElteLix.Administrator.ContextViews.UITypeEditors;
     using System.ComponentModel;
     using System.Data;
     using System.Drawing.Design;

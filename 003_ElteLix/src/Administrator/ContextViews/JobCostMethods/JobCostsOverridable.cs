@@ -23,6 +23,14 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         protected string toString;
         protected bool _initialised;
         public bool Initialised { get { return _initialised; } protected set { _initialised = value; } }
+
+        /// <summary>Whether the costs were read or changed since the method was saved.</summary>
+        public bool Modified { get; protected set; }
+
+        /// <summary>The costing of the method the costs belong to.</summary>
+        protected CostingType CostingType { get; set; }
+
+        protected CostingType CostsType { get; set; }
         
         protected JobCostsOverridable() { }
 

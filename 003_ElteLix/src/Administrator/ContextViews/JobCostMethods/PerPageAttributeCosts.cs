@@ -209,14 +209,14 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         {
             base.Populate(dataRow);
 
-            _timestamp = (byte[])_dataRow[GetSecurityColumnName(DataCostMethod.TimeStamp)];
-            _id = (int)_dataRow[GetSecurityColumnName(DataCostMethod.Id)];
-            _name = (string)_dataRow[GetSecurityColumnName(DataCostMethod.Name)];
-            _costingType = (CostingType)_dataRow[GetSecurityColumnName(DataCostMethod.CostingTypeRefId)];
-            _baseJobCost = (float)_dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.JobBaseCost)];
-            _perSquareInchCost = (float)_dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.PerSquareInchCost)];
+            _timestamp = (byte[])dataRow[GetSecurityColumnName(DataCostMethod.TimeStamp)];
+            _id = (int)dataRow[GetSecurityColumnName(DataCostMethod.Id)];
+            _name = (string)dataRow[GetSecurityColumnName(DataCostMethod.Name)];
+            _costingType = (CostingType)dataRow[GetSecurityColumnName(DataCostMethod.CostingTypeRefId)];
+            _baseJobCost = (float)dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.JobBaseCost)];
+            _perSquareInchCost = (float)dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.PerSquareInchCost)];
 
-            var defaultPerPageCostObject = _dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.DefaultPerPageCost)];
+            var defaultPerPageCostObject = dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.DefaultPerPageCost)];
             _defaultPerPageCost = defaultPerPageCostObject as float?;
         }
 
@@ -401,7 +401,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             base.OnPropertyChanged(sender, e);
             if (e.PropertyName != GetSecurityColumnName(DataCostMethod.TimeStamp))
             {
-                Modified = true;
+                IsDirty = true;
             }
 
             // This is to fire off a propertychanged for updating on the ui.
@@ -417,6 +417,17 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
 
         #region Class Methods
+
+        /// <summary>The name of the row column that holds a property's value.</summary>
+        private static string GetSecurityColumnName(string columnName)
+        {
+            return columnName;
+        }
+
+        public static DataTable Populate(PSComDBClient dbClient)
+        {
+            return JobCostMethodDB.GetAll(dbClient);
+        }
 
         public static JobCostMethod GetDefaultJobCostMethod()
         {
@@ -511,9 +522,9 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
             uint pptId, pattId;
 
-            PerPageCostAttributeLineDB.GetPerPageCostAttributeLineTemp(dbClient, this.PerPageAttributeCosts.TableCopy, this.Id, out pptId, out pattId);
-            PerPageCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerPageAttributeCosts).TableCopy, this.Id);
-            PerJobCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerJobAttributeCosts).TableCopy, this.Id);
+            PerPageCostAttributeLineDB.GetPerPageCostAttributeLineTemp(dbClient, this.PerPageAttributeCosts.ClonedDataTable, this.Id, out pptId, out pattId);
+            PerPageCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerPageAttributeCosts).ClonedDataTable, this.Id);
+            PerJobCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerJobAttributeCosts).ClonedDataTable, this.Id);
 
             int? groupOverridesTempId;
             this.GroupOverridesTempInsert(dbClient, out groupOverridesTempId);

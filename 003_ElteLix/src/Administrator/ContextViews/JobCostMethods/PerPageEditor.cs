@@ -378,7 +378,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
             if (value != null)
             {
-                DataTable dataTable = ((PerPageAttributeCosts)value).TableCopy;
+                DataTable dataTable = ((PerPageAttributeCosts)value).ClonedDataTable;
                 editorControl.PopulateData(dataTable, jc.HasCopyLineConfiguration);
             }
             else

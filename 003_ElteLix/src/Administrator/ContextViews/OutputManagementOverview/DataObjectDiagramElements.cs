@@ -109,7 +109,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             get
             {
                 var device = DataObject as Devices.ControlledDevice;
-                return device != null && device.DataObjectTypeEquals<Copier>();
+                return device != null && device.DataObjectTypeEquals<PrintServerOverviewControl.Copier>();
             }
         }
     }

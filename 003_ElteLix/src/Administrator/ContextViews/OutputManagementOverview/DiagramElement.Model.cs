@@ -163,6 +163,17 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             get { return DiagramObjectInterface as DataObject; }
         }
 
+        /// <summary>The data object the element stands for (as the drag and drop handler reads it).</summary>
+        public DataObject Instance
+        {
+            get { return DataObject; }
+        }
+
+        public DataObject ObjectInstance
+        {
+            get { return DataObject; }
+        }
+
         /// <summary>The key that links the element to other elements: by default its data object's key.</summary>
         public string AssociativeKey
         {

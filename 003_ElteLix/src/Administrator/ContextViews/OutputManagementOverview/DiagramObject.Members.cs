@@ -47,9 +47,46 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             get { return Device == null ? string.Empty : Device.name; }
         }
 
+        /// <summary>The kind of the row's last object: "device", "release_station", "queue" or "server".</summary>
+        public string Type
+        {
+            get { return Device != null ? "device" : ReleaseStation != null ? "release_station" : Queue != null ? "queue" : "server"; }
+        }
+
+        /// <summary>The rows below this one (a row is one whole path: none).</summary>
+        public BindingList<DiagramObject> ChildObjects
+        {
+            get { return childObjects; }
+        }
+        readonly BindingList<DiagramObject> childObjects = new BindingList<DiagramObject>();
+
+        /// <summary>The row's key: its kind and number.</summary>
+        public string Key
+        {
+            get { return Type + ":" + RowId; }
+        }
+
+        /// <summary>The row's named values (its Name: the name of its last object).</summary>
+        public System.Collections.Generic.Dictionary<string, DiagramObjectProperty> Properties
+        {
+            get
+            {
+                DiagramElement last = Device ?? ReleaseStation ?? Queue ?? PrintGroup;
+                return new System.Collections.Generic.Dictionary<string, DiagramObjectProperty>
+                {
+                    { NamingValues.Name, new DiagramObjectProperty { Value = last == null ? string.Empty : last.name } }
+                };
+            }
+        }
+
         /// <summary>Draws the column headings of the diagram's background (none beyond the canvas header).</summary>
         public static void DrawHeaders(Graphics graphics)
         {
         }
+    }
+
+    public class DiagramObjectProperty
+    {
+        public string Value { get; set; }
     }
 }

@@ -15,7 +15,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    class FilteredGridView : GridView
+    public class FilteredGridView : GridView
     {
         
         private EventHandler ColumnSizesChangedEventHandler;
@@ -49,6 +49,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         protected override void OnFilterRowValueChanging(DevExpress.XtraGrid.Columns.GridColumn column, object _value)
         {
             base.OnFilterRowValueChanging(column, _value);
+        }
+
+        /// <summary>Fits the columns to their contents, as the filter grid above reads their widths back.</summary>
+        public void FixColumnWidths()
+        {
+            BestFitColumns();
         }
 
         private void FilteredGridView_CustomRowFilter(object sender, DevExpress.XtraGrid.Views.Base.RowFilterEventArgs e)

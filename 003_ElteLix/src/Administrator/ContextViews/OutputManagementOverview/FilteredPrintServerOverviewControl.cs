@@ -23,7 +23,7 @@ using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class FilteredPrintServerOverviewControl : UserControl
+    public partial class FilteredPrintServerOverviewControl : UserControl
     {
         private DiagramElement filterDigramElement;
 

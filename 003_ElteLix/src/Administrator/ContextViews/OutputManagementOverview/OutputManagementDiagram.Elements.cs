@@ -192,4 +192,24 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             Checked = true;
         }
     }
+
+    public partial class OutputManagementDragDropEventArgs
+    {
+        /// <summary>The element that was dragged.</summary>
+        public DiagramElement DropElement
+        {
+            get { return Source; }
+        }
+
+        /// <summary>The element it was dropped on.</summary>
+        public DiagramElement ElementDataBound
+        {
+            get { return Target; }
+        }
+
+        public DiagramElement TargetElement
+        {
+            get { return Target; }
+        }
+    }
 }

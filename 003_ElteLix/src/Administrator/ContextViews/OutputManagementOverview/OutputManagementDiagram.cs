@@ -497,7 +497,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         public delegate void DragDropEventHandler(object sender, OutputManagementDragDropEventArgs e);
     }
 
-    public class OutputManagementDragDropEventArgs : System.EventArgs
+    public partial class OutputManagementDragDropEventArgs : System.EventArgs
     {
         private DiagramElement m_target;
         private DiagramElement m_object;

@@ -32,7 +32,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
 
-  public class OverviewControl
+  public partial class OverviewControl
     : ContextViewControl
   {
     private DiagramElementSize diagramElementSize;
@@ -81,6 +81,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     public override void Initialize( FormView formView )
     {
       base.Initialize( formView );
+      this.filteredPrintServerOverviewControl1.OnRefresh( false );
     }
 
 
@@ -142,7 +143,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
     public virtual void InsertEDITerminalStation( object item, System.EventArgs args )
     {
-      var dataObject = InsertRecord( typeof( EDITerminalStation ) );
+      var dataObject = InsertRecord( typeof( EDIEvritroStation ) );
       if( dataObject != null )
       {
         SelectDataObject( dataObject );
@@ -618,7 +619,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         
         waitDialog.Message = String.Format(
           Resources.Strings.AssociatingDeviceOfflineStatusForDevice,
-          device.Description ?? device.Id );
+          device.Description ?? device.Id.ToString() );
 
         waitDialog.Value = 100 * deviceIndex++ / devices.Count();
         
@@ -813,7 +814,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         var refreshMibInformation = selectedDevices.Any( d => d.RequiresMibRefresh() );
         foreach( var selectedDevice in selectedDevices )
         {
-          selectedDevice.Refresh = refreshMibInformation;
+          selectedDevice.RefreshMib = refreshMibInformation;
         }
 
         printerDevices = from info in selectedDevices
@@ -1220,7 +1221,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
       var dbClient = DbClient;
       {
-        var serverEnumerator = ( from server in this.OutputManagementMiscellaneousControlBase.CachedEditorItems where server is PrintServer select server ).GetEnumerator( );
+        var serverEnumerator = ( from server in this.OutputManagementMiscellaneousControlBase.CachedEditorItems where server is Server select server ).GetEnumerator( );
 
         // get the first print server.
         serverEnumerator.MoveNext();

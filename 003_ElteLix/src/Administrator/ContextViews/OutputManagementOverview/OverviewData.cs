@@ -8,7 +8,7 @@ using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Controls.Diagram;
-using ElteLix.Uniprint.BaseComClient;
+using Queue = ElteLix.Administrator.ContextViews.Queues.Queue;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// </summary>
     public class DataCache<T> : IEnumerable<T>
     {
-        static readonly Type[] PrintSystemTypes = { typeof(Server), typeof(PrintGroup), typeof(Queue), typeof(ReleaseStation), typeof(ControlledDevice) };
+        static readonly Type[] PrintSystemTypes = { typeof(Server), typeof(PrintGroup), typeof(Queue), typeof(ReleaseStation), typeof(ControlledDevice), typeof(Device) };
 
         List<T> items;
 
@@ -87,48 +87,17 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         }
     }
 
-    /// <summary>Whether the licence covers the objects of a kind.</summary>
+    /// <summary>Whether the licence covers the objects of a kind: the print system's objects need print release.</summary>
     public class LicensedItems
     {
-        readonly PSLicence.ELicenceFeature feature;
-
-        LicensedItems(PSLicence.ELicenceFeature feature)
-        {
-            this.feature = feature;
-        }
-
-        /// <summary>The print system's objects (print groups, queues, devices) are covered by the printing feature.</summary>
         public static LicensedItems For<T>()
         {
-            return new LicensedItems(PSLicence.ELicenceFeature.kBFPrinting);
+            return new LicensedItems();
         }
 
         public bool IsLicensed
         {
-            get { return AdminGlobal.IsFeatureLicenced(feature, false); }
-        }
-    }
-
-    // The kinds of device the overview places apart. The console's data layer creates none of them:
-    // their lists stay empty and their devices show as plain devices.
-    public class Printer : ControlledDevice { }
-    public class Copier : ControlledDevice { }
-    public class CopyStation : ControlledDevice { }
-    public class DiscoveredDevice : ControlledDevice { }
-
-    public class UncontrolledDevice : ControlledDevice
-    {
-        public static bool IsUncontrolledDevice(ControlledDevice device)
-        {
-            return device is UncontrolledDevice;
-        }
-    }
-
-    public class KioskStation : ControlledDevice
-    {
-        public static IEnumerable<KioskStation> GetKioskStations()
-        {
-            return DataCache<KioskStation>.Instance;
+            get { return AdminGlobal.IsPrintingLicenced(); }
         }
     }
 

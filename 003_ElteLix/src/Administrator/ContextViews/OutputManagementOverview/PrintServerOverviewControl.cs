@@ -341,7 +341,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 			if (copyStationsAndCopiers.Any())
 			{
 				copyStationsAndCopiers.Each(d => Diagram.AddElement(d.IsCopyStation
-						? new CopyStationDiagramElement((CopyStation)d, DiagramElementSize, parentElement, Diagram.CopyAndStatisticsStations.Count * parentElement.Bounds.Width * 2 - parentElement.Location.X)
+						? (DiagramElement)new CopyStationDiagramElement((CopyStation)d, DiagramElementSize, parentElement, Diagram.CopyAndStatisticsStations.Count * parentElement.Bounds.Width * 2 - parentElement.Location.X)
 						: new DeviceDiagramElement(d, DiagramElementSize, parentElement.Bounds.Width * 2 * Diagram.Copiers.Count * 4 - parentElement.Location.X)));
 			}
 		}
@@ -543,14 +543,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				DataCache<DiscoveredDevice>.Instance.RemoveAll();
 				DataCache<UncontrolledDevice>.Instance.RemoveAll();
 				DataCache<ControlledDevice>.Instance.RemoveAll();
-				BindingListCache.Cache[ typeof( Device ) ].Clear();
-				BindingListCache.Cache[ typeof( DiscoveredDevice ) ].Clear();
-				BindingListCache.Cache[ typeof( ControlledDevice ) ].Clear();
-				BindingListCache.Cache[ typeof( UncontrolledDevice ) ].Clear();
-				BindingListCache.Cache[ typeof( Server ) ].Clear();
-				BindingListCache.Cache[ typeof( ReleaseStation ) ].Clear();
-				BindingListCache.Cache[ typeof( PrintGroup ) ].Clear();
-				foreach( OldSyncDataObject dataObject in BindingListCache.Cache[ typeof( Queue ) ] )
+				DataObject.Cache[ typeof( Device ) ].Clear();
+				DataObject.Cache[ typeof( DiscoveredDevice ) ].Clear();
+				DataObject.Cache[ typeof( ControlledDevice ) ].Clear();
+				DataObject.Cache[ typeof( UncontrolledDevice ) ].Clear();
+				DataObject.Cache[ typeof( Server ) ].Clear();
+				DataObject.Cache[ typeof( ReleaseStation ) ].Clear();
+				DataObject.Cache[ typeof( PrintGroup ) ].Clear();
+				foreach( OldSyncDataObject dataObject in DataObject.Cache[ typeof( Queue ) ] )
 				{
 					_LastDataUpdateCount = ( uint ) ElteLix.Library.Utility.HighPerformanceTimer.TickCount;
 					dataObject.Delete();

@@ -41,7 +41,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 {
                     if (ReleaseStation != null && ReleaseStation.DiagramObjectInterface is EvritroStations.ReleaseStation)
                     {
-                        ReleaseStation.ConfigurationRequired = ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified;
+                        ReleaseStation.ConfigurationRequired = ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).IsDirty;
                     }
                     if (Printer != null && Printer.DiagramObjectInterface is Devices.Device)
                     {
@@ -136,7 +136,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             {
                 graphics.DrawImage(ReleaseStation.Image, new Point(0, ReleaseStation.Location.Y));
 
-                if (ReleaseStation.DiagramObjectInterface is EvritroStations.ReleaseStation && ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).DataModified)
+                if (ReleaseStation.DiagramObjectInterface is EvritroStations.ReleaseStation && ((EvritroStations.ReleaseStation)ReleaseStation.DiagramObjectInterface).IsDirty)
                 {
                     graphics.DrawImage(Resources.DiagramImages.DeviceSecureReleaseTerminalModified, new Point(32+8, ReleaseStation.Size.Height-8));
                 }
@@ -157,7 +157,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     graphics.DrawString("36", new Font("Tahoma", 10, FontStyle.Bold), Brushes.Black, new PointF(40, 48));
                 }
 
-                if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).DataModified)
+                if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).IsDirty)
                 {
                     graphics.DrawImage(Resources.DiagramImages.DevicePrinterModified, new Point(72+12, 48-13));
                 }

@@ -1,6 +1,6 @@
 /*
  * Holds one print-management server row with its services, checks service status on thread-pool
- * threads, and condenses the status of every server in ContextTextDesignate.ServerList into a
+ * threads, and condenses the status of every server in ServerHelper.ServerList into a
  * shared tooltip text and an aggregate status. StartStatusChecking queues CheckStatus. Under
  * serviceLock, CheckStatus resets and then rechecks each Service and clears updatePending, and
  * GetServiceStatus polls that flag before reading a service's status. UpdateAllServerStatus builds
@@ -216,7 +216,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       // Keeps only servers that have the named service and starts a status check on each without
       // waiting on the returned handles. It then sleeps for the configured StatusCheckingDelay so
       // the checks have time to run, which means the caller is blocked for that delay.
-      List<Server> serverList = Administrator.ContextTextDesignate.ContextTextDesignate.ServerList.Where(s => s.HasService(serviceName)).ToList();
+      List<Server> serverList = ServerHelper.ServerList().ToList().Where(s => s.HasService(serviceName)).ToList();
 
       foreach(Server server in serverList) {
         server.StartStatusChecking();
@@ -493,7 +493,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
         // The text is rebuilt from scratch under the lock on every call.
         allServerTooltipText = string.Empty;
         bool allRunning = true;
-        List<Server> serverList0 = Administrator.ContextTextDesignate.ContextTextDesignate.ServerList;
+        List<Server> serverList0 = ServerHelper.ServerList().ToList();
 
         foreach(Server server in serverList0) {
           //if the server is null (which is a state that can happen), do not
@@ -535,7 +535,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
         // than one list entry, compared case-insensitively, is rejected.
         throw new ValidationWarning(String.Format(WindowsServer2008R2Strings.Server_Validation_MachineNotFound, "'" + hostname + "'"));
       }
-      if(Administrator.ContextTextDesignate.ContextTextDesignate.ServerList.Where(obj => obj != null).Count(obj => obj.Name.ToLower() == hostname.ToLower()) > 1) {
+      if(ServerHelper.ServerList().ToList().Where(obj => obj != null).Count(obj => obj.Name.ToLower() == hostname.ToLower()) > 1) {
         throw new ValidationWarning(String.Format(WindowsServer2008R2Strings.Server_Validation_MultipleServers, hostname));
       }
       return true;
@@ -550,7 +550,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       if(GetServer(networkName) == null) {
         throw new ValidationWarning(String.Format(WindowsServer2008R2Strings.Server_Validation_MachineNotFound, "'" + networkName + "'"));
       }
-      if(Administrator.ContextTextDesignate.ContextTextDesignate.ServerList.Where(obj => obj != null).Count(obj => obj.Name.ToLower() == networkName.ToLower()) > 1) {
+      if(ServerHelper.ServerList().ToList().Where(obj => obj != null).Count(obj => obj.Name.ToLower() == networkName.ToLower()) > 1) {
         throw new ValidationWarning(String.Format(WindowsServer2008R2Strings.Server_Validation_MultipleServers, networkName));
       }
       return true;
@@ -561,7 +561,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
       // Both names are lowercased and the argument trimmed before NetUtility.AreMachinesTheSame
       // compares them; the first match in ServerList wins, and blank names return null without
       // searching.
-      var servers = (from server in Administrator.ContextTextDesignate.ContextTextDesignate.ServerList
+      var servers = (from server in ServerHelper.ServerList().ToList()
                      where NetUtility.AreMachinesTheSame(server.Name.ToLower(), serverName.ToLower().Trim())
                      select server).ToList();
       return servers.FirstOrDefault();

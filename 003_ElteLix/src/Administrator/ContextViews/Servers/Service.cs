@@ -117,6 +117,10 @@ namespace ElteLix.Administrator.ContextViews.Servers
             set { this._status = value; }
         }
 
+        /// <summary>How long the last status check took, in milliseconds.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public long LastResponseTime { get; private set; }
+
         [System.ComponentModel.Browsable(false)]
         public int DisplayOrder
         {
@@ -178,7 +182,9 @@ namespace ElteLix.Administrator.ContextViews.Servers
             ServerStatusEnum status = ServerStatusEnum.Unknown;
             try
             {
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
                 status = this.CheckStatus();
+                this.LastResponseTime = watch.ElapsedMilliseconds;
                 lock (this._serviceLock)
                 {
                     this.Status = status;

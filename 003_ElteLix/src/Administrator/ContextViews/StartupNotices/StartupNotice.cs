@@ -20,6 +20,11 @@ namespace ElteLix.Administrator.ContextViews.StartupNotices
         private string _okButton;
         private string _cancelButton;
 
+        private bool IsRefreshSynchronised { get; set; }
+        private bool IsUpdateSynchronised { get; set; }
+        private bool IsDeleteSynchronised { get; set; }
+        private bool IsCreateSynchronised { get; set; }
+
         public StartupNotice()
             : this(null)
         {
@@ -136,7 +141,7 @@ namespace ElteLix.Administrator.ContextViews.StartupNotices
 
         public Func<DataRow, bool> GetObjectMatchFunction()
         {
-            return dr => (string)dr[StartupNoticeData.NameColumnName] == (string)this.dataRow[StartupNoticeData.NameColumnName];
+            return dr => (string)dr[StartupNoticeData.NameColumnName] == (string)this.DataRow[StartupNoticeData.NameColumnName];
         }
 
         public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)

@@ -162,6 +162,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// <summary>
         /// True when the edited values have been changed
         /// </summary>
+        /// <summary>Whether the OK button can be clicked.</summary>
+        public bool EanbleOkButton
+        {
+            get { return okButton.Enabled; }
+            set { okButton.Enabled = value; }
+        }
+
         public virtual bool Modified
         {
             get

@@ -81,8 +81,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             return UITypeEditorEditStyle.DropDown;
         }
 
+        /// <summary>The context of the value being edited (set when editing starts).</summary>
+        protected ITypeDescriptorContext context;
+
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
+            this.context = context;
             // Create an instance of our UI control to do the editing, handing it the grid's drop-down service:
             IWindowsFormsEditorService editorService = provider == null ? null : provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
             EntryForm = (Control)(ControlType.GetConstructor(new[] { typeof(IWindowsFormsEditorService) }) != null

@@ -51,6 +51,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             return MaxPreferredHeight;
         }
 
+        public CheckedListBox CheckedListBox1
+        {
+            get { return checkedListBox1; }
+        }
+
         public ListBox ListBox
         {
             get

@@ -34,6 +34,15 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         public int MaxLines { get; set; }
 
+        /// <summary>
+        /// The prompt the text holds, one line an entry.
+        /// </summary>
+        public string[] Prompt
+        {
+            get { return Lines; }
+            set { Lines = value; }
+        }
+
         public System.Windows.Forms.Design.IWindowsFormsEditorService EditorService
         {
             get

@@ -86,8 +86,15 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         public enum PluginTypes
         {
-            Unknown = 0, Bank = 101, SignUpServer = 19, PrintServer = 1
+            Unknown = 0, Bank = 101, SignUpServer = 19, PrintServer = 1,
+            Ours, PrintSignupService, PaymentDeviceManager, EdiService
         };
+
+        /// <summary>
+        /// The plugins set for the object (the value its service stores).
+        /// </summary>
+        [Browsable(false)]
+        public int PluginsValue { get; set; }
 
         /// <summary>
         /// Gets or sets the Object ID associated with this control
@@ -278,11 +285,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             ((System.ComponentModel.ISupportInitialize)(this.PluginEventGridView)).BeginInit();
             this.SuspendLayout();
             // 
-            // viewContainer
+            // contentsPanel
             // 
-            this.viewContainer.Controls.Add(this.PluginEventGridControl);
-            this.viewContainer.Controls.Add(this.flowLayoutPanel1);
-            this.viewContainer.Controls.Add(this.flowLayoutPanel2);
+            this.contentsPanel.Controls.Add(this.PluginEventGridControl);
+            this.contentsPanel.Controls.Add(this.flowLayoutPanel1);
+            this.contentsPanel.Controls.Add(this.flowLayoutPanel2);
             // 
             // flowLayoutPanel2
             // 

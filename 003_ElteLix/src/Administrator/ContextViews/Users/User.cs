@@ -6,7 +6,7 @@ using System.Linq;
 using System.Security.Permissions;
 using System.Text;
 using System.Windows.Forms;
-using VE = ElteLix.Administrator.Framework.Extensions.ValidationExtensions;
+using VE = ElteLix.Administrator.ContextViews.Users.ValidationExtensions;
 using ElteLix.Administrator.ContextViews.CostCenters;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.DiscountRates;

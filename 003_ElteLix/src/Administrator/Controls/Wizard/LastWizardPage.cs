@@ -29,9 +29,9 @@ namespace ElteLix.Administrator.Controls.Wizard
         /// <summary>
         /// Title and Description come from resource strings, so they are not fixed in this class.
         /// </summary>
-        public override string Title()
+        public override string Title
         {
-            return Resources.Strings.WzLastPageTitle;
+            get { return Resources.Strings.WzLastPageTitle; }
         }
 
         public override string Description()

@@ -6,5 +6,6 @@ namespace ElteLix.Administrator.Controls.Wizard
     {        
         private WizardController _wizardController;                 // The wizard controller associated with this page
         private string rootStringResource;                          // The root string resource that Tooltip and Text collections will be based on. 
+        private string title;                                       // The title shown on the wizard for this page
     }
 }

@@ -44,6 +44,80 @@ namespace ElteLix.Administrator.Controls.Wizard
             }
         }
 
+        /// <summary>The page's note (its text and picture), shown under its controls once the page sets one.</summary>
+        protected PanelLabel panelLabel = new PanelLabel { Name = "panelLabel", Dock = DockStyle.Bottom, Height = 48, ImageAlign = System.Drawing.ContentAlignment.MiddleLeft };
+
+        /// <summary>The text of the page's note.</summary>
+        protected string LabelText
+        {
+            get { return panelLabel.Text; }
+            set {
+                panelLabel.Text = value;
+                ShowPanelLabel();
+            }
+        }
+
+        /// <summary>The line shown under the page's title.</summary>
+        public string SubTitle { get; set; }
+
+        protected void SetTitle(string text)
+        {
+            Title = text;
+        }
+
+        protected void SetSubTitle(string text)
+        {
+            SubTitle = text;
+        }
+
+        /// <summary>Shows the picture of the assembly's resource whose name ends with the name in the page's note; a picture the assembly does not hold is left out.</summary>
+        protected void SetResources(string resourceName)
+        {
+            System.Reflection.Assembly assembly = GetType().Assembly;
+            string name = Array.Find(assembly.GetManifestResourceNames(), n => n.EndsWith(resourceName, StringComparison.OrdinalIgnoreCase));
+            if (name == null)
+                return;
+            using (System.IO.Stream stream = assembly.GetManifestResourceStream(name))
+                panelLabel.Image = new System.Drawing.Bitmap(stream);
+            ShowPanelLabel();
+        }
+
+        /// <summary>
+        /// Puts the caption of a radio button group where the group stands, and gives the page's buttons named in the list
+        /// ("name=text;name=text") their texts; a button with no text in the list keeps its own.
+        /// </summary>
+        protected void PopulateLabel(RadioButtonGroup group, string caption, string buttonTexts)
+        {
+            Label label = new Label();
+            label.Name = group.Name + "Label";
+            label.AutoSize = true;
+            label.Location = group.Location;
+            label.Text = caption;
+            Controls.Add(label);
+            foreach (string pair in buttonTexts.Split(';')) {
+                string[] parts = pair.Split(new[] { '=' }, 2);
+                Control[] buttons = Controls.Find(parts[0], true);
+                if (parts.Length == 2 && parts[1].Length > 0 && buttons.Length > 0)
+                    buttons[0].Text = parts[1];
+            }
+        }
+
+        /// <summary>Checks the page against the data and tells the wizard; without showErrors the page's error is cleared.</summary>
+        protected bool Validate(bool showErrors, WizardDataObject wizardDataObject)
+        {
+            bool valid = IsValid(wizardDataObject);
+            if (!showErrors)
+                ErrorText = string.Empty;
+            FireValidChangedEvent(this, EventArgs.Empty);
+            return valid;
+        }
+
+        private void ShowPanelLabel()
+        {
+            if (panelLabel.Parent == null)
+                Controls.Add(panelLabel);
+        }
+
         /// <summary>Tells the wizard that the page's validity may have changed.</summary>
         protected void FireValidChangedEvent(object sender, EventArgs e)
         {
@@ -101,163 +175,6 @@ namespace ElteLix.Administrator.Controls.Wizard
                     ErrorLogging.Log(data.ToString(), category == ElteLix.Framework.Logging.Category.Error);
                 }
             }
-        }
-    }
-
-    /// <summary>
-    /// A wizard form: shows its pages one at a time with Back, Next, Finish and Cancel.
-    /// </summary>
-    public class WizardWorkFlowForm : Form
-    {
-        private readonly System.Collections.Generic.List<WizardPage> pages = new System.Collections.Generic.List<WizardPage>();
-        private readonly Panel pagePanel = new Panel();
-        private readonly Button backButton = new Button();
-        private readonly Button nextButton = new Button();
-        private readonly Button finishButton = new Button();
-        private readonly Button cancelButton = new Button();
-        private int activePageIndex = -1;
-
-        public WizardWorkFlowForm()
-        {
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.Height = 36;
-            cancelButton.Text = "Cancel";
-            cancelButton.DialogResult = DialogResult.Cancel;
-            finishButton.Text = "Finish";
-            finishButton.DialogResult = DialogResult.OK;
-            nextButton.Text = "Next >";
-            backButton.Text = "< Back";
-            buttons.Controls.AddRange(new Control[] { cancelButton, finishButton, nextButton, backButton });
-            pagePanel.Dock = DockStyle.Fill;
-            Controls.Add(pagePanel);
-            Controls.Add(buttons);
-            CancelButton = cancelButton;
-            backButton.Click += (o, e) => ActivePageIndex = activePageIndex - 1;
-            nextButton.Click += (o, e) => {
-                WizardPage page = ActivePage;
-                if (page == null || page.IsValid(WizardDataObject)) {
-                    if (Controller != null && page != null)
-                        ShowNextControllerPage(Controller.NextWizardPageType(page.GetType()));
-                    else
-                        ActivePageIndex = activePageIndex + 1;
-                }
-            };
-            HelpRequested += (o, e) => {
-                string topic = ActivePage != null && !string.IsNullOrEmpty(ActivePage.HelpFile) ? ActivePage.HelpFile : helpTopic;
-                if (AdminGlobal.showHelp != null && !string.IsNullOrEmpty(topic)) {
-                    AdminGlobal.showHelp(topic);
-                    e.Handled = true;
-                }
-            };
-            ClientSize = new System.Drawing.Size(600, 360);
-        }
-
-        /// <summary>The data the pages share.</summary>
-        public WizardDataObject WizardDataObject { get; set; }
-
-        /// <summary>The help page of the wizard.</summary>
-        protected string helpTopic;
-
-        private WizardController controller;
-
-        /// <summary>Picks the pages: the first is the controller's start page, each next one what its branch returns.</summary>
-        public WizardController Controller
-        {
-            get { return controller; }
-            set {
-                controller = value;
-                if (value != null && value.WizardDataObject != null)
-                    WizardDataObject = value.WizardDataObject;
-            }
-        }
-
-        /// <summary>The controller, as the assistants hold it.</summary>
-        public object WizardControllerInstance
-        {
-            get { return Controller; }
-            set { Controller = (WizardController)value; }
-        }
-
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
-            if (Controller != null && pages.Count == 0)
-                ShowNextControllerPage(Controller.StartWizardPageType());
-        }
-
-        /// <summary>Drops the pages after the one shown, then adds and shows a new page of the type.</summary>
-        private void ShowNextControllerPage(Type pageType)
-        {
-            if (pageType == null)
-                return;
-            RemoveAllWizardPages();
-            WizardPage page = (WizardPage)Activator.CreateInstance(pageType, true);
-            page.WizardController = Controller;
-            AddPage(page);
-            ActivePageIndex = pages.Count - 1;
-        }
-
-        public WizardPage ActivePage
-        {
-            get { return (activePageIndex >= 0 && activePageIndex < pages.Count) ? pages[activePageIndex] : null; }
-        }
-
-        /// <summary>The index of the page shown; setting it shows that page.</summary>
-        public int ActivePageIndex
-        {
-            get { return activePageIndex; }
-            set {
-                if (value < 0 || value >= pages.Count)
-                    return;
-                activePageIndex = value;
-                pagePanel.Controls.Clear();
-                WizardPage page = pages[value];
-                page.Dock = DockStyle.Fill;
-                pagePanel.Controls.Add(page);
-                if (!page.SetFocusWhenBecomingNext())
-                    nextButton.Focus();
-                UpdateFinishButtonVisibility();
-            }
-        }
-
-        public void AddPage(WizardPage page)
-        {
-            page.ParentWizard = this;
-            page.WizardDataObject = WizardDataObject;
-            page.ValidChanged += (o, e) => UpdateFinishButtonVisibility();
-            page.DataBinding(WizardDataObject);
-            pages.Add(page);
-            UpdateFinishButtonVisibility();
-        }
-
-        public void AddPages(System.Collections.Generic.IEnumerable<WizardPage> wizardPages)
-        {
-            foreach (WizardPage page in wizardPages)
-                AddPage(page);
-        }
-
-        /// <summary>Removes the pages after the one shown.</summary>
-        public void RemoveAllWizardPages()
-        {
-            if (pages.Count > activePageIndex + 1)
-                pages.RemoveRange(activePageIndex + 1, pages.Count - activePageIndex - 1);
-            UpdateFinishButtonVisibility();
-        }
-
-        /// <summary>Shows Finish on a finish page or the last page, and enables the buttons the position allows.</summary>
-        public void UpdateFinishButtonVisibility()
-        {
-            WizardPage page = ActivePage;
-            bool valid = page == null || page.IsValid(WizardDataObject);
-            bool last = Controller != null
-                ? page != null && Controller.NextWizardPageType(page.GetType()) == null
-                : activePageIndex == pages.Count - 1;
-            finishButton.Visible = page != null && (page.IsFinishPage || last);
-            finishButton.Enabled = valid;
-            nextButton.Enabled = valid && !last;
-            backButton.Enabled = activePageIndex > 0;
         }
     }
 }

@@ -63,12 +63,12 @@ namespace ElteLix.Administrator.Controls.Wizard
         //===================================================================================================================================================================
 
         /// <summary>
-        /// Gives the 'Title' shown on the wizard for this page
+        /// Gives the 'Title' shown on the wizard for this page (the page's text when none is set)
         /// </summary>
-        /// <returns></returns>
-        public virtual string Title()
+        public virtual string Title
         {
-            return "MISSING!!!";
+            get { return title ?? Text; }
+            set { title = value; }
         }
 
         /// <summary>

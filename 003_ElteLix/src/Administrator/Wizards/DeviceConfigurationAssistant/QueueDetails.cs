@@ -99,19 +99,19 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 // Row checks stop at the first failure: server or driver blank, then name blank,
                 // then the lookup against existing queues, then any character above 255, for
                 // example "€" (8364).
-                if (string.IsNullOrEmpty(queueObject.server) ||
-                   string.IsNullOrEmpty(queueObject.driver))
+                if (queueObject.Server == null ||
+                   queueObject.Driver == null)
                 {
                     this.VerificationContext.SetError(queueObject.verificationId, VerificationResult.Failed, Resources.ErrorQueueInvalid);
                     valid = false;
                 }
-                else if (string.IsNullOrEmpty(queueObject.name))
+                else if (string.IsNullOrEmpty(queueObject.Name))
                 {
                     this.VerificationContext.SetError(queueObject.verificationId, VerificationResult.Failed, Resources.ErrorQueueNameMissing);
                     valid = false;
                 }
                 else if ((from q in queues
-                          where q.Name == queueObject.name
+                          where q.Name == queueObject.Name
                           select q).Count() > 1)
                 {
                     this.VerificationContext.SetError(queueObject.verificationId, VerificationResult.Failed, Resources.ErrorDuplicateName);
@@ -119,7 +119,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 }
                 else
                 {
-                    foreach (char c in queueObject.name)
+                    foreach (char c in queueObject.Name)
                     {
                         if (c > 255)
                         {

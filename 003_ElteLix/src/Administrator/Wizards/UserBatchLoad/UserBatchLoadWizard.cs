@@ -255,6 +255,18 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
             return page.GetType();
         }
 
+        #region // Opening the wizard
+        /// <summary>The menu item that opens the wizard over the window; the refresh runs after Finish.</summary>
+        public static ContextViews.ContextViewMenuItem BuildUserBatchLoadMenuItem(IWin32Window parent, Action refreshAction) {
+            return new ContextViews.ContextViewMenuItem("User Batch Load...", (sender, e) => {
+                using (UserBatchLoadWizard wizard = new UserBatchLoadWizard()) {
+                    if (wizard.ShowDialog(parent) == DialogResult.OK)
+                        refreshAction();
+                }
+            });
+        }
+        #endregion
+
         #region // Command Line Interface
         public string CommandLine() {
             return (CommandLineInterface.ExCommandLine);

@@ -1,0 +1,31 @@
+using System;
+using ElteLix.Shared.Library;
+
+namespace ElteLix.Administrator.ContextViews.Users
+{
+    /// <summary>
+    /// Runs the changing-notification of a user's property before it is set: the property is set when the work
+    /// lets it (and does not cancel it) and, for a check named by a key, when the user is not read-only.
+    /// </summary>
+    internal static class ValidationExtensions
+    {
+        public static bool Execute(DataObject dataObject, CancelPropertyNotificationEventArgs args, Func<Type, bool> work)
+        {
+            return work(dataObject.GetType()) && !args.Cancel;
+        }
+
+        public static bool Execute(DataObject dataObject, CancelPropertyNotificationEventArgs args, Func<Type, bool> work, string checkKey)
+        {
+            return !dataObject.IsReadOnly && Execute(dataObject, args, work);
+        }
+    }
+
+    /// <summary>Runs a piece of work and hands on its answer.</summary>
+    internal static class WithWork
+    {
+        public static bool Do(Func<bool> work)
+        {
+            return work();
+        }
+    }
+}

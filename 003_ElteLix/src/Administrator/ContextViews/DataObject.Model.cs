@@ -63,6 +63,12 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
+        /// <summary>Whether the logged-on administrator holds the privilege on the object.</summary>
+        public bool IsPrivileged(string privilege)
+        {
+            return this.HasPermission(privilege);
+        }
+
         /// <summary>The id a list box keys the object by (its Id).</summary>
         [Browsable(false)]
         public int ListBoxId

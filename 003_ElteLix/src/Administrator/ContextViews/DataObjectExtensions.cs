@@ -33,6 +33,24 @@ namespace ElteLix.Administrator.ContextViews
             return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
         }
 
+        /// <summary>Shows or hides the property (of a data object's descriptor) in the property grid.</summary>
+        public static void SetIsBrowsable(this PropertyDescriptor propertyDescriptor, bool browsable)
+        {
+            var dataObjectPropertyDescriptor = propertyDescriptor as DataObjectPropertyDescriptor;
+            if (dataObjectPropertyDescriptor != null && dataObjectPropertyDescriptor.PropertyBehaviour != null)
+                dataObjectPropertyDescriptor.PropertyBehaviour.IsHidden = !browsable;
+        }
+
+        /// <summary>Shows or hides the property of the data object in the property grid.</summary>
+        public static void SetIsBrowsable(this PropertyDescriptor propertyDescriptor, object component, bool browsable)
+        {
+            var dataObject = component as DataObject;
+            if (dataObject != null)
+                dataObject.GetPropertyBehaviour(propertyDescriptor.Name).IsHidden = !browsable;
+            else
+                propertyDescriptor.SetIsBrowsable(browsable);
+        }
+
         public static bool IsEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);

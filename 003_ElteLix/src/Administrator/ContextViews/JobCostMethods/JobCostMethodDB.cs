@@ -147,7 +147,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
     }
 
-    /// <summary>The per-page price lines of a method: a paper size, its attribute combinations and their cost.</summary>
+    /// <summary>The per-page price lines of a method: one row per paper size and attribute (none: an empty list), with the line's cost.</summary>
     public static class PerPageCostAttributeLineDB
     {
         public const string JobCostPaperSizeId = DataCostElement.JobCostPaperSizeId;
@@ -167,10 +167,13 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             {
                 if (row.RowState == DataRowState.Deleted)
                     continue;
-                dbClient.ExecuteNonQuery("INSERT INTO PerPageCostAttributeLine (JobCostMethodId, JobCostPaperSizeId, JobCostAttributeCombinationIdList, Cost) VALUES (@p0, @p1, @p2, @p3)",
-                    jcmId, ((JobCostAttribute)row[DataCostElement.JobCostPaperSizeId]).AttributeId,
-                    string.Join(",", ((JobCostAttributeCombination)row[DataCostElement.JobCostAttributeCombinationId]).Select(a => a.AttributeId)),
-                    row[DataCostElement.Cost]);
+                int paperSizeId = ((JobCostAttribute)row[DataCostElement.JobCostPaperSizeId]).AttributeId;
+                var attributes = ((JobCostAttributeCombination)row[DataCostElement.JobCostAttributeCombinationId]).Select(a => a.AttributeId.ToString()).ToList();
+                if (attributes.Count == 0)
+                    attributes.Add(string.Empty);
+                foreach (string attribute in attributes)
+                    dbClient.ExecuteNonQuery("INSERT INTO PerPageCostAttributeLine (JobCostMethodId, JobCostPaperSizeId, JobCostAttributeCombinationIdList, Cost) VALUES (@p0, @p1, @p2, @p3)",
+                        jcmId, paperSizeId, attribute, row[DataCostElement.Cost]);
             }
             perPageTempId = perPageAttributeTempId = (uint)jcmId;
         }
@@ -194,8 +197,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
 
         /// <summary>
-        /// Writes the group columns (named by group id) of the edited per-page table; a row's combination is
-        /// numbered by its place among the rows of its paper size.
+        /// Writes the cost of each row of the edited per-page table; a row's combination is numbered by its place
+        /// among the rows of its paper size.
         /// </summary>
         public static void GetPerJobCostAttributeOverridableTemp(PSComDBClient dbClient, DataTable table, int jcmId)
         {
@@ -205,13 +208,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             {
                 int combination = 0;
                 foreach (DataRow row in paperSize)
-                {
-                    foreach (DataColumn column in GroupColumns(table))
-                        if (row[column] != DBNull.Value)
-                            dbClient.ExecuteNonQuery("INSERT INTO PerPageCostAttribute (JobCostMethodId, JobCostPaperSizeId, JobCostAttributeCombinationId, GroupId, Cost) VALUES (@p0, @p1, @p2, @p3, @p4)",
-                                jcmId, paperSize.Key, combination, Convert.ToInt32(column.ColumnName), row[column]);
-                    combination++;
-                }
+                    dbClient.ExecuteNonQuery("INSERT INTO PerPageCostAttribute (JobCostMethodId, JobCostPaperSizeId, JobCostAttributeCombinationId, Cost) VALUES (@p0, @p1, @p2, @p3)",
+                        jcmId, paperSize.Key, combination++, row[DataCostElement.Cost]);
             }
         }
 
@@ -285,6 +283,23 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         public const string FlagsColumn = "Flags";
         public const string PaperSizeColumn = "paperSize";
         public const string CostColumn = DataCostElement.Cost;
+    }
+
+    internal static class DataTableComparison
+    {
+        /// <summary>Whether both tables have the same columns and the same values row by row.</summary>
+        public static bool IsEqual(this DataTable table, DataTable other)
+        {
+            if (other == null || table.Columns.Count != other.Columns.Count || table.Rows.Count != other.Rows.Count)
+                return false;
+            if (table.Columns.Cast<DataColumn>().Any(c => !other.Columns.Contains(c.ColumnName)))
+                return false;
+            for (int i = 0; i < table.Rows.Count; i++)
+                foreach (DataColumn column in table.Columns)
+                    if (!Equals(table.Rows[i][column.ColumnName], other.Rows[i][column.ColumnName]))
+                        return false;
+            return true;
+        }
     }
 
     /// <summary>The job cost editors' trace, on System.Diagnostics.Trace.</summary>

@@ -74,14 +74,16 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                         {
                             string associations = row[PerPageCostAttributeLineDB.JobCostAttributeCombinationIdList] as string;
                             //  add them to the priceline
-                            workPriceLine.AddAttribute(ParseAssociations(associations));
+                            JobCostAttribute attribute = ParseAssociations(associations);
+                            if (attribute != null)
+                                workPriceLine.AddAttribute(attribute);
                         }
 
                         // to the price line display
                         DataRow newRow = dataTable.Rows.Add(
-                                 priceLine.PaperSizeCost,
-                                 priceLine.AttributesCost,
-                                 priceLine.ID);
+                                 priceLine.PaperSize,
+                                 priceLine.Attributes,
+                                 priceLine.Cost);
                         tempIds.Add(jobCostPaperSizeId, newRow);
 
                         priceLines.Add(priceLine);
@@ -149,6 +151,21 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             perPageAttrTempId = Convert.ToInt32(pattId);
         }
 
+        /// <summary>The attribute a price line row names by its id, else null.</summary>
+        private static JobCostAttribute ParseAssociations(string associations)
+        {
+            int id;
+            return int.TryParse(associations, out id)
+                ? JobCostAttribute.GetJobCostAttributes(JobCostAttribute.Flag.PerPage).FirstOrDefault(a => a.AttributeId == id)
+                : null;
+        }
+
+        /// <summary>Sets the overriding cost of a paper size's row.</summary>
+        private static void SetAttributeConfiguration(DataRow row, int jobCostAttributeCombinationId, float cost)
+        {
+            row[DataCostElement.Cost] = cost;
+        }
+
         public IList<PriceLine> PriceLines
         {
             get { return priceLines.AsReadOnly(); }
@@ -161,7 +178,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
         public override string ToString()
         {
-            return String.Format("{0:#,0.00##} / page", priceLines.Min(d => d.TotalCost));
+            return String.Format("{0:#,0.00##} / page", priceLines.Min(d => d.Cost));
         }
     }
 

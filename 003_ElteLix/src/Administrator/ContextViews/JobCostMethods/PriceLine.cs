@@ -4,6 +4,7 @@
  * attributes. AddAttribute then appends attributes and rebuilds Key.
  */
 using System.Data;
+using System.Linq;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods
 {
@@ -43,6 +44,13 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         {
             get { return priceId; }
             set { priceId = value; }
+        }
+
+        /// <summary>The id of the paper size; setting it looks the paper size up among the per-page attributes.</summary>
+        public int PaperSizeRefId
+        {
+            get { return PaperSize == null ? 0 : PaperSize.AttributeId; }
+            set { PaperSize = JobCostAttribute.GetJobCostAttributes(JobCostAttribute.Flag.PerPage).FirstOrDefault(a => a.AttributeId == value); }
         }
 
         private JobCostAttribute paperSize;

@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			}
 			catch (Exception ex)
 			{
-				ExceptionHandler.Handle(ex);
+				ExceptionManager.HandleException(ex);
 				return null;
 			}
 		}
@@ -205,6 +205,17 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 		public override bool IsDropDownResizable
 		{
 			get { return true; }
+		}
+	}
+
+	internal static class ListBoxItemListExtensions
+	{
+		/// <summary>Whether both lists hold the same items, in any order.</summary>
+		public static bool Equivalent(this List<IListBoxItem> list, List<IListBoxItem> other)
+		{
+			if (list == null || other == null)
+				return list == other;
+			return list.Count == other.Count && !list.Except(other).Any() && !other.Except(list).Any();
 		}
 	}
 

@@ -259,7 +259,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             DataColumn checkedCol = result.Columns.Add("checked", typeof(bool));
             checkedCol.Caption = "Checked";
             checkedCol.ReadOnly = true;
-            result.Columns.Add("object", typeof(ListBoxItem));
+            result.Columns.Add("object", typeof(object));
             result.Columns.Add("name");
             result.Columns.Add("fqn");
 
@@ -293,7 +293,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             bool result = false;
 
-            IEnumerable<ListBoxItem> currentValues = context.PropertyDescriptor.GetValue(context.Instance) as IEnumerable<ListBoxItem>;
+            IEnumerable<IListBoxItem> currentValues = context.PropertyDescriptor.GetValue(context.Instance) as IEnumerable<IListBoxItem>;
 
             if (currentValues != null)
                 result = currentValues.Any(item => item.Id == id);
@@ -337,6 +337,63 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             get { return checkBoxEdit; }
         }
+
+        #region Editor settings
+
+        private bool NameColumnIsFQN;
+        private string filterLabelText;
+        private ToolTip toolTip;
+
+        /// <summary>The text of the filter label, kept over PopulateData.</summary>
+        public string FilterLabel
+        {
+            get { return filterLabelText; }
+            set { filterLabelText = value; filterLabel.Text = value; }
+        }
+
+        /// <summary>The text the grid shows when it has no items.</summary>
+        public string EmptyText
+        {
+            get { return gridView1.EmptyViewText; }
+            set { gridControl1.Text = gridView1.EmptyViewText = value; }
+        }
+
+        public string ToolTipFormat { get; set; }
+
+        public bool ShowDataObjectIcon { get; set; }
+
+        /// <summary>Lists the values, checking those the property holds.</summary>
+        public void SetList(Type objType, ITypeDescriptorContext context, IServiceProvider provider, IEnumerable<IListBoxItem> values)
+        {
+            PopulateData(objType, context, provider, values ?? Enumerable.Empty<IListBoxItem>());
+            if (!string.IsNullOrEmpty(filterLabelText))
+                filterLabel.Text = filterLabelText;
+        }
+
+        /// <summary>Shows the text as the tool tip of the list (none for an empty text).</summary>
+        public void OverrideToolTip(string text)
+        {
+            if (toolTip == null)
+                toolTip = new ToolTip(components);
+            toolTip.SetToolTip(gridControl1, string.IsNullOrEmpty(text) ? null : text);
+        }
+
+        /// <summary>Whether the list holds values that can be taken.</summary>
+        public bool IsValid()
+        {
+            return dataSource != null;
+        }
+
+        /// <summary>The checked items.</summary>
+        public IEnumerable GetValues()
+        {
+            gridView1.CloseEditor();
+            return dataSource == null
+                ? Enumerable.Empty<IListBoxItem>()
+                : dataSource.Rows.Cast<DataRow>().Where(row => row["checked"] as bool? == true).Select(row => (IListBoxItem)row["object"]).ToList();
+        }
+
+        #endregion Editor settings
 
         #region Visual Designer Code
 

@@ -146,6 +146,15 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             get { return false; }
         }
+
+        // The texts (resource keys) and options the filter check list shows.
+        public string FilterLabel { get; set; }
+
+        public string EmptyText { get; set; }
+
+        public string ToolTipFormat { get; set; }
+
+        public bool ShowDataObjectIcon { get; set; }
         #endregion
 
     }

@@ -69,6 +69,35 @@ namespace ElteLix.Administrator.ContextViews
             return this.HasPermission(privilege);
         }
 
+        /// <summary>The value of the property of the name (read and written through its descriptor).</summary>
+        public object this[string propertyName]
+        {
+            get
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(this)[propertyName];
+                return property == null ? null : property.GetValue(this);
+            }
+            set
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(this)[propertyName];
+                if (property != null)
+                    property.SetValue(this, value);
+            }
+        }
+
+        /// <summary>A copy of the object (null for none).</summary>
+        public static DataObject Clone(DataObject dataObject)
+        {
+            return dataObject == null ? null : dataObject.Clone();
+        }
+
+        /// <summary>The key that tells the object from every other: its type and its id.</summary>
+        [Browsable(false)]
+        public virtual string Key
+        {
+            get { return this.GetType().Name + ":" + this.Id; }
+        }
+
         /// <summary>The id a list box keys the object by (its Id).</summary>
         [Browsable(false)]
         public int ListBoxId

@@ -108,7 +108,8 @@ namespace ElteLix.Administrator.Controls
 
         public RadioButtonGroup(IContainer container)
         {
-            container.Add(this);
+            if (container != null)
+                container.Add(this);
         }
 
         public event EventHandler SelectedValueChanged;

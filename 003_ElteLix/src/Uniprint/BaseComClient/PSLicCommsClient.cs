@@ -12,6 +12,14 @@ namespace ElteLix.Uniprint.BaseComClient
 	[ComVisible(true)]
 	public class LicenceCommsClient : PSComClient, IProxyExecute<LicenceCommsClient> 
 	{
+		/// <summary>
+		/// A client of the licence service on the server the registry names.
+		/// </summary>
+		public LicenceCommsClient() :
+			this(typeof(LicenceCommsClient).Name)
+		{
+		}
+
 		public LicenceCommsClient(string appName) : 
 			base(appName) 
 		{
@@ -119,6 +127,29 @@ namespace ElteLix.Uniprint.BaseComClient
 				PSLicence.EErrorCode error = ok ? PSLicence.EErrorCode.kNoError : PSLicence.EErrorCode.kUnknownError;
 				return error ;
 			}
+		}
+
+		/// <summary>
+		/// False when the last licence question could not be answered (LicenceOk then says so).
+		/// </summary>
+		public bool IsFeatureAvailable(PSLicence.ELicenceFeature feature)
+		{
+			bool isSupported = false;
+			LicenceOk = IsFeatureLicensed(feature, ref isSupported) == PSLicence.EErrorCode.kNoError;
+			return LicenceOk && isSupported;
+		}
+
+		/// <summary>
+		/// Whether the last licence question was answered without an error.
+		/// </summary>
+		public bool LicenceOk { get; private set; }
+
+		/// <summary>
+		/// The server whose licence service this client asks.
+		/// </summary>
+		public string Server
+		{
+			get { return serverAddress; }
 		}
 
 		public PSLicence.EErrorCode OpenRequest(ref RequestInput send, ref RequestOutput reply) 

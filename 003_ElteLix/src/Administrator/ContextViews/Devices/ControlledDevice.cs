@@ -1113,6 +1113,97 @@ namespace ElteLix.Administrator.ContextViews.Devices
       return true;
     }
 
+    #region Output-management overview and SNMP checks
+
+    /// <summary>A release station assigned to the device, by its id as text.</summary>
+    public class AssignedEvritroStation
+    {
+      public string TargetId { get; set; }
+    }
+
+    [Browsable(false)]
+    public string DeviceKey { get { return Key; } }
+
+    [Browsable(false)]
+    public bool IsCopyStation { get { return CopyStation != null; } }
+
+    [Browsable(false)]
+    public bool IsReleaseStation { get { return !ReleaseStations.IsNullOrEmpty(); } }
+
+    /// <summary>The printer status from the last connection attempt.</summary>
+    [Browsable(false)]
+    public int Status { get; set; }
+
+    /// <summary>The text of the device's state shown in the overview.</summary>
+    [Browsable(false)]
+    public string DeviceStatus { get; set; }
+
+    [Browsable(false)]
+    public string IPAddressOrHostName { get { return NetworkAddress; } }
+
+    [Browsable(false)]
+    public int Port { get { return TCPPort; } }
+
+    [Browsable(false)]
+    public string DeviceName { get { return Name; } }
+
+    [Browsable(false)]
+    public int ControlledDeviceIdentifier { get { return Id; } }
+
+    /// <summary>The address SNMP queries go to; null when the device is not checked over SNMP.</summary>
+    [Browsable(false)]
+    public string Oid { get { return SNMPStateCheck && !string.IsNullOrEmpty(NetworkAddress) ? NetworkAddress : null; } }
+
+    /// <summary>Whether the next check also reads the make and model (the MIB).</summary>
+    [Browsable(false)]
+    public bool RefreshMib { get; set; }
+
+    [Browsable(false)]
+    internal SnmpDataRefreshType SnmpRefreshType { get; private set; }
+
+    public PrinterProtocol ProtocolFromEnumeratedValue(PrinterProtocol protocol)
+    {
+      return protocol == PrinterProtocol.None ? PrinterProtocol.RAW : protocol;
+    }
+
+    public IEnumerable<AssignedEvritroStation> GetAssignedEvritroStations()
+    {
+      return (ReleaseStations ?? new List<IListBoxItem>()).Select(s => new AssignedEvritroStation { TargetId = s.Id.ToString() });
+    }
+
+    public bool IsOnLine()
+    {
+      return SnmpOnlineState == OnlineState.Online;
+    }
+
+    /// <summary>True while the device's make and model are not known.</summary>
+    public bool RequiresMibRefresh()
+    {
+      return RefreshMib || (string.IsNullOrEmpty(Make) && string.IsNullOrEmpty(Model));
+    }
+
+    public ElteLix.Administrator.ContextViews.OutputManagementOverview.ControlledDeviceSnmpRefresh SetSnmpRefreshType(SnmpDataRefreshType refreshType)
+    {
+      SnmpRefreshType = refreshType;
+      return new ElteLix.Administrator.ContextViews.OutputManagementOverview.ControlledDeviceSnmpRefresh { Device = this };
+    }
+
+    public void UpdateMakeModelFromSNMPMIB()
+    {
+      SnmpDataRefresh.ExecuteFor(this, SnmpDataRefreshType.MakeModel);
+    }
+
+    /// <summary>Writes the device to the database.</summary>
+    public void Save()
+    {
+      using (PSComDBClient dbClient = new PSComDBClient())
+      {
+        Update(dbClient);
+      }
+    }
+
+    #endregion
+
     #endregion 
   }
 }

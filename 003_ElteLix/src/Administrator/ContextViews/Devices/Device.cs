@@ -819,6 +819,67 @@ namespace ElteLix.Administrator.ContextViews.Devices
             return null;
         }
 
+        #region Output-management overview
+
+        /// <summary>The connection states a device shows in lists.</summary>
+        public enum Status { Unknown, Online, Paused, Offline, Error }
+
+        /// <summary>The connection state from the device's last online check.</summary>
+        [Browsable(false)]
+        public Status ConnectionStatus
+        {
+            get
+            {
+                if (ControlledDevice == null)
+                    return Status.Unknown;
+                switch (ControlledDevice.SnmpOnlineState)
+                {
+                    case OnlineState.Online: return Status.Online;
+                    case OnlineState.Offline: return Status.Offline;
+                    default: return Status.Unknown;
+                }
+            }
+        }
+
+        /// <summary>False once the overview has found the device's server inoperable.</summary>
+        [Browsable(false)]
+        public bool DeviceOperable { get; private set; } = true;
+
+        public void UpdateDeviceOperability(bool operable)
+        {
+            DeviceOperable = operable;
+        }
+
+        [Browsable(false)]
+        public bool ReleaseStationsExist
+        {
+            get { return ControlledDevice != null && ControlledDevice.ReleaseStations != null && ControlledDevice.ReleaseStations.Count > 0; }
+        }
+
+        /// <summary>Whether the overview draws the large marker on the device's terminal.</summary>
+        [Browsable(false)]
+        public bool LargeMarker { get; set; }
+
+        [Browsable(false)]
+        public string ServerGroupName
+        {
+            get { return PrintServer == null ? string.Empty : PrintServer.Name; }
+        }
+
+        [Browsable(false)]
+        public Server Server
+        {
+            get { return PrintServer; }
+        }
+
+        [Browsable(false)]
+        public PrinterDevice Printer
+        {
+            get { return UncontrolledDevice; }
+        }
+
+        #endregion
+
         #region Fields
 
         private DeviceControlType deviceControl;

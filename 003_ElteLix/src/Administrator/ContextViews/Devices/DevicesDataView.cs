@@ -13,6 +13,7 @@ using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.Wizards.DeviceConfigurationAssistant;
 using ElteLix.Administrator.Library;
 using ElteLix.Administrator.Security;
 
@@ -531,6 +532,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public ControlledDevice ControlledDevice;
         public SnmpDataRefreshType SnmpDataRefreshType;
 
+        public ControlledDeviceSnmpRefresh(ControlledDevice controlledDevice)
+            : this(controlledDevice, SnmpDataRefreshType.None)
+        {
+        }
+
         public ControlledDeviceSnmpRefresh(ControlledDevice controlledDevice, SnmpDataRefreshType snmpDataRefreshType)
         {
             this.ControlledDevice = controlledDevice;
@@ -540,6 +546,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     internal class SnmpDataRefreshEventArgs : EventArgs
     {
+        public SnmpDataRefreshEventArgs() { }
+        public SnmpDataRefreshEventArgs(SnmpDataRefreshType updatesOccuredTo) { UpdatesOccuredTo = updatesOccuredTo; }
+
         public SnmpDataRefreshType UpdatesOccuredTo { get; set; }
     }
 

@@ -8,11 +8,17 @@ using ElteLix.Administrator.StringResources;
 namespace ElteLix.Administrator.ContextViews.Devices
 {
     [Flags]
-    enum SnmpDataRefreshType
+    public enum SnmpDataRefreshType
     {
         None = 0,
         MakeModel = 1,
         State = 2,
-        All = 3
+        All = 3,
+        NoChange = None,
+        Update = MakeModel,
+        Refresh = State,
+        OnlineState = State,
+        DeviceOnly = State,
+        ComponentRefresh = All
     }
 }

@@ -20,6 +20,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
     [ResourceDefinition(ReferenceType = "Context:Release Stations")]
 	[RefreshDataObjectPolicy(typeof(EDIEvritroStation), typeof(PCEvritroStation), DisableCascadeRefresh = true)]
+    /// <summary>The kinds of station the device assistant tells apart.</summary>
+    public enum DeviceTypes { ReleaseStation, CopyStation }
+
     public class ReleaseStation : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, IDiagramObjectInterface
     {		
         private PCEvritroStation pcStation;
@@ -298,6 +301,56 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		}
 
 		#region Additional Properties
+
+		/// <summary>The name of the print server the station connects to.</summary>
+		[Browsable(false)]
+		public string ConnectionHost
+		{
+			get { return PrintServer == null ? string.Empty : PrintServer.Name; }
+		}
+
+		[Browsable(false)]
+		public string Server
+		{
+			get { return ConnectionHost; }
+		}
+
+		/// <summary>Whether the station releases print jobs.</summary>
+		[Browsable(false)]
+		public bool JobRelease
+		{
+			get { return (OperationType & EvritroStationOperationTypes.Print) != 0; }
+		}
+
+		[Browsable(false)]
+		public string BankName
+		{
+			get { return StationBank == null ? string.Empty : StationBank.Name; }
+		}
+
+		/// <summary>A PC station releases jobs; an EDI (device-embedded) station is the device's copy station.</summary>
+		[Browsable(false)]
+		public DeviceTypes DeviceType
+		{
+			get { return EDIStation != null ? DeviceTypes.CopyStation : DeviceTypes.ReleaseStation; }
+		}
+
+		/// <summary>
+		/// True when the station has its software (a terminal type) set; the server lists no version per station
+		/// to hold against the console's.
+		/// </summary>
+		public bool CheckDriverAndFirmware(Version version)
+		{
+			return !string.IsNullOrEmpty(TerminalType);
+		}
+
+		/// <summary>The terminal type of the given name, else the PC terminal type.</summary>
+		public static XmlTerminalType GetDefaultXmlTerminalType(string stationTypeName)
+		{
+			XmlTerminalType[] known = { XmlTerminalType.Copy, XmlTerminalType.Payment, XmlTerminalType.LOCK_DOC, XmlTerminalType.WINCPD_ENV_TASKMON };
+			return known.FirstOrDefault(t => string.Equals(t.Name, stationTypeName, StringComparison.OrdinalIgnoreCase))
+				?? TerminalTypeListBoxEditor.pcTerminalType;
+		}
 		private PCEvritroStation PCStation
 		{
 			get

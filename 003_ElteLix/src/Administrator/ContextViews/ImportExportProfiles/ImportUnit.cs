@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private ProfileDetail generalDetail;
         private PerCategoryDetailCollection perCategoryDetails;
         private IniParser iniParser;
-        private ElteLix.Administrator.ToolLauncher.Unit unit;
+        private Unit unit;
         private string unitName;
         private int id;
         private string name;
@@ -108,7 +108,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
 
         [Browsable(false)]
-        public ElteLix.Administrator.ToolLauncher.Unit Unit
+        public Unit Unit
         {
             get
             {
@@ -195,7 +195,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             get
             {
-                if (this.Unit == ElteLix.Administrator.ToolLauncher.Unit.Default)
+                if (this.Unit == Unit.Default)
                 {
                     return this.DisplayText.Text;
                 }
@@ -219,7 +219,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 {
                     return true;
                 }
-                if ((this.Unit == null) || (this.Unit == ElteLix.Administrator.ToolLauncher.Unit.None))
+                if ((this.Unit == null) || (this.Unit == Unit.None))
                 {
                     return true;
                 }
@@ -229,7 +229,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         public override bool HasPermission(string privilege)
         {
-            string resourceName = (this.Unit == ElteLix.Administrator.ToolLauncher.Unit.Default) ? "DEFAULT" : this.Unit.ToString();
+            string resourceName = (this.Unit == Unit.Default) ? "DEFAULT" : this.Unit.ToString();
             return (base.GetContext() as ImportProfileContext).HasPrivilege(resourceName, privilege);
         }
 
@@ -240,7 +240,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 return ImportProfileResource.GetInstance();
             }
-            if (unit == unit.importProfile.Units[ElteLix.Administrator.ToolLauncher.Unit.Default])
+            if (unit == unit.importProfile.Units[Unit.Default])
             {
                 return ImportProfileResource.GetInstance();
             }

@@ -6,11 +6,23 @@ using ElteLix.Uniprint.BaseComClient;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace ElteLix.Administrator.ContextViews.LicenceLimits
 {
     class LicenceLimitContentPanel : CollapsablePanel
     {
+        // Layout of a limit's entry: its label, then its limit and usage fields (pixels)
+        protected const int LblHorizontal = 10;
+        protected const int LblVerticalUsageTop = 8;
+        protected const int LblHeight = 20;
+        protected const int TxtHorizontal = 260;
+        protected const int TxtWidth = 80;
+        protected const int TxtSpacing = 4;
+        protected const int PnlMargin = 8;
+        protected const int PnlLabelHeight = 2 * LblHeight + TxtSpacing;
+        protected const int PnlHeightWithUsages = 200;
+
         // The contents of this panel, in the expected order
         private List<PSLicence.ELimitIDs> licenceLimitIds;
 

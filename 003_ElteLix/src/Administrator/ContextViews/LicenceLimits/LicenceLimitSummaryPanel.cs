@@ -6,6 +6,9 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 {
     class LicenceLimitSummaryPanel : CollapsablePanel
     {
+        // Height of the summary (pixels)
+        private const int PnlHeightNoUsages = 60;
+
         private LicenceLimitSummaryControl summary;
 
         private void InitializeComponents()

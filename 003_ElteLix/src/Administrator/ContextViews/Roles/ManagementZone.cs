@@ -150,6 +150,23 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return FindObjectMatch;
         }
 
+        /// <summary>Orders zones by name.</summary>
+        public int CompareTo(ManagementZone other)
+        {
+            return other == null ? 1 : string.Compare(this.Name, other.Name, StringComparison.CurrentCulture);
+        }
+
+        /// <summary>The zone as a resource of the privilege model.</summary>
+        public ResourceObject ResourceObject()
+        {
+            return new ResourceObject(this.Id, this.Name, "Privileges:Management Zone", false);
+        }
+
+        /// <summary>The zone of the administrators themselves.</summary>
+        public class AdminMzManagementZone : ManagementZone
+        {
+        }
+
         public override string ToString()
         {
             return this.Name;

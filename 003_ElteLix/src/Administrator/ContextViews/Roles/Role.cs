@@ -138,6 +138,19 @@ namespace ElteLix.Administrator.ContextViews.Roles
             }
         }
 
+        /// <summary>A template role grants no real access rights: it counts as inactive.</summary>
+        [Browsable(false)]
+        public AdministrativeStatus Status
+        {
+            get { return (this.Flags & RoleFlags.Template) == RoleFlags.Template ? AdministrativeStatus.Inactive : AdministrativeStatus.Active; }
+        }
+
+        /// <summary>Whether the logged-in administrator's roles grant the privilege on the object.</summary>
+        public static bool IsRoleSet(DataObject dataObject, string privilege)
+        {
+            return dataObject != null && dataObject.HasPermission(privilege);
+        }
+
         /// <summary>
         /// Flags
         /// </summary>

@@ -56,6 +56,13 @@ namespace ElteLix.Administrator.ContextViews.Scripts
             set { _id = value; }
         }
 
+        /// <summary>The script's record id (its Id), as the plug-in editors name it.</summary>
+        [Browsable(false)]
+        public int RecId
+        {
+            get { return Id; }
+        }
+
         [DataObjectGridColumn]
         [PropertySortOrder(1)]
         [AdministratorHelpTopic(19120)]

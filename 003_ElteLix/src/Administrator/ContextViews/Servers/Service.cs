@@ -8,7 +8,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
     [System.Diagnostics.DebuggerDisplay("Service: name={Name}  staus={Status}")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
     [System.ComponentModel.TypeConverterAttribute(typeof(System.ComponentModel.ExpandableObjectConverter))]
-    public class Service : DataObject, IComparable
+    public partial class Service : DataObject, IComparable
     {
         #region Private Class Members
         private byte[] _timestamp;

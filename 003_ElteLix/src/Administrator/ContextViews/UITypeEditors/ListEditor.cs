@@ -88,7 +88,19 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public string[] FilterSelectedValues(ITypeDescriptorContext context)
         {
+            return this.Privileges(context);
+        }
+
+        /// <summary>The privileges an item must grant to be listed (the property's list box filters).</summary>
+        protected virtual string[] Privileges(ITypeDescriptorContext context)
+        {
             return this.Filters(context);
+        }
+
+        /// <summary>Whether the item passes the privilege check (by default: the user holds the privilege on it).</summary>
+        public virtual bool PrivilegeCheck(DataObject item, string privilege)
+        {
+            return this.FilterApplies(item, privilege);
         }
 
         public string[] ParsePrivileges(ITypeDescriptorContext context)
@@ -104,7 +116,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public IEnumerable<IListBoxItem> InheritedFilteredObjects(IEnumerable<IListBoxItem> items, string[] filters)
         {
-            return items.Where(item => !(item is DataObject) || filters.All(filter => this.FilterApplies((DataObject)item, filter)));
+            return items.Where(item => !(item is DataObject) || filters.All(filter => this.PrivilegeCheck((DataObject)item, filter)));
         }
 
         public virtual IEnumerable<IListBoxItem> OnFilteringLValue(IEnumerable<IListBoxItem> items, string[] selectedValues)

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.ContextViews.DataObjects;
+using ElteLix.Administrator.ContextViews.Users;
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {

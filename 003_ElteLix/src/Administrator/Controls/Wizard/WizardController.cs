@@ -11,7 +11,7 @@ using System.ComponentModel;
 
 namespace ElteLix.Administrator.Controls.Wizard
 {
-    public class WizardController
+    public partial class WizardController
     {
         #region Private, References
 

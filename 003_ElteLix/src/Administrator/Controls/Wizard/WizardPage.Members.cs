@@ -21,6 +21,13 @@ namespace ElteLix.Administrator.Controls.Wizard
         /// <summary>The data the wizard's pages share.</summary>
         public WizardDataObject WizardDataObject { get; set; }
 
+        /// <summary>The data the wizard's pages share, as the pages set it.</summary>
+        protected WizardDataObject wizardDataObject
+        {
+            get { return WizardDataObject; }
+            set { WizardDataObject = value; }
+        }
+
         /// <summary>The help page of the page.</summary>
         public string HelpFile { get; set; }
 

@@ -105,6 +105,20 @@ namespace Microsoft.ManagementConsole
             return method.DynamicInvoke(args);
         }
 
+        /// <summary>Redraws the view's control and has the host redraw the view's actions.</summary>
+        public void Refresh()
+        {
+            if (Control != null && Control.IsHandleCreated && Control.InvokeRequired)
+            {
+                Control.BeginInvoke((MethodInvoker)Control.Refresh);
+            }
+            else if (Control != null)
+            {
+                Control.Refresh();
+            }
+            Changed();
+        }
+
         /// <summary>Ends the view's pending work (the tool's exit code is the console's to show): the host redraws the view's actions.</summary>
         public void ConfirmAllPendingFormActions(int exitCode)
         {

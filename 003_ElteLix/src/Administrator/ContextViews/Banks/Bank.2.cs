@@ -278,7 +278,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
             Timestamp  = (byte[])bankDataTable.Rows[0]["Timestamp"];
             _associatedWithStations.ForEach(station =>
                             {
-                                station.Bank = null;
+                                station.StationBank = null;
                                 dbClient.UpdatePrintingHost(station, false);
                             });
         }
@@ -293,6 +293,25 @@ namespace ElteLix.Administrator.ContextViews.Banks
         public bool IdentifiesUser()
         {
             return _sourceOfIdentification != null && _sourceOfIdentification.HasId;
+        }
+
+        /// <summary>A release station needs its bank to identify the user.</summary>
+        [Browsable(false)]
+        public bool CanAddReleaseStation
+        {
+            get { return IdentifiesUser(); }
+        }
+
+        /// <summary>The print servers that run release stations of this bank.</summary>
+        [Browsable(false)]
+        public List<ElteLix.Administrator.ContextViews.Servers.Server> ReleaseStationServers
+        {
+            get
+            {
+                return BindingListCache.Cache.Populate<ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStation>(false)
+                    .Where(s => s.StationBank != null && s.StationBank.Id == Id && s.PrintServer != null)
+                    .Select(s => s.PrintServer).Distinct().ToList();
+            }
         }
 
         public Func<object, bool> ListBoxItemPredication(string propertyname, IIdentificationAndPayment identificationAndPayment)

@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Linq;
 
 using ElteLix.Administrator.Controls.Wizard;
 
@@ -121,6 +122,25 @@ namespace ElteLix.Administrator.ContextViews.Banks
             SampleCardId = "";
             Layout = "";
             MatchingExpression = "";
+        }
+
+        /// <summary>Reads a card type from its &lt;cardType&gt; element of the bank's card-type list.</summary>
+        public static GuestCardTypeDefinition FromXml(XElement cardType)
+        {
+            return new GuestCardTypeDefinition
+            {
+                SampleCardId = (string)cardType.Attribute("sampleCardId") ?? "",
+                Layout = (string)cardType.Attribute("layout") ?? "",
+                MatchingExpression = (string)cardType.Attribute("matchingExpression") ?? ""
+            };
+        }
+
+        public XElement ToXml()
+        {
+            return new XElement("cardType",
+                new XAttribute("sampleCardId", SampleCardId ?? ""),
+                new XAttribute("layout", Layout ?? ""),
+                new XAttribute("matchingExpression", MatchingExpression ?? ""));
         }
 
         public override string ToString()

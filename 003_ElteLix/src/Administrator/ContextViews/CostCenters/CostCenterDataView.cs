@@ -25,7 +25,7 @@ using ElteLix.Administrator.ContextViews.TypeConverters;
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {
     [RefreshDataObjectPolicy(AutoRefreshDataView = true)]
-    public class CostCenterDataView : DataObjectView
+    public partial class CostCenterDataView : DataObjectView
     {
         protected ContextViewMenuItem createChargingModelAction;
         protected ContextViewMenuItem createCategoryAction;
@@ -48,61 +48,61 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public override void AddInsertAction()
         {
-            var createCostCenterDataAction = (CreateDataObjectAction)CreateDataObject.Create(typeof(CostCenter));
+            // The create actions added by AddActions stand in place of the standard insert action.
         }
 
         public override void AddActions()
         {
-            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription, ActionType.ScopeTask, Resources.ChargingModelIcon);
+            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription);
             createChargingModelAction.Click += OnCreateChargingModelMenuItemClick;
-            Actions.Add(createChargingModelAction);
+            TaskPadMenuItems.Add(createChargingModelAction);
 
-            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription, ActionType.ScopeTask, Resources.CategoryIcon);
+            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription);
             createCategoryAction.Click += OnCreateCategoryMenuItemClick;
-            Actions.Add(createCategoryAction);
+            TaskPadMenuItems.Add(createCategoryAction);
 
-            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription, ActionType.ScopeTask, Resources.CostCenterIcon);
+            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription);
             createCostCenterAction.Click += OnCreateCostCenterMenuItemClick;
-            Actions.Add(createCostCenterAction);
+            TaskPadMenuItems.Add(createCostCenterAction);
 
-            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription, ActionType.ScopeTask, Resources.CreateGrantIcon);
+            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription);
             createGrantAction.Click += OnCreateGrantActionClick;
-            Actions.Add(createGrantAction);
+            TaskPadMenuItems.Add(createGrantAction);
 
-            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription, ActionType.ScopeTask, Resources.ResetUsersGrantsIcon);
+            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription);
             resetUserGrantAction.Click += OnResetUserGrantActionClick;
-            Actions.Add(resetUserGrantAction);
+            TaskPadMenuItems.Add(resetUserGrantAction);
 
-            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription, ActionType.SelectionTask, Resources.OfflineIcon);
+            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription);
             showOfflineAction.Click += OnShowHideOfflineMenuItemClick;
-            Actions.Add(showOfflineAction);
+            TaskPadMenuItems.Add(showOfflineAction);
         }
 
         #region Action handlers
 
         protected void OnCreateChargingModelMenuItemClick(object item, EventArgs args)
         {
-            CreateDataObject.Create(typeof(ChargingModel));
+            Grid.InsertRecord(typeof(ChargingModel));
         }
 
         protected void OnCreateCategoryMenuItemClick(object item, EventArgs args)
         {
-            CreateDataObject.Create(typeof(Category));
+            Grid.InsertRecord(typeof(Category));
         }
 
         protected void OnCreateCostCenterMenuItemClick(object item, EventArgs args)
         {
-            CreateDataObject.Create(typeof(CostCenter));
+            Grid.InsertRecord(typeof(CostCenter));
         }
 
         protected void OnCreateGrantActionClick(object item, EventArgs args)
         {
-            CreateDataObject.Create(typeof(Grant));
+            Grid.InsertRecord(typeof(Grant));
         }
 
         protected void OnResetUserGrantActionClick(object item, EventArgs args)
         {
-            var cc = SelectedObjects.Count == 0 ? CostCenterScopeNode.SelectedObject : (CostCenter)SelectedObjects[0];
+            var cc = SelectedObjects.Count == 0 ? null : SelectedObjects[0] as CostCenter;
             using (var form = new ResetUserGrantForm(cc))
             {
                 form.StartPosition = FormStartPosition.CenterParent;
@@ -110,7 +110,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 if (DialogResult.OK == form.ShowDialog(View.Form))
                 {
                     // We're running the db proc to reset the grant in a background thread so that we can display a progress bar.
-                    using (WaitDialog waitDialog = new WaitDialog((SnapInScope)AdminConsole.SnapIn.Scope, Resources.PleaseWaitResettingUserGrant))
+                    using (WaitDialog waitDialog = new WaitDialog(View.Form, Resources.PleaseWaitResettingUserGrant))
                     {
                         waitDialog.Show();
 
@@ -130,7 +130,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                                     dbClient.SetSpParam(8, form.ResetUserQuota);
                                     dbClient.SetSpParam(9, cc != null ? (int?)cc.Id : (int?)null);
                                     dbClient.SetSpParam(10, form.OverrideQuotaRenewDate);
-                                    dbClient.SetSpParam(11, DateTimeExtensions.ToUtcUnixTimeInt(form.QuotaRenewDate));
+                                    dbClient.SetSpParam(11, (int)(form.QuotaRenewDate.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
 
                                     try
                                     {
@@ -240,7 +240,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             foreach (int rowHandle in gridView.GetSelectedRows())
             {
                 var dataRow = (DataRow) gridView.GetDataRow(rowHandle);
-                var dataObject = (CostCenter)this.DataObjects.FirstOrDefault(g => ((int)g.Metadata[Const.mdIdKey]) == dataRow.Field<int>(Const.colId));
+                var dataObject = (CostCenter)SelectedObjects.FirstOrDefault(g => g.Id == dataRow.Field<int>(Const.colId));
                 if (dataObject != null)
                 {
                     model = dataObject.ChargingModel;
@@ -253,7 +253,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public override void UpdateActions()
         {
-            if (Actions.Find(i => i == createChargingModelAction).Visible != this.allowCreateAction)
+            if (createChargingModelAction.Visible != this.allowCreateAction)
             {
                 createChargingModelAction.Visible = this.allowCreateAction;
                 createCategoryAction.Visible = this.allowCreateAction;
@@ -281,11 +281,11 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 try
                 {
                     SelectedItems = SelectedItems.OrderByDescending(g => (int)g.Metadata["RefreshSequence"]).ToArray();
-                    DataObject.DeleteAll(this.DbClient ?? PSComDBClient.CreateFromConnectionStringKey(CS), SelectedItems);
+                    Array.ForEach(SelectedItems, g => g.Delete());
                     result = true;
                     SelectedObjects = null;
 
-                    RefreshDataSet();
+                    RefreshRecordsNoThrow();
                 }
                 catch (ApplicationException ex)
                 {
@@ -305,7 +305,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             var selectedGrants = SelectedObjects.Where(g => g.GetType() == typeof(Grant)).ToList();
             if (selectedGrants.Count > 0)
             {
-                return DataObject.GetGrantsToDelete(selectedGrants);
+                return selectedGrants.ToArray<object>();
             }
 
             return base.RationalizeSelectedObjectsForDeletion(selectedObjects);
@@ -340,21 +340,21 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             {
                 using (var dbClient = new PSComDBClient("DBCostCenterProcs"))
                 {
-                    dbClient.SetSpParam(0, CS);
-                    dbClient.SetSpParam(1, AdminConsole.User.Id);
+                    dbClient.SetSpParam(0, SelectedDataObject == null ? (int?)null : SelectedDataObject.Id);
+                    dbClient.SetSpParam(1, AdminGlobal.AdministratorUser);
                     dbClient.SetSpParam(2, column.FieldName == Const.colParentCost);
 
                     using (var dataTable = dbClient.ExecuteProcForDataTable("CCostCenterSelectGlyphFilter"))
                     {
                         var columns = new List<GridColumn>();
                         columns.Add(column);
-                        return CreateFilterItems(columns, dataTable, limit);
+                        return DatabaseEqualsFilterItems(column.FieldName, dataTable, "name");
                     }
                 }
             }
 
-            var firstColumn = Grid.MainView.Columns.ColumnByFieldNameOrCaption("Access:ChargingModel");
-            var columnsBeingFiltered = Grid.MainView.Columns.ColumnByFieldNameOrCaption(column.FieldName);
+            var firstColumn = gridView.Columns.ColumnByFieldNameOrCaption("Access:ChargingModel");
+            var columnsBeingFiltered = gridView.Columns.ColumnByFieldNameOrCaption(column.FieldName);
             Debug.Assert(columnsBeingFiltered != null, "columnsBeingFiltered is null.");
 
             // Retrieve the list of charging models attached to all the cost centers gridview displays
@@ -364,7 +364,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 && columnsBeingFiltered.FieldName != Const.colChildCost
                 && columnsBeingFiltered.FieldName != Const.colParentCost)
             {
-                var destinationColumn = Grid.MainView.Columns.ColumnByFieldNameOrCaption("ChargingModel");
+                var destinationColumn = gridView.Columns.ColumnByFieldNameOrCaption("ChargingModel");
                 Debug.Assert(destinationColumn != null, "destinationColumn is null.");
 
                 var newFilterInfo = new ColumnFilterInfo(String.Format("DuplicateChargingModel(LookUp(ToStr([Category Object System ID]), 'Category', 'ChargingModel')) = True "), "Duplicate");
@@ -380,8 +380,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 && columnsBeingFiltered.FieldName != Const.colCategory
                 && columnsBeingFiltered.FieldName != Const.colChargingModel)
             {
-                var source = Grid.MainView.Columns.ColumnByFieldNameOrCaption("Access:ChargingModel");
-                var destination = Grid.MainView.Columns.ColumnByFieldNameOrCaption("ChargingModel");
+                var source = gridView.Columns.ColumnByFieldNameOrCaption("Access:ChargingModel");
+                var destination = gridView.Columns.ColumnByFieldNameOrCaption("ChargingModel");
 
                 Debug.Assert(source != null, "Source is null.");
                 Debug.Assert(destination != null, "Destination is null.");

@@ -40,7 +40,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         private void okButton_Click(object sender, EventArgs e)
         {
             if (checkBoxSetUserQuota.Checked && (DefaultUserQuota == 0 || textBoxUserQuota.Text == ""))
-                if (MessageBox2.ShowYesNo(this, "CostCenSetUserQuotaZeroWarning") == DialogResult.No)
+                if (MessageBox.Show(this, Localize.ResourceString("CostCenSetUserQuotaZeroWarning"), Text, MessageBoxButtons.YesNo) == DialogResult.No)
                     DialogResult = DialogResult.None;
         }
 

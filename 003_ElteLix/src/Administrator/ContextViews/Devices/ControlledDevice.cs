@@ -322,8 +322,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
       {
         return ReleaseStations
           .Where(
-            item => item is ReleaseStation && ((ReleaseStation)item).Queue != null && ((ReleaseStation)item).Queue.Server != null)
-          .Select(item => ((ReleaseStation)item).Queue.Server)
+            item => item is ReleaseStation && ((ReleaseStation)item).PrintServer != null)
+          .Select(item => ((ReleaseStation)item).PrintServer)
           .Distinct()
           .OrderBy(server => server.Name)
           .Select(server => server.Name)
@@ -339,8 +339,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
       {
         return ReleaseStations
           .Where(
-            item => item is ReleaseStation && ((ReleaseStation)item).Queue != null && ((ReleaseStation)item).Queue.Server != null)
-          .Select(item => ((ReleaseStation)item).Queue.Server)
+            item => item is ReleaseStation && ((ReleaseStation)item).PrintServer != null)
+          .Select(item => ((ReleaseStation)item).PrintServer)
           .Where(server => !PrintGroups
                 .OfType<PrintGroup>()
                 .Where(pg => pg.RestrictedServers != null)
@@ -1121,14 +1121,49 @@ namespace ElteLix.Administrator.ContextViews.Devices
       public string TargetId { get; set; }
     }
 
+    /// <summary>The columns of the device's row that a <see cref="Device"/> reads.</summary>
+    public static class ColumnName
+    {
+      public const string make = "make";
+      public const string model = "model";
+    }
+
     [Browsable(false)]
     public string DeviceKey { get { return Key; } }
+
+    // The device as the overview's diagram checks read it (its row, its extension row and paired print server).
+    [Browsable(false)]
+    public int id { get { return Id; } }
+
+    [Browsable(false)]
+    public object PrimaryKey { get { return Id == 0 ? null : (object)Id; } }
+
+    /// <summary>The page description language the device prints (as queues name it); 0 when not set.</summary>
+    [Browsable(false)]
+    public int printing_style { get; set; }
+
+    [Browsable(false)]
+    public DeviceExtInfo device_ext_info { get; set; }
+
+    [Browsable(false)]
+    public ControlledDevice print_server { get; set; }
+
+    /// <summary>The print server of the device's first release station.</summary>
+    [Browsable(false)]
+    public Server ControllingPrintServer
+    {
+      get
+      {
+        return (ReleaseStations ?? new List<IListBoxItem>()).OfType<ReleaseStation>()
+          .Select(s => s.PrintServer).FirstOrDefault(server => server != null);
+      }
+    }
 
     [Browsable(false)]
     public bool IsCopyStation { get { return CopyStation != null; } }
 
     [Browsable(false)]
-    public bool IsReleaseStation { get { return !ReleaseStations.IsNullOrEmpty(); } }
+    public bool IsReleaseStation { get { return ReleaseStations != null && ReleaseStations.Count > 0; } }
 
     /// <summary>The printer status from the last connection attempt.</summary>
     [Browsable(false)]
@@ -1180,6 +1215,32 @@ namespace ElteLix.Administrator.ContextViews.Devices
     public bool RequiresMibRefresh()
     {
       return RefreshMib || (string.IsNullOrEmpty(Make) && string.IsNullOrEmpty(Model));
+    }
+
+    [Browsable(false)]
+    public virtual DeviceType DeviceType
+    {
+      get { return DeviceType.StandardNetwork; }
+    }
+
+    [Browsable(false)]
+    public ManagedDeviceFunctionType? FunctionType
+    {
+      get { return ManagedDeviceFunctions; }
+    }
+
+    /// <summary>The embedded platform the device's functions name, else standard.</summary>
+    [Browsable(false)]
+    public DeviceKernelType? KernelType
+    {
+      get
+      {
+        if ((ManagedDeviceFunctions & ManagedDeviceFunctionType.EmbeddedWithUPD) != 0)
+          return DeviceKernelType.EmbeddedWithUPD;
+        if ((ManagedDeviceFunctions & ManagedDeviceFunctionType.Embedded) != 0)
+          return DeviceKernelType.Embedded;
+        return DeviceKernelType.Standard;
+      }
     }
 
     public ElteLix.Administrator.ContextViews.OutputManagementOverview.ControlledDeviceSnmpRefresh SetSnmpRefreshType(SnmpDataRefreshType refreshType)

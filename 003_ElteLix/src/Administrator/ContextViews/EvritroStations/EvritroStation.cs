@@ -361,6 +361,23 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             set { _id = value; }
         }
 
+        /// <summary>The states the output-management overview gives a station's device.</summary>
+        public enum StateType { StationNotFound, NoConnection, Available, Offline, Busy }
+
+        /// <summary>Why the station is unavailable ("NoConnection", maintenance, ...); empty while it is available.</summary>
+        [Browsable(false)]
+        public string UnavailableReason { get; set; }
+
+        /// <summary>The printer status the station's device answered with last.</summary>
+        [Browsable(false)]
+        public int LastKnownPrinterState { get; set; }
+
+        /// <summary>Hands the station's last known printer state on to the views that show it.</summary>
+        public void UpdatePrinterStatus(object dbClient)
+        {
+            NotifyPropertyChanged("LastKnownPrinterState");
+        }
+
         /// <summary>
         /// The Name
         /// </summary>

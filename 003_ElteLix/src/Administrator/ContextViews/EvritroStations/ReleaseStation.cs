@@ -18,11 +18,11 @@ using ElteLix.Administrator.ContextViews.Sites;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
-    [ResourceDefinition(ReferenceType = "Context:Release Stations")]
-	[RefreshDataObjectPolicy(typeof(EDIEvritroStation), typeof(PCEvritroStation), DisableCascadeRefresh = true)]
     /// <summary>The kinds of station the device assistant tells apart.</summary>
     public enum DeviceTypes { ReleaseStation, CopyStation }
 
+    [ResourceDefinition(ReferenceType = "Context:Release Stations")]
+	[RefreshDataObjectPolicy(typeof(EDIEvritroStation), typeof(PCEvritroStation), DisableCascadeRefresh = true)]
     public class ReleaseStation : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, IDiagramObjectInterface
     {		
         private PCEvritroStation pcStation;
@@ -489,7 +489,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			rs1.Name = station.Name;
 			rs1.ManagementZone = station.ManagementZone;
 			rs1.OperationType = station.OperationType;
-			rs1.StationBank = station.Bank;
+			rs1.StationBank = station.StationBank;
 			rs1.Station = station;
 			RootNode.View.ObjectListView.ObjectList.Add(rs1);
 			ReleaseStation rsm = RootNode.View.ObjectListView.ObjectList.Manager;

@@ -134,6 +134,22 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
             get { return DataRow.Fetch<string>("DriverPath"); }
         }
 
+        /// <summary>The driver's file: the last part of its path (\\server\file); setting it renames that part.</summary>
+        [Browsable(false)]
+        public string DriverFile
+        {
+            get
+            {
+                string path = DriverPath;
+                return path == null ? null : path.Substring(path.LastIndexOf('\\') + 1);
+            }
+            set
+            {
+                string path = DriverPath;
+                DataRow["DriverPath"] = path == null ? value : path.Substring(0, path.LastIndexOf('\\') + 1) + value;
+            }
+        }
+
         #region Instance creation
         public static string CreateDriverPath(string server, string name)
         {

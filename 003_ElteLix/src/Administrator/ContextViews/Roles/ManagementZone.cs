@@ -135,6 +135,18 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return dbClient.Execute("SELECT * FROM EVRITRO!PRNTR!MANGD!ZONE", new System.Data.OleDb.OleDbParameter[0]);
         }
 
+        /// <summary>Every zone the database holds.</summary>
+        public static System.Collections.Generic.IList<ManagementZone> GetManagementZone()
+        {
+            using (PSComDBClient dbClient = Administrator.DB.GetClient())
+            {
+                var zones = new System.Collections.Generic.List<ManagementZone>();
+                foreach (DataRow row in Populate(dbClient).Rows)
+                    zones.Add(new ManagementZone(row));
+                return zones;
+            }
+        }
+
         public Type CreateDataObjectType
         {
             get

@@ -167,6 +167,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
         }
 
         #endregion Main Properties
+        /// <summary>Whether the role's users may be managed (their privileges changed): not for a locked role.</summary>
+        [Browsable(false)]
+        public bool AllowManageUsers
+        {
+            get { return (this.Flags & RoleFlags.Locked) == 0; }
+        }
+
         #region IDatabase ////////////////////////////
         /// <summary>
         /// GetInformationMessage

@@ -23,6 +23,12 @@ namespace ElteLix.Administrator.ContextViews.Roles
         /// Used to indicate that this role does not implement any real access rights.
         /// </summary>
         [SRDescription("RoleFlags.Template.Description")]
-        Template = 0x4
+        Template = 0x4,
+
+        /// <summary>
+        /// The role's members manage assets.
+        /// </summary>
+        [SRDescription("RoleFlags.AssetOfficer.Description")]
+        AssetOfficer = 0x8
     }
 }

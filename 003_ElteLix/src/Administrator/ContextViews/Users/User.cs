@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Users
     [ResourceDefinition(ReferenceType = "Context:User Accounts", ManagementZonePrivileges = false)]
     [DefaultProperty("LogonId")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class User : DataObject,
+    public partial class User : DataObject,
                         IDatabaseRefreshAction, 
                         IDatabaseUpdateAction, 
                         IDatabaseDeleteAction,
@@ -207,7 +207,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 var newValue = value;
                 
-                var args = new CancelPropertyNotificationEventArgs(o => o.Timestamp);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Timestamp));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)))) 
                     Set(o => o.Timestamp, ref _timestamp, newValue);
             }
@@ -230,7 +230,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 
                 var newValue = value;
                 
-                var args = new CancelPropertyNotificationEventArgs(o => o.Id);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Id));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)))) 
                     Set(o => o.Id, ref _id, newValue);
             }
@@ -264,7 +264,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: LogonId Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.LogonId);
+                var args = new CancelPropertyNotificationEventArgs(nameof(LogonId));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLengthOrNotNull"))
                     Set(o => o.LogonId, ref _logonId, newValue);
             }
@@ -289,7 +289,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: LastName Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.LastName);
+                var args = new CancelPropertyNotificationEventArgs(nameof(LastName));
 
 
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLengthOrNotNull"))
@@ -319,7 +319,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: FirstNames Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.FirstNames);
+                var args = new CancelPropertyNotificationEventArgs(nameof(FirstNames));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLengthOrNotNull"))
                     if (Set(o => o.FirstNames, ref _firstNames, newValue)) {
                         FullName = String.Format(StringResource.GetString("User.FullNameFormat"), LastName, FirstNames);
@@ -343,7 +343,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: MiddleInitial Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.MiddleInitial);
+                var args = new CancelPropertyNotificationEventArgs(nameof(MiddleInitial));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLength"))
                     if (Set(o => o.MiddleInitial, ref _middleInitial, newValue)) {
                         FullName = String.Format(StringResource.GetString("User.FullNameFormat"), LastName, FirstNames);
@@ -387,7 +387,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Alias Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Alias);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Alias));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLength"))
                     Set(o => o.Alias, ref _alias, newValue);
             }
@@ -410,7 +410,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: CardId Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.CardId);
+                var args = new CancelPropertyNotificationEventArgs(nameof(CardId));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLengthOrNotNull"))
                     Set(o => o.CardId, ref _cardId, newValue);
             }
@@ -436,7 +436,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Password Set");
                 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Password);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Password));
 
 
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.ReadOnlyOrMaximumLength"))
@@ -462,7 +462,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Active Set");
                 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Active);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Active));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args))))
                     Set(o => o.Active, ref _active, newValue);
             }
@@ -537,7 +537,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: OfflineLimit Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.OfflineLimit);
+                var args = new CancelPropertyNotificationEventArgs(nameof(OfflineLimit));
 
                 if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(o => MaximumLengthCheck(StringResource.GetString("User.OfflineLimit"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
                     VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args))))
@@ -564,7 +564,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: OfflineAmount Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.OfflineAmount);
+                var args = new CancelPropertyNotificationEventArgs(nameof(OfflineAmount));
 
 
                 if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(o => MaximumLengthCheck(StringResource.GetString("User.OfflineAmount"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
@@ -644,7 +644,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Comment Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Comment);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Comment));
 
 
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
@@ -668,7 +668,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Custom1 Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Custom1);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Custom1));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
                     Set(o => o.Custom1, ref _custom1, newValue);
             }
@@ -691,7 +691,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Custom2);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Custom2));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
                     Set(o => o.Custom2, ref _custom2, newValue);
             }
@@ -715,7 +715,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Address Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Address);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Address));
 
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
                     Set(o => o.Address, ref _address, newValue);
@@ -738,7 +738,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Phone Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Phone);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Phone));
 
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
                     Set(o => o.Phone, ref _phone, newValue);
@@ -762,7 +762,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 Logging.LogService.DebugMethod("Method: Email Set");
 
                 var newValue = value;
-                var args = new CancelPropertyNotificationEventArgs(o => o.Email);
+                var args = new CancelPropertyNotificationEventArgs(nameof(Email));
                 if (VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args)), "Common.Exceptions.MaximumLength"))
                     Set(o => o.Email, ref _email, newValue);
             }

@@ -33,7 +33,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 {
     [ToolboxItem(false)]
     [RefreshDataObjectPolicy(AutoRefreshDataView = true)]
-    public class UserDataView : DataObjectView
+    public partial class UserDataView : DataObjectView
     {
         private ContextViewMenuItem CreditAction { get; set; }
         private ContextViewMenuItem DebitAction { get; set; }
@@ -75,6 +75,8 @@ namespace ElteLix.Administrator.ContextViews.Users
             this.selectionData.AddAction(this.ViewUserTransactionsAction);
             this.selectionData.AddAction(this.ViewUserQueuedJobsAction);
             this.selectionData.AddAction(this.ViewUserPrintedJobsAction);
+
+            this.TaskPadMenuItems.Add(new ContextViewMenuItem("User Batch Load...", (sender, e) => new ElteLix.Administrator.Wizards.UserBatchLoad.UserBatchLoadWizard().ShowDialog(this)));
 
         }
 

@@ -103,8 +103,10 @@ namespace ElteLix.Administrator.Controls.Wizard
             Controls.Add(label);
             foreach (string pair in buttonTexts.Split(';')) {
                 string[] parts = pair.Split(new[] { '=' }, 2);
+                if (parts.Length < 2 || parts[0].Length == 0 || parts[1].Length == 0)
+                    continue;
                 Control[] buttons = Controls.Find(parts[0], true);
-                if (parts.Length == 2 && parts[1].Length > 0 && buttons.Length > 0)
+                if (buttons.Length > 0)
                     buttons[0].Text = parts[1];
             }
         }

@@ -57,7 +57,10 @@ namespace ElteLix.Administrator.Controls.Wizard
             CancelButton = cancelButton;
             backButton.Click += (o, e) => Back();
             nextButton.Click += (o, e) => Next();
-            finishButton.Click += (o, e) => okButton_Click(o, e);
+            finishButton.Click += (o, e) => {
+                if (ActivePage == null || ActivePage.IsValid(WizardDataObject))
+                    okButton_Click(o, e);
+            };
             HelpRequested += (o, e) => {
                 string topic = ActivePage != null && !string.IsNullOrEmpty(ActivePage.HelpFile) ? ActivePage.HelpFile : helpTopic;
                 if (AdminGlobal.showHelp != null && !string.IsNullOrEmpty(topic)) {
@@ -134,17 +137,18 @@ namespace ElteLix.Administrator.Controls.Wizard
             UpdateFinishButtonVisibility();
         }
 
-        /// <summary>Shows Finish on a finish page or the last page, and enables the buttons the position allows.</summary>
+        /// <summary>
+        /// Shows Finish on a finish page or the last page, and enables the buttons the position allows; whether the
+        /// page is valid is asked when Next or Finish is pressed.
+        /// </summary>
         public void UpdateFinishButtonVisibility()
         {
             WizardPage page = ActivePage;
-            bool valid = page == null || page.IsValid(WizardDataObject);
             bool last = page == null || (Controller != null
                 ? Controller.NextWizardPageType(page.GetType()) == null
                 : activePageIndex == pages.Count - 1);
             finishButton.Visible = page != null && (page.IsFinishPage || last);
-            finishButton.Enabled = valid;
-            nextButton.Enabled = valid && !last;
+            nextButton.Enabled = !last;
             backButton.Enabled = history.Count > 0 || activePageIndex > 0;
         }
 

@@ -7,8 +7,8 @@ namespace ElteLix.Administrator.Controls.Wizard
 {
     /// <summary>
     /// Shows a wizard inside another control: the page its controller's page picker is on, under the page's title,
-    /// with Back, Next and the controller's Finish button. Next goes to the page the controller names after the
-    /// page shown (once the page is valid); Back goes back the way taken.
+    /// with Back, Next and the controller's Finish button (enabled on the last page). Next goes to the page the
+    /// controller names after the page shown, once the page is valid; Back goes back the way taken.
     /// </summary>
     public class WizardWorkflowPanel : UserControl
     {
@@ -109,12 +109,10 @@ namespace ElteLix.Administrator.Controls.Wizard
 
         private void UpdateButtons()
         {
-            WizardPage page = ActivePage;
-            bool valid = page == null || page.IsValid(WizardController.WizardDataObject);
             bool last = CurrentPageType == null || WizardController.NextWizardPageType(CurrentPageType) == null;
-            nextButton.Enabled = valid && !last;
+            nextButton.Enabled = !last;
             backButton.Enabled = history.Count > 0;
-            WizardController.FinishButton.Enabled = valid && last;
+            WizardController.FinishButton.Enabled = last;
         }
     }
 }

@@ -64,6 +64,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         public ConfigurationAssistantWiz()
         {
             this.WizardDataObject = new DataObjectDCA();
+            // The release station page shows "new" chosen at first; the data starts with that choice too.
+            this.useExistingReleaseStation = false;
             this.printGroupsPages.Add(this.printGroupOption);
             this.printGroupsPages.Add(new PrintGroupOptionNew());
             this.queuesPages.Add(new QueueDetails());

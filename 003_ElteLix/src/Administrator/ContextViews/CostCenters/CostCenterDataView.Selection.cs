@@ -1,0 +1,64 @@
+/*
+ * The grid selection, filter and count members that CostCenterDataView works with, on the view's grid.
+ */
+using System.Linq;
+using DevExpress.XtraGrid.Columns;
+
+namespace ElteLix.Administrator.ContextViews.CostCenters
+{
+    /// <summary>What a filter column of the cost-centre list lists (its Tag).</summary>
+    public enum CCMode
+    {
+        CostCenters,
+        Categories,
+        ChargingModels
+    }
+
+    public partial class CostCenterDataView
+    {
+        private DataObject[] LastGridViewSelectedItems;
+
+        private bool CauseDataRefreshOnSelectionChanged;
+
+        private bool allowCreateAction
+        {
+            get { return Grid != null && Grid.CanInsertRecords; }
+        }
+
+        private int ObjectCount
+        {
+            get { return gridView == null ? 0 : gridView.RowCount; }
+        }
+
+        private DataObject[] SelectedItems
+        {
+            get { return SelectedObjects.ToArray(); }
+            set { SelectedObjects = value == null ? null : value.ToList(); }
+        }
+
+        private DataObject[] GetSelectedDataObjects(bool propertyObject)
+        {
+            return DataObjectGrid.GetSelectedObjects(gridView, propertyObject).ToArray();
+        }
+
+        private void SelectAll(bool focus)
+        {
+            gridView.SelectAll();
+        }
+
+        private void SelectOrFocusDataObject(DataObject dataObject, bool focus)
+        {
+            Grid.SelectObject(dataObject);
+        }
+
+        private void ApplyGridViewFiltering(GridColumn column)
+        {
+            UpdateRecordCount();
+        }
+
+        private static string AddGlyphFilter(string filterString, string glyphFilter)
+        {
+            return string.IsNullOrEmpty(filterString) ? glyphFilter : "(" + filterString + ") OR " + glyphFilter;
+        }
+    }
+}

@@ -6,6 +6,12 @@ namespace ElteLix.Administrator
 {
     public class AdministratorHelpTopics
     {
+        /// <summary>The help of the job cost methods: the cost configuration topic.</summary>
+        public const int JobCostMethods = AdministratorHelpTopicIds.COMMON_SERVER_PROPERTY_PAGE_COST_CENTER_CONFIGURATION_TOPIC_ID;
+
+        /// <summary>The help of a new release station: the secure release topic.</summary>
+        public const int CreateReleaseStation = AdministratorHelpTopicIds.SECURERELEASE_PAGE_TOPIC_ID;
+
         protected static AdministratorHelpTopics administratorHelpTopics;
 
         private class HelpTopic

@@ -26,6 +26,7 @@ namespace ElteLix.Com
 		public PSComException(string message)
 			: base(message)
 		{
+			MessageKey = message;
 		}
 
 		///<Summary>
@@ -38,7 +39,13 @@ namespace ElteLix.Com
 		public PSComException(string message, Exception innerException)
 			: base(message, innerException)
 		{
+			MessageKey = message;
 		}
+
+		/// <summary>
+		/// What the error is, as the server (or the code that raised it) names it: its message.
+		/// </summary>
+		public string MessageKey { get; private set; }
 
 		/// <summary>
 		/// Serialization Constructor

@@ -65,7 +65,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public IniParser IniParser { get; private set; }
 
         [Browsable(false)]
-        public Unit Unit { get { return null; } }
+        public Unit Unit { get { return Unit.ExportProfile; } }
 
         [Browsable(false)]
         public byte[] Timestamp

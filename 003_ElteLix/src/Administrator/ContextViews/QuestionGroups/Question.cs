@@ -22,7 +22,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 	[RefreshDataObjectPolicy(typeof(QuestionGroup), DisableCascadeRefresh=true)]
 	[ElteLix.Administrator.Security.ResourceDefinitionAttribute(ManagementZonePrivileges = false, ReferenceType = "Context:Popup Questions")]
 	[DebuggerDisplay("Question: name={ListBoxDisplayName}")]
-	class Question : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IGroupRowObject, IEnumItemPredication, IComparable, IListBoxItemPredication, IBindingListInsertionCheck
+	partial class Question : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IGroupRowObject, IEnumItemPredication, IComparable, IListBoxItemPredication, IBindingListInsertionCheck
 	{
 		int _id;
 		Byte[] _timestamp;

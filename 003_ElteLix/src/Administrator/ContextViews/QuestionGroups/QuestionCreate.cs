@@ -107,7 +107,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                 DataTable result = dbClient.QuestionInsert(
                                             create.QuestionGroup.Id,
                                             create.Name,
-                                            (create.Printer == null) ? null : (Int32?)create.Printer.PrinterId,
+                                            (create.Printer == null) ? null : (Int32?)create.Printer.Id,
                                             PSComDBConstants.QUESTION_TYPE_BASIC,
                                             create.Enabled,
                                             create.AllowMultipleResponses,
@@ -158,7 +158,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                                     DataTable t = dbClient.QuestionInsert(
                                         c.QuestionGroup.Id,
                                         c.Name,
-                                        (c.Printer == null) ? null : (Int32?)c.Printer.PrinterId,
+                                        (c.Printer == null) ? null : (Int32?)c.Printer.Id,
                                         PSComDBConstants.QUESTION_TYPE_BASIC,
                                         c.Enabled,
                                         c.AllowMultipleResponses,

@@ -24,7 +24,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
     ///   available action list. See the various DataObjectView* view classes for examples.
     /// 
     /// </summary>
-    class QuestionDataView : DataObjectView
+    partial class QuestionDataView : DataObjectView
     {
         ContextViewMenuItem createQuestionAction;
         ContextViewMenuItem createQuestionGroupAction;
@@ -44,15 +44,15 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         public override void AddInsertAction()
         {
             // Create a new dialog box instance.
-            ContextDialogBoxControl dialogBox = new ContextDialogBoxControl(new QuestionCreate(selectedObjects));
+            ContextDialogBoxControl dialogBox = new ContextDialogBoxControl(new QuestionCreate(SelectedObjects));
 
             // Output to the user a FormLayout() dialog box UI.
             createQuestionAction = 
-                new ContextViewMenuItem(dialogBox.SRTitle, DBIconResources.GetImage("new_16x16"), OnCreateQuestion);
+                new ContextViewMenuItem(dialogBox.SRTitle, ElteLix.Administrator.Resources.GetImage("new_16x16"), OnCreateQuestion);
 
             // Add the Insert Action to the drop-down list of ALL task pad actions on this page.
             // Note: if this statement is removed, the Action will not appear on the toolbar.
-            ActionsList.Add(createQuestionAction);
+            ActionsPaneCollection.Add(createQuestionAction);
 
             // Add the Insert Action to a task pad list - this statement associates the newly added
             // Action object above with a specific task pad. If this association is not made, the 
@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
             // Add the Insert Action to a toolbar - this statement associates the newly added Action
             // object above with a specific toolbar item.
-            toolbarActionsList.Add(createQuestionAction);
+            toolbarActionsPaneCollection.Add(createQuestionAction);
         }
 
         /// <summary>
@@ -74,10 +74,10 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
             // Output to the user a FormLayout() dialog box UI.
             createQuestionGroupAction =
-                new ContextViewMenuItem(newQuestionGroupDialogBox.SRTitle, DBIconResources.GetImage("newGroup_16x16"), OnCreateQuestionGroup);
+                new ContextViewMenuItem(newQuestionGroupDialogBox.SRTitle, ElteLix.Administrator.Resources.GetImage("newGroup_16x16"), OnCreateQuestionGroup);
 
             // Add the QuestionGroup Action to the drop-down list of ALL task pad actions on this page.
-            ActionsList.Add(createQuestionGroupAction);
+            ActionsPaneCollection.Add(createQuestionGroupAction);
 
             // Add the QuestionGroup Action to a task pad list.
             taskpadItemGroups[3].SubItems.Add(createQuestionGroupAction);
@@ -86,11 +86,11 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             if (Scope.ServerConfiguration.Equals(ScopeNodeProperties.Tag))
             {
                 // Add the QuestionGroup Action to a toolbar.
-                toolbarActionsList.Add(createQuestionGroupAction);
+                toolbarActionsPaneCollection.Add(createQuestionGroupAction);
 
                 translateSystemQuestionsAction =
-                    new ContextViewMenuItem("Translate", DBIconResources.GetImage("translate_16x16"), OnTranslateSystemQuestion);
-                toolbarActionsList.Add(translateSystemQuestionsAction);
+                    new ContextViewMenuItem("Translate", ElteLix.Administrator.Resources.GetImage("translate_16x16"), OnTranslateSystemQuestion);
+                toolbarActionsPaneCollection.Add(translateSystemQuestionsAction);
             }
 
             // Now add the generic ones.
@@ -105,9 +105,9 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             // Title of tab
             this.QTitle = SR.GetString(typeof(QuestionDataView), "TAB_QUESTIONS");
 
-            if (GridView != null)
+            if (Grid.GridView != null)
             {
-                GridView.CustomColumnSort += new CustomColumnSortEventHandler(GridView_CustomColumnSort);
+                Grid.GridView.CustomColumnSort += new CustomColumnSortEventHandler(GridView_CustomColumnSort);
             }
 
             base.Initialize(parentSelectionFormView);
@@ -132,7 +132,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         public override Int32 FilteredRecordCount()
         { 
             // Return the number of objects in the DataSource collection that pass filtering.
-            return DBDataSource.OfType<Question>().Count(question => question.Name.Contains(SearchText));
+            return DataObjects.OfType<Question>().Count(question => question.Name.Contains(SearchText));
         }
 
         void GridView_CustomColumnSort(object sender, CustomColumnSortEventArgs e)
@@ -167,7 +167,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         /// </summary>
         private void OnCreateQuestion(object sender, EventArgs e)
         {
-            dialogBox = new ContextDialogBoxControl(new QuestionCreate(selectedObjects));
+            dialogBox = new ContextDialogBoxControl(new QuestionCreate(SelectedObjects));
 
             // Call our base method to handle the rest of the ops
             OnCreateItem(sender, e);
@@ -228,7 +228,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                                 DataObjects.Cast<Question>()
                                     .Where(q =>
                                     {
-                                            return (q.QuestionType == 52 && !Question.ValidSystemQuestions.Contains(q.Name));
+                                            return ((int)q.Type == 52 && !Question.ValidSystemQuestions.Contains(q.Name));
                                     }).ForEach(
                                         delegate(Question q)
                                         {
@@ -261,7 +261,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
                 waitDialog.ShowWaitDialog(this);
 
-                RefreshItemList();
+                RefreshRecordsNoThrow();
 
                 System.Windows.Forms.MessageBox.Show(SR.GetString(this, "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_SUCCESS"));
             }
@@ -314,18 +314,18 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
             // We don't need differentiation here since the ContextView.DatabaseDataSource
             // object has already managed to build the selected object structures.
-            if (selectedObjects == null ||
-                selectedObjects.Count() == 0 ||
+            if (SelectedObjects == null ||
+                SelectedObjects.Count() == 0 ||
                 OperatingLicense == null ||
-                (SelectedParentObject != null 
-                    && SelectedParentObject.GetType() == typeof(QuestionGroup) 
-                    && ((QuestionGroup)SelectedParentObject).IsChargingModelGroup))
+                (SelectedDataObject != null 
+                    && SelectedDataObject.GetType() == typeof(QuestionGroup) 
+                    && ((QuestionGroup)SelectedDataObject).IsChargingModelGroup))
             {
-                if (toolbarActionsList.Contains(deleteAllDataObjectsAction) == false)
+                if (toolbarActionsList.Contains(DeleteAction) == false)
                 {
-                    toolbarActionsList.Add(deleteAllDataObjectsAction);
+                    toolbarActionsPaneCollection.Add(DeleteAction);
                 }
-                ActionsList.Add(deleteAllDataObjectsAction);
+                ActionsPaneCollection.Add(DeleteAction);
             }
         }
 
@@ -353,7 +353,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                         // system question variant if one of our question groups does not contain
                         // a translated user-defined question.
                         .Where(q =>
-                            base.ServerDataObjectCache.Count<Question>(cq => cq.Name == ((Question)q).Name) > ((Question)q).QuestionGroup.OrderedQuestions.OfType<Question>().Count(question => question.Name == ((Question)q).Name))
+                            DataObjectViewRoot.ServerDataObjectCache.Count<Question>(cq => cq.Name == ((Question)q).Name) > ((Question)q).QuestionGroup.OrderedQuestions.OfType<Question>().Count(question => question.Name == ((Question)q).Name))
 
                         //Must cast into Question Object[] to ensure method override works
                         .Select(q => q as object)
@@ -366,7 +366,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         {
             // Get the list of questions to delete.
             Question[] deleteItems =
-                RationalizeSelectedObjectsForDeletion(selectedObjects.Cast<object>().ToArray())                
+                RationalizeSelectedObjectsForDeletion(SelectedObjects.Cast<object>().ToArray())                
                         .Cast<Question>().ToArray();
 
             string itemDescription;
@@ -431,7 +431,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                 waitDialog.ShowWaitDialog(this);
 
                 // Now we have deleted the data, refresh the data list view.
-                RefreshItemList();
+                RefreshRecordsNoThrow();
 
                 // If we have any failures they will show as a list.
                 if (failures.Count > 0)

@@ -25,7 +25,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
     [ResourceDefinition(ReferenceType = "Context:Popup Questions")]
     [DebuggerDisplay("QuestionGroup: name={_name}")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh=true)]
-    public class QuestionGroup : DataObject, 
+    public partial class QuestionGroup : DataObject, 
         IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
         IListBoxItem, IFindObjectWithDataRow, IComparable, ICreateDataObject, IListBoxItemPredication, IDuplicateDataObjectCheck
     {
@@ -273,9 +273,9 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                 // If we have changed something then dirty our flag
                 if (alteredItem != "")
                 {
-                    DirtyDataObject = true;
+                    IsDirty = true;
                     // Let observers know we altered this.
-                    NotifyPropertyChanging(alteredItem);
+                    NotifyPropertyChanged(alteredItem);
                 }
             }
         }
@@ -502,7 +502,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
                     if (result == null || result.Rows.Count == 0)
                     {
-                        throw new Exception(SR.GetString(typeof(BaseDBClient<>), "ERROR_NO_DATA_RETURNED"));
+                        throw new Exception(SR.GetString(typeof(PSComDBClient), "ERROR_NO_DATA_RETURNED"));
                     }
 
                     Populate(result.Rows[0]);
@@ -573,10 +573,10 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
         public void IsDuplicateDataObject()
         {
-            if ((DBID == 0) && (GetDataObjectView().HasMatchingDuplicateProperty(this)))
+            if ((Id == 0) && (GetDataObjectView().HasMatchingDuplicateProperty(this)))
             {
                 String propertyKey = DuplicatePropertyKeyName.GetString(this);
-                throw new DuplicateDataException(
+                throw new DuplicateDataObjectException(
                     DuplicateErrorDialog.DecodeProhibitionAddMessage(propertyKey, this.DuplicatePropertyName));
             }
         }
@@ -619,7 +619,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         /// <returns>true if such a question exists</returns>
         internal Boolean ContainsQuestionOfType(QuestionType questionType)
         {
-            return OrderedQuestions.OfType<Question>().Any(q => q.QuestionType == (Int32)questionType);
+            return OrderedQuestions.OfType<Question>().Any(q => q.Type == questionType);
         }
     
         #endregion

@@ -79,7 +79,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
                 if (result == null || result.Rows.Count == 0)
                 {
-                    throw new Exception(SR.GetString(typeof(BaseDBClient<>), "ERROR_NO_DATA_RETURNED"));
+                    throw new Exception(SR.GetString(typeof(PSComDBClient), "ERROR_NO_DATA_RETURNED"));
                 }
 
                 // Populate the created object in the data row.

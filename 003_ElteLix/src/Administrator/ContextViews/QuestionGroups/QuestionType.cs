@@ -8,6 +8,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
     enum QuestionType
     {
         [Browsable(false)] None = 0x0,
+        [Browsable(false)] Basic = 0x0,
         [Browsable(false)] SystemQuestion = 0xF,
 
         [SRDescription("QuestionType.UserName.Description")]

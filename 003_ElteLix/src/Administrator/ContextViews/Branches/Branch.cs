@@ -111,6 +111,13 @@ namespace ElteLix.Administrator.ContextViews.Branches
         [Browsable(false)]
         public int Id { get { return this._id; } set { this._id = value; } }
 
+        /// <summary>The number of computers in this branch.</summary>
+        [Browsable(false)]
+        public int ComputerCount
+        {
+            get { return DataObject.Cache.FindObjects<ElteLix.Administrator.ContextViews.Computers.Computer>().Count(c => c.Branch != null && c.Branch.Id == Id); }
+        }
+
         public Branch()
             : this(null)
         {

@@ -230,6 +230,13 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             set { _id = value; }
         }
 
+        /// <summary>The number of computers in this computer group.</summary>
+        [Browsable(false)]
+        public int ComputerCount
+        {
+            get { return DataObject.Cache.FindObjects<ElteLix.Administrator.ContextViews.Computers.Computer>().Count(c => c.ComputerGroup != null && c.ComputerGroup.Id == Id); }
+        }
+
 
         // General
         [DataObjectGridColumn]

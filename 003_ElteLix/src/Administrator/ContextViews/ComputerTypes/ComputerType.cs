@@ -211,6 +211,13 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
             set{_id = value;}
         }
 
+        /// <summary>The number of computers in this computertype.</summary>
+        [Browsable(false)]
+        public int ComputerCount
+        {
+            get { return DataObject.Cache.FindObjects<ElteLix.Administrator.ContextViews.Computers.Computer>().Count(c => c.ComputerType != null && c.ComputerType.Id == Id); }
+        }
+
         [System.ComponentModel.MergableProperty(false), SRCategory("ComputerType.Category.General"), PropertySortOrder(1), DataObjectGridColumn, DataObjectEntry(Length = 32, AsciiOnly = true)]
         public string Name
         {

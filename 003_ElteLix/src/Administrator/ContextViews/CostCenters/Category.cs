@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
     [Serializable]
     [ResourceDefinition( ReferenceType = "Context:Charging Models", ManagementZonePrivileges = false )]
     [RefreshDataObjectPolicy( DisableCascadeRefresh = true )]
-    public class Category : DataObject,
+    public partial class Category : DataObject,
         IDatabaseRefreshAction, IDatabaseUpdateFilteredAction, IDatabaseDeleteAction, ICreateDataObject,
         IListBoxItem, IFindObjectWithDataRow, IComparable, IDuplicateDataObjectCheck
     {

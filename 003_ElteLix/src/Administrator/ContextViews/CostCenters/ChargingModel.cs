@@ -22,7 +22,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
     [Serializable]
     [ResourceDefinition( ReferenceType = "Context:Charging Models" )]
     [RefreshDataObjectPolicy( DisableCascadeRefresh = true )]
-    public class ChargingModel : DataObject,
+    public partial class ChargingModel : DataObject,
         IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject,
         IListBoxItem, IFindObjectWithDataRow, IComparable, IDuplicateDataObjectCheck
     {

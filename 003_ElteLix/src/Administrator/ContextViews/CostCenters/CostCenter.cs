@@ -55,7 +55,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     public CostCenter(DataRow dataRow) : base(dataRow) {
       DataObjectExtensions.EnableDynamicConstraintsUpdate(this, true);
       DataObjectExtensions.EnableAccessRightConstraintsUpdate(this, true);
-      if (!this.IsInDesignMode()) { 
+      if (!IsInDesignMode()) { 
         DataObjectExtensions.AddPropertyConstraint(this, () => UserConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
         DataObjectExtensions.AddPropertyConstraint(this, () => UserGrantConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
         DataObjectExtensions.AddPropertyConstraint(this, () => UserGroupConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
@@ -104,7 +104,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     }
 
     internal void SetAsDummy() {
-			if (!this.IsInDesignMode()) {
+			if (!IsInDesignMode()) {
 				this._id = int.MinValue;
 			}
       this._active = CC_Status.Active;
@@ -532,7 +532,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     #region IDatabaseRefreshAction Implementation
 
     public void Refresh(PSComDBClient dbClient) {
-			if (this.IsInDesignMode())
+			if (IsInDesignMode())
 				return;
 
       DataTable result = dbClient.Execute("CostCenter::Refresh(@p0)", this._id.DbValue()).FirstOrDefault();
@@ -548,7 +548,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     #region IDatabaseUpdateFilteredAction Implementation
 
     public void Update(PSComDBClient dbClient, string whereFilter) {
-      if (this.IsInDesignMode())
+      if (IsInDesignMode())
         return;
       ConstraintHelper constraintHelper = new ConstraintHelper();
 
@@ -584,7 +584,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     
 
     public void Delete(PSComDBClient dbClient) {
-			if (this.IsInDesignMode())
+			if (IsInDesignMode())
 				return;
       dbClient.Execute("CostCenter::Delete(@p0)", this._id.DbValue());
     }
@@ -656,7 +656,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     }
 
     public void IsDuplicateDataObject() {
-      if (this.IsInDesignMode())
+      if (IsInDesignMode())
         return;
       DataObject.CheckForDuplicate(this, "HeaderValue", HasSameHeaderValue, "This object already exists with this combination of field values");
       DataObject.CheckForDuplicate(this, "Id", HasSameId, "This cost centre already exists with this id");
@@ -665,7 +665,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     }
 
     public void ResetUserQuota(bool resetTotalCharged, bool resetUserGrantUsage, bool setUserGrantQuota, double quota) {
-      if (this.IsInDesignMode())
+      if (IsInDesignMode())
         return;
 
       this.Change(delegate(PSComDBClient dbClient) {

@@ -5,5 +5,9 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         DateTime,
         Summable,
         Countable,
+        // The indexes of DataExportColumnGrouping's aggregate lists: count only, the summable set, the date/time set.
+        Other = 0,
+        Numeric = 1,
+        Datetime = 2,
     }
 }

@@ -82,14 +82,14 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             // not ExportGroupings.
             get
             {
-                ExportGroupings grouping = this.EditorBoundValue as ExportGroupings;
+                ExportGroupings grouping = this.Value as ExportGroupings;
                 if (grouping == null) return null;
                 dataSource = ((IFieldDatatableConvertible)grouping).GetDataTable();
                 return dataSource;
             }
             set
             {
-                base.EditorBoundValue = value;
+                base.Value = value;
                 this.BindDataSource();
             }
         }

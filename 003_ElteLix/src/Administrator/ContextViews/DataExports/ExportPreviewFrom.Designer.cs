@@ -8,8 +8,8 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Button buttonOk;
-        private GridControl gridControl1;
-        private NotCustomizableStyledGridView gridView1;
+        private DevExpress.XtraGrid.GridControl gridControl1;
+        private ElteLix.Administrator.ContextViews.NotCustomizableGridView gridView1;
         /// <summary>
         /// 清理所有正在使用的资源。
         /// </summary>
@@ -33,7 +33,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             this.buttonOk = new System.Windows.Forms.Button();
             this.gridControl1 = new DevExpress.XtraGrid.GridControl();
-            this.gridView1 = new ElteLix.Administrator.ContextViews.Product.NotCustomizableStyledGridView();
+            this.gridView1 = new ElteLix.Administrator.ContextViews.NotCustomizableGridView();
             ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView1)).BeginInit();
             this.SuspendLayout();

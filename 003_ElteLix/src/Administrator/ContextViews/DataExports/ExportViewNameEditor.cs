@@ -15,6 +15,8 @@ namespace ElteLix.Administrator.ContextViews.DataExports
 {
     public class ExportViewNameEditor : BaseUITypeEditor
     {
+        private Panel panel1;
+
         public ExportViewNameEditor() : base(typeof(ExportViewNameEditControl))
         {
         }
@@ -38,7 +40,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             if (panel1 == null)
             {
-                panel1 = new BaseEditorPanel();
+                panel1 = new Panel();
             }
 
             panel1.Dock = DockStyle.Fill;
@@ -46,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             var uctrl = (ExportViewNameEditControl)control;
             uctrl.Parent = panel1;
             uctrl.Dock = DockStyle.Fill;
-            return uctrl.EditorBoundValue;
+            return uctrl.Value;
         }
     }
 }

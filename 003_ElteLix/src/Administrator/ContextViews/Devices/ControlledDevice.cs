@@ -1206,9 +1206,40 @@ namespace ElteLix.Administrator.ContextViews.Devices
       return (ReleaseStations ?? new List<IListBoxItem>()).Select(s => new AssignedEvritroStation { TargetId = s.Id.ToString() });
     }
 
-    public bool IsOnLine()
+    public bool IsOnLine(ElteLix.AssetManagement.Library.Logging.FormattedLogger logger = null)
     {
       return SnmpOnlineState == OnlineState.Online;
+    }
+
+    /// <summary>The device as the SNMP inventory knows it; null when it is not checked over SNMP.</summary>
+    [Browsable(false)]
+    public ElteLix.AssetManagement.IAsset Asset
+    {
+      get { return Oid == null ? null : new ControlledDeviceAsset { Device = this }; }
+    }
+
+    [Browsable(false)]
+    public ElteLix.AssetManagement.IAsset PrinterInterface { get { return Asset; } }
+
+    private class ControlledDeviceAsset : ElteLix.AssetManagement.IAsset
+    {
+      public ControlledDevice Device { get; set; }
+    }
+
+    /// <summary>Reads the SNMP data the collection asks for; returns what changed.</summary>
+    internal static SnmpDataRefreshType UpdateSnmpData(IEnumerable<ControlledDeviceSnmpRefresh> collection, ElteLix.AssetManagement.Library.Logging.FormattedLogger logger)
+    {
+      return SnmpDataRefresh.ExecuteFor(collection);
+    }
+
+    /// <summary>Has the server print a test page on the device, for its first print group.</summary>
+    public void SendTestPage()
+    {
+      string printGroup = (PrintGroups ?? new List<IListBoxItem>()).Select(g => g.Name).FirstOrDefault() ?? string.Empty;
+      using (PSComPClient client = new PSComPClient("Administrator"))
+      {
+        client.SendTestPage(Name, printGroup, AdminGlobal.AdministratorUser ?? string.Empty);
+      }
     }
 
     /// <summary>True while the device's make and model are not known.</summary>

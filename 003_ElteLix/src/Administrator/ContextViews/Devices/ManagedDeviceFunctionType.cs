@@ -24,4 +24,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
         EmbeddedWithUPD = 0x8,
         PrintCopyScan = 0x10
     }
+
+    public static class ManagedDeviceFunctionTypeExtensions
+    {
+        /// <summary>True when none of the given functions is set.</summary>
+        public static bool HasNoFlags(this ManagedDeviceFunctionType value, ManagedDeviceFunctionType flags)
+        {
+            return (value & flags) == 0;
+        }
+    }
 }

@@ -24,6 +24,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
     public class EDIEvritroStation : EvritroStation, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
         ICreateDataObject, IFindObjectWithDataRow
     {
+        /// <summary>The server an EDI station signs up with: its SignupServer.</summary>
+        [Browsable(false)]
+        public ElteLix.Administrator.ContextViews.Servers.Server EDIServer
+        {
+            get { return SignupServer; }
+            set { SignupServer = value; }
+        }
+
 
 
         private ControlledDevice _copier = null;
@@ -166,6 +174,32 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             }
         }
 
+
+        // The station's MFD attributes, saved as XmlTerminalType flags in its Attributes.
+        [ElteLix.Administrator.StringResources.SRCategory("EDIEvritroStation.Category.General")]
+        public bool MfdEnabled { get; set; }
+
+        [ElteLix.Administrator.StringResources.SRCategory("EDIEvritroStation.Category.General")]
+        public bool CapEnabled { get; set; }
+
+        [ElteLix.Administrator.StringResources.SRCategory("EDIEvritroStation.Category.General")]
+        public bool SmpEnabled { get; set; }
+
+        [ElteLix.Administrator.StringResources.SRCategory("EDIEvritroStation.Category.General")]
+        public bool WaitForAuth { get; set; }
+
+        private XmlTerminalType XmlTerminalTypeValue
+        {
+            get
+            {
+                XmlTerminalType flags = XmlTerminalType.Unused;
+                if (MfdEnabled) flags |= XmlTerminalType.MfdEnabled;
+                if (CapEnabled) flags |= XmlTerminalType.MfdCapEnabled;
+                if (SmpEnabled) flags |= XmlTerminalType.MfdSmpEnabled;
+                if (WaitForAuth) flags |= XmlTerminalType.WaitForAuth;
+                return flags;
+            }
+        }
 
         protected override void UpdateTerminalTypeCustomProperties()
         {

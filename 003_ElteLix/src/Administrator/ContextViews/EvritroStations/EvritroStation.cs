@@ -364,6 +364,10 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         /// <summary>The states the output-management overview gives a station's device.</summary>
         public enum StateType { StationNotFound, NoConnection, Available, Offline, Busy }
 
+        /// <summary>Whether the terminal types chosen for several stations at once differ from those they had.</summary>
+        [Browsable(false)]
+        public bool HasMergeChanged { get; set; }
+
         /// <summary>Why the station is unavailable ("NoConnection", maintenance, ...); empty while it is available.</summary>
         [Browsable(false)]
         public string UnavailableReason { get; set; }

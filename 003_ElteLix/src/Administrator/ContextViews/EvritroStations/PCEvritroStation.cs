@@ -29,6 +29,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 	                                            , ICreateDataObject
 	                                            , IFindObjectWithDataRow 
 	{
+		/// <summary>The sign-up (consolidation) server of a PC station: its SignupServer.</summary>
+		[Browsable(false)]
+		public Server ConsolidationServer
+		{
+			get { return SignupServer; }
+			set { SignupServer = value; }
+		}
+
 		private string _logoffPassword;
 		private bool _disableGuest;
 		private bool _createAccount;

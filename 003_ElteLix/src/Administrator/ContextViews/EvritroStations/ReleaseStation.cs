@@ -28,6 +28,21 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         private PCEvritroStation pcStation;
         private EDIEvritroStation ediStation;
 
+        /// <summary>The station's values by name, kept in the data object's value store.</summary>
+        private ValueStore ObjData { get { return objData ?? (objData = new ValueStore(this)); } }
+        private ValueStore objData;
+
+        private class ValueStore
+        {
+            private readonly DataObject owner;
+            public ValueStore(DataObject owner) { this.owner = owner; }
+            public object this[string name]
+            {
+                get { return owner.GetValue<object>(name); }
+                set { owner.SetValue(name, value); }
+            }
+        }
+
         public ReleaseStation()
             : this(null)
         {

@@ -68,7 +68,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             get
             {
-                return (this._RunProfileAction ?? new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), ContentUtils.GetMenuEditImage(), new EventHandler(this.OnRunProfile), "ProfileImport", new string[] { "Import", "Import Profile" }));
+                return (this._RunProfileAction ?? (this._RunProfileAction = new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), new EventHandler(this.OnRunProfile))));
             }
             set
             {
@@ -81,7 +81,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             base.AddActions();
             if (!((DBContextView) base.ContextView).IsRememberMe)
             {
-                base.AddAction(this.RunProfileAction, StringResourceManager.GetStringResourceType(typeof(ImportProfileCreate), false, false), false, false);
+                base.TaskPadMenuItems.Add(this.RunProfileAction);
             }
         }
 

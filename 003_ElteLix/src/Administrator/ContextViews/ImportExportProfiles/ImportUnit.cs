@@ -135,7 +135,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         public override string ToString()
         {
-            return (this.DisplayText.Text ?? ("[" + SR.GetString("Status.Status.Null") + "]"));
+            return (this.DisplayText ?? ("[" + SR.GetString("Status.Status.Null") + "]"));
         }
 
         public void UpdatePropertyVisibilities()
@@ -197,7 +197,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 if (this.Unit == Unit.Default)
                 {
-                    return this.DisplayText.Text;
+                    return this.DisplayText;
                 }
                 return this.Unit.ToString();
             }

@@ -45,7 +45,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         private void buttonShowData_Click(object sender, EventArgs e)
         {
-            MessageBoxEx.Show(dataString, "Profile export data", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(dataString, "Profile export data", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         protected override void Dispose(bool disposing)

@@ -8,5 +8,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         Group_Constraints,
         User_Constraints,
         ImportProfile,
+        None,
+        Default,
     }
 }

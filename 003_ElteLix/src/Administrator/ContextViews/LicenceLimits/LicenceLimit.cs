@@ -168,12 +168,11 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 							if (PSComUtilities.IsLicenceExpired(LicenceLimit.UsageManager.EarliestExpiryDate))
 							{
 								MessageBoxParameters msgbox = new MessageBoxParameters();
-								msgbox.Owner = ApplicationForm.Instance;
 								msgbox.Caption = "Uni-flow Administrator";
 								msgbox.Text = "Uni-flow licence expired on " + PSComUtilities.DateString(LicenceLimit.UsageManager.EarliestExpiryDate) + Environment.NewLine + "Uni-flow Administrator will shutdown once you click on 'OK' button.";
 								msgbox.Buttons = MessageBoxButtons.OK;
 								msgbox.Icon = MessageBoxIcon.Warning;
-								ApplicationForm.Instance.ShowMessageBox(msgbox);
+								AdminGlobal.ShowMessageBox(msgbox.Text, msgbox.Caption, msgbox.Buttons, msgbox.Icon);
 
 								System.Diagnostics.Process.GetCurrentProcess().Kill();
 							}

@@ -42,8 +42,8 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
                 Controls.Add(licenceLimitEntry);
             }
 
-            if (CollapsablePanelHeight < PnlHeightWithUsages)
-                CollapsablePanelHeight = PnlHeightWithUsages;
+            if (Height < PnlHeightWithUsages)
+                Height = PnlHeightWithUsages;
         }
 
         public List<PSLicence.ELimitIDs> ShowLicenceLimits
@@ -73,7 +73,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
         private CollapsablePanel CreateLicenceLimitEntry(LicenceLimit licenceLimit)
         {
             CollapsablePanel panel = new CollapsablePanel();
-            panel.Width = CollapsablePanelWidth - 10;
+            panel.Width = Width - 10;
             panel.Left = 5;
             panel.Top = 20;
 
@@ -148,7 +148,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
         public ExternalDeviceLicenceLimits()
             : base()
         {
-            Localize(this, "External device licence limits");
+            Caption = "External device licence limits";
             ShowLicenceLimits.Add(PSLicence.ELimitIDs.PSLMTCanonDeviceLimit);
             ShowLicenceLimits.Add(PSLicence.ELimitIDs.PSLMTEpsonDeviceLimit);
             ShowLicenceLimits.Add(PSLicence.ELimitIDs.PSLMTRicohDeviceLimit);

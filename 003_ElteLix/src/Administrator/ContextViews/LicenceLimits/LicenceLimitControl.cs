@@ -45,7 +45,8 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 			ViewDescription vd = new ViewDescription();
 			vd.ViewType = typeof(LicenceLimitFormView);
 			vd.ActionNodeTaskpad = actionNode;
-			View.Fill(vd);
+			ViewDescriptionCollection views = FromView.ScopeNode.ViewDescriptions;
+			views.DefaultIndex = views.Add(vd);
 		}
 
 		public void OnRefresh(object item, ActionEventArgs args)
@@ -53,9 +54,9 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 			summaryPanel.UpdateDisplay();
 			try
 			{
-				PSLicence.Update(ApplicationParameters.AdminDatabaseConnectionString);
-				PSLicenceLimUtility.Update(ApplicationParameters.AdminDatabaseConnectionString);
-				LicenceLimit.UsageManager.Populate(DataSourceView.databaseClient, true);
+				PSLicence.Update("Data Source=" + AdminGlobal.ServerName);
+				PSLicenceLimUtility.Update("Data Source=" + AdminGlobal.ServerName);
+				LicenceLimit.UsageManager.Populate(AdminGlobal.DBClient, true);
 				if (PSLicence.ProductCode == (int)PSLicence.ELMBProductID.PSLMBProduct_UniFlowOnlineManaged)
 				{
 					summaryPanel.UpdateDisplay();
@@ -69,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 			}
 			catch (Exception e)
 			{
-				HandleError(e);
+				ExceptionManager.HandleException(e);
 			}
 		}
 

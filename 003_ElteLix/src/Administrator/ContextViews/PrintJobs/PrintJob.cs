@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             // Default the descriptors to read-only:
             foreach (PropertyDescriptor d in TypeDescriptor.GetProperties(this))
             {
-                this[d.Name].ReadOnly = true;
+                PropertyAttributes(d.Name).ReadOnly = true;
             }
         }
 
@@ -623,8 +623,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
         public QueuedPrintJob(DataRow dataRow) : base(dataRow)
         {
-            this["Printer"].ReadOnly = false;
-            this["IsQueued"].ReadOnly = true;
+            PropertyAttributes("Printer").ReadOnly = false;
+            PropertyAttributes("IsQueued").ReadOnly = true;
         }
 
         public static DataTable Populate(PSComDBClient dbClient, string where)
@@ -665,7 +665,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         public PrintedPrintJob(DataRow dataRow)
             : base(dataRow)
         {
-            this["IsProtected"].ReadOnly = false;
+            PropertyAttributes("IsProtected").ReadOnly = false;
         }
        
         public override void Populate(DataRow dataRow)

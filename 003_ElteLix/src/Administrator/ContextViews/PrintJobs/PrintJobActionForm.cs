@@ -12,6 +12,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     using System.Linq;
     using System.Text;
     using System.Windows.Forms;
+    using DataObject = ElteLix.Administrator.ContextViews.DataObject;
     using DevExpress.Data;
     using DevExpress.XtraGrid.Columns;
     using DevExpress.XtraGrid.Views.Base;
@@ -63,7 +64,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             }
 
             var firstPrintJob = this.SelectedPrintJobs == null ? null : this.SelectedPrintJobs.FirstOrDefault();
-            this.username.Text = firstPrintJob == null ? string.Empty : firstPrintJob.User;
+            this.username.Text = firstPrintJob == null ? string.Empty : firstPrintJob.Username;
 
             this.gridView1.CustomRowFilter += this.gridView1_CustomRowFilter;
             this.gridView1.CustomDrawCell += this.gridView1_CustomDrawCell;

@@ -22,7 +22,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
     
     [RefreshDataObjectPolicy(AutoRefreshDataView = true)]
-    class PrintJobDataView : DataObjectView
+    partial class PrintJobDataView : DataObjectView
     {
         public PrintJobDataView() : base()
         {
@@ -170,7 +170,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                         
             if (selectedPrintGroup != null && selectedPrintGroup is PrintGroup)
             {
-                this.dataFilter.IntegerValues["#IdentityColumn#"] = ((PrintGroup)selectedPrintGroup).Jobs.Select(pj => pj.Identity);
+                this.dataFilter.IntegerValues["#IdentityColumn#"] = ((PrintGroup)selectedPrintGroup).Jobs.Select(pj => pj.Id.Value);
 
                 this.dataSortDescriptionColle.Clear();
 
@@ -228,7 +228,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     var v = jo as PrintJob;
                     v.RefreshPrintGroup();
                     
-                    if(v.Owner != null && !v.Owner.IsNew && ((PrintJob)v.Owner).Identity == v.Identity)
+                    if(v.Owner != null && !v.Owner.IsNew && ((PrintJob)v.Owner).Id.Value == v.Id.Value)
                     {
                         ((PrintJob)v.Owner).RefreshPrintGroup();
                     }
@@ -300,7 +300,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 PrintJob j = (PrintJob)this.DataObjectCollection.SelectedItems.First();
 
                 SaveFileDialog s = new SaveFileDialog();
-                s.FileName = j.WorkStation + '-' + j.User + '-' + (new DateTime(j.JobTime)).ToString("dd'-'MM'-'yy") + "_" + j.Document;
+                s.FileName = j.WorkStation + '-' + j.Username + '-' + j.SpoolTime.ToString("dd'-'MM'-'yy") + "_" + j.JobName;
                 s.Filter = "PRN Document|*.prn|PS Document|*.ps|All Documents|*.*";
                 s.FilterIndex = 1;
 
@@ -309,7 +309,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     try
                     {
                         PSComDBClient dbClient = ((PSConsoleApplication)this.ConsoleApplication).PSComDBClient;
-                        dbClient.SpoolDataToFile(s.FileName, j.Printer.Replace("//", ""), j.Identity, AdminUtils.GetNetworkUserName());
+                        dbClient.SpoolDataToFile(s.FileName, j.Printer.Replace("//", ""), j.Id.Value, AdminUtils.GetNetworkUserName());
 
                         MessageBox.Show(this, "Spool file succesfully saved: " + s.FileName, "Save Spool File", MessageBoxButtons.OK, MessageBoxIcon.Information); 
                     }
@@ -424,7 +424,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     ControlledDevice printer = actionForm.Destination as ControlledDevice;
 
                     Action<PSComPClient, PrintJob, string> reprintViaPassword = (printClient, printJob, password) =>
-                        printClient.ReprintJobViaPassword.AddJob(printJob.Identity, printJob.Identity, AdminUtils.GetNetworkUserName(), Registry.LocalMachineName, "GB", (ushort)Registry.CurrentMachine.TerminalServicesSession, printJob.Routing, password, printer);
+                        printClient.ReprintJobViaPassword.AddJob(printJob.Id.Value, printJob.Id.Value, AdminUtils.GetNetworkUserName(), Registry.LocalMachineName, "GB", (ushort)Registry.CurrentMachine.TerminalServicesSession, printJob.Routing, password, printer);
 
                     ProgressDialog progress = new ProgressDialog("Reprint " + selectedPrintJobs.Count + " print job" + (selectedPrintJobs.Count > 1 ? "s" : ""), true);
 
@@ -451,7 +451,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                                 }
                                 else
                                 {
-                                    printClient.ReprintJob.AddJob(printJob.Identity, printJob.Identity, AdminUtils.GetNetworkUserName(), actionForm.ChargeUser, this.ConsoleApplication.Log, Registry.LocalMachineName, "GB", (ushort)Registry.CurrentMachine.TerminalServicesSession, printJob.Routing);
+                                    printClient.ReprintJob.AddJob(printJob.Id.Value, printJob.Id.Value, AdminUtils.GetNetworkUserName(), actionForm.ChargeUser, this.ConsoleApplication.Log, Registry.LocalMachineName, "GB", (ushort)Registry.CurrentMachine.TerminalServicesSession, printJob.Routing);
                                 }
                             }
                             

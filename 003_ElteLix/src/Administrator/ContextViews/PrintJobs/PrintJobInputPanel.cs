@@ -13,7 +13,7 @@ using Point = System.Drawing.Point;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
-    public class PrintJobInputPanel : UserControl
+    public partial class PrintJobInputPanel : UserControl
     {
         #region Static Fields
 
@@ -74,8 +74,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
             this.checkedComboBoxEditPG.Properties.ReadOnly = true;
             this.checkedComboBoxEditPG.CheckStateChanged += new DevExpress.XtraEditors.Controls.ItemCheckEventHandler(checkedComboBoxEditPG_CheckStateChanged);
-            checkedComboBoxEditPG.ShowPopup += checkedComboBoxEditPG_OnShowPopup;
-            checkedComboBoxEditPG.ClosePopup += checkedComboBoxEditPG_OnClosePopup;
+            checkedComboBoxEditPG.Popup += checkedComboBoxEditPG_OnShowPopup;
+            checkedComboBoxEditPG.Closed += checkedComboBoxEditPG_OnClosePopup;
         }
 
         #endregion

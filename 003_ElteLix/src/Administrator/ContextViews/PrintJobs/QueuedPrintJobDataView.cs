@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Com;

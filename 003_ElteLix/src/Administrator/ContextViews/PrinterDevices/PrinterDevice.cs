@@ -81,6 +81,9 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 
 		PrinterStatus _status;
 
+		[Browsable(false)]
+		public PrinterConnectionState ConnectionState { get; set; }
+
 		string _printProcessor;
 
 		string _shareName;
@@ -170,7 +173,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
             Description = (string)dataRow["Description"].ToString();
 
             if(dataRow["driver.Name"] != DBNull.Value)
-                Driver = new PrinterDriver(PrinterDriver.Populate().Select(String.Format(PrinterDriversHandler.SelectByNameString, dataRow["driver.Name"].ToString())).Single());
+                Driver = new PrinterDriver(PrinterDriver.Populate(AdminGlobal.DBClient).AsEnumerable().Single(row => Equals(row["Name"], dataRow["driver.Name"].ToString())));
 
             DeviceType = dataRow["deviceType"].ToString();
             PreviousName = Name;
@@ -190,8 +193,8 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 					if (Server == null || Server.Trim() == "")
 						break;
 
-					if (SiteHelper.DoesDeviceExist(Name, Server))
-						return new DataObject.InformationMessage(InformationType.Prohibited, reason,
+					if (DoesDeviceExist(Name, Server))
+						return new DataObject.InformationMessage(propertyName, reason,
 							String.Format(SR.Text("ClientConnection.Message.InvalidName"), Name));
 
 					break;
@@ -543,6 +546,14 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 		}
 		#endregion
 
+		/// <summary>Whether another printer device of this name is on the server.</summary>
+		private bool DoesDeviceExist(string name, string server)
+		{
+			return Populate(AdminGlobal.DBClient).AsEnumerable().Any(row => Convert.ToInt32(row["Id"]) != Id
+				&& string.Equals(Convert.ToString(row["Name"]), name, StringComparison.OrdinalIgnoreCase)
+				&& string.Equals(Convert.ToString(row["Server"]), server, StringComparison.OrdinalIgnoreCase));
+		}
+
 		public static DataTable Populate(PSComDBClient dbClient)
 		{
 			return dbClient.GetDataTable("[dbo].[PrinterDeviceSelect]");
@@ -610,6 +621,13 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 		#endregion
 
 		#region IDiagramObjectInterface Members
+		static readonly string[] _imageTags = { Printer, Queue };
+
+		static class PrinterImages
+		{
+			public static readonly Image[] Images = { ElteLix.Administrator.Resources.Images._26_26_Printer_4096, ElteLix.Administrator.Resources.Queue };
+		}
+
 		[Browsable(false)]
 		public Image Image
 		{

@@ -33,4 +33,10 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
         PRINTER_STATUS_SERVER_UNKNOWN = 0x000800000,
         PRINTER_STATUS_POWER_SAVE = 0x001000000,
     }
+
+    /// <summary>Whether a printer device can be reached; a new device starts Available.</summary>
+    public enum PrinterConnectionState
+    {
+        Available,
+    }
 }

@@ -11,6 +11,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
     {
         int _id = 0;
         int _placeholderCount = 0;
+        bool _isLocalized;
 
         public LocalizedPrompt(LocalizedPrompt localizedPrompt) : base(localizedPrompt)
         {
@@ -31,6 +32,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
             {
                 this.Value = SRPromptManager.GetString("Prompt.LocalizedPrompt.MacroValue");
             }
+            _isLocalized = dataRow.Fetch<int>("PromptLocalizations.LocalizeFlags") == (int)LocalizationFlags.Localize;
             this.Group = dataRow.Fetch<string>("Prompt");
             this.PlaceholderCount = dataRow.Fetch<int>("PromptLocalizations.PlaceHolders");
             this.Category = SRPromptManager.GetString(category);
@@ -53,6 +55,15 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public string PromptText
         {
             get { return base.Value as string; }
+        }
+
+        /// <summary>The prompt this localization belongs to.</summary>
+        public string Group { get; set; }
+
+        /// <summary>A localized prompt's macro value may be edited; one without a localization shows the default.</summary>
+        public bool PromptIsEditable
+        {
+            get { return _isLocalized; }
         }
 
         public int PlaceholderCount

@@ -106,6 +106,14 @@ namespace ElteLix.Administrator.ContextViews.Prompts
             set { DataRow[nameof(Group)] = value; }
         }
 
+        /// <summary>The column of the row's last write, which Update carries over.</summary>
+        private const string LastWriteTimeColumnName = nameof(Timestamp);
+
+        private void RefreshTimestamp(DataRow dataRow)
+        {
+            this.Timestamp = dataRow.Fetch<byte[]>(LastWriteTimeColumnName);
+        }
+
         #region Refresh & Update
         public void Refresh(PSComDBClient dbClient)
         {
@@ -113,7 +121,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
                 dbClient.SQLBuilderAddField(2, "PromptLocalization");
                 dbClient.SQLBuilderAddSort(2, summary: "level:prompt");
                 dbClient.SQLBuilderAddSort(3, summary: "level:prompt");
-                GetData( dbClient ).Tables[0].Rows[0].CopyValuesTo(this);
+                Populate(GetData( dbClient ).Tables[0].Rows[0]);
        }
 
         public void Update(PSComDBClient dbClient)

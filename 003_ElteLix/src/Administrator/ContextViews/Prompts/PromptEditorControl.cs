@@ -25,6 +25,13 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         private System.Windows.Forms.ToolTip toolTip;
         private System.Windows.Forms.Button revertButton;
 
+        /// <summary>The service that shows this editor; the prompt editor hands it on.</summary>
+        public new IWindowsFormsEditorService EditorService
+        {
+            get { return editorService; }
+            set { editorService = value; }
+        }
+
         public PromptEditorControl() { 
             InitializeComponent();
             this.promptGroupBox.Text = SRPromptManager.GetString("PromptEditorControl.PromptGroupBoxText");
@@ -90,7 +97,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
                 }
                 catch (Exception ex)
                 {
-                    CommonDialogs.ExceptionHandler(ex);
+                    ExceptionManager.HandleException(ex);
                 }
             }
             else
@@ -126,7 +133,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
                 dbClient.SQLBuilderSelect(PSComDBClient.Table.Prompts);
                 dbClient.SQLBuilderAddFilter(PSComDBClient.Enum.Context.PromptId, promptId);
                 dbClient.RequestContext.contextType = PSComDBClient.Enum.ContextType.Preview;
-                ElteLix.Administrator.ContextViews.Prompts.Prompt.GetData(dbClient).Tables[0].Rows[0].Populate(out Prompt[] result);
+                Prompt[] result = { new Prompt(ElteLix.Administrator.ContextViews.Prompts.Prompt.GetData(dbClient).Tables[0].Rows[0]) };
                 Prompt[] data = (Prompt[])result;
                 this.promptText.ReadOnly = true;
                 foreach (Prompt item in data)

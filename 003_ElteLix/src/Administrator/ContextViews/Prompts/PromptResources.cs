@@ -13,6 +13,15 @@ namespace ElteLix.Administrator.ContextViews.Prompts
     /// The texts of the prompt editors: typed accessors over a ResourceManager; a key the resources
     /// do not hold stands for itself.
     /// </summary>
+    /// <summary>The image indexes of the placeholder list: a placeholder's kind counts on from Placeholder.</summary>
+    internal static class SRIcons
+    {
+        public enum Id
+        {
+            Placeholder = 0,
+        }
+    }
+
     internal static class SRPromptManager
     {
         private static readonly ResourceManager resourceManager =

@@ -124,7 +124,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                 }
                 else
                 {
-                    throw new Exception(SR.GetString(this, "ERROR_NO_DATA_RETURNED"));
+                    throw new Exception(SR.GetString(GetType(), "ERROR_NO_DATA_RETURNED"));
                 }
 
                 List<IListBoxItem> translatedQuestions =
@@ -173,7 +173,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
             catch (Exception ex)
             {
-                throw new Exception(SR.GetString(this, "ERROR_CREATING", Name), ex);
+                throw new Exception(SR.GetString(GetType(), "ERROR_CREATING", Name), ex);
             }
         }
 

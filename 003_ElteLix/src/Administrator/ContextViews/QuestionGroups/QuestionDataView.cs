@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
             // Add the Insert Action to a toolbar - this statement associates the newly added Action
             // object above with a specific toolbar item.
-            toolbarActionsPaneCollection.Add(createQuestionAction);
+            toolbarActionsList.Add(createQuestionAction);
         }
 
         /// <summary>
@@ -86,11 +86,11 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             if (Scope.ServerConfiguration.Equals(ScopeNodeProperties.Tag))
             {
                 // Add the QuestionGroup Action to a toolbar.
-                toolbarActionsPaneCollection.Add(createQuestionGroupAction);
+                toolbarActionsList.Add(createQuestionGroupAction);
 
                 translateSystemQuestionsAction =
                     new ContextViewMenuItem("Translate", ElteLix.Administrator.Resources.GetImage("translate_16x16"), OnTranslateSystemQuestion);
-                toolbarActionsPaneCollection.Add(translateSystemQuestionsAction);
+                toolbarActionsList.Add(translateSystemQuestionsAction);
             }
 
             // Now add the generic ones.
@@ -189,8 +189,8 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         {
             ContextViewStdMsgBoxResults result =
                 WindowsForm.SetContextViewMessageBox(
-                        SR.GetString(this, "MESSAGE_TRANSLATE_QUESTIONS"),
-                        SR.GetString(this, "MESSAGE_TRANSLATE_QUESTIONS_TITLE"),
+                        SR.GetString(GetType(), "MESSAGE_TRANSLATE_QUESTIONS"),
+                        SR.GetString(GetType(), "MESSAGE_TRANSLATE_QUESTIONS_TITLE"),
                         ContextViewStdMsgBoxButtons.YesNo,
                         ContextViewStdMsgBoxIcons.Question);
 
@@ -249,13 +249,13 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                         // If anything happened return a failure list.
                         if (failures.Count > 0)
                         {
-                            throw new Exception(SR.GetString(this, "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_FAILURE", Language));
+                            throw new Exception(SR.GetString(GetType(), "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_FAILURE", Language));
                         }
 
                         return null;
                     },
                     QTitle,
-                    SR.GetString(this, "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_WAIT"),
+                    SR.GetString(GetType(), "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_WAIT"),
                     true,
                     new TimeSpan(0, 0, 1));
 
@@ -263,7 +263,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 
                 RefreshRecordsNoThrow();
 
-                System.Windows.Forms.MessageBox.Show(SR.GetString(this, "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_SUCCESS"));
+                System.Windows.Forms.MessageBox.Show(SR.GetString(GetType(), "MESSAGE_TRANSLATE_SYSTEM_QUESTIONS_SUCCESS"));
             }
         }
 
@@ -323,7 +323,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             {
                 if (toolbarActionsList.Contains(DeleteAction) == false)
                 {
-                    toolbarActionsPaneCollection.Add(DeleteAction);
+                    toolbarActionsList.Add(DeleteAction);
                 }
                 ActionsPaneCollection.Add(DeleteAction);
             }
@@ -376,7 +376,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
             else if (deleteItems.Length > 1)
             {
-                itemDescription = "'" + deleteItems[0].Name + "' " + SR.GetString(this, "MESSAGE_AND_OTHERS");
+                itemDescription = "'" + deleteItems[0].Name + "' " + SR.GetString(GetType(), "MESSAGE_AND_OTHERS");
             }
             else
             {
@@ -385,8 +385,8 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             
             ContextViewStdMsgBoxButtons buttoncombination = ContextViewStdMsgBoxButtons.YesNo;
             ContextViewStdMsgBoxIcons messageicon = ContextViewStdMsgBoxIcons.Question;
-            string messagetitle = SR.GetString(this, "MESSAGE_TITLE_CONFIRM_DELETE");
-            ContextViewStdMsgBoxResults results = WindowsForm.SetContextViewMessageBox(SR.GetString(this, "MESSAGE_CONFIRM_DELETE", itemDescription), messagetitle, buttoncombination, messageicon);            
+            string messagetitle = SR.GetString(GetType(), "MESSAGE_TITLE_CONFIRM_DELETE");
+            ContextViewStdMsgBoxResults results = WindowsForm.SetContextViewMessageBox(SR.GetString(GetType(), "MESSAGE_CONFIRM_DELETE", itemDescription), messagetitle, buttoncombination, messageicon);            
                 
             if (results == ContextViewStdMsgBoxResults.Yes)
             {
@@ -424,7 +424,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                             return null; // Return Value (not used currently).
                         },
                         QTitle,
-                        SR.GetString(this, "MESSAGE_WAIT_DELETING", itemDescription),
+                        SR.GetString(GetType(), "MESSAGE_WAIT_DELETING", itemDescription),
                         false,
                         new TimeSpan(0, 0, 1));
 

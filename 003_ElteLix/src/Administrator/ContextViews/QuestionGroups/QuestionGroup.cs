@@ -95,7 +95,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             _name = dataRow.Field<string>("name");
 
             DBChargingModelID = dataRow.Field<Int32?>("charge_model_id");
-            _chargingModel = (DBChargingModelID == null) ? null : ChargingModel.Fetch((Int32)DBChargingModelID);
+            _chargingModel = (DBChargingModelID == null) ? null : DataObject.Cache.FindObject<ChargingModel>(new UniquenessConstraint("Id", DBChargingModelID));
 
             // Our local copy of question order is the orderd union
             // of the questions loaded from the override of FetchInternalCollection
@@ -475,7 +475,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
             catch (SqlException exception)
             {
-                throw new Exception(SR.GetString(this, "ERROR_REFRESHING"), exception);
+                throw new Exception(SR.GetString(GetType(), "ERROR_REFRESHING"), exception);
             }
         }
 
@@ -509,7 +509,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
                 }
                 catch (SqlException exception)
                 {
-                    throw new Exception(SR.GetString(this, "ERROR_SAVING_CHANGES", Name), exception);
+                    throw new Exception(SR.GetString(GetType(), "ERROR_SAVING_CHANGES", Name), exception);
                 }
             }
         }
@@ -525,7 +525,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
             catch (SqlException exception)
             {
-                throw new Exception(SR.GetString(this, "ERROR_DELETING", Name), exception);
+                throw new Exception(SR.GetString(GetType(), "ERROR_DELETING", Name), exception);
             }
         }
 

@@ -87,7 +87,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
             catch (SqlException exception)
             {
-                throw new Exception(SR.GetString(this, "ERROR_CREATING", Name), exception);
+                throw new Exception(SR.GetString(GetType(), "ERROR_CREATING", Name), exception);
             }
         }
 

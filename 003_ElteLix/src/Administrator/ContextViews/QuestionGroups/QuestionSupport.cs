@@ -140,4 +140,13 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             return new Question { Name = layout.ToString() };
         }
     }
+
+    static class QuestionEnumerableExtensions
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
+        }
+    }
 }

@@ -1,15 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.Roles
 {
     /// <summary>
     /// Builds the SQL of the role and resource-zone calls: S0/I0/U/D0 start a select, insert, update or delete of a
-    /// table, S sets a column, W filters, OB orders, U() gives the text. P names a parameter of the client, F a column.
+    /// table, S sets a column, W filters, OB orders, U() gives the text (U(client) also sets the parameters of its
+    /// values). P names a parameter of the client, F a column.
     /// </summary>
     public static class PQ
     {
@@ -21,30 +22,35 @@ namespace ElteLix.Administrator.ContextViews.Roles
         public static Term F(string column) { return new Term(column); }
         public static Term P(string name) { return new Term("@" + name); }
 
-        /// <summary>A column, parameter or condition; other values are written as literals.</summary>
+        /// <summary>A column, parameter or condition; other values become named parameters that U(client) sets.</summary>
         public class Term
         {
             private readonly string text;
+            internal readonly List<KeyValuePair<string, object>> Values = new List<KeyValuePair<string, object>>();
 
             internal Term(string text) { this.text = text; }
 
-            public Term EQ(object value) { return new Term(this.text + " = " + Literal(value)); }
+            public Term EQ(object value)
+            {
+                var values = new List<KeyValuePair<string, object>>();
+                var term = new Term(this.text + " = " + Parameter(value, "w_" + this.text, values));
+                term.Values.AddRange(values);
+                return term;
+            }
 
             public override string ToString() { return this.text; }
 
-            internal static string Literal(object value)
+            /// <summary>A term's own text; a plain value is named after its column and kept in values.</summary>
+            internal static string Parameter(object value, string column, List<KeyValuePair<string, object>> values)
             {
-                if (value == null || value is DBNull)
-                    return "NULL";
                 if (value is Term)
+                {
+                    values.AddRange(((Term)value).Values);
                     return value.ToString();
-                if (value is string)
-                    return "'" + ((string)value).Replace("'", "''") + "'";
-                if (value is bool)
-                    return (bool)value ? "1" : "0";
-                if (value is Enum)
-                    return Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture);
-                return Convert.ToString(value, CultureInfo.InvariantCulture);
+                }
+                string name = "@" + Regex.Replace(column, @"\W", "_");
+                values.Add(new KeyValuePair<string, object>(name, value is Enum ? Convert.ToInt64(value) : value ?? DBNull.Value));
+                return name;
             }
         }
 
@@ -55,6 +61,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             private readonly List<KeyValuePair<string, string>> sets = new List<KeyValuePair<string, string>>();
             private string where;
             private readonly List<string> orderBy = new List<string>();
+            private readonly List<KeyValuePair<string, object>> values = new List<KeyValuePair<string, object>>();
 
             internal Query(string verb, string table)
             {
@@ -64,13 +71,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
             public Query S(string column, object value)
             {
-                this.sets.Add(new KeyValuePair<string, string>(column, Term.Literal(value)));
+                this.sets.Add(new KeyValuePair<string, string>(column, Term.Parameter(value, "s_" + column, this.values)));
                 return this;
             }
 
             public Query W(Term condition)
             {
                 this.where = condition.ToString();
+                this.values.AddRange(condition.Values);
                 return this;
             }
 
@@ -102,6 +110,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (this.orderBy.Count > 0)
                     sql += " ORDER BY " + string.Join(", ", this.orderBy);
                 return sql;
+            }
+
+            /// <summary>The text, after setting the client's named parameters to the values the query holds.</summary>
+            public string U(PSComDBClient client)
+            {
+                foreach (var value in this.values)
+                    client.Parameters[value.Key].Value = value.Value;
+                return this.U();
             }
 
             public override string ToString() { return this.U(); }

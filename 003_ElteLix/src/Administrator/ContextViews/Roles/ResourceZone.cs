@@ -21,7 +21,7 @@ using NuGet;
 namespace ElteLix.Administrator.ContextViews.Roles
 {
     [DebuggerDisplay("ResourceObject: {ResourceObject} Id={Id} ParentID={ParentId}")]
-    public class ResourceZone
+    public partial class ResourceZone
     {
         private ManagementZone zone;
         private ManagementZone zoneOld;
@@ -94,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             get
             {
-                return ResourceObject.Type;
+                return ResourceObject.ObjectType;
             }
         }
 
@@ -129,7 +129,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             get
             {
-                return String.Format("{0} {1}", ResourceObject.Type, ResourceObject.Name);
+                return String.Format("{0} {1}", ResourceObject.ObjectType, ResourceObject.Name);
             }
         }
 

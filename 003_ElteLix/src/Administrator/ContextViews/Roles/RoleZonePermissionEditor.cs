@@ -17,6 +17,7 @@ using ElteLix.Administrator.Security.UI;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
 using BaseConstants = ElteLix.Administrator.Common.Constants;
+using Constants = ElteLix.Administrator.Common.Constants;
 
 namespace ElteLix.Administrator.ContextViews.Roles
 {
@@ -90,7 +91,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
                 string sql = "DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId;";
-                PSComDBParameter parameter = new PSComDBParameter("@ManagementZoneId", zone.ManagementZoneId, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0);
+                PSComDBParameter parameter = new PSComDBParameter("@ManagementZoneId", zone.Id, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0);
                 dbClient.Execute(sql, parameter);
             }
 
@@ -124,14 +125,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
-                string sql = "INSERT INTO ManagementZones (ManagementZoneName,DisplayName,ZoneType,ZoneId) VALUES ('" + (createdZone.ManagementZoneName ?? string.Empty).Replace("'", "''") + "','" + (createdZone.DisplayName ?? string.Empty).Replace("'", "''") + "'," + ((int)EvritroManagementZoneTypeEnum.Domain) + ",'" + (Convert.ToString(createdZone.ZoneId) ?? string.Empty).Replace("'", "''") + "');";
+                string sql = "INSERT INTO ManagementZones (ManagementZoneName,DisplayName,ZoneType,ZoneId) VALUES ('" + (createdZone.Name ?? string.Empty).Replace("'", "''") + "','" + (createdZone.Name ?? string.Empty).Replace("'", "''") + "'," + ((int)EvritroManagementZoneTypeEnum.Domain) + ",'" + (Convert.ToString(createdZone.ZoneId) ?? string.Empty).Replace("'", "''") + "');";
                 dbClient.Execute(sql);
             }
             
             gridView1.BeginUpdate();
             {
                 DataTable newSource = GetRoleZonePrivilegeLevels();
-                while (newSource.Columns.Contains(ZONE + createdZone.DisplayName) == false)
+                while (newSource.Columns.Contains(ZONE + createdZone.Name) == false)
                 {
                     newSource = GetRoleZonePrivilegeLevels();
                 }
@@ -158,7 +159,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 var displayName = gridView1.FocusedColumn.FieldName.Substring((Constants.ZONE_COLUMN_NAME + ManagementZone.GetDisplayNamePrefix).Length);
                 foreach (var zone in SystemContext.Current.ManagementZones)
                 {
-                    if (zone.DisplayName == displayName)
+                    if (zone.Name == displayName)
                     {
                         return zone;
                     }
@@ -248,75 +249,75 @@ namespace ElteLix.Administrator.ContextViews.Roles
             foreach (DataRow row in target.Rows)
             {
                 string updatedPermission = string.Empty;
-                row[ZONEOBJECT + zone.DisplayName] = zone;
-                row[ZONE + zone.DisplayName] = LevelNone;
+                row[ZONEOBJECT + zone.Name] = zone;
+                row[ZONE + zone.Name] = LevelNone;
 
                 if ((bool)(from p in queryResult.AsEnumerable()
                            where p.Field<int>("RoleId") == (int)EvritroRole.EvritroAdmin &&
-                                 p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
-                           select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
+                                 p.Field<string>("ManagementZoneName") == zone.Name
+                           select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.DisplayName] = LevelFullControl;
+                        row[ZONE + zone.Name] = LevelFullControl;
                     }
                 }
                 else if ((bool)(from p in queryResult.AsEnumerable()
                                 where p.Field<int>("RoleId") == (int)EvritroRole.EvritroTech &&
-                                      p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
-                                select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
+                                      p.Field<string>("ManagementZoneName") == zone.Name
+                                select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.TECH_ADMIN)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.DisplayName] = LevelFullControl;
+                        row[ZONE + zone.Name] = LevelFullControl;
                     }
                 }
                 else if ((bool)(from p in queryResult.AsEnumerable()
                                 where p.Field<int>("RoleId") == (int)EvritroRole.DBAdmin &&
-                                      p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
-                                select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
+                                      p.Field<string>("ManagementZoneName") == zone.Name
+                                select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.DB_ADMIN)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.DisplayName] = LevelFullControl;
+                        row[ZONE + zone.Name] = LevelFullControl;
                     }
                 }
                 else
                 {
                     foreach (var item in from p in queryResult.AsEnumerable()
                                          where p.Field<int>("RoleId") == (int)row["RoleId"] &&
-                                               p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
+                                               p.Field<string>("ManagementZoneName") == zone.Name
                                          select p)
                     {
                         if (string.IsNullOrEmpty(updatedPermission))
                         {
-                            updatedPermission += item.Field<string>("ManagementZoneName") == zone.ManagementZoneName ? ManageJobsPrivilege.ADMIN_JOB : string.Empty;
+                            updatedPermission += item.Field<string>("ManagementZoneName") == zone.Name ? ManageJobsPrivilege.ADMIN_JOB : string.Empty;
                         }
 
                         if (string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.DisplayName] = LevelNone;
-                            row[ZONEOBJECT + zone.DisplayName] = zone;
+                            row[ZONE + zone.Name] = LevelNone;
+                            row[ZONEOBJECT + zone.Name] = zone;
                         }
                         else if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR)
                                  && !string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.DisplayName] = LevelFullControl;
-                            row[ZONEOBJECT + zone.DisplayName] = zone;
+                            row[ZONE + zone.Name] = LevelFullControl;
+                            row[ZONEOBJECT + zone.Name] = zone;
                         }
                         else if (!string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.DisplayName] = LevelModify;
-                            row[ZONEOBJECT + zone.DisplayName] = zone;
+                            row[ZONE + zone.Name] = LevelModify;
+                            row[ZONEOBJECT + zone.Name] = zone;
                         }
                     }
                 }
@@ -401,7 +402,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                     db.ClearBoundParameters();
                     db.BindParameter(managementZonePrivilegesTable);
                     db.ClearBoundParameters();
-                    db.BindParameter(new PSComDBParameter("@ManagementZoneId", zone.ManagementZoneId, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0));
+                    db.BindParameter(new PSComDBParameter("@ManagementZoneId", zone.Id, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0));
                     db.Execute("DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId;");
 
                     foreach (DataRowView role in gridView1.DataSource as DataView)
@@ -425,7 +426,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                             // Save whatever this combobox user selection.
                             string newValue = gridView1.FocusedColumn == null || gridView1.FocusedRowHandle == -1 ? LevelNone : gridView1.GetRowCellValue(gridView1.FocusedRowHandle, gridView1.Columns[e.Column.FieldName]) as string;
                   
-                            string managementZonePrivileges = PrivilegesFactory.Instance.CreateResourcePrivilege(zone.ManagementZoneId, ResourcePrivilege.ResourcePrivilege_ManagementZone_TypeId, matchingRool.RoleId);
+                            string managementZonePrivileges = PrivilegesFactory.Instance.CreateResourcePrivilege(zone.Id, ResourcePrivilege.ResourcePrivilege_ManagementZone_TypeId, matchingRool.RoleId);
 
                             // Change to let Evritro role managed separately in sql procedure.
                             if (roleName.CompareTo(BaseConstants.EVRITRO) == Constants.STRINGS_EQUAL
@@ -467,8 +468,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                             db.ClearBoundParameters();
                             DataRow row = managementZonePrivilegesTable.Value as DataRow;
-                            row["PrivilegeId"] = (int)ElteLix.Administrator.Security.UI.PrivilegeManager.GetPrivilege(PrivilegeTypeEnum.ManagementZonePrivilege, zone.ManagementZoneId, matchingRool.RoleId).Id;
-                            row["ManagementZoneId"] = zone.ManagementZoneId;
+                            row["PrivilegeId"] = (int)ElteLix.Administrator.Security.UI.PrivilegeManager.GetPrivilege(PrivilegeTypeEnum.ManagementZonePrivilege, zone.Id, matchingRool.RoleId).Id;
+                            row["ManagementZoneId"] = zone.Id;
                             row["RoleId"] = matchingRool.RoleId;
                             row["ManagementZonePrivileges"] = managementZonePrivileges.Trim();
                             managementZonePrivilegesTable.Value = row;

@@ -594,9 +594,10 @@ namespace ElteLix.Administrator.ContextViews.Servers {
     #region IDataObject Members
     public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason) {
       var message = base.GetInformationMessage(propertyName, reason);
-      // New servers get an extra note attribute added to the base message.
+      // New servers get an extra note added to the base message.
       if(reason == InformationReason.NewObject) {
-        message.Attributes.Add(WindowsServer2008R2Strings.Server_InformationMessage_Attribute_NewServerNote);
+        message.Message = string.IsNullOrEmpty(message.Message) ? WindowsServer2008R2Strings.Server_InformationMessage_Attribute_NewServerNote
+          : message.Message + System.Environment.NewLine + WindowsServer2008R2Strings.Server_InformationMessage_Attribute_NewServerNote;
       }
       return message;
     }

@@ -113,6 +113,12 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             dbClient.RegularExpressionDelete(this);
         }
 
+        /// <summary>Runs a step of a change on the console's database client, waiting for it to finish.</summary>
+        private void ProgressSynchronized(System.Action<PSComDBClient> step)
+        {
+            step(AdminGlobal.DBClient);
+        }
+
         internal void SwapOrderWith(RegularExpression other)
         {
             other.ProgressSynchronized((dbClient) =>

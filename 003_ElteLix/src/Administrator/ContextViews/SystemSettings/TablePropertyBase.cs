@@ -64,8 +64,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             }
             catch (UriFormatException e)
             {
-                Logger.LogError("Invalid URL {0} encountered when processing PrintCenter server name.", u);
-                Logger.LogException(e);
+                Tracer.Error("Invalid URL {0} encountered when processing PrintCenter server name.", u);
+                Tracer.Exception(e);
                 return "<Invalid URL>";
             }
         };
@@ -100,7 +100,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             }
             catch (PSComException e)
             {
-                Logger.LogException(e);
+                Tracer.Exception(e);
             }
         }
 
@@ -115,7 +115,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
                     if (settings.ContainsKey(settingName))
                         return settings[settingName];
                 }
-                Logger.LogError("Unexpected internal error: settings[\"{0}\"] command was not found.", key);
+                Tracer.Error("Unexpected internal error: settings[\"{0}\"] command was not found.", key);
                 return "";
             }
             // set the setting value
@@ -123,7 +123,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             {
                 if (!settingNames.ContainsKey(key))
                 {
-                    Logger.LogError("Unexpected internal error: settingName[\"{0}\"] command was not found.", key);
+                    Tracer.Error("Unexpected internal error: settingName[\"{0}\"] command was not found.", key);
                     return;
                 }
                 var settingName = settingNames[key];

@@ -116,13 +116,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
         public Transaction(DataRow dataRow)
             : base(dataRow)
         {
-            ResourceObject resource = new ResourceObject();
-            resource["ResourceType"] = SecurityResourceDefinitionAttribute.GetResourceDefinition(this.GetType()).ReferenceType;
-            resource["RealmName"] = SecurityUtil.SharedDomainName;
-            resource["ResourceName"] = this.GetType().Name;
-            resource["ManagementZoneId"] = (int?)null;
-            resource["ManagementZonePrivileges"] = SecurityResourceDefinitionAttribute.GetResourceDefinition(this.GetType()).ManagementZonePrivileges ? true : false;
-            resource["ObjectLevelPrivileges"] = SecurityResourceDefinitionAttribute.GetResourceDefinition(this.GetType()).ObjectLevelPrivileges ? true : false;
+            ResourceObject resource = new ResourceObject(this.GetType());
         }
 
         
@@ -176,7 +170,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
             switch (e.PropertyName)
             {
                 case "Amount":
-                    p = (DataObjectCustomProperty)((DataObject)sender).CustomProperties[PropertyOfProperties];
+                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";
@@ -187,7 +181,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                     }
                     break;
                 case "CostCenters":
-                    p = (DataObjectCustomProperty)((DataObject)sender).CustomProperties[PropertyOfProperties];
+                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";
@@ -198,7 +192,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                     }
                     break;
                 case "IsOffline":
-                    p = (DataObjectCustomProperty)((DataObject)sender).CustomProperties[PropertyOfProperties];
+                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";
@@ -216,7 +210,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
         {
             DataObjectCustomProperty p = new DataObjectCustomProperty(propertyName, value);
             p.Category = categoryName;
-            this.AppendCustomProperty(p);
+            this.AddCustomProperty(p);
             return p;
         }
         #endregion //Constructors

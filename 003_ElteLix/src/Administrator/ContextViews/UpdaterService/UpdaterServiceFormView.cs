@@ -35,6 +35,13 @@ namespace ElteLix.Administrator.ContextViews.UpdaterService
         {
         }
 
+        /// <summary>
+        /// Saves the state of the view's actions when it is hidden; AddActions adds none, so there is none to keep.
+        /// </summary>
+        private void SaveActionsViewState()
+        {
+        }
+
         protected override void OnHide()
         {
             SaveActionsViewState();

@@ -6,7 +6,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
 
     using ElteLix.Administrator.ContextViews.TypeConverters;
 
-    public class BalanceUpdate:Form {
+    public partial class BalanceUpdate:Form {
         bool batchOperation;
         User user;
         ThreePurses threePurses;

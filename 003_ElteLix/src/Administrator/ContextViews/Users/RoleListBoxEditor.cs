@@ -8,7 +8,7 @@ namespace ElteLix.Administrator.ContextViews.Users
     public partial class RoleListBoxEditor : ListBoxEditor<Role>
     {
         public RoleListBoxEditor()
-            : this(typeof(ListBoxEditorControl)) { }
+            : base(typeof(ListBoxEditorControl)) { }
 
         protected override string[] Privileges(ITypeDescriptorContext context)
         {

@@ -29,9 +29,15 @@ namespace ElteLix.Administrator.ContextViews.Users
             return ((MemberExpression)body).Member.Name;
         }
 
-        static string PropertyName<T>(Expression<Func<T, object>> property)
+        protected static string PropertyName<T>(Expression<Func<T, object>> property)
         {
             return PropertyName<T, object>(property);
+        }
+
+        /// <summary>The type's name, the root of its resource keys.</summary>
+        protected static string PropertyName<T>()
+        {
+            return typeof(T).Name;
         }
 
         /// <summary>The descriptor of the property the expression reads.</summary>

@@ -779,7 +779,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 Logging.LogService.DebugMethod("Method: Balance Get");
 
-                return PSLib.IsValid(Purses) ? Purses.TotalBalance : 0f;
+                return PSLib.IsValid(Purses) ? Purses.Value : 0f;
             }
         }
 

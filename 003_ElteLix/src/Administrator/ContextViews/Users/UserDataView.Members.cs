@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.Users
@@ -25,6 +27,56 @@ namespace ElteLix.Administrator.ContextViews.Users
         private PSComDBClient CreateNewDbConnection()
         {
             return Administrator.DB.GetClient();
+        }
+
+        /// <summary>
+        /// A credit, debit, set-balance or offline-limit action on the selected users: the balance dialog asks for
+        /// the amounts, and the update carries them to the database.
+        /// </summary>
+        /// <summary>The view's refresh: clicking it reads the users again.</summary>
+        private RefreshButton CurrentVisibleRefreshButton
+        {
+            get { return new RefreshButton(this); }
+        }
+
+        private class RefreshButton
+        {
+            private readonly UserDataView view;
+
+            public RefreshButton(UserDataView view)
+            {
+                this.view = view;
+            }
+
+            public void PerformClick()
+            {
+                this.view.RefreshRecordsNoThrow();
+            }
+        }
+
+        private class BalanceOperation
+        {
+            public BalanceOperation(Type dataObjectType, List<DataObject> selection, BalanceUpdateType updateType)
+            {
+                var operation = updateType == BalanceUpdateType.CreditBalance ? Users.BalanceOperation.Credit
+                              : updateType == BalanceUpdateType.DebitBalance ? Users.BalanceOperation.Debit
+                              : updateType == BalanceUpdateType.SetBalance ? Users.BalanceOperation.Set
+                              : Users.BalanceOperation.BatchSetOfflineLimit;
+                bool batch = selection.Count != 1;
+                this.BalanceUpdate = new BalanceUpdate(operation, batch, batch ? null : (User)selection[0]) { UpdateType = updateType };
+            }
+
+            public BalanceUpdate BalanceUpdate { get; private set; }
+
+            /// <summary>Shows the balance dialog; false when it is not confirmed.</summary>
+            public bool GetCreditValue(out double? value)
+            {
+                value = null;
+                if (this.BalanceUpdate.ShowDialog() != DialogResult.OK)
+                    return false;
+                value = this.BalanceUpdate.Value;
+                return true;
+            }
         }
 
         private class Selection
@@ -54,6 +106,15 @@ namespace ElteLix.Administrator.ContextViews.Users
             public int GetSelectionCount()
             {
                 return this.view.SelectedObjects.Count;
+            }
+
+            /// <summary>Puts the selected objects of the type (every listed one when none is selected) under their ids.</summary>
+            public int GetSelectionList<T>(IDictionary<int, DataObject> objects) where T : DataObject
+            {
+                IEnumerable<DataObject> source = this.CurrentSelection.Count > 0 ? this.CurrentSelection : this.CurrentList;
+                foreach (T item in source.OfType<T>())
+                    objects[item.Id] = item;
+                return objects.Count;
             }
 
             /// <summary>Every user the grid lists.</summary>

@@ -91,7 +91,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             {
                 User selectedUser = (User)selectedObjects[0];
 
-                if (selectedUser.Username == DataLibrary.CurrentAdministrator.User.Username)
+                if (selectedUser.LogonId == DataLibrary.CurrentAdministrator.User.Username)
                 {
                     return false;
                 }
@@ -170,7 +170,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                         User user = (User)dbClient.User_Fetch(filter)[0];
                         Purse purse = (Purse)dbClient.Purse_Fetch(user.PRI_PurID);
 
-                        this.SampleData.ViewCaption.Caption = String.Format(Resources.UserDataView_ViewCaptionUserPurse, user.Username, purse.ID);
+                        this.SampleData.ViewCaption.Caption = String.Format(Resources.UserDataView_ViewCaptionUserPurse, user.LogonId, purse.ID);
                         this.SampleData.ViewCaption.LargeImage = this.SampleData.EnabledImage;
                         this.SampleData.ViewCaption.Visible = true;
 
@@ -633,7 +633,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             // fetch the users we need to update
             IDictionary<int, DataObject> users = new Dictionary<int, DataObject>();
-            int countUsers = this.SampleData.GetSelectionList<Uniprint.BaseComClient.User>(users);
+            int countUsers = this.SampleData.GetSelectionList<User>(users);
 
             List<Exception> failures = new List<Exception>();
 
@@ -661,7 +661,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             // fetch the users we need to update
             IDictionary<int, DataObject> users = new Dictionary<int, DataObject>();
-            int countUsers = this.SampleData.GetSelectionList<Uniprint.BaseComClient.User>(users);
+            int countUsers = this.SampleData.GetSelectionList<User>(users);
 
             List<Exception> failures = new List<Exception>();
 
@@ -690,7 +690,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             // fetch the users we need to update
             IDictionary<int, DataObject> users = new Dictionary<int, DataObject>();
-            int countUsers = this.SampleData.GetSelectionList<Uniprint.BaseComClient.User>(users);
+            int countUsers = this.SampleData.GetSelectionList<User>(users);
 
             List<Exception> failures = new List<Exception>();
 
@@ -1093,7 +1093,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                             {
                                 try
                                 {
-                                    job.UpdateStatus(String.Format(Resources.ArchivingUserDialog_ArchivingUser, u.CommonName, u.Username));
+                                    job.UpdateStatus(String.Format(Resources.ArchivingUserDialog_ArchivingUser, u.FullName, u.LogonId));
                                     string filter = string.Format("TRN_USRID={0}", u.Id);
 
                                     // Now use the condition to get the transactions archive date range for this user
@@ -1120,7 +1120,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                                 }
                                 catch (SqlException e) when (e.Message.Contains("transaction"))
                                 {
-                                    job.UserMessage += String.Format(Resources.ArchiveUserTransactionFailed + Environment.NewLine, u.CommonName, u.Username);
+                                    job.UserMessage += String.Format(Resources.ArchiveUserTransactionFailed + Environment.NewLine, u.FullName, u.LogonId);
                                 }
 
                             }

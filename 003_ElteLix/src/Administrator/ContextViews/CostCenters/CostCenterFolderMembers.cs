@@ -1,0 +1,105 @@
+/*
+ * Members that the cost-centre folder's charging models and categories are called with: the placeholder item
+ * that stands for "none", the state flags of the editors, the category hierarchy, and the errors their
+ * database calls throw.
+ */
+using System;
+using System.Linq;
+
+namespace ElteLix.Administrator.ContextViews.CostCenters
+{
+    public static class LibExceptions
+    {
+        /// <summary>A database call that failed or found its record gone.</summary>
+        public class DBException : ApplicationException
+        {
+            public DBException(string message) : base(message) { }
+        }
+    }
+
+    /// <summary>An object whose name another object of its kind already has.</summary>
+    public class DuplicateObjectException : ApplicationException
+    {
+        public DuplicateObjectException(string message) : base(message) { }
+    }
+
+    public partial class ChargingModel
+    {
+        /// <summary>The built-in charging models, by their ids (an import or export profile is set to one of them).</summary>
+        public enum ChargingModelTypes
+        {
+            Undefined = 0,
+            PerPage,
+            PerJob,
+            NoCharging,
+            PerMinute,
+            PerMeeting,
+            PerStream
+        }
+
+        private static ChargingModel dummyItem;
+
+        /// <summary>The item that stands for "no charging model".</summary>
+        public static ChargingModel DummyItem
+        {
+            get { return dummyItem ?? (dummyItem = new ChargingModel()); }
+        }
+
+        public bool IsDummyItem
+        {
+            get { return ReferenceEquals(this, DummyItem); }
+        }
+
+        public string Caption { get; set; }
+
+        public bool RootCategory { get; set; }
+
+        public bool IsDeleted { get; set; }
+
+        public bool IsNewDataObject
+        {
+            get { return IsNew; }
+        }
+    }
+
+    public partial class Category
+    {
+        private static Category dummyItem;
+
+        /// <summary>The item that stands for "no category".</summary>
+        public static Category DummyItem
+        {
+            get { return dummyItem ?? (dummyItem = new Category()); }
+        }
+
+        /// <summary>The top category of the hierarchy, when one is loaded.</summary>
+        public static Category Root
+        {
+            get { return Cache.FindObjects<Category>().FirstOrDefault(c => c.RootCategory); }
+        }
+
+        public string Caption { get; set; }
+
+        public bool RootCategory { get; set; }
+
+        public bool IsDeleted { get; set; }
+
+        public bool IsNewDataObject
+        {
+            get { return IsNew; }
+        }
+
+        /// <summary>The id of the category above this one; null at the top.</summary>
+        public int? DBParentID { get; set; }
+
+        public int? ParentId
+        {
+            get { return DBParentID; }
+        }
+
+        public Category ParentCategory
+        {
+            get { return DBParentID == null ? null : Cache.FindObject<Category>(new UniquenessConstraint("id", DBParentID)); }
+        }
+    }
+}

@@ -13,10 +13,17 @@ namespace ElteLix.Uniprint.BaseComClient
     public class PSComDBConnection : IDbConnection
     {
         private readonly PSComDBClient client;
+        private readonly bool ownsClient;
 
         public PSComDBConnection(PSComDBClient client)
         {
             this.client = client;
+        }
+
+        /// <summary>A connection over a client of its own, closed when the connection is disposed.</summary>
+        public PSComDBConnection() : this(new PSComDBClient())
+        {
+            ownsClient = true;
         }
 
         public PSComDBClient Client
@@ -74,6 +81,8 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public void Dispose()
         {
+            if (ownsClient)
+                client.Close();
         }
 
         /// <summary>

@@ -226,7 +226,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
                 const char sep = ',';
                 if (value.Contains(sep))
                     value = value.Remove(value.IndexOf(sep));
-                SetProperty<string>(out _name, value);
+                SetProperty<string>(ref _name, value);
             }
         }
 
@@ -239,14 +239,14 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
             get { return this._branch; }
             set
             {
-                SetProperty(out _branch, value);
+                SetProperty(ref _branch, value);
             }
         }
 
         [SRCategory("ComputerType.Category.General"), PropertySortOrder(2), System.ComponentModel.Editor(typeof(ElteLix.Administrator.ContextViews.UITypeEditors.MultilineStringEditor), typeof(System.Drawing.Design.UITypeEditor)), TypeConverter(typeof(MultilineToSingleTypeConverter)), DataObjectEntry(Length = 255), DataObjectGridColumn]
         public string Description
         {
-            set { this.SetProperty<string>(out this._description, value); }
+            set { this.SetProperty<string>(ref this._description, value); }
             get
             {
                 return this._description;
@@ -287,14 +287,14 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
         public ElteLix.Administrator.ContextViews.Environments.Environment Environment
         {
             get { return this._environment; }
-            set { SetProperty(out _environment, value); }
+            set { SetProperty(ref _environment, value); }
         }
 
         [TypeConverter(typeof(YesNoTypeConverter)), Editor(typeof(EnumListBoxEditor<bool>), typeof(UITypeEditor)), PropertySortOrder(4), DataObjectGridColumn(HideByDefault = true), SRCategory("ComputerType.Category.Advanced")]
         public bool RequiresCustomStartupFile
         {
             get { return _requiresCustomStartupFile; }
-            set { this.SetProperty(out _requiresCustomStartupFile, value); }
+            set { this.SetProperty(ref _requiresCustomStartupFile, value); }
         }
 
         [TypeConverter(typeof(FlagsEnumConverter)), SRCategory("ComputerType.Category.Advanced"), PropertySortOrder(1), Editor(typeof(EnumCheckListBoxEditor<SecurityWindowButtonFlags>), typeof(UITypeEditor))]
@@ -305,7 +305,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
             {
                 if (value != this._securityWindowButtons)
                 {
-                    SetProperty(out _securityWindowButtons, value);
+                    SetProperty(ref _securityWindowButtons, value);
                 }
             }
         }
@@ -314,14 +314,14 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
         public List<IListBoxItem> UserGroupPermissions
         {
             get { return _userGroupPermissions; }
-            set { SetProperty(out _userGroupPermissions, value); }
+            set { SetProperty(ref _userGroupPermissions, value); }
         }
 
         [TypeConverter(typeof(ListBoxItemTypeConverter<ComputerType>)), SRCategory("ComputerType.Category.Advanced"), PropertySortOrder(3), Editor(typeof(CheckPriorityEditor<ComputerType>), typeof(UITypeEditor))]
         public List<IListBoxItem> AlternativeComputerTypes
         {
             get { return _alternativeComputerTypes; }
-            set { SetProperty(out _alternativeComputerTypes, value); }
+            set { SetProperty(ref _alternativeComputerTypes, value); }
         }
 
         #endregion

@@ -28,6 +28,14 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private int id;
         private string name;
 
+        /// <summary>An import unit of the given kind, with no settings yet.</summary>
+        public ImportUnit(Unit unit)
+        {
+            this.unit = unit;
+            this.iniParser = new IniParser(string.Empty);
+            this.perCategoryDetails = new PerCategoryDetailCollection();
+        }
+
         public override void Populate(DataRow dataRow)
         {
             this.Target = (NumberTarget) Convert.ToInt32(dataRow["NumberTargetId"]);

@@ -86,6 +86,21 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             return null;
         }
 
+        /// <summary>The value of the name in the section (given without its brackets); null when absent.</summary>
+        public string this[string section, string name]
+        {
+            get { return GetString("[" + section + "]", name); }
+        }
+
+        /// <summary>Adds the sections and values of more INI text; a name given again takes the new value.</summary>
+        public void ParseIniString(string iniString)
+        {
+            foreach (KeyValuePair<string, string> pair in new IniParser(iniString).dictionary)
+            {
+                dictionary[pair.Key] = pair.Value;
+            }
+        }
+
         private Dictionary<string, string>
             dictionary = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
     }

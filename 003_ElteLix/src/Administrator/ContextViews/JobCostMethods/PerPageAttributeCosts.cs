@@ -205,6 +205,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         private bool _thirdPartyChargingOverrides;
         #endregion
 
+        /// <summary>No job cost method: the default of a new print group.</summary>
+        public static JobCostMethod None
+        {
+            get { return new JobCostMethod(); }
+        }
+
         public JobCostMethod()
             : this(null)
         {

@@ -94,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 switch (propertyName)
                 {
                     case "NullObject":
-                        return new InformationMessage("Delete", InformationMessageType.Warning, "PrintGroup.delDeleteWarning");
+                        return new InformationMessage("Delete", InformationReason.Warning, "PrintGroup.delDeleteWarning");
                 }
             return base.GetInformationMessage(propertyName, reason);
         }
@@ -117,6 +117,16 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         }
 
         string DBJobCostMethodName { get; set; }
+
+        bool DefaultRegionIsValid { get; set; }
+
+        /// <summary>The aggregated queues that hold an updated queue, as the last update answered (0 when it does not say).</summary>
+        int ReferencingQueuesConfigurationStatus { get; set; }
+
+        private void UpdateImage()
+        {
+            NotifyPropertyChanged("Image");
+        }
 
         IEnumerable<int> DBRelatedPrinters { get; set; }
 
@@ -466,6 +476,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
 							option
 						});
                     affectedQueueCount = (table == null || table.Rows.Count <= 0) ? 0 : DataRowExtensions.AsInt32(table.Rows[0]["AffectedQueueCount"]);
+                    ReferencingQueuesConfigurationStatus = table != null && table.Rows.Count > 0 && table.Columns.Contains("ReferencingQueuesConfigurationStatus") ? DataRowExtensions.AsInt32(table.Rows[0]["ReferencingQueuesConfigurationStatus"]) : 0;
                     string message;
                     bool hasEncryptedPrintFile = Queue.HasEncryptedPrintFile(dbClient, relatedQueueIds);
                     bool hasJobPullPrinting = Queue.HasJobPullPrinting(dbClient, relatedQueueIds);

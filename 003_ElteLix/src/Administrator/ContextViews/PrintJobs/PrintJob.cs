@@ -21,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     [DataObjectGridVersion(Version = "8.4")]
     [RefreshDataObjectPolicy(ClearOnNullResponse = true, DisableCascadeRefresh = true)]
     [ResourceDefinition(ReferenceType = "Context:Job Management", ManagementZonePrivileges = false, ObjectLevelPrivileges = false)]
-    public class PrintJob : DataObject, IFindObjectWithDataRow, IDatabaseDeleteAction
+    public partial class PrintJob : DataObject, IFindObjectWithDataRow, IDatabaseDeleteAction
     {
         #region Data Members
 
@@ -593,7 +593,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     }
 
     #region QueuedPrintJob class
-    class QueuedPrintJob : PrintJob
+    partial class QueuedPrintJob : PrintJob
     {
         [DataObjectGridColumn(DbColumnName = "queue", HideByDefault = true)]
         [SRCategory("PrintJob.General")]

@@ -80,7 +80,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 case PrintJobActionFormType.PrintJob:
                     try
                     {
-                        this.gridControl1.DataSource = (from ControlledDevice cd in DataObjectRepository.Current.Populate<ControlledDevice>()
+                        this.gridControl1.DataSource = (from ControlledDevice cd in BindingListCache.Cache.Populate<ControlledDevice>()
                                                         where this.SelectedPrintJobs.All(pj => pj.CanSeeAllPrinters || pj.Printers.Any(p => p.Value == cd.Value))
                                                         orderby cd.Caption
                                                         select cd).ToList();
@@ -93,7 +93,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 case PrintJobActionFormType.ReprintJob:
                     try
                     {
-                        this.gridControl1.DataSource = (from ControlledDevice cd in DataObjectRepository.Current.Populate<ControlledDevice>()
+                        this.gridControl1.DataSource = (from ControlledDevice cd in BindingListCache.Cache.Populate<ControlledDevice>()
                                                         where cd.Rights.HasFlag(ElteLix.Administrator.Security.Permissions.View)
                                                         orderby cd.Caption
                                                         select cd).ToList();
@@ -106,7 +106,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 case PrintJobActionFormType.ChangePrintGroup:
                     try
                     {
-                        this.gridControl1.DataSource = (from PrintGroup pg in DataObjectRepository.Current.Populate<PrintGroup>()
+                        this.gridControl1.DataSource = (from PrintGroup pg in BindingListCache.Cache.Populate<PrintGroup>()
                                                         where pg.Rights.HasFlag(ElteLix.Administrator.Security.Permissions.View)
                                                         orderby pg.Caption
                                                         select pg).ToList();

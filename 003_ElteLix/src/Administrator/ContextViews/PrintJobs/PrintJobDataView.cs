@@ -214,7 +214,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         protected void RefreshPrintGroups()
         {
             // populating the list will cause it to refresh in UI
-            PrintGroup.Populate();
+            BindingListCache.Cache.Populate<PrintGroup>(true);
         }
         
         private void printGroups_ListChanged(object sender, System.ComponentModel.ListChangedEventArgs e)

@@ -46,6 +46,14 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             }
         }
 
+        public static void LogError(IEnumerable<Exception> exceptions)
+        {
+            foreach (Exception exception in exceptions)
+            {
+                Trace.TraceError(exception.ToString());
+            }
+        }
+
         public static void LogInformation(string message)
         {
             Trace.TraceInformation(message);

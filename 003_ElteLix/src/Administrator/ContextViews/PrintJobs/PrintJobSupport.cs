@@ -196,6 +196,87 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     }
 }
 
+namespace ElteLix.Administrator.ContextViews.PrintJobs
+{
+    /// <summary>The identity the console runs as.</summary>
+    static class WindowsSecurity
+    {
+        public static System.Security.Principal.WindowsIdentity GetCurrentWindowsIdentityForRuntimeSecurity()
+        {
+            return System.Security.Principal.WindowsIdentity.GetCurrent();
+        }
+    }
+
+    /// <summary>The servers and services the console has loaded, and its objects by id.</summary>
+    class ModelController
+    {
+        public static readonly ModelController Instance = new ModelController();
+
+        public IEnumerable<ElteLix.Administrator.ContextViews.Servers.Server> AvailableServers
+        {
+            get { return BindingListCache.Cache.Populate<ElteLix.Administrator.ContextViews.Servers.Server>(); }
+        }
+    }
+
+    class Context
+    {
+        public static readonly Context Instance = new Context();
+
+        public IEnumerable<ElteLix.Administrator.ContextViews.Servers.Service> Services
+        {
+            get { return BindingListCache.Cache.Populate<ElteLix.Administrator.ContextViews.Servers.Service>(); }
+        }
+
+        public T FindObjectWithId<T>(int id) where T : class
+        {
+            return BindingListCache.Cache.FindObject<T>(new UniquenessConstraint("Id", id));
+        }
+    }
+
+    /// <summary>The print client of this machine's server (the core server is this machine's).</summary>
+    static class PSLocator
+    {
+        public static ElteLix.Uniprint.BaseComClient.PSComPClient LocalHost
+        {
+            get { return new ElteLix.Uniprint.BaseComClient.PSComPClient(typeof(PSLocator).Name); }
+        }
+
+        public static ElteLix.Uniprint.BaseComClient.PSComPClient CorePsComPClient
+        {
+            get { return LocalHost; }
+        }
+    }
+
+    /// <summary>The fault detail of a job whose spool file is gone.</summary>
+    class FileNotFoundSfcException
+    {
+    }
+
+    /// <summary>A move to a print group the server does not know.</summary>
+    class PrintGroupInvalidSfcException : Exception
+    {
+        public PrintGroupInvalidSfcException(string message) : base(message)
+        {
+        }
+    }
+
+    partial class QueuedPrintJob
+    {
+        /// <summary>The job's submit details (user and job name) as XML, for the audit entry.</summary>
+        public string GetSubmitDetailsXml()
+        {
+            return new System.Xml.Linq.XElement("SubmitDetails", new System.Xml.Linq.XAttribute("user", Username ?? string.Empty),
+                new System.Xml.Linq.XAttribute("job", JobName ?? string.Empty)).ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
+        }
+
+        [Browsable(false)]
+        public string PrintJobReference
+        {
+            get { return Convert.ToString(Id, CultureInfo.InvariantCulture); }
+        }
+    }
+}
+
 namespace ElteLix.Administrator.StringResources.Properties
 {
     /// <summary>The texts of the print-job input panel; a name the resources do not hold stands for itself.</summary>

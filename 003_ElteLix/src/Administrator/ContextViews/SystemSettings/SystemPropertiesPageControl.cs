@@ -16,6 +16,15 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             InitializeComponent();
         } // SystemPropertiesPageControl()
 
+        /// <summary>The server link through which the pages read and write the system properties.</summary>
+        protected static readonly SystemPropertiesConnection Connection = new SystemPropertiesConnection();
+
+        /// <summary>Stores a system property that a page's control changed.</summary>
+        protected static void SetProperty(string name, object value)
+        {
+            Connection.SetSysProperty(name, value);
+        }
+
         public virtual void Reload()
         {
             /* Description:

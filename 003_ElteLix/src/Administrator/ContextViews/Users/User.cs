@@ -7,6 +7,8 @@ using System.Security.Permissions;
 using System.Text;
 using System.Windows.Forms;
 using VE = ElteLix.Administrator.ContextViews.Users.ValidationExtensions;
+using StringResource = ElteLix.Administrator.StringResources.SR;
+using Environment = System.Environment;
 using ElteLix.Administrator.ContextViews.CostCenters;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.DiscountRates;
@@ -241,7 +243,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             get {
                 Logging.LogService.DebugMethod("Method: Name Get");
-              return StringResource.StringWithArguments("User.Name", FullName, LogonId);
+              return StringResource.GetString("User.Name", FullName, LogonId);
             }
         }
 

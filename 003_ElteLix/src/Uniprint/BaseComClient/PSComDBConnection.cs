@@ -82,7 +82,7 @@ namespace ElteLix.Uniprint.BaseComClient
         public void Dispose()
         {
             if (ownsClient)
-                client.Close();
+                client.CloseDbClient();
         }
 
         /// <summary>

@@ -174,11 +174,11 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
 
             if (this.MaximumNormalReservationDuration < this.MinimumNormalReservationDuration)
             {
-                return new InformationMessage(InformationSeverities.Warning, SR.ComputerType_MaximumNormalReservationDurationInformation);
+                return new InformationMessage(null, InformationReason.Warning, SR.ComputerType_MaximumNormalReservationDurationInformation);
             }
             if (this.MaximumStandbyReservationDuration < this.MinimumStandbyReservationDuration && this.MaximumStandbyReservationDuration>0)
             {
-                return new InformationMessage(InformationSeverities.Warning, SR.ComputerType_MaximumStandbyReservationDurationInformation);
+                return new InformationMessage(null, InformationReason.Warning, SR.ComputerType_MaximumStandbyReservationDurationInformation);
             }
 
             return null;
@@ -259,28 +259,28 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
         public Nullable<int> MaximumNormalReservationDuration
         {
             get { return _maximumNormalReservationDuration; }
-            set { SetProperty<Nullable<int>>(out _maximumNormalReservationDuration, value); }
+            set { SetProperty<Nullable<int>>(ref _maximumNormalReservationDuration, value); }
         }
 
         [PropertySortOrder(4), System.ComponentModel.DefaultValue(30), SRCategory("ComputerType.Category.General"), DataObjectGridColumn(HideByDefault = true)]
         public Nullable<int> MinimumNormalReservationDuration
         {
             get { return _minimumNormalReservationDuration; }
-            set { SetProperty<Nullable<int>>(out _minimumNormalReservationDuration, value); }
+            set { SetProperty<Nullable<int>>(ref _minimumNormalReservationDuration, value); }
         }
 
         [SRCategory("ComputerType.Category.Advanced"), PropertySortOrder(7), System.ComponentModel.DefaultValue(0)]
         public Nullable<int> MaximumStandbyReservationDuration
         {
             get { return _maximumStandbyReservationDuration; }
-            set { SetProperty<Nullable<int>>(out _maximumStandbyReservationDuration, value); }
+            set { SetProperty<Nullable<int>>(ref _maximumStandbyReservationDuration, value); }
         }
 
         [PropertySortOrder(6), SRCategory("ComputerType.Category.Advanced"), System.ComponentModel.DefaultValue(0)]
         public Nullable<int> MinimumStandbyReservationDuration
         {
             get { return _minimumStandbyReservationDuration; }
-            set { SetProperty<Nullable<int>>(out _minimumStandbyReservationDuration, value); }
+            set { SetProperty<Nullable<int>>(ref _minimumStandbyReservationDuration, value); }
         }
 
         [SRCategory("ComputerType.Category.Advanced"), Editor(typeof(NullListBoxEditor<ElteLix.Administrator.ContextViews.Environments.Environment>), typeof(UITypeEditor)), NullListBoxtItemText("ComputerType.Environment.NullItemText"), TypeConverter(typeof(NullListBoxItemTypeConverter<ElteLix.Administrator.ContextViews.Environments.Environment>)), PropertySortOrder(5)]

@@ -25,6 +25,12 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             return value;
         }
 
+        /// <summary>Whether the logged-on administrator holds the privilege over the system properties.</summary>
+        public bool HasPrivilege(string privilege)
+        {
+            return System.Threading.Thread.CurrentPrincipal.HasPrivilege(Category, new ElteLix.Administrator.Security.ResourceObject(typeof(SystemPropertiesConnection)), privilege);
+        }
+
         public void SetSysProperty(string name, object value)
         {
             AdminGlobal.dbConnectionManager.RunAsInvariant(dbClient =>

@@ -33,6 +33,22 @@ namespace ElteLix.Administrator.ContextViews.Users
         /// A credit, debit, set-balance or offline-limit action on the selected users: the balance dialog asks for
         /// the amounts, and the update carries them to the database.
         /// </summary>
+        /// <summary>What an administrator does to users; each is the privilege of the same name.</summary>
+        [Flags]
+        private enum Action
+        {
+            Read = 1,
+            Create = 2,
+            Update = 4,
+            Delete = 8
+        }
+
+        /// <summary>Whether the administrator holds the action's privilege on every one of the objects (false for none).</summary>
+        private bool AllowAction(Action action, List<DataObject> objects)
+        {
+            return objects != null && objects.Count > 0 && objects.All(o => o.HasPermission(action.ToString()));
+        }
+
         /// <summary>The view's refresh: clicking it reads the users again.</summary>
         private RefreshButton CurrentVisibleRefreshButton
         {

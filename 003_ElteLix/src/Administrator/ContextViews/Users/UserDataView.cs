@@ -107,7 +107,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             if (allowCredit || allowDebit || allowSet)
             {
-                using (PSComDBClient dbClient = DataLibrary.CreateNewDbConnection())
+                using (PSComDBClient dbClient = this.CreateNewDbConnection())
                 {
                     IDictionary<int, PurseGroup> purgroups = dbClient.PurseGroup_Fetch();
                     IDictionary<int, Purse> purses = dbClient.Purse_Fetch();
@@ -221,7 +221,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             // Check to see if the user is trying to restrict search query to roles they have permissions to modify
             string roleIDFilter = null;
-            using (PSComDBClient client = DataLibrary.CreateNewDbConnection())
+            using (PSComDBClient client = this.CreateNewDbConnection())
             {
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
                 IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
@@ -238,7 +238,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             // Check to see if the user is trying to restrict search query to roles they have permissions to modify
             string roleIDFilter = null;
-            using (PSComDBClient client = DataLibrary.CreateNewDbConnection())
+            using (PSComDBClient client = this.CreateNewDbConnection())
             {
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
                 IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());

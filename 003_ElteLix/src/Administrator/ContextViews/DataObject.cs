@@ -163,7 +163,7 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
-        public class InformationMessage
+        public partial class InformationMessage
         {
             public InformationMessage(string propertyName, InformationReason reason, string message)
             {

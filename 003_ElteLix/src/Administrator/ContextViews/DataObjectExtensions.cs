@@ -51,6 +51,55 @@ namespace ElteLix.Administrator.ContextViews
                 propertyDescriptor.SetIsBrowsable(browsable);
         }
 
+        /// <summary>Makes the property of the data object read-only (or writable) in the property grid.</summary>
+        public static void SetIsReadOnly(this PropertyDescriptor propertyDescriptor, object component, bool readOnly)
+        {
+            var dataObject = component as DataObject;
+            var dataObjectPropertyDescriptor = propertyDescriptor as DataObjectPropertyDescriptor;
+            if (dataObject != null)
+                dataObject.GetPropertyBehaviour(propertyDescriptor.Name).IsReadOnly = readOnly;
+            else if (dataObjectPropertyDescriptor != null && dataObjectPropertyDescriptor.PropertyBehaviour != null)
+                dataObjectPropertyDescriptor.PropertyBehaviour.IsReadOnly = readOnly;
+        }
+
+        /// <summary>Sets the value the property of a data object's descriptor starts with and is reset to.</summary>
+        public static void SetDefaultValue(this PropertyDescriptor propertyDescriptor, object defaultValue)
+        {
+            var dataObjectPropertyDescriptor = propertyDescriptor as DataObjectPropertyDescriptor;
+            if (dataObjectPropertyDescriptor != null && dataObjectPropertyDescriptor.PropertyBehaviour != null)
+                dataObjectPropertyDescriptor.PropertyBehaviour.DefaultValue = defaultValue;
+        }
+
+        /// <summary>Tells the data object that owns the grid item's property that the property's value changed.</summary>
+        public static void NotifyParentChange(this System.Windows.Forms.GridItem gridItem)
+        {
+            if (gridItem == null || gridItem.PropertyDescriptor == null)
+                return;
+            System.Windows.Forms.GridItem owner = gridItem.Parent;
+            while (owner != null && owner.GridItemType == System.Windows.Forms.GridItemType.Category)
+                owner = owner.Parent;
+            var dataObject = owner == null ? null : owner.Value as DataObject;
+            if (dataObject != null)
+                dataObject.OnPropertyChanged(gridItem.PropertyDescriptor.Name);
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return items == null || !items.Any();
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
+        }
+
+        /// <summary>The texts joined by the separator.</summary>
+        public static string Concatenate(this IEnumerable<string> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+
         public static bool IsEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);

@@ -627,6 +627,23 @@ namespace ElteLix.Administrator.ContextViews
         /// <param name="dataObject"></param>
         public static void dataObjectAction(IBindingList bindingList, DatabaseAction databaseAction, PSComDBClient dbClient, string whereFilter, DataObject dataObject)
         {
+            DataObjectCurrentOperation previousOperation = DataObjectDetails.CurrentOperation;
+            DataObjectDetails.CurrentOperation = databaseAction == DatabaseAction.Create ? DataObjectCurrentOperation.Inserting
+                : databaseAction == DatabaseAction.Update ? DataObjectCurrentOperation.Updating
+                : databaseAction == DatabaseAction.Delete ? DataObjectCurrentOperation.Deleting
+                : databaseAction == DatabaseAction.Refresh ? DataObjectCurrentOperation.Refreshing : DataObjectCurrentOperation.None;
+            try
+            {
+                dataObjectActionCore(bindingList, databaseAction, dbClient, whereFilter, dataObject);
+            }
+            finally
+            {
+                DataObjectDetails.CurrentOperation = previousOperation;
+            }
+        }
+
+        private static void dataObjectActionCore(IBindingList bindingList, DatabaseAction databaseAction, PSComDBClient dbClient, string whereFilter, DataObject dataObject)
+        {
             switch (databaseAction)
             {
                 case DatabaseAction.Create:

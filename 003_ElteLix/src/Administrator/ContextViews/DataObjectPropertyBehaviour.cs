@@ -142,6 +142,32 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>The flag of SetBehaviorMask that lets the property be updated.</summary>
         public const int PropertyUpdateEnabled = 1;
 
+        /// <summary>The control the property is edited in.</summary>
+        public enum EditControlType { Default, TextBox, ComboBox }
+
+        public EditControlType UIControlType { get; set; }
+
+        /// <summary>The longest text the property takes (0: no limit beyond its entry attribute).</summary>
+        public int FieldLength { get; set; }
+
+        /// <summary>Whether the editor may pick the value by itself when only one fits.</summary>
+        public bool CanAutoSelect { get; set; }
+
+        // The setters that the data objects chain on Categorise(…).Find(…) and GetPropertyDescriptor(…).
+        public DataObjectPropertyBehaviour SetBrowseable(bool browsable) { this.IsHidden = !browsable; return this; }
+
+        public DataObjectPropertyBehaviour SetReadOnly(bool readOnly) { this.IsReadOnly = readOnly; return this; }
+
+        public DataObjectPropertyBehaviour SetRange(IRange range) { this.RangeChecker = range; return this; }
+
+        public DataObjectPropertyBehaviour SetIntRange(int lower, int upper) { return this.SetRange(new Int32Range(lower, upper)); }
+
+        public DataObjectPropertyBehaviour SetRequired(bool required) { this.IsMandatory = required; return this; }
+
+        public DataObjectPropertyBehaviour SetAllowNull(bool allowNull) { this.IsMandatory = !allowNull; return this; }
+
+        public DataObjectPropertyBehaviour SetCanAutoSelect(bool canAutoSelect) { this.CanAutoSelect = canAutoSelect; return this; }
+
         /// <summary>
         /// Whether the property is the default property of its object.
         /// </summary>

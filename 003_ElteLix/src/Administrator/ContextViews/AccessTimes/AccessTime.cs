@@ -92,6 +92,10 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
             }
         }
 
+        /// <summary>A placeholder access time that is not stored (no id yet).</summary>
+        [Browsable(false)]
+        public bool IsDummyAccessTime { get { return this._id == 0; } }
+
         [SRCategory("AccessTime.Category.General")]
         [MergableProperty(false)]
         [PropertySortOrder(1)]

@@ -21,6 +21,23 @@ namespace ElteLix.Administrator.ContextViews.Branches
             get { return BindingListCache.Cache.Populate(typeof(Branch)); }
         }
 
+        /// <summary>The branch being displayed (null: all); a new placeholder computer is put in it.</summary>
+        public static Branch ActiveBranch { get; set; }
+
+        /// <summary>Whether the branch is shown while ActiveBranch is being displayed.</summary>
+        public static bool DisplayingBranch(DataObject branch)
+        {
+            return ActiveBranch == null || branch == ActiveBranch;
+        }
+
+        /// <summary>The id that rows referring to the branch store.</summary>
+        [Browsable(false)]
+        public int? BranchValue { get { return this.Id; } }
+
+        /// <summary>A placeholder branch that is not stored (no id yet).</summary>
+        [Browsable(false)]
+        public bool IsDummyBranch { get { return this.Id == 0; } }
+
         byte[] _timestamp;
         int _id;
 

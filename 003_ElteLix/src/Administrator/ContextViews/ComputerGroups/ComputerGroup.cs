@@ -491,6 +491,29 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
 
         #region static Methods
 
+        /// <summary>The computer groups, from the data object cache.</summary>
+        public static IBindingList ComputerGroups
+        {
+            get { return BindingListCache.Cache.Populate(typeof(ComputerGroup)); }
+        }
+
+        public static IEnumerable<ComputerGroup> Groups
+        {
+            get { return ComputerGroups.Cast<ComputerGroup>(); }
+        }
+
+        /// <summary>The group a new placeholder computer is put in: the first group of the displayed branch.</summary>
+        public static ComputerGroup DefaultGroup
+        {
+            get { return Groups.FirstOrDefault(g => Branch.DisplayingBranch(g.Branch)); }
+        }
+
+        /// <summary>Whether the group belongs to the branch being displayed.</summary>
+        public static bool DisplayingGroup(DataObject computerGroup)
+        {
+            return Branch.DisplayingBranch(((ComputerGroup)computerGroup).Branch);
+        }
+
         public static DataTable Populate(PSComDBClient dbClient)
         {            
             return dbClient.DemandDataTable(GeneralSQLStatement.AllFieldsSelect("COMPUTERGROUP", "COMPUTERGROUPS", "ID", false), "COMPUTERGROUPS");

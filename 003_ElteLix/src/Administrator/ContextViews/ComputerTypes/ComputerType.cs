@@ -466,7 +466,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
 
         public Func<DataRow, bool> GetObjectMatchFunction()
         {
-            return (dataRow) => { return (this.Table == dataRow); };
+            return (dataRow) => { return (this.DataRow == dataRow); };
         }
 
         #endregion

@@ -99,7 +99,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
 
                 DBBranchId = int.Parse(dataRow["branchId"].ToString());
 
-                _computerType = ComputerType.ComputerType.ComputerTypeByID(DBComputerTypeId);
+                _computerType = ComputerTypes.ComputerType.ComputerTypeByID(DBComputerTypeId);
 
                 _active = bool.Parse(dataRow["active"].ToString());
 
@@ -123,17 +123,17 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 {
                     if (ComputerType != null && ComputerTypes.ComputerType.ComputerTypes != null)
                     {
-                        ComputerTypes.ComputerType.ComputerTypes.Refresh();
+                        BindingListCache.Cache.RefreshList(typeof(ComputerTypes.ComputerType), true, null);
                     }
 
                     if (ComputerGroup != null && ComputerGroups.ComputerGroup.ComputerGroups != null)
                     {
-                        ComputerGroups.ComputerGroup.ComputerGroups.Refresh();
+                        BindingListCache.Cache.RefreshList(typeof(ComputerGroups.ComputerGroup), true, null);
                     }
 
                     if (Branch != null && Branches.Branch.Branches != null)
                     {
-                        Branches.Branch.Branches.Refresh();
+                        BindingListCache.Cache.RefreshList(typeof(Branches.Branch), true, null);
                     }
                 }
             }
@@ -146,9 +146,9 @@ namespace ElteLix.Administrator.ContextViews.Computers
         internal void SetAsDummyComputer()
         {
             this.Active = false;
-            this.Branch = ElteLix.Administrator.ContextViews.Branches.Branch.Branch.ActiveBranch;
-            this.ComputerGroup = ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.ComputerGroup.DefaultGroup as ComputerGroups.ComputerGroup;
-            this.ComputerType = ComputerTypes.ComputerType.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
+            this.Branch = ElteLix.Administrator.ContextViews.Branches.Branch.ActiveBranch;
+            this.ComputerGroup = ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.DefaultGroup as ComputerGroups.ComputerGroup;
+            this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
             this.Name = "***DUMMY***";
             this.Description = "***Description***";
         }
@@ -358,7 +358,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 filterDescription = "Displaying Groups only. Right click the object to change the group being displayed.";
                 return new Func<object, bool>(delegate(object computerGroup)
                 {
-                    return ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.ComputerGroup.DisplayingGroup((Utilities.DataObject)computerGroup);
+                    return ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.DisplayingGroup((DataObject)computerGroup);
                 });
             }
             else if (listType == typeof(ComputerType))
@@ -373,7 +373,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 filterDescription = "Displaying Branches only. Right click the object to change the branch being displayed.";
                 return new Func<object, bool>(delegate(object branch)
                 {
-                    return ElteLix.Administrator.ContextViews.Branches.Branch.Branch.DisplayingBranch((Utilities.DataObject)branch);
+                    return ElteLix.Administrator.ContextViews.Branches.Branch.DisplayingBranch((DataObject)branch);
                 });
             }
             filterDescription = null;

@@ -67,14 +67,14 @@ namespace ElteLix.Administrator.ContextViews.Computers
             ComputerTypes.ComputerType highestLevelBranchType = new Func<ComputerTypes.ComputerType>(delegate()
             {
                 DataRow row = branch.Data;
-                return ComputerTypes.ComputerType.ComputerType.ComputerTypeByNameQuiet(row[BranchType.BranchTypes.DataHelper.StringFieldName].ToString()) as ComputerTypes.ComputerType;
+                return ComputerTypes.ComputerType.ComputerTypeByNameQuiet(row[BranchType.BranchTypes.DataHelper.StringFieldName].ToString()) as ComputerTypes.ComputerType;
             })();
 
-            this.ComputerGroup = ComputerGroups.ComputerGroup.ComputerGroup.Groups.Where(cg => cg.Branch == branch).FirstOrDefault() as ComputerGroups.ComputerGroup;
-            this.ComputerType = ComputerTypes.ComputerType.ComputerType.ComputerTypes.Where(ct => ct == highestLevelBranchType).FirstOrDefault() as ComputerTypes.ComputerType;
+            this.ComputerGroup = ComputerGroups.ComputerGroup.Groups.Where(cg => cg.Branch == branch).FirstOrDefault() as ComputerGroups.ComputerGroup;
+            this.ComputerType = ComputerTypes.ComputerType.ComputerTypes.Cast<ComputerTypes.ComputerType>().Where(ct => ct == highestLevelBranchType).FirstOrDefault() as ComputerTypes.ComputerType;
             if (this.ComputerType == null)
             {
-                this.ComputerType = ComputerTypes.ComputerType.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
+                this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
             }
         }
 

@@ -50,7 +50,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         /// <returns></returns>
         public new static System.Data.DataTable Populate(PSComDBClient dbClient, ConstraintId key, string whereFilter)
         {
-            var table = Constraint<SelectedUserTraits>.Populate(dbClient, key, whereFilter);
+            var table = ConstraintUser<SelectedUserTraits>.Populate(dbClient, key, whereFilter);
 
             table.Columns.Add("Quota", typeof(string));
             table.Columns.Add("Usage", typeof(string));

@@ -1,5 +1,6 @@
 using System;
 using UserGroup = ElteLix.Administrator.ContextViews.Groups.Group;
+using User = ElteLix.Administrator.ContextViews.Users.User;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

@@ -267,6 +267,9 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
             showOfflineAction.Checked = hideOffline;
 
+            // The reset acts on the selected cost centre's grant.
+            SetMenuItemEnabledState(resetUserGrantAction, SelectedDataObject is CostCenter);
+
             base.UpdateActions();
         }
 

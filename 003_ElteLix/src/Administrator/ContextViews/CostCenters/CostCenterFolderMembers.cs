@@ -1,10 +1,13 @@
 /*
  * Members that the cost-centre folder's charging models and categories are called with: the placeholder item
- * that stands for "none", the state flags of the editors, the category hierarchy, and the errors their
+ * that stands for "none", the state flags of the editors, the category hierarchy, the object's current record
+ * on the server (its id and timestamp, which the update and delete procedures take), and the errors their
  * database calls throw.
  */
 using System;
+using System.Data;
 using System.Linq;
+using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {
@@ -23,8 +26,41 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public DuplicateObjectException(string message) : base(message) { }
     }
 
+    /// <summary>An object's record on the server: [0] its id, [1] its timestamp.</summary>
+    public class DbRecord
+    {
+        private readonly object[] values;
+
+        public DbRecord(params object[] values)
+        {
+            this.values = values;
+        }
+
+        public DbRecordValue this[int index]
+        {
+            get { return new DbRecordValue(values[index]); }
+        }
+    }
+
+    public struct DbRecordValue
+    {
+        public DbRecordValue(object value) : this()
+        {
+            Value = value;
+        }
+
+        public object Value { get; private set; }
+    }
+
     public partial class ChargingModel
     {
+        /// <summary>The charging model's record as the server lists it now; null when it is gone.</summary>
+        public DbRecord DbFind(PSComDBClient dbClient)
+        {
+            DataRow row = Populate(dbClient).AsEnumerable().FirstOrDefault(GetObjectMatchFunction());
+            return row == null ? null : new DbRecord(Id, row["Timestamp"]);
+        }
+
         /// <summary>The built-in charging models, by their ids (an import or export profile is set to one of them).</summary>
         public enum ChargingModelTypes
         {
@@ -64,6 +100,13 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
     public partial class Category
     {
+        /// <summary>The category's record as the server lists it now; null when it is gone.</summary>
+        public DbRecord DbFind(PSComDBClient dbClient)
+        {
+            DataRow row = Populate(dbClient).AsEnumerable().FirstOrDefault(GetObjectMatchFunction());
+            return row == null ? null : new DbRecord(Id, row["Timestamp"]);
+        }
+
         private static Category dummyItem;
 
         /// <summary>The item that stands for "no category".</summary>

@@ -20,11 +20,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
             base.SystemDuplex = false;
             if (WorkbenchApplication.RunningAsStartCenter)
             {
-                base.DeviceFunction = ManagedDeviceFunctionType.Embedded;
+                base.ManagedDeviceFunctions = ManagedDeviceFunctionType.Embedded;
             }
             else if (WorkbenchApplication.IsTouch)
             {
-                base.DeviceFunction = ManagedDeviceFunctionType.EmbeddedWithUPD;
+                base.ManagedDeviceFunctions = ManagedDeviceFunctionType.EmbeddedWithUPD;
             }
             this.copyLinesConfiguration = new CopyLineConfiguration(string.Empty);
             DataObject.MarkAsInserted(this);
@@ -50,11 +50,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 propertyGrid.Refresh();
                 return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["Device.InvalidName"]);
             }
-            if (base.DeviceFunction == ManagedDeviceFunctionType.Embedded)
+            if (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
             {
                 foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
                 {
-                    if (device.DeviceFunction == ManagedDeviceFunctionType.Embedded)
+                    if (device.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
                     {
                         propertyGrid.Refresh();
                         return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["ControlledDeviceCreate.EmbeddedValidationMessage"]);
@@ -62,7 +62,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 }
             }
             string excludeAttributeName = "PrinterDriverId";
-            if ((string.IsNullOrEmpty(this.PrinterDriverId) || (this.PrinterDriverId.ToString() == new GUID(0, 0, 0, 0).ToFormattedString())) && ((base.DeviceFunction == ManagedDeviceFunctionType.Embedded) || (base.DeviceFunction == ManagedDeviceFunctionType.EmbeddedWithUPD)))
+            if ((string.IsNullOrEmpty(this.PrinterDriverId) || (this.PrinterDriverId.ToString() == new GUID(0, 0, 0, 0).ToFormattedString())) && ((base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded) || (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.EmbeddedWithUPD)))
             {
                 excludeAttributeName = null;
             }

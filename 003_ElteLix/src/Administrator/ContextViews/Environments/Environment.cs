@@ -80,6 +80,10 @@ namespace ElteLix.Administrator.ContextViews.Environments
       set { _name = value; }
     }
 
+    /// <summary>The branch the environment belongs to (computer types keep their environment within their branch).</summary>
+    [Browsable(false)]
+    public Branches.Branch Branch { get; set; }
+
     public string ListBoxDisplayName
     {
       get { return _name; }

@@ -18,11 +18,17 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         private void InitializeComponent()
         {
-            RunProfileAction = new ContextViewMenuItem.ActionMenuItem(new System.EventHandler(this.OnRunProfile))
-            {
-                DisplayName = SR.GetString("ExportProfiles.RunProfile.DisplayName"),
-                TaskTips = SR.GetString("ExportProfiles.RunProfile.TaskTips")
-            };
+            RunProfileAction = RunProfileAction ?? new ContextViewMenuItem(
+                SR.GetString("ExportProfiles.RunProfile.DisplayName"),
+                SR.GetString("ExportProfiles.RunProfile.TaskTips"),
+                new System.EventHandler(this.OnRunProfile));
+        }
+
+        /// <summary>Puts the action in the action pane (once).</summary>
+        private void AddListViewActionMenu(ContextViewMenuItem action)
+        {
+            if (!TaskPadMenuItems.Contains(action))
+                TaskPadMenuItems.Add(action);
         }
 
         private ContextViewMenuItem RunProfileAction
@@ -60,10 +66,10 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         private void propertyGrid1_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
-            if (Object != null && Object is ExportProfile)
+            if (SelectedDataObject != null && SelectedDataObject is ExportProfile)
             {
-                var exportProfile = (ExportProfile)Object;
-                ((IPropertyGridOnPropertyChanged)Object).PropertyGridOnPropertyChanged(s, e);
+                var exportProfile = (ExportProfile)SelectedDataObject;
+                ((IPropertyGridOnPropertyChanged)SelectedDataObject).PropertyGridOnPropertyChanged(s, e);
                 if (e.OldValue is bool && exportProfile.GeneralDetail.NewDropProfileUsesWinPrintServerPath != (bool)e.OldValue)
                 {
                     foreach (var detail in exportProfile.PerCategoryDetails)

@@ -46,7 +46,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 		#region OrderedListEditControl
 		protected override void BindDataSource()
 		{
-			var converter = (IFieldDatatableConvertible)editorService.Instance();
+			var converter = (IFieldDatatableConvertible)Value;
 			DataSource = converter.GetDataTable();
 			base.BindDataSource();
 		}
@@ -85,7 +85,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 			string name = gridView1.GetRowCellValue(gridView1.FocusedRowHandle, colAdvName).ToString();
 
 			DataRow foundItem = (gridView1.GetRow(0) as DataRowView).Row;
-			var fieldConvertor = editorService.Instance() as Fields;
+			var fieldConvertor = Value as Fields;
 			if (fieldConvertor == null) return;
 			if (fieldConvertor.GetLinkedName(odbcName, false) == odbcName) return;
 
@@ -115,7 +115,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
 		private void OnInsertBlankClick(object sender, EventArgs e)
 		{
-			DataTable fieldDataTable = ((IFieldDatatableConvertible)editorService.Instance()).GetDataTable();
+			DataTable fieldDataTable = ((IFieldDatatableConvertible)Value).GetDataTable();
 
 		    DataRow blankRow = fieldDataTable.NewRow();
             var lastRow = fieldDataTable.Rows.Count == 0 ? null : fieldDataTable.Rows[fieldDataTable.Rows.Count - 1];
@@ -132,7 +132,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             fieldDataTable.Rows.Add(blankRow);
 
 			DialogResult = DialogResult.OK;
-			Close();
+			editorService.CloseDropDown();
 		}
 		#endregion //OrderedListEditControl
     }

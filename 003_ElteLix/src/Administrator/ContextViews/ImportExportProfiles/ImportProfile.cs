@@ -78,7 +78,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             this.Id = Convert.ToInt32(dataRow["ImportProfileId"]);
             this.Timestamp = (byte[]) dataRow["Timestamp"];
             this.ChargingModel = null;
-            this.DBChargingModelId = DataRowUtil.GetNullableInt32(dataRow, "ChargingModelId");
+            this.DBChargingModelId = dataRow["ChargingModelId"].GetDataRowValue<int>();
             this.Name = dataRow["ImportProfileName"].ToString();
             this.Incremental = Convert.ToBoolean(dataRow["Incremental"]);
             this.OverwriteRates = Convert.ToBoolean(dataRow["OverwriteRates"]);
@@ -226,7 +226,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 table = dbClient.FetchTableResource("import profile data", this.Id, this.Id);
             }
-            if (table.Rows.Length > 0)
+            if (table.Rows.Count > 0)
             {
                 this.Populate(table.Rows[0]);
             }

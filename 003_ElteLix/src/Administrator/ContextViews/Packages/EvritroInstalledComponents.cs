@@ -75,7 +75,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             this.LastBuildTime = (DateTime)dataRow["lastBuildTime"];
             this.EulaFilename = (String)dataRow["eulaFilename"];
             this.PackageGroup = (String)dataRow["packageGroup"];
-            object value = base.GetColumn(dataRow, "supportedArchitectures", SupportedArchitectures);
+            object value = dataRow["supportedArchitectures"] == DBNull.Value ? (object)SupportedArchitectures : dataRow["supportedArchitectures"];
             this.SupportedArchitectures = (Architectures)value;
             this.EvritroModules = new List<IListBoxItem>(from Int32 pm in (int[])dataRow["evritroModules"] select new EvritroCustomModule { Id = pm });
             this.SpoolQueues = new List<IListBoxItem>(from Int32 cm in (int[])dataRow["spoolqs"] select new SpoolqCustomModule { Id = cm });
@@ -349,7 +349,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
             // based on whether or not is the id == -1 we need to check duplicates
             // when id != -1 (not a new record), ignore this package as a duplicate
-            if (Id == -1 && dbClient.First<Package>(ref pageSize, PackageFindPropertyById, PropertyFilterOptions.None, Name, null, false) != null)
+            if (Id == -1 && PackageAccess.FindByName(dbClient, Name) != null)
             {
                 // error upon finding a package
                 if (displayError)
@@ -391,7 +391,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         public override object DefaultValue(PropertyDescriptor propertyDescriptor)
         {
             if (propertyDescriptor.Name == "SupportedArchitectures")
-                return Architectures.None;
+                return Architectures.MustRebuild;
 
             return base.DefaultValue(propertyDescriptor);
         }
@@ -399,9 +399,9 @@ namespace ElteLix.Administrator.ContextViews.Packages
         public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
         {
             if (propertyName == "Name" && reason == InformationReason.LostFocus)
-                return new InformationMessage(ContextViewMessageType.Warning, "Name Warning", "Changing this Package's Name will rename all existing mappings on all users to use this package.");
+                return new InformationMessage(propertyName, InformationReason.Warning, "Changing this Package's Name will rename all existing mappings on all users to use this package.") { Title = "Name Warning" };
             else if (propertyName == "BaseName" && reason == InformationReason.BecomeCurrent)
-                return new InformationMessage(ContextViewMessageType.Warning, "Base Name Advice", "");
+                return new InformationMessage(propertyName, InformationReason.Warning, "") { Title = "Base Name Advice" };
 
             return base.GetInformationMessage(propertyName, reason);
         }
@@ -413,7 +413,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         /// </summary>
         public void IsDuplicateDataObjectXXX()
         {
-            var items = (from p in DataPage.Items where p != null select p).Cast<Package>();
+            var items = (from p in Cache.FindObjects<Package>() where p != null select p);
 
             foreach (var item in items)
             {
@@ -467,7 +467,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                                                         // we can safely throw an exception here because if this was detected during
                                                         // an edit operation, then both objects being compared are very much identical.
                                                         // the current object has to be compared against the source page.
-                                                        throw new DataPageException(string.Format("Package '{0}' already exists.", item.Name), DataPageException.OperationStatus.AddNotUnique);
+                                                        throw new DuplicateDataObjectException(string.Format("Package '{0}' already exists.", item.Name));
                                                     }
                                                 }
                                             }
@@ -589,9 +589,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             catch (Exception ex)
             {
                 RaiseDebugMessage("PackageCreate", "Create()", ex);
-                throw new MethodInvokationException(
-                   typeof(PackageCreate), MethodInfo.GetCurrentMethod(), sqlCommand,
-                    RuntimeMethodInvokationException.RuntimeExceptionType.MethodInvocationFailure, ex);
+                throw new ElteLixException(typeof(PackageCreate).Name + "." + MethodInfo.GetCurrentMethod().Name + ": " + sqlCommand, ex);
             }
             finally
             {
@@ -646,40 +644,29 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
         public override void AddActions()
         {
-            BuildPackagesAction = new ContextViewMenuItem(
-                      new ContextViewMenuItemProperties(DisplayName, MouseAction.DoubleClick) { 
-                          DisplayName = "Build Packages →",
-                          Description="Build the package file to be used in deployments.",
-                          DisplayImage = Properties.Resources.data_start_1
-                      }, BuildSelectedPackages);
+            BuildPackagesAction = new ContextViewMenuItem("Build Packages →", "Build the package file to be used in deployments.", BuildSelectedPackages);
             // Build Operations
             // Custom menu items
-            CoreMenu.Add(BuildPackagesAction);
+            TaskPadMenuItems.Add(BuildPackagesAction);
 
-            MapBuilderAction = new ContextViewMenuItem(
-                      new ContextViewMenuItemProperties(DisplayName, MouseAction.DoubleClick)
-                      {
-                          DisplayName = "Map Builder →",
-                          Description = "Open Map Builder to configure printer mappings. Ensure table to launch Map Builder from is the Package table.",
-                          DisplayImage = Properties.Resources.data_start_1                          
-                      }, MapBuilder);
+            MapBuilderAction = new ContextViewMenuItem("Map Builder →", "Open Map Builder to configure printer mappings. Ensure table to launch Map Builder from is the Package table.", MapBuilder);
             // Build Operations
             // Custom menu items
-            CoreMenu.Add(MapBuilderAction);
+            TaskPadMenuItems.Add(MapBuilderAction);
         }
 
         public override void UpdateActions()
         {
             if (SelectedRow is Package)
             {
-                BuildPackagesAction.ActionEnabled = true;
-                MapBuilderAction.ActionEnabled = true;
+                BuildPackagesAction.Enabled = true;
+                MapBuilderAction.Enabled = true;
             }
         }
 
         protected void BuildSelectedPackages(object item, EventArgs args)
         {
-            var selectedPackages = SelectedRows.OfType<Package>().ToArray();
+            var selectedPackages = SelectedObjects.OfType<Package>().ToArray();
             List<object> rows = new List<object>();
             foreach (Package p in selectedPackages)
             {
@@ -717,7 +704,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
                 Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
                 strExecutableLocationAndName = Path.GetDirectoryName(uri.LocalPath);
-                strExecutableLocationAndName = Path.Combine(strExecutableLocationAndName, Updater.Core.Extensions.Updater.PackageInstallerFilename);
+                strExecutableLocationAndName = Path.Combine(strExecutableLocationAndName, ElteLix.Updater.Core.Extensions.Updater.PackageInstallerFilename);
 
                 if (File.Exists(strExecutableLocationAndName))
                 {
@@ -769,7 +756,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
                             Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
                             strExecutableLocationAndName = Path.GetDirectoryName(uri.LocalPath);
-                            strExecutableLocationAndName = Path.Combine(strExecutableLocationAndName, Updater.Core.Extensions.Updater.PackageInstallerFilename);
+                            strExecutableLocationAndName = Path.Combine(strExecutableLocationAndName, ElteLix.Updater.Core.Extensions.Updater.PackageInstallerFilename);
 
                             if (File.Exists(strExecutableLocationAndName))
                             {
@@ -800,7 +787,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             sr.AddResource<Package>();
             var pageSize = 0;
 
-            if (dbClient.First<Package>(ref pageSize, PackageFindPropertyById, PropertyFilterOptions.None, package.Name, null, false) != null)
+            if (PackageAccess.FindByName(dbClient, package.Name) != null)
             {
                 // error upon finding a package
                 if (displayError)

@@ -11,6 +11,13 @@ namespace ElteLix.Administrator.ContextViews.Packages
     /// </summary>
     internal static class PackageAccess
     {
+        /// <summary>The row of the package of this name, else null.</summary>
+        public static DataRow FindByName(PSComDBClient dbClient, string name)
+        {
+            DataTable package = dbClient.ExecuteDataTable("select * from package where name = @p0", name);
+            return package == null || package.Rows.Count == 0 ? null : package.Rows[0];
+        }
+
         public static DataRow Read(PSComDBClient dbClient, int id)
         {
             DataTable package = dbClient.ExecuteDataTable("select * from package where id = @p0", id);

@@ -638,7 +638,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     #endregion
 
     #region PrintedPrintJob class
-    class PrintedPrintJob : PrintJob
+    partial class PrintedPrintJob : PrintJob
     {
         private string printerMaintenanceGroupFQN;
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
@@ -86,7 +85,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         protected class RegistryManager
         {
             readonly string path;
-            RegistryKey key;
+            Microsoft.Win32.RegistryKey key;
 
             public RegistryManager(string path)
             {
@@ -95,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
             public void Open()
             {
-                key = Registry.CurrentUser.CreateSubKey(@"Software\ElteLix\Administrator\" + path);
+                key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\ElteLix\Administrator\" + path);
             }
 
             public string ReadSetting(string name)
@@ -114,6 +113,36 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 if (key != null)
                     key.Close();
                 key = null;
+            }
+        }
+
+        /// <summary>This machine: its name, the console's session and its settings.</summary>
+        protected static class Registry
+        {
+            public static readonly Machine CurrentMachine = new Machine();
+
+            public static string LocalMachineName
+            {
+                get { return Environment.MachineName; }
+            }
+
+            public class Machine
+            {
+                public int TerminalServicesSession
+                {
+                    get { return System.Diagnostics.Process.GetCurrentProcess().SessionId; }
+                }
+
+                /// <summary>A switch of the console's settings (false when it is not set).</summary>
+                public object ReadSetting(string name)
+                {
+                    RegistryManager settings = new RegistryManager("Settings");
+                    settings.Open();
+                    string value = settings.ReadSetting(name);
+                    settings.Close();
+                    bool on;
+                    return bool.TryParse(value, out on) && on;
+                }
             }
         }
 

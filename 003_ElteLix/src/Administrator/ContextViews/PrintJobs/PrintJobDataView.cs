@@ -308,7 +308,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 {
                     try
                     {
-                        PSComDBClient dbClient = ((PSConsoleApplication)this.ConsoleApplication).PSComDBClient;
+                        PSComDBClient dbClient = AdminGlobal.DBClient;
                         dbClient.SpoolDataToFile(s.FileName, j.Printer.Replace("//", ""), j.Id.Value, AdminUtils.GetNetworkUserName());
 
                         MessageBox.Show(this, "Spool file succesfully saved: " + s.FileName, "Save Spool File", MessageBoxButtons.OK, MessageBoxIcon.Information); 
@@ -439,7 +439,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
                             progress.ReportProgress(0);
 
-                            var printClient = new PSComPClient();
+                            var printClient = new PSComPClient(typeof(PrintJobDataView).Name);
 
                             foreach (PrintJob printJob in selectedPrintJobs)
                             {

@@ -233,6 +233,12 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         }
     }
 
+    partial class PrintedPrintJob
+    {
+        /// <summary>The printed jobs have a table of their own: nothing selects among them before the caller's condition.</summary>
+        public const string PrintJobsWhere = "";
+    }
+
     /// <summary>The print client of this machine's server (the core server is this machine's).</summary>
     static class PSLocator
     {
@@ -268,6 +274,9 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             return new System.Xml.Linq.XElement("SubmitDetails", new System.Xml.Linq.XAttribute("user", Username ?? string.Empty),
                 new System.Xml.Linq.XAttribute("job", JobName ?? string.Empty)).ToString(System.Xml.Linq.SaveOptions.DisableFormatting);
         }
+
+        /// <summary>What selects the queued jobs among the print jobs; the caller's condition follows it.</summary>
+        public const string PrintJobsWhere = "IsQueued = 1 AND ";
 
         [Browsable(false)]
         public string PrintJobReference

@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Globalization;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.PrinterDevices;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
@@ -89,6 +91,15 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         {
             return DataObjectViewRoot.ServerDataObjectCache.FetchAll(typeof(Question)).OfType<Question>()
                 .Any(q => !ReferenceEquals(q, this) && q.Name == Name && Equals(q.QuestionGroup, QuestionGroup) && Equals(q.Language, Language));
+        }
+
+        /// <summary>The column's value; the default when the row lacks the column or holds no value.</summary>
+        static T DataRowValue<T>(DataRow row, string column)
+        {
+            if (row == null || !row.Table.Columns.Contains(column) || row.IsNull(column))
+                return default(T);
+            object value = row[column];
+            return value is T ? (T)value : (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
         }
 
         protected void UpdateDirtyStatus()

@@ -61,12 +61,31 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		public Question(DataRow dataRow)
 			: base(dataRow)
 		{
-			_type = QuestionType.String;
-			_listItems = string.Empty;
+			if (dataRow == null)
+			{
+				_type = QuestionType.String;
+				_listItems = string.Empty;
+			}
 		}
 		
 		public override void Populate(DataRow dataRow)
 		{
+			_id = DataRowValue<int>(dataRow, "Id");
+			_timestamp = DataRowValue<byte[]>(dataRow, "Timestamp");
+			_name = DataRowValue<string>(dataRow, "Name");
+			DBQuestionGroupID = DataRowValue<int?>(dataRow, "QuestionGroupId");
+			_questionGroup = DBQuestionGroupID == null ? null : DataObject.Cache.FindObject<QuestionGroup>(new UniquenessConstraint("Id", DBQuestionGroupID));
+			int? printerId = DataRowValue<int?>(dataRow, "PrinterId");
+			Printer = printerId == null ? null : DataObject.Cache.FindObject<ElteLix.Administrator.ContextViews.PrinterDevices.PrinterDevice>(new UniquenessConstraint("Id", printerId));
+			_type = (QuestionType)DataRowValue<int>(dataRow, "QuestionType");
+			Enabled = DataRowValue<bool>(dataRow, "Enabled");
+			AllowMultipleResponses = DataRowValue<bool>(dataRow, "AllowMultipleResponses");
+			OrderedAnswers = DataRowValue<string>(dataRow, "OrderedAnswers");
+			_listItems = DataRowValue<string>(dataRow, "ListItems") ?? string.Empty;
+			_defaultString = DataRowValue<string>(dataRow, "DefaultValue");
+			OrderValue = DataRowValue<int>(dataRow, "OrderValue");
+			string language = DataRowValue<string>(dataRow, "Language");
+			Language = language == null ? null : new QuestionLanguage(language);
 		}
 		
 		internal void SetAsDummyQuestion()
@@ -75,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public static DataTable Populate(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
 		{
-			return default(DataTable);
+			return dbClient.ExecuteDataTable("SELECT * FROM Question ORDER BY OrderValue");
 		}
 		
 		protected static string NoneListItem()
@@ -85,28 +104,36 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public void Refresh(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
 		{
+			DataTable result = dbClient.ExecuteDataTable("SELECT * FROM Question WHERE Id = @p0", _id);
+			if (result != null && result.Rows.Count > 0)
+				Populate(result.Rows[0]);
 		}
 		
 		public void Update(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
 		{
+			dbClient.ExecuteDataTable("UPDATE Question SET QuestionGroupId = @p1, Name = @p2, PrinterId = @p3, QuestionType = @p4, Enabled = @p5, " +
+				"AllowMultipleResponses = @p6, OrderedAnswers = @p7, ListItems = @p8, DefaultValue = @p9, OrderValue = @p10, Language = @p11 WHERE Id = @p0",
+				_id, _questionGroup == null ? (object)null : _questionGroup.Id, _name, Printer == null ? (object)null : Printer.Id, (int)_type, Enabled,
+				AllowMultipleResponses, OrderedAnswers, _listItems, _defaultString, OrderValue, Language == null ? null : Language.Language);
 		}
 		
 		public void Delete(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
 		{
+			dbClient.ExecuteDataTable("DELETE FROM Question WHERE Id = @p0", _id);
 		}
 		
-		public string ListBoxDisplayName { get {
-			return default(string);
-		} }
+		public string ListBoxDisplayName {
+			get { return _name; }
+		}
 		
 		public Func<DataRow, bool> GetObjectMatchFunction()
 		{
-			return default(Func<DataRow, bool>);
+			return row => DataRowValue<int>(row, "Id") == _id;
 		}
 		
-		public Type CreateDataObjectType { get {
-			return default(Type);
-		} }
+		public Type CreateDataObjectType {
+			get { return typeof(QuestionCreate); }
+		}
 		
 		public DataObject GroupRowObject(object groupObjectValue)
 		{
@@ -125,32 +152,32 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public override bool HasPermission(string privilege)
 		{
-			return default(bool);
+			return base.HasPermission(privilege);
 		}
 		
 		public override ResourceObject GetResourceObject()
 		{
-			return default(ResourceObject);
+			return base.GetResourceObject();
 		}
 		
 		public override IEnumerable<string> NewDataObjectPrivileges()
 		{
-			return default(IEnumerable<string>);
+			return base.NewDataObjectPrivileges();
 		}
 		
 		public override bool CanDeleteDataObject()
 		{
-			return default(bool);
+			return !IsSystemQuestion() && base.CanDeleteDataObject();
 		}
 		
 		public override Func<object, bool> UniqueObjectFunc()
 		{
-			return default(Func<object, bool>);
+			return base.UniqueObjectFunc();
 		}
 		
 		public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
 		{
-			return default(InformationMessage);
+			return base.GetInformationMessage(propertyName, reason);
 		}
 		
 		protected void GetPropertiesForDBOperation(out string typeAsString, out QuestionFlags flags, out double? maxValue, out double? minValue, out string defaultValue, out int? _length)
@@ -175,7 +202,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		internal bool IsSystemQuestion()
 		{
-			return default(bool);
+			return _type != QuestionType.None && (_type & QuestionType.SystemQuestion) == _type;
 		}
 		
 		bool IsCostCenterQuestion()
@@ -398,17 +425,19 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public int CompareTo(object obj)
 		{
-			return default(int);
+			Question other = obj as Question;
+			return other == null ? -1 : OrderValue != other.OrderValue ? OrderValue.CompareTo(other.OrderValue) : string.Compare(_name, other._name, StringComparison.CurrentCulture);
 		}
 		
 		public override bool Equals(object obj)
 		{
-			return default(bool);
+			Question other = obj as Question;
+			return other != null && other.GetType() == GetType() && (_id != 0 ? other._id == _id : ReferenceEquals(other, this));
 		}
 		
 		public override int GetHashCode()
 		{
-			return default(int);
+			return _id != 0 ? _id : base.GetHashCode();
 		}
 		
 		public bool CanInsertDataObject(IBindingList bindingList, DataObject item)
@@ -418,7 +447,7 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public override DataObjectPropertyBehaviour GetPropertyBehaviour(string propertyName)
 		{
-			return default(DataObjectPropertyBehaviour);
+			return base.GetPropertyBehaviour(propertyName);
 		}
 	}
 }

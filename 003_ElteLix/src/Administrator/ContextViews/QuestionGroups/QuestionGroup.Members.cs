@@ -81,15 +81,26 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             return DataObjectViewRoot.Instance;
         }
 
-        /// <summary>The listed questions of this group.</summary>
+        /// <summary>
+        /// The questions the console has loaded: none while they are not loaded yet, since a question
+        /// loads its group and the group would load the questions again.
+        /// </summary>
+        static IEnumerable<Question> LoadedQuestions()
+        {
+            return BindingListCache.Cache.CachedDataObjectType(typeof(Question))
+                ? DataObjectViewRoot.ServerDataObjectCache.FetchAll(typeof(Question)).OfType<Question>()
+                : Enumerable.Empty<Question>();
+        }
+
+        /// <summary>The loaded questions of this group.</summary>
         IEnumerable<T> FetchInternalCollection<T>() where T : Question
         {
-            return DataObjectViewRoot.ServerDataObjectCache.FetchAll(typeof(T)).OfType<T>().Where(q => ReferenceEquals(q.QuestionGroup, this) || (q.QuestionGroup != null && q.QuestionGroup.Id == Id));
+            return LoadedQuestions().OfType<T>().Where(q => ReferenceEquals(q.QuestionGroup, this) || (q.QuestionGroup != null && q.QuestionGroup.Id == Id));
         }
 
         IListBoxItem GetListBoxItemsForEditor(int id)
         {
-            return DataObjectViewRoot.ServerDataObjectCache.FetchAll(typeof(Question)).OfType<Question>().FirstOrDefault(q => q.Id == id);
+            return LoadedQuestions().FirstOrDefault(q => q.Id == id);
         }
 
         /// <summary>Gives the ordered questions their order values: their places in the list.</summary>

@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         internal void SetupRoles(IEnumerable<Role> roles)
         {
-            this.resourceObjectPrivilegeEditor.SetupRoles(roles);
+            this.resourceObjectPrivilegeEditor.SetupResourceObjects(roles);
         }
 
         internal void UpdatePrivileges(Role role, IEnumerable<ResourcePrivilege> resourcePrivileges)

@@ -18,7 +18,7 @@ using ElteLix.Administrator.Controls;
 namespace ElteLix.Administrator.ContextViews.Transactions
 {
     [RefreshDataObjectPolicy(AutoRefreshDataView = true)]
-    class TransactionDataView : DataObjectView
+    partial class TransactionDataView : DataObjectView
     {
         public TransactionDataView() : base(typeof(Transaction))
         {
@@ -75,13 +75,13 @@ namespace ElteLix.Administrator.ContextViews.Transactions
             if (startDate == null && endDate == null)
             {
                 this.StatusBarText = SR.DataView_AsynchSelectSQLText;
-                base.ContextView.ExecuteDBQuery(dbClient => { return TotalRecordCount(); });
+                this.ContextView.ExecuteDBQuery(dbClient => { return TotalRecordCount(); });
             }
             else
             {
                 string whereFilter = "(time BETWEEN '" + startDate.ToString() + "' AND '" + endDate.ToString() + "')";
                 this.StatusBarText = SR.DataView_AsynchSelectSQLText;
-                base.ContextView.ExecuteDBQuery(dbClient => { return Transaction.Populate(dbClient, whereFilter).Rows.Count; });
+                this.ContextView.ExecuteDBQuery(dbClient => { return Transaction.Populate(dbClient, whereFilter).Rows.Count; });
             }
 
             return this.DataAccessor.DataTable.Rows.Count;

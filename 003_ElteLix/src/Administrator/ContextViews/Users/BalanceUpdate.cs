@@ -56,7 +56,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
                applyToFilteredUsersRadioButton.Visible = true;
             }
             else {
-                applyToText.Text = user.Fields["Identity"].ToString();
+                applyToText.Text = user.LogonId;
             }
         }
         protected void OkButton_Click(object sender, EventArgs e) {
@@ -70,11 +70,11 @@ namespace ElteLix.Administrator.ContextViews.Users {
             set {
                 balanceOperation = value;
                 if (value == BalanceOperation.Credit)
-                    Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.Add");
+                    Text = Resources.GetString("BalanceUpdate.Add");
                 else if (value == BalanceOperation.Debit)
-                    Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.Redeem");
+                    Text = Resources.GetString("BalanceUpdate.Redeem");
                 else
-                    Text = ElteLix.Administrator.SnapIn.Resources.GetString("BalanceUpdate.ResetBalances");
+                    Text = Resources.GetString("BalanceUpdate.ResetBalances");
             }
         }
         public string Title {

@@ -283,7 +283,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             //
             // UsersDataView
             //
-            this.ControlName = "User Management";
+            this.Name = "User Management";
 
         }
         #endregion

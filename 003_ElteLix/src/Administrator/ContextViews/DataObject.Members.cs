@@ -94,12 +94,14 @@ namespace ElteLix.Administrator.ContextViews
         }
 
         /// <summary>The name the object shows: its name property, else its Name, else its text.</summary>
-        public static string DisplayName(DataObject dataObject)
+        [Browsable(false)]
+        public virtual string DisplayName
         {
-            if (dataObject == null)
-                return string.Empty;
-            PropertyInfo nameProperty = dataObject.NamePropertyInfo ?? dataObject.GetType().GetProperty("Name", typeof(string));
-            return nameProperty != null ? nameProperty.GetValue(dataObject, null) as string : dataObject.ToString();
+            get
+            {
+                PropertyInfo nameProperty = this.NamePropertyInfo ?? this.GetType().GetProperty("Name", typeof(string));
+                return nameProperty != null ? nameProperty.GetValue(this, null) as string : this.ToString();
+            }
         }
 
         /// <summary>The custom property of the name (null for none).</summary>

@@ -29,9 +29,28 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public long LastIdentity { get; private set; }
 
+        private static readonly Dictionary<int, WeakReference> clientsById = new Dictionary<int, WeakReference>();
+
+        /// <summary>
+        /// The client's id, by which the server-object calls (PSComSO.Security.Admin) find it again.
+        /// </summary>
         public int ClientID
         {
-            get { return GetHashCode(); }
+            get
+            {
+                lock (clientsById)
+                    clientsById[GetHashCode()] = new WeakReference(this);
+                return GetHashCode();
+            }
+        }
+
+        public static PSComDBClient FromClientID(int clientId)
+        {
+            WeakReference client;
+            lock (clientsById)
+                if (clientsById.TryGetValue(clientId, out client) && client.IsAlive)
+                    return (PSComDBClient)client.Target;
+            throw new InvalidOperationException("No database client " + clientId);
         }
 
         public string DatabaseName

@@ -65,7 +65,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             DataObjectPropertyDescriptorCollection properties = DataObjectPropertyDescriptorCollection.Create(this);
 
             List<SqlParameter> parameters = new List<SqlParameter>();
-            parameters.Add(new SqlParameter("@OUTPUT_ID", (Int32?)null, System.Data.ParameterDirection.Output));
+            parameters.Add(new SqlParameter("@OUTPUT_ID", System.Data.SqlDbType.Int) { Direction = System.Data.ParameterDirection.Output });
             parameters.Add(new SqlParameter("@COMPUTERGROUP", Name));
             parameters.Add(new SqlParameter("@BRANCH", Branch != null ? Branch.BranchValue : (int?) null));
             parameters.Add(new SqlParameter("@ACCESSTIME", AccessTime != null ? AccessTime.Id : (int?)null));

@@ -459,6 +459,12 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             set { SetProperty(ref _lastIncremental, value); }
         }
 
+        /// <summary>
+        /// The profile table Refresh last fetched; its extended properties map the views to their column groups.
+        /// </summary>
+        [Browsable(false)]
+        public DataTable Table { get; set; }
+
         [Browsable(false)]
         public System.Collections.ObjectModel.Collection<Column> ColumnCollection
         {

@@ -168,9 +168,9 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             builder.AppendFormat("OverwriteAttributes={0}{1}", (this.importProfile.GeneralDetailTemplate == null) ? null : (object) this.importProfile.GeneralDetailTemplate.OverwriteAttributes, Environment.NewLine);
             builder.AppendFormat("ExportXmlDate={0}{1}", 2, Environment.NewLine);
             builder.AppendFormat("ExportImportLibrary={0}{1}", this.GeneralDetail.ExportImportLibrary, Environment.NewLine);
-            foreach (PerCategoryDetail detail in this.PerCategoryDetails)
+            foreach (ProfilePerCategory detail in this.PerCategoryDetails)
             {
-                builder.Append(detail.GetIniString());
+                builder.Append(detail.ProfileDetail.GetIniString());
             }
             return builder.ToString();
         }

@@ -15,6 +15,14 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         /// <summary>The detail whose field list is the plain one (no per-category columns).</summary>
         public static readonly ProfileDetail Simple = new ProfileDetail(Unit.None);
 
+        /// <summary>Whether an import overwrites the attributes of the records it finds (general detail).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool OverwriteAttributes { get; set; }
+
+        /// <summary>The library the import/export tool exchanges the records with (general detail).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public string ExportImportLibrary { get; set; }
+
         public ProfileDetail(IUnitProfile profile, string categoryName)
             : this(profile == null ? Unit.None : profile.Unit)
         {
@@ -61,6 +69,10 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 this.appendToFile = Convert.ToBoolean(dataRow["AppendToFile"]);
             if (columns.Contains("IsActive") && !(dataRow["IsActive"] is DBNull))
                 this.isActive = Convert.ToBoolean(dataRow["IsActive"]);
+            if (columns.Contains("OverwriteAttributes") && !(dataRow["OverwriteAttributes"] is DBNull))
+                this.OverwriteAttributes = Convert.ToBoolean(dataRow["OverwriteAttributes"]);
+            if (columns.Contains("ExportImportLibrary") && !(dataRow["ExportImportLibrary"] is DBNull))
+                this.ExportImportLibrary = dataRow["ExportImportLibrary"].ToString();
         }
 
         private ElteLix.Administrator.ContextViews.DiscountRates.DiscountRate DefaultRateGet() { return this.defaultRate; }

@@ -118,7 +118,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             if (apply == true)
             {
                 // The caption carries the losing restriction setting so the grid header shows it.
-                string caption = string.Format("Escrow allows create losing restriction {0}", ApplicationSettings.EscrowLosingRestriction);
+                string caption = string.Format("Escrow allows create losing restriction {0}", ElteLix.Shared.Library.ApplicationSettings.GetValue("EscrowLosingRestriction", string.Empty));
                 ///If its already here, modify the captionText!
                 if (this.dataTable.Columns.Contains("thirdparty"))
                 {

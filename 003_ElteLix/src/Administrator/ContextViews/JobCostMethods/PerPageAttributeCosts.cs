@@ -431,11 +431,11 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             if (e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeLineOverridable)
                 || e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeOverridable)
                 || e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.JobCostAttributeOverridable)
-               && Visibility == AccessLevel.ReadWrite)
+               && GetSet[e.PropertyName] == PrinterTypes.PSAccessType.ReadWrite)
             {
-                base.OnPropertyChanged(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeLineOverridable), sender);
-                base.OnPropertyChanged(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeOverridable), sender);
-                base.OnPropertyChanged(GetSecurityColumnName(DataUtilities.JobCostMethod.JobCostAttributeOverridable), sender);
+                base.OnPropertyChanged(sender, new System.ComponentModel.PropertyChangedEventArgs(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeLineOverridable)));
+                base.OnPropertyChanged(sender, new System.ComponentModel.PropertyChangedEventArgs(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeOverridable)));
+                base.OnPropertyChanged(sender, new System.ComponentModel.PropertyChangedEventArgs(GetSecurityColumnName(DataUtilities.JobCostMethod.JobCostAttributeOverridable)));
             }
         }
 
@@ -647,7 +647,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
         #region DataObject Members
 
-        public override string SRRootName { get { return SR.StaticName; } }
+        public override string SRRootName { get { return StringResources.SR.StaticName; } }
 
         #endregion
     }

@@ -40,7 +40,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         /// <returns>Client</returns>
         public static PSComPClient GetConnection(string applicationName, Server printServer)
         {
-            string printServerKey = string.Format("{0}:{1}", printServer.DomainName.ToLower(), printServer.ServerName.ToLower());
+            string printServerKey = string.Format("{0}:{1}", printServer.DomainName.ToLower(), printServer.Name.ToLower());
             // AddConnection takes the same lock again on the same thread, which the monitor
             // allows, so the lookup and the insert happen as one step.
             lock (lockObject)

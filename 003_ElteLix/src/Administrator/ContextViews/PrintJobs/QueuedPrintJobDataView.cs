@@ -207,10 +207,10 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 if (!(firstJob is QueuedPrintJob))
                 {
                     var message = I18nStrings.errServerGroupPermissionDenied;
-                    PSServerException exception = new PSServerException(message, 0, printServer.ServerName);
+                    PSServerException exception = new PSServerException(message, 0, printServer.Name);
                     ErrorLogger.LogException(string.Format("{0} - {1}", ErrorLogger.GetExceptionType(exception), exception.Message), exception);
                     MessageBoxEx msgBox = new MessageBoxEx(exception.Message,
-                                               printServer.ServerName,
+                                               printServer.Name,
                                                MessageBoxButtons.OK,
                                                MessageBoxIcon.Warning,
                                                0);

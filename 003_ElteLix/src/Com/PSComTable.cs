@@ -61,6 +61,27 @@ namespace ElteLix.Com
 			currentColumn = 0;
 		}
 
+		/// <summary>
+		/// A table of the one row, positioned on it; its values read as text.
+		/// </summary>
+		public PSComTable( DataRow row )
+			: this()
+		{
+			encoding = false;
+			columnCount = row.Table.Columns.Count;
+			columns = new SColumn[columnCount];
+			PSComValue[] values = new PSComValue[columnCount];
+			for ( int i = 0; i < columnCount; i++ )
+			{
+				columns[i].Name = row.Table.Columns[i].ColumnName;
+				columns[i].ColType = PSComValue.EType.kString;
+				values[i] = row[i] is DBNull ? new PSComValue( PSComValue.EType.kString ) : new PSComString( Convert.ToString( row[i] ), false );
+			}
+			rows.Add( values );
+			rowCount = 1;
+			GetRow();
+		}
+
 		public PSComTable( int numColumns, int numRows, PSComPacket srcPacket )
 		{
 			encoding = false;
@@ -354,6 +375,14 @@ namespace ElteLix.Com
 		public object GetValue( int index )
 		{
 			return ColumnByIndex( index ).Value;
+		}
+
+		/// <summary>
+		/// Reads the list of this table's type again through the console's repopulate call.
+		/// </summary>
+		public System.ComponentModel.IBindingList DoDBTimedCall( Func<Type, System.Windows.Forms.Control, System.ComponentModel.IBindingList> repopulate )
+		{
+			return repopulate( GetType(), null );
 		}
 
 		public DataTable ToDataTable()

@@ -120,6 +120,17 @@ namespace ElteLix.Administrator.ContextViews
             get { return this.TaskPadMenuItems; }
         }
 
+        protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> ContextActions
+        {
+            get { return this.TaskPadMenuItems; }
+        }
+
+        /// <summary>The action pane (its selection) under the name some views use.</summary>
+        protected ActionPaneState TaskPad
+        {
+            get { return this.ActionPane; }
+        }
+
         /// <summary>
         /// Enables or disables the action, in the grid menu and in the action pane.
         /// </summary>

@@ -62,6 +62,15 @@ namespace ElteLix.Administrator.ContextViews {
 			gridMenuItem.Shortcut = shortcut;
 		}
 
+		public ContextViewMenuItem(string displayName, string description, Shortcut shortcut, EventHandler actionEvent) : this(null, null, displayName, description, -1, actionEvent) {
+			gridMenuItem.Shortcut = shortcut;
+		}
+
+		/// <summary>Makes the handler the one the item runs when it is clicked (in the grid menu and in the actions pane).</summary>
+		public void AddAction(EventHandler actionEvent) {
+			DelegateEventHandler = actionEvent;
+		}
+
 		public ContextViewMenuItem(string displayName, string description, string imageName, EventHandler actionEvent) : this(null, null, displayName, description, -1, actionEvent) {
 			ImageName = imageName;
 		}

@@ -104,6 +104,19 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
+        /// <summary>Whether the other object is the same record: the same type and id.</summary>
+        public bool AreEqual(DataObject other)
+        {
+            return other != null && other.GetType() == this.GetType() && other.Id == this.Id;
+        }
+
+        /// <summary>The key of the object (Key: its type and id).</summary>
+        [Browsable(false)]
+        public string ObjectKey
+        {
+            get { return this.Key; }
+        }
+
         /// <summary>The custom property of the name (null for none).</summary>
         public DataObjectCustomProperty GetCustomProperty(string name)
         {
@@ -152,6 +165,41 @@ namespace ElteLix.Administrator.ContextViews
                 updateChangesDepth--;
             if (updateChangesDepth == 0)
                 this.IsDirty = false;
+        }
+
+        /// <summary>Sets the field of the calling property and tells of the change.</summary>
+        protected void SetPropertyValue<T>(ref T propertyField, T value, [CallerMemberName] string propertyName = null)
+        {
+            this.SetProperty(propertyName, ref propertyField, value);
+        }
+
+        /// <summary>Whether the new value differs from the previous one, so the record must be updated.</summary>
+        protected static bool RequiresPropertyUpdate<T>(T previousValue, T newValue)
+        {
+            return !EqualityComparer<T>.Default.Equals(previousValue, newValue);
+        }
+
+        /// <summary>Saves the object through its update action when that is required; false when the save failed.</summary>
+        protected bool UpdateIfConnected(bool updateRequired)
+        {
+            if (!updateRequired)
+                return true;
+            try
+            {
+                DataObjectGrid.dataObjectAction(BindingListCache.Cache.ListHolding(this), DatabaseAction.Update, AdminGlobal.DBClient, null, this);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ExceptionManager.HandleException(ex);
+                return false;
+            }
+        }
+
+        /// <summary>Tells that the calling property's value changed (e.g. back to its previous value).</summary>
+        protected void OnPropertyValueChanged([CallerMemberName] string propertyName = null)
+        {
+            this.OnPropertyChanged(propertyName);
         }
 
         /// <summary>Ties the column to the calling property, whose validation ValidateProperty runs.</summary>

@@ -192,6 +192,9 @@ namespace ElteLix.Administrator.ContextViews
 
         public bool Hidden { get { return this.IsHidden; } set { this.IsHidden = value; } }
 
+        /// <summary>The range the value is built within (RangeChecker).</summary>
+        public Helpers.IRange ConstructionValue { get { return this.RangeChecker; } set { this.RangeChecker = value; } }
+
         /// <summary>Whether the value can be edited (the opposite of IsReadOnly).</summary>
         public bool WriteMode { get { return !this.IsReadOnly; } set { this.IsReadOnly = !value; } }
 

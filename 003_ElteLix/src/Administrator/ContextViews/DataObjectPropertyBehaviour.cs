@@ -142,6 +142,19 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>The flag of SetBehaviorMask that lets the property be updated.</summary>
         public const int PropertyUpdateEnabled = 1;
 
+        /// <summary>The object whose property this behaviour describes (set when the object first hands it out).</summary>
+        internal DataObjectTypeDescriptor Owner { get; set; }
+
+        /// <summary>The value the property holds now on its object (after an edit: the edited value).</summary>
+        public object EditedValue
+        {
+            get
+            {
+                var property = this.Owner == null ? null : this.Owner.GetType().GetProperty(this.PropertyName);
+                return property == null || !property.CanRead ? null : property.GetValue(this.Owner, null);
+            }
+        }
+
         /// <summary>The control the property is edited in.</summary>
         public enum EditControlType { Default, TextBox, ComboBox }
 

@@ -225,6 +225,10 @@ namespace ElteLix.Administrator.ContextViews {
 				PropertyBehaviours.Add(propertyName, null_propertyBehaviour);
 				propertyBehaviour = null_propertyBehaviour;
 			}
+			// The object that hands the behaviour out is the one whose value EditedValue reads (a clone shares the table).
+			propertyBehaviour.Owner = this;
+			if(string.IsNullOrEmpty(propertyBehaviour.PropertyName))
+				propertyBehaviour.PropertyName = propertyName;
 
 			return propertyBehaviour;
 		}

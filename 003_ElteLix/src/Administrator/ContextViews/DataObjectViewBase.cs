@@ -332,6 +332,12 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>
         /// Refreshes the records, reporting rather than throwing any failure.
         /// </summary>
+        /// <summary>Reloads the view after its data changed outside the grid.</summary>
+        protected void DataChanged(object sender, EventArgs e)
+        {
+            RefreshRecordsNoThrow();
+        }
+
         public void RefreshRecordsNoThrow()
         {
             WaitDialog waitDialog = RefreshWaitDialog();

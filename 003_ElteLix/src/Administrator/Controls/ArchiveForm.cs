@@ -72,6 +72,12 @@ namespace ElteLix.Administrator.Controls
             get { return this.checkBoxText.Checked ? this.textBoxTextFilename.Text : null; }
         }
 
+        /// <summary>Whether the archive is written as comma-separated values.</summary>
+        public bool OutputCSV
+        {
+            get { return this.checkBoxCSV.Checked; }
+        }
+
         /// <summary>Shows the form and tells whether the user chose OK.</summary>
         public bool Yes
         {

@@ -13,6 +13,34 @@ namespace ElteLix.Uniprint.BaseComClient
     using ElteLix.Shared.Library.Service;
 
     [ComVisible(true)]
+    /// <summary>The print server's identity in the database.</summary>
+    public class PSComApplicationFactory
+    {
+        private readonly PSComPClient client;
+
+        public PSComApplicationFactory(PSComPClient client)
+        {
+            this.client = client;
+        }
+
+        /// <summary>The print server's id in the database's servers.</summary>
+        public int HostId
+        {
+            get { return Convert.ToInt32(client.GetEquatedArguments(client.Conversation("@GET_HOST_ID", 0))[0]); }
+        }
+    }
+
+    /// <summary>A print server's reprint of jobs; the console adds AddJob (its arguments are console types).</summary>
+    public class PSComReprint
+    {
+        public PSComReprint(PSComPClient client)
+        {
+            Client = client;
+        }
+
+        public PSComPClient Client { get; private set; }
+    }
+
     public class PSComPClient : PSComAccountsClient, IProxyExecute<PSComPClient>
     {
         #region Member Variables
@@ -138,6 +166,27 @@ namespace ElteLix.Uniprint.BaseComClient
                 int dot = serverAddress.IndexOf('.');
                 return dot < 0 || System.Net.IPAddress.TryParse(serverAddress, out address) ? string.Empty : serverAddress.Substring(dot + 1);
             }
+        }
+
+        /// <summary>The print server as the database knows it.</summary>
+        public PSComApplicationFactory ApplicationFactory
+        {
+            get { return new PSComApplicationFactory(this); }
+        }
+
+        /// <summary>The print server's work on the jobs the console releases or reprints (see the console's DAL).</summary>
+        public PSComReprint ReprintJobViaPassword
+        {
+            get { return new PSComReprint(this); }
+        }
+
+        /// <summary>Releases the queued jobs to the printer.</summary>
+        public void PrintPrintJobs(IEnumerable<int> jobIds, string printer)
+        {
+            string request = "@PRINT_JOBS&printer=" + printer;
+            foreach (int jobId in jobIds)
+                request += "&job_id=" + jobId;
+            Conversation(request);
         }
 
         /// <summary>Moves a queued job to another print group; a password, when given, is checked.</summary>

@@ -237,6 +237,26 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
         }
         #endregion
 
+        /// <summary>
+        /// The ids of the access times the server keeps for itself (in progress, offline, online), which may not be
+        /// edited. The store here holds none of them, so no stored id (always positive) matches.
+        /// </summary>
+        public const int InProgressAccessTimeId = -1;
+        public const int OfflineAccessTimeId = -2;
+        public const int OnlineAccessTimeId = -3;
+
+        /// <summary>Reads the access time's schedule from the database.</summary>
+        public static void LoadAssociations(AccessTime accessTime)
+        {
+            accessTime.TimeTable = accessTime.RetrieveTimetableByIdFromDB(AdminGlobal.DBClient);
+        }
+
+        /// <summary>Reloads every access time.</summary>
+        public static void LoadAllOfObjects()
+        {
+            BindingListCache.Cache.RefreshList(typeof(AccessTime), true, null);
+        }
+
         private AccessTimeBlockList RetrieveTimetableByIdFromDB(PSComDBClient dbClient)
         {
             AccessTimeBlockList list = null;

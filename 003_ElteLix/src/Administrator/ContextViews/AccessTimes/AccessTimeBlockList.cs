@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
     /// Represents a collection of <see cref="AccessTimeBlock"/> objects.
     /// </summary>
     [Editor(typeof(AccessTimeEditor), typeof(UITypeEditor))]
-    [TypeConverter(typeof(ToStringOnlyTypeConverter))]
+    [TypeConverter(typeof(AccessTimeBlockListConverter))]
     public class AccessTimeBlockList : List<AccessTimeBlock>
     {
         /// <summary>
@@ -41,6 +41,15 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         public AccessTimeBlockList(List<AccessTimeBlock> blocks)
         {
             AddRange(blocks);
+        }
+
+        /// <summary>The single block that a row without a TimeTable text holds in TimeTableDay/Start/End (none when they are null).</summary>
+        public static AccessTimeBlockList Parse(System.Data.DataRow dataRow)
+        {
+            AccessTimeBlockList list = new AccessTimeBlockList(new List<AccessTimeBlock>());
+            if (dataRow.Table.Columns.Contains("TimeTableDay") && dataRow["TimeTableDay"] != DBNull.Value)
+                list.Add(new AccessTimeBlock(Convert.ToInt32(dataRow["TimeTableDay"]), Convert.ToInt32(dataRow["TimeTableStart"]), Convert.ToInt32(dataRow["TimeTableEnd"])));
+            return list;
         }
 
         public bool IsEqual(AccessTimeBlockList that)

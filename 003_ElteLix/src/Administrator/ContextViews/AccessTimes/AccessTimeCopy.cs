@@ -70,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         {
             Debug.Assert(accessTimeElement != null);
 
-            if (view.MouseButtons == MouseButtons.Left)
+            if (Control.MouseButtons == MouseButtons.Left)
             {
                 resizeElement(e.Location);
             }

@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
             view.ShowContextLabel(createElement, String.Format("{0:hh\\:mm}", new DateTime(previousLocationTime)));
 
-            if (view.MouseButtons == MouseButtons.Left)
+            if (Control.MouseButtons == MouseButtons.Left)
             {
                 resizeElement(e.Location);
             }

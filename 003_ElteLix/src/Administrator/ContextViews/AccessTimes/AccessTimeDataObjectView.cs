@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
             }
             else
             {
-                accessTimeEditorControl1.PopulateData(selectedAccessTime.ToBlockList());
+                accessTimeEditorControl1.PopulateData(selectedAccessTime.TimeTable);
                 AccessTimeName.Text = selectedAccessTime.Name;
                 ManagementZoneName.SelectedItem = selectedAccessTime.ManagementZone;
             }
@@ -126,9 +126,9 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
                     selectedAccessTime.Id != AccessTime.OnlineAccessTimeId)
                 {
                     selectedAccessTime.Name = AccessTimeName.Text;
-                    selectedAccessTime.AccessTimeBlockList = accessTimeEditorControl1.GetAccessTimeBlockList();
+                    selectedAccessTime.TimeTable = new AccessTimeBlockList(accessTimeEditorControl1.GetAccessTimeBlockList());
                     selectedAccessTime.ManagementZone = ManagementZoneName.SelectedItem as ManagementZone;
-                    selectedAccessTime.Update();
+                    selectedAccessTime.Update(AdminGlobal.DBClient);
                 }
                 else
                 {

@@ -7,7 +7,7 @@ using ElteLix.Administrator.Controls.Diagram;
 
 namespace ElteLix.Administrator.ContextViews.AccessTimes
 {
-    public class AccessTimeDayView : Canvas
+    public partial class AccessTimeDayView : Canvas
     {
         public const int HourLabelWidth = 50;
 
@@ -288,10 +288,10 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
             int ysize = FullHourlyHeight;
             int startXoffset = DayHeaderWidth * GetWeekDay(dayOfWeek);
             foreach (AccessTimeElement accessTime in Elements.OfType<AccessTimeElement>().
-                                                         Where(de => de.Start.DayOfWeek == dayOfWeek))
+                                                         Where(de => de.WeekDay == dayOfWeek))
             {
-                DateTime startTime = accessTime.Start;
-                DateTime endTime = accessTime.End;
+                DateTime startTime = DateTime.Today.AddMinutes(accessTime.Start);
+                DateTime endTime = DateTime.Today.AddMinutes(accessTime.End);
                 if (((startTime.Hour == hour) || (endTime.Hour == hour) || ((startTime.Hour < hour) && (endTime.Hour > hour))))
                 {
                     int starty = hour == startTime.Hour ? GetLength(startTime.Hour * 60, startTime.Minute) : 0;

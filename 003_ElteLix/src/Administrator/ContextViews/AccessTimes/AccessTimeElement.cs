@@ -7,7 +7,7 @@ using System.Drawing.Drawing2D;
 namespace ElteLix.Administrator.ContextViews.AccessTimes
 {
     /// <summary>Implements a AccessTime control element.</summary>
-    public class AccessTimeElement : Element, ICloneable
+    public partial class AccessTimeElement : Element, ICloneable
     {
         public const int MinimumTimeSpan = 15;
 

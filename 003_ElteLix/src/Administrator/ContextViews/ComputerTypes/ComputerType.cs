@@ -231,7 +231,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
         }
 
         [SRCategory("ComputerType.Category.General")]
-        public string ListBoxDisplayName { get { return DataObject.DisplayName(this); } }
+        public string ListBoxDisplayName { get { return this.DisplayName; } }
 
         [SRCategory("ComputerType.Category.General"), PropertySortOrder(3), Editor(typeof(ListBoxEditor<Branch>), typeof(UITypeEditor)), TypeConverter(typeof(ListBoxItemTypeConverter<Branch>)), DataObjectGridColumn(GroupByOrder = 1, FormatProvider = typeof(ListBoxItemTypeConverter<Branch>))]
         public Branch Branch

@@ -1,5 +1,6 @@
 /*
- * The grid selection, filter and count members that CostCenterDataView works with, on the view's grid.
+ * The grid selection, filter and count members that CostCenterDataView works with, on the view's grid, and
+ * the loaded charging models and categories its filters look up by name.
  */
 using System.Linq;
 using DevExpress.XtraGrid.Columns;
@@ -54,6 +55,18 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         private void ApplyGridViewFiltering(GridColumn column)
         {
             UpdateRecordCount();
+        }
+
+        /// <summary>The loaded charging model of that name; null when there is none.</summary>
+        private static ChargingModel FindChargingModel(string name)
+        {
+            return DataObject.Cache.FindObjects<ChargingModel>().FirstOrDefault(m => m.Name == name);
+        }
+
+        /// <summary>The loaded category of that name; null when there is none.</summary>
+        private static Category FindCategory(string name)
+        {
+            return DataObject.Cache.FindObjects<Category>().FirstOrDefault(c => c.Name == name);
         }
 
         private static string AddGlyphFilter(string filterString, string glyphFilter)

@@ -283,7 +283,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 CauseDataRefreshOnSelectionChanged = true;
                 try
                 {
-                    SelectedItems = SelectedItems.OrderByDescending(g => (int)g.Metadata["RefreshSequence"]).ToArray();
+                    SelectedItems = SelectedItems.OrderByDescending(g => g.GetValue<int>("RefreshSequence")).ToArray();
                     Array.ForEach(SelectedItems, g => g.Delete());
                     result = true;
                     SelectedObjects = null;
@@ -396,7 +396,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 // Apply a filter on the charging model for the currently visible cost center charging models.
                 foreach (string chargingModel in gridView.GetVisibleValues(hideOffline ? 1 : 0, false, ResolveBeforeUnbound.Raw, true, true))
                 {
-                    if ((chargingModel == null) || (ResourceObject.GetResourceByReference(ResourceType.ChargingModel, chargingModel) == null)) continue;
+                    if ((chargingModel == null) || (FindChargingModel(chargingModel) == null)) continue;
 
                     string filterString = (chargingModel == "(Show All)") ? "" : AddGlyphFilter(destination.FilterInfo.FilterString, String.Format("[List glyph text ChargingModel] = '{0}'", chargingModel));
                     var newFilterInfo = new ColumnFilterInfo(filterString, destination.FilterInfo.DisplayText.Replace("(Show All)", chargingModel.Replace("1, 0", "Roll By Count")), destination.FilterInfo.MRUValues);
@@ -410,8 +410,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
                     foreach (string category in categories)
                     {
-                        if (category == null || (ResourceObject.GetResourceByReference(ResourceType.Category, category) == null)) continue;
-                        string chargingModel = ResourceObject.GetResourceByReference(ResourceType.Category, category).Metadata["ChargingModel"].ToString();
+                        if (category == null || (FindCategory(category) == null)) continue;
+                        string chargingModel = Convert.ToString(FindCategory(category).ChargingModel == null ? null : FindCategory(category).ChargingModel.Name);
 
                         ColumnFilterInfo newFilterInfo;
                         if (category == "(Show All)")

@@ -115,6 +115,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             get { return dummyItem ?? (dummyItem = new Category()); }
         }
 
+        /// <summary>The categories loaded.</summary>
+        public static System.Collections.Generic.IEnumerable<Category> Categories
+        {
+            get { return Cache.FindObjects<Category>(); }
+        }
+
         /// <summary>The top category of the hierarchy, when one is loaded.</summary>
         public static Category Root
         {

@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
 {
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
     [ResourceDefinition(ReferenceType = "Context:Custom Modules")]
-    public class CustomModule : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IPropertyGridOnPropertyChanged, IRefreshRelated
+    public partial class CustomModule : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow, IPropertyGridOnPropertyChanged, IRefreshRelated
     {
         private byte[] _timestamp;
 
@@ -260,7 +260,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
 
     [AdministratorHelpTopic(63010)]
     [SRDisplayName("CustomModule.Insert.DisplayName")]
-    public class BaseCustomModuleCreate : CustomModule, IDatabaseCreateAction
+    public partial class BaseCustomModuleCreate : CustomModule, IDatabaseCreateAction
     {
         public BaseCustomModuleCreate() : base(null) { }
         public BaseCustomModuleCreate(DataRow dataRow) : base(dataRow) { }

@@ -431,7 +431,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             if (e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeLineOverridable)
                 || e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeOverridable)
                 || e.PropertyName == GetSecurityColumnName(DataUtilities.JobCostMethod.JobCostAttributeOverridable)
-               && GetSet[e.PropertyName] == PrinterTypes.PSAccessType.ReadWrite)
+               && GetSet[e.PropertyName] == PSAccessType.ReadWrite)
             {
                 base.OnPropertyChanged(sender, new System.ComponentModel.PropertyChangedEventArgs(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeLineOverridable)));
                 base.OnPropertyChanged(sender, new System.ComponentModel.PropertyChangedEventArgs(GetSecurityColumnName(DataUtilities.JobCostMethod.PerPageCostAttributeOverridable)));

@@ -24,7 +24,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             if (list != null)
             {
                 string[] customModuleNames = (from IListBoxItem source in list
-                                            where ((((CustomModule)source).Loading & (CustomModuleLoading.OnDemand)) == (CustomModuleLoading.OnDemand))
+                                            where (((CustomModule)source).ModuleFlags & CustomModuleFlags.IncludeInAllPackages) == 0
                                             select ((
                 IListBoxItem)source).DisplayText).ToArray();
                 return System.String.Format("{0}", customModuleNames);
@@ -93,12 +93,12 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             try
             {
-                BindingList<T> customModuleList = service.GetService(typeof(T)) as BindingList<T>;
-                return (from source in customModuleList where source != null && ((source.Loading & CustomModuleLoading.OnDemand) == CustomModuleLoading.OnDemand) orderby source.DisplayText select source).Cast<IListBoxItem>().ToList();
+                BindingList<T> customModuleList = DataObject.Cache.Populate<T>();
+                return (from source in customModuleList where source != null && (source.ModuleFlags & CustomModuleFlags.IncludeInAllPackages) == 0 orderby source.DisplayText select source).Cast<IListBoxItem>().ToList();
             }
             catch (Exception x)
             {
-                log.Fatal(x);
+                Tracer.Exception(x);
                 return new List<IListBoxItem>();
             }
         }
@@ -107,7 +107,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             var checkListItemEditorControl = (control as CheckListItemEditorControl);
 
-            this.SetBindingToCheckedListBox(context, (checkListItemEditorControl.CheckedListBox1 as CheckedListBox));
+            this.SetupCellValue(context, (checkListItemEditorControl.CheckedListBox1 as CheckedListBox));
             (checkListItemEditorControl.CheckedListBox1 as CheckedListBox).ClearSelected();
 
             if (value != null)
@@ -124,7 +124,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                 }
             }
 
-            EnableOkButton(checkListItemEditorControl, GetCheckedListBoxValue(checkListItemEditorControl).Any());
+            checkListItemEditorControl.EanbleOkButton = checkListItemEditorControl.CheckedListBox1.CheckedItems.Count > 0;
 
             CheckedListBox checkedListBox = checkListItemEditorControl.CheckedListBox1 as CheckedListBox;
             if (checkedListBox != null)
@@ -133,7 +133,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                 {
                     if (e.CurrentValue != e.NewValue) //new value selected
                     {
-                        this.DirtyFlag = true;
+                        this.IsValueChanged = true;
                         checkListItemEditorControl.EanbleOkButton = true;
                     }
                 };
@@ -143,7 +143,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         public override void ResetEntryControl(Control control)
         {
             var checkListItemEditorControl = (control as CheckListItemEditorControl);
-            this.SetBindingToCheckedListBox(base.context, (checkListItemEditorControl.CheckedListBox1 as CheckedListBox), false);
+            this.ResetCellValue((checkListItemEditorControl.CheckedListBox1 as CheckedListBox), true);
 
         }
 
@@ -151,34 +151,34 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             CheckListItemEditorControl checkListItemEditorControl = (control as CheckListItemEditorControl);
             object result;
-            List<IListBoxItem> value = GetCheckedListBoxValue(checkListItemEditorControl).Cast<IListBoxItem>().ToList();
+            List<IListBoxItem> value = checkListItemEditorControl.CheckedListBox1.CheckedItems.Cast<IListBoxItem>().ToList();
             try
             {
-                BindingList<T> bindingList = service.GetService(typeof(T)) as BindingList<T>;
+                BindingList<T> bindingList = DataObject.Cache.Populate<T>();
                 value.AddRange(bindingList.Cast<object>().Where<object>(delegate (object source)
                 {
                     return source != null &&
-                     (((CustomModule)source).Loading & CustomModuleLoading.OnDemand) == 0;
+                     (((CustomModule)source).ModuleFlags & CustomModuleFlags.IncludeInAllPackages) != 0;
                 })
                 .Cast<IListBoxItem>());
-                result = this.Free(from selectedItem in value orderby selectedItem.DisplayText select selectedItem, originalValue as List<IListBoxItem>);
+                result = this.ConvertCheckedListItems(from selectedItem in value orderby selectedItem.DisplayText select selectedItem, originalValue as List<IListBoxItem>);
             }
             catch (Exception x)
             {
-                log.Fatal(x);
+                Tracer.Exception(x);
                 result = null;
             }
             return result;
         }
         public object First(ITypeDescriptorContext typeDescriptorContext)
         {
-            List<IListBoxItem> baseList = this.Get(typeDescriptorContext);
+            List<IListBoxItem> baseList = this.Values(typeDescriptorContext);
             return baseList.First();
         }
 
         public object Previous(ITypeDescriptorContext typeDescriptorContext, object value)
         {
-            List<IListBoxItem> baseList = this.Get(typeDescriptorContext);
+            List<IListBoxItem> baseList = this.Values(typeDescriptorContext);
             int index = baseList.FindIndex((IListBoxItem i) => i == (value as IListBoxItem));
             if (index - 1 >= 0)
             {
@@ -189,7 +189,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
         public object Next(ITypeDescriptorContext typeDescriptorContext, object value)
         {
-            List<IListBoxItem> baseList = this.Get(typeDescriptorContext);
+            List<IListBoxItem> baseList = this.Values(typeDescriptorContext);
             int index = baseList.FindIndex((IListBoxItem i) => i == (value as IListBoxItem));
             if (index + 1 < baseList.Count)
             {
@@ -200,13 +200,13 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
         public object Last(ITypeDescriptorContext typeDescriptorContext)
         {
-            List<IListBoxItem> baseList = this.Get(typeDescriptorContext);
+            List<IListBoxItem> baseList = this.Values(typeDescriptorContext);
             return baseList.Last();
         }
 
         public object NextValueStartingWith(ITypeDescriptorContext typeDescriptorContext, object value, string text)
         {
-            List<IListBoxItem> baseList = this.Get(typeDescriptorContext);
+            List<IListBoxItem> baseList = this.Values(typeDescriptorContext);
             int index = baseList.FindIndex((IListBoxItem i) => i == (value as IListBoxItem));
             object result = value;
             try

@@ -664,7 +664,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             get
             {
                 if (defaultPrintGroupName == null)
-                    defaultPrintGroupName = SRResources.GetString("PrintGroup.DefaultName");
+                    defaultPrintGroupName = SR.GetString("PrintGroup.DefaultName");
                 return defaultPrintGroupName;
             }
         }

@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         public override void AddActions()
         {
             base.AddActions();
-            ActionsMenu.MenuItems.Insert(0, OverviewAction = new ContextViewMenuItem(SRResources.GetString("DataObjectView.Action.Overview.DisplayName"), new EventHandler(Overview), Shortcut.CtrlO));
+            TaskPadMenuItems.Insert(0, OverviewAction = new ContextViewMenuItem(SR.GetString("DataObjectView.Action.Overview.DisplayName"), new EventHandler(Overview), Shortcut.CtrlO));
         }
 
         public void Overview(object sender, System.EventArgs e)

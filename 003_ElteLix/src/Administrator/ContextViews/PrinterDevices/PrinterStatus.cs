@@ -34,9 +34,10 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
         PRINTER_STATUS_POWER_SAVE = 0x001000000,
     }
 
-    /// <summary>Whether a printer device can be reached; a new device starts Available.</summary>
+    /// <summary>Whether a printer device can be reached; a new device starts Available, a queue without one is Unknown.</summary>
     public enum PrinterConnectionState
     {
         Available,
+        Unknown,
     }
 }

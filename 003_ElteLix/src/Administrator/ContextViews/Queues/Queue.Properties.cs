@@ -5,6 +5,19 @@ namespace ElteLix.Administrator.ContextViews.Queues
 {
     public partial class Queue
     {
+        /// <summary>Whether the queue's printer device can be reached: Unknown when it has none.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public PrinterDevices.PrinterConnectionState ConnectionStatus
+        {
+            get { return PrintDevice == null ? PrinterDevices.PrinterConnectionState.Unknown : PrintDevice.ConnectionState; }
+        }
+
+        /// <summary>Whether every queue of the list can reach its printer device.</summary>
+        public static bool AreAllQueuesRunning(System.Collections.Generic.IEnumerable<UITypeEditors.IListBoxItem> queues)
+        {
+            return System.Linq.Enumerable.All(System.Linq.Enumerable.OfType<Queue>(queues), queue => queue.ConnectionStatus == PrinterDevices.PrinterConnectionState.Available);
+        }
+
         /// <summary>A stored or assigned value as the property's type; null and DBNull read as the default.</summary>
         private static T ConvertPropertyValue<T>(object value)
         {

@@ -361,8 +361,8 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
         [SRCategory("Queue.Category.Device")]
         public string WindowsObjectDescription {
-            get { return PrintDevice == null ? "" : PrintDevice.WindowsObjectDescription; }
-            set { if (PrintDevice != null) PrintDevice.WindowsObjectDescription = value; }
+            get { return PrintDevice == null ? "" : PrintDevice.Description; }
+            set { if (PrintDevice != null) PrintDevice.Description = value; }
         }
         [SRCategory("Queue.Category.Device")]
         [Editor(typeof(ListBoxEditor<PrinterDrivers.PrinterDriver>), typeof(UITypeEditor))]
@@ -541,9 +541,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
         public Func<DataRow, bool> GetObjectMatchFunction() {
             return dr => {
-                var ndr = dr as PSCDataSet.QueueRow;
-
-                return ndr != null && ndr.Name == Name;
+                return dr != null && Equals(dr["Name"], Name);
             };
         }
 
@@ -552,12 +550,12 @@ namespace ElteLix.Administrator.ContextViews.Queues {
             return source => {
                 var server = source as ElteLix.Administrator.ContextViews.Servers.Server;
 
-                return server != null && server.ServerType == ServerCategory.PrintServer;
+                return server != null && server.HasService(ElteLix.Administrator.ContextViews.Servers.Server.PrintServerServiceName);
             };
         }
 
         public virtual bool EnumItemPredication(ITypeDescriptorContext context, Type enumType, Enum value) {
-            var qg = (context as ContextImpl).Instance as QuestionGroup;
+            var qg = context.Instance as QuestionGroup;
 
             return qg != null && qg.IsDirty;
         }

@@ -29,13 +29,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
         }
 
         /// <summary>
-        /// Registers Name for change tracking and revalidation, so edits to it are seen by the data
-        /// object framework.
+        /// Name, like every property, is revalidated by DataObject.OnPropertyChanged when it is edited.
         /// </summary>
         public ManagementZone(DataRow dataRow) : base(dataRow)
         {
-            base.PropertyGetterRequiresChangeTracker.Add(base.OsqlPropertyGetterRequiresChangeTracker("Name", false));
-            base.PropertySetterCausesRevalidation.Add(base.OsqlPropertySetterCausesRevalidation("Name", false));
         }
 
         public override void Populate(DataRow dataRow)

@@ -254,10 +254,16 @@ namespace ElteLix.Administrator.ContextViews.Roles
         /// <returns></returns>
         public static IList<ResourceZone> GetResourceZone()
         {
-            return (from rz in Administrator.SecurityManager.ResourceZones
-                    let ro = Administrator.SecurityManager.ResourceObjects.Where(o => o.ReferenceType == OBjectTypes.AssetEventType && o.Id == rz.ResourceId).FirstOrDefault()
-                    where ro != null
-                    select new ResourceZone(ro, rz.Zone)).ToList();
+            using (PSComDBClient client = Administrator.DB.GetClient())
+            {
+                IList<ManagementZone> zones = ManagementZone.GetManagementZone();
+                return (from DataRow rz in client.ExecuteDataTable(PQ.S0("ResourceZone").U()).Rows
+                        let zone = zones.FirstOrDefault(z => z.Id == Convert.ToInt32(rz["ZoneId"]))
+                        select new ResourceZone(new ResourceObject(Convert.ToInt32(rz["ResourceId"]), Convert.ToString(rz["ResourceId"]), Convert.ToString(rz["ResourceType"]), false), zone)
+                        {
+                            Id = Convert.ToInt32(rz["Id"])
+                        }).ToList();
+            }
         }
 
         /// <summary>
@@ -268,14 +274,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         public static IList<ResourceZone> BuildTreeList(IList<ResourceZone> resourceZones)
         {
             // step 1. build the hierarchy
-            TAResQNavManager mgr = new TAResQNavManager(
-                resourceZones,
-                rz => rz.Id,
-                rz => rz.ParentId,
-                (r, pr) => { r.ParentResourcePrivilege = pr; return r; });
-
-            // step 2. build the equivalent tree list hierarchy
-            mgr.BuildHierarchy();
+            foreach (ResourceZone rz in resourceZones)
+                rz.Owner = resourceZones.FirstOrDefault(p => p.Id == rz.ParentId);
              
             // step 3. construct an ordered collection.
             return ResourceZone.GetResourceZone();

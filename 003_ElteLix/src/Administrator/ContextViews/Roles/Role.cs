@@ -189,7 +189,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 switch (Flags)
                 {
                     case RoleFlags.AssetOfficer:
-                        return new InformationMessage(SR.LoadString("Role.Flags.AssetOfficer.Message"), "AssetOfficerInformation", SR.LoadString("Role.Flags.AssetOfficer.Message.DetailLink"));
+                        return new InformationMessage(SR.LoadString("Role.Flags.AssetOfficer.Message"), "AssetOfficerInformation");
                 }
             }
 
@@ -301,8 +301,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             Func<object, bool> listFunc = o =>
             {
-                ComboBoxListBoxItem<Role> role = o as ComboBoxListBoxItem<Role>;
-                return role == null ? false : (role.Id != -1 && role.Item.Id != this.Id);
+                IListBoxItem role = o as IListBoxItem;
+                return role == null ? false : (role.ListBoxId != -1 && role.ListBoxId != this.Id);
             };
 
             filterDescription = String.Format("Not (RoleId={0})", Id);
@@ -339,7 +339,11 @@ namespace ElteLix.Administrator.ContextViews.Roles
         public RoleCreate(Role role)
             : this()
         {
-            this.CopyIncProperties(role);
+            this.ApplyBulkChanges(obj =>
+            {
+                obj.Name = role.Name;
+                obj.Flags = role.Flags;
+            });
         }
 
         public override string SRRootName

@@ -266,6 +266,21 @@ namespace ElteLix.Administrator.Controls.Diagram
             base.OnLostFocus(e);
         }
 
+        /// <summary>Whether the diagram has changes not yet saved.</summary>
+        public bool IsDirty { get; set; }
+
+        /// <summary>Shows a short text beside the element, such as the time an element is dragged to.</summary>
+        public void ShowContextLabel(Element element, string text)
+        {
+            Rectangle bounds = element.DisplayRectangle;
+            toolTip.Show(text, this, bounds.Right, bounds.Top);
+        }
+
+        public void ClearContextLabel()
+        {
+            toolTip.Hide(this);
+        }
+
         public ContextViewToolTip ToolTipProvider
         {
             get { return toolTip; }

@@ -8,6 +8,10 @@ namespace ElteLix.Administrator.Controls.Diagram {
         DragTarget,
         Selected,
         ActiveSelected,
-        Empty
+        Empty,
+        // The names the overview diagram uses for the states above.
+        Unselected = Normal,
+        Droppable = DragTarget,
+        Ignore = Normal
     }
 }

@@ -48,6 +48,7 @@ namespace ElteLix.Administrator.ContextViews
 
             InitializeComponent();
             lockObject = new object();
+            actionPane.Owner = this;
         }
 
         /// <summary>
@@ -116,6 +117,11 @@ namespace ElteLix.Administrator.ContextViews
         }
 
         protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> ModifyActions
+        {
+            get { return this.TaskPadMenuItems; }
+        }
+
+        protected System.Collections.ObjectModel.Collection<ContextViewMenuItem> ActionsPaneItems
         {
             get { return this.TaskPadMenuItems; }
         }

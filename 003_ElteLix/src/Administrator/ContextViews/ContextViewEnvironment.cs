@@ -162,6 +162,15 @@ namespace ElteLix.Administrator.ContextViews
 
         public Type ScopeNodeType { get; set; }
 
+        /// <summary>The view whose action pane this is.</summary>
+        internal ContextViewControl Owner { get; set; }
+
+        /// <summary>Adds the action to the view's action pane.</summary>
+        public void AddAction(ContextViewMenuItem action)
+        {
+            this.Owner.AddTaskPadAction(action);
+        }
+
         public ResultNode ActionsResultNode { get; private set; }
 
         public void UpdateControls()

@@ -34,7 +34,57 @@ namespace ElteLix.Administrator.ContextViews {
 		bool					visible = true;
 		bool					isChecked;
 
-		protected ContextViewMenuItem() {
+		/// <summary>An item that its caller names and fills (Name, DisplayName or Text, Triggered…).</summary>
+		public ContextViewMenuItem() : this(null, null, string.Empty, string.Empty, -1, null) {
+		}
+
+		/// <summary>Where the item stands: with the tasks or with the views (its Category).</summary>
+		public enum ScopeType {
+			Task = Categories.Task,
+			View = Categories.View,
+		}
+
+		public ScopeType Scope {
+			get { return (ScopeType)Category; }
+			set { Category = (Categories)value; }
+		}
+
+		/// <summary>The name of the item's action (ActionName).</summary>
+		public string Name {
+			get { return ActionName; }
+			set { ActionName = value; }
+		}
+
+		/// <summary>The text of the item (DisplayName).</summary>
+		public string Text {
+			get { return DisplayName; }
+			set { DisplayName = value; }
+		}
+
+		/// <summary>The description of the item (Description).</summary>
+		public string LongDescription {
+			get { return Description; }
+			set { Description = value; }
+		}
+
+		/// <summary>Whether the item is offered: enables or disables it in the grid menu and in the actions pane.</summary>
+		public bool InsertWhenEnabled {
+			get { return Enabled; }
+			set {
+				Enabled = value;
+				if(gridMenuItem != null) gridMenuItem.Enabled = value;
+				ActionsPaneExtendedItem paneItem = mmcActionPaneItem as ActionsPaneExtendedItem;
+				if(paneItem != null) paneItem.Enabled = value;
+			}
+		}
+
+		/// <summary>Whether the action applies whatever rows are selected.</summary>
+		public bool NonRangeDependent { get; set; }
+
+		/// <summary>Handlers run when the item is triggered (Click).</summary>
+		public event EventHandler Triggered {
+			add { Click += value; }
+			remove { Click -= value; }
 		}
 		
 		public ContextViewMenuItem(string displayName, string description) : this(null, null, displayName, description) {
@@ -247,12 +297,20 @@ namespace ElteLix.Administrator.ContextViews {
 		
 		public string DisplayName {
 			get { return displayName; }
-			set { displayName = value; }
+			set {
+				displayName = value;
+				ActionsPaneExtendedItem paneItem = mmcActionPaneItem as ActionsPaneExtendedItem;
+				if(paneItem != null) paneItem.DisplayName = value;
+				if(gridMenuItem != null) gridMenuItem.Text = value;
+			}
 		}
 
 		public string Description {
 			get { return description; }
-			set { description = value; }
+			set {
+				description = value;
+				if(mmcActionPaneItem != null) mmcActionPaneItem.Description = value;
+			}
 		}
 
 		public ResourceObject ResourceObject {

@@ -20,7 +20,11 @@ namespace ElteLix.Administrator.ContextViews
         /// <summary>Reload cache if join collection doesn't include all elements</summary>
         JoinCollection = 1,
         /// <summary>Reload cache if after join not all elements from collection are included in the result</summary>
-        Join = 2
+        Join = 2,
+        /// <summary>Always reload (every condition)</summary>
+        Always = JoinCollection | Join,
+        /// <summary>Never reload (None)</summary>
+        Never = None
     }
 
     internal class ListComparer<TList>

@@ -93,6 +93,27 @@ namespace ElteLix.Administrator.ContextViews
             return this.GetPropertyBehaviour(propertyName);
         }
 
+        /// <summary>The behaviours of the object's properties, by property name.</summary>
+        protected DataObjectPropertyBehaviours propertyDescriptors
+        {
+            get { return new DataObjectPropertyBehaviours(this); }
+        }
+
+        public class DataObjectPropertyBehaviours
+        {
+            private readonly DataObject owner;
+
+            public DataObjectPropertyBehaviours(DataObject owner)
+            {
+                this.owner = owner;
+            }
+
+            public DataObjectPropertyBehaviour this[string propertyName]
+            {
+                get { return owner.GetPropertyBehaviour(propertyName); }
+            }
+        }
+
         /// <summary>The name the object shows: its name property, else its Name, else its text.</summary>
         [Browsable(false)]
         public virtual string DisplayName
@@ -102,6 +123,21 @@ namespace ElteLix.Administrator.ContextViews
                 PropertyInfo nameProperty = this.NamePropertyInfo ?? this.GetType().GetProperty("Name", typeof(string));
                 return nameProperty != null ? nameProperty.GetValue(this, null) as string : this.ToString();
             }
+        }
+
+        /// <summary>The messages an edit in the property grid gives rise to; a plain data object has none.</summary>
+        public virtual List<string> PropertyGridOnPropertyChanged(object sender, System.Windows.Forms.PropertyValueChangedEventArgs e)
+        {
+            return new List<string>();
+        }
+
+        /// <summary>Whether the database holds a record of the type with the id (read through the type's Populate).</summary>
+        public static bool InRepository(int id, Type typeOfDataObject, Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            DataTable dataTable;
+            DatabaseTableMap.Table(typeOfDataObject).Select(dbClient, null, out dataTable);
+            DataColumn idColumn = dataTable.Columns.Cast<DataColumn>().FirstOrDefault(c => string.Equals(c.ColumnName, "Id", StringComparison.OrdinalIgnoreCase));
+            return idColumn != null && dataTable.Rows.Cast<DataRow>().Any(row => row[idColumn] != DBNull.Value && Convert.ToInt32(row[idColumn]) == id);
         }
 
         /// <summary>Whether the other object is the same record: the same type and id.</summary>

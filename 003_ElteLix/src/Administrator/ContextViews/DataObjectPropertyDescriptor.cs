@@ -242,7 +242,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             get
             {
-                return base.IsBrowsable;
+                return base.IsBrowsable && (this.PropertyBehaviour == null || this.PropertyBehaviour.IsBrowsable);
             }
         }
 

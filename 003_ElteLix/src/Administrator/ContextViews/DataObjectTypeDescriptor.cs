@@ -248,7 +248,7 @@ namespace ElteLix.Administrator.ContextViews {
         /// <summary>
         ///     Container for custom properties
         /// </summary>
-        private List<DataObjectCustomProperty> CustomProperties {
+        protected List<DataObjectCustomProperty> CustomProperties {
             get {
                 if (customProperties == null) {
                     customProperties = new List<DataObjectCustomProperty>();

@@ -493,6 +493,13 @@ namespace ElteLix.Administrator.ContextViews
             base.PopupMenuShowing += new GridMenuEventHandler(this.OnShowGridMenu);
         }
 
+        public NotCustomizableStyledGridView(System.ComponentModel.IContainer container)
+            : this()
+        {
+            if (container != null)
+                container.Add(this);
+        }
+
         protected virtual void OnShowGridMenu(object sender, GridMenuEventArgs e)
         {
             GridViewColumnMenu menu = new GridViewColumnMenu(e.View as GridView, e.HitInfo.Column);

@@ -37,6 +37,26 @@ namespace ElteLix.Administrator
         GLOBAL
     }
 
+    /// <summary>A device's state as the server's connectivity check found it.</summary>
+    public class PrinterOnlineState
+    {
+        public int ControlledDeviceIdentifier { get; set; }
+
+        public IFDRConfigurationClient5.PrinterStatus Status { get; set; }
+
+        public string Address { get; set; }
+    }
+
+    /// <summary>A device's make and model as the server read them from it (empty when it could not).</summary>
+    public class PrinterMakeModel
+    {
+        public int ControlledDeviceIdentifier { get; set; }
+
+        public string Make { get; set; }
+
+        public string Model { get; set; }
+    }
+
     /// <summary>
     /// The values a join table holds for a device, read as text or as numbers.
     /// </summary>
@@ -148,9 +168,52 @@ namespace ElteLix.Administrator
         }
 
         /// <summary>
+        /// Has the server check each device's address and port.
+        /// </summary>
+        public static List<PrinterOnlineState> GetPrinterOnlineStates(this PSComDBClient dbClient, IEnumerable<ControlledDevice> devices)
+        {
+            var result = new List<PrinterOnlineState>();
+            foreach (ControlledDevice device in devices)
+            {
+                string address;
+                System.Xml.Linq.XElement state;
+                var status = dbClient.DeviceGetIPStatus(device.Id, device.IPAddressOrHostName, device.Port,
+                                                        (int)device.ProtocolFromEnumeratedValue(device.Protocol), out address, out state);
+                result.Add(new PrinterOnlineState { ControlledDeviceIdentifier = device.ControlledDeviceIdentifier, Status = status, Address = address });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Has the server read each device's make and model.
+        /// </summary>
+        public static List<PrinterMakeModel> GetPrinterMakeModels(this PSComDBClient dbClient, IEnumerable<ControlledDevice> devices)
+        {
+            return devices.Select(device =>
+            {
+                string[] makeModel = dbClient.DeviceGetMakeModel(device.Id, device.IPAddressOrHostName);
+                return new PrinterMakeModel { ControlledDeviceIdentifier = device.ControlledDeviceIdentifier, Make = makeModel[0], Model = makeModel[1] };
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Saves the make and model read for the device when they differ from its own; true when it was saved.
+        /// </summary>
+        public static bool UpdateControlledDevice(this PSComDBClient dbClient, ControlledDevice device, PrinterMakeModel makeModel)
+        {
+            if ((string.IsNullOrEmpty(makeModel.Make) && string.IsNullOrEmpty(makeModel.Model)) ||
+                (makeModel.Make == device.Make && makeModel.Model == device.Model))
+                return false;
+            device.Make = makeModel.Make;
+            device.Model = makeModel.Model;
+            device.Save();
+            return true;
+        }
+
+        /// <summary>
         /// The user of the name, or null.
         /// </summary>
-        public static User GetUserInfo(this PSComDBClient dbClient, string server, string userName, ResultsType results, DcmScope scope)
+        public static User GetUserInfo(this PSComDBClient dbClient, string server, string userName, ResultsType results, DcmScope scope = DcmScope.GLOBAL)
         {
             DataTable table = dbClient.GetDataTable("SELECT * FROM UserList WHERE PRI_Username = @p0", userName);
             return table.Rows.Count == 0 ? null : new User(table.Rows[0]);

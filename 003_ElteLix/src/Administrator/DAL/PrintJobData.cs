@@ -3,7 +3,9 @@ namespace ElteLix.Administrator
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
+    using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.PrintJobs;
+    using ElteLix.Com;
     using ElteLix.Administrator.ContextViews.Users;
     using ElteLix.Library;
     using ElteLix.Uniprint.BaseComClient;
@@ -20,6 +22,19 @@ namespace ElteLix.Administrator
                                           string printer, object options)
         {
             client.PrintPrintJobs(jobs.SelectMany(list => list).Select(job => job.Id.Value), printer);
+        }
+
+        /// <summary>
+        /// Reprints the job, whose password must match, and releases it to the printer when one is given.
+        /// </summary>
+        public static void AddJob(this PSComReprint reprint, int jobId, int originalJobId, string user, string machine, string locale,
+                                  ushort session, object routing, string password, ControlledDevice printer)
+        {
+            if (!reprint.Client.CheckJobPassword(null, (uint)jobId, password))
+                throw new PSComException("The password of print job " + jobId + " does not match.");
+            reprint.Client.ReprintJob(null, (uint)jobId, user);
+            if (printer != null)
+                reprint.Client.PrintPrintJobs(new[] { jobId }, printer.DeviceName);
         }
 
         /// <summary>

@@ -366,6 +366,15 @@ namespace ElteLix.Uniprint.BaseComClient
         }
 
         /// <summary>
+        /// Runs a procedure with its input and output parameters; the outputs get their values. Returns the count of
+        /// rows it changed.
+        /// </summary>
+        public int ExecuteNonQuery(string procedure, List<PSComDBParameter> inputs, List<PSComDBParameter> outputs)
+        {
+            return Call(procedure, true, inputs.Concat(outputs).ToList()).RecordsAffected;
+        }
+
+        /// <summary>
         /// Runs a procedure with SPInput and SPOutput parameters; returns its outputs by name.
         /// </summary>
         public Dictionary<string, object> CallStoredProcedure(string procedure, object[] parameters)

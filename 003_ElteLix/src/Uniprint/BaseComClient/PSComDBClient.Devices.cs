@@ -65,6 +65,15 @@ namespace ElteLix.Uniprint.BaseComClient
             return status;
         }
 
+        /// <summary>
+        /// Has the server read the device's make and model: {make, model}, empty where it could not.
+        /// </summary>
+        public string[] DeviceGetMakeModel(int deviceId, string address)
+        {
+            ArrayList answer = GetEquatedArguments(Conversation("@DEVICE_GET_MAKE_MODEL&device_id=" + deviceId + "&address=" + address, 0));
+            return new[] { (string)answer[0], (string)answer[1] };
+        }
+
         private bool SpoolerCall(string request)
         {
             ArrayList answer = GetEquatedArguments(Conversation(request, 0));
@@ -128,6 +137,31 @@ namespace ElteLix.Uniprint.BaseComClient
         public List<AdminObject> GetAllChildren(int objectId)
         {
             return AdminObjects(Procedure("GetAllChildren", objectId));
+        }
+    }
+}
+
+namespace PSCommon
+{
+    using System;
+    using System.Globalization;
+    using ElteLix.Uniprint.BaseComClient;
+
+    /// <summary>
+    /// The print server's own state.
+    /// </summary>
+    public static class EvritroController
+    {
+        /// <summary>
+        /// The server's time in UTC, asked through the client (null: a client of the registry's connection).
+        /// </summary>
+        public static DateTime GetServerGMTTime(PSComDBClient dbClient)
+        {
+            if (dbClient == null)
+                using (var client = new PSComDBClient())
+                    return GetServerGMTTime(client);
+            string time = (string)dbClient.GetEquatedArguments(dbClient.Conversation("@GET_SERVER_GMT_TIME", 0))[0];
+            return DateTime.Parse(time, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
     }
 }

@@ -90,6 +90,7 @@ namespace ElteLix.Uniprint.BaseComClient
 {
     using System;
     using System.Collections.Generic;
+    using System.Data;
 
     /// <summary>
     /// A client's named parameters: the one of a name is made when first asked for.
@@ -122,6 +123,36 @@ namespace ElteLix.Uniprint.BaseComClient
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// The parameter lists of a procedure call.
+    /// </summary>
+    public static class PSParameterArray
+    {
+        /// <summary>
+        /// Input parameters from their names and values in turn.
+        /// </summary>
+        public static List<PSComDBParameter> Input(params object[] namesAndValues)
+        {
+            var result = new List<PSComDBParameter>();
+            for (int i = 0; i + 1 < namesAndValues.Length; i += 2)
+                result.Add(new PSComDBParameter((string)namesAndValues[i], namesAndValues[i + 1]));
+            return result;
+        }
+
+        public static List<PSComDBParameter> Output(params PSComDBParameter[] parameters)
+        {
+            return new List<PSComDBParameter>(parameters);
+        }
+    }
+
+    public static class PSParameterFactory
+    {
+        public static PSComDBParameter Output(string name, SqlDbType type)
+        {
+            return new PSComDBParameter(name, type, ParameterDirection.Output);
         }
     }
 }

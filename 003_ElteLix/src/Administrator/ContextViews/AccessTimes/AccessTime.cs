@@ -92,6 +92,19 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
             }
         }
 
+        /// <summary>The name of the context access times are listed under (filters show it).</summary>
+        public const string ContextCategoryName = DataObjects.DataAccessTimesObject.CONTEXT_NAME;
+
+        /// <summary>The access a user needs to see the access time.</summary>
+        [Browsable(false)]
+        public Security.ResourceAccessLevels RequiredResourceAccess { get; set; }
+
+        [Browsable(false)]
+        public int? DataObjectID
+        {
+            get { return this.Id; }
+        }
+
         /// <summary>A placeholder access time that is not stored (no id yet).</summary>
         [Browsable(false)]
         public bool IsDummyAccessTime { get { return this._id == 0; } }

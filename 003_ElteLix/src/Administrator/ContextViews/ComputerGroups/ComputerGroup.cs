@@ -43,6 +43,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
                                  IPropertyGridOnPropertyChanged
     {
         byte[] _timestamp;
+        const string dataTableName = "COMPUTERGROUPS";
         int _id;
 
         string _name;
@@ -418,7 +419,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
                 // Deleted by another process
                 throw new Exception(SR.GetText("Action.Cancelled.RecordWasDeleted", "Record was deleted by another process"));
 
-            if (Timestamp != null && DBTransform.GetTimestamp(result.Rows[0]["TIMESTAMP"]) != Timestamp)
+            if (Timestamp != null && !StructuralComparisons.StructuralEqualityComparer.Equals(DBTransform.GetTimestamp(result.Rows[0]["TIMESTAMP"]), Timestamp))
                 // Modified by another process
                 throw new Exception(SR.GetText("Exception.RecordNeedsRefreshing", "Record has been modified by another process and needs refreshing"));
 

@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             {
                 base.ManagedDeviceFunctions = ManagedDeviceFunctionType.EmbeddedWithUPD;
             }
-            this.copyLinesConfiguration = new CopyLineConfiguration(string.Empty);
+            this.CopyLines = new CopyLineConfiguration(string.Empty);
             DataObject.MarkAsInserted(this);
         }
 
@@ -39,13 +39,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
             {
-                if (device.Identifier == this.Identifier)
+                if (device.Name == this.Name)
                 {
                     propertyGrid.Refresh();
-                    return InsertValidationResult.FailureDisplayMessage(string.Format(StringResourceManager.Instance["Duplicate Identifier"], device.Identifier));
+                    return InsertValidationResult.FailureDisplayMessage(string.Format(StringResourceManager.Instance["Duplicate Identifier"], device.Name));
                 }
             }
-            if (!this.CheckForSpecialCharacters(this.Identifier.ToUpper()))
+            if (!this.CheckForSpecialCharacters(this.Name.ToUpper()))
             {
                 propertyGrid.Refresh();
                 return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["Device.InvalidName"]);
@@ -76,16 +76,16 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 return true;
             }
             ControlledDevice device = (from d in bindingList.OfType<ControlledDevice>()
-                where ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId == d.Id
+                where ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId == d.Id
                 select d).SingleOrDefault<ControlledDevice>();
             if (device != null)
             {
-                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.ConfigurationExists"], ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId)));
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.ConfigurationExists"], ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
                 return false;
             }
-            if ((item as ControlledDeviceCreate).CopyLinesConfiguration.ControlledDeviceId != 0)
+            if ((item as ControlledDeviceCreate).CopyLines.ControlledDeviceId != 0)
             {
-                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.NoMatchingDevice"], ((ControlledDeviceCreate) item).CopyLinesConfiguration.ControlledDeviceId)));
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.NoMatchingDevice"], ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
                 return false;
             }
             return true;

@@ -21,7 +21,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class EDIEvritroStation : EvritroStation, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
+    public partial class EDIEvritroStation : EvritroStation, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
         ICreateDataObject, IFindObjectWithDataRow
     {
         /// <summary>The server an EDI station signs up with: its SignupServer.</summary>

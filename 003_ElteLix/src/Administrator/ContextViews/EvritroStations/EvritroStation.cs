@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
     /// </summary>
     [ResourceDefinitionAttribute(ReferenceType = "Context:Release Stations")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class EvritroStation : DataObject, IListBoxItem, IDiagramObjectInterface, IListBoxItemPredication, IEnumItemPredication, IPropertyGridOnPropertyChanged, IRefreshRelated, IDuplicateDataObjectCheck
+    public partial class EvritroStation : DataObject, IListBoxItem, IDiagramObjectInterface, IListBoxItemPredication, IEnumItemPredication, IPropertyGridOnPropertyChanged, IRefreshRelated, IDuplicateDataObjectCheck
     {
         private byte[] _timestamp;
         private int _id;

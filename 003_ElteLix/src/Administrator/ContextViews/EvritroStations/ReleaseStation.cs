@@ -422,7 +422,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                                 if (stationType == typeof(PCEvritroStation))
                                 {
                                     PCEvritroStation[] stationsAlreadyAdded = (PCEvritroStation[])stations.GetType().InvokeMember("ToArray", System.Reflection.BindingFlags.InvokeMethod, null, list, null);
-                                    stationsInUse = Populate();
+                                    stationsInUse = Populate(AdminGlobal.DBClient);
                                     stationsInUse.DefaultView.RowFilter = "OperationType & " + ((int)EvritroStationOperationTypes.PCManaged | (int)EvritroStationOperationTypes.EXMask).ToString() + " <> 0";
 
                                     for(int index = 0; index < stationsInUse.Rows.Count; index++)
@@ -445,7 +445,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                                 else
                                 {
                                     EDIEvritroStation[] stationsAlreadyAdded = (EDIEvritroStation[])stations.GetType().InvokeMember("ToArray", System.Reflection.BindingFlags.InvokeMethod, null, list, null);
-                                    stationsInUse = Populate();
+                                    stationsInUse = Populate(AdminGlobal.DBClient);
                                     stationsInUse.DefaultView.RowFilter = "OperationType & " + ((int)EvritroStationOperationTypes.EDIMask | (int)EvritroStationOperationTypes.EXMask).ToString() + " <> 0";
 
                                     for (int index = 0; index < stationsInUse.Rows.Count; index++)

@@ -641,7 +641,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 foreach (var server in provider.GetService<IListBoxItemServiceProvider>().GetListItems(typeof(Server)).Cast<Server>()
                     .Where(server => server.Kind == 0))
                 {
-                    ControlItem = new SimpleListViewItem(server, GetStatusImage(server), server.NameAndPort.ServerName, list.Exists(q => q.GetType() == typeof(Queue) && ((Queue)q).Server == server));
+                    ControlItem = new SimpleListViewItem(server, GetStatusImage(server), server.NameAndPort.ServerName, list.Exists(q => q.GetType() == typeof(Queue) && ((Queue)q).PrintServer == server));
                     ((SimpleListControl)control).Items.Add(ControlItem);
                 }
             }

@@ -329,8 +329,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 if(Alias == WindowsSecurity.GetCurrentWindowsIdentityForRuntimeSecurity().Name.ToString())
                     return true;
 
-                ResourceAuthorization ra = base.ResourceAuthorizations.Find(PrivilegeLevel.Administer);
-                if (ra != null)
+                if (base.HasPermission(PrivilegeLevel.Administer))
                 {                  
                     return true;
                 }

@@ -549,9 +549,10 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 		/// <summary>Whether another printer device of this name is on the server.</summary>
 		private bool DoesDeviceExist(string name, string server)
 		{
-			return Populate(AdminGlobal.DBClient).AsEnumerable().Any(row => Convert.ToInt32(row["Id"]) != Id
+			return Populate(AdminGlobal.DBClient).AsEnumerable().Any(row =>
+				(!row.Table.Columns.Contains("Id") || Convert.ToInt32(row["Id"]) != Id)
 				&& string.Equals(Convert.ToString(row["Name"]), name, StringComparison.OrdinalIgnoreCase)
-				&& string.Equals(Convert.ToString(row["Server"]), server, StringComparison.OrdinalIgnoreCase));
+				&& (!row.Table.Columns.Contains("Server") || string.Equals(Convert.ToString(row["Server"]), server, StringComparison.OrdinalIgnoreCase)));
 		}
 
 		public static DataTable Populate(PSComDBClient dbClient)

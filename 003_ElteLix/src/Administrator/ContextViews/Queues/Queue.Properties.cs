@@ -18,6 +18,19 @@ namespace ElteLix.Administrator.ContextViews.Queues
             return System.Linq.Enumerable.All(System.Linq.Enumerable.OfType<Queue>(queues), queue => queue.ConnectionStatus == PrinterDevices.PrinterConnectionState.Available);
         }
 
+        /// <summary>
+        /// Restores the queue's Windows printer object on the server, as the overview's restore does for a printer:
+        /// detaches it from its port, attaches it again to the spooler's port and sets its driver and description.
+        /// </summary>
+        public void RestoreWindowsPrinterObject()
+        {
+            ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient = AdminGlobal.DBClient;
+            dbClient.SpoolerDetachDevice(Name);
+            dbClient.SpoolerAttachDevice(Id, Name, "winspool", "LPT7");
+            dbClient.SpoolerSetPrinterLevel1(Name, Name, null, Driver == null ? null : Driver.Name, null,
+                PrintServer == null ? null : PrintServer.Name, null, null, QueueDescription, null);
+        }
+
         /// <summary>A stored or assigned value as the property's type; null and DBNull read as the default.</summary>
         private static T ConvertPropertyValue<T>(object value)
         {

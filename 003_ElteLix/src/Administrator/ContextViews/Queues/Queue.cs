@@ -418,7 +418,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
         private void CheckServerStatus() {
             if (!IsPrintServerRunning) {
-                if (Boolean.Parse(PSServerConfigurationManager.GetSetting("content.options.warnonnotrunning", "true")) == true)
+                if (ElteLix.Shared.Library.ApplicationSettings.GetValue("content.options.warnonnotrunning", true) == true)
                     FacilitatedException.ShowInformation(SRP.Instance.GetString("PrintServerNotRunning.Caption"), SRP.Instance.GetString("PrintServerNotRunning.Text"));
             }
         }

@@ -15,7 +15,7 @@ using ElteLix.Communications.Contracts;
 using ElteLix.Library.Utility;
 namespace ElteLix.Administrator.ContextViews.Queues
 {
-    class QueueDataView : DataObjectView
+    partial class QueueDataView : DataObjectView
     {
         public QueueDataView() : base(typeof(Queue)) { InitializeComponent(); }
 

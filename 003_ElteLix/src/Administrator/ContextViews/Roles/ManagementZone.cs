@@ -176,6 +176,17 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
         }
 
+        /// <summary>A zone of Windows (domain) objects.</summary>
+        public class WinMzManagementZone : ManagementZone
+        {
+        }
+
+        /// <summary>Reads every zone into the object cache again, so the zone lists show the current zones.</summary>
+        public static void LoadAllOfObjects()
+        {
+            ObjectPopulation.Instance.RepopulateList(typeof(ManagementZone));
+        }
+
         public override string ToString()
         {
             return this.Name;

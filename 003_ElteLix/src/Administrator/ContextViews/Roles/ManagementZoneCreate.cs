@@ -29,18 +29,15 @@ namespace ElteLix.Administrator.ContextViews.Roles
             template.CreatePrivilegeNature = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit;
             template.ValueType = typeof(ElteLix.Administrator.ContextViews.TypeConverters.EnumDescriptionConverter);
             template.Editor = typeof(EnumListBoxEditor<ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel>);
-            // Takes the roles whose Scope passes the high-byte mask test and whose Usage is
-            // TownCrier, reading them all from the object pool at once.
-            foreach (Role role in (from r in (Program.DataProductManager.ObjectPool.GetDataObjectGreedy(typeof(Role)) as BindingList<Role>)
-                where (((int) r.Scope & unchecked((int) 0xff000000)) == 0x1000000) && (r.Usage == Policy.RoleUsage.TownCrier)
-                select r))
+            // Takes the roles that implement real access rights (no template roles), reading them
+            // all from the database at once.
+            foreach (Role role in Roles())
             {
                 DataObjectCustomProperty property = new DataObjectCustomProperty(template);
+                property.Name = role.Name;
                 property.RequiredPrivilegeOwner = role.Name;
                 property.Key = role.Name;
-                // The display name gets the role name appended only when both bits of the 0xa00000
-                // mask are set in the role's Scope.
-                property.AppendDisplayName = (((int) role.Scope & 0xa00000) == 0xa00000);
+                property.AppendDisplayName = false;
                 // Roles whose names end in "Owner" default to Inherit, so Create writes no
                 // privilege row for them unless the user changes the level to Permit.
                 if (role.Name.EndsWith("Owner"))
@@ -48,7 +45,16 @@ namespace ElteLix.Administrator.ContextViews.Roles
                     property.CreatePrivilegeNature = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Inherit;
                     property.CriterionOsqlParameter = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Inherit;
                 }
-                base.CustomProperties.Add(property);
+                base.AddCustomProperty(property);
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Role> Roles()
+        {
+            using (PSComDBClient dbClient = Administrator.DB.GetClient())
+            {
+                return Role.Populate(dbClient).Rows.Cast<System.Data.DataRow>().Select(row => new Role(row))
+                    .Where(r => (r.Flags & RoleFlags.Template) == 0).ToList();
             }
         }
 
@@ -56,13 +62,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             // Only properties whose privilege level is Permit produce an insert; Inherit and the
             // other levels write nothing.
-            foreach (var prop in this.CustomProperties.Where(cp => (ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) cp.CreatePrivilegeNature == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit))
+            foreach (var prop in this.GetCustomProperties().Where(cp => (ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) cp.CreatePrivilegeNature == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit))
             {
                 // Role and type reference are embedded as quoted literals after escaping, and the
                 // zone Id is passed as the integer parameter.
                 dbClient.Execute(string.Format(@"INSERT privileges WITH PARAM(role = '{0}', tsref = '{1}', inst = ?) UNIQUE COMPARE " +
                     @"(tsref = '{1}' AND  role = '{0}' AND inst = ?) UNIQUE RETURN (ret_id = id, ret_is_new = is_new)",
-                    EscapeOsqlLiteral(prop.RequiredPrivilegeOwner), EscapeOsqlLiteral(prop.CriterionOsqlType)), AdmUtilities.CreateOsqlParameter("instance", KnownOsqlTypes.Integer, this.Id));
+                    EscapeOsqlLiteral(prop.RequiredPrivilegeOwner), EscapeOsqlLiteral("Privileges:Management Zone")), AdmUtilities.CreateOsqlParameter("instance", KnownOsqlTypes.Integer, this.Id));
             }
         }
 

@@ -31,6 +31,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         private Func<ResourceObjectPermissionLevel, ResourcePrivilege, bool> canChangePrivilege;
         private IEnumerable<ResourcePrivilege> resourcePrivileges;
         private bool editingOn;
+        private IEnumerable<IListBoxItem> listItems;
         #endregion
 
         #region Constructors
@@ -259,7 +260,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             {
                 get
                 {
-                    string[] privileges = resourcePrivilege.Privileges;
+                    string[] privileges = resourcePrivilege.GetPrivileges();
                     if (privileges == null || privileges.Length == 0)
                         return ResourceObjectPermissionLevel.None;
                     if (privileges.SequenceEqual(new string[] { PrivilegeTypes.ReadPrivilege }))
@@ -270,7 +271,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         return ResourceObjectPermissionLevel.Modify;
                     return ResourceObjectPermissionLevel.Custom;
                 }
-                set { resourcePrivilege.Privileges = ResourceObjectPrivilegeEditor.PermissionLevelToPrivileges(value); }
+                set { resourcePrivilege.SetPrivileges(ResourceObjectPrivilegeEditor.PermissionLevelToPrivileges(value)); }
             }
         }
 
@@ -278,10 +279,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
         
         internal void AddResourceObject(IListBoxItem item, ResourcePrivilege rp, string[] defaultPrivileges)
         {
-            item.Description = rp.Instance;
+            item.Name = rp.Object;
 
-            if (defaultPrivileges.All(dp => rp.Privileges.Contains(dp)))
-                rp.Privileges = defaultPrivileges;
+            if (defaultPrivileges.All(dp => rp.GetPrivileges().Contains(dp)))
+                rp.SetPrivileges(defaultPrivileges);
 
             ResourceObjectPrivilege rop = new ResourceObjectPrivilege();
             
@@ -309,7 +310,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (this.resourceObjectPrivileges.Any(p => p.HasError()))
                 {
                     string displayError = string.Format("Please resolve the errors regarding undesirable characters in {0} names", objectCaption);
-                    UIResources.DisplayError(displayError);
+                    MessageBox.Show(displayError);
                 }
             }
         }
@@ -341,6 +342,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         internal void SetupResourceObjects(IEnumerable<IListBoxItem> listItems)
         {
+            this.listItems = listItems;
             Func<string, string> escapeSingleQuote = s => s.Replace("'", @"''");
             this.resourceObjectPrivileges = new BindingList<ResourceObjectPrivilege>();
 
@@ -349,22 +351,22 @@ namespace ElteLix.Administrator.ContextViews.Roles
             
             var resourceObjectsToDisplay = from li in listItems 
                                            where
-                                               (resourcePrivileges.Any(rp => escapeSingleQuote(rp.Instance) == li.Description))
+                                               (resourcePrivileges.Any(rp => escapeSingleQuote(rp.Object) == li.Name))
                                                ||
-                                               (createResourcePrivileges.Any(rp => escapeSingleQuote(rp.Instance) == li.Description))
+                                               (createResourcePrivileges.Any(rp => escapeSingleQuote(rp.Object) == li.Name))
                                            select li;
 
             foreach (IListBoxItem li in resourceObjectsToDisplay)
             {
                 rop = new ResourceObjectPrivilege();
                 rop.ResourcePrivilege =
-                    resourcePrivileges.FirstOrDefault(rp => escapeSingleQuote(rp.Instance) == li.Description)
+                    resourcePrivileges.FirstOrDefault(rp => escapeSingleQuote(rp.Object) == li.Name)
                     ??
-                    createResourcePrivileges.First(rp => escapeSingleQuote(rp.Instance) == li.Description);
+                    createResourcePrivileges.First(rp => escapeSingleQuote(rp.Object) == li.Name);
 
                 rop.Object = li;
                 rop.PropertyChanged += Forward_PropertyChanged;
-                if (li.Value is ManagementGroup)
+                if (li.Value is ManagementZone)
                     this.resourceObjectPrivileges.Insert(0, rop);
                 else
                     this.resourceObjectPrivileges.Add(rop);
@@ -375,7 +377,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             this.resourcePrivileges = resourcePrivileges;
             this.createResourcePrivileges = createResourcePrivileges.ToList();
-            SetupResourceObjects(this.FocusedResourceObject.SiblingIListItems);
+            SetupResourceObjects(this.listItems);
         }
 
         private void textEdit_EditValueChanging(object sender, ChangingEventArgs e)
@@ -427,9 +429,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return 
                 this.FocusedResourceObject != null 
                     ?
-                        resourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Description) != null
+                        resourcePrivileges.FirstOrDefault(rp => rp.Object == this.FocusedResourceObject.Name) != null
                         &&
-                        createResourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Description) != null 
+                        createResourcePrivileges.FirstOrDefault(rp => rp.Object == this.FocusedResourceObject.Name) != null 
                             ? CheckState.Checked 
                             : CheckState.Unchecked
                     : CheckState.Indeterminate;
@@ -461,9 +463,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return
                role != null
                       ? (from rp in resourcePrivileges
-                         where (rp.Privileges.Contains(privilege))
+                         where (rp.GetPrivileges().Contains(privilege))
                                &&
-                               (rp.Principal == role.Name)
+                               (rp.Role.Name == role.Name)
                          select rp).Count() == 0
                       : true;
         }
@@ -474,9 +476,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
                role != null
                       ? (from rp in this.resourcePrivileges
                          where (rp != resourcePrivilege)
-                  && (rp.Privileges.Any(s => privileges.Contains(s)))
+                  && (rp.GetPrivileges().Any(s => privileges.Contains(s)))
                                &&
-                               (rp.Principal == role.Name)
+                               (rp.Role.Name == role.Name)
                          select rp).Count() == 0
                       : true;
         }
@@ -508,18 +510,18 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (createCheckBox.CheckState == CheckState.Checked)
                 {
                     if (
-                        resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) == null)
+                        resourcePrivileges.FirstOrDefault(r => r.Object == item.Value.ToString() && r.Role.Name == ((Role)item.Value).Name) == null)
                     {
-                        rp = new ResourcePrivilege((Role)item.Value);
+                        rp = new ResourcePrivilege(new Security.ResourceObject("Context:Roles", ((Role)item.Value).Name)) { Role = (Role)item.Value };
                         createResourcePrivileges.Add(rp);
                         this.AddResourceObject(item, rp, new[] { "Read", "Alter" });
                     }
 
                     createCheckBox.CheckState = CreateCheckBoxState();
                 }
-                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) != null))
+                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Object == item.Value.ToString() && r.Role.Name == ((Role)item.Value).Name) != null))
                 {
-                    createResourcePrivileges.Remove(createResourcePrivileges.FirstOrDefault(c => c.Principal == ((Role)item.Value).Name && c.Instance == item.Value.ToString()));
+                    createResourcePrivileges.Remove(createResourcePrivileges.FirstOrDefault(c => c.Role.Name == ((Role)item.Value).Name && c.Object == item.Value.ToString()));
                     createResourcePrivileges.Remove(focusedRop.ResourcePrivilege);
                     resourceObjectPrivileges.Remove(focusedRop);
                 }

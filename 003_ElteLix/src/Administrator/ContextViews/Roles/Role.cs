@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
     /// </summary>
     [ResourceDefinitionAttribute(ManagementZonePrivileges = false, ReferenceType = "Context:Roles")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class Role : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IFindObjectWithDataRow, IListBoxItem, ICloneable, IDuplicateDataObjectCheck, IListBoxItemPredication
+    public partial class Role : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IFindObjectWithDataRow, IListBoxItem, ICloneable, IDuplicateDataObjectCheck, IListBoxItemPredication
     {
         private int _id;
         private String _name;
@@ -201,7 +201,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         /// <param name="dbClient"></param>
         public void Refresh(Uniprint.BaseComClient.PSComDBClient dbClient)
         {
-            this.SetDataObject(dbClient.ExecuteDataObject(PQ.S0("Role").W(PQ.F("Id").EQ(Id)).U()));
+            this.SetDataObject(dbClient.ExecuteDataObject(PQ.S0("Role").W(PQ.F("Id").EQ(Id)).U(dbClient)));
         }
 
         private void SetDataObject(DataRow dataRow)
@@ -217,13 +217,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
         public void Update(Uniprint.BaseComClient.PSComDBClient dbClient)
         {
             dbClient.ExecuteNonQuery(PQ.U("Role")
-               .S("Name", PQ.P("Name")).S("Flags", PQ.P("Flags"))
-               .W(PQ.F("Id").EQ(PQ.P("Id"))).U());
+               .S("Name", Name).S("Flags", Flags)
+               .W(PQ.F("Id").EQ(Id)).U(dbClient));
         }
 
         public void Delete(Uniprint.BaseComClient.PSComDBClient dbClient)
         {
-            dbClient.ExecuteNonQuery(PQ.D0("Role").W(PQ.F("Id").EQ(PQ.P("Id"))).U());
+            dbClient.ExecuteNonQuery(PQ.D0("Role").W(PQ.F("Id").EQ(Id)).U(dbClient));
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         public void Create(Uniprint.BaseComClient.PSComDBClient dbClient)
         {
             dbClient.ExecuteNonQuery(PQ.I0("Role")
-               .S("Name", PQ.P("Name")).S("Flags", PQ.P("Flags")).U());
+               .S("Name", Name).S("Flags", Flags).U(dbClient));
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * The actions of the roles view: new/delete role, new/delete zone, grant privileges, merge roles,
- * summary report, swap between the basic and the detailed privilege editor, restore default
+ * summary report, swap view (off: only the detailed privilege editor is built), restore default
  * permissions and reassign zones. Each writes through the data objects of this folder.
  */
 namespace ElteLix.Administrator.ContextViews.Roles
@@ -62,6 +62,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 return;
             }
             deleteAction.Enabled = mergeRoleAction.Enabled = rolePrivilegesEditor1.SelectedRole != null && canGrantPrivileges;
+            if (e.PropertyName == "SelectedRowChange" && rolePrivilegesEditor1.SelectedRole != null)
+                rolePrivilegesEditor1.SetupResourcePrivileges(rolePrivilegesEditor1.SelectedRole.RolePrivileges);
         }
 
         private void InsertRole(object sender, ActionEventArgs e)
@@ -130,9 +132,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK && dialog.SelectedObjects.Any())
                 {
-                    IRolePrivilegesEditor editor = basicPrivilegeView;
-                    editor.Update(role, dialog.SelectedObjects.ToList(), rolePrivilegesEditor1.ResourcePrivileges);
-                    editor.GrantPrivileges(role, rolePrivilegesEditor1.ResourcePrivileges);
+                    foreach (Role other in dialog.SelectedObjects)
+                        role.MergePrivileges(other);
+                    rolePrivilegesEditor1.SetupResourcePrivileges(role.RolePrivileges);
                     rolePrivilegesEditor1.AddPrivileges(ShowSaveError);
                 }
             }
@@ -150,9 +152,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         private void SwapPrivilegeEditor(object sender, ActionEventArgs e)
         {
-            refreshOnViewSwap = true;
-            rolePrivilegesEditor1.SelectedViewIndex = rolePrivilegesEditor1.SelectedViewIndex == 0 ? 1 : 0;
-            refreshOnViewSwap = false;
+            // Only the detailed editor is built; there is no other view to swap to.
         }
 
         private void RestoreDefaultPermissions(object sender, ActionEventArgs e)

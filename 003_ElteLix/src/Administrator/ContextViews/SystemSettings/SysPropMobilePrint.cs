@@ -198,7 +198,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 				var displayLinks = new CustomLinkList();
 				foreach (var item in links)
 				{
-					displayLinks.Add(new CustomLink { Name = "{0}|Displays a message '{0}' with corresponding URL.".FormatWith(item.Name), Destination = item.Destination, Position = item.Position == "Top" ? "Above menu bar" : "Below menu bar" });
+					displayLinks.Add(new CustomLink { Name = string.Format("{0}|Displays a message '{0}' with corresponding URL.", item.Name), Destination = item.Destination, Position = item.Position == "Top" ? "Above menu bar" : "Below menu bar" });
 				}
 				customLinkSource.DataSource = displayLinks;
 				CustomLinksGridView.FocusedRowHandle = -1;

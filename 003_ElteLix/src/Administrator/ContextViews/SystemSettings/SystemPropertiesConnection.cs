@@ -13,6 +13,12 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         /// <summary>The settings category that holds the system properties.</summary>
         public const string Category = "SYSTEM";
 
+        /// <summary>The licence of the system's features, as the console checks it.</summary>
+        public Licence SystemProperties
+        {
+            get { return Licence.Instance; }
+        }
+
         /// <summary>The property's stored value, or null when the server holds none.</summary>
         public object SysProperty(string name)
         {
@@ -35,6 +41,17 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         {
             AdminGlobal.dbConnectionManager.RunAsInvariant(dbClient =>
                 dbClient.PCSETTINGS.Set(Category, name, Convert.ToString(value, CultureInfo.InvariantCulture)));
+        }
+
+        public class Licence
+        {
+            public static readonly Licence Instance = new Licence();
+
+            /// <summary>Whether the licence covers the feature (AdminGlobal.IsFeatureLicenced).</summary>
+            public bool Licensed(string feature)
+            {
+                return AdminGlobal.IsFeatureLicenced(feature);
+            }
         }
     }
 }

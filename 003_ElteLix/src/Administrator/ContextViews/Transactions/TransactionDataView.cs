@@ -33,7 +33,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
 
         #region Actions
 
-        private ContextViewMenuItem ArchiveAction { get; set; }
+        private ArchiveMenuItem ArchiveAction { get; set; }
 
         /// <summary>The transactions the view's filter selects.</summary>
         private DataAccessor DataAccessor
@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
         public override void AddActions()
         {
             // Add Archive Action
-            this.ArchiveAction = new ContextViewMenuItem(SR.TransactionContext_ArchiveActionText, this.archiveAction_Triggered);
+            this.ArchiveAction = new ArchiveMenuItem(SR.TransactionContext_ArchiveActionText, this.archiveAction_Triggered);
             this.ArchiveAction.ToolTipText = SR.TransactionContext_ArchiveActionToolTip;
             this.ArchiveAction.InitialStates = TaskState.Hidden;
             this.ArchiveAction.AddResourceCondition(ActionStates.Loaded, EvritroSecurityPrivileges.TransactionsDelete);

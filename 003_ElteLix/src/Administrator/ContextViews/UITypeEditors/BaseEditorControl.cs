@@ -169,6 +169,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             set { okButton.Enabled = value; }
         }
 
+        /// <summary>Whether the edited values changed (Modified).</summary>
+        protected bool Dirty
+        {
+            get { return Modified; }
+            set { Modified = value; }
+        }
+
         public virtual bool Modified
         {
             get

@@ -43,6 +43,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             set { textEntry.ReadOnly = value; }
         }
 
+        public System.Windows.Forms.ScrollBars ScrollBars
+        {
+            get { return textEntry.ScrollBars; }
+            set { textEntry.ScrollBars = value; }
+        }
+
         internal MultilineEditor TextBox
         {
             get { return textEntry; }

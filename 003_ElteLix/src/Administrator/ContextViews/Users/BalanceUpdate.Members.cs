@@ -13,5 +13,18 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             get { return Math.Round(Purse(1) * 100.0); }
         }
+
+        /// <summary>The console's texts, as the dialog reads them.</summary>
+        private static class SnapIn
+        {
+            public static class Resources
+            {
+                /// <summary>The text under the key, formatted with the count.</summary>
+                public static string GetPluralisedFormattedString(string key, int count)
+                {
+                    return StringResources.SR.GetString(key, count);
+                }
+            }
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
         public override bool PrivilegeCheck(DataObject item, string privilege)
         {
-            return! Scope.CurrentAuthority.HasPrivilege(((User)item).Fields["ParentGUID"].ToString(), privilege, true);
+            return! Scope.CurrentScope.IsPermittedFor(item.GetResourceObject(), privilege);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Windows.Forms;
 using System.Linq.Expressions;
 
 namespace ElteLix.Administrator.ContextViews.Users
@@ -20,6 +22,40 @@ namespace ElteLix.Administrator.ContextViews.Users
         bool DelayedSet<T>(Expression<Func<User, T>> property, ref T field, T value)
         {
             return Set(property, ref field, value);
+        }
+
+        /// <summary>Reads the row again after the constructor set the defaults.</summary>
+        protected void Changed(DataRow dataRow)
+        {
+            if (dataRow != null)
+                Populate(dataRow);
+        }
+
+        /// <summary>Tells the grid that the user's values changed (all of them when no property is named).</summary>
+        protected void POScrollableDataObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            NotifyPropertyChanged(e == null ? string.Empty : e.PropertyName);
+        }
+
+        /// <summary>Whether the text fits the field's length; else the administrator is told and false is returned.</summary>
+        static bool MaximumLengthCheck(string field, int maximumLength, string text)
+        {
+            if (text == null || text.Length <= maximumLength)
+                return true;
+            MessageBox.Show(string.Format("{0}: {1} > {2}", field, text.Length, maximumLength), field, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
+        }
+
+        /// <summary>Whether the list item holds a value for the property (items without one are left out of the lists).</summary>
+        static bool PropertyChanged<T, TValue>(T source, Expression<Func<T, TValue>> property)
+        {
+            return PropertyChanged(source, PropertyName(property));
+        }
+
+        static bool PropertyChanged(object source, string propertyName)
+        {
+            var descriptor = source == null ? null : TypeDescriptor.GetProperties(source)[propertyName];
+            return descriptor != null && descriptor.GetValue(source) != null;
         }
 
         /// <summary>The name of the property the expression reads.</summary>
@@ -46,6 +82,9 @@ namespace ElteLix.Administrator.ContextViews.Users
             return TypeDescriptor.GetProperties(typeof(T))[PropertyName(property)];
         }
 
+        /// <summary>The privileges a role must grant to be offered as a user's access level.</summary>
+        public static readonly string[] RolePrivileges = { ElteLix.Administrator.Security.ResourceDefinitionAttribute.PrivilegesUpdate };
+
         /// <summary>"Last, First" as the name setters build it.</summary>
         [Browsable(false)]
         public string FullName { get; private set; }
@@ -59,6 +98,27 @@ namespace ElteLix.Administrator.ContextViews.Users
 
         [Browsable(false)]
         public bool DisableAlerts { get; set; }
+
+        // What a new user allows in the view (set by UserCreate).
+        protected bool AllowRename { get; set; }
+        protected bool EnableDelete { get; set; }
+        protected bool EnableDuplicate { get; set; }
+        protected bool EnableRefresh { get; set; }
+        protected bool EnableReselection { get; set; }
+        protected bool EnableUpdate { get; set; }
+        protected bool CascadeInsertOrUpdate { get; set; }
+        protected bool CascadeRefresh { get; set; }
+
+        // The user's server API settings, which the insert hands to the database.
+        protected bool Api_ini_servers { get; set; }
+        protected bool Api_moodle_key_servers { get; set; }
+        protected bool Api_moodle_object_servers { get; set; }
+        protected bool Api_moodle_type_servers { get; set; }
+        protected int License_server_id { get; set; }
+        protected string Api_ini_file_location { get; set; }
+        protected string Api_moodle_key { get; set; }
+        protected string Api_moodle_object { get; set; }
+        protected string Api_moodle_type { get; set; }
 
         /// <summary>The id of the user's purse (column PRI_PurID).</summary>
         [Browsable(false)]

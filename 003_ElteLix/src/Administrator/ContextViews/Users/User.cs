@@ -131,7 +131,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
 
         public override InformationMessage GetInformationMessage(String propertyName, InformationReason reason) {
-            return new InformationMessage(AlertType.Assets, AlertLevel.Info, 0, StringResource.GetString("Settings.aws.DataObject.NonLicensedDataObject"));
+            return new InformationMessage(StringResource.GetString("Settings.aws.DataObject.NonLicensedDataObject"));
         }
 
 
@@ -156,7 +156,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             Logging.LogService.DebugMethod("Method: GetResourceObject");
 
-            return ResourceObject.CreateResourceObject(this, this.Id);
+            return base.GetResourceObject();
         }
 
 
@@ -541,7 +541,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 var newValue = value;
                 var args = new CancelPropertyNotificationEventArgs(nameof(OfflineLimit));
 
-                if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(o => MaximumLengthCheck(StringResource.GetString("User.OfflineLimit"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
+                if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(newValue, o => MaximumLengthCheck(StringResource.GetString("User.OfflineLimit"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
                     VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args))))
                     Set(o => o.OfflineLimit, ref _offlineLimit, newValue);
             }
@@ -569,7 +569,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 var args = new CancelPropertyNotificationEventArgs(nameof(OfflineAmount));
 
 
-                if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(o => MaximumLengthCheck(StringResource.GetString("User.OfflineAmount"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
+                if (VE.Execute(this, args, type => WithMessageBox.DoRead<Double?, Boolean>(newValue, o => MaximumLengthCheck(StringResource.GetString("User.OfflineAmount"), 10, o.HasValue && o.Value < 0f ? Money.ToString(o.Value) : Money.FormatAmount(o.Value, CurrencyType.TechnologyPurse)), o => o)) &&
                     VE.Execute(this, args, type => WithWork.Do(() => OnPropertyChanging(this, args))))
                     Set(o => o.OfflineAmount, ref _offlineAmount, newValue);
             }
@@ -806,7 +806,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 var newValue = value;
 
                 if (Set(o => o.CostCenterConstraints, ref _costCenterConstraints, newValue) && PSLib.IsValid(_costCenterConstraints))
-                    if (_costCenterConstraints.Count == 0)
+                    if (!_costCenterConstraints.HasConstraints)
                         SystemProperties.Instance.BeginClearUserComputerConstraint(this);
             }
         }

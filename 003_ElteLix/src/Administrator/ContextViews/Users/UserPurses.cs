@@ -95,5 +95,27 @@ namespace ElteLix.Administrator.ContextViews.Users {
                 return Purse1 + Purse2 + Purse3;
             }
         }
+
+        /// <summary>The purses of the user, read from the user's row.</summary>
+        public UserPurses(User user)
+            : this(user.DataRow) {
+        }
+
+        /// <summary>Whether the user's discount applies to the tuition purse (column discount_tuition).</summary>
+        [Browsable(false)]
+        public bool DiscountTuition {
+            get { return this.DataRow != null && this.DataRow.Table.Columns.Contains("discount_tuition") && Convert.ToBoolean(this.DataRow["discount_tuition"]); }
+        }
+
+        /// <summary>Whether the user's discount applies to what the user pays (column discount_pays).</summary>
+        [Browsable(false)]
+        public bool DiscountPays {
+            get { return this.DataRow != null && this.DataRow.Table.Columns.Contains("discount_pays") && Convert.ToBoolean(this.DataRow["discount_pays"]); }
+        }
+
+        /// <summary>Shows the purses again, in the current currency, after the balance changed.</summary>
+        public void UpdateCurrencySymbol() {
+            NotifyPropertyChanged(string.Empty);
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 
 namespace ElteLix.Administrator.ContextViews.Users
 {
@@ -52,6 +54,12 @@ namespace ElteLix.Administrator.ContextViews.Users
             return value != null;
         }
 
+        /// <summary>Whether any of the items matches.</summary>
+        public static bool LookAhead<T>(IEnumerable<T> items, Func<T, bool> match)
+        {
+            return items != null && items.Any(match);
+        }
+
         public static bool IsNullOrEmpty(string value)
         {
             return string.IsNullOrEmpty(value);
@@ -72,6 +80,84 @@ namespace ElteLix.Administrator.ContextViews.Users
         public static string ToString(DateTime value)
         {
             return value.ToString("g");
+        }
+    }
+
+    /// <summary>Whether a user's data object raises alerts (a user without a logon name never does).</summary>
+    internal static class PrimaryDataObjectAlerts
+    {
+        static PrimaryDataObjectAlerts()
+        {
+            UserEnabled = true;
+        }
+
+        public static bool UserEnabled { get; set; }
+    }
+
+    /// <summary>Runs a stored procedure on the command, with its parameters given as name, value pairs.</summary>
+    internal static class CallUtility
+    {
+        public static IDataReader ExecuteReader(IDbCommand command, string procedure, object[] parameters)
+        {
+            command.CommandText = procedure;
+            command.CommandType = CommandType.StoredProcedure;
+            command.Parameters.Clear();
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+            {
+                IDbDataParameter parameter = command.CreateParameter();
+                parameter.ParameterName = (string)parameters[i];
+                parameter.Value = parameters[i + 1] ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
+            return command.ExecuteReader();
+        }
+    }
+
+    /// <summary>Runs the work in one transaction on the client's database connection: committed when it returns, else rolled back.</summary>
+    internal static class WithTransaction
+    {
+        public static void Do(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient, Action<IDbConnection, IDbTransaction> work)
+        {
+            IDbConnection connection = dbClient.Connection;
+            if (connection.State != ConnectionState.Open)
+                connection.Open();
+            using (IDbTransaction transaction = connection.BeginTransaction())
+            {
+                work(connection, transaction);
+                transaction.Commit();
+            }
+        }
+    }
+
+    /// <summary>Commands on the user's database connection.</summary>
+    internal static class CommandExtensions
+    {
+        public static IDbCommand OpenCommand(this IDbConnection connection, IDbTransaction transaction)
+        {
+            IDbCommand command = connection.CreateCommand();
+            command.Transaction = transaction;
+            command.CommandType = CommandType.StoredProcedure;
+            return command;
+        }
+
+        public static IDbCommand OpenCommand(this ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            if (dbClient.Connection.State != ConnectionState.Open)
+                dbClient.Connection.Open();
+            return dbClient.Connection.OpenCommand(null);
+        }
+
+        /// <summary>Adds parameters given as pairs: a name (starting with @) and its value, in either order.</summary>
+        public static void AddParameters(this IDbCommand command, params object[] pairs)
+        {
+            for (int i = 0; i + 1 < pairs.Length; i += 2)
+            {
+                bool nameFirst = pairs[i] is string && ((string)pairs[i]).StartsWith("@");
+                IDbDataParameter parameter = command.CreateParameter();
+                parameter.ParameterName = (string)(nameFirst ? pairs[i] : pairs[i + 1]);
+                parameter.Value = (nameFirst ? pairs[i + 1] : pairs[i]) ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
         }
     }
 

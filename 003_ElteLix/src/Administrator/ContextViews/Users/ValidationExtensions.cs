@@ -20,6 +20,23 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
     }
 
+    /// <summary>Reads a check of the value; a failure the check throws is shown to the administrator and reads as false.</summary>
+    internal static class WithMessageBox
+    {
+        public static bool DoRead<TIn, TOut>(TIn value, Func<TIn, TOut> read, Func<TOut, bool> result)
+        {
+            try
+            {
+                return result(read(value));
+            }
+            catch (Exception e)
+            {
+                System.Windows.Forms.MessageBox.Show(e.Message, string.Empty, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                return false;
+            }
+        }
+    }
+
     /// <summary>Runs a piece of work and hands on its answer.</summary>
     internal static class WithWork
     {

@@ -61,6 +61,62 @@ namespace ElteLix.Com
 			currentColumn = 0;
 		}
 
+		IDbCommand command;
+		string[] queryColumns;
+
+		/// <summary>
+		/// A query run as a procedure on the connection, in the transaction (see Command and ReadAll).
+		/// </summary>
+		public PSComTable( IDbConnection connection, IDbTransaction transaction )
+			: this()
+		{
+			command = connection.CreateCommand();
+			command.Transaction = transaction;
+			command.CommandType = CommandType.StoredProcedure;
+		}
+
+		public IDbCommand Command
+		{
+			get { return command; }
+		}
+
+		/// <summary>
+		/// The columns the query reads, as a select lists them; a column is named by what follows its last '.'.
+		/// </summary>
+		public void InitQueryColumns( string columns )
+		{
+			queryColumns = Array.ConvertAll( columns.Split( ',' ), c => c.Substring( c.LastIndexOf( '.' ) + 1 ).Trim() );
+		}
+
+		/// <summary>
+		/// Runs the query and hands each row of its result sets to the callback until it returns false; a query
+		/// without rows hands on one row of its query columns, all null.
+		/// </summary>
+		public void ReadAll( Callback callback )
+		{
+			bool any = false;
+			using ( IDataReader reader = command.ExecuteReader() )
+				do
+				{
+					while ( reader.Read() )
+					{
+						any = true;
+						if ( !callback( reader ) )
+							return;
+					}
+				}
+				while ( reader.NextResult() );
+			if ( any || queryColumns == null )
+				return;
+			DataTable nulls = new DataTable();
+			foreach ( string column in queryColumns )
+				nulls.Columns.Add( column );
+			nulls.Rows.Add( nulls.NewRow() );
+			using ( DataTableReader reader = nulls.CreateDataReader() )
+				if ( reader.Read() )
+					callback( reader );
+		}
+
 		/// <summary>
 		/// A table of the one row, positioned on it; its values read as text.
 		/// </summary>

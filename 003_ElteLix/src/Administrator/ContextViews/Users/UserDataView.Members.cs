@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Uniprint.BaseComClient;
@@ -49,6 +50,83 @@ namespace ElteLix.Administrator.ContextViews.Users
             return objects != null && objects.Count > 0 && objects.All(o => o.HasPermission(action.ToString()));
         }
 
+        private readonly Dictionary<EventHandler, ContextViewMenuItem> subActions = new Dictionary<EventHandler, ContextViewMenuItem>();
+
+        /// <summary>
+        /// Offers the batch form of an action (for several selected users) as an item of its own in the task pad,
+        /// under the action's name; the items are shown while more than one user is selected.
+        /// </summary>
+        private void CreateSubActions(ContextViewMenuItem action, EventHandler batchAction)
+        {
+            ContextViewMenuItem item;
+            if (!this.subActions.TryGetValue(batchAction, out item))
+            {
+                item = new ContextViewMenuItem(this.subActions.Values.Any(i => i.DisplayName == action.DisplayName)
+                    ? action.DisplayName + " (" + batchAction.Method.Name + ")" : action.DisplayName, batchAction);
+                this.subActions[batchAction] = item;
+                this.TaskPadMenuItems.Add(item);
+            }
+            item.Visible = true;
+            item.Enabled = true;
+        }
+
+        /// <summary>Hides the batch items while fewer than two users are selected.</summary>
+        private void HideSubActions()
+        {
+            foreach (ContextViewMenuItem item in this.subActions.Values)
+                item.Visible = false;
+        }
+
+        /// <summary>The grid, which shows the selected user's data again after the user was read.</summary>
+        private GridRefresh currentSchedulerControl
+        {
+            get { return new GridRefresh(this); }
+        }
+
+        private class GridRefresh
+        {
+            private readonly UserDataView view;
+
+            public GridRefresh(UserDataView view)
+            {
+                this.view = view;
+            }
+
+            public void ResetAgenda()
+            {
+                this.view.Grid.RefreshDataSource();
+            }
+
+            public void Refresh()
+            {
+                this.view.Grid.Refresh();
+            }
+        }
+
+        /// <summary>The product edition the licence grants: with no licence (the service refuses) every edition is above it.</summary>
+        private static class SoftwareVerify
+        {
+            public static bool SpecialEditionLessThan(ProductSpecialEdition edition)
+            {
+                return AdminGlobal.LicensedFeatures() == 0 || edition > ProductSpecialEdition.Standard;
+            }
+        }
+
+        private enum ProductSpecialEdition
+        {
+            Standard,
+            Professional
+        }
+
+        /// <summary>SQL conditions that may be empty.</summary>
+        private static class NullFilter
+        {
+            public static string And(string filter, string condition)
+            {
+                return string.IsNullOrEmpty(filter) ? condition : "(" + filter + ") AND (" + condition + ")";
+            }
+        }
+
         /// <summary>The view's refresh: clicking it reads the users again.</summary>
         private RefreshButton CurrentVisibleRefreshButton
         {
@@ -95,6 +173,38 @@ namespace ElteLix.Administrator.ContextViews.Users
             }
         }
 
+        /// <summary>The view's caption: shown as the view's text while visible.</summary>
+        private class CaptionItem
+        {
+            private readonly UserDataView view;
+            private string caption;
+            private bool visible;
+
+            public CaptionItem(UserDataView view)
+            {
+                this.view = view;
+            }
+
+            public string Caption
+            {
+                get { return this.caption; }
+                set { this.caption = value; this.Show(); }
+            }
+
+            public bool Visible
+            {
+                get { return this.visible; }
+                set { this.visible = value; this.Show(); }
+            }
+
+            public Image LargeImage { get; set; }
+
+            private void Show()
+            {
+                this.view.Text = this.visible ? this.caption : string.Empty;
+            }
+        }
+
         private class Selection
         {
             private readonly UserDataView view;
@@ -131,6 +241,27 @@ namespace ElteLix.Administrator.ContextViews.Users
                 foreach (T item in source.OfType<T>())
                     objects[item.Id] = item;
                 return objects.Count;
+            }
+
+            /// <summary>The users the grid lists, as an SQL condition on their ids (none when the grid lists none).</summary>
+            public string FilterSql()
+            {
+                var ids = this.CurrentList.OfType<User>().Select(u => u.Id.ToString()).ToArray();
+                return ids.Length == 0 ? "1=0" : "PRI_ID IN (" + string.Join(",", ids) + ")";
+            }
+
+            private CaptionItem viewCaption;
+
+            /// <summary>The caption over the view that names the selected user and purse.</summary>
+            public CaptionItem ViewCaption
+            {
+                get { return this.viewCaption ?? (this.viewCaption = new CaptionItem(this.view)); }
+            }
+
+            /// <summary>The image the caption shows beside a selected user.</summary>
+            public Image EnabledImage
+            {
+                get { return Resources.GetImage("User"); }
             }
 
             /// <summary>Every user the grid lists.</summary>

@@ -91,7 +91,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             {
                 User selectedUser = (User)selectedObjects[0];
 
-                if (selectedUser.LogonId == DataLibrary.CurrentAdministrator.User.Username)
+                if (selectedUser.LogonId == AdminGlobal.AdministratorUser)
                 {
                     return false;
                 }
@@ -190,18 +190,18 @@ namespace ElteLix.Administrator.ContextViews.Users
                     this.AllowBalanceOperations(selectedObjects);
 
                     this.CreditAction.Visible = false;
-                    this.CreditAction.CreateSubActions(this.BatchCredit);
+                    this.CreateSubActions(this.CreditAction, this.BatchCredit);
 
                     this.DebitAction.Visible = false;
-                    this.DebitAction.CreateSubActions(this.BatchDebit);
+                    this.CreateSubActions(this.DebitAction, this.BatchDebit);
 
                     this.SetBalanceAction.Visible = false;
-                    this.SetBalanceAction.CreateSubActions(this.BatchSetBalance);
-                    this.SetBalanceAction.CreateSubActions(this.BatchSetOfflineLimit);
+                    this.CreateSubActions(this.SetBalanceAction, this.BatchSetBalance);
+                    this.CreateSubActions(this.SetBalanceAction, this.BatchSetOfflineLimit);
 
                     this.ArchiveAction.Visible = true;
                     this.ArchiveAction.Caption = Resources.UsersArchiveSelected;
-                    this.ArchiveAction.CreateSubActions(this.BatchUserArchive);
+                    this.CreateSubActions(this.ArchiveAction, this.BatchUserArchive);
 
                     break;
                 }
@@ -869,7 +869,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
 
         // Define the custom archive job class
-        private class ArchiveJobList : ArchiveJob
+        private partial class ArchiveJobList : ArchiveJob
         {
             public const int CurrentSelected = 0;
             public const int FilteredUser = 1;
@@ -917,7 +917,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 {
                     ArchiveJobList job = new ArchiveJobList();
                     List<DataObject> selectedObjects = this.SampleData.CurrentSelection;
-                    int archiveUserMethod = integratedForm.GetSelectedInteger(ArchiveJobList.CurrentSelected);
+                    int archiveUserMethod = rangesForm.GetSelection();
 
                     if (archiveUserMethod == ArchiveJobList.CurrentSelected && selectedObjects.Count >= 1)
                     {

@@ -21,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
     SRDisplayName("EDIEvritroStation.Insert.DisplayName"),
     ResourcePermissions(SecurityAction.Demand, ReferenceType = "Context:Servers", Privileges="Read,Update"),
     CreateResourcePermission(SecurityAction.Demand, ReferenceType = "Context:Release Stations")]
-    public class EDIEvritroStationCreate : EDIEvritroStation, IDatabaseCreateAction, IBindingListInsertionCheck
+    public partial class EDIEvritroStationCreate : EDIEvritroStation, IDatabaseCreateAction, IBindingListInsertionCheck
     {
 
         public EDIEvritroStationCreate()

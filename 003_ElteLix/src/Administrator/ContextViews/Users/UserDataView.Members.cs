@@ -94,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             public void ResetAgenda()
             {
-                this.view.Grid.RefreshDataSource();
+                this.view.Grid.GridView.RefreshData();
             }
 
             public void Refresh()

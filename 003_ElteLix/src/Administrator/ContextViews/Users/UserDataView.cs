@@ -151,6 +151,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             this.ViewUserQueuedJobsAction.Checked = false;
             this.ViewUserPrintedJobsAction.Checked = false;
             this.SampleData.ViewCaption.Visible = false;
+            this.HideSubActions();
 
             switch (selectedObjects.Count)
             {

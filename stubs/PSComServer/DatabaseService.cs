@@ -65,6 +65,12 @@ namespace PSComServer
         public void Register(Server server)
         {
             Run("INSERT OR IGNORE INTO Server (Name, Status, Timestamp) VALUES (@p0, 1, randomblob(8))", System.Environment.MachineName);
+            lock (connection)
+                using (var command = new SqliteCommand("SELECT Id FROM Server WHERE Name = @p0", connection))
+                {
+                    command.Parameters.Add(new SqliteParameter("@p0", System.Environment.MachineName));
+                    server.Print.HostId = Convert.ToInt32(command.ExecuteScalar());
+                }
             server.Print.AlertRaised += alert => Run(
                 "INSERT INTO Alerts (Server, Severity, error_code, message, username, operation, item, Timestamp) " +
                 "SELECT Id, @p1, @p2, @p3, @p4, @p5, @p6, randomblob(8) FROM Server WHERE Name = @p0",

@@ -14,6 +14,9 @@ namespace PSComServer
             public string Queue, User, Password, Name, Printer, PrintGroup, Status;
             public int Pages, Copies = 1;
             public DateTime Submitted = DateTime.Now;
+
+            /// <summary>The job's spool data: the stand-in is handed none, so it is empty unless a caller sets it.</summary>
+            public byte[] Data = new byte[0];
         }
 
         public class User
@@ -44,6 +47,9 @@ namespace PSComServer
             Alerts = new List<string[]>();
             OnLineServices = new HashSet<string>();
         }
+
+        /// <summary>The server's id in the database's servers (the database service sets it).</summary>
+        public int HostId { get; set; }
 
         public double CostPerPage { get; set; }
         public string CurrencyFormat { get; set; }
@@ -101,6 +107,8 @@ namespace PSComServer
                     case "SECURE_RELEASE_ON_LINE": case "PAYPAL_PROCESSOR_ON_LINE":
                         OnLineServices.Add(r.Verb);
                         return Request.Equated();
+                    case "GET_SERVER_GMT_TIME": return Request.Equated("time", DateTime.UtcNow.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+                    case "GET_HOST_ID": return Request.Equated("host_id", HostId);
                     case "GET_CURRENCY_FORMAT": return Request.Equated("format", CurrencyFormat);
 
                     // printers
@@ -153,6 +161,35 @@ namespace PSComServer
                             throw new InvalidOperationException("No printer " + r["printer"]);
                         AddJob(r["printer"], r["user"], "Test page", r["printer"], r["print_group"], 1);
                         return Request.Equated();
+                    // the spooler and a device's connectivity
+                    case "SPOOLER_DETACH_DEVICE":
+                        if (!printers.ContainsKey(r["printer_name"]))
+                            return Request.Equated("result", 0);
+                        printers[r["printer_name"]]["port_name"] = string.Empty;
+                        return Request.Equated("result", 1);
+                    case "SPOOLER_ATTACH_DEVICE":
+                        if (!printers.ContainsKey(r["printer_name"]))
+                            printers[r["printer_name"]] = PrinterColumns.ToDictionary(c => c, c => c == "printer_name" ? r[c] : string.Empty);
+                        printers[r["printer_name"]]["port_name"] = r["port_name"];
+                        return Request.Equated("result", 1);
+                    case "SPOOLER_SET_PRINTER_LEVEL1":
+                    {
+                        Dictionary<string, string> printer;
+                        if (!printers.TryGetValue(r["printer_name"], out printer))
+                            return Request.Equated("result", 0);
+                        foreach (string column in new[] { "driver_name", "port_name", "separator_file", "comment", "share_name", "server_name", "location", "parameters" })
+                            if (r.Has(column))
+                                printer[column] = r[column];
+                        if (r.Has("new_printer_name"))
+                        {
+                            printers.Remove(r["printer_name"]);
+                            printers[printer["printer_name"] = r["new_printer_name"]] = printer;
+                        }
+                        return Request.Equated("result", 1);
+                    }
+                    // The stand-in commands no device and reads no SNMP: a device's make and model are unknown.
+                    case "DEVICE_GET_MAKE_MODEL": return Request.Equated("make", string.Empty, "model", string.Empty);
+                    case "DEVICE_GET_IP_STATUS": return Request.Equated("status", Reach(r["address"], r.Int("port")), "address", r["address"]);
                     case "MFD_RESERVE": return Request.Equated("result", reservedDevices.Add(r["device"]) ? 1 : 0);
                     case "MFD_RELEASE": return Request.Equated("result", reservedDevices.Remove(r["device"]) ? 1 : 0);
                     case "MFD_STATUS_LIST":
@@ -189,7 +226,16 @@ namespace PSComServer
                         return Request.Equated();
                     }
                     case "REPRINT_JOB": FindJob(r.Int("job_id")).Status = "Queued"; return Request.Equated();
+                    case "GET_SPOOL_DATA": return Request.Equated("data", Convert.ToBase64String(FindJob(r.Int("job_id")).Data));
                     case "SAVE_SPOOL_FILE": FindJob(r.Int("job_id")).Status = "Saved"; return Request.Equated();
+                    case "PRINT_JOBS":
+                        foreach (string id in r.All("job_id"))
+                        {
+                            Job job = FindJob(int.Parse(id));
+                            job.Printer = r["printer"];
+                            job.Status = "Printed";
+                        }
+                        return Request.Equated();
                     case "PLUGIN_PRINT_END_JOB":
                         FindJob(r.Int("job_id")).Status = r["error"].Length == 0 ? "Printed" : "Error: " + r["error"];
                         return Request.Equated();
@@ -391,6 +437,20 @@ namespace PSComServer
         private string Jobs(IEnumerable<Job> list)
         {
             return Request.Table(JobColumns, list.Select(j => new object[] { j.Id, j.Queue, j.User, j.Name, j.Printer, j.PrintGroup, j.Pages, j.Copies, Cost(j), j.Status, j.Submitted.ToString("yyyy-MM-dd HH:mm:ss") }));
+        }
+
+        /// <summary>PrinterStatus.Ready (0) when the address takes a connection on the port, else NoConnection (4).</summary>
+        private static int Reach(string address, int port)
+        {
+            try
+            {
+                using (var client = new System.Net.Sockets.TcpClient())
+                    return client.ConnectAsync(address, port).Wait(1000) && client.Connected ? 0 : 4;
+            }
+            catch (Exception)
+            {
+                return 4;
+            }
         }
 
         private static string Printers(IEnumerable<Dictionary<string, string>> list)

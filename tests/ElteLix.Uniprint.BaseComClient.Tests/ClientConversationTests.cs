@@ -53,6 +53,36 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
+        public void PrintClient_ReleasesQueuedJobsToAPrinter()
+        {
+            var server = ServerTestFixture.Server;
+            string queue = Unique("Q");
+            var job = server.Print.AddJob(queue, "alice", "Report", "P1", "Group1", 3, "secret");
+            using (var client = new PSComPClient("tests"))
+            {
+                client.PrintPrintJobs(new[] { (int)job.Id }, "P2");
+
+                DataRow row = ((DataTable)client.ListJobsQueue(queue)).Rows.Cast<DataRow>().Single();
+                Assert.Equal("P2", row["printer"]);
+                Assert.Equal("Printed", row["status"]);
+                Assert.Throws<PSComServerException>(() => client.PrintPrintJobs(new[] { (int)job.Id + 1000 }, "P2"));
+            }
+        }
+
+        [Fact]
+        public void DatabaseClient_SavesAJobsSpoolDataToAFile()
+        {
+            var server = ServerTestFixture.Server;
+            var job = server.Print.AddJob(Unique("Q"), "alice", "Report", "P1", "Group1", 1);
+            job.Data = new byte[] { 27, 69, 0, 255 };
+            string file = System.IO.Path.GetTempFileName();
+            using (var db = new PSComDBClient("tests"))
+                db.SpoolDataToFile(file, "P1", (int)job.Id, "alice");
+            Assert.Equal(job.Data, System.IO.File.ReadAllBytes(file));
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void PrintClient_CommittedPrintJobIsChargedToTheUser()
         {
             var server = ServerTestFixture.Server;

@@ -377,6 +377,46 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
+        public void RemoveServer_ReportsItsResultAndMessageInTheOutputs()
+        {
+            using (var db = Client())
+            {
+                string name = "Server " + Guid.NewGuid().ToString("N");
+                db.Execute("insert into Server (Name) values (@p0)", name);
+                int id = Convert.ToInt32(db.ExecuteScalar("select Id from Server where Name = @p0", name));
+                for (int attempt = 0; attempt < 2; attempt++)
+                {
+                    List<PSComDBParameter> outputs = PSParameterArray.Output(PSParameterFactory.Output("@vbEncrypted", SqlDbType.VarBinary),
+                        PSParameterFactory.Output("@nResult", SqlDbType.SmallInt), PSParameterFactory.Output("@szMessage", SqlDbType.VarChar));
+                    db.ExecuteNonQuery("PSRemoveServer", PSParameterArray.Input("@dwServerID", id, "@szPassword", "pw", "@szSalt", "salt"), outputs);
+                    Assert.Equal(attempt, Convert.ToInt32(outputs[1].Value));
+                    Assert.Equal(attempt == 0 ? string.Empty : "No server " + id, outputs[2].Value);
+                }
+            }
+        }
+
+        [Fact]
+        public void QueryTable_ReadsRowsUntilTheCallbackStopsAndANullRowWhenThereAreNone()
+        {
+            using (var db = Client())
+            using (var connection = new PSComDBConnection(db))
+            {
+                connection.Open();
+                var names = new List<object>();
+                PSComTable query = new PSComTable(connection, null);
+                query.InitQueryColumns("s.Name");
+                query.Command.CommandType = CommandType.Text;
+                query.Command.CommandText = "select Name from ServiceType union all select 'a' union all select 'b' union all select 'c' order by 1";
+                query.ReadAll(reader => { names.Add(reader["Name"]); return names.Count < 2; });
+                Assert.Equal(2, names.Count);
+
+                query.Command.CommandText = "select Name from ServiceType where 1 = 0";
+                query.ReadAll(reader => { names.Add(reader["Name"]); return true; });
+                Assert.Equal(DBNull.Value, names[2]);
+            }
+        }
+
+        [Fact]
         public void FailingCalls_ThrowTheServersMessageOrReturnMinusOne()
         {
             using (var db = Client())

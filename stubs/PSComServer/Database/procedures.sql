@@ -429,3 +429,51 @@ SELECT user_id AS id, quota, usage FROM cost_center_users
 
 -- PROCEDURE CCostCenterSelectGlyphFilter
 SELECT id, name FROM cost_centers WHERE @p0 IS NULL OR id <> @p0 ORDER BY name;
+
+-- PROCEDURE AdminGetObjects
+SELECT * FROM AdminObject WHERE instr(',' || @p0 || ',', ',' || ObjectID || ',') > 0;
+
+-- PROCEDURE GetAllChildren
+SELECT * FROM AdminObject WHERE ParentID = @p0;
+
+-- PROCEDURE AdminPropGet
+SELECT Value FROM AdminProperty WHERE ObjectId = @p0 AND PropId = @p1;
+
+-- PROCEDURE AdminPropSet
+INSERT OR REPLACE INTO AdminProperty (ObjectId, PropId, Value) VALUES (@p0, @p1, @p2);
+
+-- PROCEDURE DbSetCatChargeRates
+UPDATE Category SET RTE_ChargingModel = @p1, RTE_Rate = @p2 WHERE ChargeID = @p0;
+
+-- PROCEDURE DbGetMultiConstraintTempTable
+INSERT INTO TempRows (TempId, TableName, RelationType) SELECT ifnull(max(TempId), 0) + 1, @p1, @p2 FROM TempRows;
+SELECT max(TempId) FROM TempRows;
+
+-- PROCEDURE Purse_Fetch
+SELECT PUR_ID AS Id, PUR_Label AS PGID FROM Purse WHERE @p0 IS NULL OR PUR_ID = @p0;
+
+-- PROCEDURE PurseGroup_Fetch
+SELECT Id, Name, Type FROM PurseGroup;
+
+-- PROCEDURE SignupModule@UpdatePrintSignupPlugins
+INSERT OR REPLACE INTO ModulePlugins (Kind, Id, Plugins) VALUES ('PrintSignup', @dwID, @dwPluginsEnum);
+
+-- PROCEDURE GetPrintSignupPlugins
+SELECT Id, Plugins FROM ModulePlugins WHERE Kind = 'PrintSignup' AND Id = @dwID;
+
+-- PROCEDURE SignupModule@UpdatePaymentDevicePlugins
+INSERT OR REPLACE INTO ModulePlugins (Kind, Id, Plugins) VALUES ('PaymentDevice', @dwID, @dwPluginsEnum);
+
+-- PROCEDURE GetPaymentDevicePlugins
+SELECT Id, Plugins FROM ModulePlugins WHERE Kind = 'PaymentDevice' AND Id = @dwID;
+
+-- PROCEDURE EdiModule@UpdateEdiServicePlugins
+INSERT OR REPLACE INTO ModulePlugins (Kind, Id, Plugins) VALUES ('EdiService', @dwID, @dwPluginsEnum);
+
+-- PROCEDURE GetEdiServicePlugins
+SELECT Id, Plugins FROM ModulePlugins WHERE Kind = 'EdiService' AND Id = @dwID;
+
+-- PROCEDURE PSRemoveServer
+DELETE FROM Server WHERE Id = @dwServerID;
+SELECT NULL AS vbEncrypted, CASE WHEN changes() > 0 THEN 0 ELSE 1 END AS nResult,
+    CASE WHEN changes() > 0 THEN '' ELSE 'No server ' || @dwServerID END AS szMessage;

@@ -13,7 +13,8 @@ INSERT INTO ResourceObject (Id, ParentId, ResourceType) VALUES (1, NULL, 0);
 
 CREATE TABLE ReleaseStation (Id INTEGER PRIMARY KEY, StationId INTEGER, BankId INTEGER, ManagementZoneId INTEGER);
 
-CREATE TABLE Server (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, Status INTEGER NOT NULL DEFAULT 0, Timestamp BLOB);
+CREATE TABLE Server (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, Status INTEGER NOT NULL DEFAULT 0, Timestamp BLOB,
+    hostname AS (Name));
 CREATE TABLE Alerts (Id INTEGER PRIMARY KEY, Server INTEGER, ServiceId INTEGER, Severity INTEGER, error_code INTEGER, message TEXT,
     username TEXT, client TEXT, operation TEXT, item TEXT, time DATETIME DEFAULT CURRENT_TIMESTAMP,
     Created DATETIME DEFAULT CURRENT_TIMESTAMP, Timestamp BLOB);
@@ -81,16 +82,25 @@ CREATE TABLE ServiceType (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Por
 CREATE TABLE RegularExpression (Id INTEGER PRIMARY KEY, OrderBy INTEGER NOT NULL, Match TEXT NOT NULL, PreMatch TEXT NOT NULL DEFAULT '',
     PostMatch TEXT NOT NULL DEFAULT '', Timestamp BLOB);
 
-CREATE TABLE JobCostMethod (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE);
+CREATE TABLE JobCostMethod (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, TimeStamp BLOB, CostingTypeRefId INTEGER,
+    JobBaseCost REAL NOT NULL DEFAULT 0, PerSquareInchCost REAL NOT NULL DEFAULT 0, DefaultPerPageCost REAL NOT NULL DEFAULT 0,
+    PerPageCost REAL NOT NULL DEFAULT 0, PerJobCost REAL NOT NULL DEFAULT 0, ThirdPartyCharging BOOLEAN NOT NULL DEFAULT 0);
+CREATE TABLE PerPageCostAttributeLine (JobCostMethodId INTEGER NOT NULL, JobCostPaperSizeId INTEGER, JobCostAttributeCombinationIdList TEXT, Cost REAL NOT NULL DEFAULT 0);
+CREATE TABLE PerPageCostAttribute (JobCostMethodId INTEGER NOT NULL, JobCostPaperSizeId INTEGER, JobCostAttributeCombinationId INTEGER, Cost REAL NOT NULL DEFAULT 0);
+CREATE TABLE JobCostOverrides (JobCostMethodId INTEGER NOT NULL, GroupId INTEGER NOT NULL);
+CREATE TABLE JobCostOverridesTemp (TempId INTEGER NOT NULL, GroupId INTEGER NOT NULL);
 CREATE TABLE PrintGroup (PrintGroupID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, PrintOption INTEGER NOT NULL DEFAULT 0,
     PurgeTime INTEGER, JobCostMethodId INTEGER, Printers TEXT NOT NULL DEFAULT '', Queues TEXT NOT NULL DEFAULT '',
     PrintGroupFlags INTEGER NOT NULL DEFAULT 0, BannerType INTEGER NOT NULL DEFAULT 0, BannerPath TEXT NOT NULL DEFAULT '',
     BannerTemplate TEXT NOT NULL DEFAULT '', DefaultRegionIsValid INTEGER NOT NULL DEFAULT 1, LastChange BLOB);
 
 CREATE TABLE Transactions (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NULL, TRN_TYPID INTEGER NOT NULL, TRN_DATE DATETIME NOT NULL,
-    TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT);
+    TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT, server_id INTEGER, bank_id INTEGER,
+    id AS (TRN_ID), time AS (TRN_DATE), amount AS (TRN_AMOUNT), ttype_id AS (TRN_TYPID), user_id AS (TRN_USRID));
+-- (an archived row keeps the transaction list's names as copies)
 CREATE TABLE TransactionArchive (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NULL, TRN_TYPID INTEGER NOT NULL, TRN_DATE DATETIME NOT NULL,
-    TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT);
+    TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT, server_id INTEGER, bank_id INTEGER,
+    id INTEGER, time DATETIME, amount REAL, ttype_id INTEGER, user_id INTEGER);
 
 CREATE TABLE Privilege (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL);
 CREATE TABLE PCSETTINGS (PSC_CATEGORY TEXT NOT NULL, PSC_NAME TEXT NOT NULL, PSC_VALUE TEXT, PRIMARY KEY (PSC_CATEGORY, PSC_NAME));
@@ -147,11 +157,16 @@ CREATE TABLE Question (Id INTEGER PRIMARY KEY, QuestionGroupId INTEGER NOT NULL,
 CREATE TABLE DataExportProfile (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, ExportProfile BLOB, Timestamp BLOB);
 
 CREATE TABLE TransactionType (TYP_ID INTEGER PRIMARY KEY, TYP_NAME TEXT NOT NULL);
+-- The transaction list's names of the same rows (transactions t, transaction_types tt, users u, server s, bank b) and
+-- the transactions recorded while the server was off line.
+CREATE VIEW transaction_types AS SELECT TYP_ID AS id, TYP_NAME AS type, TYP_NAME AS name FROM TransactionType;
+CREATE TABLE offline_transaction (transaction_id INTEGER PRIMARY KEY);
 -- A user's purses (labels 1 to 3); balances and limits in cents.
 CREATE TABLE Purse (PUR_ID INTEGER PRIMARY KEY, PUR_UserId INTEGER NOT NULL, PUR_Label INTEGER NOT NULL DEFAULT 1,
     PUR_Balance INTEGER NOT NULL DEFAULT 0, PUR_OfflineLimit INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE Users (PRI_ID INTEGER PRIMARY KEY, PRI_Username TEXT NOT NULL UNIQUE, PRI_PurID INTEGER, PRI_IsService BOOLEAN NOT NULL DEFAULT 0,
-    billing_option INTEGER NOT NULL DEFAULT 0, DBAccessLevel INTEGER NOT NULL DEFAULT 0, DBDiscountRate INTEGER NOT NULL DEFAULT 0, timestamp BLOB);
+    billing_option INTEGER NOT NULL DEFAULT 0, DBAccessLevel INTEGER NOT NULL DEFAULT 0, DBDiscountRate INTEGER NOT NULL DEFAULT 0, timestamp BLOB,
+    id AS (PRI_ID));
 CREATE VIEW UserList AS SELECT u.*,
     ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID), 0) / 100.0 AS purse_balance,
     ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 1), 0) / 100.0 AS PurseLabel1,
@@ -207,3 +222,15 @@ CREATE VIEW CostCenterRow AS SELECT cost_centers.id AS "cost_centers.id", time_s
     FROM cost_centers;
 CREATE TABLE cost_center_users (cost_center_id INTEGER NOT NULL, user_id INTEGER NOT NULL, quota REAL, usage REAL NOT NULL DEFAULT 0,
     tuition_quota REAL, technology_quota REAL, renew_date INTEGER);
+
+-- Server objects: the print servers (entered by the server itself) and their queues.
+CREATE VIEW AdminObject AS SELECT Id AS ObjectID, NULL AS ParentID, 'Server' AS DescriptiveType, Name AS UpdatedBy FROM Server
+    UNION ALL SELECT id, server_id, 'Queue', NULL FROM Queue;
+-- An object's properties by their ids (PSComSO.Security.Admin.AdministratorNet.AdminPropGetEx/AdminPropSet).
+CREATE TABLE AdminProperty (ObjectId INTEGER NOT NULL, PropId INTEGER NOT NULL, Value TEXT, PRIMARY KEY (ObjectId, PropId));
+-- The purse groups: a purse's label is its group (the three of UserList's PurseLabel columns).
+CREATE TABLE PurseGroup (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Type INTEGER NOT NULL DEFAULT 0);
+INSERT INTO PurseGroup (Id, Name) VALUES (1, 'PurseLabel1'), (2, 'PurseLabel2'), (3, 'PurseLabel3');
+-- The contexts by name; the plug-ins (a set of flags) of the sign-up, payment-device and EDI modules' stations.
+CREATE TABLE Context (Id INTEGER PRIMARY KEY, ContextName TEXT NOT NULL UNIQUE);
+CREATE TABLE ModulePlugins (Kind TEXT NOT NULL, Id INTEGER NOT NULL, Plugins INTEGER NOT NULL DEFAULT 0, PRIMARY KEY (Kind, Id));

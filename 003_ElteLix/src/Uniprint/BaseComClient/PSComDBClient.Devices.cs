@@ -74,6 +74,15 @@ namespace ElteLix.Uniprint.BaseComClient
             return new[] { (string)answer[0], (string)answer[1] };
         }
 
+        /// <summary>
+        /// Writes the print job's spool data, as the print server holds it, to the file.
+        /// </summary>
+        public void SpoolDataToFile(string fileName, string printer, int jobId, string user)
+        {
+            ArrayList answer = GetEquatedArguments(Conversation("@GET_SPOOL_DATA&printer=" + printer + "&job_id=" + jobId + "&user=" + user, 0));
+            System.IO.File.WriteAllBytes(fileName, Convert.FromBase64String((string)answer[0]));
+        }
+
         private bool SpoolerCall(string request)
         {
             ArrayList answer = GetEquatedArguments(Conversation(request, 0));

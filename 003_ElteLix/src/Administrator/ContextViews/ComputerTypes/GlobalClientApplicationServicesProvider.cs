@@ -1,6 +1,6 @@
 /*
- * The services the data objects ask of the console: argument checks, and the text form in which a value
- * goes to a named-parameter procedure ("null" for no value).
+ * The services the data objects ask of the console: argument checks, the text form in which a value
+ * goes to a named-parameter procedure ("null" for no value), and whether the server is there.
  */
 namespace ElteLix.Administrator.Library
 {
@@ -21,6 +21,31 @@ namespace ElteLix.Administrator.Library
         public ClientDataManager DataManager
         {
             get { return this.dataManager; }
+        }
+
+        /// <summary>Whether the console has a server to talk to.</summary>
+        public bool Connected
+        {
+            get { return !string.IsNullOrEmpty(Host); }
+        }
+
+        /// <summary>The server the console talks to.</summary>
+        public string Host
+        {
+            get { return AdminGlobal.ServerName; }
+        }
+
+        /// <summary>Whether the server answers a query now.</summary>
+        public bool AreYouThere()
+        {
+            try
+            {
+                return AdminGlobal.DBClient.ExecuteScalarQuery<int>("SELECT 1") == 1;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public void ValidateParameter(string name, object value)

@@ -113,6 +113,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         #region Properties
 
+        /// <summary>Whether the EDI XML marks the property as modified.</summary>
+        public bool ModifiedValue { get; private set; }
+
+        /// <summary>The value the property is read with from the EDI XML (its default).</summary>
+        public object DefalutValue { get; protected set; }
+
         public bool Clonable { get; private set; }
 
         public bool Advanced { get; private set; }
@@ -128,6 +134,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public string IniSection { get; private set; }
 
         public string IniLabel { get; private set; }
+
+        /// <summary>The tag the property is known by in the EDI configuration: its ini key.</summary>
+        protected string TagName { get { return IniLabel ?? string.Empty; } }
 
         #endregion Properties
 
@@ -348,7 +357,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             }
 
             Value = constructedValue;
-            Converter = typeof(YesNoTypeConverter);
+            ConverterType = typeof(YesNoTypeConverter);
             Editor = typeof(EnumListBoxEditor<bool>);
         }
 
@@ -404,7 +413,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             Value = constructedValue;
             if (Obscured == true)
             {
-                Converter = typeof(ObscureStringConverter);
+                ConverterType = typeof(ObscureStringConverter);
                 Editor = typeof(ObscureStringEditor);
 
                 TypeDescriptor.AddAttributes(this.GetType(), new ObscureStringAttribute(IniSection,null,null));

@@ -1252,7 +1252,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         [Browsable(false)]
         public virtual System.Drawing.Image Image
         {
-            get { return Icons.GetImage(SkinnedIconType.PCStation); }
+            get { return StationImage("PCStation"); }
         }
 
         /// <summary>

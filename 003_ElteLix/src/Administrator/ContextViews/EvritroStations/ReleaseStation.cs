@@ -56,10 +56,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		
         public override void Populate(DataRow dataRow)
         {
-            dataRow["Id"] = this.Id;
-            dataRow["Station.Id"] = this.Station.Id;
-            dataRow["Bank.Id"] = this.StationBank == null ? null : (object)this.StationBank.Id;
-            dataRow["ManagementZone.Id"] = this.ManagementZone == null ? null : (object)this.ManagementZone.Id;
+            this.Id = (int)dataRow["Id"];
+            int stationId = dataRow["Station.Id"] is int ? (int)dataRow["Station.Id"] : this.Id;
+            this.Station = RdStationNode.PCStationList.OfType<EvritroStation>().Concat(RdStationNode.EDIStationList.OfType<EvritroStation>()).FirstOrDefault(s => s.Id == stationId);
+            this.StationBank = dataRow["Bank.Id"] is int ? Cache.Populate(typeof(ElteLix.Administrator.ContextViews.Banks.Bank)).OfType<ElteLix.Administrator.ContextViews.Banks.Bank>().FirstOrDefault(b => b.Id == (int)dataRow["Bank.Id"]) : null;
+            this.ManagementZone = dataRow["ManagementZone.Id"] is int ? Cache.Populate(typeof(ManagementZone)).OfType<ManagementZone>().FirstOrDefault(z => z.Id == (int)dataRow["ManagementZone.Id"]) : null;
+            this.Name = this.Station == null ? null : this.Station.Name;
+            ObjData["TerminalType"] = this.Station == null || this.Station.TerminalType == null ? null : this.Station.TerminalType.ToString();
+            this.OperationType = this.Station == null ? 0 : this.Station.OperationType;
 
             // Note: OperationType is a flag based on the Station type.  IT is nevr set on the client side
             //   and talked to the database.
@@ -104,7 +108,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             // Need this to get the id for insert.
             if (Id <= 0)
                 Id = (int) dbClient.GetData("SELECT @@IDENTITY");
-            Resource.Name = Name;
+            GetResourceObject().Name = Name;
         }
 
         public void Delete(PSComDBClient dbClient)
@@ -484,7 +488,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		static void AddEvritroStation(EvritroStation station)
 		{
             //Check to make sure there is not a ReleaseStation with this Id already.
-            foreach (DataObject obj in RootNode.View.ObjectListView.ObjectList)
+            foreach (DataObject obj in ReleaseStations)
             {
                 if (obj is ReleaseStation)
                 {
@@ -506,13 +510,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			rs1.OperationType = station.OperationType;
 			rs1.StationBank = station.StationBank;
 			rs1.Station = station;
-			RootNode.View.ObjectListView.ObjectList.Add(rs1);
-			ReleaseStation rsm = RootNode.View.ObjectListView.ObjectList.Manager;
-			// This is a workaround because the ItemChanged in the RootNode.View.ObjectListView
-			//   does not notify the node that the station has been added.
-			if (rsm != null && rsm.Node != null)
-				rsm.Node.SendRefreshDataObjectAsync();
+			ReleaseStations.Add(rs1);
 
+		}
+
+		/// <summary>The release stations the view lists (the cached list of the type).</summary>
+		private static IBindingList ReleaseStations
+		{
+			get { return Cache.Populate(typeof(ReleaseStation)); }
 		}
 
 		static void PCEvritroStationList_ListChanged(object sender, ListChangedEventArgs e)
@@ -520,7 +525,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			// To be useful to the collection created in the RdStationNode
 			// We need the clientView to be created.  If it is null then we haven't
 			// loaded that page, which should handle the creation of the list.
-			if (RootNode.View.ObjectListView.ObjectList == null)
+			if (ReleaseStations == null)
 				return;
 
 			switch (e.ListChangedType) {
@@ -546,7 +551,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			// To be useful to the collection created in the RdStationNode
 			// We need the clientView to be created.  If it is null then we haven't
 			// loaded that page, which should handle the creation of the list.
-			if (RootNode.View.ObjectListView.ObjectList == null)
+			if (ReleaseStations == null)
 				return;
 
 			switch (e.ListChangedType) {
@@ -618,7 +623,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			switch(propertyName)
 			{
 				case "StationBank" :
-					return GetPropertyBank(PCStation);
+					return PCStation == null ? null : PCStation.GetInformationMessage("StationBank", reason);
 			}
 			return base.GetInformationMessage(propertyName, reason);
 		}
@@ -630,8 +635,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		public override ResourceObject GetResourceObject()
 		{
 			if (PCStation != null)
-				return PCStation.Resource;
-			return EDIStation.Resource;
+				return PCStation.GetResourceObject();
+			return EDIStation.GetResourceObject();
 		}
 
 		/// <summary>

@@ -35,5 +35,27 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			}
 		}
 		#endregion
+
+		static List<IListBoxItem> TransformTyperToListItems(IEnumerable<XmlTerminalType> terminalTypes)
+		{
+			return terminalTypes.Cast<IListBoxItem>().ToList();
+		}
+	}
+
+	/// <summary>The terminal types a release station can be given.</summary>
+	internal static class TerminalTypeDataSource
+	{
+		/// <summary>The gateway types the console knows: those of the station's family (PC or EDI) being edited, else all.</summary>
+		public static IEnumerable<XmlTerminalType> GetFilteredTerminalTypes(ITypeDescriptorContext context)
+		{
+			IEnumerable<XmlTerminalType> gateways = typeof(XmlTerminalType)
+				.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+				.Where(f => f.FieldType == typeof(XmlTerminalType))
+				.Select(f => (XmlTerminalType)f.GetValue(null))
+				.Where(t => t.MembershipClass != XmlClasses.Unknown);
+			object station = context == null ? null : context.Instance;
+			XmlClasses family = station is EDIEvritroStation ? XmlClasses.EDI : station is PCEvritroStation ? XmlClasses.PC : XmlClasses.Unknown;
+			return family == XmlClasses.Unknown ? gateways : gateways.Where(t => t.MembershipClass == family);
+		}
 	}
 }

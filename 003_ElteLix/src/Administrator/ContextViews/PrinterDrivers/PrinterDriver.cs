@@ -172,5 +172,47 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
         {
             return MatchesDataRow;
         }
+
+        /// <summary>The driver's place in the list a device chooses from (the default driver is first).</summary>
+        [Browsable(false)]
+        public int Order { get; set; }
+
+        /// <summary>Whether the driver is one of the spooler's own (SPOOLQ*.DLL) drivers, which queues use.</summary>
+        [Browsable(false)]
+        public bool IsTooled
+        {
+            get { return DriverFile != null && DriverFile.StartsWith(TooledPrinterDriver.FilePrefix, StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>Whether the driver is a printer's own driver, which printers use.</summary>
+        [Browsable(false)]
+        public bool IsExplicit
+        {
+            get { return !IsTooled; }
+        }
+
+        /// <summary>The spooler's standard driver (SPOOLQ.DLL) a queue has when it has no custom driver; null when the server lists none.</summary>
+        public static PrinterDriver StandardPostscriptDriver
+        {
+            get
+            {
+                DataRow dataRow = Populate(AdminGlobal.DBClient).AsEnumerable().FirstOrDefault(row =>
+                    string.Equals(new PrinterDriver(row).DriverFile, TooledPrinterDriver.StandardFile, StringComparison.OrdinalIgnoreCase));
+                return dataRow == null ? null : new PrinterDriver(dataRow);
+            }
+        }
+    }
+
+    /// <summary>The spooler's own drivers (SPOOLQ.DLL and the SPOOLQ* custom drivers that replace it).</summary>
+    public static class TooledPrinterDriver
+    {
+        internal const string FilePrefix = "SPOOLQ";
+
+        internal const string StandardFile = "SPOOLQ.DLL";
+
+        public static PrinterDriver DefaultTooledDriver
+        {
+            get { return PrinterDriver.StandardPostscriptDriver; }
+        }
     }
 }

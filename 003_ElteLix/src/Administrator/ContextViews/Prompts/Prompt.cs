@@ -177,7 +177,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         #endregion
     }
 
-    class PromptDataView : DataObjectView
+    partial class PromptDataView : DataObjectView
     {
         public PromptDataView() : base(typeof(Prompt)) { }
 

@@ -72,13 +72,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public virtual void PopulateData(Type objType, ITypeDescriptorContext context, IServiceProvider provider, IEnumerable<IListBoxItem> values)
         {
-            gridView1.OptionsSelection.MultiSelect = ((objType == typeof(PrintQueue)) ||
-                                                      (objType == typeof(Printer)) || 
-                                                      (objType == typeof(Client)) ||
-                                                      (objType == typeof(DocumentValueIndex)) ||
-                                                      (objType == typeof(DocumentValueIndexSearch)) ||
-                                                      (objType == typeof(DocumentRetentionSchedule)) ||
-                                                      (objType == typeof(DocumentRetentionScheduleFilter)));
+            gridView1.OptionsSelection.MultiSelect = ((objType == typeof(Queues.Queue)) ||
+                                                      (objType == typeof(Devices.ControlledDevice)) || 
+                                                      (objType == typeof(Computers.Computer)));
 
             DataTable dataSource = CreateDataTable(context, values);
 
@@ -265,10 +261,6 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
             foreach (IListBoxItem item in values)
             {
-                if ((context.Instance is PrintQueue) && 
-                    (item is PrintQueue) && 
-                    (((PrintQueue)item).Name == ServiceTier3.GetProcedureSettingsItemName(PrintQueue.FetchAllAction)))
-                    continue;
                 DataRow newRow = result.NewRow();
 
                 bool? status = FindUsageStatus(item.Id, context) as bool?;

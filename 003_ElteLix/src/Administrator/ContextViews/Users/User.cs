@@ -1200,7 +1200,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
 
         static Boolean costCenter(Group g) {
-            return PropertyChanged(g, o => o.CostCenterConstraints) && g.CostCenterConstraints.Any();
+            return PropertyChanged(g, o => o.CostCenterConstraints) && g.CostCenterConstraints.HasConstraints;
         }
 
 

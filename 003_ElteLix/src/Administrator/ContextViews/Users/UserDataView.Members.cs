@@ -205,6 +205,15 @@ namespace ElteLix.Administrator.ContextViews.Users
             }
         }
 
+        private class ArchiveDataConfiguration
+        {
+            /// <summary>A helper over the transactions' archive columns that the filter keeps.</summary>
+            public ArchiveHelper CreateArchiveHelper(Type dataType, Predicate<ArchiveColumnFormat> keep)
+            {
+                return new ArchiveHelper(ArchiveColumnFormat.TransactionFormats.Where(f => keep(f))) { ReportTitle = dataType.Name };
+            }
+        }
+
         private class Selection
         {
             private readonly UserDataView view;
@@ -248,6 +257,12 @@ namespace ElteLix.Administrator.ContextViews.Users
             {
                 var ids = this.CurrentList.OfType<User>().Select(u => u.Id.ToString()).ToArray();
                 return ids.Length == 0 ? "1=0" : "PRI_ID IN (" + string.Join(",", ids) + ")";
+            }
+
+            /// <summary>Makes the archive helpers of the view's kinds of data (the transactions' columns).</summary>
+            public ArchiveDataConfiguration ArchiveDataConfig
+            {
+                get { return new ArchiveDataConfiguration(); }
             }
 
             private CaptionItem viewCaption;

@@ -943,7 +943,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                     ArchiveHelper archiveHelper = GetUserArchiveHelper();
                     List<string> results = new List<string>();
-                    ArchiveWorker worker = new ArchiveWorker(archiveHelper.Name);
+                    ArchiveWorker worker = new ArchiveWorker(archiveHelper.Name, this);
 
                     worker.Start( job, arg => ArchiveWorkerCallback(worker, arg));
                 }
@@ -992,7 +992,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
             foreach(ArchiveColumnFormat format in ArchiveColumnFormat.TransactionFormats)
             {
-                if (job.SearchFilter.IsExcludedType( (int) format.Type ))
+                if (job.SearchFilter.IsExcludedType( format.TransactionType ))
                     continue;
 
                textLine += ((count++ == 0) ? "" : ",") + "\"" + format.Name + "\"";
@@ -1020,7 +1020,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             ArchiveJobList transactionJob= new ArchiveJobList();
             worker.SetProgressCount(tranCount);
 
-            transactionJob.ArchiveTransactions( worker, filter);
+            job.ArchiveTransactions( worker, filter);
             archiveHelper.StartProcess();
         }
 
@@ -1030,12 +1030,12 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             /*This is the top level method that does all the dirty work for archiving users. This is basically a stripped down data view.*/
             ArchiveJobList job = new ArchiveJobList();
-            job.SetSearchDefinition(integratedForm.ArchiveOptions);
+            job.SetSearchDefinition(this.archiveOptions);
           
             int openWindowCount = String.IsNullOrEmpty(job.TextFilename) ? 0 : 1; // Check if archive should write out a text file //
             openWindowCount += String.IsNullOrEmpty(job.CsvFilename) ? 0 : 1; // Check if archive should write out spreadsheet //
             openWindowCount += job.DatabaseOptions.PurgeDatabase ? 1 : 0; // Check if archive should write to Evritro log windows //
-            openWindowCount += ValidatedProcess.GetOpenWindowCount(ValidatedProcess.FindRunningProcessesByName(ElteLix.Shared.AdministratorMonitoring.ProcessPath.ArchiveManagerToolPath));
+            openWindowCount += ValidatedProcess.GetOpenWindowCount(ValidatedProcess.FindRunningProcessesByName(ProcessPath.ArchiveManagerToolPath));
 
             bool purge = job.DatabaseOptions.PurgeDatabase;
 
@@ -1360,7 +1360,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 // Remove all transactions for the type specified
                 archiveHelpers[ttype_id] = this.SampleData.ArchiveDataConfig.CreateArchiveHelper(typeof(Transaction), delegate(ArchiveColumnFormat f)
                 {
-                    return f.Type != (ArchiveColumnFormat.TransactionType)ttype_id;
+                    return f.TransactionType != ttype_id;
                 });
 
                 ArchiveHelper archiveHelper = archiveHelpers[ttype_id];

@@ -111,6 +111,12 @@ namespace ElteLix.Administrator.ContextViews.Users
             }
             return command.ExecuteReader();
         }
+
+        /// <summary>The same on a new command of the connection, in the transaction that WithTransaction runs.</summary>
+        public static IDataReader ExecuteReader(IDbConnection connection, string procedure, object[] parameters)
+        {
+            return ExecuteReader(connection.OpenCommand(WithTransaction.Current), procedure, parameters);
+        }
     }
 
     /// <summary>Runs the work in one transaction on the client's database connection: committed when it returns, else rolled back.</summary>
@@ -123,10 +129,22 @@ namespace ElteLix.Administrator.ContextViews.Users
                 connection.Open();
             using (IDbTransaction transaction = connection.BeginTransaction())
             {
-                work(connection, transaction);
-                transaction.Commit();
+                Current = transaction;
+                try
+                {
+                    work(connection, transaction);
+                    transaction.Commit();
+                }
+                finally
+                {
+                    Current = null;
+                }
             }
         }
+
+        /// <summary>The transaction the work of this thread runs in.</summary>
+        [ThreadStatic]
+        internal static IDbTransaction Current;
     }
 
     /// <summary>Commands on the user's database connection.</summary>

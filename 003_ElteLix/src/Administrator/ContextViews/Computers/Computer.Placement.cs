@@ -1,0 +1,28 @@
+using ElteLix.Administrator.ContextViews.Branches;
+using ElteLix.Administrator.ContextViews.ComputerGroups;
+using ElteLix.Administrator.ContextViews.ComputerTypes;
+
+namespace ElteLix.Administrator.ContextViews.Computers
+{
+    /// <summary>A new computer placed under the branch, group or type selected in the view.</summary>
+    public partial class Computer
+    {
+        public Computer(Branch branch)
+            : this()
+        {
+            this.Branch = branch;
+        }
+
+        public Computer(Branch branch, ComputerGroup computerGroup)
+            : this(branch)
+        {
+            this.ComputerGroup = computerGroup;
+        }
+
+        public Computer(Branch branch, ComputerType computerType)
+            : this(branch)
+        {
+            this.ComputerType = computerType;
+        }
+    }
+}

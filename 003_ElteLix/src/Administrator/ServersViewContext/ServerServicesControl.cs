@@ -556,13 +556,13 @@ namespace ElteLix.Administrator.ServersViewContext
                     Server selectedServer = form.SelectedServer;
                     using (PSComDBClient dbClient = new PSComDBClient())
                     {
-                        List<PSComDbParameter> inParameters = PSParameterArray.Input(DbNames.ServerIdParameter, selectedServer.ServerId.ToString(), DbNames.PasswordParameter, selectedServer.AdministratorPassword, DbNames.SaltParameter, selectedServer.AdministratorSalt);
-                        PSComDbParameter saltResultsParm = PSParameterFactory.Output(DbNames.EncryptedParameter, System.Data.SqlDbType.VarBinary);
-                        PSComDbParameter resultsParm = PSParameterFactory.Output(DbNames.ResultParameter, System.Data.SqlDbType.SmallInt);
-                        PSComDbParameter messageParm = PSParameterFactory.Output(DbNames.MessageParameter, System.Data.SqlDbType.VarChar);
+                        List<PSComDBParameter> inParameters = PSParameterArray.Input(DbNames.ServerIdParameter, selectedServer.ServerId.ToString(), DbNames.PasswordParameter, selectedServer.AdministratorPassword, DbNames.SaltParameter, selectedServer.AdministratorSalt);
+                        PSComDBParameter saltResultsParm = PSParameterFactory.Output(DbNames.EncryptedParameter, System.Data.SqlDbType.VarBinary);
+                        PSComDBParameter resultsParm = PSParameterFactory.Output(DbNames.ResultParameter, System.Data.SqlDbType.SmallInt);
+                        PSComDBParameter messageParm = PSParameterFactory.Output(DbNames.MessageParameter, System.Data.SqlDbType.VarChar);
                         // The order of the outputs matters: index 1 is the result and index 2 is
                         // the message, and ErrorOccurred reads those two.
-                        List<PSComDbParameter> outParameters = PSParameterArray.Output(saltResultsParm, resultsParm, messageParm);
+                        List<PSComDBParameter> outParameters = PSParameterArray.Output(saltResultsParm, resultsParm, messageParm);
                         dbClient.ExecuteNonQuery(DbNames.RemoveServerProcedure, inParameters, outParameters);
 
                         string message = null;

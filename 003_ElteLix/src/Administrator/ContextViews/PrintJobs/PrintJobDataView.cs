@@ -451,7 +451,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                                 }
                                 else
                                 {
-                                    printClient.ReprintJob.AddJob(printJob.Id.Value, printJob.Id.Value, AdminUtils.GetNetworkUserName(), actionForm.ChargeUser, this.ConsoleApplication.Log, Registry.LocalMachineName, "GB", (ushort)Registry.CurrentMachine.TerminalServicesSession, printJob.Routing);
+                                    printClient.ReprintJob(null, (uint)printJob.Id.Value, AdminUtils.GetNetworkUserName());
                                 }
                             }
                             

@@ -123,6 +123,15 @@ namespace ElteLix.Administrator.ContextViews
             get { return this; }
         }
 
+        /// <summary>Whether the object stands among the included items of a priority list (PriorityEditor).</summary>
+        [Browsable(false)]
+        public bool IsValid
+        {
+            get { return isValid; }
+            set { isValid = value; }
+        }
+        private bool isValid = true;
+
         /// <summary>Whether the object's type decides HasPermission itself.</summary>
         [Browsable(false)]
         protected bool OverridesHasPermission
@@ -182,6 +191,17 @@ namespace ElteLix.Administrator.ContextViews
         protected static string GetPropertyName<T>(Expression<Func<T>> property)
         {
             return ((MemberExpression)property.Body).Member.Name;
+        }
+
+        /// <summary>
+        /// The getter's value, or default(T) while one of the values it rests on (the members of
+        /// <paramref name="dependsOn"/>, e.g. <c>new { chargingModel }</c>) is null.
+        /// </summary>
+        protected T GetPropertyValue<T>(Func<T> getter, object dependsOn)
+        {
+            if (dependsOn != null && dependsOn.GetType().GetProperties().Any(p => p.GetValue(dependsOn, null) == null))
+                return default(T);
+            return getter();
         }
 
         /// <summary>Sets the field of the property the expression names and tells of the change.</summary>

@@ -18,7 +18,7 @@ using GCAasp = ElteLix.Administrator.Library.GlobalClientApplicationServicesProv
 
 namespace ElteLix.Administrator.ContextViews.Computers
 {
-    class ComputerDataView : DataObjectView
+    partial class ComputerDataView : DataObjectView
     {
         private ContextViewMenuItem _ArchiveAction;
 

@@ -10,9 +10,24 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         SpoolqDendPath
     }
 
+    internal static class CustomModuleContext
+    {
+        /// <summary>The install order a module gets when none is given (InstallOrder's default value).</summary>
+        public const int InstallOrderDefault = 2000;
+    }
+
     /// <summary>How custom modules set up their properties in the property grid.</summary>
     public partial class CustomModule
     {
+        /// <summary>
+        /// The resource type the server files custom modules under (the listing procedure's resource type); inside
+        /// custom modules the name stands for this, not for the inherited resource type name.
+        /// </summary>
+        public new enum ResourceType
+        {
+            CustomModule = 1
+        }
+
         /// <summary>The folder the module's file names are relative to.</summary>
         [Browsable(false)]
         public PropertyFilePath PropertyFilePath { get; set; }

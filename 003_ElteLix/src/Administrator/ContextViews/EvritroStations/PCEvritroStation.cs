@@ -23,7 +23,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
 	[RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-	public class PCEvritroStation : EvritroStation, IDatabaseRefreshAction
+	public partial class PCEvritroStation : EvritroStation, IDatabaseRefreshAction
 	                                            , IDatabaseUpdateAction
 	                                            , IDatabaseDeleteAction
 	                                            , ICreateDataObject
@@ -67,23 +67,22 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		public PCEvritroStation (DataRow dataRow)
 			: base               (dataRow)
 		{
-			this.GetProperty<bool  >("HasUI"    ).Set(true );
-			this.GetProperty<Int32Range>("UILimit").Set(new Int32Range(1, 10000));
+			this.SetValue("HasUI", true);
+			this.SetValue("UILimit", new Int32Range(1, 10000));
 
 			this.ApplyBulkChanges(obj =>
 			{
-				obj.CurrentValues["WorkingPrompts" ] = null;
-				obj.CurrentValues["NonWorkingMsgs" ] = null;
-				obj.CurrentValues["UILocale"       ] = null;
-				obj.CurrentValues["Prompts"        ] = null;
-				obj.CurrentValues["CPADeviceType"  ] = null;
-				obj.CurrentValues["SNMPDeviceType" ] = null;
+				obj.SetValue<object>("WorkingPrompts", null);
+				obj.SetValue<object>("NonWorkingMsgs", null);
+				obj.SetValue<object>("UILocale", null);
+				obj.SetValue<object>("Prompts", null);
+				obj.SetValue<object>("CPADeviceType", null);
+				obj.SetValue<object>("SNMPDeviceType", null);
 			});
 
 			if (dataRow == null)
 			{
-				DescriptionEditor.SetAsDefault (this);
-				ComputerNameEditor.SetAsDefault(this);
+				this.DefaultValues();
 			}
 		}
 
@@ -96,11 +95,11 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 		public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
 		{
-			bool isNull = (bool)this.GetValue("NullStation");
+			bool isNull = this.GetValue<bool>("NullStation");
 
 			PropertyDescriptorCollection properties = base.GetProperties(attributes);
 
-			if(this.GetParent<EvritroStationGroup>() is Queue)
+			if(this.GetParent() is Queue)
 			{
 				properties["StationGroup"].SetDefaultValue(this.GetParent());
 				properties["StationGroup"].SetIsBrowsable(false);
@@ -127,9 +126,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			base.EnableSignupServer();
 
-			if (this.GetPropertyValue(p => p.EnableEmailMessages     )  is bool)
+			if (this.GetValue<object>("EnableEmailMessages") is bool)
 			{
-				this.SetPropertyValue(p => p.EnableEmailMessages, false);
+				this.SetValue("EnableEmailMessages", false);
 			}
 		}
 
@@ -137,9 +136,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			base.EnablePrintServer();
 
-			if (this.GetPropertyValue(p => p.EnableEmailMessages     ) is bool)
+			if (this.GetValue<object>("EnableEmailMessages") is bool)
 			{
-				this.SetPropertyValue(p => p.EnableEmailMessages, false);
+				this.SetValue("EnableEmailMessages", false);
 			}
 		}
 
@@ -147,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			if (reason == InformationReason.CannotDeleteObject)
 			{
-				int count = this.GetValue<SqlResult>("Sessions").GetValue<int>(0);
+				int count = this.GetValue<int>("Sessions");
 
 				if (count > 0)
 				{
@@ -160,7 +159,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 				}
 				else
 				{
-					PPlanItems plans = this.GetParent().GetChild<PPlanItems>();
+					List<DataObject> plans = this.GetChildren<DataObject>().ToList();
 
 					// We mean to prevent deletion if the station is assigned to a plan even if other related objects also exist
 					if (plans.Count > 0)
@@ -185,19 +184,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			{
 				string label = Properties.Resources.PCEvritroStation_ComputerGroup;
 
-				return this.GetValue<int[], string, int?>
-					   (
-							"ComputerGroup", label, p => p.Length == 1 ? p[0] : (int?) null
-					   );
+				int[] p = this.GetValue<int[]>(label);
+				return p != null && p.Length == 1 ? p[0] : (int?) null;
 			}
 			set
 			{
 				string label = Properties.Resources.PCEvritroStation_ComputerGroup;
 
-				this.SetValue<int[], string> 
-				     (
-						"ComputerGroup", label, value.HasValue ? new[] { value.Value } : null
-				     );
+				this.SetValue(label, value.HasValue ? new[] { value.Value } : null);
 			}
 		}
 
@@ -207,19 +201,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			{
 				string label = Properties.Resources.PCEvritroStation_ComputerType;
 
-				return this.GetValue<int[], string, int?>
-					   (
-						"ComputerType", label, p => p.Length == 1 ? p[0] : (int?) null
-					   );
+				int[] p = this.GetValue<int[]>(label);
+				return p != null && p.Length == 1 ? p[0] : (int?) null;
 			}
 			set
 			{
 				string label = Properties.Resources.PCEvritroStation_ComputerType;
 
-				this.SetValue<int[], string> 
-				     (
-						"ComputerType", label, value.HasValue ? new[] { value.Value } : null
-				     );
+				this.SetValue(label, value.HasValue ? new[] { value.Value } : null);
 			}
 		}
 		#endregion
@@ -538,7 +527,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			get
 			{
-				return this.GetValue("ScheduledReservationLockout", p => (int?)p);
+				return this.GetValue<int?>("ScheduledReservationLockout");
 			}
 			set
 			{
@@ -554,7 +543,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			get
 			{
-				return UIImages.PCEvritroStation;
+				return StationImage("PCEvritroStation");
 			}
 		}
 		#endregion
@@ -580,7 +569,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			if (propertyDescriptor.Name == "Name")
 			{
-				var num = RestrictedIntegerRowValidationAttribute.GetObjectRestrictorValue<Comms.ComputerItem, int?>(this.GetValue<DataRow>("Item"), (p, e) => p.ComputerNumber);
+				var num = this.GetValue<int?>("ComputerNumber");
 				return "" + (num != null ? num.ToString() : "");
 			}
 
@@ -593,7 +582,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			var                       servers=
 			from queue in GetChildren<Queue>()
-			select queue.GetParent<Server>();
+			select queue.PrintServer;
 
 			return servers.Distinct().Count() > 1;
 		}
@@ -602,7 +591,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		#region Refresh
 		public void Refresh               (PSComDBClient            dbClient)
 		{
-			if(this.GetProperty<bool>("CascadeRefresh"))
+			if(this.GetValue<bool>("CascadeRefresh"))
 			{
 				PromptTempInsert (dbClient);
 			}
@@ -612,43 +601,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		#region Update Methods
 		protected Int32?         PromptTempInsert    (PSComDBClient dbClient )
 		{
-			string                prompt = Properties.Resources.PCEvritroStation_NoUsrManagerMsg;
-			Int32?                cmprom = null;
-
-			foreach(Prompt p in this.PromptCommand)
-			{
-				if (p.Type  == PromptType.Activated && p.Window == PromptWindow.UserAccess)
-				{
-					if (!ReferenceEquals(p.Text, prompt))
-					{
-						//
-						// Prompt Insert
-						//
-						SqlResult se = (SqlResult) dbClient.PromptInsert
-						               (
-							new []
-							{
-								new PromptInsert.SQLData
-								{
-									PromptType  = PromptType.Activated,
-									PromptWindow= PromptWindow.UserAccess,
-									Text        = Prompt.Replace(this.PromptCommand, prompt),
-									IsActive    = 0,
-								}
-							}
-						);
-
-						cmprom = 0  ;
-					}
-					else
-					{
-						p.SetInsertOperation()  ;
-						cmprom = (int) p.Id     ;
-					}
-				}
-			}
-			
-			return cmprom;
+			// the station's prompts, by id, in the temporary list the update procedure reads
+			return dbClient.PromptTempInsert("T_PROMPT", this.PromptCommand.Select(p => p.Id));
 		}
 		#endregion
 
@@ -687,10 +641,6 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			string                branch = "";
 
-			if(this.Site is DesignerContext)
-			{
-				branch         = ((DesignerContext) Site).ListBoxEditor.GetBranch();
-			}
 
 			filterDescription  = null;
 
@@ -717,38 +667,10 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 		public override Func<object, bool> ListBoxItemPredication(ITypeDescriptorContext context, Type listType, ref string filterDescription )
 		{
-			string                branch = ((DesignerContext) context.Container).ListBoxEditor.GetBranch();
-			EvritroStation         station;
-			EvritroStationGroup    parent;
-
 			filterDescription  = null;
 
-			if (listType == typeof (ComputerGroup))
-			{
-				branch             = ((DesignerContext) context.Container).ListBoxEditor.GetBranch();
-				station            = ((DesignerContext) context.Container).EvritroStation;
-				parent             = ((DesignerContext) context.Container).EvritroStation.GetParent<EvritroStationGroup>();
-
-				return  obj =>
-					   	   (obj as ComputerGroup).Item   is DataRow && ((obj as ComputerGroup).GetProperty<bool>("ContainsOurStations")) &&
-					   	       (((obj as ComputerGroup).Branches.Count == 0 && parent.Id == 0) ||
-					   	        (obj as ComputerGroup).Branches.
-					   			         Exists   (p => branch == p.Branch.Description && p.GetValue(station)             )
-						 				);
-			}
-
-			if (listType == typeof (ComputerType))
-			{
-				branch             = ((DesignerContext) context.Container).ListBoxEditor.GetBranch();
-				station            = ((DesignerContext) context.Container).EvritroStation;
-				parent             = ((DesignerContext) context.Container).EvritroStation.GetParent<EvritroStationGroup>();
-				var predication    = ((DesignerContext) context.Container)
-						            .ListBoxEditor.GetValue<Func<object, bool>>("ListBoxItemPredication");
-
-				return obj => (obj as ComputerType).GetValue(station) && ((parent is Printer&& obj == DBNull.Value)||predication(obj));
-			}
-
-			return null;
+			// computer groups and types are offered whole: the console keeps no branch editor or station group to filter them by
+			return base.ListBoxItemPredication(context, listType, ref filterDescription);
 		}
 		#endregion
 
@@ -776,8 +698,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 			if(GetParent()==null || ReferenceEquals(GetParent(), GetRoot()))
 			{
-				var q = ObjectCache.Instance.Resolve<Queue>
-					    (     p=> p.AdapterId == this.AdapterId && p.MediaId == this.MediaId).FirstOrDefault();
+				var q = GetParent<Queue>();
 				if(q != null)QueueUpdate(q);
 			}
 		}
@@ -803,8 +724,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			//
 			using  (dbClient)
 			{
-				result = ((SqlResult) dbClient.PSSCMEvritroStationsGet(-1)
-				         		).DefaultView;
+				result = dbClient.GetDataTable("[dbo].[PSSCMEvritroStationsGet]", new PSComDBParameter("@Id", -1));
 			}
 
 			return result;
@@ -815,7 +735,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 		public Func<DataRow, bool> GetObjectMatchFunction()
 		{
-			return dr => (int)this.GetValue<int>("Id") == (int)dr.GetValue<int>("Id");
+			return dr => this.Id == (int)dr["Id"];
 		}
 
 		#endregion

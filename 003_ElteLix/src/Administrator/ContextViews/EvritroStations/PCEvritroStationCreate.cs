@@ -70,7 +70,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			DataTable result = (DataTable)bindingList.GetType().GetField("reader", 
 						System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.GetField).GetValue(bindingList);
 
-			return result == null || result.Rows.Count == 0 || item.Name.CompareTo(result.Rows[result.Rows.Count - 1]["Name"]) == 0;
+			return result == null || result.Rows.Count == 0 || ((EvritroStation)item).Name.CompareTo(result.Rows[result.Rows.Count - 1]["Name"]) == 0;
 		}
 
 		#endregion

@@ -62,6 +62,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public SqlEdiXmlProperty(SqlEdiXmlProperty sqlEdiXmlProperty)
             : base(sqlEdiXmlProperty)
         {
+            this.Class = sqlEdiXmlProperty.Class;
             this.selectionOptions = new List<SelectionOption>(sqlEdiXmlProperty.selectionOptions);
             this.allowNone = sqlEdiXmlProperty.allowNone;
             this.query = sqlEdiXmlProperty.query;
@@ -76,6 +77,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public SqlEdiXmlProperty(System.Xml.XmlNode xmlNode)
             : base(xmlNode)
         {
+            this.Class = DOMUtilities.GetStringAttributeValue(xmlNode, "Class");
             this.TypeConverter = typeof(EdiXmlListTypeConverter);
             this.Editor = typeof(EdiXmlListEditor);
             this.selectionOptions = new List<SelectionOption>();
@@ -118,6 +120,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         }
 
         #endregion Public Constructors
+
+        /// <summary>The class of data the list is drawn from (the property's Class attribute).</summary>
+        public string Class { get; private set; }
 
         #region Public Properties
 
@@ -343,5 +348,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         }
 
         #endregion Private Methods
+    }
+
+    /// <summary>The classes of data an SQL property's list is drawn from by name rather than by its query.</summary>
+    internal static class DBClassType
+    {
+        public const string AccessTimes = "AccessTimes";
+        public const string ChargingModels = "ChargingModels";
     }
 }

@@ -315,7 +315,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         /// </summary>
         System.Drawing.Image IListBoxItemIcon.GetListBoxItemImage()
         {
-            return Resources.AdminIcon(Resources.Icon.PrintGroupsIcon);
+            return AdminIcons.ToNavigationbarIcon("Print Groups");
         }
         #endregion
 

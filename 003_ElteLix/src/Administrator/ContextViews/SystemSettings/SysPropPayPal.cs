@@ -38,6 +38,13 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			InitializeComponent();
 		}
 
+		/// <summary>Who pays the PayPal transaction fees, by the value of the setting (0, the default, is the merchant).</summary>
+		private static readonly System.Collections.Generic.KeyValuePair<int, string>[] PayPalTransactionFeeResponsibility =
+		{
+			new System.Collections.Generic.KeyValuePair<int, string>(0, StringResources.SR.GetString("PayPalTransactionFeeResponsibility.Merchant")),
+			new System.Collections.Generic.KeyValuePair<int, string>(1, StringResources.SR.GetString("PayPalTransactionFeeResponsibility.Customer"))
+		};
+
 		/// <summary>
 		/// Reload.
 		/// </summary>
@@ -197,6 +204,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			this.TransactionFeesResponsibility.Name = "TransactionFeesResponsibility";
 			this.TransactionFeesResponsibility.Size = new System.Drawing.Size(250, 21);
 			this.TransactionFeesResponsibility.TabIndex = 4;
+			this.TransactionFeesResponsibility.ValueMember = "Key";
+			this.TransactionFeesResponsibility.DisplayMember = "Value";
 			// 
 			// TransactionFeesPercentageLabel
 			// 

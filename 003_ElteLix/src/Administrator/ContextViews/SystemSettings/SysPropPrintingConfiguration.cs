@@ -32,20 +32,20 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         {
             try
             {
-                SystemContext.Current.RefreshData();// latest refresh details are added here
-                this.FreeReprintTag.Text = SystemContext.Current.FreeReprintTag;
-                this.OnPrintFailureAction.SelectedIndex = (int)SystemContext.Current.OnPrintError;
+                SecureReleaseConfigurationProperties.Instance.ReloadData();// latest refresh details are added here
+                this.FreeReprintTag.Text = SecureReleaseConfigurationProperties.Instance.FreeReprintTag;
+                this.OnPrintFailureAction.SelectedIndex = Convert.ToInt32(SecureReleaseConfigurationProperties.Instance.OnPrintFailure);
             }
             catch (Exception ex)
             {
-                SystemContext.Current.Log(ex);
+                Tracer.Exception(ex);
             }
         }
 
         private void SetToolTips()
         {
-            this.toolTip1.SetToolTip(OnPrintFailureAction, SR.GetDescription(SystemContext.Current.GetType().GetProperty("OnPrintError")));
-            this.toolTip1.SetToolTip(FreeReprintTag, SR.GetDescription(SystemContext.Current.GetType().GetProperty("FreeReprintTag")));
+            this.toolTip1.SetToolTip(OnPrintFailureAction, SR.GetDescription(typeof(SecureReleaseConfigurationProperties).GetProperty("OnPrintFailure")));
+            this.toolTip1.SetToolTip(FreeReprintTag, SR.GetDescription(typeof(SecureReleaseConfigurationProperties).GetProperty("FreeReprintTag")));
         }
 
         protected void SetupBindings()

@@ -147,7 +147,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 AdminGlobal.dbConnectionManager.Execute((dbClient) =>
                 {
                     // retrieve all scripts
-                    scripts = new BindingList<Script>(Script.RetrieveFromDatabase(dbClient));
+                    scripts = new BindingList<Script>(Script.Populate(dbClient).Rows.Cast<DataRow>().Select(row => new Script(row)).ToList());
                     scriptIdMapping = new Dictionary<string, int>();
                     foreach (Script s in scripts)
                     {

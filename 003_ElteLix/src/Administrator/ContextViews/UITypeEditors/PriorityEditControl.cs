@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     /// <summary>
     /// Ordered PriorityEdit control that serves as the user interface for all PriorityEditor class users.
     /// </summary>
-    public class PriorityEditControl : OrderedListEditControl
+    public partial class PriorityEditControl : OrderedListEditControl
     {
         /// <summary>
         /// Constructor with no parameter. Works for BaseEditControl and PriorityEditor.
@@ -29,6 +29,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public PriorityEditControl(IWindowsFormsEditorService editorService)
             :base(editorService)
         {
+            InitializeDualList();
         }
 
         #region Implemented Abstract Bind Method
@@ -53,7 +54,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         private void CheckItem()
         {
-            var itemsToMove = ModifiedItems.Where(i => i.IsValid).ToList();
+            var itemsToMove = ModifiedItems.Where(IsValid).ToList();
             ModifiedItems.RemoveRange(itemsToMove);
             IncludedItems.AddRange(itemsToMove);
             IncludedItems.Sort();
@@ -106,9 +107,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 foreach(IListBoxItem currentItem in itemList)
                 {
                     int itemIndex = itemList.IndexOf(currentItem);
-                    currentItem.IsValid = selectionList[itemIndex];
+                    SetValid(currentItem, selectionList[itemIndex]);
                     // item has been allocated to the valid list
-                    if (currentItem.IsValid)
+                    if (IsValid(currentItem))
                     {
                         IncludedItems.Add(currentItem);
                     }

@@ -52,7 +52,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             IList<IListBoxItem> items = value as IList<IListBoxItem>;
             if (items != null)
             {
-                updatedControl.PopulateData(items, items.Select(item => item.IsValid).ToList());
+                updatedControl.PopulateData(items, items.Select(PriorityEditControl.IsValid).ToList());
             }
         }
 

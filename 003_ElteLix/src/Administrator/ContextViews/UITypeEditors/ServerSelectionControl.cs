@@ -31,6 +31,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         private static PSServer nullServer;
 
+        private int windowsFormsEditorRowIndex = -1;
+
+        private bool windowsFormsEditorRowIndexIsValid
+        {
+            get { return windowsFormsEditorRowIndex >= 0 && windowsFormsEditorRowIndex < gridView1.RowCount; }
+        }
+
         #endregion Fields
 
         #region Constructors
@@ -85,15 +92,17 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 foreach (PSServer server in list)
                     server.PropertyChanged -= server_PropertyChanged;
 
-            var service = ServerSelectionList as PrintServerSelectionList;
-            if (service != null)
-                service.PropertyChanged -= service_PropertyChanged;
-
             base.Dispose(disposing);
         }
 
         protected override void OnLoad(EventArgs e)
         {
+            // The grid lists the selection list's servers; the editor hands the current value in Tag.
+            if (gridControl1.DataSource == null)
+                gridControl1.DataSource = ServerSelectionList.ServerList();
+            IList servers = gridControl1.DataSource as IList;
+            windowsFormsEditorRowIndex = servers == null ? -1 : servers.IndexOf(Tag);
+
             if (windowsFormsEditorRowIndexIsValid && CanSelectServer(windowsFormsEditorRowIndex))
                 gridView1.FocusedRowHandle = windowsFormsEditorRowIndex;
             else
@@ -129,14 +138,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                (e.PropertyName == "ServiceStatus" || e.PropertyName == "Privileges" || string.IsNullOrEmpty(e.PropertyName)))
             {
                 List<PSServer> servers = ServerSelectionList.ServerList().Cast<PSServer>().ToList();
-                var index = servers.FindIndex(item => item.ObjectGuid == ServerSelectionListDialog.StartServerGuid);
-                if (index == -1)
-                {
-                    var owner = ServerSelectionList as PrintServerSelectionList;
-                    index = owner == null ? -1 : servers.FindIndex(item => item.ObjectGuid == owner.OwningObject.ObjectGuid);
-                    if (index == -1 || index < gridView1.TopRowIndex || index > gridView1.BottomRowIndex)
-                        index = this.gridView1.TopRowIndex;
-                }
+                var index = servers.IndexOf(Tag as PSServer);
+                if (index == -1 || index < gridView1.TopRowIndex || index > gridView1.BottomRowIndex)
+                    index = this.gridView1.TopRowIndex;
 
                 if (index != -1)
                     this.gridView1.FocusedRowHandle = index;
@@ -154,14 +158,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                (e.PropertyName == "ServiceStatus" || e.PropertyName == "Privileges" || string.IsNullOrEmpty(e.PropertyName)))
             {
                 List<PSServer> servers = ServerSelectionList.ServerList().Cast<PSServer>().ToList();
-                var index = servers.FindIndex(item => item.ObjectGuid == ServerSelectionListDialog.StartServerGuid);
-                if (index == -1)
-                {
-                    var owner = ServerSelectionList as PrintServerSelectionList;
-                    index = owner == null ? -1 : servers.FindIndex(item => item.ObjectGuid == owner.OwningObject.ObjectGuid);
-                    if (index == -1 || index < gridView1.TopRowIndex || index > gridView1.BottomRowIndex)
-                        index = this.gridView1.TopRowIndex;
-                }
+                var index = servers.IndexOf(Tag as PSServer);
+                if (index == -1 || index < gridView1.TopRowIndex || index > gridView1.BottomRowIndex)
+                    index = this.gridView1.TopRowIndex;
 
                 if (index != -1)
                     this.gridView1.FocusedRowHandle = index;
@@ -184,25 +183,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             PSServer result = null;
 
             if (rowHandle >= 0)
-            {
-                GridColumn column = gridView1.Columns["ServerName"];
-                if (column != null)
-                {
-
-                    var cell = gridView1.GetRowCellValue(rowHandle, column);
-                    if (cell != null)
-                    {
-                        result = cell as PSServer;
-                        if ((result != null) &&
-                            !result.IsImage &&
-                            gridView1.GetRow(rowHandle) as PSServer != null)
-                        {
-                            result = gridView1.GetRow(rowHandle) as PSServer;
-                        }
-
-                    }
-                }
-            }
+                result = gridView1.GetRow(rowHandle) as PSServer;
 
             return result;
         }
@@ -244,7 +225,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             get
             {
-                return Constants.EvritroPrintSpoolerService;
+                return PSServer.PrintServerServiceName;
             }
         }
 
@@ -296,7 +277,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     Image image = null;
                     PSServer server = ((e.Cell as DataRow)["Object"] as PSServer);
 
-                    if (server != null && !server.IsImage)
+                    if (server != null)
                         image = ElteLix.Administrator.Properties.Resources.ServerConfigIcon;
                     else
                         image = null;
@@ -308,14 +289,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         protected virtual void Grid_OnCustomRowFilter(object sender, RowFilterEventArgs e)
         {
-            var server = GetServerFromRowHandle(e.ListSourceRowIndex);
-            if ((server != null) && (server.IsImage))
-            {
-                // show every image
-                e.Visible = true;
-
-                e.Handled = true;
-            }
+            // Every listed server stays visible; the console's server list has no server images to show apart.
         }
 
         protected virtual void Grid_OnMouseDown(object sender, MouseEventArgs e)
@@ -346,7 +320,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         private void Grid_OnRowCellStyle(object sender, RowCellStyleEventArgs e)
         {
             if (SelectedServer != null && gridView1.FocusedRowHandle == e.RowHandle)
-                e.Appearance.BackColor = ReadOnly ? SystemColors.ControlLight : SystemColors.Highlight;
+                e.Appearance.BackColor = !EnableEditing ? SystemColors.ControlLight : SystemColors.Highlight;
 
             PSServer server = GetServerFromRowHandle(e.RowHandle);
             if (server != null && !CanSelectServer(server))
@@ -377,6 +351,21 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         private void Grid_OnKeyDown(object sender, KeyEventArgs e)
         {
             ProcessGridValueChangedEvent(e);
+        }
+
+        /// <summary>Enter, or a click on the row indicator, takes the focused server when it can be selected.</summary>
+        private void ProcessGridValueChangedEvent(EventArgs e)
+        {
+            KeyEventArgs keyArgs = e as KeyEventArgs;
+            if ((keyArgs == null || keyArgs.KeyCode == Keys.Enter) && CanSelectServer(gridView1.FocusedRowHandle) && editorService != null)
+                editorService.CloseDropDown();
+        }
+
+        private void OnSelectedValueChanged(object oldValue, object newValue)
+        {
+            SelectedValueChangedHandler<object> handler = selectedValueChanged;
+            if (handler != null)
+                handler(this, new SelectedObjectChanged<object>(oldValue, newValue));
         }
         #endregion Methods
 

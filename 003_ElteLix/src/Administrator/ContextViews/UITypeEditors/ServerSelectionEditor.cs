@@ -80,8 +80,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
       ServerSelectionControl serverSelectionControl = control as ServerSelectionControl;
 
       // A null selection leaves the property's original value in place.
-      if(serverSelectionControl != null && serverSelectionControl.SelectedValue != null) {
-        return serverSelectionControl.SelectedValue;
+      if(serverSelectionControl != null && serverSelectionControl.SelectedItem != null) {
+        return serverSelectionControl.SelectedItem;
       }
       return originalValue;
     }
@@ -245,6 +245,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     }
      
     #endregion
+
+    /// <summary>Whether an empty-named server is left out of navigation when no list is set.</summary>
+    public virtual bool AllowsEmptyValue {
+      get { return false; }
+    }
 
     public virtual bool Nullable {
       get {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
@@ -23,6 +24,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         #endregion Fields
 
         #region Constructors
+
+        public ServerSelectionList(string serviceName)
+            : this(serviceName, new string[0])
+        {
+        }
 
         public ServerSelectionList(string serviceName, string[] privileges)
         {
@@ -53,12 +59,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public virtual IList ServerList()
         {
-            List<PSServer> result = new List<PSServer>();
-            foreach (EvritroSite site in ServerEnumerator.EvritroSiteList(new DataManager()).Sites)
-                foreach (PSServer server in ServerEnumerator.EvritroSiteServerList(new DataManager(), site.SiteID).Servers)
-                    if (ServerManagement.IsManageable(server, Constants.EvritroPrintSpoolerService) == true)
-                        result.Add(server);
-            return result;
+            // The servers the console manages (the server list read at log on).
+            return new List<PSServer>(ServerHelper.ServerList());
         }
 
         public virtual bool CanSelectServer(PSServer server)
@@ -67,17 +69,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
-        /// Defines server selection based on privilege status
+        /// Defines server selection based on privilege status: the server hosts the service, the service is not
+        /// running, and the server offers every name in Privileges.
         /// </summary>
         private bool CanSelectPrivileges(PSServer server)
         {
-            ServerProperties properties = server.ServiceProperties.Find(ServiceName, false) as ServerProperties;
-            if (properties != null && server.Manage == PSServer.ManageServerEnum.Yes && properties.Status.State != ServiceControllerStatus.Running)
-            {
-                Servers.Server servServerData = new Servers.Server(new DataManager(), server.ObjectGuid);
-                List<string> privys = PSDataObjectCollectionBase.GetIntersectListOfStrings(PSDataObjectCollectionBase.GetListOfStrings(servServerData.GetPermissionNames().VirtualObjectPermissionNames), PSDataObjectCollectionBase.GetListOfStrings(Privileges));
-                return (privys.Count == this.privileges.Length);
-            }
+            if (server.HasService(ServiceName) && PSServer.GetServerServiceStatus(server, ServiceName) != ServerStatusEnum.Running)
+                return (privileges ?? new string[0]).All(server.HasService);
             return false;
         }
 

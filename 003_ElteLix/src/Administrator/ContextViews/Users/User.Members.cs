@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
+using ElteLix.Administrator.ContextViews.Groups;
 using System.Linq.Expressions;
 
 namespace ElteLix.Administrator.ContextViews.Users
@@ -44,6 +45,17 @@ namespace ElteLix.Administrator.ContextViews.Users
                 return true;
             MessageBox.Show(string.Format("{0}: {1} > {2}", field, text.Length, maximumLength), field, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return false;
+        }
+
+        /// <summary>The user groups the console has read, by id.</summary>
+        static class GroupTable
+        {
+            public static IEnumerable<Group> GetGroups(int id)
+            {
+                foreach (Group group in BindingListCache.Cache.Populate<Group>())
+                    if (group.Id == id)
+                        yield return group;
+            }
         }
 
         /// <summary>Whether the list item holds a value for the property (items without one are left out of the lists).</summary>

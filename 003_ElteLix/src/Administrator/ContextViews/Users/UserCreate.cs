@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.Users
     [ResourcePermissions(SecurityAction.Demand, ReferenceType = "Context:User Accounts", Name = null, Privileges = "Read,Update", RequiresAllPrivileges = true)]
     [ResourcePermissions(SecurityAction.Demand, ReferenceType = "Context:User Accounts", Privileges = "Create")]
     [SRDisplayName("User.Insert.DisplayName")]
-    public class UserCreate : User, IDatabaseCreateAction {
+    public partial class UserCreate : User, IDatabaseCreateAction {
 
         // constructors
 

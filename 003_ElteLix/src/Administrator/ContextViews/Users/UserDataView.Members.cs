@@ -54,20 +54,20 @@ namespace ElteLix.Administrator.ContextViews.Users
 
         /// <summary>
         /// Offers the batch form of an action (for several selected users) as an item of its own in the task pad,
-        /// under the action's name; the items are shown while more than one user is selected.
+        /// under the action's name (the offline limit under its own); shown while more than one user is selected.
         /// </summary>
         private void CreateSubActions(ContextViewMenuItem action, EventHandler batchAction)
         {
             ContextViewMenuItem item;
             if (!this.subActions.TryGetValue(batchAction, out item))
             {
-                item = new ContextViewMenuItem(this.subActions.Values.Any(i => i.DisplayName == action.DisplayName)
-                    ? action.DisplayName + " (" + batchAction.Method.Name + ")" : action.DisplayName, batchAction);
+                item = new ContextViewMenuItem(batchAction.Equals(new EventHandler(this.BatchSetOfflineLimit)) ? Resources.OfflineLimit : action.DisplayName, batchAction);
                 this.subActions[batchAction] = item;
                 this.TaskPadMenuItems.Add(item);
             }
-            item.Visible = true;
-            item.Enabled = true;
+            // The action's check mark tells whether the administrator may run it on these users.
+            item.Visible = action.Checked;
+            item.Enabled = action.Checked;
         }
 
         /// <summary>Hides the batch items while fewer than two users are selected.</summary>

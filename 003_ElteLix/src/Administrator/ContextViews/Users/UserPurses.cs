@@ -113,6 +113,39 @@ namespace ElteLix.Administrator.ContextViews.Users {
             get { return this.DataRow != null && this.DataRow.Table.Columns.Contains("discount_pays") && Convert.ToBoolean(this.DataRow["discount_pays"]); }
         }
 
+        // The three purses under the names the insert uses.
+        [Browsable(false)]
+        public double TechnologyBalance { get { return Purse1; } }
+
+        [Browsable(false)]
+        public double TuitionBalance { get { return Purse2; } }
+
+        [Browsable(false)]
+        public double UserBalance { get { return Purse3; } }
+
+        /// <summary>What the purses count: currency unless the row says pages and currency (column resource_type).</summary>
+        [Browsable(false)]
+        public CostCenterResourceType ResourceType {
+            get { return this.RowValue("resource_type", 0) == 1 ? CostCenterResourceType.PagesAndCurrency : CostCenterResourceType.Currency; }
+        }
+
+        /// <summary>Whether prepaid balances are shown (column prepaid_balance).</summary>
+        [Browsable(false)]
+        public bool PrepaidBalanceEnabled {
+            get { return this.RowValue("prepaid_balance", 0) != 0; }
+        }
+
+        /// <summary>What one tuition resource costs (column tuition_cost).</summary>
+        [Browsable(false)]
+        public double TuitionCostPerResource {
+            get { return this.RowValue("tuition_cost", 0d); }
+        }
+
+        T RowValue<T>(string column, T defaultValue) {
+            return this.DataRow != null && this.DataRow.Table.Columns.Contains(column) && !this.DataRow.IsNull(column)
+                ? (T)Convert.ChangeType(this.DataRow[column], typeof(T)) : defaultValue;
+        }
+
         /// <summary>Shows the purses again, in the current currency, after the balance changed.</summary>
         public void UpdateCurrencySymbol() {
             NotifyPropertyChanged(string.Empty);

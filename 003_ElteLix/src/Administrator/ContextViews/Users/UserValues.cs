@@ -13,9 +13,28 @@ namespace ElteLix.Administrator.ContextViews.Users
         TuitionPurse
     }
 
+    /// <summary>What a purse's resources are counted in.</summary>
+    internal enum CostCenterResourceType
+    {
+        Currency,
+        PagesAndCurrency
+    }
+
     /// <summary>Amounts as the user view shows them, in the current culture's currency.</summary>
     internal static class Money
     {
+        /// <summary>The ISO code of the current culture's currency.</summary>
+        public static string CURRENCY_CODE
+        {
+            get { return new System.Globalization.RegionInfo(System.Globalization.CultureInfo.CurrentCulture.LCID).ISOCurrencySymbol; }
+        }
+
+        /// <summary>The amount as the database takes it (0 for none).</summary>
+        public static double ToDouble(double? amount, CurrencyType purse)
+        {
+            return amount ?? 0d;
+        }
+
         public static string ToString(double amount)
         {
             return amount.ToString("C");
@@ -77,6 +96,12 @@ namespace ElteLix.Administrator.ContextViews.Users
 
     internal static class PSConvert
     {
+        /// <summary>A card id as the bytes of its text (null for none).</summary>
+        public static byte[] ToByteArray(string value)
+        {
+            return string.IsNullOrEmpty(value) ? null : System.Text.Encoding.UTF8.GetBytes(value);
+        }
+
         public static string ToString(DateTime value)
         {
             return value.ToString("g");

@@ -193,6 +193,50 @@ namespace ElteLix.Administrator.ContextViews
             return ((MemberExpression)property.Body).Member.Name;
         }
 
+        /// <summary>The object a grid's group header row stands for (IGroupRowObject.GroupRowObject).</summary>
+        public static DataObject HeaderDataObject
+        {
+            get { return headerDataObject ?? (headerDataObject = new HeaderRowObject()); }
+        }
+        private static DataObject headerDataObject;
+
+        private sealed class HeaderRowObject : DataObject { }
+
+        /// <summary>
+        /// Marks <paramref name="propertyName"/> of the object in error, and logs <paramref name="message"/>, when a
+        /// loaded object of its type is a duplicate of it by <paramref name="isDuplicate"/>.
+        /// </summary>
+        public static bool CheckForDuplicate<T>(T dataObject, string propertyName, Func<T, bool> isDuplicate, string message) where T : DataObject
+        {
+            bool duplicate = ObjectPopulation.Instance.GetList(dataObject.GetType()).OfType<T>().Any(isDuplicate);
+            if (duplicate)
+            {
+                LegacyBridge.Instance.AdminServerError.LogFormattedWarning("{0}: {1}", dataObject.GetType().Name, message);
+                dataObject.SetPropertyError(propertyName);
+            }
+            return duplicate;
+        }
+
+        /// <summary>
+        /// The same check, where a duplicate is another object with equal values of the property and of each column
+        /// (a property path such as "Category.Name").
+        /// </summary>
+        public static bool CheckForDuplicate<T>(T dataObject, string propertyName, string message, params string[] columns) where T : DataObject
+        {
+            string[] paths = new[] { propertyName }.Concat(columns).ToArray();
+            return CheckForDuplicate(dataObject, propertyName, other => !ReferenceEquals(other, dataObject) && paths.All(path => object.Equals(PathValue(other, path), PathValue(dataObject, path))), message);
+        }
+
+        private static object PathValue(object value, string path)
+        {
+            foreach (string name in path.Split('.'))
+            {
+                PropertyInfo property = value == null ? null : value.GetType().GetProperties().FirstOrDefault(p => p.Name == name);
+                value = property == null ? null : property.GetValue(value, null);
+            }
+            return value;
+        }
+
         /// <summary>
         /// The getter's value, or default(T) while one of the values it rests on (the members of
         /// <paramref name="dependsOn"/>, e.g. <c>new { chargingModel }</c>) is null.

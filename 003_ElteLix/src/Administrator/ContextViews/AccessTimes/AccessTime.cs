@@ -197,7 +197,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
                 dbClient.SPInput("AccessTimeId", this.Id, dbClient.IntType), 
                 dbClient.SPInput("PSSECURCTL", LegacyBridge.Instance.LoginName(Thread.CurrentPrincipal.Identity)), 
                 dbClient.SPInput("Name", this.Name), 
-                dbClient.SPInput("TimeTable", timetable, dbClient.IntType), 
+                dbClient.SPInput("TimeTable", this.TimeTable != null ? this.TimeTable.ToString() : null), 
                 dbClient.SPInput("TimeTableDay", timetableday, dbClient.IntType), 
                 dbClient.SPInput("TimeTableStart", timetablestart, dbClient.IntType), 
                 dbClient.SPInput("TimeTableEnd", timetableend, dbClient.IntType), 
@@ -341,7 +341,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
             {
                 dbClient.SPInput("PSSECURCTL", LegacyBridge.Instance.LoginName(Thread.CurrentPrincipal.Identity)), 
                 dbClient.SPInput("Name", this.Name), 
-                dbClient.SPInput("TimeTable", timetable, dbClient.IntType), 
+                dbClient.SPInput("TimeTable", this.TimeTable != null ? this.TimeTable.ToString() : null), 
                 dbClient.SPInput("TimeTableDay", timetableday, dbClient.IntType), 
                 dbClient.SPInput("TimeTableStart", timetablestart, dbClient.IntType), 
                 dbClient.SPInput("TimeTableEnd", timetableend, dbClient.IntType), 

@@ -63,7 +63,7 @@ namespace ElteLix.Administrator.ContextViews.Alerts
             DataRow = dataRow;
             _server = new Server() {
                 Id = Convert.ToInt32(dataRow["Server"]),
-                ServerName = Convert.ToString(dataRow["ServerName"])
+                Name = Convert.ToString(dataRow["ServerName"])
             };
         }
 

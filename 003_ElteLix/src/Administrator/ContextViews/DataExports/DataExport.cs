@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
     /// </summary>
     [ElteLix.Administrator.Security.ResourceDefinition(ReferenceType = "Context:Data Export Profiles")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class DataExport : DataObject, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction, ICreateDataObject, IFindObjectWithDataRow
+    public partial class DataExport : DataObject, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction, ICreateDataObject, IFindObjectWithDataRow
     {
         /// <summary>
         /// Prefix of the extended-property keys that Populate reads and of the keys in
@@ -300,7 +300,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             PSComTable dataExportProfiles = dbClient.GetAllDataExportProfiles();
 
-            if (dataExportProfiles.FirstResult == PQueueNativeTraceMessages.ERR_Frontend_SecurityProblem)
+            if (dataExportProfiles.FirstResult == (int)PQueueNativeTraceMessages.ERR_Frontend_SecurityProblem)
             {
                 throw new PSComSecurityException("The Print Jobs Archive administrator account does not have sufficient permissions");
             }
@@ -344,7 +344,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
 
             if (result != PQueueNativeTraceMessages.RC_OK)
             {
-                throw new PSComException(result);
+                throw new PSComException(result.ToString());
             }
         }
 
@@ -507,7 +507,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
 
             if (result != PQueueNativeTraceMessages.RC_OK)
             {
-                throw new PSComException(result);
+                throw new PSComException(result.ToString());
             }
         }
 
@@ -520,7 +520,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
     }
 
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class ExportViewName : DataObject, IListBoxItem
+    public partial class ExportViewName : DataObject, IListBoxItem
     {
         private int _id;
         private string _name;

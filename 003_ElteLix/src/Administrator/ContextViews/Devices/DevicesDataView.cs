@@ -153,9 +153,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
         private void OnCreateControlledDevice(object sender, EventArgs e)
         {
             var wizard = new DeviceConfigurationAssistant();
-            wizard.ShowDialog(this.SnapIn.MainWindow);
+            wizard.ShowDialog(View.Form);
 
-            this.RefreshView(false, false);
+            this.RefreshRecordsNoThrow();
         }
 
         /// <summary>
@@ -178,9 +178,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
             var types = DevicesDataView.SNMPQueryExecute(collection, Resources.BulkOperation_MakeModelRetrieval, Resources.WaitDialog_MakeModelStatus);
 
-            var suppressions = types == SnmpDataRefreshType.NoChange ? SuppressionType.None : SuppressionType.SuppressDbClosedMessages;
-
-            RefreshView(true, false, suppressions);
+            if (types != SnmpDataRefreshType.NoChange)
+                RefreshRecordsNoThrow();
         }
 
         public void RunOnlineStateCheck(object item, EventArgs args)
@@ -253,14 +252,14 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     });
 
                 SnmpDataRefreshType refreshType = SnmpDataRefreshType.NoChange;
-                ControlledDeviceQueue.SnmpDataRefreshEventHandler handler = 
+                EventHandler<SnmpDataRefreshEventArgs> handler = 
                     (sender, e) => 
                     { 
                         refreshType |= e.UpdatesOccuredTo;
                         waitDialog.Progress += 100 / collection.Count();
                     };
                     
-                ControlledDeviceQueue.SnmpDataRefresh += handler;
+                SnmpDataRefresh.SnmpDataRefreshed += handler;
 
                 using(waitDialog = new Microsoft.ManagementConsole.Advanced.WaitDialog())
                 {
@@ -298,7 +297,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 
                 }
 
-                ControlledDeviceQueue.SnmpDataRefresh -= handler;
+                SnmpDataRefresh.SnmpDataRefreshed -= handler;
 
                 return refreshType;
             }
@@ -342,13 +341,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         private void ArchiveWorkerCallback(ArchiveWorker worker, object state)
         {
-            RefreshView(true, false);
+            RefreshRecordsNoThrow();
         }
 
-        private DataTable GetArchiveDeviceList(PSComDBClient dbClient, ArchiveJobList job)
+        private static DataTable GetArchiveDeviceList(PSComDBClient dbClient, ArchiveJobList job)
         {
             DataSet dataset = dbClient.LoadQueueList(Queue.ColumnName.id,                                                      // Table name
-                                                     job.ArchiveMode == ArchiveJob.OneObjectOnly ? job.ObjectList.Id : 0,      // EntryId
+                                                     job.SelectBy == ArchiveJobList.SelectOne ? job.DevicesToArchive[0].Id : 0,      // EntryId
                                                      0,                                                                        // MaxEntries
                                                      (uint)0,                                                                         // Offset
                                                      null,                                                                     // EntryList
@@ -364,9 +363,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
             return dataset.Tables[0];
         }
 
-        private IEnumerable<DataTable> GetArchiveDeviceTransactions(PSComDBClient dbClient, ArchiveJobList job)
+        private static IEnumerable<DataTable> GetArchiveDeviceTransactions(PSComDBClient dbClient, ArchiveJobList job)
         {
-            if (job.ArchiveMode == ArchiveJobList.SelectAll)
+            if (job.SelectBy == ArchiveJobList.SelectAll)
             {
                 int minimumId = 0;
                 while (true)
@@ -415,7 +414,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         /// Get the column information for the Devices table.
         /// </summary>
         /// <returns>The column information (description, data format).</returns>
-        private ArchiveColumnFormat[] GetDeviceColumnInfo()
+        private static ArchiveColumnFormat[] GetDeviceColumnInfo()
         {
             return new ArchiveColumnFormat[]
             {
@@ -452,7 +451,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         /// Get the column information for the DeviceLogs table.
         /// </summary>
         /// <returns>The column information (description, data format).</returns>
-        private ArchiveColumnFormat[] GetDeviceTransactionColumnInfo()
+        private static ArchiveColumnFormat[] GetDeviceTransactionColumnInfo()
         {
             ArchiveColumnFormat[] columns = DeviceLog.GetArchiveColumns();
 
@@ -527,7 +526,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         }
     }
 
-    internal struct ControlledDeviceSnmpRefresh
+    internal class ControlledDeviceSnmpRefresh
     {
         public ControlledDevice ControlledDevice;
         public SnmpDataRefreshType SnmpDataRefreshType;

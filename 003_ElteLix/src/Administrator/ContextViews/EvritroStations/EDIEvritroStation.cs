@@ -61,12 +61,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public static string EncodeConfigurationData(string config_data)
         {
             config_data = config_data.Replace("\r", "");
-            return NET.Base64Encode(config_data.ToCharArray());
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(config_data));
         }
 
         public static string DecodeConfigurationData(string config_data)
         {
-            string result = NET.Base64Decode(config_data).Trim();
+            string result = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(config_data)).Trim();
             result = result.Replace("\r", "");
             return result;
         }
@@ -393,12 +393,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 UDF2 = UDF2 + "/" + "AccessPointId=" + accessTimes + "/" + "IdleTimeOut=" + inactivityTimeIniProperty.Value.ToString();
 
 
-                EvritroStation updateStation = new EvritroStation(DataRowForUpdate);
+                EvritroStation updateStation = EvritroStation.ConstructEvritroStation(DataRowForUpdate);
                 updateStation.Udf2 = UDF2;
 
                 EmitArgumentTrace(ArgumentNameConfigUpdateData, updateStation.Udf2);
                 updateStation.Attributes = xmlAttributes.ToString(TerminalTypeAttributes.XmlTTAttributeConvertFormat);
-                updateStation.TerminalType = (int)EvritroStationTerminalType.XmlTerminalType;
+                updateStation.TerminalType = this.TerminalType;
 
                 if (PropertyGridPopulationState == PropertyGridPopulationState.dataObject)
                 {
@@ -471,7 +471,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public override Image Image {
             get
             {
-                    return AdminUIResources_BMP._0090_PHARO03;
+                    return StationImage("_0090_PHARO03");
             }
         }
 

@@ -203,7 +203,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         {
             get
             {
-                return ResourceUtilities.GetQualifiedName("EDIEvritroStation");
+                return "EDIEvritroStation";
             }
         }
 
@@ -213,17 +213,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         {
             DataTable result;
 
-            PSComDBClient dbClient;
-            AdministratorDBClient adc = GetDBClient();
-            if (adc != null)
-            {
-                dbClient = GetDBClient().Internal_Client;
-            }
-            else
-            {
-                //In the case that we are cloning
-                dbClient = PSComDBClientFactory.GetDBClient(PSComDBClientFactory.ClientTypes.Internal);
-            }
+            PSComDBClient dbClient = AdminGlobal.DBClient;
 
             dbClient.GetETSTcpipConfigs(out result, EvritroStationType.ServerOnlyMiDs,
                 EvritroStationTemp.Real);

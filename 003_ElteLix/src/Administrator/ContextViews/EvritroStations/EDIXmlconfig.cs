@@ -116,6 +116,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         /// <summary>Whether the EDI XML marks the property as modified.</summary>
         public bool ModifiedValue { get; private set; }
 
+        /// <summary>The value the property had when read; cleared once the value is saved.</summary>
+        public object OriginalValue { get; set; }
+
         /// <summary>The value the property is read with from the EDI XML (its default).</summary>
         public object DefalutValue { get; protected set; }
 

@@ -9,9 +9,6 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
     internal static class ServerRoles
     {
-        /// <summary>The service that makes a server a sign-up server.</summary>
-        public const string SignupServerServiceName = "Sign-up Server";
-
         public static bool IsPrintServer(this Server server)
         {
             return server.Services != null && server.HasService(Server.PrintServerServiceName);
@@ -19,7 +16,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         public static bool IsSignupServer(this Server server)
         {
-            return server.Services != null && server.HasService(SignupServerServiceName);
+            return server.Services != null && server.HasService(Server.SignUpServiceName);
         }
     }
 

@@ -23,6 +23,19 @@ namespace ElteLix.Administrator.ContextViews.Queues
             return Answers(dbClient, ProcedureEnum.proc_QueueHasJobPullPrinting, queueIds);
         }
 
+        /// <summary>Whether the queue's print server holds it as a secure queue of its print group (false without a print server).</summary>
+        private bool SecureQueue()
+        {
+            return PrintServer != null
+                && PrintJobs.PrintServerConnections.GetConnection(PrintServer).SecureQueue(Name, PrintGroup == null ? null : PrintGroup.Name);
+        }
+
+        /// <summary>Deletes the queue and its trustees (usp_DeleteQueue, the queue's delete procedure).</summary>
+        private void Delete(PSComDBClient dbClient, int id)
+        {
+            dbClient.DeleteQueue(id);
+        }
+
         private static bool Answers(PSComDBClient dbClient, ProcedureEnum procedure, string queueIds)
         {
             if (string.IsNullOrEmpty(queueIds))

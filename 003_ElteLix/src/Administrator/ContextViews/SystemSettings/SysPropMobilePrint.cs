@@ -449,8 +449,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			this.AddButton = new System.Windows.Forms.Button();
 			this.DownButton = new System.Windows.Forms.Button();
 			this.UpButton = new System.Windows.Forms.Button();
-			this.CustomLinksGrid = new ElteLix.Administrator.Controls.GridControl();
-			this.CustomLinksGridView = new ElteLix.Administrator.Controls.GridView();
+			this.CustomLinksGrid = new ElteLix.Administrator.ContextViews.GridControl();
+			this.CustomLinksGridView = new ElteLix.Administrator.ContextViews.GridView();
 			this.NameColumn = new DevExpress.XtraGrid.Columns.GridColumn();
 			this.UrlColumn = new DevExpress.XtraGrid.Columns.GridColumn();
 			this.repositoryItemComboBox1 = new DevExpress.XtraEditors.Repository.RepositoryItemComboBox();

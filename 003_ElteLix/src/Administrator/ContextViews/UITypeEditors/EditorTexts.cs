@@ -49,6 +49,31 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         {
             return string.Equals(value, other, comparison);
         }
+
+        /// <summary>The text with its words wrapped into lines of at most <paramref name="lineLength"/> characters (a longer word keeps its own line).</summary>
+        public static string WithLineBreaks(this string value, int lineLength)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            System.Text.StringBuilder result = new System.Text.StringBuilder();
+            int column = 0;
+            foreach (string word in value.Split(' '))
+            {
+                if (column > 0 && column + 1 + word.Length > lineLength)
+                {
+                    result.Append(Environment.NewLine);
+                    column = 0;
+                }
+                else if (column > 0)
+                {
+                    result.Append(' ');
+                    column++;
+                }
+                result.Append(word);
+                column += word.Length;
+            }
+            return result.ToString();
+        }
     }
 }
 

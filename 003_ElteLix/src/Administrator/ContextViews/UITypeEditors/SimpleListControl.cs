@@ -19,6 +19,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
   using DevExpress.XtraGrid.Views.Base;
   using DevExpress.XtraGrid.Views.Grid;
+  using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
   using ElteLix.Administrator.ContextViews.Printers;
 

@@ -145,17 +145,17 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                     command.AddParameters("@disable_account_limits", DisableAccountLimits);
                 
-                    command.AddParameters(ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatRegisteredServerId(Api_ini_servers), "@Api_ini_servers");
-                    command.AddParameters(ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatRegisteredServerId(Api_moodle_key_servers), "@Api_moodle_key_servers");
-                    command.AddParameters(ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatRegisteredServerId(Api_moodle_object_servers), "@Api_moodle_object_servers");
-                    command.AddParameters(ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatRegisteredServerId(Api_moodle_type_servers), "@Api_moodle_type_servers");
-                    command.AddParameters(String.IsNullOrEmpty(Api_ini_file_location) ? ElteLix.Administrator.StringResources.StringResource.GetString("ServerApi.PathDefault") : Api_ini_file_location, "@Api_ini_file_location");
+                    command.AddParameters(ServerExtensions.FormatRegisteredServerId(Api_ini_servers), "@Api_ini_servers");
+                    command.AddParameters(ServerExtensions.FormatRegisteredServerId(Api_moodle_key_servers), "@Api_moodle_key_servers");
+                    command.AddParameters(ServerExtensions.FormatRegisteredServerId(Api_moodle_object_servers), "@Api_moodle_object_servers");
+                    command.AddParameters(ServerExtensions.FormatRegisteredServerId(Api_moodle_type_servers), "@Api_moodle_type_servers");
+                    command.AddParameters(String.IsNullOrEmpty(Api_ini_file_location) ? StringResource.GetString("ServerApi.PathDefault") : Api_ini_file_location, "@Api_ini_file_location");
                     command.AddParameters(Api_moodle_key, "@Api_moodle_key");
                     command.AddParameters(Api_moodle_object, "@Api_moodle_object");
                     command.AddParameters(Api_moodle_type, "@Api_moodle_type");
 
-                    command.AddParameters(@"" + ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatLicenseServerId(License_server_id) + "", "@License_server_id");
-                    command.AddParameters(@"" + ElteLix.Administrator.Framework.Extensions.ServerExtensions.FormatLicenseServerId(Web_service_server) + "", "@Web_service_server");
+                    command.AddParameters(@"" + ServerExtensions.FormatLicenseServerId(License_server_id) + "", "@License_server_id");
+                    command.AddParameters(@"" + ServerExtensions.FormatLicenseServerId(Web_service_server) + "", "@Web_service_server");
                         
                     // rename policies act after insert/updates and need the login username
                     System.Data.IDbDataParameter userName = command.CreateParameter();

@@ -411,6 +411,12 @@ namespace ElteLix.Administrator.ContextViews.Users
                 return IsArchiveToolRunning(ProcessPath.ArchiveManagerToolPath);
             }
 
+            /// <summary>What a tool's exit code means: success for 0, else the code.</summary>
+            public static string GetExitCodeMessage(int exitCode)
+            {
+                return exitCode == 0 ? Resources.UserLoadSuccess : string.Format("{0} ({1})", Resources.MessageBoxTitleErrorAction, exitCode);
+            }
+
             /// <summary>No archive manager takes messages here: the caller shows them itself.</summary>
             public static void PostMessageToArchiveManager(string message)
             {

@@ -378,7 +378,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                                                     // convert the exit code to a string
                                                     try
                                                     {
-                                                        userLoadResult = ElteLix.Administrator.Library.ValidatedProcess.GetExitCodeMessage(this.ProcessUserLoad.ExitCode);
+                                                        userLoadResult = ValidatedProcess.GetExitCodeMessage(this.ProcessUserLoad.ExitCode);
                                                         toolExitCode = this.ProcessUserLoad.ExitCode;
                                                     }
                                                     catch (Exception e)

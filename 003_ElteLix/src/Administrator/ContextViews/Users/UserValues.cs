@@ -6,7 +6,7 @@ using System.Linq;
 namespace ElteLix.Administrator.ContextViews.Users
 {
     /// <summary>The purses a user's amounts belong to.</summary>
-    internal enum CurrencyType
+    public enum CurrencyType
     {
         TechnologyPurse,
         UserPurse,
@@ -14,7 +14,7 @@ namespace ElteLix.Administrator.ContextViews.Users
     }
 
     /// <summary>What a purse's resources are counted in.</summary>
-    internal enum CostCenterResourceType
+    public enum CostCenterResourceType
     {
         Currency,
         PagesAndCurrency
@@ -122,7 +122,26 @@ namespace ElteLix.Administrator.ContextViews.Users
     /// <summary>Runs a stored procedure on the command, with its parameters given as name, value pairs.</summary>
     internal static class CallUtility
     {
-        public static IDataReader ExecuteReader(IDbCommand command, string procedure, object[] parameters)
+        /// <summary>Turns a database error into the exception the caller reports (the error itself by default).</summary>
+        public static Func<System.Data.SqlClient.SqlException, Exception> DatabaseTranslation { get; set; }
+
+        /// <summary>Runs the command; a database error is thrown as DatabaseTranslation turns it.</summary>
+        public static T Translate<T>(Func<T> run)
+        {
+            try
+            {
+                return run();
+            }
+            catch (System.Data.SqlClient.SqlException e)
+            {
+                Exception translated = DatabaseTranslation == null ? e : DatabaseTranslation(e);
+                if (translated == e)
+                    throw;
+                throw translated;
+            }
+        }
+
+        public static IDataReader ExecuteReader(IDbCommand command, string procedure, params object[] parameters)
         {
             command.CommandText = procedure;
             command.CommandType = CommandType.StoredProcedure;
@@ -134,11 +153,11 @@ namespace ElteLix.Administrator.ContextViews.Users
                 parameter.Value = parameters[i + 1] ?? DBNull.Value;
                 command.Parameters.Add(parameter);
             }
-            return command.ExecuteReader();
+            return Translate(command.ExecuteReader);
         }
 
         /// <summary>The same on a new command of the connection, in the transaction that WithTransaction runs.</summary>
-        public static IDataReader ExecuteReader(IDbConnection connection, string procedure, object[] parameters)
+        public static IDataReader ExecuteReader(IDbConnection connection, string procedure, params object[] parameters)
         {
             return ExecuteReader(connection.OpenCommand(WithTransaction.Current), procedure, parameters);
         }
@@ -188,6 +207,13 @@ namespace ElteLix.Administrator.ContextViews.Users
             if (dbClient.Connection.State != ConnectionState.Open)
                 dbClient.Connection.Open();
             return dbClient.Connection.OpenCommand(null);
+        }
+
+        /// <summary>Runs the command, writing it to the trace first; a database error is thrown as CallUtility translates it.</summary>
+        public static int ExecuteNonQueryWithLogging(this IDbCommand command)
+        {
+            System.Diagnostics.Trace.WriteLine(command.CommandText);
+            return CallUtility.Translate(command.ExecuteNonQuery);
         }
 
         /// <summary>Adds parameters given as pairs: a name (starting with @) and its value, in either order.</summary>

@@ -43,7 +43,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         /// <summary>Creates and initializes a new instance of the <see cref="ElteLix.Administrator.ContextViews.Computers.Computer"/> class.
         /// </summary>
         public Computer()
-            : this(null)
+            : this((DataRow)null)
         {
         }
 

@@ -285,15 +285,20 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         public string Name;
         public string Type;
         public string Description { get; set; }
+
+        public virtual void Populate(string name)
+        {
+            Name = name;
+            Description = name;
+        }
     }
 
     public class ReportFunctionView : ReportFunction
     {
-        public void Populate(string name)
+        public override void Populate(string name)
         {
-            Name = name;
+            base.Populate(name);
             Type = "View";
-            Description = name;
         }
     }
 

@@ -27,12 +27,12 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         }
 
         /// <summary>
-        /// The width stays the control's own. The height is capped at the editor service's
-        /// drop-down height, or left as it was when no provider is given.
+        /// The width stays the control's own. The height is capped at half the screen's
+        /// working area (the editor service's drop-down has no height of its own), or left as it was when no provider is given.
         /// </summary>
         public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            ((ExportViewNameEditControl)control).MaximumSize = new Size(((ExportViewNameEditControl)control).Width, provider == null ? ((ExportViewNameEditControl)control).MaximumSize.Height : ((IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService))).DropDownControlHeight);
+            ((ExportViewNameEditControl)control).MaximumSize = new Size(((ExportViewNameEditControl)control).Width, provider == null ? ((ExportViewNameEditControl)control).MaximumSize.Height : Screen.FromControl(control).WorkingArea.Height / 2);
         }
 
         [SuppressMessage("Microsoft.Reliability", "CA2000:Dispose objects before losing scope")]

@@ -1229,7 +1229,25 @@ namespace ElteLix.Administrator.ContextViews.Devices
     /// <summary>Reads the SNMP data the collection asks for; returns what changed.</summary>
     internal static SnmpDataRefreshType UpdateSnmpData(IEnumerable<ControlledDeviceSnmpRefresh> collection, ElteLix.AssetManagement.Library.Logging.FormattedLogger logger)
     {
-      return SnmpDataRefresh.ExecuteFor(collection);
+      SnmpDataRefreshType updates = SnmpDataRefreshType.None;
+      foreach (ControlledDeviceSnmpRefresh item in collection.ToList())
+      {
+        SnmpDataRefreshType update = SnmpDataRefresh.ExecuteFor(new[] { item });
+        SnmpDataRefresh.OnSnmpDataRefreshed(update);
+        updates |= update;
+      }
+      return updates;
+    }
+
+    /// <summary>
+    /// The server queries the devices over SNMP and learns their engine ids itself; this logs the devices it is handed.
+    /// </summary>
+    internal static void SetSNMPEngineIds(IEnumerable<ElteLix.AssetManagement.IAsset> assets, ElteLix.AssetManagement.Library.Logging.FormattedLogger logger)
+    {
+      foreach (ControlledDeviceAsset asset in assets.OfType<ControlledDeviceAsset>())
+      {
+        logger.Write(ElteLix.AssetManagement.Library.MessageType.Verbose, "{0} {1}", asset.Device.Name, asset.Device.NetworkAddress);
+      }
     }
 
     /// <summary>Has the server print a test page on the device, for its first print group.</summary>

@@ -472,9 +472,59 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         protected override void UpdateDetailView(List<DataObject> selectedObjects)
         {
-            if (ViewHost != null && ViewHost.DetailFormView.Children.Count > 0)
+            base.UpdateDetailView(selectedObjects);
+        }
+
+        /// <summary>The filter items with an entry for rows that hold no value, first.</summary>
+        private static object[] AddNullString(object[] items)
+        {
+            return new object[] { new GridColumnFilterItem(Resources.ContextView_NullIdentifier, null) }.Concat(items).ToArray();
+        }
+
+        /// <summary>
+        /// Archives the job's devices and their transaction log to CSV files that the user names, behind the wait dialog.
+        /// </summary>
+        private class ArchiveWorker : Library.ArchiveWorker
+        {
+            private readonly ArchiveJobList job;
+
+            public ArchiveWorker(ArchiveJobList job, string title, string statusText)
+                : base(title + " " + statusText, null)
             {
-                DevicesTask.ObjectSelectionChanged(this, selectedObjects);
+                this.job = job;
+            }
+
+            public void Start(Action<ArchiveWorker, object> callback)
+            {
+                using (SaveFileDialog dialog = new SaveFileDialog { Filter = "CSV (*.csv)|*.csv" })
+                {
+                    if (dialog.ShowDialog() != DialogResult.OK)
+                        return;
+                    job.CsvFilename = dialog.FileName;
+                }
+
+                string transactionFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(job.CsvFilename),
+                                                                job.GetTransactionFilename(System.IO.Path.GetFileName(job.CsvFilename)));
+                DoTask((worker, state) => PSComDBClient.Execute(dbClient =>
+                {
+                    DataTable devices = new DataTable();
+                    foreach (ControlledDevice device in job.DevicesToArchive)
+                    {
+                        devices.Merge(GetArchiveDeviceList(dbClient, new ArchiveJobList { SelectBy = ArchiveJobList.SelectOne, DevicesToArchive = new List<ControlledDevice> { device } }));
+                    }
+                    new Library.ArchiveHelper(GetDeviceColumnInfo()).ArchiveTo(devices, job.CsvFilename, true, false);
+
+                    DataTable transactions = new DataTable();
+                    job.SelectBy = ArchiveJobList.SelectOne;
+                    foreach (DataTable table in GetArchiveDeviceTransactions(dbClient, job))
+                    {
+                        transactions.Merge(table);
+                    }
+                    new Library.ArchiveHelper(GetDeviceTransactionColumnInfo()).ArchiveTo(transactions, transactionFile, true, false);
+                    Succeeded = true;
+                }), null);
+
+                callback(this, null);
             }
         }
 
@@ -508,6 +558,18 @@ namespace ElteLix.Administrator.ContextViews.Devices
             /// </summary>
             private List<ControlledDevice> devicesToArchive;
 
+            /// <summary>When the archive is expected to be done.</summary>
+            public DateTime AnticipatedFinishTime { get; set; }
+
+            /// <summary>The first device id the next list read starts at.</summary>
+            public int ArchiveMinimumId { get; set; }
+
+            /// <summary>Writes a message of the archive to the system log.</summary>
+            public void ArchiveMessage(TraceLevel level, string message)
+            {
+                SystemLoggerMgr.Instance.Log(message, level);
+            }
+
             /// <summary>
             /// The list of devices to archive
             /// </summary>
@@ -540,6 +602,30 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             this.ControlledDevice = controlledDevice;
             this.SnmpDataRefreshType = snmpDataRefreshType;
+        }
+
+        /// <summary>The state the last online check read; the device counts as online when the printer answered ready or busy.</summary>
+        public PrinterOnlineState PrinterOnlineState
+        {
+            get { return printerOnlineState; }
+            set
+            {
+                printerOnlineState = value;
+                ControlledDevice.SnmpOnlineState = value.Status == IFDRConfigurationClient5.PrinterStatus.Ready || value.Status == IFDRConfigurationClient5.PrinterStatus.Busy
+                    ? OnlineState.Online : OnlineState.Offline;
+            }
+        }
+
+        private PrinterOnlineState printerOnlineState;
+    }
+
+    internal static class SnmpRefreshableExtensions
+    {
+        /// <summary>Whether the object is a device that is checked over SNMP.</summary>
+        public static bool IsSnmpRefreshable(this DataObject dataObject)
+        {
+            ControlledDevice device = dataObject as ControlledDevice;
+            return device != null && device.Oid != null;
         }
     }
 

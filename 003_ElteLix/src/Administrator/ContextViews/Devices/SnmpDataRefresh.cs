@@ -102,6 +102,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
            Interlocked.Exchange(ref SnmpDataRefresh.processing, 0);
        }
 
+       /// <summary>Tells the listeners what a refresh changed.</summary>
+       internal static void OnSnmpDataRefreshed(SnmpDataRefreshType snmpDataRefreshType)
+       {
+           if (snmpDataRefreshed != null)
+               snmpDataRefreshed(null, new SnmpDataRefreshEventArgs(snmpDataRefreshType));
+       }
+
        public static void InitializeAssetManagement()
         {
             lock (lockObject)

@@ -1,7 +1,7 @@
 /*
- * The containment a PC station's code walks (its parent group, the root, its children) and the prompts it carries.
- * The console keeps its stations in one flat list: a station has no parent, root or children here, so the queue and
- * plan checks that go through them find nothing.
+ * The containment a PC station's code walks (its parent group, the root, its children), the prompts it carries, and
+ * the insert of a new station. The console keeps its stations in one flat list: a station has no parent, root or
+ * children here, so the queue and plan checks that go through them find nothing.
  */
 using System;
 using System.Collections.Generic;

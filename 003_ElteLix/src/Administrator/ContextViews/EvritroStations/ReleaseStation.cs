@@ -58,7 +58,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         {
             this.Id = (int)dataRow["Id"];
             int stationId = dataRow["Station.Id"] is int ? (int)dataRow["Station.Id"] : this.Id;
-            this.Station = RdStationNode.PCStationList.OfType<EvritroStation>().Concat(RdStationNode.EDIStationList.OfType<EvritroStation>()).FirstOrDefault(s => s.Id == stationId);
+            this.Station = RdStationNode.PCStationList.OfType<EvritroStation>().FirstOrDefault(s => s.Id == stationId)
+                ?? RdStationNode.EDIStationList.OfType<EvritroStation>().FirstOrDefault(s => s.Id == stationId);
             this.StationBank = dataRow["Bank.Id"] is int ? Cache.Populate(typeof(ElteLix.Administrator.ContextViews.Banks.Bank)).OfType<ElteLix.Administrator.ContextViews.Banks.Bank>().FirstOrDefault(b => b.Id == (int)dataRow["Bank.Id"]) : null;
             this.ManagementZone = dataRow["ManagementZone.Id"] is int ? Cache.Populate(typeof(ManagementZone)).OfType<ManagementZone>().FirstOrDefault(z => z.Id == (int)dataRow["ManagementZone.Id"]) : null;
             this.Name = this.Station == null ? null : this.Station.Name;

@@ -309,6 +309,13 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             get { return Name; }
         }
 
+        /// <summary>The name the print group is shown by (its ListBoxDisplayName).</summary>
+        [Browsable(false)]
+        public string Caption
+        {
+            get { return ListBoxDisplayName; }
+        }
+
         #region ListBoxItemImage
         /// <summary>
         /// The PrintGroup Image

@@ -48,9 +48,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                             ResourceUsageViewer usageViewer = new ResourceUsageViewer(string.Format("{0}'s {1}", ((User)context.Instance).Name, Properties.Resources.TitleResourceUsage), "Search",((User)context.Instance).UserId);
                             usageViewer.ShowDialog();
                         }
-                        if (context.Instance.GetType() == typeof(Client))
+                        if (context.Instance.GetType() == typeof(Computers.Computer))
                         {
-                            ResourceUsageViewer usageViewer = new ResourceUsageViewer(string.Format("{0}'s {1}", ((Client)context.Instance).Name, Properties.Resources.TitleResourceUsage), "Print", ((Client)context.Instance).ClientId);
+                            ResourceUsageViewer usageViewer = new ResourceUsageViewer(string.Format("{0}'s {1}", ((Computers.Computer)context.Instance).Name, Properties.Resources.TitleResourceUsage), "Print", ((Computers.Computer)context.Instance).Id);
                             usageViewer.ShowDialog();
                         }
                     }

@@ -439,6 +439,16 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
                                                                                                   }));
         }
 
+        /// <summary>The group's limit and additional-information prompts: its localized-prompt properties of that type.</summary>
+        internal IEnumerable<LocalizedPrompt> Limits { get { return GroupPrompts(PromptType.Limit); } }
+        internal IEnumerable<LocalizedPrompt> AdditionalInformations { get { return GroupPrompts(PromptType.AdditionalInfo); } }
+
+        IEnumerable<LocalizedPrompt> GroupPrompts(PromptType promptType)
+        {
+            return TypeDescriptor.GetProperties(this).OfType<DataObjectCustomPropertyDescriptor>()
+                .Select(d => d.CustomProperty).OfType<LocalizedPrompt>().Where(p => p.PromptType == promptType);
+        }
+
         protected int? PermissionTempInsert(PSComDBClient dbClient, List<IListBoxItem> list, int? temp_id, int relType)
         {
             return dbClient.PermissionTempInsert(list.Select(x => x.Id), temp_id, relType);

@@ -32,3 +32,45 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.ComputerGroups
+{
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using ElteLix.Administrator.ContextViews.Prompts;
+
+    internal static class ComputerGroupPrompts
+    {
+        /// <summary>The prompts applied to the group of the id: those it carries (the lists are the group's own).</summary>
+        public static IEnumerable<LocalizedPrompt> WhereApplied(this IEnumerable<LocalizedPrompt> prompts, int computerGroupId)
+        {
+            return prompts;
+        }
+    }
+
+    /// <summary>The property descriptors of a data object, as the property grid sees them.</summary>
+    internal class DataObjectPropertyDescriptorCollection : PropertyDescriptorCollection
+    {
+        private DataObjectPropertyDescriptorCollection(PropertyDescriptorCollection properties)
+            : base(new PropertyDescriptor[0])
+        {
+            foreach (PropertyDescriptor property in properties)
+                this.Add(property);
+        }
+
+        public static DataObjectPropertyDescriptorCollection Create(DataObject dataObject)
+        {
+            return new DataObjectPropertyDescriptorCollection(TypeDescriptor.GetProperties(dataObject));
+        }
+    }
+}
+
+namespace ElteLix.Administrator.ContextViews.Prompts
+{
+    /// <summary>What a computer group's prompt asks for: a limit, or additional information.</summary>
+    internal enum PromptType
+    {
+        Limit,
+        AdditionalInfo
+    }
+}

@@ -66,7 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         {
             ComputerTypes.ComputerType highestLevelBranchType = new Func<ComputerTypes.ComputerType>(delegate()
             {
-                DataRow row = branch.Data;
+                DataRow row = branch.DataRow;
                 return ComputerTypes.ComputerType.ComputerTypeByNameQuiet(row[BranchType.BranchTypes.DataHelper.StringFieldName].ToString()) as ComputerTypes.ComputerType;
             })();
 

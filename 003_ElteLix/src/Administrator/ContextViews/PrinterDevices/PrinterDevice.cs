@@ -247,6 +247,13 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 			}
 		}
 
+		/// <summary>The name the printer device is shown by (its ListBoxDisplayName).</summary>
+		[Browsable(false)]
+		public string Caption
+		{
+			get { return ListBoxDisplayName; }
+		}
+
 		#endregion
 
 		/// <summary>

@@ -26,3 +26,12 @@ namespace ElteLix.Administrator.ContextViews.Computers
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.Computers
+{
+    /// <summary>A computer that can be placed in several branches at once by the create wizard.</summary>
+    public interface IMultiBranch
+    {
+        bool MultiBranchSelected { get; set; }
+    }
+}

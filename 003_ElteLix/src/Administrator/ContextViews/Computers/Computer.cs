@@ -108,18 +108,12 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 _versionNumber = dataRow["versionNumber"].ToString();
 
                 // populate object bindings
-                if (ElteLix.Administrator.Objects.Refresh.Branches != null)
-                {
-                    _branch = ElteLix.Administrator.Objects.Refresh.Branches.FindObject(dataRow);
-                }
+                _branch = ComputerGroups.DataDirector.FindOnId<Branches.Branch>(ComputerGroups.DataDirector.Current.BranchTable, DBBranchId);
 
-                if (ElteLix.Administrator.Objects.Refresh.ComputerGroups != null)
-                {
-                    _computerGroup = ElteLix.Administrator.Objects.Refresh.ComputerGroups.FindObject(dataRow);
-                }
+                _computerGroup = ComputerGroups.DataDirector.FindOnId<ComputerGroups.ComputerGroup>(ComputerGroups.DataDirector.Current.ComputerGroupTable, DBComputerGroupId);
 
                 RefreshDataObjectPolicy policy = TypeDescriptor.GetAttributes(this)[typeof(RefreshDataObjectPolicy)] as RefreshDataObjectPolicy;
-                if (policy == null || policy.CascadeRefresh == true)
+                if (policy == null || !policy.DisableCascadeRefresh)
                 {
                     if (ComputerType != null && ComputerTypes.ComputerType.ComputerTypes != null)
                     {

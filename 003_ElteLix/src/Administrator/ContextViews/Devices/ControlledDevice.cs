@@ -148,6 +148,30 @@ namespace ElteLix.Administrator.ContextViews.Devices
     public byte[] Timestamp { get; set; }
 
     [Browsable(false)]
+    public object Master_MD { get; set; }
+
+    [Browsable(false)]
+    public object Support_MD { get; set; }
+
+    [Browsable(false)]
+    public object MFD_MD { get; set; }
+
+    /// <summary>The id of the plug-in the device runs, as the server stored it.</summary>
+    [Browsable(false)]
+    public int PluginId { get; private set; }
+
+    [Browsable(false)]
+    public int ScriptId { get; set; }
+
+    [Browsable(false)]
+    public string ScriptName { get; set; }
+
+    private void SetPluginID(int pluginId)
+    {
+      PluginId = pluginId;
+    }
+
+    [Browsable(false)]
     public int Id { get; set; }
 
     [DataObjectEntry(Length = 32)]
@@ -548,20 +572,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
         }
       }
 
-      GroupAccessTimePermissions permission = null;
-
-      dt = dbClient.QueryDB(
-        "SELECT t.* "
-          + "FROM to_station ts INNER JOIN timeperiod t"
-          + " ON ts.Time_id = t.Id AND ts.station_id=" + Id,
-        out result);
-
-      if (result == DataResult.DataOk)
-      {
-        permission = GroupAccessTimePermissions.Create(ExtractTimePeriodEntries(dt));
-      }
-
-      Permission = permission ?? Local.Configuration.DefaultGroupAccessTimePermissions;
+      GroupAccessTimePermissions permission = new GroupAccessTimePermissions(Id);
+      permission.Refresh(dbClient);
+      Permission = permission;
 
       if (!(DBJobAttributes = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.JobAttribute, "Station_id", "Value")).IsNullOrEmpty())
       {
@@ -658,28 +671,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
       if (Permission != null)
       {
-        StringBuilder complete = new StringBuilder();
-
-        Permission.TimePeriodEntries.ForEach(
-          item => complete.Append("Insert into timeperiod values(" + (item.newId = Offset++).ToString() + " ," + item.ToEditApplySQLString() + ");"));
-
-        if ((dbClient.InsertToDB(TickType.Operator, typeof(GroupAccessTimePermissions),
-              "UPDATE timeperiod SET id=-1 WHERE Id>0 and id NOT IN (SELECT Time_id FROM to_station INNER JOIN timeperiod"
-              + " ON to_station.Time_id = timeperiod.Id WHERE Station_id=" + Id + ");" +
-
-          "UPDATE timeperiod SET id=-1 WHERE Id<0 and id NOT IN (SELECT Time_id FROM to_station INNER JOIN timeperiod"
-            + " ON to_station.Time_id = timeperiod.Id WHERE Station_id=" + Id + ");" +
-
-          complete.ToString() +
-
-          "INSERT INTO to_station VALUES" +
-          Permission.TimePeriodEntries.Where(entry => entry.Clause == AccessClause.Allow).Select(value => (value.ApplyInsertSQLString(Id, "station"))).Concatenate(", \n") +
-          ";INSERT INTO to_station VALUES" +
-          Permission.TimePeriodEntries.Where(entry => entry.Clause == AccessClause.Deny).Select(value => (value.ApplyInsertSQLString(Id, "station"))).Concatenate(", \n")) ==
-          DataResult.DataOk))
-        {
-          Offset += Permission.TimePeriodEntries.Count();
-        }
+        Permission.Update(dbClient);
       }
 
       InsertRelationship(dbClient, JobAttributes, DBJobAttributes == null ? null : DBJobAttributes.Select(value => int.Parse(value)), JobAttributes.OfType<JobAttribute>().Select(ja => ja.Id), TableType.JobAttribute, 36);
@@ -851,10 +843,10 @@ namespace ElteLix.Administrator.ContextViews.Devices
         let restrictedServers = pg.RestrictedServers
         where restrictedServers != null
         let servers = from station in ReleaseStations.OfType<ReleaseStation>()// Get the related ReleaseStations for each PrintGroup
-                      where station.Queue != null && station.Queue.Server != null
-                      select station.Queue.Server
+                      where station.PrintServer != null
+                      select station.PrintServer
         where servers.Any() && restrictedServers.Intersect(servers).Any() // if any of the restricted servers are found in the user's selected ReleaseStations
-        select string.Format(StringResourceProvider.GetString("ControlledDevice.InactiveNonBlockingErrorFormat"), pg.Name.Quote(), restrictedServers.Select(server => server.Name.Quote()).Concatenate(", "))).Concatenate(Environment.NewLine);
+        select string.Format(SR.GetString("ControlledDevice.InactiveNonBlockingErrorFormat"), pg.Name.Quote(), restrictedServers.Select(server => server.Name.Quote()).Concatenate(", "))).Concatenate(Environment.NewLine);
     }
 
     public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
@@ -1060,7 +1052,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       if (listType == typeof(PrintGroup))
       {
-        filterDescription = StringResourceProvider.GetString("ControlledDevice.PrintGroup.filterDescription");
+        filterDescription = SR.GetString("ControlledDevice.PrintGroup.filterDescription");
         
         return source =>
         {
@@ -1070,7 +1062,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
       if (listType == typeof(ReleaseStation))
       {
-        filterDescription = StringResourceProvider.GetString("ControlledDevice.ReleaseStation.filterDescription");
+        filterDescription = SR.GetString("ControlledDevice.ReleaseStation.filterDescription");
         return source =>
         {
           return ReleaseStations.OfType<ReleaseStation>().Any(rs => ((ReleaseStation)source).Id == rs.Id);
@@ -1079,7 +1071,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
       if (listType == typeof(JobCostMethod))
       {
-        filterDescription = StringResourceProvider.GetString("ControlledDevice.JobCostMethod.filterDescription");
+        filterDescription = SR.GetString("ControlledDevice.JobCostMethod.filterDescription");
         
         if ((this.PrinterType & (PrinterType.FOLLOWME_SERVER | PrinterType.BUREAU_SERVER)) != 0)
         {

@@ -42,13 +42,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 if (device.Name == this.Name)
                 {
                     propertyGrid.Refresh();
-                    return InsertValidationResult.FailureDisplayMessage(string.Format(StringResourceManager.Instance["Duplicate Identifier"], device.Name));
+                    return InsertValidationResult.FailureDisplayMessage(string.Format(SR.GetString("Duplicate Identifier"), device.Name));
                 }
             }
             if (!this.CheckForSpecialCharacters(this.Name.ToUpper()))
             {
                 propertyGrid.Refresh();
-                return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["Device.InvalidName"]);
+                return InsertValidationResult.FailureDisplayMessage(SR.GetString("Device.InvalidName"));
             }
             if (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
             {
@@ -57,7 +57,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     if (device.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
                     {
                         propertyGrid.Refresh();
-                        return InsertValidationResult.FailureDisplayMessage(StringResourceManager.Instance["ControlledDeviceCreate.EmbeddedValidationMessage"]);
+                        return InsertValidationResult.FailureDisplayMessage(SR.GetString("ControlledDeviceCreate.EmbeddedValidationMessage"));
                     }
                 }
             }
@@ -80,12 +80,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 select d).SingleOrDefault<ControlledDevice>();
             if (device != null)
             {
-                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.ConfigurationExists"], ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(SR.GetString("CopyLineConfiguration.ConfigurationExists"), ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
                 return false;
             }
             if ((item as ControlledDeviceCreate).CopyLines.ControlledDeviceId != 0)
             {
-                base.OnInformation(this, new LogInformationEventArgs(string.Format(StringResourceManager.Instance["CopyLineConfiguration.NoMatchingDevice"], ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
+                base.OnInformation(this, new LogInformationEventArgs(string.Format(SR.GetString("CopyLineConfiguration.NoMatchingDevice"), ((ControlledDeviceCreate) item).CopyLines.ControlledDeviceId)));
                 return false;
             }
             return true;

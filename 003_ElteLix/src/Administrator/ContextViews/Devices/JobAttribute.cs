@@ -7,6 +7,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
     using System;
+    using ElteLix.Library;
     using System.ComponentModel;
     using System.Data;
 
@@ -122,7 +123,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             get
             {
-                string display = StringResourceManager.Instance[this.JobAttributeFlags.GetDescription()];
+                string display = SR.GetString(this.JobAttributeFlags.ToDescriptionString());
                 return display;
             }
         }

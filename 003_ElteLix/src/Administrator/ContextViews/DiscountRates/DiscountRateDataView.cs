@@ -29,6 +29,12 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
       propertyGrid1.SelectedGridItemChanged += propertyGrid1_SelectedGridItemChanged;
     }
 
+    /// <summary>The discount rate the view shows: the first selected.</summary>
+    DataObject Object
+    {
+      get { return SelectedDataObject; }
+    }
+
     public ContextViewMenuItem InsertRateBreakAction
     {
       get { return _insertRateBreakAction; }
@@ -46,10 +52,10 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
       base.AddActions();
 
       InsertRateBreakAction = new ContextViewMenuItem(SR.DiscountRateBreakInsertDisplayName,
-                      new PSContextViewMenuEventHandler(InsertRateBreakRecord));
+                      new EventHandler(InsertRateBreakRecord));
 
       DeleteRateBreakAction = new ContextViewMenuItem(SR.DiscountRateBreakDeleteDisplayName,
-                      new PSContextViewMenuEventHandler(DeleteRateBreakRecord));
+                      new EventHandler(DeleteRateBreakRecord));
 
       actionsMenuItem.DropDownItems.AddRange(new ContextViewMenuItem[] { InsertRateBreakAction, DeleteRateBreakAction});
     }

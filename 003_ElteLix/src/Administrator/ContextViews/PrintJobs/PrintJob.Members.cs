@@ -37,6 +37,12 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             get { return DataRowUtility.GetValue(DataRow, "rights", 0); }
         }
 
+        [Browsable(false)]
+        public Permissions UserRights
+        {
+            get { return (Permissions)this.Rights; }
+        }
+
         /// <summary>Whether the job may go to any printer; else only to those in <see cref="Printers"/>.</summary>
         [Browsable(false)]
         public bool CanSeeAllPrinters

@@ -57,7 +57,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 IsContainer = false
             };
 
-            if (ConfigurationManager.GetAuthorisationManager().HasAccessTo(rightRight, "Edit") || (this.SelectedPrintJobs != null && this.SelectedPrintJobs.Count(printJob => printJob.UserRights.HasFlag(Administrator.Security.Permissions.Edit)) == 0))
+            if (ConfigurationManager.GetAuthorisationManager().HasAccessTo(rightRight, "Edit") || (this.SelectedPrintJobs != null && this.SelectedPrintJobs.Count(printJob => printJob.UserRights.HasFlag(Permissions.Edit)) == 0))
             {
                 this.jobPasswordGroup.Visible = false;
                 this.tableLayoutPanel1.RowStyles[2].Height = 0F;
@@ -73,7 +73,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             this.gridView1.RowCellStyle += this.Grid_OnRowCellStyle;
             this.gridView1.FocusedRowChanged += this.Grid_OnFocusedRowChanged;
 
-            this.PrintGroup = firstPrintJob == null ? null : DataObject.First((PrintGroup pg) => pg.Rights.HasFlag(ElteLix.Administrator.Security.Permissions.Edit));
+            this.PrintGroup = firstPrintJob == null ? null : DataObject.First((PrintGroup pg) => pg.Rights().HasFlag(Permissions.Edit));
 
             switch (this.PrintJobActionFormType)
             {
@@ -82,7 +82,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     {
                         this.gridControl1.DataSource = (from ControlledDevice cd in BindingListCache.Cache.Populate<ControlledDevice>()
                                                         where this.SelectedPrintJobs.All(pj => pj.CanSeeAllPrinters || pj.Printers.Any(p => p.Value == cd.Value))
-                                                        orderby cd.Caption
+                                                        orderby cd.Name
                                                         select cd).ToList();
                     }
                     catch (Exception ex)
@@ -94,8 +94,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     try
                     {
                         this.gridControl1.DataSource = (from ControlledDevice cd in BindingListCache.Cache.Populate<ControlledDevice>()
-                                                        where cd.Rights.HasFlag(ElteLix.Administrator.Security.Permissions.View)
-                                                        orderby cd.Caption
+                                                        where cd.Rights().HasFlag(Permissions.View)
+                                                        orderby cd.Name
                                                         select cd).ToList();
                     }
                     catch (Exception e)
@@ -107,8 +107,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     try
                     {
                         this.gridControl1.DataSource = (from PrintGroup pg in BindingListCache.Cache.Populate<PrintGroup>()
-                                                        where pg.Rights.HasFlag(ElteLix.Administrator.Security.Permissions.View)
-                                                        orderby pg.Caption
+                                                        where pg.Rights().HasFlag(Permissions.View)
+                                                        orderby pg.Name
                                                         select pg).ToList();
                     }
                     catch (Exception e)
@@ -300,7 +300,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 var printerDevice = this.gridView1.GetRow(info.RowHandle) as PrinterDevice;
                 if (printerDevice != null)
                 {
-                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Caption);
+                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Name);
                 }
                 else if (this.gridView1.GetRow(info.RowHandle) as PrintGroup != null)
                 {
@@ -333,7 +333,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             {
                 if (printerDevice != null)
                 {
-                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Caption);
+                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Name);
                 }
                 else if (this.gridView1.GetRow(this.gridView1.FocusedRowHandle) as PrintGroup != null)
                 {
@@ -352,7 +352,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
                 if (printerDevice != null)
                 {
-                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Caption).Replace("&", "&&");
+                    this.destinationGroup.Text = string.Format(locale.GetString("force_printing_destination") + locale.GetString("printers") + " ({0})", printerDevice.Name).Replace("&", "&&");
                 }
                 else if (this.gridView1.GetRow(this.gridView1.FocusedRowHandle) as PrintGroup != null)
                 {
@@ -612,7 +612,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             // deviceColumn
             // 
             resources.ApplyResources(this.deviceColumn, "deviceColumn");
-            this.deviceColumn.FieldName = "Caption";
+            this.deviceColumn.FieldName = "Name";
             this.deviceColumn.ImageAlignment = System.Drawing.StringAlignment.Center;
             this.deviceColumn.Name = "deviceColumn";
             // 

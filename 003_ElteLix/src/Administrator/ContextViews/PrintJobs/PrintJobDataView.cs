@@ -165,7 +165,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             }
 
             var selectedPrintGroup = DataObject.First(
-                (PrintGroup pg) => selectedPrintGroupName == (bLookup ? pg.Caption : "All print groups")
+                (PrintGroup pg) => selectedPrintGroupName == (bLookup ? pg.Name : "All print groups")
             );
                         
             if (selectedPrintGroup != null && selectedPrintGroup is PrintGroup)
@@ -242,7 +242,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             bool retVal =false;
             if (this.CheckSamePrintGroupOnSelection())
             {
-                if (PrintGroup.AllowDelete)
+                if (DataObject.First((PrintGroup pg) => ((PrintJobInputPanel)this.ContextControlPanel).PrintGroupDropDown.Text == pg.Name).Rights().HasFlag(Permissions.Delete))
                 {
                     retVal = base.DeleteSelectedObjects();
                     if (this.DataObjectCollection.Count == 0)
@@ -354,14 +354,14 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
         public override void UpdateActions()
         {
-            var printGroup = DataObject.First((PrintGroup pg) => ((PrintJobInputPanel)this.ContextControlPanel).PrintGroupDropDown.Text == pg.Caption);
+            var printGroup = DataObject.First((PrintGroup pg) => ((PrintJobInputPanel)this.ContextControlPanel).PrintGroupDropDown.Text == pg.Name);
             var selectedPrintJob = this.DataObjectCollection.SelectedItems.FirstOrDefault();
             var selectedPrintJobs = this.DataObjectCollection.SelectedItems.Cast<PrintJob>();
 
             if (printGroup != null &&
                 selectedPrintJob != null &&
                 this.DataObjectCollection.SelectedItems.Count() == 1 &&
-                ((ElteLix.Administrator.Security.Permissions)printGroup.Rights & ElteLix.Administrator.Security.Permissions.Edit) > 0)
+                (printGroup.Rights() & Permissions.Edit) > 0)
             {
                 this.ReprintAction.Enabled = true;
                 this.SaveSpoolFileAction.Enabled = (bool)Registry.CurrentMachine.ReadSetting(this.GetType().FullName + "." + "ShowSaveSpool");  
@@ -374,7 +374,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             
             if (printGroup != null &&
                 selectedPrintJobs.Count() > 0 &&
-                selectedPrintJobs.All((pj) => ((ElteLix.Administrator.Security.Permissions)pj.Rights & ElteLix.Administrator.Security.Permissions.Delete) > 0))
+                selectedPrintJobs.All((pj) => ((Permissions)pj.Rights & Permissions.Delete) > 0))
             {
                 this.DeleteAction.Enabled = true;
             }
@@ -399,7 +399,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             {
                 // reset record count if there were filters applied to query
                 // since it will give an overall number when it should not have.
-                var printGroup = DataObject.First((PrintGroup pg) => ((PrintJobInputPanel)this.ContextControlPanel).PrintGroupDropDown.Text == pg.Caption);
+                var printGroup = DataObject.First((PrintGroup pg) => ((PrintJobInputPanel)this.ContextControlPanel).PrintGroupDropDown.Text == pg.Name);
                 
                 if (printGroup != null &&
                     this.FilterExpression != null &&

@@ -1,0 +1,25 @@
+using System;
+
+namespace ElteLix.Administrator.ContextViews.PrintJobs
+{
+    /// <summary>The rights the administrator holds on a print job, print group or device, as flags.</summary>
+    [Flags]
+    public enum Permissions
+    {
+        None = 0,
+        View = 1,
+        Edit = 2,
+        Delete = 4
+    }
+
+    /// <summary>Reads an object's rights from the privileges the administrator holds on it.</summary>
+    internal static class PermissionsExtensions
+    {
+        public static Permissions Rights(this DataObject dataObject)
+        {
+            return (dataObject.HasPermission("Read") ? Permissions.View : Permissions.None)
+                | (dataObject.HasPermission("Edit") ? Permissions.Edit : Permissions.None)
+                | (dataObject.HasPermission("Delete") ? Permissions.Delete : Permissions.None);
+        }
+    }
+}

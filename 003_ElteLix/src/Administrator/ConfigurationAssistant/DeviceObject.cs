@@ -86,6 +86,9 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         [Browsable(false)]
         public ManagedDeviceFunctionType DeviceFunctionType { get; set; }
 
+        [Browsable(false)]
+        public DeviceKernelType DeviceKernelType { get; set; }
+
         /// <summary>The release station the device is released from, when it has one.</summary>
         [Browsable(false)]
         public ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStation ReleaseStation { get; set; }

@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.Controls
     /// This TextBox class subclasses the .NET base TextBox class to provide some missing
     /// functionality, such as a watermark.
     /// </summary>
-    public class TextBox : System.Windows.Forms.TextBox
+    public partial class TextBox : System.Windows.Forms.TextBox
     {
         #region Watermark members
 

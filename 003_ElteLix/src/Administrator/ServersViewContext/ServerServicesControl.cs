@@ -20,6 +20,7 @@ using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.Servers;
+using ElteLix.Administrator.ContextViews.SystemSettings;
 using static ElteLix.Administrator.ServersViewContext.ServerContentPanel;
 using ElteLix.Administrator.Controls;
 using static ElteLix.Administrator.Resources;

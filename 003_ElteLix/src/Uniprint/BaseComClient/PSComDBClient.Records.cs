@@ -43,10 +43,12 @@ namespace ElteLix.Uniprint.BaseComClient
         }
     }
 
-    /// <summary>What a print job costs.</summary>
+    /// <summary>What a print job costs, and whether its cost goes to a cost centre.</summary>
     public class GetJobCostResponse
     {
         public decimal JobCost { get; set; }
+
+        public bool HasCostCenter { get; set; }
     }
 
     /// <summary>The transactions of a time span, for the dashboard.</summary>
@@ -338,14 +340,15 @@ namespace ElteLix.Uniprint.BaseComClient
         #region Release station TCP/IP configurations
 
         /// <summary>
-        /// The TCP/IP configurations of the release stations of the type and state (their numbers as decimals).
+        /// The TCP/IP configurations of the release stations of the type and state (their decimals, which come as
+        /// doubles, as decimals).
         /// </summary>
         public void GetETSTcpipConfigs(out DataTable result, System.Enum stationType, System.Enum state)
         {
             DataTable table = Procedure("GetETSTcpipConfigs", Convert.ToInt32(stationType), Convert.ToInt32(state)).Data;
             result = table.Clone();
             foreach (DataColumn column in result.Columns)
-                if (column.DataType == typeof(int) || column.DataType == typeof(double))
+                if (column.DataType == typeof(double))
                     column.DataType = typeof(decimal);
             foreach (DataRow row in table.Rows)
                 result.ImportRow(row);
@@ -390,12 +393,16 @@ namespace ElteLix.Uniprint.BaseComClient
         }
 
         /// <summary>
-        /// The cost of the print job, queued or printed (0 when there is no such job).
+        /// The cost of the print job, queued or printed (0 when there is no such job), and whether it has a cost centre.
         /// </summary>
         public GetJobCostResponse GetJobCost(int jobId)
         {
-            object cost = ExecuteScalar("GetJobCost", CommandType.StoredProcedure, "@p0", jobId);
-            return new GetJobCostResponse { JobCost = cost == null || cost is DBNull ? 0m : Convert.ToDecimal(cost) };
+            DataRow row = Procedure("GetJobCost", jobId).Data.Rows[0];
+            return new GetJobCostResponse
+            {
+                JobCost = row["JobCost"] is DBNull ? 0m : Convert.ToDecimal(row["JobCost"]),
+                HasCostCenter = Convert.ToBoolean(row["HasCostCenter"])
+            };
         }
 
         public DataTable QuestionInsert(int questionGroupId, string name, int? printerId, int questionType, bool enabled, bool allowMultipleResponses,

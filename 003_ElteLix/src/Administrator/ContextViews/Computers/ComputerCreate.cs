@@ -115,7 +115,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         {
             if (propertyName == "Name" && reason == InformationReason.LastUsed)
             {
-                return new InformationMessage(StringResources.StringResources.Instance.GetMessageDescription("Computer.Name", "Example"));
+                return new InformationMessage(SR.GetString("Computer.Name.Example"));
             }
             return base.GetInformationMessage(propertyName, reason);
         }

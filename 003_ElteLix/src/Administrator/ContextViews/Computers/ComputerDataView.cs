@@ -48,8 +48,8 @@ namespace ElteLix.Administrator.ContextViews.Computers
 
         public override void AddActions()
         {
-            this.ArchiveAction = new ContextViewMenuItem(this, SR.Uniprint_Administrator_List_Action_Archive,
-                (IComponent)null, null, this.Archive);
+            this.ArchiveAction = new ContextViewMenuItem(SR.Uniprint_Administrator_List_Action_Archive, this.Archive);
+            this.ActionsPaneCollection.Add(this.ArchiveAction);
 
             base.AddActions();
         }
@@ -394,7 +394,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
                     sqlExpression = "(" + Computer.DB_Table_ComputerID + " in (" + string.Join(",", job.Ids) + "))";
                     break;
                 default:
-                    Assert.True(false, "Invalid archive selection option.");
+                    System.Diagnostics.Debug.Assert(false, "Invalid archive selection option.");
                     break;
             }
 

@@ -5,7 +5,7 @@ using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {
-    public abstract class Constraint<T>
+    public abstract partial class Constraint<T>
         : DataObject, IDatabaseCreateAction, IDatabaseDeleteAction
     #region Where
         where T
@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public void Create(PSComDBClient dbClient)
         {
             #region Database
-            PSComTable results = ContraintHelper.CreateConstraintStoredProcedure(
+            PSComTable results = ConstraintHelper.CreateConstraintStoredProcedure(
                 dbClient,
                 TempTableId,
                 (int)Constraint<T>.Traits.RelationshipType(),
@@ -47,7 +47,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public void Delete(PSComDBClient dbClient)
         {
             #region Database
-            PSComTable results = ContraintHelper.DeleteConstraintStoredProcedure(
+            PSComTable results = ConstraintHelper.DeleteConstraintStoredProcedure(
                 dbClient,
                 TempTableId,
                 Id);
@@ -59,20 +59,20 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             ///////////////////////////////////
             // If TempTableId previously null, need to create the temp table
             ///////////////////////////////////
-            if (!ConstraintId.TempTableId.Get(key).HasValue)
+            if (!key.TempTableId.HasValue)
             {
-                int tempTableId = ContraintHelper.CreateConstraintsTemporaryTableStoredProcedure(key, dbClient);
+                int tempTableId = ConstraintHelper.CreateConstraintsTemporaryTableStoredProcedure(key, dbClient);
 
                 ///////////////////////////////////
                 // Populate temp table with "Child" ids
                 ///////////////////////////////////
                 #region Database
                 #region Where
-                PSComTable results = ContraintHelper.PopulateConstraintTemporaryTableStoredProcedure(
+                PSComTable results = ConstraintHelper.PopulateConstraintTemporaryTableStoredProcedure(
                     dbClient,
-                    ConstraintId.TempTableId.Get(key),
+                    key.TempTableId,
                     (int)Constraint<T>.Traits.RelationshipType(),
-                    ConstraintId.ParentIdOrQuery.Get(key));
+                    key.ContextObjectId);
                 #endregion Where
                 #endregion Database
             }

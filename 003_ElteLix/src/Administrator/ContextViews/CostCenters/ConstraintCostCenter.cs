@@ -8,7 +8,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class ConstraintCostCenter<T>
+    public partial class ConstraintCostCenter<T>
         : Constraint<T>, IGroupRowObject, IConstraintCostCenter
     #region Where
         where T
@@ -160,10 +160,10 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             #region Database
             DataTable resultsTable = CostCenterConstraintsHelper.SelectCostCenterConstraints(
                 dbClient, 
-                ConstraintId.TempTableId.Get(key),
+                key.TempTableId,
                 Traits.IsAvailable() ? 1 : 0,
                 (int)Traits.RelationshipType(),
-                ConstraintId.ParentIdOrQuery.Get(key),
+                key.ContextObjectId,
                 1,
                 whereFilter).AsDataTable();
             #endregion Database

@@ -85,7 +85,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             #region Database
             DataTable resultsTable = ConstraintHelper.SelectGroupNESConstraintsStoredProcedure(
                 dbClient,
-                ConstraintId.TempTableId.Get(key),
+                key.TempTableId,
                 Traits.IsAvailable() ? 1 : 0).AsDataTable();
 
             #endregion Database

@@ -13,7 +13,7 @@ using ElteLix.Administrator.ContextViews.Devices;
 
 namespace ElteLix.Administrator.ContextViews.CostCenters
 {
-    public class ConstraintUserGrantSelected : ConstraintUser<SelectedUserTraits>
+    public partial class ConstraintUserGrantSelected : ConstraintUser<SelectedUserTraits>
     {
         public ConstraintUserGrantSelected() { }
 
@@ -57,7 +57,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
             using (var spDbClient = new PSComDBClient("DBReportProcs"))
             {
-                spDbClient.SetSpParam(0, key.GrantId);
+                spDbClient.SetSpParam(0, key.ContextObjectId);
 
                 using (var dataSet = spDbClient.ExecuteProcForDataSet(table, "UPSGrantResetUsersSelected"))
                 {

@@ -70,20 +70,20 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     public override void Populate(DataRow dataRow) {
       /// ResolveKnownConstraintTypes ensures that all constraints assigned to the property are populated with the associated ConstraintType
       /// also ensures Dynamic constraints are upgraded to concrete constraints
-      _userConstraintId = new ConstraintIdOf<ConstraintUser<AvailableUserTraits>, ConstraintUser<SelectedUserTraits>>(dataRow, "charging_models.constraint_id", "charging_models.constraint_type");
+      _userConstraintId = ConstraintIdExtensions.Of<ConstraintUser<AvailableUserTraits>, ConstraintUser<SelectedUserTraits>>(dataRow, "charging_models.constraint_id", "charging_models.constraint_type");
       this._userConstraintId.ResolveKnownConstraintType(ConstraintUserEx.AvailableUserTraits.ConstraintType, ConstraintUserEx.SelectedUserTraits.ConstraintType);
 
-      _userGroupConstraintId = new ConstraintIdOf<ConstraintGroup<AvailableUserGroupTraits>, ConstraintGroup<SelectedUserGroupTraits>>(dataRow, "charging_models.constraint_id", "charging_models.constraint_type");
+      _userGroupConstraintId = ConstraintIdExtensions.Of<ConstraintGroup<AvailableUserGroupTraits>, ConstraintGroup<SelectedUserGroupTraits>>(dataRow, "charging_models.constraint_id", "charging_models.constraint_type");
       this._userGroupConstraintId.ResolveKnownConstraintType(ConstraintGroupEx.AvailableUserGroupTraits.ConstraintType, ConstraintGroupEx.SelectedUserGroupTraits.ConstraintType);
 
-      _parentCategoryConstraintId = new ConstraintIdOf<ConstraintCostCenter<AvailableParentTraits>, ConstraintCostCenter<SelectedParentTraits>>(dataRow, "categories.parent_constraint_id", "categories.parent_constraint_type");
+      _parentCategoryConstraintId = ConstraintIdExtensions.Of<ConstraintCostCenter<AvailableParentTraits>, ConstraintCostCenter<SelectedParentTraits>>(dataRow, "categories.parent_constraint_id", "categories.parent_constraint_type");
       this._parentCategoryConstraintId.ResolveKnownConstraintType(ConstraintCostCenter<AvailableParentTraits>.RegisteredConstraintType, ConstraintCostCenter<SelectedParentTraits>.RegisteredConstraintType);
 
-      _childCategoryConstraintId = new ConstraintIdOf<ConstraintCostCenter<AvailableChildTraits>, ConstraintCostCenter<SelectedChildTraits>>(dataRow, "categories.child_constraint_id", "categories.child_constraint_type");
+      _childCategoryConstraintId = ConstraintIdExtensions.Of<ConstraintCostCenter<AvailableChildTraits>, ConstraintCostCenter<SelectedChildTraits>>(dataRow, "categories.child_constraint_id", "categories.child_constraint_type");
       this._childCategoryConstraintId.ResolveKnownConstraintType(ConstraintCostCenter<AvailableChildTraits>.RegisteredConstraintType, ConstraintCostCenter<SelectedChildTraits>.RegisteredConstraintType);
       
       
-      this._userGrantConstraintId = new ConstraintIdOf<ConstraintUser<AvailableUserTraits>, ConstraintUserGrantSelected>(dataRow, "cost_centers.grant_constraint_id", "cost_centers.grant_constraint_type");
+      this._userGrantConstraintId = ConstraintIdExtensions.Of<ConstraintUser<AvailableUserTraits>, ConstraintUserGrantSelected>(dataRow, "cost_centers.grant_constraint_id", "cost_centers.grant_constraint_type");
       this._userGrantConstraintId.ResolveKnownConstraintType(ConstraintUserEx.AvailableUserTraits.ConstraintType, ConstraintUserGrantSelected.ConstraintType);
 
       if (dataRow == null) {

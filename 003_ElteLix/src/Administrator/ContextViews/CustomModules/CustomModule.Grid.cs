@@ -1,5 +1,7 @@
 using System.ComponentModel;
+using System.Data;
 using ElteLix.Administrator.ContextViews.Helpers;
+using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.CustomModules
 {
@@ -36,6 +38,20 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         [Browsable(false)]
         public int ResourceDepth { get; set; }
 
+        /// <summary>The resource object the module is filed under (its row's ccontextobjectresource_id until one is set).</summary>
+        [Browsable(false)]
+        public int? ResourceObjectId
+        {
+            get { return resourceObjectId ?? (DataRow != null && DataRow.Table.Columns.Contains("ccontextobjectresource_id") ? DataRow["ccontextobjectresource_id"] as int? : null); }
+            set { resourceObjectId = value; }
+        }
+
+        private int? resourceObjectId;
+
+        /// <summary>The context (parent resource) the module is listed in; none: all contexts.</summary>
+        [Browsable(false)]
+        public int? ContextObjectId { get; set; }
+
         public void PropertyGridSetReadOnly(string propertyName, bool readOnly)
         {
             this.GetPropertyBehaviour(propertyName).ReadOnly = readOnly;
@@ -44,6 +60,17 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         public void PropertyGridSetIntRange(string propertyName, Int32Range range)
         {
             this.GetPropertyBehaviour(propertyName).Range = range;
+        }
+    }
+
+    /// <summary>The custom modules attached to a spool queue (spoolq_id set), as the listing procedure reads them.</summary>
+    internal static class Spoolq
+    {
+        public static DataTable Populate(PSComDBClient dbClient)
+        {
+            var rt = new int?[1] { (int)CustomModule.ResourceType.CustomModule };
+            return PopulateStoredProc.Populate(dbClient, null, FilterTypes.List, 696764899, 0, 0,
+                (int)CustomModule.ResourceType.CustomModule, 0, 0, null, rt, -1, "t.spoolq_id > 0");
         }
     }
 }

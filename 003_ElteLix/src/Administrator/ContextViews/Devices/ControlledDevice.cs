@@ -87,6 +87,15 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
       if (dataRow != null)
       {
+        if (dataRow.Table.Columns.Contains("Id") && !dataRow.IsNull("Id"))
+        {
+          Id = Convert.ToInt32(dataRow["Id"]);
+        }
+        if (dataRow.Table.Columns.Contains("DateCreated") && dataRow.Table.Columns.Contains("DateModified"))
+        {
+          DateCreated = dataRow.Field<DateTime>("DateCreated");
+          DateModified = dataRow.Field<DateTime>("DateModified");
+        }
         MigrationDeviceFunctions = ManagedDeviceFunctions;
       }
 
@@ -146,6 +155,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     [Browsable(false)]
     public byte[] Timestamp { get; set; }
+
+    [Browsable(false)]
+    public DateTime DateCreated { get; set; }
+
+    [Browsable(false)]
+    public DateTime DateModified { get; set; }
 
     [Browsable(false)]
     public object Master_MD { get; set; }
@@ -656,9 +671,33 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     #endregion Private Refresh methods
 
+    /// <summary>The devices, one row each, with a column for each of their own values.</summary>
+    public static DataTable Populate(PSComDBClient dbClient)
+    {
+      return dbClient.ExecuteDataTable("SELECT * FROM ControlledDevice ORDER BY Name") ?? new DataTable();
+    }
+
+    /// <summary>Adds the device's row and takes the id it was given.</summary>
+    protected void InsertRow(PSComDBClient dbClient)
+    {
+      Id = Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO ControlledDevice (Name) VALUES (@p0); SELECT last_insert_rowid();", Name));
+    }
+
+    /// <summary>Writes the device's own values to its row.</summary>
+    private void UpdateRow(PSComDBClient dbClient)
+    {
+      dbClient.ExecuteNonQuery("UPDATE ControlledDevice SET Name = @p1, Description = @p2, Active = @p3, Weight = @p4, NetworkAddress = @p5, "
+        + "Protocol = @p6, TCPPort = @p7, LPRQueue = @p8, Make = @p9, Model = @p10, DiscoverMakeAndModel = @p11, SNMPStateCheck = @p12, "
+        + "SNMPCommunity = @p13, SNMPPort = @p14, HoldPeriod = @p15, ManagedDeviceFunctions = @p16, DeviceFunctions = @p17, Plugin = @p18 WHERE Id = @p0",
+        Id, Name, Description, Active, Weight, NetworkAddress, (int)Protocol, TCPPort, LPRQueue, Make, Model, (int)DiscoverMakeAndModel,
+        SNMPStateCheck, SNMPCommunity, SNMPPort, HoldPeriod, (int)ManagedDeviceFunctions, (int)DeviceFunctions, Plugin);
+    }
+
     public void Update(PSComDBClient dbClient)
     {
       DataRow result;
+
+      UpdateRow(dbClient);
 
       if (dbClient.UpdateDB(Id, "mfd_to_plugin", "mfd_id", "Plugin_id", "Script_id",
           (from row in PluginDataTable.AsEnumerable()
@@ -851,7 +890,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
     {
-      if (propertyName == StringResourceUtility.GetPropertyName<ControlledDevice>(device => device.DeviceFunctions) && reason == InformationReason.Enabling)
+      if (propertyName == nameof(DeviceFunctions) && reason == InformationReason.Enabling)
       {
         return
           new InformationMessage(DevicesContext.EnableFunctionTypeMessage);
@@ -869,6 +908,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
         ScriptId = Convert.ToInt32(script_id);
         ScriptName = script.ToString();
       }
+    }
+
+    /// <summary>Whether the device can be set active in the grid: as in a new device, for the Plus edition.</summary>
+    private void SetupActiveStatus()
+    {
+      Categorise("Category.General").Find("Active")
+        .SetBrowseable(Local.Configuration.IsPlus);
     }
 
     public virtual void SetupBrowseableProperties()
@@ -1104,6 +1150,55 @@ namespace ElteLix.Administrator.ContextViews.Devices
      
       return true;
     }
+
+    #region Licensed editions
+
+    [Browsable(false)]
+    internal LocalSettings Local
+    {
+      get { return LocalSettings.Instance; }
+    }
+
+    /// <summary>
+    /// What the console offers for devices. The edition flags are features of the licence, asked of the licence
+    /// service (a refused check answers false): Plus = managed printing, MPA = managed copying (print and copy
+    /// accounting by device function), MFP copy tracking = copying.
+    /// </summary>
+    internal class LocalSettings
+    {
+      public static readonly LocalSettings Instance = new LocalSettings();
+
+      private readonly System.Runtime.CompilerServices.ConditionalWeakTable<ControlledDevice, object> cache =
+        new System.Runtime.CompilerServices.ConditionalWeakTable<ControlledDevice, object>();
+
+      public LocalConfiguration Configuration { get; } = new LocalConfiguration();
+
+      /// <summary>The value made once for the device (by create) and kept for it afterwards.</summary>
+      public T LocalCache<T>(ControlledDevice device, Func<ControlledDevice, T> create)
+      {
+        return (T)cache.GetValue(device, d => create(d));
+      }
+    }
+
+    internal class LocalConfiguration
+    {
+      public bool IsPlus
+      {
+        get { return AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeaturePrintManage, false); }
+      }
+
+      public bool IsMPA
+      {
+        get { return AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeatureCopyManage, false); }
+      }
+
+      public bool IsMFPIntegratorCopyTracking
+      {
+        get { return AdminGlobal.IsCopyingLicenced(); }
+      }
+    }
+
+    #endregion
 
     #region Output-management overview and SNMP checks
 

@@ -32,12 +32,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         public void Create(PSComDBClient dbClient)
         {
-            (base.ParentDataPage as ControlledDevicesDataPage).AddControlledDevice(this, dbClient);
+            InsertRow(dbClient);
+            Update(dbClient);
         }
 
         public InsertValidationResult InsertionValidation(PropertyGrid propertyGrid)
         {
-            foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
+            foreach (ControlledDevice device in DataObjectManager<ControlledDevice>.Instance.DataObjects)
             {
                 if (device.Name == this.Name)
                 {
@@ -52,7 +53,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             }
             if (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
             {
-                foreach (ControlledDevice device in ((AdministratorWorkspace) WorkbenchApplication.Context).DevicesWorkspace.ControlledDevicesDataPage.DataObjects)
+                foreach (ControlledDevice device in DataObjectManager<ControlledDevice>.Instance.DataObjects)
                 {
                     if (device.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
                     {

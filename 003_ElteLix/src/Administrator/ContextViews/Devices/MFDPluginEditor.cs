@@ -30,7 +30,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public override object Value(System.Windows.Forms.Control control, object originalValue)
         {
             return 
-                ((PluginEditorControl)control).Plugins.Any() 
+                ((PluginEditorControl)control).Plugins().Any() 
                     ? ((PluginEditorControl)control).PluginsCSV 
                     : ((PluginEditorControl)control).DefaultPlugin;
         }

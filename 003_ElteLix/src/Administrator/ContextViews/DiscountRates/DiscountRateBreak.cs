@@ -11,7 +11,7 @@ using ElteLix.Library.Utility;
 namespace ElteLix.Administrator.ContextViews.DiscountRates
 {
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-    public class DiscountRateBreak : DataObject, IDuplicateDataObjectCheck
+    public partial class DiscountRateBreak : DataObject, IDuplicateDataObjectCheck
     {
         private int? _rateBreak;
         private float? _discountPerUnit;

@@ -392,7 +392,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
         #region Public Static Methods
 
-        public static int CompareServerPriority(Server first, Server second, string RegistryServerName)
+        public static int CompareServerPriority(PrintServer first, PrintServer second, string RegistryServerName)
         {
             // Sort by State
             if (first.State != second.State)
@@ -469,7 +469,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             List<PrintServer> printServerList = new List<PrintServer>();
             foreach (Administrator.ContextViews.Servers.Service s in Context.Instance.Services)
             {
-                PrintServer printServer = s as PrintServer;
+                PrintServer printServer = s.Server as PrintServer;
                 if (printServer == null)
                     continue;
                 printServerList.Add(printServer);
@@ -483,7 +483,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
             // Sort the server list so the preferred server of a shared queue is first:
             string registryServer = RegistrySettings.Instance.ReadValue("Parameters", "VirtualServerName", false, String.Empty);
-            printServerList.Sort(new Comparison<Server>((Server first, Server second) => { return CompareServerPriority(first, second, registryServer); } ));
+            printServerList.Sort(new Comparison<PrintServer>((PrintServer first, PrintServer second) => { return CompareServerPriority(first, second, registryServer); } ));
 
             // Now loop through each print server retrieving the appropriate data, updating the progress bar as we go
             foreach (PrintServer printServer in printServerList)
@@ -675,7 +675,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             Device device = Context.Instance.FindObjectWithId<Device>(DataRowUtility.GetValue<int>(dataRow, "device_id", -1));
             if (device != null)
             {
-                printerMaintenanceGroupFQN = device.PrinterGroupFQN;
+                printerMaintenanceGroupFQN = device.ServerGroupName;
             }
         }
 

@@ -23,7 +23,7 @@ using ElteLix.Uniprint.BaseComClient;
 namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
     [RefreshDataObjectPolicy(AutoRefreshDataView = true)]
-    internal class QueuedPrintJobDataView : PrintJobDataView
+    internal partial class QueuedPrintJobDataView : PrintJobDataView
     {
         /// <summary>
         /// Tells the base view that its rows are QueuedPrintJob objects.
@@ -154,12 +154,12 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         {
             //Refresh Server/ControlledDevice TabDataView as 'Queued' jobCount may get updated due to DeleteSelectedObjects() or Print().
             if (Controller.ContextView.ParentContextView != null &&
-                (Controller.ContextView.ParentContextView.TabDataViewType == typeof(ElteLix.Administrator.ContextViews.Servers.ControlledDevicesDataView) ||
-                 Controller.ContextView.ParentContextView.TabDataViewType == typeof(ElteLix.Administrator.ContextViews.Servers.ControlledDevicesDetailDataView)))
+                (Controller.ContextView.ParentContextView.TabDataViewType == typeof(DevicesDataView) ||
+                 Controller.ContextView.ParentContextView.TabDataViewType == typeof(DevicesDataView)))
             {
                 // The type is compared ignoring case, so "print server" also matches; in that case
                 // the parent view is the device list and is refreshed directly.
-                if (this.Controller.ContextView.ParentContextView.DataSource.Type.EqualsIgnoreCase("Print Server"))
+                if (DataObjectHelpers.EqualsIgnoreCase(this.Controller.ContextView.ParentContextView.DataSource.Type, "Print Server"))
                 {
                     this.Controller.ContextView.ParentContextView.Controller.RefreshContextView();
                 }
@@ -169,8 +169,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     // grandparent's elements, and only the first match is refreshed.
                     foreach (ContextViewElement element in this.Controller.ContextView.ParentContextView.ParentContextView.ElementCollection)
                     {
-                        if (element.TabDataViewType == typeof(ElteLix.Administrator.ContextViews.Servers.ControlledDevicesDataView) ||
-                            element.TabDataViewType == typeof(ElteLix.Administrator.ContextViews.Servers.ControlledDevicesDetailDataView))
+                        if (element.TabDataViewType == typeof(DevicesDataView) ||
+                            element.TabDataViewType == typeof(DevicesDataView))
                         {
                             element.Controller.RefreshContextView();
                             break;
@@ -293,19 +293,19 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         /// </summary>
         public void MoveToPrintGroup(object item, EventArgs args)
         {
-            var printServers = Controller.DashboardController.ContextProvider.Root.Children.Where(c => c.TabDataViewType == typeof(PrintServersDataView));
+            var printServers = Controller.DashboardController.ContextProvider.Root.Children.Where(c => c.TabDataViewType == typeof(ElteLix.Administrator.ServersViewContext.ServerServicesControl));
             // Each choice is labelled "server\group", so groups with the same name on different
             // servers stay distinct; the query is lazy and runs again, including its
             // GetPrintServer calls, each time groups is enumerated.
             var groups = from servers in printServers
                          from e in servers.Children
-                         where e.FindService<PrintServerService>().GetPrintServer((Server)e.DataObject).ServerType == PrintServerType.LocalServer
+                         where ((Server)e.DataObject).ServerType == PrintServerType.LocalServer
                          from folders in e.Children
-                         where folders.TabDataViewType == typeof(PrintGroupsFolderDataView)
+                         where folders.TabDataViewType == typeof(PrintGroupDataView)
                          from groupElement in folders.Children
                          select new { Name = e.Name + @"\" + groupElement.Name, PrintGroup = (PrintGroup)groupElement.DataObject };
 
-            var printGroup = (PrintGroup)Controller.DataObject;
+            var printGroup = Controller.DataObject as PrintGroup;
             string destinationPrintGroup = null;
             string releaseStation = null;
 

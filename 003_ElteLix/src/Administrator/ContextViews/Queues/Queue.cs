@@ -58,13 +58,6 @@ namespace ElteLix.Administrator.ContextViews.Queues {
         }
 
         public Queue(DataRow dataRow) : base(dataRow) {
-            Creatable = true;
-            Copyable = true;
-            Updateable = true;
-            Editable = EditableOption.TrueFalseReadOnlyEditableWhenNew;
-
-            StoredProcedureDeleteName = "usp_DeleteQueue";
-
             this.SetupBrowseableProperties();
         }
         #endregion
@@ -96,9 +89,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
             switch (e.PropertyName) {
                 case "PrintGroup":
-                    ConfirmationArgs.Instance.OwningView.AddJob(() => {
-                        SynchronizeToPrintOption();
-                    });
+                    AdminGlobal.SynchronizationContext.Post(o => SynchronizeToPrintOption(), null);
                     break;
 
                 case "CustomDriver":
@@ -113,9 +104,8 @@ namespace ElteLix.Administrator.ContextViews.Queues {
                     break;
             }
 
-            if (!ConfirmationArgs.Instance.IsImporting)
-                if (e.PropertyName != "Timestamp" && e.PropertyName != "DroppedCount" && e.PropertyName != "TotalCount")
-                    IsDirty = true;
+            if (e.PropertyName != "Timestamp" && e.PropertyName != "DroppedCount" && e.PropertyName != "TotalCount")
+                IsDirty = true;
         }
 
         public override bool OnPropertyChanging(object sender, CancelPropertyNotificationEventArgs e) {
@@ -125,32 +115,11 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
         #region Print Option Management
         public void SynchronizeToPrintOption(bool wasDirect = false) {
-            if (IsNew) {
-                OnIntelligentSave += () => {
-                    using (var dbClient = new PSComDBClient(PSComDBClient.GetConfiguration())) {
-                        if (dbClient.QueueMaintainTrustees(Id) == 0)
-                            Console.WriteLine("Trustee Maintenance Failed");
-                    }
-                };
-            } else {
-                Publisher.Instance.Dispatcher.InvokeAsync(
-                    () =>
-                        (System.Windows.Application.Current.MainWindow as ElteLix.Administrator.ContextViews.AppWindows.AppWindow).ShowProgressBar(),
-                    System.Windows.Threading.DispatcherPriority.Background);
-
-                ConfirmationArgs.Instance.OwningView.AddJob(
-                    () => {
-                        try {
-                            using (var dbClient = new PSComDBClient(PSComDBClient.GetConfiguration())) {
-                                dbClient.QueueMaintainTrustees(Id);
-                            }
-                        } finally {
-                            Publisher.Instance.Dispatcher.InvokeAsync(
-                                () =>
-                                    (System.Windows.Application.Current.MainWindow as ElteLix.Administrator.ContextViews.AppWindows.AppWindow).HideProgressBar(),
-                                System.Windows.Threading.DispatcherPriority.Background);
-                        }
-                    });
+            // A new queue has no id yet: Update maintains its trustees once it is saved.
+            if (!IsNew) {
+                using (var dbClient = new PSComDBClient(PSComDBClient.GetConfiguration())) {
+                    dbClient.QueueMaintainTrustees(Id);
+                }
             }
         }
         #endregion
@@ -344,7 +313,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
                     RenameQueueSpoolFileToMatchSelectedServer(ps);
 
-                    ConfirmationArgs.Instance.OwningView.AddJob(obj => PrinterDevice.InitializeQueues());
+                    AdminGlobal.SynchronizationContext.Post(obj => Cache.RepopulateList(typeof(PrinterDevice)), null);
                 }
             }
         }
@@ -387,23 +356,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
 
         public virtual void SetupBrowseableProperties() {
-            if (IsNew) {
-                Editable = EditableOption.TrueFalseEditable;
-            }
-            PropertyDescriptor queuenamePropDescriptor = TypeDescriptor.GetProperties(this)["Name"];
-            BrowsablePropertyDescriptor queueNameBrowsablePropertyDescriptor = queuenamePropDescriptor as BrowsablePropertyDescriptor;
-            BrowsableAttribute browsable = queueNameBrowsablePropertyDescriptor.Attributes[typeof(BrowsableAttribute)] as BrowsableAttribute;
-            FieldInfo browsableField = typeof(BrowsableAttribute).GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance);
-
-            if (IsNew) {
-                if (SecureQueue()) {
-                    browsableField.SetValue(browsable, false);
-                } else {
-                    browsableField.SetValue(browsable, true);
-                }
-            } else {
-                browsableField.SetValue(browsable, true);
-            }
+            TypeDescriptor.GetProperties(this)["Name"].SetIsBrowsable(!IsNew || !SecureQueue());
         }
         #endregion
         #endregion
@@ -439,22 +392,8 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
         #region Data Persistence
         public void Refresh(PSComDBClient dbClient) {
-            DataSet ds = Refresh(dbClient, Id, CreateDataObjectType);
+            Refresh(dbClient, Populate);
             dbClient.QueueMaintainTrustees(Id);
-
-            if (ds != null && ds.Tables.Count > 0) {
-                var device = ds.Tables[1].AsEnumerable().FirstOrDefault();
-                var qg = ds.Tables[2].AsEnumerable().FirstOrDefault();
-                if (qg == null) PrinterDevice.ClearActiveQueueGroup();
-
-                if (null != device)
-                    Populate(device);
-
-                if (null != qg)
-                    Populate(qg);
-            }
-
-            Populate(ds.Tables[0].Rows[0]);
         }
 
         public void Update(PSComDBClient dbClient) {
@@ -464,7 +403,10 @@ namespace ElteLix.Administrator.ContextViews.Queues {
                 SetPropertyValue(CustomDriver != null && CustomDriver.IsDirty, ref customDriverChanged);
 
                 //typical save process
-                base.Update(dbClient, Id);
+                dbClient.UpdateQueue(Id, Name, PrintServer == null ? (int?)null : PrintServer.Id, JobCostMethod == null ? (int?)null : JobCostMethod.Id,
+                    PrintJobs.DataRowUtility.GetValue(DataRow, "hold_period", 0), PrintJobs.DataRowUtility.GetValue(DataRow, "weight", 0),
+                    PrintJobs.DataRowUtility.GetValue(DataRow, "printer_type", 0), PrintJobs.DataRowUtility.GetValue(DataRow, "active", true),
+                    PrintJobs.DataRowUtility.GetValue(DataRow, "visible", true), null, null, null, null, null);
                 dbClient.QueueMaintainTrustees(Id);
             }
         }
@@ -634,25 +576,6 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
             var gridItem = e.ChangedItem as System.Windows.Forms.GridItem;
             switch (gridItem.Label) {
-                case "PrintServer":
-                    //Refresh the printer driver object
-                    var drivers = ConfirmationArgs.Instance.OwningView.Objects.OfType<ElteLix.Administrator.ContextViews.PrinterDrivers.PrinterDriver>().ToList();
-
-                    drivers.ForEach(
-                        pd => {
-                            var refresh = ListView.PatchListViewObject(ConfirmationArgs.Instance.OwningView, pd);
-                            ConfirmationArgs.Instance.OwningView.Remove(refresh);
-                            ConfirmationArgs.Instance.OwningView.Add(refresh);
-
-                            pd.IsDirty = true;
-                        });
-
-                    ConfirmationArgs.Instance.OwningView.AddJob(o => {
-                        if (ConfirmationArgs.Instance.ContentsView.SelectedObject != null &&
-                            ConfirmationArgs.Instance.ContentsView.SelectedObject.Equals(drivers.FirstOrDefault()))
-                            ConfirmationArgs.Instance.ContentsView.SelectedObject = null;
-                    });
-                    break;
                 case "Related Printers":
                     //Method was only called when the user changed the item and closed the dialog.
                     var watcher = System.Threading.SynchronizationContext.Current;
@@ -674,38 +597,8 @@ namespace ElteLix.Administrator.ContextViews.Queues {
                         foreach (var printer in RelatedPrinters.OfType<DataObject>()) {
                             printer.IsDirty = true;
                         }
-                        ConfirmationArgs.Instance.OwningView.AddJob(obj => {
-                            using (var dbClient = new PSComDBClient(PSComDBClient.GetConfiguration())) {
-                                PrintServer.Update(dbClient);
-                            }
-                        });
-                    }
-
-                    break;
-                    
-                case "QueueID":
-                    if (Id != 0) {
-                        ConnectivityLayer.Client.GoToOperationsView(null, null);
-
-                        var ppd = ConfirmationArgs.Instance.OwningView.Objects.OfType<ElteLix.Administrator.ContextViews.PrinterDevices.PrinterDevice>()
-                            .FirstOrDefault(
-                                pd => pd.Queues.OfType<ControlledDevice>()
-                                    .Any(
-                                        q => q.Id == Id));
-
-                        if (ppd != null) {
-                            ConfirmationArgs.Instance.ContentsView.SelectedObject = ppd;
-
-                            ConfirmationArgs.Instance.ContentsView.ExpandAll();
-
-                            var qpd = ConfirmationArgs.Instance.ContentsView.FindSecondLevelPrintDeviceSelectionNode(ppd, this);
-
-                            if (qpd != null) {
-                                new System.Threading.ManualResetEvent(false).WaitOne(100);
-                                new System.Threading.ManualResetEvent(false).WaitOne(100);
-                                new System.Threading.ManualResetEvent(false).WaitOne(100);
-                                ConfirmationArgs.Instance.ContentsView.SelectedObject = qpd;
-                            }
+                        using (var dbClient = new PSComDBClient(PSComDBClient.GetConfiguration())) {
+                            PrintServer.Update(dbClient);
                         }
                     }
 

@@ -1,0 +1,34 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+
+namespace ElteLix.Administrator.ContextViews.Servers
+{
+    /// <summary>The names the shell, selection lists and panels use for a server and its services.</summary>
+    public partial class Server
+    {
+        /// <summary>Service names as the Services rows store them, beside PrintServerServiceName.</summary>
+        public static readonly string SignUpServiceName = "Print Signup";
+        public static readonly string DatabasePluginService = "Database Plugin";
+        public static readonly string ConfigurationService = "Configuration";
+
+        [Browsable(false)]
+        public string ServerName { get { return Name; } }
+
+        [Browsable(false)]
+        public int ServerId { get { return Id; } }
+
+        [Browsable(false)] public bool HasMasterService { get { return HasServiceType("Master"); } }
+        [Browsable(false)] public bool HasPrintSignupService { get { return HasService(SignUpServiceName); } }
+        [Browsable(false)] public bool HasPrintManagerService { get { return HasService(PrintServerServiceName); } }
+        [Browsable(false)] public bool HasMonitorService { get { return HasServiceType("Monitor"); } }
+        [Browsable(false)] public bool HasCaptureService { get { return HasServiceType("Capture"); } }
+        [Browsable(false)] public bool HasEdiService { get { return HasServiceType(PrintSignUpService.EdiServiceType); } }
+        [Browsable(false)] public bool HasCoporateAdminService { get { return HasServiceType("CorporateAdmin"); } }
+
+        private bool HasServiceType(string serviceType)
+        {
+            return Services != null && Services.Any(s => string.Equals(s.ServiceType, serviceType, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}

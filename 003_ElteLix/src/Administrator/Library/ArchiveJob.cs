@@ -3,7 +3,7 @@ using ElteLix.Administrator.Properties;
 
 namespace ElteLix.Administrator.Library
 {
-    public class ArchiveJob
+    public partial class ArchiveJob
     {
         private int _selectBy;
         private bool _purgeRecords;

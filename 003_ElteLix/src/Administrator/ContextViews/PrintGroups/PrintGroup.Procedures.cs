@@ -10,5 +10,9 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             proc_PrintGroupGetPrinterByPrintGroup,
             proc_PrintGroupUpdatePrinterInsert
         }
+
+        /// <summary>Whether the group's queues take its package settings (a queue reads it as its CopySettings).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool CopySettings { get; set; }
     }
 }

@@ -23,3 +23,24 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.PrintJobs
+{
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Linq;
+    using ElteLix.Administrator.ContextViews.PrintGroups;
+    using ElteLix.Uniprint.BaseComClient;
+
+    internal static class PrintGroupJobs
+    {
+        /// <summary>The queued and printed jobs of the print group, by id.</summary>
+        public static IEnumerable<PrintJob> Jobs(this PrintGroup printGroup)
+        {
+            PSComDBClient dbClient = new PSComDBClient();
+            return dbClient.GetPrintJobs(null).Rows.Cast<DataRow>().Concat(dbClient.GetPrintedJobs(null).Rows.Cast<DataRow>())
+                .Where(row => Convert.ToString(row["PrintGroup"]) == printGroup.Name)
+                .Select(row => new PrintJob { Id = Convert.ToInt32(row["Id"]) }).ToList();
+        }
+    }
+}

@@ -196,7 +196,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         {
             get
             {
-                return !this.destinationGroup.Visible || this.Destination is PrintGroup || ((PrintPrinterDevice)this.Destination).RequiresCardToPrint;
+                return !this.destinationGroup.Visible || this.Destination is PrintGroup || ((ControlledDevice)this.Destination).IsReleaseStation;
             }
         }
 
@@ -253,7 +253,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
         protected bool CanSelectRow(PrinterDevice printerDevice)
         {
-            return printerDevice == null || (((PrintPrinterDevice)printerDevice).RequiresCardToPrint || (this.password.Text.Length == 0 || this.PrintGroup.Passwords.Contains(this.password.Text)));
+            return printerDevice == null || (BindingListCache.Cache.Populate<Device>().Any(d => d.UncontrolledDevice == printerDevice && d.ReleaseStationsExist) || (this.password.Text.Length == 0 || this.SelectedPrintJobs != null && this.SelectedPrintJobs.All(pj => PSLocator.LocalHost.CheckJobPassword(null, (uint)pj.Id.Value, this.password.Text))));
         }
 
         protected bool CanSelectRow(int rowIndex)

@@ -89,17 +89,20 @@ namespace ElteLix.Administrator.ContextViews.Queues
         {
             Selection.Clear();
             DataObject dataObject = SelectedObject as Queue;
-            if (dataObject != null)
+            ScopeNode overview = FindNode<OverviewNode>(AdminGlobal.adminSnapIn.RootNode);
+            if (dataObject != null && overview != null)
+                overview.PerformDefaultAction();
+        }
+
+        private static ScopeNode FindNode<T>(ScopeNode parent) where T : ScopeNode
+        {
+            foreach (ScopeNode child in parent.Children)
             {
-                Queue queue = (Queue)dataObject;
-                PrintersDataView sdv = (PrintersDataView)EvritroView.GetDataView(typeof(Printers.Printer));
-                Server server = TasklistView.ContextViewTreeView.FindNodeData(typeof(Servers.Server), queue.ServerName) as Servers.Server;
-                if (server != null)
-                {
-                    TasklistView.ContextViewTreeView.SelectTreeNode(server);
-                    sdv.SetSelection(queue.Name);
-                }
+                ScopeNode found = child as T ?? FindNode<T>(child);
+                if (found != null)
+                    return found;
             }
+            return null;
         }
 
         public virtual void RestoreWindowsPrinterObject(object item, EventArgs args)
@@ -150,7 +153,7 @@ namespace ElteLix.Administrator.ContextViews.Queues
         #region PrivateMethods
         private static bool isPrintServer(Server server)
         {
-            return server.IAm(Server.ParentHWType.Print);
+            return server.HasService(Server.PrintServerServiceName);
         }
 
         private void initializeMenuItems()

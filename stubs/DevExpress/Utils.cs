@@ -160,16 +160,23 @@ namespace DevExpress.Utils
     /// <summary>A list of images indexed by position, as ImageList holds them.</summary>
     public class ImageCollection : Component
     {
-        private readonly List<Image> images = new List<Image>();
+        private readonly ImageCollectionImages images = new ImageCollectionImages();
         public ImageCollection() { }
         public ImageCollection(IContainer container) { if (container != null) container.Add(this); }
         public Size ImageSize { get; set; }
         public ImageCollectionStreamer ImageStream { get; set; }
-        public List<Image> Images { get { return images; } }
+        public ImageCollectionImages Images { get { return images; } }
         public void AddImage(Image image) { images.Add(image); }
         public void AddImage(Image image, string name) { images.Add(image); }
         public void Clear() { images.Clear(); }
         public Image this[int index] { get { return index >= 0 && index < images.Count ? images[index] : null; } }
+    }
+
+    /// <summary>The images of an ImageCollection, each with an optional key name.</summary>
+    public class ImageCollectionImages : List<Image>
+    {
+        private readonly Dictionary<int, string> keys = new Dictionary<int, string>();
+        public void SetKeyName(int index, string name) { keys[index] = name; }
     }
 
     public class ImageCollectionStreamer { public ImageCollectionStreamer(ImageCollection owner) { } }

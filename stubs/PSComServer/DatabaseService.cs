@@ -42,6 +42,8 @@ namespace PSComServer
         {
             bool create = !File.Exists(path);
             SqliteFunction.RegisterFunction(typeof(RemovePrintJob));
+            SqliteFunction.RegisterFunction(typeof(RemovePrinter));
+            SqliteFunction.RegisterFunction(typeof(UpdateUserCache));
             connection = new SqliteConnection("Data Source=" + path);
             connection.Open();
             if (create)
@@ -76,7 +78,8 @@ namespace PSComServer
                 "SELECT Id, @p1, @p2, @p3, @p4, @p5, @p6, randomblob(8) FROM Server WHERE Name = @p0",
                 new object[] { System.Environment.MachineName }.Concat(alert).ToArray());
             server.Print.JobsChanged += jobs => CopyJobs(server.Print, jobs);
-            RemovePrintJob.Print = server.Print;
+            server.Print.PrintersChanged += CopyPrinters;
+            RemovePrintJob.Print = RemovePrinter.Print = UpdateUserCache.Print = server.Print;
             server.Register(ExecuteVerbName, Handle);
         }
 
@@ -100,6 +103,45 @@ namespace PSComServer
                                 "PrintGroup = @p5, Pages = @p6, Copies = @p7, Cost = @p8, Submitted = @p9, Status = @p10 WHERE Id = @p0", values);
                     }
                 }
+        }
+
+        /// <summary>Keeps the print service's printers in PrinterDevice (a printer's id stays while its name does).</summary>
+        private void CopyPrinters(IList<Dictionary<string, string>> printers)
+        {
+            lock (connection)
+            {
+                Run("DELETE FROM PrinterDevice WHERE instr(char(10) || @p0 || char(10), char(10) || Name || char(10)) = 0",
+                    string.Join("\n", printers.Select(p => p["printer_name"])));
+                foreach (Dictionary<string, string> p in printers)
+                    Run("INSERT OR IGNORE INTO PrinterDevice (Name) VALUES (@p0); UPDATE PrinterDevice SET Server = @p1, Description = @p2, " +
+                        "DriverName = @p3, DeviceType = @p4 WHERE Name = @p0",
+                        p["printer_name"], System.Environment.MachineName, p["comment"], p["driver_name"], p["device_type"]);
+            }
+        }
+
+        /// <summary>remove_printer(name): the procedures delete a printer of the print service.</summary>
+        [SqliteFunction(Name = "remove_printer", Arguments = 1, FuncType = FunctionType.Scalar)]
+        private class RemovePrinter : SqliteFunction
+        {
+            public static PrintService Print;
+
+            public override object Invoke(object[] args)
+            {
+                Print.RemovePrinter(Convert.ToString(args[0]));
+                return 1;
+            }
+        }
+
+        /// <summary>update_user_cache(name, balance): sets the print service's cached balance of the user (1), if it knows the user.</summary>
+        [SqliteFunction(Name = "update_user_cache", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private class UpdateUserCache : SqliteFunction
+        {
+            public static PrintService Print;
+
+            public override object Invoke(object[] args)
+            {
+                return Print.UpdateCachedBalance(Convert.ToString(args[0]), Convert.ToDouble(args[1])) ? 1 : 0;
+            }
         }
 
         /// <summary>remove_print_job(id): the procedures take a job out of the print service's queue.</summary>

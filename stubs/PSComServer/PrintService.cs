@@ -63,6 +63,9 @@ namespace PSComServer
         /// <summary>The print jobs as they are after a request or a change (the database keeps a copy).</summary>
         public event Action<IList<Job>> JobsChanged;
 
+        /// <summary>The printers (their columns by name) after each request (the database keeps a copy).</summary>
+        public event Action<IList<Dictionary<string, string>>> PrintersChanged;
+
         public string Handle(string text)
         {
             try
@@ -72,6 +75,11 @@ namespace PSComServer
             finally
             {
                 OnJobsChanged();
+                List<Dictionary<string, string>> snapshot;
+                lock (sync)
+                    snapshot = printers.Values.Select(p => new Dictionary<string, string>(p)).ToList();
+                if (PrintersChanged != null)
+                    PrintersChanged(snapshot);
             }
         }
 
@@ -90,6 +98,23 @@ namespace PSComServer
             lock (sync)
                 jobs.Remove(id);
             OnJobsChanged();
+        }
+
+        /// <summary>Deletes the printer.</summary>
+        public void RemovePrinter(string name)
+        {
+            lock (sync)
+                printers.Remove(name);
+        }
+
+        /// <summary>Sets the cached balance of a user the service knows (false for one it does not).</summary>
+        public bool UpdateCachedBalance(string name, double balance)
+        {
+            User user;
+            lock (sync)
+                if (users.TryGetValue(name ?? string.Empty, out user))
+                    user.Balance = balance;
+            return user != null;
         }
 
         private string HandleRequest(string text)

@@ -190,6 +190,10 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 }
                 Assert.Equal(10.0, Convert.ToDouble(read.Rows[0]["PurseLabel2"]));
                 Assert.Equal(250, Convert.ToInt32(db.ExecuteScalar("SELECT PUR_OfflineLimit FROM Purse WHERE PUR_ID = @p0", purse)));
+
+                ServerTestFixture.Server.Print.GetUser(name).Balance = 0;
+                SoftwareCache.UpdateUserCache(db);
+                Assert.Equal(10.0, ServerTestFixture.Server.Print.GetUser(name).Balance, 6);
             }
         }
 
@@ -326,6 +330,63 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 Assert.NotEqual((byte[])created["Timestamp"], (byte[])saved["Timestamp"]);
                 Assert.Contains(db.GetTable("spGetBank").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == id);
             }
+        }
+
+        [Fact]
+        public void ReleaseStations_AreInsertedAndReadWithTheStationColumnsFirstAndTheConfigurationNumbersAsDecimals()
+        {
+            using (var db = Client())
+            {
+                string name = Unique("PC");
+                int pc = Convert.ToInt32(db.ExecuteScalar("[dbo].[PCEvritroStationInsert]", new PSComDBParameter("@Name", name),
+                    new PSComDBParameter("@Description", null), new PSComDBParameter("@OperationType", 2), new PSComDBParameter("@DefaultOperationType", 1),
+                    new PSComDBParameter("@ExternalName", "ext"), new PSComDBParameter("@Bank.Id", 7), new PSComDBParameter("@PrintServer.Id", null),
+                    new PSComDBParameter("@SignupServer.Id", null), new PSComDBParameter("@Accounting", false),
+                    new PSComDBParameter("@AutoTrack", false), new PSComDBParameter("@SendToViewer", false)));
+                db.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (4, @p0), (9, @p0)", pc);
+
+                DataRow station = db.GetDataTable("[dbo].[PSSCMEvritroStationsGet]", new PSComDBParameter("@Id", pc)).Rows.Cast<DataRow>().Single();
+                Assert.Equal(13, station.Table.Columns.Count);
+                Assert.Equal(new object[] { pc, name, "", 7 }, station.ItemArray.Take(4));
+                Assert.Equal(new object[] { 2, 1, "ext" }, station.ItemArray.Skip(7).Take(3));
+                Assert.Equal(new[] { "4", "9" }, ((string)station[12]).Split('\n').OrderBy(s => s));
+                Assert.Contains(db.GetDataTable("[dbo].[PSSCMEvritroStationsGet]", new PSComDBParameter("@Id", -1)).Rows.Cast<DataRow>(), r => (int)r[0] == pc);
+
+                string edi = Unique("EDI");
+                int config = Convert.ToInt32(db.ExecuteScalar("[dbo].[ETSTcpipConfigInsert]", new PSComDBParameter("@Name", edi),
+                    new PSComDBParameter("@TerminalType80", 0x80), new PSComDBParameter("@Udf2", ""), new PSComDBParameter("@Attributes", "0")));
+                db.ExecuteNonQuery("[dbo].[UpdateStationConfig]", new PSComDBParameter("@Id", config), new PSComDBParameter("@Udf2", "/IdleTimeOut=5"),
+                    new PSComDBParameter("@Attributes", "3"));
+
+                DataTable configs;
+                db.GetETSTcpipConfigs(out configs, DayOfWeek.Sunday, DayOfWeek.Sunday);
+                DataRow row = configs.Rows.Cast<DataRow>().Single(r => r.Field<string>("TcpipConfigName") == edi);
+                Assert.Equal(new object[] { config, edi, "" }, row.ItemArray.Take(3));
+                Assert.Equal(config, row.Field<decimal>("TcpipConfigID"));
+                Assert.Equal(128m, row.Field<decimal>("TerminalType80"));
+                Assert.Equal("/IdleTimeOut=5", row["Udf2"]);
+                Assert.Equal("3", row["Attributes"]);
+            }
+        }
+
+        [Fact]
+        public void PrinterDevices_OfThePrintServiceAreListedAndDeletedThroughTheDatabase()
+        {
+            string name = Unique("Printer");
+            using (var print = new PSComPClient("tests"))
+                Assert.True(print.CreatePrinter("Laser", name, "Driver A", "LPT1:", "", "second floor"));
+            using (var db = Client())
+            {
+                db.ExecuteNonQuery("INSERT INTO Drivers (Name) VALUES ('Driver A')");
+                DataRow device = db.GetDataTable("[dbo].[PrinterDeviceSelect]").Rows.Cast<DataRow>().Single(r => (string)r["Name"] == name);
+                Assert.Equal(new object[] { "second floor", "Driver A", "Laser" }, new[] { device["Description"], device["driver.Name"], device["deviceType"] });
+                Assert.Equal(name, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows[0]["Name"]);
+
+                db.Execute("[dbo].[PrinterDeviceDelete]", new PSComDBParameter("@Id", device["Id"]));
+                Assert.Equal(0, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows.Count);
+            }
+            using (var print = new PSComPClient("tests"))
+                Assert.DoesNotContain(((DataTable)print.PrinterList()).Rows.Cast<DataRow>(), r => Convert.ToString(r["printer_name"]) == name);
         }
     }
 }

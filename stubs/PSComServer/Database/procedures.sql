@@ -31,7 +31,45 @@ DELETE FROM ResourceObject WHERE Id = (SELECT ccontextobjectresource_id FROM CUS
 DELETE FROM CUSTOMMODULETABLE WHERE id = @p1;
 
 -- PROCEDURE ReleaseStationSelect
-SELECT Id, StationId AS "Station.Id", BankId AS "Bank.Id", ManagementZoneId AS "ManagementZone.Id" FROM ReleaseStation;
+SELECT Id, StationId AS "Station.Id", BankId AS "Bank.Id", ManagementZoneId AS "ManagementZone.Id" FROM ReleaseStation
+    WHERE @Id IS NULL OR Id = @Id;
+
+-- PROCEDURE PSSCMEvritroStationsGet
+SELECT s.Id, s.Name, s.Description, s.BankId AS Bank_Parent_Id, s.AccessTimeId AS AccessTime_Parent_Id, s.PrintServerId AS PrintServer_Parent_Id,
+    s.SignUpServerId AS SignUpServer_Parent_Id, s.OperationType, s.DefaultOperationType, s.ExternalName, t.StationIdentifier AS PCTerminalType,
+    s.InactivityTimeout, ifnull((SELECT group_concat(mfd_id, char(10)) FROM mfd_to_station WHERE station_id = s.Id), '') AS DBRelatedPrinters
+    FROM EvritroStation s LEFT JOIN StationTerminalType t ON t.StationId = s.Id WHERE @Id = -1 OR s.Id = @Id ORDER BY s.Name;
+
+-- PROCEDURE PCEvritroStationInsert
+INSERT INTO EvritroStation (Name, Description, OperationType, DefaultOperationType, ExternalName, BankId, PrintServerId, SignUpServerId,
+    Accounting, AutoTrack, SendToViewer)
+    VALUES (@Name, ifnull(@Description, ''), @OperationType, @DefaultOperationType, ifnull(@ExternalName, ''), @Bank_Id, @PrintServer_Id,
+    @SignupServer_Id, @Accounting, @AutoTrack, @SendToViewer);
+SELECT last_insert_rowid() AS Id;
+
+-- PROCEDURE ETSTcpipConfigInsert
+INSERT INTO TcpipConfig (TcpipConfigName, TerminalType80, Udf2, Attributes) VALUES (@Name, @TerminalType80, @Udf2, @Attributes);
+SELECT last_insert_rowid() AS Id;
+
+-- PROCEDURE UpdateFrameType
+UPDATE TcpipConfig SET Attributes = @Attributes WHERE TcpipConfigID = @Id;
+
+-- PROCEDURE UpdateMFDPackages
+UPDATE TcpipConfig SET Udf2 = @Udf2 WHERE TcpipConfigID = @Id;
+
+-- PROCEDURE UpdateStationConfig
+UPDATE TcpipConfig SET Udf2 = @Udf2, Attributes = @Attributes WHERE TcpipConfigID = @Id;
+
+-- PROCEDURE PrinterDeviceSelect
+SELECT p.Id, p.Name, p.Server, p.Description, (SELECT Name FROM Drivers WHERE Name = p.DriverName LIMIT 1) AS "driver.Name",
+    p.DeviceType AS deviceType FROM PrinterDevice p WHERE @Id IS NULL OR p.Id = @Id ORDER BY p.Name;
+
+-- PROCEDURE PrinterDeviceDelete
+SELECT remove_printer(Name) FROM PrinterDevice WHERE Id = @Id;
+DELETE FROM PrinterDevice WHERE Id = @Id;
+
+-- PROCEDURE UpdateUserCache
+SELECT sum(update_user_cache(PRI_Username, purse_balance)) AS Updated FROM UserList;
 
 -- PROCEDURE ReleaseStationUpdate
 INSERT OR REPLACE INTO ReleaseStation (Id, StationId, BankId, ManagementZoneId)
@@ -323,7 +361,8 @@ UPDATE PrintJob SET PrintProtect = 0 WHERE Id = @p0;
 SELECT remove_print_job(@p0) WHERE @p1;
 
 -- PROCEDURE GetJobCost
-SELECT ifnull((SELECT Cost FROM PrintJob WHERE Id = @p0), (SELECT Cost FROM PrintedJob WHERE Id = @p0)) AS JobCost;
+SELECT ifnull((SELECT Cost FROM PrintJob WHERE Id = @p0), (SELECT Cost FROM PrintedJob WHERE Id = @p0)) AS JobCost,
+    ifnull((SELECT CostCenterId FROM PrintJob WHERE Id = @p0), (SELECT CostCenterId FROM PrintedJob WHERE Id = @p0)) IS NOT NULL AS HasCostCenter;
 
 -- PROCEDURE QuestionInsert
 INSERT INTO Question (QuestionGroupId, Name, PrinterId, QuestionType, Enabled, AllowMultipleResponses, OrderedAnswers, ListItems,
@@ -386,7 +425,15 @@ DELETE FROM QueueTrustee WHERE queue_id = @p0;
 DELETE FROM Queue WHERE id = @p0;
 
 -- PROCEDURE GetETSTcpipConfigs
-SELECT * FROM TcpipConfig WHERE StationType = @p0 AND Temp = @p1 ORDER BY TcpipConfigName;
+-- (a station's columns as PSSCMEvritroStationsGet answers them, then the configuration's; its numbers are REAL, read as decimals)
+SELECT c.TcpipConfigID AS Id, c.TcpipConfigName AS Name, '' AS Description, NULL AS Bank_Parent_Id, NULL AS AccessTime_Parent_Id,
+    NULL AS PrintServer_Parent_Id, NULL AS SignUpServer_Parent_Id, 0 AS OperationType, 0 AS DefaultOperationType, c.TcpipConfigName AS ExternalName,
+    t.StationIdentifier AS PCTerminalType, NULL AS InactivityTimeout,
+    ifnull((SELECT group_concat(mfd_id, char(10)) FROM mfd_to_station WHERE station_id = c.TcpipConfigID), '') AS DBRelatedPrinters,
+    CAST(c.TcpipConfigID AS REAL) AS TcpipConfigID, c.TcpipConfigName, CAST(c.TerminalType80 AS REAL) AS TerminalType80,
+    CAST(c.StationType AS REAL) AS StationType, CAST(c.Temp AS REAL) AS Temp, c.Address, CAST(c.Port AS REAL) AS Port, c.Udf2, c.Attributes, c.Uuid
+    FROM TcpipConfig c LEFT JOIN StationTerminalType t ON t.StationId = c.TcpipConfigID
+    WHERE c.StationType = @p0 AND c.Temp = @p1 ORDER BY c.TcpipConfigName;
 
 -- PROCEDURE CostCenter::Select
 SELECT * FROM CostCenterRow WHERE "cost_centers.id" IN (SELECT id FROM cost_centers WHERE {@p0}) ORDER BY "cost_centers.name";

@@ -12,6 +12,12 @@ CREATE TABLE ResourceObject (Id INTEGER PRIMARY KEY, ParentId INTEGER, ResourceT
 INSERT INTO ResourceObject (Id, ParentId, ResourceType) VALUES (1, NULL, 0);
 
 CREATE TABLE ReleaseStation (Id INTEGER PRIMARY KEY, StationId INTEGER, BankId INTEGER, ManagementZoneId INTEGER);
+-- The PC release stations (the EDI ones are TcpipConfig rows) and the terminal type each station runs.
+CREATE TABLE EvritroStation (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT NOT NULL DEFAULT '', BankId INTEGER,
+    AccessTimeId INTEGER, PrintServerId INTEGER, SignUpServerId INTEGER, OperationType INTEGER NOT NULL DEFAULT 0,
+    DefaultOperationType INTEGER NOT NULL DEFAULT 0, ExternalName TEXT NOT NULL DEFAULT '', InactivityTimeout INTEGER,
+    Accounting BOOLEAN NOT NULL DEFAULT 0, AutoTrack BOOLEAN NOT NULL DEFAULT 0, SendToViewer BOOLEAN NOT NULL DEFAULT 0);
+CREATE TABLE StationTerminalType (StationId INTEGER PRIMARY KEY, StationIdentifier TEXT, PSI TEXT);
 
 CREATE TABLE Server (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, Status INTEGER NOT NULL DEFAULT 0, Timestamp BLOB,
     hostname AS (Name));
@@ -48,8 +54,18 @@ CREATE TABLE packageModules (packageId INTEGER, prm_id INTEGER, installOrder INT
 CREATE TABLE package_installers (package_installer_id INTEGER PRIMARY KEY, package_id INTEGER, name TEXT);
 
 CREATE TABLE Role (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Flags INTEGER NOT NULL DEFAULT 0);
-CREATE TABLE ResourceZone (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, ParentId INTEGER);
-CREATE TABLE ManagementZones (ManagementZoneId INTEGER PRIMARY KEY, Name TEXT NOT NULL, Description TEXT);
+-- A resource's zone: ZoneName follows ZoneId (the zone's name).
+CREATE TABLE ResourceZone (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL DEFAULT '', ParentId INTEGER, ResourceId INTEGER, ZoneId INTEGER,
+    ResourceType INTEGER, ZoneName TEXT);
+CREATE TRIGGER ResourceZoneNamed AFTER INSERT ON ResourceZone
+BEGIN UPDATE ResourceZone SET ZoneName = (SELECT name FROM "EVRITRO!PRNTR!MANGD!ZONE" WHERE id = NEW.ZoneId) WHERE Id = NEW.Id; END;
+CREATE TRIGGER ResourceZoneRenamed AFTER UPDATE OF ZoneId ON ResourceZone
+BEGIN UPDATE ResourceZone SET ZoneName = (SELECT name FROM "EVRITRO!PRNTR!MANGD!ZONE" WHERE id = NEW.ZoneId) WHERE Id = NEW.Id; END;
+CREATE TABLE ManagementZones (ManagementZoneId INTEGER PRIMARY KEY, Name TEXT NOT NULL DEFAULT '', Description TEXT, ManagementZoneName TEXT,
+    DisplayName TEXT, ZoneType INTEGER, ZoneId TEXT);
+-- The privileges a role holds on an object (1 = granted): one row a role and object, a new grant replacing it.
+CREATE TABLE ResourceGrantedPrivilege (Role TEXT NOT NULL, ObjectName TEXT NOT NULL, "List" INTEGER, "Read" INTEGER, "Use" INTEGER,
+    "Manage" INTEGER, "Alter" INTEGER, PRIMARY KEY (Role, ObjectName) ON CONFLICT REPLACE);
 CREATE TABLE ManagementZonePrivileges (ManagementZoneId INTEGER, RoleId INTEGER, PrivilegeId INTEGER);
 CREATE VIEW Roles AS SELECT Id, Name, Flags FROM Role;
 
@@ -146,9 +162,12 @@ CREATE VIEW spGetLoginTerminalType AS SELECT * FROM LoginTerminalType;
 -- The print service's jobs: the queued ones and the printed ones (copied from it as they change).
 CREATE TABLE PrintJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Status TEXT, Pages INTEGER,
     Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, PrintProtect BOOLEAN NOT NULL DEFAULT 1,
-    IsQueued BOOLEAN NOT NULL DEFAULT 1);
+    IsQueued BOOLEAN NOT NULL DEFAULT 1, CostCenterId INTEGER);
 CREATE TABLE PrintedJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Pages INTEGER,
-    Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, Printed DATETIME DEFAULT CURRENT_TIMESTAMP);
+    Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, Printed DATETIME DEFAULT CURRENT_TIMESTAMP,
+    CostCenterId INTEGER);
+-- The print service's printers (copied from it as they change).
+CREATE TABLE PrinterDevice (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Server TEXT, Description TEXT, DriverName TEXT, DeviceType TEXT);
 
 CREATE TABLE Question (Id INTEGER PRIMARY KEY, QuestionGroupId INTEGER NOT NULL, Name TEXT NOT NULL, PrinterId INTEGER, QuestionType INTEGER NOT NULL,
     Enabled BOOLEAN NOT NULL DEFAULT 1, AllowMultipleResponses BOOLEAN NOT NULL DEFAULT 0, OrderedAnswers TEXT, ListItems TEXT, DefaultValue TEXT,
@@ -180,7 +199,7 @@ CREATE VIEW LicenceUsage AS SELECT 4 AS ID, (SELECT count(*) FROM Server) AS InU
 CREATE TABLE Printer (PrinterId INTEGER PRIMARY KEY, PrinterName TEXT NOT NULL);
 CREATE TABLE "EVRITRO!PRNTR!MANGD!ZONE" (id INTEGER PRIMARY KEY, name TEXT NOT NULL UNIQUE);
 CREATE TABLE TcpipConfig (TcpipConfigID INTEGER PRIMARY KEY, TcpipConfigName TEXT NOT NULL, TerminalType80 INTEGER NOT NULL DEFAULT 0,
-    StationType INTEGER NOT NULL DEFAULT 0, Temp INTEGER NOT NULL DEFAULT 0, Address TEXT, Port INTEGER);
+    StationType INTEGER NOT NULL DEFAULT 0, Temp INTEGER NOT NULL DEFAULT 0, Address TEXT, Port INTEGER, Udf2 TEXT, Attributes TEXT, Uuid TEXT);
 
 -- A device's joins (station = device).
 CREATE TABLE JobAttribute_to_station (Station_id INTEGER, JobAttribute_id INTEGER, Value TEXT);

@@ -22,6 +22,17 @@ namespace ElteLix.Administrator.Controls
     {
         private readonly TextBoxInputFlags inputFlags = new TextBoxInputFlags();
         private string mask;
+        private bool allowIllegalCharacters = true;
+
+        /// <summary>The characters that a name may not hold: typed into a box that does not allow them, they are refused.</summary>
+        public const string IllegalCharacters = "\\/:*?\"<>|";
+
+        [DefaultValue(true)]
+        public bool AllowIllegalCharacters
+        {
+            get { return allowIllegalCharacters; }
+            set { allowIllegalCharacters = value; }
+        }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public TextBoxInputFlags InputFlags
@@ -46,7 +57,9 @@ namespace ElteLix.Administrator.Controls
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            if (!string.IsNullOrEmpty(mask) && !char.IsControl(e.KeyChar))
+            if (!allowIllegalCharacters && IllegalCharacters.IndexOf(e.KeyChar) >= 0)
+                e.Handled = true;
+            else if (!string.IsNullOrEmpty(mask) && !char.IsControl(e.KeyChar))
             {
                 int position = SelectionStart;
                 e.Handled = position >= mask.Length || !Fits(mask[position], e.KeyChar);

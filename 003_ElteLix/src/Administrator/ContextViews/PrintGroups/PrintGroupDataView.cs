@@ -68,19 +68,9 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                     MessageBox.Show("Not all Queues are running." , "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }else
                 {
-                    Control thecontrol = (Overview<Queue>)pg.RelatedQueues[0].GetEditor(typeof(UITypeEditor), true);
-                    ((Overview<Queue>)thecontrol).WindowTitle = pg.ListBoxDisplayName + " (" + DateTime.Now.ToString("G") + ")";
-
-                    DataObjectService.Current.DefaultWindow.Show();
-                    DataObjectService.Current.DefaultWindow.Focus();
-
-                    DataObjectService.Current.DefaultWindow.WindowState = FormWindowState.Normal;
-
-                    DataObjectService.Current.DefaultWindow.Text = "Print Group Overview ";
-                    DataObjectService.Current.DefaultWindow.MainFormPanel.Controls.Add(thecontrol);
-
-                    thecontrol.Select();
-                    thecontrol.Focus();
+                    Microsoft.ManagementConsole.ScopeNode overview = QueueDataView.FindNode<OverviewNode>(AdminGlobal.adminSnapIn.RootNode);
+                    if (overview != null)
+                        overview.PerformDefaultAction();
                 }
             }
         }

@@ -94,7 +94,8 @@ namespace ElteLix.Administrator.ContextViews.Queues
                 overview.PerformDefaultAction();
         }
 
-        private static ScopeNode FindNode<T>(ScopeNode parent) where T : ScopeNode
+        /// <summary>The first node of the type below the parent (the Switch to Printers and print group overview actions open it).</summary>
+        internal static ScopeNode FindNode<T>(ScopeNode parent) where T : ScopeNode
         {
             foreach (ScopeNode child in parent.Children)
             {

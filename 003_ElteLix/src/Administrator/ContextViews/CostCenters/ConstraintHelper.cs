@@ -54,7 +54,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
 
         /// <summary>The constraint object of the key's available type, made and registered on first use.</summary>
-        public object Register(ConstraintId key)
+        public IConstraint Register(ConstraintId key)
         {
             List<object> objects;
             if (!registered.TryGetValue(key, out objects))
@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 if (keyed != null) keyed.Key = key;
                 registered.Add(key, objects = new List<object> { constraint });
             }
-            return objects[0];
+            return (IConstraint)objects[0];
         }
 
         public IEnumerable<object> Objects(ConstraintId key)
@@ -103,6 +103,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         int Id { get; }
         ConstraintId Key { get; set; }
         IEnumerable<IConstraint> SelectedObjects { get; }
+        void UpdateDataObjectProperties();
     }
 
     /// <summary>A selected id of a constraint.</summary>
@@ -112,6 +113,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public int Id { get; private set; }
         public ConstraintId Key { get; set; }
         public IEnumerable<IConstraint> SelectedObjects { get { return Enumerable.Empty<IConstraint>(); } }
+        public void UpdateDataObjectProperties() { }
     }
 
     public class ConstraintEditCollection : Collection<IConstraint>
@@ -163,6 +165,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             }
         }
 
+        /// <summary>Reads the selections again from the server (after the cost centre was saved).</summary>
+        public void UpdateDataObjectProperties()
+        {
+            UndoAllChanges();
+        }
+
         public void UndoAllChanges()
         {
             _selected = null;
@@ -184,7 +192,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         {
         }
 
-        public static object RegisteredObject<TContext>(this ConstraintId key, ConstraintHelper constraintHelper)
+        public static IConstraint RegisteredObject<TContext>(this ConstraintId key, ConstraintHelper constraintHelper)
         {
             return constraintHelper.Register(key);
         }

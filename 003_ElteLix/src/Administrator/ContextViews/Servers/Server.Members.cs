@@ -18,6 +18,14 @@ namespace ElteLix.Administrator.ContextViews.Servers
         [Browsable(false)]
         public int ServerId { get { return Id; } }
 
+        /// <summary>The address the server is reached at: its host name.</summary>
+        [Browsable(false)]
+        public string NetworkAddress { get { return Name; } }
+
+        /// <summary>The server's children in the console: its services.</summary>
+        [Browsable(false)]
+        public System.Collections.IEnumerable ChildNodes { get { return Services; } }
+
         [Browsable(false)] public bool HasMasterService { get { return HasServiceType("Master"); } }
         [Browsable(false)] public bool HasPrintSignupService { get { return HasService(SignUpServiceName); } }
         [Browsable(false)] public bool HasPrintManagerService { get { return HasService(PrintServerServiceName); } }

@@ -13,6 +13,9 @@ namespace ElteLix.Administrator.ContextViews.Transactions
     {
         private TransactionContextView contextView;
 
+        /// <summary>What the view is doing, as a status line would show it (set while a count query runs).</summary>
+        private string StatusBarText { get; set; }
+
         private TransactionContextView ContextView
         {
             get { return this.contextView ?? (this.contextView = new TransactionContextView(this)); }

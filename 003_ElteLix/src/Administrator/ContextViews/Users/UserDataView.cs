@@ -225,12 +225,12 @@ namespace ElteLix.Administrator.ContextViews.Users
             using (PSComDBClient client = this.CreateNewDbConnection())
             {
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
-                IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
+                IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).Id).ToArray());
 
-                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
+                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "DBAccessLevel", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
             }
 
-            return base.TotalRecordCount(roleIDFilter);
+            return this.TotalRecordCount(roleIDFilter);
         }
 
         // This method is overridden to define any special logic that needs to happen when retrieving data objects for a column
@@ -242,9 +242,9 @@ namespace ElteLix.Administrator.ContextViews.Users
             using (PSComDBClient client = this.CreateNewDbConnection())
             {
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
-                IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
+                IList<Role> allowedRoles = client.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).Id).ToArray());
 
-                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "RoleID", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
+                roleIDFilter = SqlUtils.BuildIntegerConditionString("Role_Fetch", "DBAccessLevel", Resources.SearchDialog_AllowedRestrictions, allowedRoles.Select(r => r.Id).Distinct());
             }
 
             return this.FilterItems(column, limit, roleIDFilter);
@@ -266,9 +266,9 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 // Build a list of guest roles the user has permission to view... we'll include delete because we want to be able to restrict by role and the double list box prefers them
                 List<ResourceObject> allowedRole = ResourceLibrary.GetChildResourceObjects(DataLibrary.CurrentAdministrator.GetAllowedResources<Role>(Action.Create | Action.Delete | Action.Read), Action.Delete);
-                IList<Role> allowedRoles = dbClient.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).ID).ToArray());
+                IList<Role> allowedRoles = dbClient.Role_Fetch(allowedRole.ConvertAll(r => ((Role)r.Item).Id).ToArray());
 
-                return allowedRoles.Where(r => r.Id != RoleLibrary.AdministratorRole.ID).Select(r => new ResourceObject(Roles.RolesLibrary.GetRoleResourceID(r.ID), Action.Delete, r)).ToList();
+                return allowedRoles.Where(r => r.Id != RoleLibrary.AdministratorRole.Id).Select(r => r.GetResourceObject()).ToList();
             }
         }
 

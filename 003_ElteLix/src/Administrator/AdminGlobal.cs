@@ -19,6 +19,7 @@ using Microsoft.ManagementConsole.Advanced; // WaitDialog
 using ElteLix.Administrator;
 using ElteLix.Administrator.Security;
 using ElteLix.Com;
+using ElteLix.Library;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Uniprint.BaseComClient.ComLogging;
 using ElteLix.Uniprint.BaseComClient.ComService;

@@ -9,6 +9,14 @@ namespace ElteLix.Library
     public static class EnumExtensionMethods
     {
         /// <summary>
+        ///     The DescriptionAttribute text of an enum value, else its name.
+        /// </summary>
+        public static string GetEnumMemberDescription(this Enum value)
+        {
+            return Util.GetDescription(value);
+        }
+
+        /// <summary>
         ///     Checks if a specific flag has been set.
         /// </summary>
         /// <param name="value">Value being tested.</param>

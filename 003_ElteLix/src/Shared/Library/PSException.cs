@@ -44,6 +44,27 @@ namespace ElteLix.Shared.Library
         }
 
         /// <summary>
+        /// Reads a procedure's result code and message from its output parameters (any parameter type with a
+        /// Value property); true when the code reports an error (non-zero).
+        /// </summary>
+        public static bool ErrorOccurred(out string message, out short results, object resultParameter, object messageParameter)
+        {
+            object result = ParameterValue(resultParameter);
+            object text = ParameterValue(messageParameter);
+            results = result == null || result is DBNull ? (short)0 : Convert.ToInt16(result);
+            message = text == null || text is DBNull ? null : text.ToString();
+            return results != 0;
+        }
+
+        private static object ParameterValue(object parameter)
+        {
+            if (parameter == null)
+                return null;
+            System.ComponentModel.PropertyDescriptor value = System.ComponentModel.TypeDescriptor.GetProperties(parameter)["Value"];
+            return value == null ? null : value.GetValue(parameter);
+        }
+
+        /// <summary>
         /// Restores the original exception type and stack trace from the serialized data.
         /// </summary>
         /// <param name="info">the serialized object data</param>

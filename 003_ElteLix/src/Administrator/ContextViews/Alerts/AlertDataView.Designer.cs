@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace ElteLix.Administrator.ContextViews.Alerts
 {
 	[RefreshDataObjectPolicy( AutoRefreshDataView = true )]
-	internal class AlertDataView : DataObjectView
+	internal partial class AlertDataView : DataObjectView
 	{
 		private System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> ColumnInfoList;
 		private object[] severityFilterItems;

@@ -35,6 +35,12 @@ namespace ElteLix.Administrator.Library
             get { return AdminGlobal.ServerName; }
         }
 
+        /// <summary>The console module, whose help the dialogs link to.</summary>
+        public ModuleInformation ModuleInfo
+        {
+            get { return new ModuleInformation(); }
+        }
+
         /// <summary>Whether the server answers a query now.</summary>
         public bool AreYouThere()
         {
@@ -53,6 +59,15 @@ namespace ElteLix.Administrator.Library
             if (value == null)
             {
                 throw new ArgumentNullException(name);
+            }
+        }
+
+        public class ModuleInformation
+        {
+            /// <summary>The snap-in's help file, beside the console's folder.</summary>
+            public string ContextHelpUrl
+            {
+                get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "Help", "EvritroRemote.chm"); }
             }
         }
 

@@ -193,6 +193,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
 
             ElteLix.Administrator.Library.ArchiveWorker worker;
 
+            selectedForArchive = this.SelectedObjects.OfType<Computer>().ToList();
             using (ArchiveDialog dialog = new ArchiveDialog())
             {
 
@@ -418,7 +419,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
             return dbClient.GetTemporaryTable(null, BillingQueueJob.DB_StoredProc_GetTransactionListForArchive, sqlExpression, null, null);
         }
 
-        private ArchiveColumnFormat[] GetComputerColumnInfo()
+        private static ArchiveColumnFormat[] GetComputerColumnInfo()
         {
             ArchiveColumnFormat[] columnInfo = new ArchiveColumnFormat[]
             {
@@ -456,7 +457,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
             return columnInfo;
         }
 
-        private ArchiveColumnFormat[] GetComputerTransactionColumnInfo()
+        private static ArchiveColumnFormat[] GetComputerTransactionColumnInfo()
         {
             ArchiveColumnFormat[] columnInfo = new ArchiveColumnFormat[]
             {

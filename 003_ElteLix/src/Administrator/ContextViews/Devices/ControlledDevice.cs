@@ -221,6 +221,16 @@ namespace ElteLix.Administrator.ContextViews.Devices
     [Editor(typeof(ListBoxEditor<PrinterType>), typeof(UITypeEditor))]
     public PrinterType PrinterType { get; set; }
 
+    /// <summary>The kinds of device, ordered and one bit each, as the PrinterTypes rows number them (Id).</summary>
+    [Flags]
+    public enum PrinterKind { FOLLOWME_SERVER = 1, BUREAU_SERVER = 2, PRINTER_STANDARD = 4, PRINTER_HIGH_VOLUME = 8, PRINTER_PERSONAL = 16, COPIER_CENTRALISED = 32, MFD = 64, UNMANAGED_COPIER_STANDARD = 128 }
+
+    private PrinterKind Kind
+    {
+      get { return PrinterType == null ? 0 : (PrinterKind)PrinterType.Id; }
+      set { PrinterType = BindingListCache.Cache.Populate<PrinterType>().FirstOrDefault(t => t.Id == (int)value); }
+    }
+
     [Browsable(false)]
     protected ManagedDeviceFunctionType MigrationDeviceFunctions { get; set; }
 
@@ -471,7 +481,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       get
       {
-        return (PrinterType >= PrinterType.PRINTER_STANDARD && PrinterType <= PrinterType.PRINTER_PERSONAL);
+        return (Kind >= PrinterKind.PRINTER_STANDARD && Kind <= PrinterKind.PRINTER_PERSONAL);
       }
     }
 
@@ -483,7 +493,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       get
       {
-        return (PrinterType == PrinterType.COPIER_CENTRALISED) || (PrinterType == PrinterType.MFD);
+        return (Kind == PrinterKind.COPIER_CENTRALISED) || (Kind == PrinterKind.MFD);
       }
     }
 
@@ -495,7 +505,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       get
       {
-        return (PrinterType == PrinterType.MFD);
+        return (Kind == PrinterKind.MFD);
       }
     }
 
@@ -504,7 +514,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       get
       {
-        return (PrinterType >= PrinterType.UNMANAGED_COPIER_STANDARD);
+        return (Kind >= PrinterKind.UNMANAGED_COPIER_STANDARD);
       }
     }
 
@@ -525,14 +535,14 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       return Local.Configuration.IsMPA
         ? (ManagedDeviceFunctions & ManagedDeviceFunctionType.Print) != 0
-        : PrinterType < PrinterType.COPIER_CENTRALISED;
+        : Kind < PrinterKind.COPIER_CENTRALISED;
     }
 
     public bool CanCopy()
     {
       return Local.Configuration.IsMPA
         ? (ManagedDeviceFunctions & ManagedDeviceFunctionType.Copy) != 0
-        : PrinterType > PrinterType.PRINTER_PERSONAL && PrinterType < PrinterType.UNMANAGED_COPIER_STANDARD;
+        : Kind > PrinterKind.PRINTER_PERSONAL && Kind < PrinterKind.UNMANAGED_COPIER_STANDARD;
     }
     #endregion
 
@@ -670,6 +680,15 @@ namespace ElteLix.Administrator.ContextViews.Devices
     }
 
     #endregion Private Refresh methods
+
+    private static IBindingList controlledDevicesList;
+
+    /// <summary>The console's list of controlled devices (the cached one unless another is set).</summary>
+    public static IBindingList ControlledDevicesList
+    {
+      get { return controlledDevicesList ?? BindingListCache.Cache.Populate(typeof(ControlledDevice)); }
+      set { controlledDevicesList = value; }
+    }
 
     /// <summary>The devices, one row each, with a column for each of their own values.</summary>
     public static DataTable Populate(PSComDBClient dbClient)
@@ -1019,15 +1038,15 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     private bool AddCopierFunction(ControlledDevice device)
     {
-      if (device.PrinterType >= PrinterType.UNMANAGED_COPIER_STANDARD || device.PrinterType == PrinterType.PRINTER_PERSONAL)
+      if (device.Kind >= PrinterKind.UNMANAGED_COPIER_STANDARD || device.Kind == PrinterKind.PRINTER_PERSONAL)
       {
         if (device.IsMFD)
         {
-            device.PrinterType = PrinterType.MFD;
+            device.Kind = PrinterKind.MFD;
         }
         else
         {
-            device.PrinterType = PrinterType.COPIER_CENTRALISED;
+            device.Kind = PrinterKind.COPIER_CENTRALISED;
         }
 
         device.ResetCopierProperties();
@@ -1040,10 +1059,10 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
     private bool AddPrinterFunction(ControlledDevice device)
     {
-      if (device.PrinterType != PrinterType.MFD && device.PrinterType != PrinterType.PRINTER_PERSONAL &&
-          device.PrinterType < PrinterType.PRINTER_HIGH_VOLUME && device.PrinterType < PrinterType.UNMANAGED_COPIER_STANDARD)
+      if (device.Kind != PrinterKind.MFD && device.Kind != PrinterKind.PRINTER_PERSONAL &&
+          device.Kind < PrinterKind.PRINTER_HIGH_VOLUME && device.Kind < PrinterKind.UNMANAGED_COPIER_STANDARD)
       {
-        device.PrinterType = PrinterType.PRINTER_STANDARD;
+        device.Kind = PrinterKind.PRINTER_STANDARD;
 
         device.ResetPrinterProperties();
         device.SetPrivateValue("ControlledDevice.IsPrinter", true);
@@ -1119,7 +1138,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
       {
         filterDescription = SR.GetString("ControlledDevice.JobCostMethod.filterDescription");
         
-        if ((this.PrinterType & (PrinterType.FOLLOWME_SERVER | PrinterType.BUREAU_SERVER)) != 0)
+        if ((this.Kind & (PrinterKind.FOLLOWME_SERVER | PrinterKind.BUREAU_SERVER)) != 0)
         {
           return source => source != null;
         }

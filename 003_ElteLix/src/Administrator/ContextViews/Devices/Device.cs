@@ -744,6 +744,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
             };
         }
 
+        /// <summary>Two devices are one when they are the same kind and have the same id.</summary>
+        private static bool AreEquivalent(Device a, Device b)
+        {
+            return a.DeviceControl == b.DeviceControl && a.Id == b.Id;
+        }
+
         /// <summary>
         /// Create a function that will identify another object in a DataTable.  (This is
         /// used by ObjectBuilder objects to maintain client-side relationships between 

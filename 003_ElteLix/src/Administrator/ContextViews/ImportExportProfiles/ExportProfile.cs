@@ -18,7 +18,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     [SRDisplayName("ExportProfile.Insert.DisplayName"),
     RefreshDataObjectPolicy(DisableCascadeRefresh = true),
     ResourceDefinition(ReferenceType = "Context:Export Profiles")]
-    public class ExportProfile : DataObject, IUnitProfile, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction,
+    public partial class ExportProfile : DataObject, IUnitProfile, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction,
                                  ICreateDataObject, IFindObjectWithDataRow, IListBoxItemPredication, IDuplicateDataObjectCheck,
                                  IExpandedStateRetainable, IPropertyGridOnPropertyChanged
     {
@@ -29,15 +29,15 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             GeneralDetail = new ProfileDetail(this, string.Empty);
             PerCategoryDetails = new PerCategoryDetailCollection();
 
-            TypeDescriptor.AddAttributes(PropertyUtility.GetPropertyDescriptor<ExportProfile>(e => e.PerCategoryDetails), new DataObjectCollectionConverter<ProfilePerCategory>());
-            TypeDescriptor.AddAttributes(PropertyUtility.GetPropertyDescriptor<ExportProfile>(e => e.GeneralDetail), new ExpandableObjectConverter());
+            TypeDescriptor.AddAttributes(Property.GetPropertyDescriptor<ExportProfile>(e => e.PerCategoryDetails), new TypeConverterAttribute(typeof(DataObjectCollectionConverter<ProfilePerCategory>)));
+            TypeDescriptor.AddAttributes(Property.GetPropertyDescriptor<ExportProfile>(e => e.GeneralDetail), new TypeConverterAttribute(typeof(ExpandableObjectConverter)));
         }
 
         public ExportProfile(DataRow dataRow)
             : base(dataRow)
         {
-            TypeDescriptor.AddAttributes(PropertyUtility.GetPropertyDescriptor<ExportProfile>(e => e.PerCategoryDetails), new DataObjectCollectionConverter<ProfilePerCategory>());
-            TypeDescriptor.AddAttributes(PropertyUtility.GetPropertyDescriptor<ExportProfile>(e => e.GeneralDetail), new ExpandableObjectConverter());
+            TypeDescriptor.AddAttributes(Property.GetPropertyDescriptor<ExportProfile>(e => e.PerCategoryDetails), new TypeConverterAttribute(typeof(DataObjectCollectionConverter<ProfilePerCategory>)));
+            TypeDescriptor.AddAttributes(Property.GetPropertyDescriptor<ExportProfile>(e => e.GeneralDetail), new TypeConverterAttribute(typeof(ExpandableObjectConverter)));
         }
 
         public override void Populate(DataRow dataRow)
@@ -45,7 +45,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             Id = (int)dataRow[ExportProfilesMetaFields.Id];
             Timestamp = (byte[])dataRow[ExportProfilesMetaFields.Timestamp];
             Name = (string)dataRow[ExportProfilesMetaFields.Name];
-            ChargingModel = GetPropertyValue(() => (ChargingModel)(int)dataRow[ExportProfilesMetaFields.ChargingModelId], new
+            ChargingModel = GetPropertyValue(() => DataObject.First<ChargingModel>(c => c.Id == (int)dataRow[ExportProfilesMetaFields.ChargingModelId]), new
             {
                 dataRow
             });
@@ -55,7 +55,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (sender is ProfileDetail && e.PropertyName == Property.Name<ProfileDetail>(pf => pf.NewDropProfileUsesWinPrintServerPath))
             {
-                PerCategoryDetails.Select(pp => pp.Details).ForEach(p => p.NewDropProfileUsesWinPrintServerPath = GeneralDetail.NewDropProfileUsesWinPrintServerPath);
+                PerCategoryDetails.Select(pp => pp.ProfileDetail).ForEach(p => p.NewDropProfileUsesWinPrintServerPath = GeneralDetail.NewDropProfileUsesWinPrintServerPath);
                 return;
             }
             base.OnPropertyChanged(sender, e);
@@ -178,8 +178,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         string IUnitProfile.GetIniString()
         {
-            Dictionary<Category, PerUnitProfile> perCategoryProfile = PerCategoryDetails.ToDictionary(p => p.GetObject<Category>(), p => (PerUnitProfile)p.GetObject<ProfileDetail>(), CategoryComparer.Instance);
-            return GeneralDetail.GetIniString((perCategoryProfile));
+            return GeneralDetail.GetIniString() + string.Concat(PerCategoryDetails.Select(p => p.ProfileDetail.GetIniString()));
         }
 
         Type ICreateDataObject.CreateDataObjectType
@@ -229,7 +228,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                     SetPropertyError(Property.Name<ExportProfile>(p => p.PerCategoryDetails), SR.GetString("PerCategoryDetailsError.Body"));
                 }
             }
-            return HasErrorCondition(r => r == 0);
+            return base.HasErrorCondition();
         }
 
         public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
@@ -322,8 +321,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
             else
             {
-                PerCategoryDetails.Select(pp => pp.Details).ForEach(
-                        p => p.ProfileEnabled = false);
+                PerCategoryDetails.Select(pp => pp.ProfileDetail).ForEach(
+                        p => p.IsActive = false);
                 this.ChargingModel = null;
                 return false;
             }

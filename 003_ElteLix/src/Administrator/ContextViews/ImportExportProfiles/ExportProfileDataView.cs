@@ -86,36 +86,34 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             string profileResult = string.Empty;
             string profileName = string.Empty;
 
-            Microsoft.ManagementConsole.Advanced.WaitDialog waitDialog = new Microsoft.ManagementConsole.Advanced.WaitDialog(this.Console as Microsoft.ManagementConsole.IConsole3);
+            Microsoft.ManagementConsole.Advanced.WaitDialog waitDialog = new Microsoft.ManagementConsole.Advanced.WaitDialog(this.FindForm());
 
-            waitDialog.Title = String.Format(CultureInfo.InvariantCulture, SR.GetString("ExportProfilesView.RunProfile.Title", Selection.ListPad.SelectedItems.Count));
+            waitDialog.Title = String.Format(CultureInfo.InvariantCulture, SR.GetString("ExportProfilesView.RunProfile.Title", SelectedObjects.Count));
             waitDialog.Caption = SR.GetString("ExportProfilesView.RunProfile.Caption");
 
             int toolExitCode = 0;
 
-            if (Selection.ListPad.SelectedItems.Count > 0)
+            if (SelectedObjects.Count > 0)
             {
-                if (Selection.ListPad.SelectedItems.Count > 1)
+                if (SelectedObjects.Count > 1)
                 {
-                    ListView.SelectedListViewItemCollection selectedItems = Selection.ListPad.SelectedItems;
-
-                    foreach (ListViewItem item in selectedItems)
+                    foreach (ExportProfile item in SelectedObjects)
                     {
                         this.Cursor = Cursors.WaitCursor;
-                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, (int)item.Tag, false, out profileResult, out profileName);
+                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, item.Id, false, out profileResult, out profileName);
                         this.Cursor = Cursors.Default;
                     }
                 }
                 else
                 {
-                    if (Selection.ListPad.SelectedItems.Count == 1)
+                    if (SelectedObjects.Count == 1)
                     {
                         this.Cursor = Cursors.WaitCursor;
-                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, (int)Selection.ListPad.SelectedItems[0].Tag, false, out profileResult, out profileName);
+                        toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfile(null, ((ExportProfile)SelectedObjects[0]).Id, false, out profileResult, out profileName);
                         if (toolExitCode == 1)
                         {
                             this.Cursor = Cursors.WaitCursor;
-                            toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfileWithoutAcq(null, (int)Selection.ListPad.SelectedItems[0].Tag, false, out profileResult, out profileName);
+                            toolExitCode = ImportExportProfiles.ImportExportTool.Instance.RunProfileWithoutAcq(null, ((ExportProfile)SelectedObjects[0]).Id, false, out profileResult, out profileName);
                         }
                         this.Cursor = Cursors.Default;
                     }

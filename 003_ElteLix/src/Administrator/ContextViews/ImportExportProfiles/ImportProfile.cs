@@ -232,13 +232,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
             if (this.DBChargingModelId != 0)
             {
-                this.ChargingModel = (ChargingModel) ChargingModel.FindObject(dbClient, this.DBChargingModelId, Type.Missing);
+                this.ChargingModel = DataObject.First<ChargingModel>(c => c.Id == this.DBChargingModelId);
             }
         }
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            return (Printer.Populate(dbClient, "import profile data", "ImportProfileName", new ElteLix.Uniprint.Database.LoadPrivilegeID("Import Profiles", "PRINTDEVICE_LIST"), new PrefixColumn[] { new PrefixColumn("u", (ElteLix.Administrator.ContextViews.ContextView.ContextView as DBContextView).OperatorPermissions, "Id") }) as DataTable);
+            return dbClient.FetchTableResource("import profile data", 0, 0).Tables[0];
         }
 
         public Func<DataRow, bool> GetObjectMatchFunction()
@@ -296,7 +296,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         void IDuplicateDataObjectCheck.IsDuplicateDataObject()
         {
-            base.GetManager().DataObjects.Any(delegate (DataObject obj) {
+            ObjectPopulation.Instance.GetList(typeof(ImportProfileCreate)).Cast<DataObject>().Any(delegate (DataObject obj) {
                 ImportProfileCreate create = obj as ImportProfileCreate;
                 return (((create != null) && (create != this)) && string.Equals(create.Name, this.Name, StringComparison.OrdinalIgnoreCase));
             });

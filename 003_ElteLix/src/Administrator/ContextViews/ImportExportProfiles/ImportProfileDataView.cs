@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using System.Windows.Forms;
 
     [ToolboxItem(false)]
-    internal class ImportProfileDataView : DataObjectView
+    internal partial class ImportProfileDataView : DataObjectView
     {
         private ContextViewMenuItem _RunProfileAction;
 
@@ -105,7 +105,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 unit2.PerCategoryDetails.Add(new ProfilePerCategory(category, BaseProfile.BaseProfileType.Import));
             }
-            base.Insert(create);
+            base.InsertRecord(create, EventArgs.Empty);
         }
 
         public override void Initialize(Microsoft.ManagementConsole.FormView parentSelectionFormView)
@@ -145,7 +145,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private void ExpandActiveUnits()
         {
             ImportUnit unit;
-            IEnumerable<ImportUnit> source = base.ImportProfile.Units.Where<ImportUnit>(delegate (ImportUnit u) {
+            IEnumerable<ImportUnit> source = this.ImportProfile.Units.Where<ImportUnit>(delegate (ImportUnit u) {
                 return u.IsActive;
             });
             if (source.Count<ImportUnit>() == 1)
@@ -174,7 +174,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (TypeChargingModel.Flex == ((this.ChargingModels.SelectedItem == null) ? default(TypeChargingModel) : this.ChargingModels.SelectedItem.TypeChargingModel))
             {
-                StringResourceMessageBox.Show(base.ContextView.ContainerHost.FormView, "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Text", "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Caption", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                StringResourceMessageBox.Show(this.FromView, "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Text", "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Caption", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 sender = this.ChargingModels.SelectedItem.Name;
                 this.ProfileResult.Text = SR.GetString("ImportProfile.RunProfile.NotSupportedError", new object[] { sender });
             }
@@ -187,7 +187,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 string profileResult = "";
                 string dumpedData = "";
                 this.ExpandActiveUnits();
-                foreach (ImportUnit unit in base.ImportProfile.Units)
+                foreach (ImportUnit unit in this.ImportProfile.Units)
                 {
                     if (unit.IsActive)
                     {
@@ -196,7 +196,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         string unitIniString = unit.Unit.GetIniString();
                         unit.IniParser.ParseIniString(unitIniString);
                         dictionary["AdminConfigurationFolder"] = unit.IniParser["AdminConfigurationFolder", "Path"];
-                        if ((unit == base.ImportProfile.Units[base.ImportProfile.Units.Count - 1]) && (sender == base.ImportProfile.Units))
+                        if ((unit == this.ImportProfile.Units[this.ImportProfile.Units.Count - 1]) && (sender == this.ImportProfile.Units))
                         {
                             dictionary["GenerateExportXmlFile"] = "1";
                         }
@@ -272,7 +272,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                                     }
                                 }
                             }
-                            if (((unit == base.ImportProfile.Units[base.ImportProfile.Units.Count - 1]) && testOnly) && ((base.ImportProfile.GetIndividualUpdatedProperties(sender)[this] != null) && base.ImportProfile.GetIndividualUpdatedProperties(sender)[this].ToString().Contains("Units")))
+                            if (((unit == this.ImportProfile.Units[this.ImportProfile.Units.Count - 1]) && testOnly) && ((this.ImportProfile.GetIndividualUpdatedProperties(sender)[this] != null) && this.ImportProfile.GetIndividualUpdatedProperties(sender)[this].ToString().Contains("Units")))
                             {
                                 dictionary["GenerateExportXmlFile"] = "1";
                             }
@@ -285,7 +285,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         ProgressToolMessageBox messageBox = new ProgressToolMessageBox(propertyCollection, "UnitProfile", (this.ChargingModels.SelectedItem.TypeChargingModel == TypeChargingModel.Fixed) ? 2 : 1, this.ChargingModels.SelectedItem.Name);
                         this.ProfileResult.Text = "";
                         this.DumpedData.Text = "";
-                        WaitDialog waitDialog = new WaitDialog(base.ContextView.ContainerHost.FormView, messageBox);
+                        WaitDialog waitDialog = new WaitDialog(this.FromView, messageBox);
                         ThreadPool.QueueUserWorkItem(delegate (object stateObject) {
                             Microsoft.ManagementConsole.FormView view = (Microsoft.ManagementConsole.FormView) stateObject;
                             view.Invoke(waitDialog.ShowDialogDelegate);
@@ -304,11 +304,11 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                                 {
                                     lastBackgroundException = ((WebException) lastBackgroundException).Message;
                                 }
-                                StringResourceMessageBox.Show(base.ContextView.ContainerHost.FormView, "Progress.ErrorDialog.Exception.Text", "Progress.ActiveTestDialog.Caption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new object[] { lastBackgroundException.ToString() });
+                                StringResourceMessageBox.Show(this.FromView, "Progress.ErrorDialog.Exception.Text", "Progress.ActiveTestDialog.Caption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new object[] { lastBackgroundException.ToString() });
                             }
                             view.Invoke(new Action<int>(view.ConfirmAllPendingFormActions), new object[] { toolExitCode });
                             view.Invoke(new Action(this.ScrollToBottom), new object[0]);
-                        }, base.ContextView.ContainerHost.FormView);
+                        }, this.FromView);
                     }
                 }
             }

@@ -345,7 +345,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
 
         [System.ComponentModel.MergableProperty(false)]
-        [System.ComponentModel.Editor(typeof(PerPageEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(6)]
         public PerPageAttributeCosts PerPageAttributeCosts
@@ -358,7 +358,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
         }
 
-        [System.ComponentModel.Editor(typeof(PerJobEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [System.ComponentModel.MergableProperty(false)]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(7)]

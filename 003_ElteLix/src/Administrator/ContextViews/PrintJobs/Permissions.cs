@@ -37,10 +37,10 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         /// <summary>The queued and printed jobs of the print group, by id.</summary>
         public static IEnumerable<PrintJob> Jobs(this PrintGroup printGroup)
         {
-            PSComDBClient dbClient = new PSComDBClient();
-            return dbClient.GetPrintJobs(null).Rows.Cast<DataRow>().Concat(dbClient.GetPrintedJobs(null).Rows.Cast<DataRow>())
-                .Where(row => Convert.ToString(row["PrintGroup"]) == printGroup.Name)
-                .Select(row => new PrintJob { Id = Convert.ToInt32(row["Id"]) }).ToList();
+            using (PSComDBClient dbClient = new PSComDBClient())
+                return dbClient.GetPrintJobs(null).Rows.Cast<DataRow>().Concat(dbClient.GetPrintedJobs(null).Rows.Cast<DataRow>())
+                    .Where(row => Convert.ToString(row["PrintGroup"]) == printGroup.Name)
+                    .Select(row => new PrintJob { Id = Convert.ToInt32(row["Id"]) }).ToList();
         }
     }
 }

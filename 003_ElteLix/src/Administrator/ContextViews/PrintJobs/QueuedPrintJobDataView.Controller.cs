@@ -1,8 +1,8 @@
 /*
- * What the queued-jobs view reaches through its controller: the device (else the print group) that
- * holds the selected job, the print job service (the queued-job count, marking jobs deleted), the
- * view's place among the console's views (the job's server as its parent; the servers and their
- * print groups for a move) and its refresh.
+ * What the queued-jobs view reaches through its controller: the device that holds the selected
+ * job, the print job service (the queued-job count, marking jobs deleted), the view's place among
+ * the console's views (the job's server as its parent; the servers and their print groups for a
+ * move) and its refresh.
  */
 using System;
 using System.Collections.Generic;
@@ -34,7 +34,10 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 this.DashboardController = new Dashboard();
             }
 
-            /// <summary>The device the selected job is queued on, else its print group; null without a selection.</summary>
+            /// <summary>
+            /// The device the selected job is queued on; a job that waits in its print group for no device yet
+            /// has a device of its printer's name and no status. Null without a selection.
+            /// </summary>
             public DataObject DataObject
             {
                 get
@@ -42,8 +45,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                     PrintJob job = this.view.SelectedPrintJobs.FirstOrDefault();
                     if (job == null)
                         return null;
-                    return (DataObject)BindingListCache.Cache.Populate<ControlledDevice>().FirstOrDefault(d => d.Name == job.Printer)
-                        ?? BindingListCache.Cache.Populate<PrintGroup>().FirstOrDefault(g => g.Name == job.PrintGroup);
+                    return BindingListCache.Cache.Populate<ControlledDevice>().FirstOrDefault(d => d.Name == job.Printer)
+                        ?? new ControlledDevice { Name = job.Printer };
                 }
             }
 
@@ -77,7 +80,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     {
         public int GetQueuedPrintJobCount()
         {
-            QueuedPrintJob.Populate(new PSComDBClient(), "IsQueued = 1");
+            using (PSComDBClient dbClient = new PSComDBClient())
+                QueuedPrintJob.Populate(dbClient, "IsQueued = 1");
             return QueuedPrintJob.TotalRecordCount;
         }
 
@@ -86,9 +90,9 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         {
             try
             {
-                PSComDBClient dbClient = new PSComDBClient();
-                foreach (string jobId in jobIds)
-                    dbClient.RemovePrintProtect(int.Parse(jobId), true);
+                using (PSComDBClient dbClient = new PSComDBClient())
+                    foreach (string jobId in jobIds)
+                        dbClient.RemovePrintProtect(int.Parse(jobId), true);
                 return true;
             }
             catch (ElteLix.Com.PSComException ex)

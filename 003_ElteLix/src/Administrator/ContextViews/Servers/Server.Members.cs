@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.Servers
 {
@@ -33,6 +34,12 @@ namespace ElteLix.Administrator.ContextViews.Servers
         [Browsable(false)] public bool HasCaptureService { get { return HasServiceType("Capture"); } }
         [Browsable(false)] public bool HasEdiService { get { return HasServiceType(PrintSignUpService.EdiServiceType); } }
         [Browsable(false)] public bool HasCoporateAdminService { get { return HasServiceType("CorporateAdmin"); } }
+
+        /// <summary>Runs a database action for the server: the console's database client serves every server.</summary>
+        public void RunDBAction(Action<PSComDBClient> action, PSComScope scope, string serverName)
+        {
+            AdminGlobal.dbConnectionManager.RunAction(action);
+        }
 
         private bool HasServiceType(string serviceType)
         {

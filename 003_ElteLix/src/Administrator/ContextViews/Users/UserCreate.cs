@@ -132,7 +132,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                     command.AddParameters("@currency_code", Money.CURRENCY_CODE);
                     
                     // this nonsense is because enums have to be of the exact type!
-                    UInt64 var = (UInt64)ResourceType;
+                    UInt64 var = (UInt64)Purses.ResourceType;
                     command.AddParameters("@quota_period", var);
                     command.AddParameters("@quota_periodic_update", QuotaPeriodicUpdate);
                     command.AddParameters("@quota_periodic_allocation", Money.ToDouble(QuotaPeriodicAllocation, PeriodicAllocationCurrencyType));
@@ -261,7 +261,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                     command.ExecuteNonQueryWithLogging();
 
                     if (!String.IsNullOrEmpty(LogonId)) {
-                        AlertSubscription.EntityCreate(ElteLix.Administrator.ContextViews.SystemSettings.AssetAlertProperties.EnabledUserAlarm, 
+                        AlertSubscription.EntityCreate(AssetAlertProperties.EnabledUserAlarm, 
                                                    AlertLevel.High, AlertType.Information, AlertTargetType.User, LogonId);
                     }
 

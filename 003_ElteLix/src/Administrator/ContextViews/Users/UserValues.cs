@@ -239,3 +239,32 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.Users
+{
+    using System.Collections.Generic;
+    using System.Data;
+    using ElteLix.Administrator.ContextViews.CostCenters;
+
+    /// <summary>The cost centres a user's computers are constrained to, as the update procedure keeps them.</summary>
+    internal static class PrincipalConstraint
+    {
+        /// <summary>Clears the user's constraints through the procedure (no cost centre).</summary>
+        public static void Populate(IDbConnection connection, User user, string procedure)
+        {
+            using (CallUtility.ExecuteReader(connection, procedure, "@user_id", user.Id, "@cost_center_id", null))
+            {
+            }
+        }
+
+        /// <summary>Adds each checked cost centre to the user's constraints through the same procedure.</summary>
+        public static void InsertParameters(IDbConnection connection, int userId, IEnumerable<IEnumerable<CostCenter>> checks)
+        {
+            foreach (IEnumerable<CostCenter> constraint in checks)
+                foreach (CostCenter costCenter in constraint)
+                    using (CallUtility.ExecuteReader(connection, "sp_update_user_computer_constraint", "@user_id", userId, "@cost_center_id", costCenter.Id))
+                    {
+                    }
+        }
+    }
+}

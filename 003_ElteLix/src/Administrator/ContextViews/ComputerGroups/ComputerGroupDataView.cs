@@ -9,7 +9,7 @@ using ElteLix.Administrator.ContextViews.Branches;
 
 namespace ElteLix.Administrator.ContextViews.ComputerGroups
 {
-    class ComputerGroupDataView : DataObjectView
+    partial class ComputerGroupDataView : DataObjectView
     {
         public ComputerGroupDataView() : base(typeof(ComputerGroup))
         {

@@ -8,7 +8,7 @@ using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.ComputerTypes
 {
-    class ComputerTypeDataView : DataObjectView
+    partial class ComputerTypeDataView : DataObjectView
     {
         public ComputerTypeDataView()
             : base(typeof(ComputerType))

@@ -218,6 +218,30 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
     }
 
+    /// <summary>A constraint property whose selections are read again after the server changed them.</summary>
+    public interface IConstraintRegistry
+    {
+        void UpdateConstraintSelections();
+        DataObject RegisteredObject<TContext>();
+    }
+
+    public partial class CostCenter
+    {
+        /// <summary>Runs a change of this cost centre on the server, through a client of the console's connection.</summary>
+        protected void Change(Action<PSComDBClient> change)
+        {
+            using (var dbClient = new PSComDBClient())
+                change(dbClient);
+        }
+
+        /// <summary>The cost centre's place in its unique column, the id, which orders and identifies it last.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int UniqueColumnIndex
+        {
+            get { return this.Id; }
+        }
+    }
+
     /// <summary>The constraint types of the user and group constraints.</summary>
     public static class ConstraintUserEx
     {

@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
   [ResourceDefinition(ManagementZonePrivileges = false,  ReferenceType = "Context:Charging Models")]
   [System.Diagnostics.DebuggerDisplay("CostCenter: name={_name}")]
   [RefreshDataObjectPolicy(new []{typeof(ChargingModel), typeof(Category)}, DisableCascadeRefresh = true)]
-  public class CostCenter : DataObject, IDatabaseRefreshAction, IDatabaseUpdateFilteredAction, 
+  public partial class CostCenter : DataObject, IDatabaseRefreshAction, IDatabaseUpdateFilteredAction, 
     IDatabaseDeleteAction, IFindObjectWithDataRow, ICreateDataObject, IGroupRowObject, IDuplicateDataObjectCheck, IComparable, IExpandedStateRetainable {
     #region Fields
     protected int _id;

@@ -234,6 +234,18 @@ namespace ElteLix.Administrator.ContextViews.Devices
     [Browsable(false)]
     protected ManagedDeviceFunctionType MigrationDeviceFunctions { get; set; }
 
+    [Browsable(false)]
+    public bool InputPoolEnabled { get; set; }
+
+    [Browsable(false)]
+    public bool OutputPoolEnabled { get; set; }
+
+    [Browsable(false)]
+    public bool EnablePrintQualityChecking { get; set; }
+
+    [Browsable(false)]
+    public bool SystemDuplex { get; set; }
+
     [DataObjectGridColumn(FormatProvider = typeof(EnumValueFormatter), Alignment = DataObjectGridColumnAlignment.Near)]
     [TypeConverter(typeof(FlagsEnumConverter))]
     [Editor(typeof(EnumCheckListBoxEditor<ManagedDeviceFunctionType>), typeof(UITypeEditor))]
@@ -654,6 +666,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
       }
 
       DBPrinterTypeName = dbClient.GetAssociatedDataFromDB(TickType.Operator, typeof(PrinterType), Id);
+    }
+
+    /// <summary>Tells the administrator why the device was not taken.</summary>
+    protected static void OnInformation(object sender, LogInformationEventArgs e)
+    {
+      MessageBox.Show(e.Message, SR.GetString("ControlledDevice.Insert.DisplayName"), MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
     #region Private Refresh methods
@@ -1191,6 +1209,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
         new System.Runtime.CompilerServices.ConditionalWeakTable<ControlledDevice, object>();
 
       public LocalConfiguration Configuration { get; } = new LocalConfiguration();
+
+      /// <summary>Copy lines are kept in the MFP integrator's tables while MFP copy tracking is licenced.</summary>
+      public bool UseMFPIntegrator2Database { get { return Configuration.IsMFPIntegratorCopyTracking; } }
 
       /// <summary>The value made once for the device (by create) and kept for it afterwards.</summary>
       public T LocalCache<T>(ControlledDevice device, Func<ControlledDevice, T> create)

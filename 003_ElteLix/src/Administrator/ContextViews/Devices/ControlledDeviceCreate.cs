@@ -8,6 +8,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     using System.ComponentModel;
     using System.Linq;
     using System.Security.Permissions;
+    using DataObjectBindingList = System.ComponentModel.IBindingList;
 
     [AdministratorHelpTopic(13060), CreateResourcePermission(SecurityAction.Demand, ReferenceType="Context:Devices"), SRDisplayName("ControlledDevice.Insert.DisplayName")]
     public class ControlledDeviceCreate : ControlledDevice, IDatabaseCreateAction, IInsertionValidation, IBindingListInsertionCheck

@@ -85,7 +85,10 @@ namespace ElteLix.Administrator.ContextViews.Devices
         /// <summary>The prototype device whose values a new row starts from.</summary>
         public Device GetNullDevice()
         {
-            return new Device(CloneTable().NewRow()) { Name = Resources.ContextView_NullIdentifier, Active = true };
+            DataRow row = CloneTable().NewRow();
+            row[Queue.ColumnName.name] = Resources.ContextView_NullIdentifier;
+            row[Queue.ColumnName.active] = true;
+            return new Device { DataRow = row };
         }
     }
 
@@ -196,5 +199,26 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             return device.ControlledDevice == null ? ManagedDeviceFunctionType.Unmanaged : device.ControlledDevice.ManagedDeviceFunctions;
         }
+    }
+
+    /// <summary>
+    /// The application the device views run in: always the management console here, never the start centre or the touch workbench.
+    /// </summary>
+    internal static class WorkbenchApplication
+    {
+        public static bool RunningAsStartCenter { get { return false; } }
+
+        public static bool IsTouch { get { return false; } }
+    }
+
+    /// <summary>A message for the administrator about a device.</summary>
+    public class LogInformationEventArgs : EventArgs
+    {
+        public LogInformationEventArgs(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; private set; }
     }
 }

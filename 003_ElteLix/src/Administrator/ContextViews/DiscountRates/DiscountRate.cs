@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
   [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
   [ResourceDefinition(ReferenceType="Context:Discount Rate Schedules")]
-  public class DiscountRate : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow
+  public partial class DiscountRate : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IFindObjectWithDataRow
   {
     byte[] _timestamp;
     int _id;

@@ -60,9 +60,23 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
     internal static class ResourceObjects
     {
-        public static ResourceObject DiscountRates
+        public static KeyedResourceObject DiscountRates
         {
-            get { return new ResourceObject(typeof(DiscountRate)); }
+            get { return new KeyedResourceObject(typeof(DiscountRate)); }
+        }
+    }
+
+    /// <summary>A resource object with the key its strings are mapped by (its reference type).</summary>
+    internal class KeyedResourceObject : ResourceObject
+    {
+        public KeyedResourceObject(Type type)
+            : base(type)
+        {
+        }
+
+        public string ResourceKey
+        {
+            get { return this.ReferenceType; }
         }
     }
 }

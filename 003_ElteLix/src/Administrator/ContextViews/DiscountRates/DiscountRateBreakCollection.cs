@@ -9,7 +9,7 @@ using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ContextViews.DiscountRates
 {
-    public class DiscountRateBreakCollection : System.Collections.CollectionBase, System.ComponentModel.ICustomTypeDescriptor, IDataObjectFromInstance
+    public class DiscountRateBreakCollection : TypedObjectCollection<DiscountRateBreak>, System.ComponentModel.ICustomTypeDescriptor, IDataObjectFromInstance
     {
         public DiscountRateBreakCollection()
             : base()

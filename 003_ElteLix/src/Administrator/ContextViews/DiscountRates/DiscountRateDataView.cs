@@ -13,7 +13,7 @@ using ElteLix.Uniprint.BaseComClient;
 
 namespace ElteLix.Administrator.ContextViews.DiscountRates
 {
-  class DiscountRateDataView : DataObjectView
+  partial class DiscountRateDataView : DataObjectView
   {
     ContextViewMenuItem _insertRateBreakAction;
     ContextViewMenuItem _deleteRateBreakAction;

@@ -54,7 +54,7 @@ namespace ElteLix.Administrator.ContextViews.Groups
         public string Name { get; set; }
 
         [Browsable(false)]
-        public ConstraintIdOf<ConstraintCostCenter<AvailableUserTraits>, ConstraintCostCenter<SelectedUserTraits>> CostCenterConstraints { get; set; }
+        public ConstraintIdOf<ConstraintCostCenter<Users.AvailableUserTraits>, ConstraintCostCenter<Users.SelectedUserTraits>> CostCenterConstraints { get; set; }
 
         string IListBoxItem.ListBoxDisplayName
         {

@@ -166,7 +166,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         new List<string[]> { new string[] { unit.Unit.ToString() } }
                     }
                 };
-                (base.GetManager().GetDataObjectView(typeof(ImportProfile)) as IExpandedStateRetainable).SetExpandedPaths(dictionary["Units"]);
+                ((IExpandedStateRetainable) this.ImportProfile).SetExpandedPaths(dictionary["Units"]);
             }
         }
 

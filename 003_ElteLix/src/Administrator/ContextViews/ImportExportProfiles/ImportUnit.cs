@@ -219,11 +219,11 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 {
                     return true;
                 }
-                if (base.GetDataObjectCustomProperty("GeneralDetail").HasErrorCondition())
+                if (this.GeneralDetail.HasErrorCondition())
                 {
                     return true;
                 }
-                if (base.GetDataObjectCustomProperty("PerCategoryDetails").HasErrorCondition())
+                if (System.Linq.Enumerable.Any(this.PerCategoryDetails, d => d.HasErrorCondition()))
                 {
                     return true;
                 }

@@ -1,11 +1,13 @@
 /*
  * Members the import/export profiles call and nothing held: a profile detail's name, description and
- * drop-path setting, a per-category row's typed parts, property names read from expressions, and the
+ * drop-path setting, a per-category row's typed parts, the import view's selected profile, a message box
+ * of string resources, a unit's INI lines as a dictionary, property names read from expressions, and the
  * error a refresh raises when the profile's row is gone.
  */
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq.Expressions;
     using System.Windows.Forms;
@@ -35,7 +37,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public T GetObject<T>() where T : class
         {
             if (typeof(T) == typeof(Category))
-                return DataObject.First<Category>(c => c.Name == this.Category) as T;
+                return First<Category>(c => c.Name == this.Category) as T;
             return this.ProfileDetail as T;
         }
     }
@@ -65,6 +67,22 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public static DialogResult Show(object owner, string textKey, string captionKey, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, params object[] args)
         {
             return MessageBox.Show(owner as IWin32Window, SR.GetString(textKey, args), SR.GetString(captionKey), buttons, icon, defaultButton);
+        }
+    }
+
+    internal static class IniStringExtensions
+    {
+        /// <summary>The text's "name{separator}value" lines as a dictionary (a later line wins).</summary>
+        public static Dictionary<string, string> ToDictionary(this string text, char separator)
+        {
+            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            foreach (string line in text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int index = line.IndexOf(separator);
+                if (index > 0)
+                    dictionary[line.Substring(0, index)] = line.Substring(index + 1);
+            }
+            return dictionary;
         }
     }
 

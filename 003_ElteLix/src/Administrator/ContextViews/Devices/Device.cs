@@ -67,7 +67,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             dataRow[Queue.ColumnName.name] = obj.Name;
             dataRow[Queue.ColumnName.active] = obj.Active;
             dataRow[Queue.ColumnName.server] = obj.PrintServer.Id;
-            dataRow[Queue.ColumnName.printer_type] = obj.PrinterType.PrinterType_id;
+            dataRow[Queue.ColumnName.printer_type] = obj.PrinterType.Id;
             dataRow[Queue.ColumnName.def_cost_rule_id] = DBNull.Value;
             dataRow[Queue.ColumnName.weight] = DBNull.Value;
             dataRow[Queue.ColumnName.hold_period] = DBNull.Value;
@@ -110,10 +110,10 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 dbClient.UpdateQueue(Id
                                     ,Name
                                     ,PrintServer == null ? (int?)null : PrintServer.Id
-                                    ,JobCostMethod == null ? (int?)null : JobCostMethod.id
+                                    ,JobCostMethod == null ? (int?)null : JobCostMethod.Id
                                     ,HoldPeriod
                                     ,Weight
-                                    ,PrinterType.PrinterType_id
+                                    ,PrinterType.Id
                                     ,Active
                                     ,Visible
                                     ,DBNull.Value
@@ -207,7 +207,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             }
             set
             {
-                DataRow[Queue.ColumnName.printer_type] = value.PrinterType_id;
+                DataRow[Queue.ColumnName.printer_type] = value.Id;
             }
         }
 
@@ -279,7 +279,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             set
             {
                 ValidateProperty(Queue.ColumnName.def_cost_rule_id, value);
-                DataRow[Queue.ColumnName.def_cost_rule_id] = (value == null) ? (object)DBNull.Value : value.id;
+                DataRow[Queue.ColumnName.def_cost_rule_id] = (value == null) ? (object)DBNull.Value : value.Id;
             }
         }
 
@@ -465,12 +465,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
             {
                 case DeviceControlType.EvritroControlled:
                     {
-                        nullDevice = new ControlledDevice();
+                        nullDevice = DeviceMgr.GetInstance().GetNullDevice(DeviceControlType.EvritroControlled);
                         break;
                     }
                 case DeviceControlType.WindowsPrinterObject:
                     {
-                        nullDevice = new PrinterDevice();
+                        nullDevice = DeviceMgr.GetInstance().GetNullDevice(DeviceControlType.WindowsPrinterObject);
                         break;
                     }
                 default:
@@ -566,7 +566,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             DataTable table = DeviceMgr.GetInstance().CloneTable();
 
             // Get all queues
-            var queues = from ControlledDevice cd in ControlledDeviceMgr.GetInstance() select cd as Device;
+            var queues = from ControlledDevice cd in ControlledDeviceMgr.GetInstance() select new Device(DeviceControlType.EvritroControlled) { ControlledDevice = cd };
             foreach (Device device in queues)
             {
                 AddDevice(device);
@@ -677,11 +677,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     }
 
                     device.DataRow.BeginEdit();
-                    device.DataRow[Queue.ColumnName.name] = device.ControlledDevice.Queue.Name;
-                    device.DataRow[Queue.ColumnName.server] = device.ControlledDevice.Queue.Server.Id;
-                    device.DataRow[Queue.ColumnName.printer_type] = device.ControlledDevice.Queue.PrinterType.PrinterType_id;
-                    device.DataRow[Queue.ColumnName.def_cost_rule_id] = device.ControlledDevice.Queue.DefaultCostingRule.id;
-                    device.DataRow[Queue.ColumnName.weight] = device.ControlledDevice.Queue.Weight == null ? DBNull.Value : (object)device.ControlledDevice.Queue.Weight;
+                    device.DataRow[Queue.ColumnName.name] = device.ControlledDevice.Name;
+                    device.DataRow[Queue.ColumnName.server] = device.ControlledDevice.ControllingPrintServer.Id;
+                    device.DataRow[Queue.ColumnName.printer_type] = device.ControlledDevice.PrinterType.Id;
+                    device.DataRow[Queue.ColumnName.def_cost_rule_id] = device.ControlledDevice.JobCostMethod.Id;
+                    device.DataRow[Queue.ColumnName.weight] = device.ControlledDevice.Weight == null ? DBNull.Value : (object)device.ControlledDevice.Weight;
                 }
                 device.DataRow[Queue.ColumnName.active] = true;
 

@@ -82,13 +82,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
             }
         }
 
-        /// <summary>The prototype device whose values a new row starts from.</summary>
-        public Device GetNullDevice()
+        /// <summary>The prototype device (of the given kind) whose values a new row starts from.</summary>
+        public Device GetNullDevice(DeviceControlType deviceControl = DeviceControlType.EvritroControlled)
         {
             DataRow row = CloneTable().NewRow();
             row[Queue.ColumnName.name] = Resources.ContextView_NullIdentifier;
             row[Queue.ColumnName.active] = true;
-            return new Device { DataRow = row };
+            return new Device(deviceControl) { DataRow = row };
         }
     }
 

@@ -116,6 +116,24 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
             this.DeleteRateBreakAction.Enabled = false;
         }
 
+        /// <summary>The rate's physical-resource categories: the rate's own actions apply when a rate is shown.</summary>
+        private static class PhysicalResourceRateView
+        {
+            public static bool UpdateActions(DiscountRateDataView view, DataObject shown)
+            {
+                return shown is DiscountRate;
+            }
+        }
+
+        /// <summary>The console runs without an automation interface, which would create the rates itself.</summary>
+        private static class Configuration
+        {
+            public static bool AutomationInterface
+            {
+                get { return false; }
+            }
+        }
+
         /// <summary>A rate is deleted only when the administrator may delete it and it is not in use by the grid's edit.</summary>
         private bool GetIsDeleteEnabled()
         {

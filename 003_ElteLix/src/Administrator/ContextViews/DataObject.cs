@@ -1320,7 +1320,10 @@ namespace ElteLix.Administrator.ContextViews
         {
             if (this.ManagementZone != null)
             {
-                return new ResourceObject(this, this.ManagementZone.ResourceObject());
+                ResourceObject resource = base.GetResourceObject();
+                resource.Item = this;
+                resource.ParentId = this.ManagementZone.ResourceObject().ReferenceId;
+                return resource;
             }
 
             return base.GetResourceObject();

@@ -255,6 +255,11 @@ namespace ElteLix.Administrator.ContextViews
         {
             return MessageBox.Show(text, AdminGlobal.ApplicationName, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
         }
+
+        public static DialogResult DoOk(string text)
+        {
+            return MessageBox.Show(text, AdminGlobal.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ContextViews {
 	/// <summary>
 	/// Summary description for ContextViewMenu.
 	/// </summary>
-	public class ContextViewMenuItem {
+	public partial class ContextViewMenuItem {
 		public delegate void RecordActionEvent(object sender, string actionName);
 		public event RecordActionEvent OnRecordActionEvent;
 		public event EventHandler OnMenuEventHandler;

@@ -238,6 +238,12 @@ namespace ElteLix.Administrator.ContextViews
             this.OnPropertyChanged(propertyName);
         }
 
+        /// <summary>Shows the saved value of the calling property in the views' text boxes, by telling of the change.</summary>
+        protected static void UpdateDataObjectTextBox(DataObject dataObject, object value, [CallerMemberName] string propertyName = null)
+        {
+            dataObject.OnPropertyChanged(propertyName);
+        }
+
         /// <summary>Ties the column to the calling property, whose validation ValidateProperty runs.</summary>
         protected void SetValidationDescriptor(string columnName, [CallerMemberName] string propertyName = null)
         {

@@ -156,6 +156,7 @@ namespace ElteLix.Administrator.ContextViews.Alerts
 		private string Archive( ElteLix.Administrator.Controls.RangeArchiveForm form, Microsoft.ManagementConsole.Advanced.WaitDialog waitDialog )
 		{
 			string result = String.Empty;
+			this.archiveForm = form;
 
 			this.DataHelper.ReadData( ( dbClient ) =>
 			{

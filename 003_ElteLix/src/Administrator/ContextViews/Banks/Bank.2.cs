@@ -466,7 +466,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
 
         public override void RefreshRecords(WaitDialog waitDialog)
         {
-            base.RefreshRecords(waitDialog, false);
+            base.RefreshRecords(waitDialog);
         }
 
 

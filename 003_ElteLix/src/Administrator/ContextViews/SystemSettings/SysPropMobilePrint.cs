@@ -212,11 +212,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
 		private void RefreshDataSources()
 		{
-			Device.AddSorter(new RefreshableObject.Sorter("Name", ListSortDirection.Ascending));
-			Bank.AddSorter(new RefreshableObject.Sorter("Name", ListSortDirection.Ascending));
-			ChargingModel.AddSorter(new RefreshableObject.Sorter("Name", ListSortDirection.Ascending));
-			MobilePrintBank.DataSource = Bank.List.Where(delegate(Bank b) { return b.PayPalEnabled; }).ToList();
-			PrintCenterChargingModel.DataSource = ChargingModel.List.Where(cm => cm.ModelType == 0).Select(cm => new ae<string, string>(cm.Id, cm.Name)).ToList();
+			MobilePrintBank.DataSource = BindingListCache.Cache.Populate<Bank>(true).Where(delegate(Bank b) { return b.PayPalEnabled; }).OrderBy(b => b.Name).ToList();
+			PrintCenterChargingModel.DataSource = BindingListCache.Cache.Populate<ChargingModel>(true).Where(cm => !cm.IsOfflineChargingModel).OrderBy(cm => cm.Name).Select(cm => new KeyValuePair<string, string>(cm.Id.ToString(), cm.Name)).ToList();
 		}
 
 		private void MobilePrintBank_SelectionChangeCommitted(object sender, EventArgs e)

@@ -8,7 +8,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
     /// The system-properties pages' link to the server: a system property is a setting of the SYSTEM category in the
     /// server's settings table (PCSETTINGS), read and written through the console's database connection.
     /// </summary>
-    public class SystemPropertiesConnection
+    public partial class SystemPropertiesConnection
     {
         /// <summary>The settings category that holds the system properties.</summary>
         public const string Category = "SYSTEM";

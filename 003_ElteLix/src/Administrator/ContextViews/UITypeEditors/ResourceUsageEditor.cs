@@ -45,7 +45,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     {
                         if (context.Instance.GetType() == typeof(User))
                         {
-                            ResourceUsageViewer usageViewer = new ResourceUsageViewer(string.Format("{0}'s {1}", ((User)context.Instance).Name, Properties.Resources.TitleResourceUsage), "Search",((User)context.Instance).UserId);
+                            ResourceUsageViewer usageViewer = new ResourceUsageViewer(string.Format("{0}'s {1}", ((User)context.Instance).Name, Properties.Resources.TitleResourceUsage), "Search",((User)context.Instance).Id);
                             usageViewer.ShowDialog();
                         }
                         if (context.Instance.GetType() == typeof(Computers.Computer))

@@ -33,6 +33,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     private Label descriptionImage;
     protected Label descriptionLabel;
 
+    /// <summary>The column whose cells are drawn for the selected service; no column matches until one is set.</summary>
+    public DevExpress.XtraGrid.Columns.GridColumn SelectedServiceColumn { get; set; } = new DevExpress.XtraGrid.Columns.GridColumn();
+
 
     public SimpleListControl() : this(null) { }
 

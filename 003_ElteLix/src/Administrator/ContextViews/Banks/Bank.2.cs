@@ -441,7 +441,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
 
     #region  BankDataView that displays the DataGridView
 
-    internal class BankDataView : DataObjectView
+    internal partial class BankDataView : DataObjectView
     {
         public BankDataView()
             : base(typeof(Bank))

@@ -32,6 +32,16 @@ namespace ElteLix.Administrator.Security
 
         #endregion
 
+        #region Constants
+
+        /// <summary>The privilege that creates an object of the resource type.</summary>
+        public const string PrivilegesCreate = "Create";
+
+        /// <summary>The privilege that changes an object of the resource type.</summary>
+        public const string PrivilegesUpdate = "Update";
+
+        #endregion
+
         #region Properties
 
         public string ReferenceType { get; set; }

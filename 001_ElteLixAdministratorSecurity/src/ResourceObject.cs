@@ -2,7 +2,7 @@ using System;
 
 namespace ElteLix.Administrator.Security
 {
-    public sealed class ResourceObject : IComparable, IEquatable<ResourceObject>
+    public class ResourceObject : IComparable, IEquatable<ResourceObject>
     {
         #region Constructors
 
@@ -26,6 +26,12 @@ namespace ElteLix.Administrator.Security
             this.WithGrant = withGrant;
         }
 
+        public ResourceObject(int referenceId, string name, string referenceType, bool withGrant)
+            : this(referenceType, name, withGrant)
+        {
+            this.ReferenceId = referenceId;
+        }
+
         public ResourceObject(Type type)
         {
             var definition = (ResourceDefinitionAttribute)Attribute.GetCustomAttribute(type, typeof(ResourceDefinitionAttribute), true);
@@ -39,6 +45,9 @@ namespace ElteLix.Administrator.Security
 
         #region Properties
 
+        /// <summary>The reference type that matches every object.</summary>
+        public const string TYPE_ANYOBJECT = "*";
+
         public string Name { get; set; }
 
         public string ReferenceType { get; set; }
@@ -49,6 +58,52 @@ namespace ElteLix.Administrator.Security
 
         public bool IncludeOnWildcard { get; set; }
 
+        private string objectType;
+
+        public string ObjectType
+        {
+            get { return this.objectType ?? this.ReferenceType; }
+            set { this.objectType = value; }
+        }
+
+        public string ObjectID { get; set; }
+
+        public int? ObjectIndex { get; set; }
+
+        public bool IsContainer { get; set; }
+
+        /// <summary>The resource this one belongs to.</summary>
+        public int? ParentId { get; set; }
+
+        /// <summary>The object the resource stands for.</summary>
+        public object Item { get; set; }
+
+        /// <summary>The database table, for a resource that is a table or one of its columns.</summary>
+        public string DbTable { get; set; }
+
+        /// <summary>The database column, for a resource that is a column.</summary>
+        public string DbColumn { get; set; }
+
+        /// <summary>The value of the column the resource stands for, when it is one value of an enumeration.</summary>
+        public object EnumValue { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public string ObjectName
+        {
+            get { return this.Name; }
+        }
+
+        public string DisplayName
+        {
+            get { return String.IsNullOrEmpty(this.Name) ? this.ReferenceType : this.Name; }
+        }
+
+        public bool IsSecurable
+        {
+            get { return Security.Principal != null && Security.Principal.IsSecurable(this); }
+        }
+
         #endregion
 
         #region Methods
@@ -56,6 +111,31 @@ namespace ElteLix.Administrator.Security
         public static ResourceObject FromReferenceTypeAndName(string referenceType, string name)
         {
             return new ResourceObject(referenceType, name);
+        }
+
+        public bool IsUserGroup()
+        {
+            return this.IsOfType("Context:User Groups");
+        }
+
+        public bool IsUserAccount()
+        {
+            return this.IsOfType("Context:User Accounts");
+        }
+
+        public bool IsQueue()
+        {
+            return this.IsOfType("Context:Queues");
+        }
+
+        public bool IsPrinter()
+        {
+            return this.IsOfType("Context:Devices");
+        }
+
+        private bool IsOfType(string referenceType)
+        {
+            return String.Equals(this.ReferenceType, referenceType, StringComparison.OrdinalIgnoreCase);
         }
 
         public string GetResourceType()

@@ -323,7 +323,7 @@ namespace DevExpress.Utils.Menu
     {
         private readonly DXSubMenuItem owner;
         public DXMenuItemCollection(DXSubMenuItem owner) { this.owner = owner; }
-        public new void Add(DXMenuItem item) { item.Collection = this; base.Add(item); }
+        public new int Add(DXMenuItem item) { item.Collection = this; base.Add(item); return Count - 1; }
         public new void Insert(int index, DXMenuItem item) { item.Collection = this; base.Insert(index, item); }
         public DXMenuItem this[string caption] { get { return Find(i => i.Caption == caption); } }
     }

@@ -343,7 +343,7 @@ namespace ElteLix.Administrator
             public static Bitmap _26_26_Printer_Copier_Easy_use_4096 { get { return GetImage("Images._26_26_Printer_Copier_Easy_use_4096"); } }
             public static Bitmap _26_26_Printer_Standard_use_4096 { get { return GetImage("Images._26_26_Printer_Standard_use_4096"); } }
             public static Bitmap _26_26_Webauth_4096 { get { return GetImage("Images._26_26_Webauth_4096"); } }
-            public static Bitmap PlusMinus { get { return GetImage("Images.PlusMinus"); } }
+            public static class PlusMinus { public static Bitmap Collapsed { get { return GetImage("Images.PlusMinus.Collapsed"); } } public static Bitmap Expanded { get { return GetImage("Images.PlusMinus.Expanded"); } } }
         }
 
         public static class ObjectNames

@@ -31,7 +31,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 {
   [ResourceDefinition(ReferenceType = "Context:Devices")]
   [RefreshDataObjectPolicy(typeof(PrinterType), DisableCascadeRefresh = true)]
-  public class ControlledDevice : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction,
+  public partial class ControlledDevice : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction,
     IDatabaseDeleteAction, ICreateDataObject, IListBoxItem, IPluginEditor, IDiagramObjectInterface,
     IPropertyGridOnPropertyChanged, IFindObjectWithDataRow, IListBoxItemPredication, ILicensable, IEnumItemPredication, IRefreshRelated 
   {

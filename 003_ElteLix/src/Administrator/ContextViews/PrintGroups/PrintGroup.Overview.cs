@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+
+namespace ElteLix.Administrator.ContextViews.PrintGroups
+{
+    /// <summary>The print group as the output-management overview reads it.</summary>
+    public partial class PrintGroup
+    {
+        public List<Queue> Queues { get { return (RelatedQueues ?? new List<IListBoxItem>()).OfType<Queue>().ToList(); } }
+        public List<IListBoxItem> Printers { get { return RelatedPrinters ?? new List<IListBoxItem>(); } }
+        public int EvritroStationSelection { get { return DataRow == null ? 0 : PrintJobs.DataRowUtility.GetValue(DataRow, "EvritroStationSelection", 0); } }
+        public bool ContainsPrintStations { get { return Printers.Count > 0; } }
+        public string ConnectionHost { get { return Queues.Select(q => q.PrintServerName).FirstOrDefault(name => !string.IsNullOrEmpty(name)) ?? string.Empty; } }
+    }
+}

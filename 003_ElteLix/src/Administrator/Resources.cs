@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Resources;
 
 namespace ElteLix.Administrator
@@ -38,6 +39,22 @@ namespace ElteLix.Administrator
             } catch (MissingManifestResourceException) {
             }
             return (image as Bitmap) ?? new Bitmap(16, 16);
+        }
+
+        /// <summary>Whether objects of the resource type carry privileges of their own (its ResourceDefinition's ObjectLevelPrivileges).</summary>
+        public static bool SupportsResourceGroupPrivileges(string resourceType)
+        {
+            return typeof(Resources).Assembly.GetTypes()
+                .Select(type => (Security.ResourceDefinitionAttribute)Attribute.GetCustomAttribute(type, typeof(Security.ResourceDefinitionAttribute)))
+                .Any(definition => definition != null && definition.ReferenceType == resourceType && definition.ObjectLevelPrivileges);
+        }
+
+        /// <summary>The privileges the logged-on user holds on one object of the resource type, comma-separated.</summary>
+        public static string PrivilegeSetForUser(string resourceType, string name, int referenceId)
+        {
+            var principal = System.Threading.Thread.CurrentPrincipal as Security.Principal;
+            var resourceObject = new Security.ResourceObject(referenceId, name, resourceType, false);
+            return principal == null ? string.Empty : string.Join(",", new[] { "Read", "Write", "Update", "Delete" }.Where(privilege => principal.HasPermission(resourceObject, privilege)));
         }
 
         public static Bitmap AMApplicationIcon { get { return GetImage("AMApplicationIcon"); } }

@@ -524,3 +524,42 @@ SELECT Id, Plugins FROM ModulePlugins WHERE Kind = 'EdiService' AND Id = @dwID;
 DELETE FROM Server WHERE Id = @dwServerID;
 SELECT NULL AS vbEncrypted, CASE WHEN changes() > 0 THEN 0 ELSE 1 END AS nResult,
     CASE WHEN changes() > 0 THEN '' ELSE 'No server ' || @dwServerID END AS szMessage;
+
+-- PROCEDURE DbGetOCSMasterData
+SELECT MainDatabaseId, (SELECT category_id FROM cost_centers WHERE id = MainDatabaseId) AS MainDatabaseFolderId,
+    DummyId, (SELECT category_id FROM cost_centers WHERE id = DummyId) AS DummyFolderId, CRSMappedCostCenterId
+    FROM OcsMasterData WHERE Type = @p0;
+
+-- PROCEDURE DbUpdateChargingModelRuleSetNames
+UPDATE RuleSet SET ChargingModelName = @p1 WHERE ChargingModelName = @p0;
+
+-- PROCEDURE DbUpdateChargingModelNameInPrintEvents
+UPDATE PrintEvent SET ChargingModelName = @p1 WHERE ChargingModelName = @p0;
+
+-- PROCEDURE ConstraintPopulateTemp
+INSERT INTO TempRows (TempId, Item) SELECT @p0, Item FROM TempRows WHERE TempId = @p2 AND Item IS NOT NULL AND @p2 <> @p0;
+
+-- PROCEDURE ConstraintSelected
+SELECT CAST(Item AS INTEGER) AS id FROM TempRows WHERE TempId = @p0 AND Item IS NOT NULL;
+
+-- PROCEDURE ConstraintCreate
+INSERT INTO TempRows (TempId, Item) SELECT @p0, @p3 WHERE NOT EXISTS (SELECT 1 FROM TempRows WHERE TempId = @p0 AND Item = @p3);
+
+-- PROCEDURE ConstraintDelete
+DELETE FROM TempRows WHERE TempId = @p0 AND Item = @p1;
+
+-- PROCEDURE ConstraintClearSelected
+DELETE FROM TempRows WHERE TempId = @p0 AND Item IS NOT NULL;
+
+-- PROCEDURE ConstraintSelectGroups
+SELECT USERGROUP AS groupId, NAME AS "groups.name", 0 AS "groups.constraints.maximumReservationsPerDay",
+    0 AS "groups.constraints.maximumUseTimePerDay" FROM USERGROUP
+    WHERE EXISTS (SELECT 1 FROM TempRows WHERE TempId = @p0 AND Item = USERGROUP) = (@p1 = 0) ORDER BY NAME;
+
+-- PROCEDURE ConstraintSelectCostCenters
+SELECT cost_centers.id AS costCentreId, m.ChargingModelName AS "cost_centers.chargingModel", cost_centers.name AS "cost_centers.name",
+    cost_centers.description AS "cost_centers.description", cost_centers.active AS "cost_centers.active", g.ChargeName AS "categories.name"
+    FROM cost_centers LEFT JOIN ChargingModel m ON m.ChargingModelID = cost_centers.charging_model_id
+    LEFT JOIN Category g ON g.ChargeID = cost_centers.category_id
+    WHERE EXISTS (SELECT 1 FROM TempRows WHERE TempId = @p0 AND Item = cost_centers.id) = (@p1 = 0) AND cost_centers.id <> ifnull(@p3, -1)
+    AND {@p5} ORDER BY "cost_centers.chargingModel", "categories.name", "cost_centers.name";

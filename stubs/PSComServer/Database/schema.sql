@@ -253,3 +253,10 @@ INSERT INTO PurseGroup (Id, Name) VALUES (1, 'PurseLabel1'), (2, 'PurseLabel2'),
 -- The contexts by name; the plug-ins (a set of flags) of the sign-up, payment-device and EDI modules' stations.
 CREATE TABLE Context (Id INTEGER PRIMARY KEY, ContextName TEXT NOT NULL UNIQUE);
 CREATE TABLE ModulePlugins (Kind TEXT NOT NULL, Id INTEGER NOT NULL, Plugins INTEGER NOT NULL DEFAULT 0, PRIMARY KEY (Kind, Id));
+
+-- The cost-centre folders: the OCS master data (Type 0: the desired implementation's main database, placeholder and
+-- CRS-mapped cost centres; none named until set), the rule sets and print events that name a charging model.
+CREATE TABLE OcsMasterData (Type INTEGER PRIMARY KEY, MainDatabaseId INTEGER, DummyId INTEGER, CRSMappedCostCenterId INTEGER);
+INSERT INTO OcsMasterData (Type) VALUES (0);
+CREATE TABLE RuleSet (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, ChargingModelName TEXT);
+CREATE TABLE PrintEvent (Id INTEGER PRIMARY KEY, Time DATETIME DEFAULT CURRENT_TIMESTAMP, UserName TEXT, ChargingModelName TEXT);

@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
                 else if (device.Printer != null)
                 {
                     server = null;
-                    networkAddress = device.Printer.Address;
+                    networkAddress = device.Printer.NetworkAddress;
                 }
             }
         }
@@ -109,7 +109,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         [Browsable(false)]
         public ControlledDevice ControlledDevice
         {
-            get { return device.Server; }
+            get { return device.ControlledDevice; }
         }
 
         public override void ValidateProperty(string propertyName)

@@ -50,9 +50,9 @@ namespace ElteLix.Administrator.ConfigurationAssistant
             SetBaseObject(queue);
             if (queue != null)
             {
-                server = queue.Server;
+                server = queue.PrintServer;
                 name = queue.Name;
-                Description = queue.Description;
+                Description = queue.QueueDescription;
                 driver = queue.Driver;
             }
         }
@@ -89,7 +89,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
                 queueNameValidator.AddLicensesToCountFromDevice(q.Driver);
             }
 
-            foreach (PrinterDevice pd in PrinterDevice.List(mScopeManager, ShallowData.Where(delegate(PrinterDevice p) { return !Strings.EqualIgnoreCase(p.Printer.QueueName, proposed); })))
+            foreach (PrinterDevice pd in BindingListCache.Cache.Populate<PrinterDevice>(false).Where(delegate(PrinterDevice p) { return !Strings.EqualIgnoreCase(p.Name, proposed); }))
             {
                 queueNameValidator.AddLicensesToCountFromDevice(pd.Driver);
             }

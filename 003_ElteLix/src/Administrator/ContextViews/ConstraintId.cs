@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using ElteLix.Administrator.Security;
 using ElteLix.Uniprint.BaseComClient;
@@ -130,10 +131,25 @@ namespace ElteLix.Administrator.ContextViews
             get { return _selectedPropertyName; }
             set { _selectedPropertyName = value; }
         }
+
+        /// <value>
+        /// The resource objects the lists are narrowed to, as XML; null for all.
+        /// </value>
+        public string ResourceObjectXml { get; set; }
+
+        /// <value>
+        /// The server's name for the type of the objects listed as available.
+        /// </value>
+        public string ResourceType
+        {
+            get { return PSComSO.Constants.ClassType[ AvailableObjectType ]; }
+        }
     }
 
-    public class ConstraintIdOf<AvailableType, SelectedType> : ConstraintId
+    public class ConstraintIdOf<AvailableType, SelectedType> : ConstraintId, System.Collections.Generic.IEnumerable<AvailableType>, CostCenters.IConstraintRegistry
     {
+        private System.Collections.Generic.List<AvailableType> _constraints;
+
         public ConstraintIdOf( int contextObjectId, bool hasConstraints )
             : base( typeof(AvailableType), typeof(SelectedType), contextObjectId, hasConstraints )
         {
@@ -150,6 +166,44 @@ namespace ElteLix.Administrator.ContextViews
         public ConstraintIdOf( ConstraintIdOf<AvailableType, SelectedType> rhs )
             : base( rhs )
         {
+        }
+
+        /// <summary>
+        /// The constraint of the available type that edits this key's selections (made on first use).
+        /// </summary>
+        public System.Collections.Generic.IEnumerator<AvailableType> GetEnumerator()
+        {
+            if ( _constraints == null )
+            {
+                AvailableType constraint = Activator.CreateInstance<AvailableType>();
+                var keyed = constraint as CostCenters.IConstraint;
+                if ( keyed != null )
+                    keyed.Key = this;
+                _constraints = new System.Collections.Generic.List<AvailableType> { constraint };
+            }
+            return _constraints.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Reads the selections of the key's constraints again (the server changed them).
+        /// </summary>
+        public void UpdateConstraintSelections()
+        {
+            foreach ( CostCenters.IConstraint constraint in this.OfType<CostCenters.IConstraint>() )
+                constraint.UpdateDataObjectProperties();
+        }
+
+        /// <summary>
+        /// The constraint of the available type, as the data object it is.
+        /// </summary>
+        public DataObject RegisteredObject<TContext>()
+        {
+            return this.OfType<DataObject>().FirstOrDefault();
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace ElteLix.Administrator.ContextViews
 {
-    internal static class DataObjectExtensions
+    internal static partial class DataObjectExtensions
     {
         /// <summary>
         /// Turns off PropertyChangeEvents and applies the actions in applyBulkChanges

@@ -68,7 +68,7 @@ namespace PSComSO.Security.Admin
     /// <summary>
     /// The server-object calls, made on the database client of the id (PSComDBClient.ClientID).
     /// </summary>
-    public static class AdministratorNet
+    public static partial class AdministratorNet
     {
         private static DataTable Call(int clientId, string procedure, params object[] args)
         {

@@ -168,7 +168,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public ChargingModel ChargingModel
         {
             get { return _chargingModel; }
-            set { _chargingModel = value; }
+            set { _chargingModel = value; DBChargingModelID = value == null ? ( int? )null : value.Id; }
         }
 
         [SRCategory( "ChargingModel.Category.General" )]
@@ -206,7 +206,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public DiscountRate Rate
         {
             get { return _rate; }
-            set { _rate = value; }
+            set { _rate = value; DBRateName = value == null ? null : value.Name; }
         }
 
         [SRCategory( "CostCenter.Category.General" )]
@@ -391,6 +391,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             DataTable result = dbClient.ExecuteDataTable( PSComSO.Constants.PSQLFTABLE[ PSComSO.Constants.PSQLFTABLEID.DBFT_ADMIN_CATEGORY_GET ],
                 ( short )dbClient.ClientID,
                 ( int )PSComSO.Foras.ObjectStatus.OS_EXIST );
+            CategoryTables( dbClient, result );
 
             return result;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using System.Data;
 using ElteLix.Uniprint.BaseComClient;
 using System.ComponentModel;

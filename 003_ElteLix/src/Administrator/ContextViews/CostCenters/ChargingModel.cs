@@ -295,6 +295,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             DataTable result = dbClient.ExecuteDataTable( PSComSO.Constants.PSQLFTABLE[ PSComSO.Constants.PSQLFTABLEID.DBFT_ADMIN_CMMODEL_GET ],
                 ( short )dbClient.ClientID,
                 ( int )PSComSO.Foras.ObjectStatus.OS_EXIST );
+            result.TableName = "ChargingModel";
 
             return result;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.StringResources;

@@ -129,7 +129,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 obj.ChargingModel = dataRow.Field<string>("cost_centers.chargingModel");
                 obj.Name = dataRow.Field<string>("cost_centers.name");
                 obj.Description = dataRow.Field<string>("cost_centers.description");
-                obj.Active = (CC_Status)dataRow.Field<ushort>("cost_centers.active");
+                obj.Active = (CC_Status)System.Convert.ToUInt16(dataRow["cost_centers.active"]);
 
                 // Backwards compat. deadlock fix (see also get {} for _category):
                 obj.DBCategoryName = dataRow.Field<string>("categories.name");

@@ -49,7 +49,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         /// <summary>The ids selected in the temporary table of the key (read from the server on first use).</summary>
         internal static List<int> SelectedIds(PSComDBClient dbClient, ConstraintId key)
         {
-            key.GetTempTableId(dbClient);
+            if (!key.TempTableId.HasValue)
+                PopulateConstraintTemporaryTableStoredProcedure(dbClient, key.GetTempTableId(dbClient), 0, key.ContextObjectId);
             return dbClient.Execute("ConstraintSelected", key.TempTableId).Rows.Cast<PSComRow>().Select(r => r.GetInt32(0)).ToList();
         }
 
@@ -202,11 +203,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             return constraintHelper.Objects(key).OfType<TConstraint>();
         }
 
-        /// <summary>The id the cost-centre procedures take for the constraint: its temporary table, when one was made.</summary>
+        /// <summary>The id the cost-centre procedures take for the constraint: its temporary table, when one was made,
+        /// else the constraint it was read with (none for a new object).</summary>
         public static int? GetId(this ConstraintId key, ConstraintHelper constraintHelper)
         {
             constraintHelper.Register(key);
-            return key.TempTableId;
+            return key.TempTableId ?? (key.ContextObjectId == 0 ? (int?)null : key.ContextObjectId);
         }
 
         public static ConstraintIdOf<TAvailable, TSelected> Of<TAvailable, TSelected>(DataRow dataRow, string idColumn, string typeColumn)

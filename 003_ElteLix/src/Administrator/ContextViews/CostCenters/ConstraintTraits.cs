@@ -6,6 +6,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public AvailableParentTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
         public bool IsAvailable() { return true; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class SelectedParentTraits : IConstraintTraits
@@ -13,6 +14,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public SelectedParentTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
         public bool IsAvailable() { return false; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class AvailableChildTraits : IConstraintTraits
@@ -20,6 +22,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public AvailableChildTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
         public bool IsAvailable() { return false; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class SelectedChildTraits : IConstraintTraits
@@ -27,6 +30,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public SelectedChildTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
         public bool IsAvailable() { return true; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class AvailableUserTraits : IConstraintTraits
@@ -34,6 +38,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public AvailableUserTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
         public bool IsAvailable() { return true; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class SelectedUserTraits : IConstraintTraits
@@ -41,6 +46,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public SelectedUserTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
         public bool IsAvailable() { return false; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class AvailableUserGroupTraits : IConstraintTraits
@@ -48,6 +54,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public AvailableUserGroupTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
         public bool IsAvailable() { return true; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
     public class SelectedUserGroupTraits : IConstraintTraits
@@ -55,5 +62,6 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public SelectedUserGroupTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
         public bool IsAvailable() { return false; }
+        public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 }

@@ -59,6 +59,26 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
     public interface IConstraintTraits
     {        
         ConstraintsRelationshipType RelationshipType();
-        bool IsAvailable();    
+        bool IsAvailable();
+        ResourceIdGetFlags ResourceIdGetFlags { get; }
+    }
+
+    /// <summary>Which resource objects a constraint list asks for: those not in its temporary table (available),
+    /// those in it (selected), and whether the context object's own resource is one of them.</summary>
+    [System.Flags]
+    public enum ResourceIdGetFlags
+    {
+        Available = 0x1,
+        Selected = 0x2,
+        ContextObjectResource = 0x4
+    }
+
+    /// <summary>The list view a constraint list of the traits is shown in: one a relationship type.</summary>
+    public class ViewTraits<T> where T : IConstraintTraits, new()
+    {
+        public int ListViewId
+        {
+            get { return (int)new T().RelationshipType(); }
+        }
     }
 }

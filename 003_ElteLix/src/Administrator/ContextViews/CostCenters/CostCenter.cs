@@ -227,7 +227,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     public ChargingModel ChargingModel
     {
       get {
-        return this._chargingModel ?? ChargingModel.DummyItem;
+        return this._chargingModel ?? (this._chargingModel = Cache.FindObject<ChargingModel>(new UniquenessConstraint("Id", this.DBChargingModelID))) ?? ChargingModel.DummyItem;
       } 
     }
 
@@ -239,12 +239,13 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     [DataObjectGridColumn(GroupByOrder = 1, DbColumnName = "categories.name", FormatProvider = typeof(TypeConverters.ListBoxItemTypeConverter<Category>))]
     public Category Category
     {
-      get { return (this._category ?? CategoryOrDefault(Category.DummyItem)); }
+      get { return (this._category ?? (this._category = Cache.FindObject<Category>(new UniquenessConstraint("Id", this.DBCategoryID))) ?? CategoryOrDefault(Category.DummyItem)); }
       set {
         if (this._category == value) 
           return;
         
         this._category = (value ?? CategoryOrDefault(Category.DummyItem));
+        this.DBCategoryID = this._category.Id;
         this.OnPropertyChanged();
       }
     }
@@ -732,7 +733,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
  
     public override ResourceObject GetResourceObject()
     {
-      return new ResourceObject(this.Category.Name, this.DBCategoryID);
+      return new ResourceObject(this.Category.Name, this.DBCategoryID.ToString());
     }
     
     public override IEnumerable<string> NewDataObjectPrivileges()

@@ -100,6 +100,22 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
     public partial class Category
     {
+        /// <summary>Names the categories' table and sets it among the tables its rows refer to: the charging models
+        /// (by id) and the discount rates (by name).</summary>
+        private static void CategoryTables(PSComDBClient dbClient, DataTable categories)
+        {
+            categories.TableName = "Category";
+            var dataSet = new DataSet();
+            dataSet.Tables.Add(categories);
+            DataTable models = ChargingModel.Populate(dbClient);
+            models.PrimaryKey = new[] { models.Columns["ChargingModelID"] };
+            dataSet.Tables.Add(models);
+            DataTable rates = DiscountRates.DiscountRate.Populate(dbClient);
+            rates.TableName = "DiscountRate";
+            rates.PrimaryKey = new[] { rates.Columns["Name"] };
+            dataSet.Tables.Add(rates);
+        }
+
         /// <summary>The category's record as the server lists it now; null when it is gone.</summary>
         public DbRecord DbFind(PSComDBClient dbClient)
         {

@@ -26,6 +26,14 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
     public partial class DiscountRate
     {
+        private static DiscountRate dummyItem;
+
+        /// <summary>The item that stands for "no discount rate".</summary>
+        public static DiscountRate DummyItem
+        {
+            get { return dummyItem ?? (dummyItem = new DiscountRate()); }
+        }
+
         /// <summary>The rate's breaks, in ascending order of their first unit.</summary>
         public IEnumerable<DiscountRateBreak> RateBreakThresholds
         {

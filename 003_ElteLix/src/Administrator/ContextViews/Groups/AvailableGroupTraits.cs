@@ -14,5 +14,10 @@ namespace ElteLix.Administrator.ContextViews.Groups
         {
             return ConstraintsRelationshipType.Peer;
         }
+
+        public ResourceIdGetFlags ResourceIdGetFlags
+        {
+            get { return ResourceIdGetFlags.Available; }
+        }
     }
 }

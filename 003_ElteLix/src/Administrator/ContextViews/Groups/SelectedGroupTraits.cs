@@ -14,5 +14,10 @@ namespace ElteLix.Administrator.ContextViews.Groups
         {
             return ConstraintsRelationshipType.Selected;
         }
+
+        public ResourceIdGetFlags ResourceIdGetFlags
+        {
+            get { return ResourceIdGetFlags.Selected; }
+        }
     }
 }

@@ -627,7 +627,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
         var evritroStationEntries = ( from id in assignedEvritroStations
                                      from evritroStation in evritroStations
-                                     where string.Compare( evritroStation.Id, id ) == 0
+                                     where string.Compare( evritroStation.Id.ToString(), id ) == 0
                                      select evritroStation );
 
         // default the state to Station Not Found

@@ -234,7 +234,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				};
 				if (printGroup.EvritroStationSelection == (int)EvritroStationSelection.DefinedPath)
 				{
-					var device = queue.ReleaseStations.Select(x => x.EvritroStation).Union(queue.AttachedCopyStations).Union(queue.AttachedPrinters).Union(queue.AttachedCopiers).OrderBy(s => s.Name).FirstOrDefault();
+					var device = queue.ReleaseStations.Select(x => x.Station).Union(queue.AttachedCopyStations).Union(queue.AttachedPrinters).Union(queue.AttachedCopiers).OrderBy(s => s.Name).FirstOrDefault();
 					device = device ?? queue.LastReleaseEvritroStation;
 					if ((device != null) && (Diagram.FindElementIndexBy<DeviceDiagramElement>(x => ((ControlledDevice)x.DataObject).Key == device.Key) >= 0))
 						Diagram.AddAssociativeKey(queueDiagramElement, device.Key);

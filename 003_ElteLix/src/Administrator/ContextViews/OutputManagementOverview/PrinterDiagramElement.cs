@@ -87,13 +87,13 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             if (queue != null)
             {
                 queue.Hidden = false;
-                if (queue.GetPresentationPropertyValue("RELATED_RELEASE_STATIONS", InformationReason.DisplayIndicator) != null)
+                if (queue.GetInformationMessage("RELATED_RELEASE_STATIONS", InformationReason.DisplayIndicator) != null)
                 {
                     Warnings |= DiagramElementWarnings.ConfigurationRequired;
                 }
                 else
                 {
-                    if (queue.GetPresentationPropertyValue("SERVER_NODE_DISALLOWS_USEROUTPUTS", InformationReason.DisplayIndicator) != null)
+                    if (queue.GetInformationMessage("SERVER_NODE_DISALLOWS_USEROUTPUTS", InformationReason.DisplayIndicator) != null)
                     {
                         Warnings |= DiagramElementWarnings.NoUnreleasedOutput;
                     }

@@ -2,6 +2,9 @@ namespace ElteLix.Administrator.ContextViews.Queues
 {
     public partial class Queue
     {
+        /// <summary>The fields the device configuration assistant lets the administrator edit.</summary>
+        public const string NameProperty = "Name", DescriptionProperty = "QueueDescription", AssetTagProperty = "AssetTag";
+
         /// <summary>The columns of a queue (device) row, by their database names.</summary>
         public static class ColumnName
         {

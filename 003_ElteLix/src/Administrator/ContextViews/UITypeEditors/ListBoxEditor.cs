@@ -17,6 +17,31 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     {
         #region Fields
 
+        /// <summary>A further filter on the items, set by the objects being edited; it lets every item through until set.</summary>
+        public class SatisfiedBy
+        {
+            private readonly Func<object, bool> predicate;
+
+            public SatisfiedBy(Func<object, bool> predicate)
+            {
+                this.predicate = predicate;
+            }
+
+            public string Description { get; set; }
+
+            public string GetDescription()
+            {
+                return this.Description;
+            }
+
+            public bool IsSatisfiedBy(object item)
+            {
+                return this.predicate(item);
+            }
+        }
+
+        public SatisfiedBy NewFilter { get; set; } = new SatisfiedBy(item => true);
+
         #endregion
 
         #region Constructors
@@ -77,7 +102,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     }
                     if (f == null)
                         f = source => source != null;
-                    l = l.Cast<object>().Where(f).Cast<IListBoxItem>();
+                    l = l.Cast<object>().Where(f).Where(NewFilter.IsSatisfiedBy).Cast<IListBoxItem>();
 
                     var selectedValues = FilterSelectedValues(context);
                     l = OnFilteringLValue(l, selectedValues);

@@ -33,5 +33,9 @@ namespace ElteLix.Administrator.ContextViews.Users {
     public bool IsAvailable() {
       return true;
     }
+
+    public ResourceIdGetFlags ResourceIdGetFlags {
+      get { return ResourceIdGetFlags.Available; }
+    }
   }
 }

@@ -150,5 +150,19 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             return DataRow != null && DataRow.Table.Columns.Contains(column) ? DataRow[column].GetDataRowValue<T>() : default(T);
         }
+
+        /// <summary>Whether the user's privileges may be denied: a user whose access level does not manage users.</summary>
+        bool CanDeny
+        {
+            get { return this.AccessLevel == null || !this.AccessLevel.AllowManageUsers; }
+        }
+
+        private readonly PrivilegeList _privilegeTable = new PrivilegeList();
+
+        /// <summary>The privileges the access-level fix-up left the user with.</summary>
+        PrivilegeList PrivilegeTable
+        {
+            get { return _privilegeTable; }
+        }
     }
 }

@@ -268,3 +268,58 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.Users
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>A privilege of a user: its id, the group it belongs to, and whether the user overrides the role's value.</summary>
+    internal class Privilege
+    {
+        public int Id { get; set; }
+        public int Group { get; set; }
+        public bool Override { get; set; }
+    }
+
+    /// <summary>The group of a privilege: the privilege ids are numbered by thousands, one thousand a group.</summary>
+    internal class PrivilegeGroup
+    {
+        public int Id { get; private set; }
+
+        public static PrivilegeGroup Get(int privilegeId)
+        {
+            return privilegeId < 1000 ? null : new PrivilegeGroup { Id = privilegeId / 1000 };
+        }
+    }
+
+    /// <summary>A user's privileges.</summary>
+    internal class PrivilegeList : List<Privilege>
+    {
+        /// <summary>Removes the entries of the privilege.</summary>
+        public int RemoveAll(int privilegeId)
+        {
+            return RemoveAll(p => p.Id == privilegeId);
+        }
+    }
+
+    /// <summary>Small steps on any value: run an action on it, or make it when it is missing.</summary>
+    internal static class ValueExtensions
+    {
+        public static void Do<T>(this T value, Action<T> action)
+        {
+            action(value);
+        }
+
+        public static T With<T>(this T value, Action<T> action)
+        {
+            action(value);
+            return value;
+        }
+
+        public static T Acquire<T>(this T value, Func<T> make) where T : class
+        {
+            return value ?? make();
+        }
+    }
+}

@@ -563,3 +563,73 @@ SELECT cost_centers.id AS costCentreId, m.ChargingModelName AS "cost_centers.cha
     LEFT JOIN Category g ON g.ChargeID = cost_centers.category_id
     WHERE EXISTS (SELECT 1 FROM TempRows WHERE TempId = @p0 AND Item = cost_centers.id) = (@p1 = 0) AND cost_centers.id <> ifnull(@p3, -1)
     AND {@p5} ORDER BY "cost_centers.chargingModel", "categories.name", "cost_centers.name";
+
+-- PROCEDURE UserLogonWithRights
+SELECT CASE WHEN l.Username IS NULL OR upper(l.PasswordHash) <> upper(@p1) THEN 0
+    WHEN l.AccessLevel = @p2 THEN 2 WHEN l.AccessLevel = 'Power User' THEN 3 ELSE 1 END AS Result
+    FROM (SELECT 1) LEFT JOIN UserLogon l ON l.Username = @p0;
+
+-- PROCEDURE sp_insert_user
+INSERT INTO Users (PRI_Username, LastName, FirstNames, Alias, Password, CardId, Active, DBAccessLevel, DBGroupID, DBDiscountRate,
+    billing_option, Comment, Custom1, Custom2, Address, Phone, Email, discount_pays, discount_tuition, timestamp)
+    VALUES (ifnull(nullif(@logon_id, ''), '#' || randomblob(8)), @last_name, @first_names, @user_alias, @password, CAST(@card_id AS TEXT),
+    ifnull(@active, 1), ifnull(@role_id, 0), ifnull(@group_id, 0), ifnull(@discount_id, 0), ifnull(@billing_option, 0), @comment, @custom1,
+    @custom2, @address, @phone, @email, ifnull(@discount_pays, 0), ifnull(@discount_tuition, 0), randomblob(8));
+UPDATE Users SET PRI_Username = 'UA' || PRI_ID WHERE PRI_ID = last_insert_rowid() AND ifnull(@logon_id, '') = '';
+CREATE TEMP TABLE NewUser AS SELECT max(PRI_ID) AS Id FROM Users;
+INSERT INTO Purse (PUR_UserId, PUR_Label, PUR_Balance, PUR_OfflineLimit)
+    SELECT Id, 1, round(ifnull(@technology_purse, 0) * 100), round(ifnull(@offline_limit, 0) * 100) FROM NewUser
+    UNION ALL SELECT Id, 2, round(ifnull(@tuition_purse, 0) * 100), round(ifnull(@offline_limit, 0) * 100) FROM NewUser
+    UNION ALL SELECT Id, 3, round(ifnull(@user_purse, 0) * 100), round(ifnull(@offline_limit, 0) * 100) FROM NewUser;
+UPDATE Users SET PRI_PurID = (SELECT min(PUR_ID) FROM Purse WHERE PUR_UserId = Users.PRI_ID) WHERE PRI_ID = (SELECT Id FROM NewUser);
+SELECT PRI_ID AS user_id, PRI_Username AS user_name FROM Users WHERE PRI_ID = (SELECT Id FROM NewUser);
+DROP TABLE NewUser;
+
+-- PROCEDURE sp_get_role_allow_delegates
+SELECT Id AS id, CASE WHEN Id IS NULL THEN 'Unknown role' END AS error, zeroblob(0) AS timestamp, NULL AS reason, NULL AS user
+    FROM (SELECT 1) LEFT JOIN Role ON Id = @role_id;
+SELECT Id, Name, Flags FROM Role WHERE Id = @role_id;
+SELECT DISTINCT PrivilegeId AS privilege_id FROM ManagementZonePrivileges WHERE RoleId = @role_id;
+
+-- PROCEDURE sp_update_user_access_level
+UPDATE Users SET DBAccessLevel = @role_id, timestamp = randomblob(8) WHERE PRI_ID = @user_id;
+
+-- PROCEDURE sp_update_user_access_level_fixup
+SELECT DISTINCT pu.PrivilegeId AS privilege_id, 0 AS denied FROM ManagementZonePrivileges pu JOIN Users u ON u.DBAccessLevel = pu.RoleId
+    WHERE u.PRI_ID = @user_id;
+
+-- PROCEDURE sp_update_user_group
+UPDATE Users SET DBGroupID = @group_id, timestamp = randomblob(8) WHERE PRI_ID = @user_id;
+
+-- PROCEDURE sp_update_user_discount
+UPDATE Users SET DBDiscountRate = max(@discount_id, 0), timestamp = randomblob(8) WHERE PRI_ID = @user_id;
+
+-- PROCEDURE sp_update_user_discount_hierarchy
+UPDATE Users SET discount_pays = CASE @column_name WHEN 'discount_pays' THEN @value ELSE discount_pays END,
+    discount_tuition = CASE @column_name WHEN 'discount_tuition' THEN @value ELSE discount_tuition END
+    WHERE PRI_ID = @row_id AND @table_name = 'tbl_user';
+
+-- PROCEDURE sp_update_user_computer_constraint
+DELETE FROM UserCostCenterConstraint WHERE user_id = @user_id AND @cost_center_id IS NULL;
+INSERT OR IGNORE INTO UserCostCenterConstraint (user_id, cost_center_id) SELECT @user_id, @cost_center_id WHERE @cost_center_id IS NOT NULL;
+
+-- PROCEDURE sp_get_user_constrained_payment_locations
+SELECT a.cost_center_id AS computer_domain_id FROM UserCostCenterConstraint a WHERE a.user_id = @user_id AND ifnull(@is_constrained, 1) <> 0;
+
+-- PROCEDURE sp_user_balance
+SELECT ifnull(sum(CASE PUR_Label WHEN 1 THEN PUR_Balance END), 0) / 100.0 AS technology_purse,
+    ifnull(sum(CASE PUR_Label WHEN 2 THEN PUR_Balance END), 0) / 100.0 AS tuition_purse,
+    ifnull(sum(CASE PUR_Label WHEN 3 THEN PUR_Balance END), 0) / 100.0 AS user_purse FROM Purse WHERE PUR_UserId = @user_id;
+
+-- PROCEDURE sp_get_user_outstanding
+SELECT t.TRN_TYPID AS oper_type, t.TRN_DATE AS closure_stamp, t.TRN_AMOUNT AS amount FROM Transactions t
+    JOIN offline_transaction o ON o.transaction_id = t.TRN_ID WHERE t.TRN_USRID = @user_id AND t.server_id IS NULL ORDER BY t.TRN_DATE;
+SELECT t.TRN_TYPID AS oper_type, t.TRN_DATE AS closure_stamp, t.TRN_AMOUNT AS amount, t.server_id FROM Transactions t
+    JOIN offline_transaction o ON o.transaction_id = t.TRN_ID WHERE t.TRN_USRID = @user_id AND t.server_id IS NOT NULL ORDER BY t.TRN_DATE;
+
+-- PROCEDURE sp_get_user_server_outstanding
+SELECT t.server_id, count(*) AS count, sum(t.TRN_AMOUNT) AS amount FROM Transactions t JOIN offline_transaction o ON o.transaction_id = t.TRN_ID
+    WHERE t.TRN_USRID = @user_id AND t.server_id IS NOT NULL GROUP BY t.server_id;
+
+-- PROCEDURE sp_active_servers_user_params_update
+SELECT s.Id AS server_id, u.PRI_ID AS user_id FROM Server s JOIN Users u ON u.PRI_ID = @user_id WHERE s.Status = 1;

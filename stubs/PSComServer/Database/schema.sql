@@ -260,3 +260,62 @@ CREATE TABLE OcsMasterData (Type INTEGER PRIMARY KEY, MainDatabaseId INTEGER, Du
 INSERT INTO OcsMasterData (Type) VALUES (0);
 CREATE TABLE RuleSet (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, ChargingModelName TEXT);
 CREATE TABLE PrintEvent (Id INTEGER PRIMARY KEY, Time DATETIME DEFAULT CURRENT_TIMESTAMP, UserName TEXT, ChargingModelName TEXT);
+
+-- What a printer driver supports and the printer models it is for (the device configuration assistant's driver list).
+ALTER TABLE Drivers ADD COLUMN SupportsDirectPrint BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Drivers ADD COLUMN SupportsPDFUtility BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Drivers ADD COLUMN SupportsVistaDriver BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Drivers ADD COLUMN SupportsServer2008Driver BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Drivers ADD COLUMN ModelName TEXT;
+ALTER TABLE Drivers ADD COLUMN Server2008ModelName TEXT;
+
+-- Log-on: a user's password as the client's PwdEncryption hashes it (SHA-256, hexadecimal) and the access level the
+-- user holds ('User' or 'Power User'). The first log-on account: admin, password admin (change it in a real set-up).
+CREATE TABLE UserLogon (Username TEXT PRIMARY KEY COLLATE NOCASE, PasswordHash TEXT NOT NULL, AccessLevel TEXT NOT NULL DEFAULT 'User');
+INSERT OR IGNORE INTO Users (PRI_Username) VALUES ('admin');
+INSERT OR IGNORE INTO UserLogon (Username, PasswordHash, AccessLevel)
+    VALUES ('admin', '8C6976E5B5410415BDE908BD4DEE15DFB167A9C873FC4BB8A81F6F2AB448A918', 'Power User');
+
+-- The user data object's columns of Users (named as its properties; LogonId is PRI_Username), its group, and the
+-- cost centres its payment locations are constrained to. UserList is the same list with the purses' offline limit.
+ALTER TABLE Users ADD COLUMN LogonId TEXT AS (PRI_Username);
+ALTER TABLE Users ADD COLUMN LastName TEXT;
+ALTER TABLE Users ADD COLUMN FirstNames TEXT;
+ALTER TABLE Users ADD COLUMN Alias TEXT;
+ALTER TABLE Users ADD COLUMN CardId TEXT;
+ALTER TABLE Users ADD COLUMN Password TEXT;
+ALTER TABLE Users ADD COLUMN Active BOOLEAN NOT NULL DEFAULT 1;
+ALTER TABLE Users ADD COLUMN Comment TEXT;
+ALTER TABLE Users ADD COLUMN Custom1 TEXT;
+ALTER TABLE Users ADD COLUMN Custom2 TEXT;
+ALTER TABLE Users ADD COLUMN Address TEXT;
+ALTER TABLE Users ADD COLUMN Phone TEXT;
+ALTER TABLE Users ADD COLUMN Email TEXT;
+ALTER TABLE Users ADD COLUMN DBGroupID INTEGER NOT NULL DEFAULT 0;
+ALTER TABLE Users ADD COLUMN discount_pays BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Users ADD COLUMN discount_tuition BOOLEAN NOT NULL DEFAULT 0;
+CREATE TABLE UserCostCenterConstraint (user_id INTEGER NOT NULL, cost_center_id INTEGER NOT NULL, PRIMARY KEY (user_id, cost_center_id));
+DROP VIEW UserList;
+CREATE VIEW UserList AS SELECT u.*,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID), 0) / 100.0 AS purse_balance,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 1), 0) / 100.0 AS PurseLabel1,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 2), 0) / 100.0 AS PurseLabel2,
+    ifnull((SELECT sum(PUR_Balance) FROM Purse WHERE PUR_UserId = u.PRI_ID AND PUR_Label = 3), 0) / 100.0 AS PurseLabel3,
+    (SELECT max(PUR_OfflineLimit) FROM Purse WHERE PUR_UserId = u.PRI_ID) / 100.0 AS OfflineLimit
+    FROM Users u;
+
+-- The controlled devices (console: ContextViews/Devices/ControlledDevice) and their copy lines.
+CREATE TABLE ControlledDevice (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT, Active BOOLEAN NOT NULL DEFAULT 1,
+    Weight INTEGER NOT NULL DEFAULT 1, NetworkAddress TEXT, Protocol INTEGER NOT NULL DEFAULT 0, TCPPort INTEGER NOT NULL DEFAULT 9100,
+    LPRQueue TEXT, Make TEXT, Model TEXT, DiscoverMakeAndModel INTEGER NOT NULL DEFAULT 0, SNMPStateCheck BOOLEAN NOT NULL DEFAULT 1,
+    SNMPCommunity TEXT DEFAULT 'public', SNMPPort INTEGER DEFAULT 161, HoldPeriod INTEGER NOT NULL DEFAULT 0,
+    ManagedDeviceFunctions INTEGER NOT NULL DEFAULT 0, DeviceFunctions INTEGER NOT NULL DEFAULT 0, Plugin TEXT,
+    DateCreated DATETIME DEFAULT CURRENT_TIMESTAMP, DateModified DATETIME DEFAULT CURRENT_TIMESTAMP);
+CREATE TABLE CopyLineConfiguration (Station_id INTEGER NOT NULL, PrintPriceLineId INTEGER, PriceLineId INTEGER, DisplayOrder INTEGER);
+
+-- A server's operation mode (0 live, 1 off line, 2 updater), whether remote update is off, and the administrator
+-- password and salt the servers view sends when it removes a server.
+ALTER TABLE Server ADD COLUMN OperationMode INTEGER NOT NULL DEFAULT 0;
+ALTER TABLE Server ADD COLUMN RemoteUpdateDisabled BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE Server ADD COLUMN AdministratorPassword TEXT;
+ALTER TABLE Server ADD COLUMN AdministratorSalt TEXT;

@@ -313,6 +313,12 @@ namespace ElteLix.Uniprint.BaseComClient
             return result.ToString();
         }
 
+        /// <summary>The mark of a library's object: component, entity and object kind in one number.</summary>
+        public static int GetObjMark(CompType component, EntityType entity, ObjectType objectType)
+        {
+            return ((int)component << 16) | ((int)entity << 8) | (int)objectType;
+        }
+
         public static string RemoveEquals(string value)
         {
             return value == null ? null : value.Replace("=", string.Empty);

@@ -264,6 +264,8 @@ namespace ElteLix.Uniprint.BaseComClient
             var set = new DataSet();
             foreach (DataTable table in Run().Tables)
                 set.Tables.Add(table.Copy());
+            if (set.Tables.Count == 0)
+                set.Tables.Add();  // no result set: a reader with no columns and no rows
             return set.CreateDataReader();
         }
 

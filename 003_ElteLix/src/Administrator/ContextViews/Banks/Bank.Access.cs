@@ -11,5 +11,9 @@ namespace ElteLix.Administrator.ContextViews.Banks
         /// <summary>The access a user needs to see the bank (stations offer only banks the administrator may read).</summary>
         [Browsable(false)]
         public ResourceAccessLevels RequiredResourceAccess { get; set; }
+
+        /// <summary>The bank's id as the server's procedures name it.</summary>
+        [Browsable(false)]
+        public int BankId { get { return Id; } }
     }
 }

@@ -445,9 +445,9 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
                         this.Timestamp, Const.mdTimestampKey,
                         Resources.QueueReferenceType((int)this.ModuleType));
 
-                    obj.ResourceObjectId = this.ResourceObject.ID;
+                    obj.ResourceObjectId = this.ResourceObject.ReferenceId;
                     if (this.ResourceObject != null)
-                        this.ResourceObject.Artifact = this as IPropertyGridDataItem;
+                        this.ResourceObject.Item = this;
                 });
             }
             return ResourceObject;
@@ -459,6 +459,29 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
                 .QueuesResultsNode
                 .SelectedSpoolqResourceObject
                 .HasPermission(privilege);
+        }
+
+        /// <summary>The printer driver whose file is the module's (x86, else x64) file.</summary>
+        [BrowsableAttribute(false)]
+        public PrinterDrivers.PrinterDriver PrinterDriver
+        {
+            get
+            {
+                return BindingListCache.Cache.Populate<PrinterDrivers.PrinterDriver>(false).FirstOrDefault(d =>
+                    string.Equals(d.DriverFile, X86Filename ?? X64Filename, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        /// <summary>The module's master spool file name: its custom property of that name (added when missing).</summary>
+        [BrowsableAttribute(false)]
+        public DataObjectCustomProperty MasterSpoolFileName
+        {
+            get
+            {
+                if (CustomProperties.Find("MasterSpoolFileName", true) == null)
+                    CustomProperties.Add(new DataObjectCustomProperty("MasterSpoolFileName"));
+                return CustomProperties.Find("MasterSpoolFileName", true);
+            }
         }
 
         [BrowsableAttribute(false)]

@@ -307,3 +307,18 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         private static readonly ReportFunctionProvider reportFunctionProvider = new ReportFunctionProvider();
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.DataExports
+{
+    /// <summary>The rules a string property applies on assignment.</summary>
+    public enum StringRules { None, All }
+
+    public partial class DataExport
+    {
+        /// <summary>Sets a string property; with rules, the value is trimmed first.</summary>
+        protected void SetProperty(ref string propertyField, string value, StringRules rules, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            this.SetProperty(ref propertyField, rules == StringRules.None || value == null ? value : value.Trim(), propertyName);
+        }
+    }
+}

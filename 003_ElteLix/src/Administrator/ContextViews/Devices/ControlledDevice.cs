@@ -669,7 +669,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     }
 
     /// <summary>Tells the administrator why the device was not taken.</summary>
-    protected static void OnInformation(object sender, LogInformationEventArgs e)
+    protected void OnInformation(object sender, LogInformationEventArgs e)
     {
       MessageBox.Show(e.Message, SR.GetString("ControlledDevice.Insert.DisplayName"), MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
@@ -1068,7 +1068,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         }
 
         device.ResetCopierProperties();
-        device.SetPrivateValue("ControlledDevice.IsCopier", true);
+        device.SetValue("ControlledDevice.IsCopier", true);
 
         return true;
       }
@@ -1083,7 +1083,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         device.Kind = PrinterKind.PRINTER_STANDARD;
 
         device.ResetPrinterProperties();
-        device.SetPrivateValue("ControlledDevice.IsPrinter", true);
+        device.SetValue("ControlledDevice.IsPrinter", true);
 
         return true;
       }

@@ -57,6 +57,20 @@ namespace ElteLix.Administrator.ContextViews.Devices
             get { return this.displayOrder; }
             set { this.displayOrder = value; }
         }
+
+        /// <summary>The price line copied (the editor joins it with its per-page costs).</summary>
+        public JobCostMethods.PriceLine PriceLine { get; set; }
+
+        /// <summary>The line's id in the device's configuration; null for a price line not in it.</summary>
+        public int? LineConfigurationId { get; set; }
+
+        public JobCostMethods.JobCostAttribute JobCostAttribute { get; set; }
+
+        public JobCostMethods.JobCostAttributeCombination JobCostAttributeCombination { get; set; }
+
+        public int Quantity { get; set; }
+
+        public bool IsLineVisible { get; set; }
     }
 
     /// <summary>
@@ -95,6 +109,55 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 {
                     this.copylines.Add(new CopyLine(id.Value, (int)row["PriceLineId"], Convert.ToInt32(row["DisplayOrder"])));
                 }
+            }
+        }
+
+        /// <summary>A device's configuration, with no lines yet; isDefault: the lines are the price lines' own order.</summary>
+        public CopyLineConfiguration(ControlledDevice device, bool isDefault)
+        {
+            this.ControlledDeviceId = device == null ? 0 : device.Id;
+            this.IsDefault = isDefault;
+        }
+
+        /// <summary>The device whose copies the lines describe.</summary>
+        public int ControlledDeviceId { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        /// <summary>The lines, as the copy-line editor reads them.</summary>
+        public IEnumerable<CopyLine> CopyLines
+        {
+            get { return this.copylines; }
+        }
+
+        /// <summary>The per-page costs of the device's job cost method, whose price lines the lines copy.</summary>
+        public JobCostMethods.PerPageAttributeCosts PerPageAttributeCosts { get; set; }
+
+        /// <summary>
+        /// Reads the device's lines; the row of the copy station the device is joined to (mfd_to_station) goes to copyStation.
+        /// </summary>
+        public static CopyLineConfiguration Create(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient, int deviceId, bool isDefault, Action<DataRow> copyStation)
+        {
+            var result = new CopyLineConfiguration(dbClient.GetDataTable(
+                "SELECT PrintPriceLineId, PriceLineId, DisplayOrder FROM CopyLineConfiguration WHERE Station_id = @p0", deviceId))
+                { ControlledDeviceId = deviceId, IsDefault = isDefault };
+            DataTable station = dbClient.GetDataTable(
+                "SELECT t.* FROM TcpipConfig t JOIN mfd_to_station m ON m.station_id = t.TcpipConfigID WHERE m.mfd_id = @p0", deviceId);
+            if (copyStation != null && station.Rows.Count > 0)
+            {
+                copyStation(station.Rows[0]);
+            }
+            return result;
+        }
+
+        /// <summary>Writes the lines as the device's only ones.</summary>
+        public void Save(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            dbClient.ExecuteNonQuery("DELETE FROM CopyLineConfiguration WHERE Station_id = @p0", this.ControlledDeviceId);
+            foreach (CopyLine line in this.copylines)
+            {
+                dbClient.ExecuteNonQuery("INSERT INTO CopyLineConfiguration (Station_id, PrintPriceLineId, PriceLineId, DisplayOrder) VALUES (@p0, @p1, @p2, @p3)",
+                    this.ControlledDeviceId, line.Id, line.PriceLineId, line.DisplayOrder);
             }
         }
 

@@ -216,6 +216,10 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             }
         }
 
+		/// <summary>The device the station releases to, as the device's list of its stations sets it.</summary>
+		[Browsable(false)]
+		public ElteLix.Administrator.ContextViews.Devices.ControlledDevice Device { get; set; }
+
 		/// <summary>
 		/// This property's value comes from PCEvritroStation
 		/// </summary>

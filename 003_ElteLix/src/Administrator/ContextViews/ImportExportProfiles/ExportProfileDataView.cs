@@ -31,6 +31,24 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 TaskPadMenuItems.Add(action);
         }
 
+        /// <summary>Sets the actions-pane text of the node the view shows.</summary>
+        private string ActionsPaneDescriptionText
+        {
+            set
+            {
+                AdminScopeNode node = FromView == null ? null : FromView.ScopeNode as AdminScopeNode;
+                if (node != null)
+                    node.ActionsPaneDescriptionText = value;
+            }
+        }
+
+        /// <summary>Puts the form's insert and delete actions in the action pane (once).</summary>
+        private void AddFormRelationships()
+        {
+            if (InsertAction == null)
+                base.AddActions();
+        }
+
         private ContextViewMenuItem RunProfileAction
         {
             get { return runProfileAction; }

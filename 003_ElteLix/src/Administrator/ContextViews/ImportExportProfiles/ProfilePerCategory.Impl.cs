@@ -36,6 +36,10 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private bool HasPermissionImpl(string privilege) { return this.ProfileDetail.HasPermission(privilege); }
         private ResourceObject GetResourceObjectImpl() { return this.ProfileDetail.GetResourceObject(); }
         private int IdGet() { return this.id; }
+
+        /// <summary>The id of the category's import rate row (the id this row holds).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int ImportRateId { get { return this.id; } }
         private void IdSet(int value) { this.id = value; }
         private string NameGet() { return this.name ?? this.category; }
         private void NameSet(string value) { this.name = value; }

@@ -191,6 +191,10 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
     [AdministratorHelpTopic(AdministratorHelpTopics.JobCostMethods)]
     public class JobCostMethod : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, ICreateDataObject, UITypeEditors.IListBoxItem, IFindObjectWithDataRow
     {
+        /// <summary>Whether the administrator may edit the job cost method (the device assistant needs one).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool EditedType { get { return HasPermission("Edit"); } }
+
         #region Private Members
         private byte[] _timestamp;
         private int _id;

@@ -12,6 +12,9 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         public List<IListBoxItem> Printers { get { return RelatedPrinters ?? new List<IListBoxItem>(); } }
         public int EvritroStationSelection { get { return DataRow == null ? 0 : PrintJobs.DataRowUtility.GetValue(DataRow, "EvritroStationSelection", 0); } }
         public bool ContainsPrintStations { get { return Printers.Count > 0; } }
+        /// <summary>Whether the administrator may edit the print group (the device assistant offers only those).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool EditedType { get { return HasPermission("Edit"); } }
         public string ConnectionHost { get { return Queues.Select(q => q.PrintServerName).FirstOrDefault(name => !string.IsNullOrEmpty(name)) ?? string.Empty; } }
     }
 }

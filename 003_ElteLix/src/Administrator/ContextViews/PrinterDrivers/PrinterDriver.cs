@@ -150,6 +150,36 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
             }
         }
 
+        /// <summary>What the driver's row says it supports (the Drivers table's flag columns; none set: not supported).</summary>
+        [Browsable(false)]
+        public bool SupportsDirectPrint { get { return Flag(nameof(SupportsDirectPrint)); } }
+
+        [Browsable(false)]
+        public bool SupportsPDFUtility { get { return Flag(nameof(SupportsPDFUtility)); } }
+
+        [Browsable(false)]
+        public bool SupportsVistaDriver { get { return Flag(nameof(SupportsVistaDriver)); } }
+
+        [Browsable(false)]
+        public bool SupportsServer2008Driver { get { return Flag(nameof(SupportsServer2008Driver)); } }
+
+        /// <summary>The printer model the driver's Vista (else Server 2008) driver is for; the driver's name when the row has none.</summary>
+        [Browsable(false)]
+        public string ModelName { get { return Text(nameof(ModelName)) ?? Name; } }
+
+        [Browsable(false)]
+        public string Server2008ModelName { get { return Text(nameof(Server2008ModelName)) ?? Name; } }
+
+        private bool Flag(string column)
+        {
+            return DataRow != null && DataRow.Table.Columns.Contains(column) && DataRow.Fetch<bool>(column);
+        }
+
+        private string Text(string column)
+        {
+            return DataRow != null && DataRow.Table.Columns.Contains(column) ? DataRow.Fetch<string>(column) : null;
+        }
+
         #region Instance creation
         public static string CreateDriverPath(string server, string name)
         {

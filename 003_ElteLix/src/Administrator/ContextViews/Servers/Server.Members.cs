@@ -14,7 +14,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         public static readonly string ConfigurationService = "Configuration";
 
         [Browsable(false)]
-        public string ServerName { get { return Name; } }
+        public string ServerName { get { return Name; } set { Name = value; } }
 
         [Browsable(false)]
         public int ServerId { get { return Id; } }

@@ -100,6 +100,8 @@ namespace ElteLix.Administrator.ContextViews.Users
             Logging.LogService.DebugMethod("Method: Populate");
             
             base.Populate(dataRow);
+            Id = Convert.ToInt32(dataRow["PRI_ID"]);
+            DBGroupID = Convert.ToInt32(dataRow["DBGroupID"]);
 
             // this nonsense is because enums have to be of the exact type!
             UInt64 tmp = Convert.ToUInt64(dataRow["billing_option"]);
@@ -1069,6 +1071,8 @@ namespace ElteLix.Administrator.ContextViews.Users
                             upl.Command.AddParameters("@user_id", this.Id, "@is_constrained", 1);
                 
                             PSComTable.Callback pulCallback = (reader) => {
+                                if (reader["computer_domain_id"] == DBNull.Value)
+                                    return false;
                                 Int32 id = (Int32)reader["computer_domain_id"];
                 
                                 System.Diagnostics.Debug.Assert(this.CostCenterConstraints != null);

@@ -164,6 +164,10 @@ namespace ElteLix.Administrator.ContextViews.Users
                     userName.Size = 256;
                     userName.Direction = System.Data.ParameterDirection.Output;
                     command.Parameters.Add(userName);
+                    System.Data.IDbDataParameter userId = command.CreateParameter();
+                    userId.ParameterName = "@user_id";
+                    userId.Direction = System.Data.ParameterDirection.Output;
+                    command.Parameters.Add(userId);
 
                     // server side privileges:
                     //
@@ -213,10 +217,10 @@ namespace ElteLix.Administrator.ContextViews.Users
                     command.AddParameters("@allow_stream", AllowStream);
 
                     // transaction processing
-                    CallUtility.ExecuteReader(command, "sp_get_role_allow_delegates", "@role_id", AccessLevel.Id);
+                    System.Data.IDataReader delegates = CallUtility.ExecuteReader(dbc, "sp_get_role_allow_delegates", "@role_id", AccessLevel.Id);
   
                     var result = ProductTransaction.CreateDataTable();
-                    using (System.Data.IDataReader reader = command.ExecuteReader()) {
+                    using (System.Data.IDataReader reader = delegates) {
 
                         result.Load(reader);
                         if (!reader.NextResult())

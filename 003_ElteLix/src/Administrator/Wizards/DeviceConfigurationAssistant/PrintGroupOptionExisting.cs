@@ -52,7 +52,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // load print groups that are valid
             this.comboBoxPrintGroup.DataSource = (from pq in PrintGroupCollection.GetAllPrintGroups(program.Context)
                                                   where pq.EditedType
-                                                  let pg = pq.Entity as PrintGroup
+                                                  let pg = pq
                                                   orderby pg.Description ascending
                                                   select new { Value = pg.Name, Name = pg.Name }).ToList();
             // ValueMember must name the anonymous type's Value property so that the SelectedValue

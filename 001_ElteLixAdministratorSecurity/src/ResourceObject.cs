@@ -89,6 +89,9 @@ namespace ElteLix.Administrator.Security
 
         public bool ReadOnly { get; set; }
 
+        /// <summary>The outputs of the database call that made the resource (its id and timestamp), by key.</summary>
+        public System.Collections.IDictionary Metadata { get; } = new System.Collections.Hashtable();
+
         public string ObjectName
         {
             get { return this.Name; }
@@ -111,6 +114,19 @@ namespace ElteLix.Administrator.Security
         public static ResourceObject FromReferenceTypeAndName(string referenceType, string name)
         {
             return new ResourceObject(referenceType, name);
+        }
+
+        /// <summary>
+        /// The resource of an object the database client has just inserted under the parent resource: its id and
+        /// timestamp are kept in Metadata under the given keys (the client stays the caller's: this project cannot
+        /// reference it, and the resource keeps no connection).
+        /// </summary>
+        public static ResourceObject Create(object dbClient, int parentId, int id, string idKey, byte[] timestamp, string timestampKey, string referenceType)
+        {
+            var resourceObject = new ResourceObject(referenceType, null) { ParentId = parentId, ReferenceId = id };
+            resourceObject.Metadata[idKey] = id;
+            resourceObject.Metadata[timestampKey] = timestamp;
+            return resourceObject;
         }
 
         public bool IsUserGroup()

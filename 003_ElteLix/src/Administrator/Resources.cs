@@ -57,6 +57,12 @@ namespace ElteLix.Administrator
             return principal == null ? string.Empty : string.Join(",", new[] { "Read", "Write", "Update", "Delete" }.Where(privilege => principal.HasPermission(resourceObject, privilege)));
         }
 
+        /// <summary>The reference type of a spool queue's custom module: every module type is filed under the queues.</summary>
+        public static string QueueReferenceType(int moduleType)
+        {
+            return new Security.ResourceObject(typeof(ContextViews.Queues.Queue)).ReferenceType;
+        }
+
         public static Bitmap AMApplicationIcon { get { return GetImage("AMApplicationIcon"); } }
         /// <summary>The drag cursor over a target that takes no drop: the system's "no" cursor stands in for the missing cursor.</summary>
         public static System.Windows.Forms.Cursor BlockCursor { get { return System.Windows.Forms.Cursors.No; } }

@@ -319,3 +319,10 @@ ALTER TABLE Server ADD COLUMN OperationMode INTEGER NOT NULL DEFAULT 0;
 ALTER TABLE Server ADD COLUMN RemoteUpdateDisabled BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE Server ADD COLUMN AdministratorPassword TEXT;
 ALTER TABLE Server ADD COLUMN AdministratorSalt TEXT;
+
+-- The database version the console compares with its own major.minor before it shows the log-on view (the console's
+-- build carries no version: 0.0.0.0).
+INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES ('SYSTEM', 'DatabaseVersion', '0.0.0.0');
+
+-- The console's configuration keys by service: the user console's purse labels are the purse groups.
+CREATE VIEW config AS SELECT Id AS ID, 'Windows User Console' AS service, 'Label' AS keyname, Name AS value FROM PurseGroup;

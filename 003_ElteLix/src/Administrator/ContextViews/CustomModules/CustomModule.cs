@@ -455,10 +455,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
 
         public override bool HasPermission(string privilege)
         {
-            return ((SnapInScope)AdminConsole.SnapIn.Scope)
-                .QueuesResultsNode
-                .SelectedSpoolqResourceObject
-                .HasPermission(privilege);
+            return this.SpoolQueue != null && this.SpoolQueue.HasPermission(privilege);
         }
 
         /// <summary>The printer driver whose file is the module's (x86, else x64) file.</summary>
@@ -487,7 +484,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         [BrowsableAttribute(false)]
         public Queue SpoolQueue
         {
-            get { return this.spoolQueue; }
+            get { return this.spoolQueue ?? (this.spoolQueue = BindingListCache.Cache.Populate<Queue>(false).FirstOrDefault(q => q.Id == this.SpoolqId)); }
         }
 
         [SRCategory("CustomModule.Category.General")]
@@ -497,14 +494,13 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
             {
                 if (this.ModuleType != 12)
                 {
-                    var SpoolqExecutables = this.SpoolQueue.GetPropertyDescriptorCollection().OfType<EditEachPropertyDescriptor<SpoolqCustomModule>>();
+                    var SpoolqExecutables = this.SpoolQueue.GetProperties().Cast<PropertyDescriptor>().Where(p => p.PropertyType == typeof(SpoolqCustomModule));
                     string x86Exe, x64Exe;
-                    var spoolq = this.spoolQueue.GetAdaptor();
 
                     if (SpoolqExecutables.Any())
                     {
-                        x86Exe = spoolq.GetSpoolqExecutable();
-                        x64Exe = spoolq.GetSpoolqExecutable(true);
+                        x86Exe = this.X86Filename;
+                        x64Exe = this.X64Filename;
                     }
                     else
                     {

@@ -182,9 +182,9 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
       if( dataObjectAction != null && dataObjectAction.CanInsert( null ) )
       {
-        var newObject = DataObject.Instantiate( dataObject.ObjectType, dataObject.ObjectId, null );
+        var newObject = (DataObject)Activator.CreateInstance( dataObject.GetType() );
 
-        newObject.Description = String.Format( Strings.New, dataObject.Description );
+        newObject["Description"] = String.Format( Strings.New, dataObject["Description"] );
 
         OutputManagementMiscellaneousControlBase.AddRecord( newObject );
 
@@ -208,7 +208,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
       var recordsToDelete = ( from recordGroup in recordGroups
                               from record in recordGroup
                               where record.IsSecurableOrHasSecurableOwningAncestor
-                              select record.ObjectKey ).ToList();
+                              select record.Id ).ToList();
 
       if( recordsToDelete.Count > 0 )
       {
@@ -286,7 +286,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
       var selectedObjects = SelectedObjects().ToList();
 
       var recordGroups = ( from selectedObject in selectedObjects
-                           group selectedObject by selectedObject.Group into selectedObjectGroup
+                           group selectedObject by selectedObject.Group() into selectedObjectGroup
                            select selectedObjectGroup ).ToList();
 
       int totalRecords = selectedObjects.Count;
@@ -307,7 +307,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         case 1:  // Only one group - Offer to delete each member of the group
           // Only clients have any dependencies - but they're all in the UserClients Group
           var recordGroup = recordGroups.First();
-          var delete = ( from d in recordGroup where d.Group == PSComDataSource.UserClients select d ).Any();
+          var delete = ( from d in recordGroup where d.Group() == PSComDataSource.UserClients select d ).Any();
           if( delete && totalRecords > 1 && MessageBox.Show( this, actionText, Strings.Warning, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning ) != DialogResult.Yes )
           {
             // the user elected to not delete. execution should stop.

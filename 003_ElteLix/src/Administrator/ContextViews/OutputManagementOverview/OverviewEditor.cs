@@ -254,6 +254,16 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         UserClients
     }
 
+    public static class PSComDataSources
+    {
+        /// <summary>The source the object was read from (the overview deletes the objects of one source together):
+        /// every data object of the console is read from the print server's database; none is a user client.</summary>
+        public static PSComDataSource Group(this DataObject dataObject)
+        {
+            return PSComDataSource.None;
+        }
+    }
+
     /// <summary>Puts back the objects that could not be saved.</summary>
     public class Aborter
     {

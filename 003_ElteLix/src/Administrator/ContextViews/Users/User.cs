@@ -953,6 +953,10 @@ namespace ElteLix.Administrator.ContextViews.Users
                 command.ExecuteWithReader(transaction, callback);
             }
 
+            // the purses read their labels from the configuration beside the rows
+            System.Data.DataTable config = dbClient.GetDataTable("SELECT * FROM config").Copy();
+            config.TableName = "config";
+            new System.Data.DataSet().Tables.AddRange(new[] { result, config });
             return result;
         }
 

@@ -51,6 +51,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             Api_moodle_key = String.Empty;
             Api_moodle_object = String.Empty;
             Api_moodle_type = SystemProperties.Instance.MoodleType;
+            Purses = new UserPurses();
             this.POScrollableDataObject_PropertyChanged(this, null);
         }
         

@@ -326,3 +326,8 @@ INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES ('SY
 
 -- The console's configuration keys by service: the user console's purse labels are the purse groups.
 CREATE VIEW config AS SELECT Id AS ID, 'Windows User Console' AS service, 'Label' AS keyname, Name AS value FROM PurseGroup;
+
+-- A user's row version: every user row has one (the user data object reads it), also those entered without it.
+UPDATE Users SET timestamp = randomblob(8) WHERE timestamp IS NULL;
+CREATE TRIGGER UsersVersioned AFTER INSERT ON Users WHEN NEW.timestamp IS NULL
+BEGIN UPDATE Users SET timestamp = randomblob(8) WHERE PRI_ID = NEW.PRI_ID; END;

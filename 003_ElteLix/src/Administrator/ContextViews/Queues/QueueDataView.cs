@@ -118,6 +118,9 @@ namespace ElteLix.Administrator.ContextViews.Queues
             }
         }
 
+        // Left out of the build (README): written against a tracking web service, task-list view and server
+        // messaging that this program does not have, and nothing creates TestPopupsAction.
+#if QUEUE_POPUP_TRACKING
         /// <summary>
         /// function to test evritro popup messages to be sent
         /// </summary>
@@ -148,6 +151,7 @@ namespace ElteLix.Administrator.ContextViews.Queues
                 mm.SendPopup(true);
             }
         }
+#endif
 
         #endregion LblMenuItems
 

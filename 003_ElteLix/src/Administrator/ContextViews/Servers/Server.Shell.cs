@@ -12,6 +12,9 @@ namespace ElteLix.Administrator.ContextViews.Servers
     /// <summary>The server's operation mode, its load, its banks, its log-on user and the server list of the servers view.</summary>
     public partial class Server
     {
+        /// <summary>A server known by its name only (the console's own server at start).</summary>
+        public Server(string serverName) : this((DataRow)null) { ServerName = serverName; }
+
         /// <summary>The operation modes of a server (column OperationMode of the Server table).</summary>
         public enum OperationModeEnum : short { PS_LIVE_ONE_WAY = 0, PS_OFFLINE = 1, PS_UPDATER = 2 }
 

@@ -34,7 +34,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
   [ResourceDefinition(ReferenceType="Context:Servers")]
   [RefreshDataObjectPolicy(RefreshType=RefreshDataObjectType.Volatile, DisableCascadeRefresh=true)]
   public partial class Server : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IFindObjectWithDataRow, IListBoxItem, IDiagramObjectInterface {
-    public Server() : this(null) {}
+    public Server() : this((DataRow)null) {}
     public Server(DataRow dataRow) : base(dataRow) {}
 
     private byte[] _timestamp;

@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             this.selectionData.AddAction(this.ViewUserQueuedJobsAction);
             this.selectionData.AddAction(this.ViewUserPrintedJobsAction);
 
-            this.TaskPadMenuItems.Add(new ContextViewMenuItem("User Batch Load...", (sender, e) => new ElteLix.Administrator.Wizards.UserBatchLoad.UserBatchLoadWizard().ShowDialog(this)));
+            this.TaskPadMenuItems.Add(ElteLix.Administrator.Wizards.UserBatchLoad.UserBatchLoadWizard.BuildUserBatchLoadMenuItem(this, RefreshRecordsNoThrow));
 
         }
 

@@ -123,14 +123,14 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class DragObjectDropEventArgs : EventArgs
     {
-        public DragObjectDropEventArgs(object dragObject, object dropInfo) { DragObject = dragObject; DropInfo = dropInfo; }
+        public DragObjectDropEventArgs(object dragObject, DevExpress.XtraGrid.Dragging.PositionInfo dropInfo) { DragObject = dragObject; DropInfo = dropInfo; }
         public object DragObject { get; private set; }
-        public object DropInfo { get; private set; }
+        public DevExpress.XtraGrid.Dragging.PositionInfo DropInfo { get; private set; }
     }
     public delegate void DragObjectDropEventHandler(object sender, DragObjectDropEventArgs e);
     public class DragObjectOverEventArgs : DragObjectDropEventArgs
     {
-        public DragObjectOverEventArgs(object dragObject, object dropInfo) : base(dragObject, dropInfo) { }
+        public DragObjectOverEventArgs(object dragObject, DevExpress.XtraGrid.Dragging.PositionInfo dropInfo) : base(dragObject, dropInfo) { }
         public bool Allow { get; set; } = true;
     }
     public delegate void DragObjectOverEventHandler(object sender, DragObjectOverEventArgs e);
@@ -594,8 +594,8 @@ namespace DevExpress.XtraGrid.Views.Base
         internal void RaiseShownEditor() { if (ShownEditor != null) ShownEditor(this, EventArgs.Empty); }
         internal void RaiseHiddenEditor() { if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty); }
         internal BaseContainerValidateEditorEventArgs RaiseValidatingEditor(object value) { BaseContainerValidateEditorEventArgs e = new BaseContainerValidateEditorEventArgs(value); if (ValidatingEditor != null) ValidatingEditor(this, e); return e; }
-        internal void RaiseDragObjectDrop(object dragObject) { if (DragObjectDrop != null) DragObjectDrop(this, new DragObjectDropEventArgs(dragObject, null)); }
-        internal bool RaiseDragObjectOver(object dragObject) { DragObjectOverEventArgs e = new DragObjectOverEventArgs(dragObject, null); if (DragObjectOver != null) DragObjectOver(this, e); return e.Allow; }
+        internal void RaiseDragObjectDrop(object dragObject) { if (DragObjectDrop != null) DragObjectDrop(this, new DragObjectDropEventArgs(dragObject, new DevExpress.XtraGrid.Dragging.PositionInfo { Valid = true })); }
+        internal bool RaiseDragObjectOver(object dragObject) { DragObjectOverEventArgs e = new DragObjectOverEventArgs(dragObject, new DevExpress.XtraGrid.Dragging.PositionInfo { Valid = true }); if (DragObjectOver != null) DragObjectOver(this, e); return e.Allow; }
 
         // ---- focus ----
         public int FocusedRowHandle
@@ -790,5 +790,15 @@ namespace DevExpress.XtraGrid.Views.Base
             CriteriaOperator c = e.Value as CriteriaOperator;
             Column.FilterInfo = ReferenceEquals(c, null) ? null : new ColumnFilterInfo(c);
         }
+    }
+}
+
+namespace DevExpress.XtraGrid.Dragging
+{
+    /// <summary>Where a dragged column would land, and the cursor shown over it.</summary>
+    public class PositionInfo
+    {
+        public bool Valid { get; set; }
+        public System.Windows.Forms.Cursor Cursor { get; set; }
     }
 }

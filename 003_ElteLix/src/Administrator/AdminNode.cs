@@ -159,7 +159,10 @@ namespace ElteLix.Administrator
 
             try
             {
+                // Left out of the build (README): the device gateway ping list is not in this program, so no count comes back.
+#if DEVICE_GATEWAYS
                 ElteLix.Administrator.ContextViews.Gateways.GatewayList.GetDevicePingCollection().Message.JobMetadata.PropertyCollection.TryGetValue("NumUnsupported", out unsupportedDeviceCount);
+#endif
 
                 if (unsupportedDeviceCount != null && AdminGlobal.HasUnsupportedDevices)
                     this.ShowMessageForUnsupportedDevices((int)unsupportedDeviceCount);

@@ -314,6 +314,9 @@ namespace ElteLix.Administrator
         public static string UniprintStartupNoticeDefinition { get { return GetString("UniprintStartupNoticeDefinition"); } }
         public static string Uniprint_Administrator_Archive_ComputerHelp { get { return GetString("Uniprint_Administrator_Archive_ComputerHelp"); } }
         public static string Uniprint_Administrator_Archive_ComputerText { get { return GetString("Uniprint_Administrator_Archive_ComputerText"); } }
+        public static string Uniprint_Administrator_Archive_ComputerErrorConnectSql { get { return GetString("Uniprint_Administrator_Archive_ComputerErrorConnectSql"); } }
+        public static string Uniprint_Administrator_Archive_ComputerErrorCreateSql { get { return GetString("Uniprint_Administrator_Archive_ComputerErrorCreateSql"); } }
+        public static Bitmap Uniprint_Administrator_Archive_ComputerIcon { get { return GetImage("Uniprint_Administrator_Archive_ComputerIcon"); } }
         public static string Uniprint_Administrator_Archive_TransactionFilePrefix { get { return GetString("Uniprint_Administrator_Archive_TransactionFilePrefix"); } }
         public static string Uniprint_Administrator_List_Action_Archive { get { return GetString("Uniprint_Administrator_List_Action_Archive"); } }
         public static Bitmap Up { get { return GetImage("Up"); } }

@@ -309,10 +309,6 @@ UPDATE CostDiscount SET Name = @Name WHERE CostDiscountID = @Id;
 -- PROCEDURE DiscountRateDelete
 DELETE FROM CostDiscount WHERE CostDiscountID = @Id;
 
--- PROCEDURE fetch import profile data
-SELECT ImportProfileId, ImportProfileId AS Id, Name, ChargingModelId AS DBChargingModelId, Incremental, OverwriteRates, Timestamp
-    FROM ImportProfile WHERE @p0 = 0 OR ImportProfileId BETWEEN @p0 AND @p1 ORDER BY Name;
-
 -- PROCEDURE fetch import profile insert
 SELECT randomblob(8) AS Timestamp;
 
@@ -633,3 +629,14 @@ SELECT t.server_id, count(*) AS count, sum(t.TRN_AMOUNT) AS amount FROM Transact
 
 -- PROCEDURE sp_active_servers_user_params_update
 SELECT s.Id AS server_id, u.PRI_ID AS user_id FROM Server s JOIN Users u ON u.PRI_ID = @user_id WHERE s.Status = 1;
+
+-- PROCEDURE fetch import profile data
+-- (replaces the one above: adds the columns ImportProfile.Populate reads, ImportProfileName and ChargingModelId)
+SELECT ImportProfileId, ImportProfileId AS Id, Name, Name AS ImportProfileName, ChargingModelId, ChargingModelId AS DBChargingModelId,
+    Incremental, OverwriteRates, Timestamp
+    FROM ImportProfile WHERE @p0 = 0 OR ImportProfileId BETWEEN @p0 AND @p1 ORDER BY Name;
+
+-- PROCEDURE ResourceUsageSelect
+-- (a user's usage, @p0 = 'Search', @p1 = the user's id: the transactions per description; computers keep no usage here)
+SELECT MIN(TRN_ID) AS Id, TRN_DESCRIPTION AS Resource, TRN_DESCRIPTION AS DisplayName, COUNT(*) AS NumJobs, COUNT(*) AS NumUnits,
+    SUM(TRN_AMOUNT) AS Amount FROM Transactions WHERE @p0 = 'Search' AND TRN_USRID = @p1 GROUP BY TRN_DESCRIPTION;

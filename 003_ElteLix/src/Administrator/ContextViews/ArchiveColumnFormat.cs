@@ -70,6 +70,9 @@ namespace ElteLix.Administrator.ContextViews
 
 		public string DataType { get; set; }
 
+		/// <summary>Whether the column shows a field of the row or a value worked out from it.</summary>
+		public ArchiveTableFormatFactory.FieldDisplayItemType ItemType { get; set; }
+
 		public FormatTypeCode FormatType { get; set; }
 
 		public Type ColumnType { get; set; }

@@ -190,7 +190,7 @@ namespace ElteLix.Administrator.ContextViews
     /// <summary>
     /// The scope node a view is connected to, with its action pane settings.
     /// </summary>
-    public class ContextViewHost
+    public partial class ContextViewHost
     {
         private readonly ContextViewControl control;
 

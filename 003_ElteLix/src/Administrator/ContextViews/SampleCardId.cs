@@ -35,22 +35,15 @@ namespace ElteLix.Administrator.ContextViews {
 			public override void DataBinding(WizardDataObject wizardDataObject) {
 				this.wizardDataObject = wizardDataObject;
 				wizardDataObject.PropertyChanged += new PropertyChangedEventHandler(wizardDataObject_PropertyChanged);
-				sampleCardIdTextBox.Validating += delegate { Validate(wizardDataObject.GuestCardTypeDefinition); };
+				sampleCardIdTextBox.Validating += delegate { Validate((GuestCardTypeDefinition)wizardDataObject); };
 			}
 
 			private void wizardDataObject_PropertyChanged(object sender, PropertyChangedEventArgs e) {
 				WizardDataObject wizardDataObject = (WizardDataObject)sender;
 				switch (e.PropertyName) {
-					case GuestCardTypeDefinition.PropertyNames.Category:
-						if (wizardDataObject.GuestCardTypeDefinition.Category == GuestCardTypeCategories.Basic) {
-							// if category is set to basic then test values are no longer required
-							sampleCardIdTextBox.Text = "";
-							sampleCardIdTextBox.Enabled = false;
-
-						} else {
-							sampleCardIdTextBox.Enabled = true;
-						}
-
+					case "SampleCardId":
+						// the wizard's data object is the card type itself: show its sample again
+						Validate((GuestCardTypeDefinition)wizardDataObject);
 						break;
 
 					default:
@@ -59,16 +52,9 @@ namespace ElteLix.Administrator.ContextViews {
 			}
 
 			private void Validate(GuestCardTypeDefinition guestCardTypeDefinition) {
-				GuestCardTypeIssuer guestCardTypeIssuer = (GuestCardTypeIssuer)sampleCardIdTextBox.Tag;
-				if (guestCardTypeIssuer.Id == 0) {
-					guestCardTypeIssuer.Id = GuestCardTypeIssuer.FindAvailableId(
-							guestCardTypeDefinition.GuestCardTypeIssuers.Items
-					);
-				}
-
-				string id = guestCardTypeDefinition.GenerateDefaultCardId(guestCardTypeIssuer.Id);
+				string id = guestCardTypeDefinition.SampleCardId;
 				sampleCardIdTextBox.Text = "";
-				if (guestCardTypeDefinition.IsCardIdGenerated(id)) {
+				if (new GuestCardTypeDefinitionValidator().ValidateIndividualProperty(guestCardTypeDefinition, "SampleCardId") == null) {
 					sampleCardIdTextBox.Text = id;
 				}
 			}

@@ -488,6 +488,11 @@ namespace ElteLix.Administrator.Controls
         public bool     SelectRangeOnly { get { return this.timeRange.SelectRangeOnly;  }}
         public DateTime StartTime       { get { return this.timeRange.StartTime;        }}
         public DateTime EndTime         { get { return this.timeRange.EndTime;          }}
+        // The range as the archives read it: null when all records are chosen.
+        public DateTime? StartDate      { get { return SelectRangeOnly ? StartTime : (DateTime?)null; } }
+        public DateTime? EndDate        { get { return SelectRangeOnly ? EndTime : (DateTime?)null; } }
+        /// <summary>The transaction type to archive; null archives every type.</summary>
+        public int? TransactionType     { get; set; }
         #endregion
 
         #region Members and Variables

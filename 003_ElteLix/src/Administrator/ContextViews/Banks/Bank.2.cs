@@ -451,6 +451,9 @@ namespace ElteLix.Administrator.ContextViews.Banks
 
         private void InitializeComponent()
         {
+            // Left out of the build (README): written against another console host (drag-drop and refresh-argument
+            // handlers, a console application root); nothing calls this method.
+#if CONSOLE_HOST_HANDLERS
             AddDragDropHandlers();
             AddRefreshArgsHandlers();
 
@@ -458,6 +461,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
             // within EDI preferences. ToHandle the refresh of the EDI preferences.
             EvritroAdministratorConsoleApp.Instance.GetConsoleRoot().PrintingHostDataView.OnRefresh +=
                 delegate { OnRefreshArgs(new RefreshDataObjectArgs(false)); };
+#endif
         }
 
 

@@ -385,6 +385,9 @@ namespace ElteLix.Administrator.ContextViews.Computers
         /// </returns>
         public DataObject GroupRowObject(object groupObjectValue)
         {
+            // Left out of the build (README): the grouping wrapper and data-transfer copy of another grid model are not
+            // in this program, so no group value is one and no group row object is made.
+#if GROUP_ROW_EDITING
             GroupingWrapper groupObject = groupObjectValue as GroupingWrapper;
             if (groupObject != null && groupObject.First is Computer)
             {
@@ -408,6 +411,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
                  });
                 return result;
             }
+#endif
             return null;
         }
 
@@ -420,11 +424,13 @@ namespace ElteLix.Administrator.ContextViews.Computers
         /// </returns>
         public bool IsGroupEmpty(object groupObject)
         {
+#if GROUP_ROW_EDITING
             GroupingWrapper wrapper = groupObject as GroupingWrapper;
             if (wrapper != null)
             {
                 return wrapper.GroupItems.Count() == 0;
             }
+#endif
             return false;
         }
 

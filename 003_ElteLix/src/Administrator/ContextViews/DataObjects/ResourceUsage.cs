@@ -30,6 +30,13 @@ namespace ElteLix.Administrator.ContextViews.DataObjects
     {
     }
 
+    /// <summary>The usage of one user ("Search") or computer ("Print"), a row per resource, from the server.</summary>
+    public static System.Collections.Generic.IEnumerable<ResourceUsage> RetrieveFromDatabase(PSComDBClient dbClient, string resourceType, int refId)
+    {
+      foreach (DataRow row in dbClient.ExecuteDataTable("ResourceUsageSelect", resourceType, refId).Rows)
+        yield return new ResourceUsage(row);
+    }
+
     public override void Populate(DataRow dataRow)
     {
       base.Populate(dataRow);      

@@ -27,9 +27,24 @@ namespace ElteLix.Administrator.ContextViews.Devices
     [Browsable(false)]
     public bool IsBlackList { get; set; }
 
+    /// <summary>Deletes the device's row and the rows that join it to its plug-in, attributes, print groups, release stations and copy lines.</summary>
+    public override void Delete(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+    {
+      dbClient.ExecuteNonQuery("DELETE FROM mfd_to_plugin WHERE mfd_id = @p0; DELETE FROM JobAttribute_to_station WHERE Station_id = @p0; "
+        + "DELETE FROM Group_to_station WHERE Station_id = @p0; DELETE FROM Term_to_station WHERE Station_id = @p0; "
+        + "DELETE FROM CopyLineConfiguration WHERE Station_id = @p0; DELETE FROM ControlledDevice WHERE Id = @p0", Id);
+    }
+
     /// <summary>The printer driver of the device's queue; null when none is known.</summary>
     [Browsable(false)]
     public PrinterDrivers.PrinterDriver DeviceDriver { get; set; }
+
+    /// <summary>The id of the device's printer driver as text; null when none is known.</summary>
+    [Browsable(false)]
+    public string PrinterDriverId
+    {
+      get { return DeviceDriver == null ? null : DeviceDriver.Id.ToString(); }
+    }
   }
 
   /// <summary>What the devices' context allows a device's properties to take.</summary>
@@ -50,6 +65,45 @@ namespace ElteLix.Administrator.ContextViews.Devices
     public static object CanSetToManagedDevice(ControlledDevice device)
     {
       return null;
+    }
+  }
+}
+
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+  /// <summary>An item of a device's list (a print group, a release station) that refers back to the device.</summary>
+  public interface XtraListBoxItem
+  {
+    ControlledDevice Device { get; set; }
+  }
+}
+
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+  internal static class DeviceTextExtensions
+  {
+    /// <summary>The text in double quotes, as a message names a thing.</summary>
+    public static string Quote(this string value)
+    {
+      return "\"" + value + "\"";
+    }
+  }
+}
+
+namespace ElteLix.Administrator.ContextViews.Devices
+{
+  internal static class DeviceListExtensions
+  {
+    /// <summary>The items as a table: a column for each public property (a nullable one by its underlying type), a row each.</summary>
+    public static DataTable ToDataTable<T>(this IEnumerable<T> items)
+    {
+      var properties = typeof(T).GetProperties();
+      var table = new DataTable(typeof(T).Name);
+      foreach (var property in properties)
+        table.Columns.Add(property.Name, System.Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType);
+      foreach (T item in items)
+        table.Rows.Add(properties.Select(property => property.GetValue(item, null) ?? System.DBNull.Value).ToArray());
+      return table;
     }
   }
 }

@@ -93,8 +93,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
         }
         if (dataRow.Table.Columns.Contains("DateCreated") && dataRow.Table.Columns.Contains("DateModified"))
         {
-          DateCreated = dataRow.Field<DateTime>("DateCreated");
-          DateModified = dataRow.Field<DateTime>("DateModified");
+          DateCreated = Convert.ToDateTime(dataRow["DateCreated"]);
+          DateModified = Convert.ToDateTime(dataRow["DateModified"]);
         }
         MigrationDeviceFunctions = ManagedDeviceFunctions;
       }
@@ -450,7 +450,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 var result = new DataTable
                   { Columns = { new DataColumn("Id", typeof(int)), new DataColumn("Name", typeof(string)) } };
 
-                foreach (Plugin plugin in Local.Plugins)
+                foreach (IListBoxItem plugin in Local.Plugins)
                 {
                   result.Rows.Add(new object[] { plugin.Id, plugin.Name });
                 }
@@ -616,7 +616,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
       if (!(DBJobAttributes = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.JobAttribute, "Station_id", "Value")).IsNullOrEmpty())
       {
         DBJobAttributes.ForEach(
-          s => JobAttributes.Select(s.Split('|')));
+          s => JobAttributes.AddRange(BindingListCache.Cache.Populate<JobAttribute>().Where(ja => s.Split('|').Contains(ja.Id.ToString()))));
       }
 
       if (!(DBPrintGroups = dbClient.GetAssociatedDataFromDB(TickType.Operator, this, "Join", TableType.Group, "Station_id", "Group_id")).IsNullOrEmpty())
@@ -829,46 +829,17 @@ namespace ElteLix.Administrator.ContextViews.Devices
         IList<int> replacement = new List<int>();
         list.ForEach(
           real =>
-            replacement.Add((int)real.InsertDB(dbClient)));
+            replacement.Add(real.Id));
 
-        list.ForEach(item => item.Replaced = DataResult.DataOk);
+        var one = (temp ?? new int[0]).ToList();
+        var two = replacement.ToList();
+        bool modified = (one.Count != two.Count) || one.Except(two).Count() > 0;
 
-        if (temp != null && temp.Count() > 0)
-        {
-          StringBuilder appendTransaction = new StringBuilder();
-
-          var one = previous_list.ToList();
-          var two = replacement.ToList();
-          bool modified = (one.Count != two.Count) || one.Except(two).Count() > 0;
-
-          if (modified)
-          {
-            appendTransaction.Append(
-            "UPDATE [replace] SET value = " + Id + ";");
-            previous_list.ForEach(
-              rid => appendTransaction.Append(
-                "DELETE from [" + table + "_to_station] WHERE Station_id = " + Id +
-                " AND " + table + "_id = " + rid + ";"));
-          }
-
-          list.Each(
-            (item, i) =>
-            item.RealReplace(replacement.ElementAt(i)));
-
-          if (
-            dbClient.InsertDB(TickType.Operator, null, appendTransaction.ToString() + list.ToInsertSQLString(Id, "station",
-              item => relationship_type == null ? null : ((IRecord)item).ForeignRow.Field<int>(relationship_type.ToString()).ToString()), out count) ==
-            DataResult.DataOk)
-          {
-            var changes = modified;
-            return changes ? (int?)null : replacement.FirstOrDefault();
-          }
-
-          else
-          {
-            ElteLix.Shared.Library.Log.Write(count);
-          }
-        }
+        // The device's rows of the join table are written again from the items' ids (JobAttribute's also as the Value that Refresh reads).
+        count = dbClient.ExecuteNonQuery("DELETE FROM " + table + "_to_station WHERE Station_id = @p0", Id);
+        replacement.ForEach(rid => count += dbClient.ExecuteNonQuery("INSERT INTO " + table + "_to_station (Station_id, " + table + "_id"
+          + (table == TableType.JobAttribute ? ", Value) VALUES (@p0, @p1, @p1)" : ") VALUES (@p0, @p1)"), Id, rid));
+        return modified ? (int?)null : replacement.FirstOrDefault();
       }
 
       return null;
@@ -1212,6 +1183,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
       /// <summary>Copy lines are kept in the MFP integrator's tables while MFP copy tracking is licenced.</summary>
       public bool UseMFPIntegrator2Database { get { return Configuration.IsMFPIntegratorCopyTracking; } }
+
+      /// <summary>The MFD plug-ins a device can run (Id, Name): none, as the plug-in editor offers none (no source of the list).</summary>
+      public IEnumerable<IListBoxItem> Plugins { get { return new IListBoxItem[0]; } }
 
       /// <summary>The value made once for the device (by create) and kept for it afterwards.</summary>
       public T LocalCache<T>(ControlledDevice device, Func<ControlledDevice, T> create)

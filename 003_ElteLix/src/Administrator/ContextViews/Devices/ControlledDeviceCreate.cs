@@ -44,13 +44,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 if (device.Name == this.Name)
                 {
                     propertyGrid.Refresh();
-                    return InsertValidationResult.FailureDisplayMessage(string.Format(SR.GetString("Duplicate Identifier"), device.Name));
+                    return DataObjectUtilities.FailureDisplayMessage(string.Format(SR.GetString("Duplicate Identifier"), device.Name));
                 }
             }
             if (!this.CheckForSpecialCharacters(this.Name.ToUpper()))
             {
                 propertyGrid.Refresh();
-                return InsertValidationResult.FailureDisplayMessage(SR.GetString("Device.InvalidName"));
+                return DataObjectUtilities.FailureDisplayMessage(SR.GetString("Device.InvalidName"));
             }
             if (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
             {
@@ -59,12 +59,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     if (device.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded)
                     {
                         propertyGrid.Refresh();
-                        return InsertValidationResult.FailureDisplayMessage(SR.GetString("ControlledDeviceCreate.EmbeddedValidationMessage"));
+                        return DataObjectUtilities.FailureDisplayMessage(SR.GetString("ControlledDeviceCreate.EmbeddedValidationMessage"));
                     }
                 }
             }
             string excludeAttributeName = "PrinterDriverId";
-            if ((string.IsNullOrEmpty(this.PrinterDriverId) || (this.PrinterDriverId.ToString() == new GUID(0, 0, 0, 0).ToFormattedString())) && ((base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded) || (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.EmbeddedWithUPD)))
+            if ((string.IsNullOrEmpty(this.PrinterDriverId) || (this.PrinterDriverId.ToString() == Guid.Empty.ToString("B"))) && ((base.ManagedDeviceFunctions == ManagedDeviceFunctionType.Embedded) || (base.ManagedDeviceFunctions == ManagedDeviceFunctionType.EmbeddedWithUPD)))
             {
                 excludeAttributeName = null;
             }

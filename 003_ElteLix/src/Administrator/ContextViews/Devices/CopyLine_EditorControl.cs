@@ -43,15 +43,15 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public void Populate(CopyLineConfiguration copyLines, PerPageAttributeCosts perPageAttributeCosts)
         {
             var copyLinesCollection = from priceLine in perPageAttributeCosts.PriceLines
-                                      orderby priceLine.LineId
+                                      orderby priceLine.Id
                                       join copyLineItem in copyLines.CopyLines on priceLine equals copyLineItem.PriceLine into priceLCLItem
                                       from item in priceLCLItem where item.LineConfigurationId != null
                                       select new
                                       {
-                                          priceLCLItem.FirstOrDefault().PriceLine.LineId,
+                                          LineId = priceLCLItem.FirstOrDefault().PriceLine.Id,
                                           item.LineConfigurationId,
-                                          item.JobCostAttribute.JobCostAttributeId,
-                                          item.JobCostAttributeCombination.JobCostAttributeCombinationId,
+                                          JobCostAttributeId = item.JobCostAttribute.AttributeId,
+                                          JobCostAttributeCombinationId = item.JobCostAttributeCombination.ToString(),
                                           item.Quantity,
                                           item.DisplayOrder,
                                           item.IsLineVisible
@@ -181,7 +181,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 				return null;
 
             var copyLinesCollection = (from priceLine in cpConfig.PerPageAttributeCosts.PriceLines
-                                      orderby priceLine.LineId
+                                      orderby priceLine.Id
                                       join copyLineItem in cpConfig.CopyLines on priceLine equals copyLineItem.PriceLine
                                               into priceLCLItem
                                       from item in priceLCLItem

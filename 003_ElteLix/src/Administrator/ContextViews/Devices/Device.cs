@@ -666,8 +666,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     {
                         device.DataRow.BeginEdit();
                     }
-                    device.DataRow[Queue.ColumnName.server] = device.UncontrolledDevice.Server.Id;
-                    device.DataRow[Queue.ColumnName.printer_type] = device.UncontrolledDevice.PrinterType.PrinterType_id;
+                    device.DataRow[Queue.ColumnName.server] = device.UncontrolledDevice.ServerId;
+                    device.DataRow[Queue.ColumnName.printer_type] = device.UncontrolledDevice.PrinterType.Id;
                 }
                 else
                 {

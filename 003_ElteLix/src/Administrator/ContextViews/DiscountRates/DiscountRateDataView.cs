@@ -171,9 +171,9 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
             }
 
 
-            // Grab the last one (programmatically) and store the values into the property editor.            
-            ((UITypeEditors.DiscountRateBreakCollectionEditor)propertyGrid1.SelectedGridItem.Editor).SelectedIndex = discountRate.Rates.Count-1;
-            propertyGrid1.SelectedGridItem.Value = discountRate.Rates;
+            // Store the remaining rates into the property and show them (Rates has no editor that selects the last one).
+            TypeDescriptor.GetProperties(discountRate)["Rates"].SetValue(discountRate, discountRate.Rates);
+            propertyGrid1.Refresh();
 
             // Do not reorder, sort, or join because it wipes out the "empty" record at the end.
           }

@@ -10,7 +10,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             "SELECT ID, TIMESTAMP, NAME, CHARGINGMODEL_ID, ACTIVECOSTCENTERONLY, RESETSTATISTICS, TARGET FROM EXPORTPROFILE";
 
         public const string ExportProfilesInsert =
-            "INSERT INTO EXPORTPROFILE (NAME) VALUES (''); SELECT MAX(ID) FROM EXPORTPROFILE";
+            "INSERT INTO EXPORTPROFILE (NAME, TIMESTAMP) VALUES ('', randomblob(8)); SELECT MAX(ID) FROM EXPORTPROFILE";
 
         public const string ExportProfilesUpdate =
             "UPDATE EXPORTPROFILE SET NAME = @p1, CHARGINGMODEL_ID = @p2, ACTIVECOSTCENTERONLY = @p3, RESETSTATISTICS = @p4, TARGET = @p5 WHERE ID = @p0";

@@ -298,7 +298,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         private bool IsUnitTypeCategory(Category category)
         {
-            return category.Id == (int)CostCenters.CostCenters.WELLKNOWNTYPE.CostCentersTypeUnD ? true : false;
+            return category.Id == (int)CostCenters.CostCenter.WELLKNOWNTYPE.CostCentersTypeUnD ? true : false;
         }
 
         IList<string[]> IExpandedStateRetainable.GetExpandedPaths()

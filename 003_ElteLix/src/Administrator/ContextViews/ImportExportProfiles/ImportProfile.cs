@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using System.Runtime.CompilerServices;
 
     [ResourceDefinition(ReferenceType="Context:Import Profiles"), SRDisplayName("ImportProfile.Insert.DisplayName"), RefreshDataObjectPolicy(DisableCascadeRefresh=true)]
-    public class ImportProfile : DataObject, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction, ICreateDataObject, IFindObjectWithDataRow, IListBoxItemPredication, IDuplicateDataObjectCheck, IExpandedStateRetainable
+    public partial class ImportProfile : DataObject, IDatabaseRefreshAction, IDatabaseDeleteAction, IDatabaseUpdateAction, ICreateDataObject, IFindObjectWithDataRow, IListBoxItemPredication, IDuplicateDataObjectCheck, IExpandedStateRetainable
     {
         private int DBChargingModelId;
         private int _id;
@@ -66,7 +66,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public ImportProfile(DataRow dataRow) : base(dataRow)
         {
             this.units = new ImportUnitCollection();
-            base.WriteMode = false;
+            base.IsReadOnly = true;
             this.Incremental = true;
             this.OverwriteRates = false;
             this.InitProfileTypeAndId();
@@ -208,7 +208,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         public override bool HasErrorCondition()
         {
-            if (base.IsDeleted)
+            if (this.IsDeleted)
             {
                 return false;
             }
@@ -251,6 +251,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         void IDatabaseDeleteAction.Delete(PSComDBClient dbClient)
         {
             dbClient.PerformAction("import profile delete", "", 0, this.Id, this.Id, "", "", "", "", 0, 0f, 0f, "", 0, "", "", "", "", 0, 0);
+            this.IsDeleted = true;
         }
 
         void IDatabaseUpdateAction.Update(PSComDBClient dbClient)
@@ -273,6 +274,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
 
             dbClient.PerformAction("import profile update", parametersString, this.Id, 0, 0, this.Timestamp, this.Name, null, string.Concat(new object[] { "", this.ChargingModel == null ? (int?)null : ((int?)this.ChargingModel.Id), "", this.Incremental, "", this.OverwriteRates, "", 2, dataString, "", 0, true }), bulkTableData);
+            this.Timestamp = (byte[]) dbClient.FetchTableResource("import profile data", this.Id, this.Id).Rows[0]["Timestamp"].Value;
         }
 
         Type ICreateDataObject.CreateDataObjectType

@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using System.Text;
 
     [ResourceDefinition(ReferenceType="Context:Import Profiles")]
-    public class ImportUnit : DataObject, IUnitProfile, IListBoxItem
+    public partial class ImportUnit : DataObject, IUnitProfile, IListBoxItem
     {
         private ElteLix.Administrator.ContextViews.ImportExportProfiles.ImportProfile importProfile;
         private NumberTarget target;
@@ -46,19 +46,19 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             get
             {
-                return (base.PropertyValueDefaults != null) && base.PropertyValueDefaults.Contains(base.Units);
+                return (this.PropertyValueDefaults != null) && this.PropertyValueDefaults.Contains(this.Units);
             }
             set
             {
                 if (value == this.IsActive)
                 {
-                    base.PropertyValueDefaults = null;
+                    this.PropertyValueDefaults = null;
                 }
-                else if (base.PropertyValueDefaults == null)
+                else if (this.PropertyValueDefaults == null)
                 {
-                    base.PropertyValueDefaults = base.Units;
+                    this.PropertyValueDefaults = this.Units;
                 }
-                base.Units.EnsureOneDefaultUnit();
+                this.Units.EnsureOneDefaultUnit();
             }
         }
 
@@ -148,7 +148,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         public void UpdatePropertyVisibilities()
         {
-            base.GetDataObjectCustomProperty("PerCategoryDetails").WhenVisible(delegate {
+            this.GetDataObjectCustomProperty("PerCategoryDetails").WhenVisible(delegate {
                 if (this.GeneralDetail.ApportionmentTable.Value <= 0)
                 {
                     return this.importProfile.ChargingModel.TypeChargingModel != TypeChargingModel.Flex;
@@ -215,7 +215,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (this.IsActive)
             {
-                if (base.GetDataObjectCustomProperty("Target").HasError)
+                if (this.GetDataObjectCustomProperty("Target").HasError)
                 {
                     return true;
                 }
@@ -238,12 +238,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public override bool HasPermission(string privilege)
         {
             string resourceName = (this.Unit == Unit.Default) ? "DEFAULT" : this.Unit.ToString();
-            return (base.GetContext() as ImportProfileContext).HasPrivilege(resourceName, privilege);
+            return (this.GetContext() as ImportProfileContext).HasPrivilege(resourceName, privilege);
         }
 
         public override ResourceObject GetResourceObject()
         {
-            ImportUnit unit = base.GetReferrer() as ImportUnit;
+            ImportUnit unit = this.GetReferrer() as ImportUnit;
             if (unit == null)
             {
                 return ImportProfileResource.GetInstance();

@@ -19,6 +19,21 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             return ("(" + SR.GetString("ImportProfile.Unit.Collection") + ")");
         }
 
+        /// <summary>Whether every one of the units is among these.</summary>
+        public bool Contains(ImportUnitCollection units)
+        {
+            return units.All(u => base.Contains(u));
+        }
+
+        /// <summary>Adds the default unit when none of the units is the default one.</summary>
+        public void EnsureOneDefaultUnit()
+        {
+            if (this[Unit.Default] == null)
+            {
+                base.Add(new ImportUnit(Unit.Default));
+            }
+        }
+
         public ImportUnit this[Unit unit]
         {
             get

@@ -23,6 +23,10 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         [System.ComponentModel.Browsable(false)]
         public string ExportImportLibrary { get; set; }
 
+        /// <summary>The apportionment table the import spreads the charges by (0: none; general detail).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int? ApportionmentTable { get; set; } = 0;
+
         public ProfileDetail(IUnitProfile profile, string categoryName)
             : this(profile == null ? Unit.None : profile.Unit)
         {

@@ -1,8 +1,9 @@
 /*
  * Members the import/export profiles call and nothing held: a profile detail's name, description and
- * drop-path setting, a per-category row's typed parts, the import view's selected profile, a message box
- * of string resources, a unit's INI lines as a dictionary, property names read from expressions, and the
- * error a refresh raises when the profile's row is gone.
+ * drop-path setting, a per-category row's typed parts, the export profile's window title, an import profile's
+ * deleted state and kind, an import unit's active state, property states, privileges and resources, the import
+ * profiles' view (list, create, edit, delete and run), a message box of string resources, a unit's INI lines as
+ * a dictionary, property names read from expressions, and the error a refresh raises when the profile's row is gone.
  */
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
@@ -13,6 +14,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using System.Windows.Forms;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Administrator.ContextViews.CostCenters;
+    using ElteLix.Administrator.Security;
 
     /// <summary>Raised when a data object's row is no longer in the database.</summary>
     public class DataObjectRefreshException : Exception
@@ -52,12 +54,185 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
-    internal partial class ImportProfileDataView
+    public partial class ExportProfile
     {
+        /// <summary>The window of the view that lists the export profiles.</summary>
+        private ProfileWindow ParentView
+        {
+            get { return new ProfileWindow(this.MainContextView); }
+        }
+
+        private sealed class ProfileWindow
+        {
+            private readonly Control view;
+
+            public ProfileWindow(Control view)
+            {
+                this.view = view;
+            }
+
+            /// <summary>Sets the title of the window the view is in (none while the view is not shown).</summary>
+            public string WindowTitle
+            {
+                set
+                {
+                    Form form = this.view == null ? null : this.view.FindForm();
+                    if (form != null)
+                        form.Text = value;
+                }
+            }
+        }
+    }
+
+    public partial class ImportProfile
+    {
+        /// <summary>Whether the profile has been deleted from the database.</summary>
+        [Browsable(false)]
+        public bool IsDeleted { get; private set; }
+
+        /// <summary>Holds the kind of profile (import) and its id among the object's values.</summary>
+        private void InitProfileTypeAndId()
+        {
+            base.SetValue("ProfileType", Constants.Import);
+            base.SetValue("ImportProfileId", this.Id);
+        }
+    }
+
+    public partial class ImportUnit
+    {
+        /// <summary>The profile's units while this unit is active among them; null while it is not.</summary>
+        private ImportUnitCollection PropertyValueDefaults { get; set; }
+
+        /// <summary>The units of the unit's profile (none while the unit is in no profile).</summary>
+        private ImportUnitCollection Units
+        {
+            get { return this.importProfile == null ? new ImportUnitCollection() : this.importProfile.Units; }
+        }
+
+        private UnitProperty GetDataObjectCustomProperty(string propertyName)
+        {
+            return new UnitProperty(this, propertyName);
+        }
+
+        private ImportProfileContext GetContext()
+        {
+            return new ImportProfileContext();
+        }
+
+        /// <summary>The unit through which its profile refers to it: this unit once it is in a profile, else none.</summary>
+        private ContextViews.DataObject GetReferrer()
+        {
+            return this.importProfile == null ? null : this;
+        }
+
+        /// <summary>A property of the unit: when it is shown and whether its value is in error.</summary>
+        private sealed class UnitProperty
+        {
+            private readonly ImportUnit unit;
+            private readonly string propertyName;
+
+            public UnitProperty(ImportUnit unit, string propertyName)
+            {
+                this.unit = unit;
+                this.propertyName = propertyName;
+            }
+
+            public bool HasError
+            {
+                get { return this.unit.GetMessage(this.propertyName, InformationReason.Error) != null; }
+            }
+
+            public void WhenVisible(Func<bool> visible)
+            {
+                this.unit.GetPropertyDescriptor(this.propertyName).IsHidden = !visible();
+            }
+        }
+    }
+
+    /// <summary>The import profiles' privileges: on a unit's resource (its name, DEFAULT for the default unit).</summary>
+    public class ImportProfileContext
+    {
+        public bool HasPrivilege(string resourceName, string privilege)
+        {
+            Principal principal = System.Threading.Thread.CurrentPrincipal as Principal;
+            return principal != null && principal.HasPermission(new ResourceObject(typeof(ImportUnit)) { Name = resourceName }, privilege);
+        }
+    }
+
+    /// <summary>The resource of the import profiles.</summary>
+    internal static class ImportProfileResource
+    {
+        public static ResourceObject GetInstance()
+        {
+            return new ResourceObject(typeof(ImportProfile));
+        }
+    }
+
+    /// <summary>The resource of a profile's import units.</summary>
+    internal static class ImportUnitResource
+    {
+        public static ResourceObject GetInstance()
+        {
+            return new ResourceObject(typeof(ImportUnit));
+        }
+    }
+
+    /// <summary>The import profiles: listed, created, edited and deleted by the data-object view, and run.</summary>
+    [ToolboxItem(false)]
+    internal class ImportProfileDataView : DataObjectView
+    {
+        private ContextViewMenuItem runProfileAction;
+
+        public ImportProfileDataView()
+            : base(typeof(ImportProfile))
+        {
+        }
+
         /// <summary>The import profile selected in the view.</summary>
         private ImportProfile ImportProfile
         {
             get { return this.SelectedDataObject as ImportProfile; }
+        }
+
+        private ContextViewMenuItem RunProfileAction
+        {
+            get
+            {
+                return this.runProfileAction ?? (this.runProfileAction = new ContextViewMenuItem(
+                    SR.GetString("ImportProfile.RunProfile.DisplayName"),
+                    SR.GetString("ImportProfile.RunProfile.Description"),
+                    new EventHandler(this.OnRunProfile)));
+            }
+        }
+
+        public override void AddActions()
+        {
+            base.AddActions();
+            if (!base.TaskPadMenuItems.Contains(this.RunProfileAction))
+                base.TaskPadMenuItems.Add(this.RunProfileAction);
+        }
+
+        /// <summary>A new profile starts with no units.</summary>
+        public override void InsertRecord(object item, EventArgs args)
+        {
+            ImportProfileCreate create = new ImportProfileCreate();
+            create.Units = new ImportUnitCollection();
+            base.InsertRecord(create, EventArgs.Empty);
+        }
+
+        private void OnRunProfile(object sender, EventArgs e)
+        {
+            string profileResult;
+            string profileName;
+            if (this.ImportProfile == null)
+            {
+                MessageBox.Show(SR.GetString("ImportProfilesView.RunProfile.Error1"));
+                return;
+            }
+            this.Cursor = Cursors.WaitCursor;
+            foreach (ImportProfile item in base.SelectedObjects)
+                ImportExportTool.Instance.RunProfile(null, item.Id, false, out profileResult, out profileName);
+            this.Cursor = Cursors.Default;
         }
     }
 

@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 {
 	[SRDisplayName("PrinterDevice.Insert.DisplayName")]
 	[RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-	public class PrinterDevice : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction,
+	public partial class PrinterDevice : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction,
 		IDatabaseDeleteAction, IDatabaseCreateAction, IFindObjectWithDataRow, IListBoxItemPredication,
 		IPropertyGridOnPropertyChanged, IDiagramObjectInterface, IListBoxItem
 	{

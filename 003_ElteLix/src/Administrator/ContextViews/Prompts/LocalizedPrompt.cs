@@ -60,6 +60,16 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         /// <summary>The prompt this localization belongs to.</summary>
         public string Group { get; set; }
 
+        /// <summary>The kind of prompt a computer group applies (limit, additional information) that its group names; null for another.</summary>
+        internal PromptType? PromptType
+        {
+            get
+            {
+                PromptType promptType;
+                return System.Enum.TryParse(Group, out promptType) ? promptType : (PromptType?)null;
+            }
+        }
+
         /// <summary>A localized prompt's macro value may be edited; one without a localization shows the default.</summary>
         public bool PromptIsEditable
         {

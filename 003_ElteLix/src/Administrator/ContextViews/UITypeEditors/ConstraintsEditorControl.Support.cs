@@ -22,10 +22,16 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     public class DataObjectEqualsFilterItem : GridColumnFilterItem
     {
         public DataObjectEqualsFilterItem(string fieldName, DataObject dataObject)
+            : this(fieldName, Convert.ToString(dataObject[fieldName]))
+        {
+        }
+
+        /// <summary>An item for a value read from the grid's table (no data object holds it).</summary>
+        public DataObjectEqualsFilterItem(string fieldName, string fieldValue)
             : base(null, null)
         {
             FieldName = fieldName;
-            FieldValue = Convert.ToString(dataObject[fieldName]);
+            FieldValue = fieldValue;
             FieldDescriptors = new List<PropertyDescriptor>();
             Text = FieldValue;
         }

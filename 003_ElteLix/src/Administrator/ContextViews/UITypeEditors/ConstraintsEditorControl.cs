@@ -348,7 +348,6 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 // The distinct DBNull row is skipped and adds no item.
                 if (dataRow[column] != DBNull.Value)
                 {
-                    DataObject dataObject = new DataObject();
 
                     // The cell is cast to string, so the column must hold strings; the handler
                     // runs before the entity replacement and the tag stripping.
@@ -359,9 +358,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     
                     // For example, a cell reading <b>Main&nbsp;Hall</b> followed by a space
                     // becomes Main Hall after the replacement, the tag removal and Trim.
-                    dataObject[fieldName] = regex.Replace(displayText, "").Trim();
+                    string fieldValue = regex.Replace(displayText, "").Trim();
 
-                    items[idx] = new DataObjectEqualsFilterItem(fieldName, dataObject);
+                    items[idx] = new DataObjectEqualsFilterItem(fieldName, fieldValue);
                     // Value and PrintableDescription both take the cleaned FieldValue, so the
                     // popup shows the same text it matches on.
                     items[idx].Value = items[idx].FieldValue;

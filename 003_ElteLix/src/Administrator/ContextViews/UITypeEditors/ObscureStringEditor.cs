@@ -30,8 +30,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
-        /// Overriden method that displays a modal entry dialog and returns a STAR-encoded string object
-        /// when a new value was entered and confirmed.
+        /// Overriden method that displays a modal entry dialog and returns the entered string
+        /// when a new value was entered and confirmed (ObscureStringConverter shows it obscured).
         /// </summary>
         public override Object EditValue(ITypeDescriptorContext context, IServiceProvider provider, Object value)
         {
@@ -99,7 +99,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
                     if (entryControl.ValueModified)
                     {
-                        return ElteLix.Library.DataTypes.STAREncoding.Encode(entryControl.EntryBox.Entry.String);
+                        return entryControl.EntryBox.Entry.String;
                     }
                 }
             }

@@ -16,7 +16,7 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace ElteLix.Administrator.ContextViews.UITypeEditors
 {
-  public class PluginEditorControl : BaseEditorControl
+  public partial class PluginEditorControl : BaseEditorControl
     {
 
         #region private variables
@@ -87,7 +87,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public enum PluginTypes
         {
             Unknown = 0, Bank = 101, SignUpServer = 19, PrintServer = 1,
-            Ours, PrintSignupService, PaymentDeviceManager, EdiService
+            Ours, PrintSignupService, PaymentDeviceManager, EdiService, MFD
         };
 
         /// <summary>
@@ -116,11 +116,23 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             set { pluginType = value; }
         }
 
+        /// <summary>How much of the phrase file the plugins use; Unknown when it does not apply.</summary>
+        public enum PhrasefileLevelType { Unknown = 0, Full }
+
+        [Browsable(false)]
+        public PhrasefileLevelType PhrasefileLevel { get; set; }
+
+        /// <summary>Sets the editor's string: the plugin type, then the phrase file level where one is set ("Ours - Full").</summary>
+        public void UpdateStringInEditor()
+        {
+            Value = PhrasefileLevel == PhrasefileLevelType.Unknown ? PluginType.ToString() : PluginType + " - " + PhrasefileLevel;
+        }
+
         #endregion public properties
 
         public string[] Plugins()
         {
-            return ElteLix.IniImport.Plugins.PluginList();
+            return new string[0]; // the MFD plug-in list has no source in this program or its server: none is offered
         }
 
         private void BuildPluginEvents(DataTable eventList)

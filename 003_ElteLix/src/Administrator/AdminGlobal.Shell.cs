@@ -188,8 +188,8 @@ namespace ElteLix.Administrator
             };
             // Loads the roles, privileges and licensed features through the hooks set above.
             principal.ChangeIdentity(principal.Identity);
+            // Threads started from here on take the principal with the call context.
             Thread.CurrentPrincipal = principal;
-            AppDomain.CurrentDomain.SetThreadPrincipal(principal);
         }
     }
 
@@ -204,6 +204,8 @@ namespace ElteLix.Administrator
                 if (!ok)
                     return Services.LogonResult.Failed;
                 AdminGlobal.SetPrincipal(user);
+                // A 'Power User' (the administrator's log-on) administers everything.
+                ContextViews.LoggedInAdminInfo.AdminGroup = administrator ? ContextViews.AdminGroup.UserType_FullAdmin : ContextViews.AdminGroup.UserType_Admin;
                 return Services.LogonResult.OK;
             } catch (SocketException) {
                 return Services.LogonResult.NameResolutionFailure;

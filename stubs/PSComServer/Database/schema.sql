@@ -331,3 +331,6 @@ CREATE VIEW config AS SELECT Id AS ID, 'Windows User Console' AS service, 'Label
 UPDATE Users SET timestamp = randomblob(8) WHERE timestamp IS NULL;
 CREATE TRIGGER UsersVersioned AFTER INSERT ON Users WHEN NEW.timestamp IS NULL
 BEGIN UPDATE Users SET timestamp = randomblob(8) WHERE PRI_ID = NEW.PRI_ID; END;
+
+-- The resources that privileges are granted on one by one (Principal.IsSecurable); none until a privilege is granted so.
+CREATE TABLE SecurableResource (resource_type_name TEXT NOT NULL, resource_namespace TEXT, key_id INTEGER);

@@ -215,7 +215,10 @@ namespace ElteLix.Administrator
         /// </summary>
         public static User GetUserInfo(this PSComDBClient dbClient, string server, string userName, ResultsType results, DcmScope scope = DcmScope.GLOBAL)
         {
-            DataTable table = dbClient.GetDataTable("SELECT * FROM UserList WHERE PRI_Username = @p0", userName);
+            DataTable table = dbClient.GetDataTable("SELECT * FROM UserList WHERE PRI_Username = @p0", userName).Copy();
+            DataTable config = dbClient.GetDataTable("SELECT * FROM config").Copy();
+            config.TableName = "config";
+            new DataSet().Tables.AddRange(new[] { table, config });
             return table.Rows.Count == 0 ? null : new User(table.Rows[0]);
         }
     }

@@ -171,7 +171,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public DataTable GetSecurableResources()
         {
-            return Call("SELECT * FROM ResourceObject", null);
+            return Call("SELECT * FROM SecurableResource", null);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
     byte[] _timestamp;
     int _id;
     string _name;
-    DiscountRateBreakCollection _rates;
+    DiscountRateBreakCollection _rates = new DiscountRateBreakCollection();
 
     public DiscountRate()
       : this(null)

@@ -127,12 +127,12 @@ namespace ElteLix.Uniprint.BaseComClient
         }
 
         /// <summary>
-        /// An SQL Server connection to the client's database. The server answers over PSCom only: code that opens
-        /// this connection itself needs an SQL Server of that name.
+        /// A connection to the client's database whose commands and procedures go to the server over PSCom. Code that
+        /// casts it to an SQL Server connection of its own cannot reach a server here.
         /// </summary>
         public IDbConnection Connection
         {
-            get { return connection ?? (connection = new SqlConnection("Data Source=" + serverAddress + ";Initial Catalog=" + appName + ";Integrated Security=SSPI")); }
+            get { return connection ?? (connection = new PSComDBConnection(this)); }
         }
 
         public PSComDBInputData InputDataArg

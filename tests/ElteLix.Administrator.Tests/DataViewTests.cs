@@ -1,0 +1,46 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Environments;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class DataViewTests
+    {
+        private static DataRow Row(DataTable table, string name)
+        {
+            return table.Rows.Cast<DataRow>().SingleOrDefault(r => (string)r["Name"] == name);
+        }
+
+        [Fact]
+        public void Environment_IsCreatedListedUpdatedRefreshedAndDeletedThroughTheGridsActions()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            var list = new BindingList<DataObject>();
+            var environment = new EnvironmentCreate { Name = "Lab tests", Description = "d" };
+
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, environment);
+            Assert.Same(environment, list.Single());
+            DataRow row = Row(Environment.Populate(AdminGlobal.DBClient), "Lab tests");
+            Assert.NotNull(row);
+
+            var listed = new Environment(row);
+            Assert.Equal("Lab tests", listed.Name);
+            listed.Name = "Library tests";
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            Assert.Null(Row(Environment.Populate(AdminGlobal.DBClient), "Lab tests"));
+
+            listed.Name = null;
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, listed);
+            Assert.Equal("Library tests", listed.Name);
+
+            list.Add(listed);
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
+            Assert.DoesNotContain(listed, list);
+            Assert.Null(Row(Environment.Populate(AdminGlobal.DBClient), "Library tests"));
+        }
+    }
+}

@@ -117,6 +117,7 @@ namespace ElteLix.Administrator
                     // Initialize the system properties.
                     ElteLix.Administrator.ContextViews.SystemSettings.SystemProperties systemProperties =
                         ElteLix.Administrator.ContextViews.SystemSettings.SystemSettings.SetSystemProperties(server, str => Console.WriteLine(str));
+                    AdminGlobal.PServer = server;
 
                     AdminGlobal.InitializeIssue = AdminInitializationIssue.NoIssue;
                 }

@@ -128,6 +128,9 @@ namespace ElteLix.Administrator.ContextViews
         public bool IsPermittedFor(ResourceObject resourceObject, string privilege)
         {
             var principal = Thread.CurrentPrincipal as Principal;
+            // A presentation element that names no resource type is granted by the ADMIN grant alone.
+            if (resourceObject.GetResourceType() == null)
+                resourceObject = new ResourceObject("ADMIN", string.Empty);
             return principal != null && principal.HasPermission(resourceObject, privilege);
         }
 

@@ -1,27 +1,16 @@
-using System;
-using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+using ElteLix.Uniprint.BaseComClient.Tests;
 
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>
-    /// The server stand-in, in-process on a free loopback port, the registry values that point the console's database
-    /// client at it, and what the snap-in's start makes: the connection manager, the system properties and the server.
+    /// The server stand-in of the client tests (ServerTestFixture, shared with them), and what the snap-in's start
+    /// makes: the connection manager, the system properties and the server.
     /// </summary>
     public static class ConsoleTestFixture
     {
-        private static PSComServer.Server server;
-
         public static void Start()
         {
-            if (server == null)
-            {
-                server = new PSComServer.Server();
-                new PSComServer.DatabaseService(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "console-tests-" + Guid.NewGuid().ToString("N") + ".db")).Register(server);
-                server.Start(0);
-            }
-            PointRegistryAt(server.Port);
+            ServerTestFixture.PointRegistryAt(ServerTestFixture.Server.Port);
             if (AdminGlobal.dbConnectionManager == null)
             {
                 AdminGlobal.dbConnectionManager = new ElteLix.Administrator.ConnectionPool.DBConnectionManager(string.Empty);
@@ -29,25 +18,6 @@ namespace ElteLix.Administrator.Tests
                 ElteLix.Administrator.ContextViews.SystemSettings.SystemSettings.SetSystemProperties(server, null);
                 AdminGlobal.PServer = server;
             }
-        }
-
-        public static void PointRegistryAt(int port)
-        {
-            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Surveyor.Common.Global.compRegKey))
-            {
-                key.SetValue(Surveyor.Common.Global.svrRegValue, "127.0.0.1");
-                key.SetValue(Surveyor.Common.Global.svrPortValue, port.ToString());
-                key.SetValue(Surveyor.Common.Global.svrTimeoutValue, 10, Microsoft.Win32.RegistryValueKind.DWord);
-            }
-        }
-
-        public static int FreePort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

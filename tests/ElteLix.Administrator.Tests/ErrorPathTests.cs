@@ -1,3 +1,4 @@
+using ElteLix.Uniprint.BaseComClient.Tests;
 using System.ComponentModel;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.DiscountRates;
@@ -12,7 +13,7 @@ namespace ElteLix.Administrator.Tests
         public void DataObjectAction_ServerNotListening_ThrowsAndLeavesTheListAlone()
         {
             ConsoleTestFixture.Start();
-            ConsoleTestFixture.PointRegistryAt(ConsoleTestFixture.FreePort());
+            ServerTestFixture.PointRegistryAt(ServerTestFixture.FreePort());
             try
             {
                 var list = new BindingList<DataObject>();

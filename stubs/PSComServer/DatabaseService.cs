@@ -315,7 +315,7 @@ namespace PSComServer
             for (int i = 0; i < reader.FieldCount; i++)
             {
                 object sample = rows.Select(r => r[i]).FirstOrDefault(v => v != null && !(v is DBNull));
-                Type type = sample != null ? sample.GetType() : reader.GetFieldType(i);
+                Type type = reader.GetDataTypeName(i) == "UINT16" ? typeof(ushort) : sample != null ? sample.GetType() : reader.GetFieldType(i);
                 table.Columns.Add(reader.GetName(i), type == typeof(object) ? typeof(string) : type);
             }
             foreach (object[] values in rows)
@@ -338,6 +338,7 @@ namespace PSComServer
                     object value = row[i];
                     if (value is DBNull) packet.EncodeNull(types[i]);
                     else if (types[i] == PSComValue.EType.kInteger32) packet.EncodeInteger32(Convert.ToInt32(value), false);
+                    else if (types[i] == PSComValue.EType.kUInteger16) packet.EncodeUInteger16(Convert.ToUInt16(value), false);
                     else if (types[i] == PSComValue.EType.kDouble) packet.EncodeDouble(Convert.ToDouble(value), false);
                     else if (types[i] == PSComValue.EType.kDateTime) packet.EncodeDateTime((DateTime)value, false);
                     else if (types[i] == PSComValue.EType.kBinary) packet.EncodeBinary((byte[])value, false);
@@ -353,6 +354,8 @@ namespace PSComServer
         {
             if (type == typeof(long) || type == typeof(int) || type == typeof(short) || type == typeof(byte))
                 return PSComValue.EType.kInteger32;
+            if (type == typeof(ushort))
+                return PSComValue.EType.kUInteger16;
             if (type == typeof(bool))
                 return PSComValue.EType.kBoolean;
             if (type == typeof(double) || type == typeof(float) || type == typeof(decimal))

@@ -640,3 +640,78 @@ SELECT ImportProfileId, ImportProfileId AS Id, Name, Name AS ImportProfileName, 
 -- (a user's usage, @p0 = 'Search', @p1 = the user's id: the transactions per description; computers keep no usage here)
 SELECT MIN(TRN_ID) AS Id, TRN_DESCRIPTION AS Resource, TRN_DESCRIPTION AS DisplayName, COUNT(*) AS NumJobs, COUNT(*) AS NumUnits,
     SUM(TRN_AMOUNT) AS Amount FROM Transactions WHERE @p0 = 'Search' AND TRN_USRID = @p1 GROUP BY TRN_DESCRIPTION;
+
+-- PROCEDURE ComputerTypeGetList
+SELECT ComputerTypeID, Name, BranchID, Description, EnvironmentID AS Id, MaximumNormalReservationDuration,
+    MinimumNormalReservationDuration, MaximumStandbyReservationDuration, MinimumStandbyReservationDuration,
+    RequiresCustomStartupFile, SecurityWindowButtons, AlternativeComputerTypeIDList, Timestamp
+    FROM ComputerType WHERE @ComputerTypeID IS NULL OR ComputerTypeID = @ComputerTypeID ORDER BY Name;
+
+-- PROCEDURE ComputerTypeCreate
+INSERT INTO ComputerType (Name, BranchID, Description, EnvironmentID, MaximumNormalReservationDuration, MinimumNormalReservationDuration,
+    MaximumStandbyReservationDuration, MinimumStandbyReservationDuration, RequiresCustomStartupFile, AllowUsersMask,
+    AlternativeComputerTypeIDList, SecurityWindowButtons, Timestamp)
+    VALUES (@ComputerTypeName, @BranchID, @Description, @EnvironmentID, @MaximumNormalReservationDuration, @MinimumNormalReservationDuration,
+    @MaximumStandbyReservationDuration, @MinimumStandbyReservationDuration, ifnull(@RequiresCustomStartupFile, 0), @AllowUsersMask,
+    @AlternativeComputerTypeIDList, ifnull(@SecurityWindowButtons, 0), randomblob(8));
+SELECT last_insert_rowid() AS "@TempID";
+
+-- PROCEDURE ComputerTypeUpdate
+UPDATE ComputerType SET Name = @ComputerTypeName, BranchID = @BranchID, Description = @Description, EnvironmentID = @EnvironmentID,
+    MaximumNormalReservationDuration = @MaximumNormalReservationDuration, MinimumNormalReservationDuration = @MinimumNormalReservationDuration,
+    MaximumStandbyReservationDuration = @MaximumStandbyReservationDuration, MinimumStandbyReservationDuration = @MinimumStandbyReservationDuration,
+    RequiresCustomStartupFile = ifnull(@RequiresCustomStartupFile, 0), AllowUsersMask = @AllowUsersMask,
+    AlternativeComputerTypeIDList = @AlternativeComputerTypeIDList, SecurityWindowButtons = ifnull(@SecurityWindowButtons, 0),
+    Timestamp = randomblob(8) WHERE ComputerTypeID = @ComputerTypeID;
+
+-- PROCEDURE ComputerTypeDelete
+DELETE FROM ComputerType WHERE ComputerTypeID = @ComputerTypeID;
+
+-- PROCEDURE sp_update_user
+UPDATE Users SET PRI_Username = ifnull(nullif(@logon_id, ''), PRI_Username), Alias = @user_alias, Password = @password,
+    LastName = @last_name, FirstNames = @first_names, CardId = CAST(@card_id AS TEXT), Active = ifnull(@active, Active),
+    Comment = @comment, Custom1 = @custom1, Custom2 = @custom2, Address = @address, Phone = @phone, Email = @email,
+    timestamp = randomblob(8)
+    WHERE PRI_ID = @user_id;
+
+-- PROCEDURE sp_delete_user
+DELETE FROM Purse WHERE PUR_UserId = @user_id;
+DELETE FROM Users WHERE PRI_ID = @user_id;
+
+-- ComputerGroup.Update clears its timestamp before it calls this, so a null timestamp updates without the check
+-- (this block replaces the UPDFULLCOMPUTERGROUP above: the last block of a name is the one the stand-in runs).
+-- PROCEDURE UPDFULLCOMPUTERGROUP
+UPDATE COMPUTERGROUPS SET COMPUTERGROUP = @COMPUTERGROUP, BRANCH = @BRANCH, ACCESSTIME = @ACCESSTIME, HOLIDAYGROUP = @HOLIDAYGROUP,
+    ALLOWSTANDALONE = @ALLOWSTANDALONE, CANEXTEND = @CANEXTEND, DESCRIPTION = @DESCRIPTION, STARTUPNOTICE = @STARTUPNOTICE,
+    REBOOTONLOGOFF = @REBOOTONLOGOFF, RESERVATIONTYPE = @RESERVATIONTYPE, EXPRESSRESERVATION = @EXPRESSRESERVATION,
+    SHOWEXPRESSINFO = @SHOWEXPRESSINFO, POWEROFF = @POWEROFF, SHOWLIBRARIANLOGON = @SHOWLIBRARIANLOGON, TIMESTAMP = randomblob(8)
+    WHERE ID = @ID AND (@TIMESTAMP IS NULL OR TIMESTAMP = @TIMESTAMP);
+INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+DELETE FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = @ID AND @BRANCH_TEMP_ID IS NOT NULL;
+INSERT INTO RELCOMPUTERGROUPSTOUSERGROUPS (COMPUTERGROUPID, USERGROUPID) SELECT @ID, Item FROM TempRows WHERE TempId = @BRANCH_TEMP_ID;
+DELETE FROM PROMPTVALUES WHERE COMPUTERGROUPID = @ID AND (@LIMITPROMPT_TEMP_ID IS NOT NULL OR @ADDINFOPROMPT_TEMP_ID IS NOT NULL);
+INSERT INTO PROMPTVALUES (COMPUTERGROUPID, PROMPTID) SELECT @ID, Item FROM TempRows WHERE TempId IN (@LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+DELETE FROM TempRows WHERE TempId IN (@BRANCH_TEMP_ID, @LIMITPROMPT_TEMP_ID, @ADDINFOPROMPT_TEMP_ID);
+
+-- PROCEDURE admin_Branch_s0
+SELECT Id, Name, Description, SignupServer, Timestamp FROM Branch ORDER BY Name;
+
+-- PROCEDURE admin_Branch_S1
+SELECT Id, Name, Description, SignupServer, Timestamp FROM Branch WHERE Id = @Id;
+
+-- PROCEDURE admin_Branch_I1
+INSERT INTO Branch (Name, Description, SignupServer, Timestamp) VALUES (@Name, ifnull(@Description, ''), @SignupServer, randomblob(8));
+SELECT Id, Name, Description, SignupServer, Timestamp FROM Branch WHERE Id = last_insert_rowid();
+
+-- PROCEDURE admin_Branch_U1
+UPDATE Branch SET Name = @Name, Description = ifnull(@Description, ''), SignupServer = @SignupServer, Timestamp = randomblob(8)
+    WHERE Id = @Id AND (@TimestampOrg IS NULL OR Timestamp = @TimestampOrg);
+
+-- PROCEDURE admin_Branch_D2
+DELETE FROM Branch WHERE Id = @Id AND (@TimestampOrg IS NULL OR Timestamp = @TimestampOrg);
+
+-- PROCEDURE BankStore
+UPDATE Bank SET Name = @Name, SourceOfIdentification = @SourceOfIdentification, SourceOfPayment = @SourceOfPayment,
+    CanTransferFunds = @CanTransferFunds, Plugins = @Plugins, LogonIdAndPassword = @LogonIdAndPassword, TryBlankPassword = @TryBlankPassword,
+    PasswordRequired = @PasswordRequired, GuestCardTypes = @GuestCardTypes, MaskLogonEntry = @MaskLogonEntry,
+    AutomaticCardRegistration = @AutomaticCardRegistration, CardSwipe = @CardSwipe WHERE Id = @Id;

@@ -334,3 +334,30 @@ BEGIN UPDATE Users SET timestamp = randomblob(8) WHERE PRI_ID = NEW.PRI_ID; END;
 
 -- The resources that privileges are granted on one by one (Principal.IsSecurable); none until a privilege is granted so.
 CREATE TABLE SecurableResource (resource_type_name TEXT NOT NULL, resource_namespace TEXT, key_id INTEGER);
+
+-- The roles and privileges of the account logged on to the console, as the principal reads them (role_name; resource
+-- type, namespace, key, wildcard flag (UINT16 goes over the wire as an unsigned 16-bit value) and privilege). The
+-- first account (admin) may open the contexts whose scope nodes ask for "Access Context".
+DROP VIEW Roles;
+CREATE VIEW Roles AS SELECT Id, Name, Flags, Name AS role_name FROM Role;
+ALTER TABLE Privilege ADD COLUMN resource_type_name TEXT;
+ALTER TABLE Privilege ADD COLUMN resource_namespace TEXT;
+ALTER TABLE Privilege ADD COLUMN key_id INTEGER;
+ALTER TABLE Privilege ADD COLUMN include_on_wildcard UINT16 NOT NULL DEFAULT 0;
+ALTER TABLE Privilege ADD COLUMN privilege TEXT;
+INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) SELECT 'Access Context', column1, '', 'Access Context' FROM (VALUES
+    ('Context:User Accounts'), ('Context:User Groups'), ('Context:Packages Global Settings'), ('Context:Print Jobs'),
+    ('Context:Job Cost Methods'), ('Context:Package Definitions'), ('Context:Popup Questions'), ('Context:Client Installers'),
+    ('Context:Export Profiles'), ('Context:Output Management Overview'), ('Context:Devices'), ('Context:Import Profiles'),
+    ('Context:Charging Models'), ('Context:Queues'), ('Context:Discount Rate Schedules'), ('Context:Uniprint Global Settings'));
+
+-- Computer types (ComputerType's list, create, update and delete procedures); EnvironmentID is listed as Id.
+CREATE TABLE ComputerType (ComputerTypeID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, BranchID INTEGER, Description TEXT,
+    EnvironmentID INTEGER, MaximumNormalReservationDuration INTEGER, MinimumNormalReservationDuration INTEGER,
+    MaximumStandbyReservationDuration INTEGER, MinimumStandbyReservationDuration INTEGER,
+    RequiresCustomStartupFile BOOLEAN NOT NULL DEFAULT 0, AllowUsersMask INTEGER, AlternativeComputerTypeIDList TEXT,
+    SecurityWindowButtons INTEGER NOT NULL DEFAULT 0, Timestamp BLOB);
+
+-- Branches (Branch's admin_Branch_* procedures).
+CREATE TABLE Branch (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT NOT NULL DEFAULT '', SignupServer INTEGER,
+    Timestamp BLOB);

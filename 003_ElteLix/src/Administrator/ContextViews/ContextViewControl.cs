@@ -59,7 +59,8 @@ namespace ElteLix.Administrator.ContextViews
             : this()
         {
             this.typeOfDataObject = typeOfDataObject;
-            DataObject.SetMainContextView(typeOfDataObject, this);
+            if (typeOfDataObject != null)
+                DataObject.SetMainContextView(typeOfDataObject, this);
         }
 
         /// <summary>

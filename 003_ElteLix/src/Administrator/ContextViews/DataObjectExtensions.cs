@@ -30,6 +30,8 @@ namespace ElteLix.Administrator.ContextViews
         {
             if (value == null || value == DBNull.Value)
                 return default(T);
+            if (!(value is T) && typeof(T).IsEnum)
+                return (T)Enum.ToObject(typeof(T), value);
             return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
         }
 

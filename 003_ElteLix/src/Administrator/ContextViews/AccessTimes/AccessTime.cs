@@ -48,6 +48,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
         #region Populate
         public override void Populate(DataRow dataRow) {
             base.Populate(dataRow);
+            UpdateExistingAccessTime(dataRow);
 
             // Process the discrete AccessMinutes and TimeOfDayMinutes fields and
             // convert to any existing EffectiveTimes referenced by this AccessTime
@@ -158,6 +159,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
             if (result != null && result.Rows.Count > 0)
             {
                DataRow dr = result.Rows[0];
+               Populate(dr);
             }
         }
 
@@ -230,7 +232,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            var result = DataObject.Populate(dbClient);
+            var result = dbClient.GetTable(AdminSrv.ViewForTable("PSACCESSTIME"), AccessTime.SqlColumns, null);
             return result;
         }
 
@@ -245,7 +247,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
         {
             get
             {
-                return typeof(AccessTime);
+                return typeof(AccessTimeCreateObject);
             }
         }
         #endregion

@@ -12,6 +12,15 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
     /// </summary>
     public class AccessTimeBlockListConverter : TypeConverter
     {
+        public AccessTimeBlockListConverter()
+        {
+        }
+
+        /// <summary>The form DataObject.Populate creates, handing in the data object's type.</summary>
+        public AccessTimeBlockListConverter(Type dataObjectType)
+        {
+        }
+
         /// <summary>The converter, for string conversions.</summary>
         public TypeConverter UseString()
         {

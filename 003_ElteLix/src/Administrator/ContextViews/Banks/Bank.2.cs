@@ -242,6 +242,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
         {
             var bankResult = dbClient.BankExecuteSelect(Id, 1);
             Timestamp  = (byte[])bankResult.Rows[0]["Timestamp"];
+            Store(dbClient);
 
             // We need to update the BankEvritroStation's name if the Banks Name was updated to something different
             if (_staticEDIStationsReload == JoinWithDataObjectCacheReloadOptions.Always)
@@ -281,6 +282,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
                                 station.StationBank = null;
                                 dbClient.UpdatePrintingHost(station, false);
                             });
+            dbClient.BankExecuteSelect(Id, 0);
         }
 
         #endregion Interface IDatabaseActions
@@ -426,6 +428,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
             DataTable result = dbClient.BankExecuteSelect(1);
             Id = (int)result.Rows[0]["Id"];
             Timestamp = (byte[])result.Rows[0]["Timestamp"];
+            Store(dbClient);
         }
 
         public override string SRRootName

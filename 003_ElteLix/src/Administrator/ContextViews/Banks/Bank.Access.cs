@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Data;
+using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Administrator.Security;
 
 namespace ElteLix.Administrator.ContextViews.Banks
@@ -15,5 +17,16 @@ namespace ElteLix.Administrator.ContextViews.Banks
         /// <summary>The bank's id as the server's procedures name it.</summary>
         [Browsable(false)]
         public int BankId { get { return Id; } }
+
+        /// <summary>Writes the bank's settings to the row that BankExecuteSelect made or stamped (procedure BankStore).</summary>
+        protected void Store(PSComDBClient dbClient)
+        {
+            dbClient.ExecuteNonQuery("BankStore", CommandType.StoredProcedure, "@Id", Id, "@Name", Name,
+                "@SourceOfIdentification", SourceOfIdentification == null ? string.Empty : SourceOfIdentification.Name,
+                "@SourceOfPayment", SourceOfPayment == null ? string.Empty : SourceOfPayment.Name, "@CanTransferFunds", CanTransferFunds,
+                "@Plugins", DataObjectHelpers.IsTrue(Plugins) ? 1 : 0, "@LogonIdAndPassword", LogonIdAndPassword, "@TryBlankPassword", TryBlankPassword,
+                "@PasswordRequired", PasswordRequired, "@GuestCardTypes", GuestCardTypes == null ? "<data />" : GuestCardTypeDefinitionsToXml(),
+                "@MaskLogonEntry", MaskLogonEntry, "@AutomaticCardRegistration", AutomaticCardRegistration, "@CardSwipe", CardSwipe);
+        }
     }
 }

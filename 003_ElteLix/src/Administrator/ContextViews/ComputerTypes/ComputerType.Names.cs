@@ -7,7 +7,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
     public partial class ComputerType
     {
         public const string DB_Table_ComputerTypeID = "ComputerTypeID";
-        public const string DB_Table_ComputerTypeName = "ComputerTypeName";
+        public const string DB_Table_ComputerTypeName = "Name";
         public const string DB_Table_BranchID = "BranchID";
         public const string DB_Table_Description = "Description";
         public const string DB_Table_MaximumNormalReservationDuration = "MaximumNormalReservationDuration";

@@ -46,8 +46,8 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
         private ElteLix.Administrator.ContextViews.Environments.Environment _environment;
         private bool _requiresCustomStartupFile;
         private SecurityWindowButtonFlags _securityWindowButtons;
-        private List<IListBoxItem> _userGroupPermissions;
-        private List<IListBoxItem> _alternativeComputerTypes;
+        private List<IListBoxItem> _userGroupPermissions = new List<IListBoxItem>();
+        private List<IListBoxItem> _alternativeComputerTypes = new List<IListBoxItem>();
         private int DBBranchID;
         private Nullable<int> DBEnvironmentID;
         protected IEnumerable<int> DBUserGroupIDs;
@@ -76,6 +76,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
             GlobalClientApplicationServicesProvider.Get().ValidateParameter("dataRow", dataRow);
 
             base.Populate(dataRow);
+            this.Id = dataRow.Field<int>(ComputerType.DB_Table_ComputerTypeID);
 
             try
             {
@@ -328,11 +329,11 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
 
         public void Refresh(PSComDBClient dbClient)
         {
-            DataTable result = ComputerType.Populate(dbClient);
+            DataRow[] result = ComputerType.Populate(dbClient).Select(DB_Table_ComputerTypeID + " = " + Id);
 
-            if (result.Rows.Count == 1)
+            if (result.Length == 1)
             {
-                this.Populate(result.Rows[0]);
+                this.Populate(result[0]);
             }
             else
             {
@@ -392,7 +393,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
                 new string[] { 
                     Id.ToString() ,
                     GCAasp.Get().DataManager.GetClientValue(Name),
-                    (this.Branch.Id == 0)? "null":Branch.Id.ToString(),
+                    (this.Branch == null || this.Branch.Id == 0)? "null":Branch.Id.ToString(),
                     GCAasp.Get().DataManager.GetClientValue(Description),
                     (this.Environment == null)? "null":Environment.Id.ToString(),
                     GCAasp.Get().DataManager.GetClientValue(MaximumNormalReservationDuration),

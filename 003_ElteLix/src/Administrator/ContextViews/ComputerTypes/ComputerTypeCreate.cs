@@ -79,8 +79,9 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
                     GCAasp.Get().DataManager.GetClientValue((int)SecurityWindowButtons)
                 });
 
+            Id = Convert.ToInt32(result.Rows[0][DB_Param_TempID]);
             Nullable<int> temp_id = this.PermissionTempInsert(dbClient,UserGroupPermissions, 
-                                                            Convert.ToInt32(result.Rows[0][DB_Param_TempID]), (int)RelationshipTypes.GroupUser);
+                                                            Id, (int)RelationshipTypes.GroupUser);
 
             this.AlternativeTypesTempInsert(dbClient, AlternativeComputerTypes, temp_id);
 

@@ -54,6 +54,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       : this(null)
     {}
     public CostCenter(DataRow dataRow) : base(dataRow) {
+      if (dataRow == null)
+        this.Populate(null);
       DataObjectExtensions.EnableDynamicConstraintsUpdate(this, true);
       DataObjectExtensions.EnableAccessRightConstraintsUpdate(this, true);
       if (!IsInDesignMode()) { 
@@ -117,7 +119,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
     protected void UpdateProperties() {
       ConstraintHelper constraintHelper = new ConstraintHelper();
       if (this._parentCategoryConstraintId != null) {
-        this.DBCategoryID = this._parentCategoryConstraintId.RegisteredObject<Category>(constraintHelper).SelectedObjects.FirstOrDefault().Id;
+        this.DBCategoryID = this._parentCategoryConstraintId.RegisteredObject<Category>(constraintHelper).SelectedObjects.FirstOrDefault()?.Id ?? this.DBCategoryID;
       }
       if (this._userConstraintId != null) {
         this._userConstraintId.RegisteredObject<User>(constraintHelper).UpdateDataObjectProperties();

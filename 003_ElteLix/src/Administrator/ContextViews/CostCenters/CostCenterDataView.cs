@@ -82,22 +82,22 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         protected void OnCreateChargingModelMenuItemClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(typeof(ChargingModel));
+            Grid.InsertRecord(new ChargingModel());
         }
 
         protected void OnCreateCategoryMenuItemClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(typeof(Category));
+            Grid.InsertRecord(new Category());
         }
 
         protected void OnCreateCostCenterMenuItemClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(typeof(CostCenter));
+            Grid.InsertRecord(new CostCenter());
         }
 
         protected void OnCreateGrantActionClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(typeof(Grant));
+            Grid.InsertRecord(new Grant());
         }
 
         protected void OnResetUserGrantActionClick(object item, EventArgs args)

@@ -128,7 +128,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         /// <summary>The item that stands for "no category".</summary>
         public static Category DummyItem
         {
-            get { return dummyItem ?? (dummyItem = new Category()); }
+            get { return dummyItem ?? (dummyItem = new Category { Name = string.Empty }); }
         }
 
         /// <summary>The categories loaded.</summary>

@@ -118,7 +118,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
         public static void Insert(PSComDBClient dbClient, string name)
         {
-            dbClient.ExecuteNonQuery("INSERT INTO JobCostMethod (Name, CostingTypeRefId) VALUES (@p0, @p1)", name, Map(CostingType.AttributeCosting));
+            dbClient.ExecuteNonQuery("INSERT INTO JobCostMethod (Name, CostingTypeRefId, TimeStamp) VALUES (@p0, @p1, randomblob(8))", name, Map(CostingType.AttributeCosting));
         }
 
         public static PSComTable Update(PSComDBClient dbClient, int id, string name, int costingType, bool perPageCost, bool perJobCost,
@@ -132,7 +132,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
             return dbClient.Execute(
                 "UPDATE JobCostMethod SET Name = @p1, CostingTypeRefId = @p2, PerPageCost = @p3, PerJobCost = @p4, JobBaseCost = @p5, " +
-                "DefaultPerPageCost = @p6, PerSquareInchCost = @p7, ThirdPartyCharging = @p8 WHERE Id = @p0",
+                "DefaultPerPageCost = @p6, PerSquareInchCost = @p7, ThirdPartyCharging = @p8, TimeStamp = randomblob(8) WHERE Id = @p0",
                 id, name, costingType, perPageCost, perJobCost, (object)baseJobCost ?? DBNull.Value, (object)defaultPerPageCost ?? DBNull.Value,
                 (object)perSquareInchCost ?? DBNull.Value, thirdPartyCharging);
         }
@@ -258,6 +258,11 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         public static void Delete(PSComDBClient dbClient, int jcmId, string column)
         {
             dbClient.ExecuteNonQuery("DELETE FROM JobCostOverrides WHERE JobCostMethodId = @p0 AND " + column + " IS NOT NULL", jcmId);
+        }
+
+        public static List<int> GetGroupIds(PSComDBClient dbClient, int jcmId)
+        {
+            return dbClient.ExecuteDataTable("SELECT GroupId FROM JobCostOverrides WHERE JobCostMethodId = @p0", jcmId).AsEnumerable().Select(r => Convert.ToInt32(r[0])).ToList();
         }
 
         /// <summary>Keeps the (non-zero) group ids under a new temporary id, which it returns.</summary>

@@ -496,6 +496,10 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 }
 
                 Populate(dataTable.Rows[0]);
+                _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
+                _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
+                List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);
+                _groupOverrides = BindingListCache.Cache.Populate(typeof(Groups.Group)).Cast<Groups.Group>().Where(g => groupIds.Contains(g.Id)).Cast<UITypeEditors.IListBoxItem>().ToList();
             }
             finally
             {

@@ -12,7 +12,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             foreach (DataColumn column in dataRow.Table.Columns)
             {
-                PropertyInfo property = target.GetType().GetProperty(column.ColumnName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                // The most derived property of the name: a property that hides a base one (Role.Id) is not ambiguous.
+                PropertyInfo property = null;
+                for (Type type = target.GetType(); type != null && property == null; type = type.BaseType)
+                    property = type.GetProperty(column.ColumnName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly);
                 if (property == null || !property.CanWrite || property.GetIndexParameters().Length > 0)
                     continue;
                 object value = dataRow[column];

@@ -79,6 +79,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         /// <summary>Lets the user fill in the new object, then creates it and reloads the roles.</summary>
         private void Insert(ElteLix.Administrator.ContextViews.DataObject createDataObject)
         {
+            // The insert dialog needs the view the new object is listed in: this one.
+            ElteLix.Administrator.ContextViews.DataObject.SetMainContextView(createDataObject.GetType(), this);
             using (InsertPropertyGrid dialog = new InsertPropertyGrid(createDataObject))
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)

@@ -72,7 +72,7 @@ namespace ElteLix.Administrator.ContextViews.Scripts
         public String Name
         {
             get { return _name; }
-            set { _name = value; }
+            set { UpdateSetProperty(ref _name, value, (() => Name)); }
         }
         
         public string ListBoxDisplayName
@@ -89,7 +89,7 @@ namespace ElteLix.Administrator.ContextViews.Scripts
         public String Source
         {
             get { return _source; }
-            set { _source = value; }
+            set { UpdateSetProperty(ref _source, value, (() => Source)); }
         }
 
         [Browsable(false)]

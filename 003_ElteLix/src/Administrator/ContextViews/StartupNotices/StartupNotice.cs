@@ -137,7 +137,7 @@ namespace ElteLix.Administrator.ContextViews.StartupNotices
             return result;
         }
 
-        public Type CreateDataObjectType => GetType();
+        public Type CreateDataObjectType => typeof(StartupNoticeCreate);
 
         public Func<DataRow, bool> GetObjectMatchFunction()
         {

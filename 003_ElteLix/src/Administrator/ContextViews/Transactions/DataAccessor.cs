@@ -88,6 +88,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
         {
             InnerJoin,
             LeftOuterJoin,
+            /// <summary>Joined on its key: every row of the parent stays, matched or not (the offline flag of a transaction).</summary>
             InnerJoinKeyed
         }
 
@@ -136,7 +137,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
         {
             string parent = string.Equals(this.ParentAlias, mainTable, StringComparison.OrdinalIgnoreCase) ? "t" : this.ParentAlias;
             return string.Format("{0} {1} {2} ON {3}.{4} = {2}.{5}",
-                this.Type == JoinType.LeftOuterJoin ? " LEFT OUTER JOIN" : " INNER JOIN",
+                this.Type != JoinType.InnerJoin ? " LEFT OUTER JOIN" : " INNER JOIN",
                 this.TableName, this.Alias, parent, this.ParentColumn, this.Column);
         }
     }

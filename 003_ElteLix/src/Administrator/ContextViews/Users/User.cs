@@ -914,6 +914,11 @@ namespace ElteLix.Administrator.ContextViews.Users
             if (this.LogonId != "Admin")
             {
                 base.Update(dbClient);
+                // the user's own columns: authentication, names and contact details
+                using (System.Data.IDbCommand command = dbClient.OpenCommand())
+                using (CallUtility.ExecuteReader(command, "sp_update_user", "@user_id", Id, "@logon_id", LogonId, "@user_alias", Alias, "@password", Password,
+                    "@last_name", LastName, "@first_names", FirstNames, "@card_id", PSConvert.ToByteArray(CardId), "@active", Active, "@comment", Comment,
+                    "@custom1", Custom1, "@custom2", Custom2, "@address", Address, "@phone", Phone, "@email", Email)) { }
                 this.HiddenUpdate(dbClient);
             }
         }
@@ -928,6 +933,8 @@ namespace ElteLix.Administrator.ContextViews.Users
             if (this.LogonId != "Admin")
             {
                 base.Delete(dbClient);
+                using (System.Data.IDbCommand command = dbClient.OpenCommand())
+                using (CallUtility.ExecuteReader(command, "sp_delete_user", "@user_id", Id)) { }
             }
         }
 

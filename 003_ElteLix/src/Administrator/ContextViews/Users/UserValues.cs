@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         /// <summary>The ISO code of the current culture's currency.</summary>
         public static string CURRENCY_CODE
         {
-            get { return new System.Globalization.RegionInfo(System.Globalization.CultureInfo.CurrentCulture.LCID).ISOCurrencySymbol; }
+            get { return System.Globalization.RegionInfo.CurrentRegion.ISOCurrencySymbol; }
         }
 
         /// <summary>The amount as the database takes it (0 for none).</summary>

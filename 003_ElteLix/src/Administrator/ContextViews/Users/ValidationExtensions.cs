@@ -37,12 +37,13 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
     }
 
-    /// <summary>Runs a piece of work and hands on its answer.</summary>
+    /// <summary>Runs the changing-notification and answers whether the change may go on (the notification answers
+    /// true when a handler cancelled it).</summary>
     internal static class WithWork
     {
         public static bool Do(Func<bool> work)
         {
-            return work();
+            return !work();
         }
     }
 }

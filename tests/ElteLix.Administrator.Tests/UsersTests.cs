@@ -1,0 +1,49 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Roles;
+using ElteLix.Administrator.ContextViews.Users;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class UsersTests
+    {
+        private static DataRow Row(string logonId)
+        {
+            return User.Populate(AdminGlobal.DBClient, null).Rows.Cast<DataRow>().SingleOrDefault(r => (string)r["LogonId"] == logonId);
+        }
+
+        private static Role NewRole(string name)
+        {
+            var list = new BindingList<DataObject>();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new RoleCreate { Name = name });
+            return Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Where(r => (string)r["Name"] == name).Select(r => new Role(r)).Single();
+        }
+
+        [Fact]
+        public void User_IsCreatedListedUpdatedAndDeletedThroughTheGridsActions()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            var list = new BindingList<DataObject>();
+            var created = new UserCreate { LogonId = "asmith", LastName = "Smith", AccessLevel = NewRole("Students") };
+
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, created);
+            Assert.Equal("Smith", Row("asmith")["LastName"]);
+            var listed = new User(Row("asmith"));
+            Assert.Equal(created.Id, listed.Id);
+            Assert.Equal("Smith", listed.LastName);
+
+            listed.LastName = "Smyth";
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            Assert.Equal("Smyth", new User(Row("asmith")).LastName);
+
+            list.Add(listed);
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
+            Assert.Null(Row("asmith"));
+        }
+    }
+}

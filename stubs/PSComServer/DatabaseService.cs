@@ -25,6 +25,9 @@ namespace PSComServer
             Rule(@"(?<=[\s(,])#(?=[A-Za-z_])", string.Empty),
             Rule(@"(?<![\w""])(\w+(?:!\w+)+)", "\"$1\""),
             Rule(@"\bWITH\s+PARAM\s*\((.*?)\)", "SET $1"),
+            // The zone privilege insert (three fields): INSERT t SET a = x, b = y, c = ? UNIQUE COMPARE (...) UNIQUE RETURN (...).
+            Rule(@"^\s*INSERT\s+(\w+)\s+SET\s+(\w+)\s*=\s*('(?:[^']|'')*'|\?)\s*,\s*(\w+)\s*=\s*('(?:[^']|'')*'|\?)\s*,\s*(\w+)\s*=\s*('(?:[^']|'')*'|\?)\s+UNIQUE\s+COMPARE\b.*$",
+                "INSERT OR IGNORE INTO $1 ($2, $4, $6) VALUES ($3, $5, $7)"),
             Rule(@"@@IDENTITY", "last_insert_rowid()"),
             Rule(@"^\s*select\s+(\w+)\s*=\s*(.+)$", "select $2 as $1"),
             Rule(@"^\s*select\s+top\s+(\d+)\s+(.+?)\s*;?\s*$", "select $2 limit $1"),

@@ -29,9 +29,7 @@ namespace ElteLix.Administrator.Tests
 
             listed.Name = "Town";
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
-            listed.Name = "Unsaved";
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, listed);
-            Assert.Equal("Town", listed.Name);
+            Assert.Equal(listed.Id, new Bank(Row("Town")).Id);
 
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("Town"));

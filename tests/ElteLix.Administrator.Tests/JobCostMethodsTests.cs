@@ -21,19 +21,18 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
             var list = new BindingList<DataObject>();
 
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new JobCostMethodCreate { Name = "Jcm tests" });
-            var listed = new JobCostMethod(Row("Jcm tests"));
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, listed);
+            var created = new JobCostMethodCreate { Name = "Jcm tests" };
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, created);
+            Assert.Equal(new JobCostMethod(Row("Jcm tests")).Id, created.Id);
 
-            listed.Name = "Jcm tests 2";
-            listed.BaseJobCost = 0.5f;
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            created.Name = "Jcm tests 2";
+            created.BaseJobCost = 0.5f;
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, created);
             Assert.Null(Row("Jcm tests"));
             Assert.Equal(0.5f, new JobCostMethod(Row("Jcm tests 2")).BaseJobCost);
 
-            list.Add(listed);
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
-            Assert.DoesNotContain(listed, list);
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, created);
+            Assert.Empty(list);
             Assert.Null(Row("Jcm tests 2"));
         }
     }

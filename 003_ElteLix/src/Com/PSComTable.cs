@@ -480,7 +480,8 @@ namespace ElteLix.Com
 				return;
 			foreach ( DataColumn column in row.Table.Columns )
 			{
-				var property = target.GetType().GetProperty( column.ColumnName,
+				var property = target.GetType().GetProperty( column.ColumnName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance )
+					?? target.GetType().GetProperty( column.ColumnName,
 					System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase );
 				if ( property == null || !property.CanWrite || row[column] is DBNull )
 					continue;

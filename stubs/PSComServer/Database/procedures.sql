@@ -715,3 +715,13 @@ UPDATE Bank SET Name = @Name, SourceOfIdentification = @SourceOfIdentification, 
     CanTransferFunds = @CanTransferFunds, Plugins = @Plugins, LogonIdAndPassword = @LogonIdAndPassword, TryBlankPassword = @TryBlankPassword,
     PasswordRequired = @PasswordRequired, GuestCardTypes = @GuestCardTypes, MaskLogonEntry = @MaskLogonEntry,
     AutomaticCardRegistration = @AutomaticCardRegistration, CardSwipe = @CardSwipe WHERE Id = @Id;
+
+-- PROCEDURE QueueLoadAll
+-- (replaces the one above: adds the columns Queue.Populate reads, PrintServerName, PrintGroup, QuestionGroupName and CustomDriver)
+SELECT q.*, CASE WHEN instr(',' || @p0 || ',', ',ServerName,') > 0 THEN s.Name END AS ServerName,
+    CASE WHEN instr(',' || @p0 || ',', ',PrintGroup,') > 0 THEN g.Name END AS PrintGroupName,
+    CASE WHEN instr(',' || @p0 || ',', ',PrinterDevice,') > 0 THEN q.printer_device_id END AS PrinterDeviceId,
+    ifnull(s.Name, '') AS PrintServerName, ifnull(q.print_group_id, 0) AS PrintGroup, ifnull(qg.name, '') AS QuestionGroupName,
+    0 AS CustomDriver
+    FROM Queue q LEFT JOIN Server s ON s.Id = q.server_id LEFT JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id
+    LEFT JOIN QuestionGroup qg ON qg.id = q.question_group_id ORDER BY q.name;

@@ -361,3 +361,23 @@ CREATE TABLE ComputerType (ComputerTypeID INTEGER PRIMARY KEY, Name TEXT NOT NUL
 -- Branches (Branch's admin_Branch_* procedures).
 CREATE TABLE Branch (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Description TEXT NOT NULL DEFAULT '', SignupServer INTEGER,
     Timestamp BLOB);
+
+-- Print server settings the scope tree reads (the Charging node lists job cost methods when job costing is on).
+INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES ('printsrv', 'jobcost/enabled', '1');
+
+-- The privileges a role is granted on an instance of a privilege type (a new management zone's roles left at Permit).
+CREATE TABLE privileges (id INTEGER PRIMARY KEY, role TEXT NOT NULL, tsref TEXT NOT NULL, inst INTEGER, UNIQUE (role, tsref, inst));
+
+-- The system properties that the System Settings pages read on opening (Mobile Print and PayPal), at their plain defaults.
+INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES
+    ('SYSTEM', 'DateFormat', 'DD/MM/YYYY'), ('SYSTEM', 'ReleaseServer', ''), ('SYSTEM', 'PrintCenterChargingModel', '0'),
+    ('SYSTEM', 'MobilePrintBankId', '0'), ('SYSTEM', 'MobilePrintCostPrompt', 'False'), ('SYSTEM', 'MobilePrintShowUploadButton', 'False'),
+    ('SYSTEM', 'MobilePrintEnableDocumentUpload', 'False'), ('SYSTEM', 'MobilePrintAllowUserFinishingOptions', 'True'),
+    ('SYSTEM', 'MobilePrintDefaultCopies', '1'), ('SYSTEM', 'MobilePrintDefaultPageSize', ''), ('SYSTEM', 'MobilePrintDefaultPagesPerSide', '1'),
+    ('SYSTEM', 'MobilePrintDefaultMono', 'False'), ('SYSTEM', 'MobilePrintDefaultDuplex', 'False'), ('SYSTEM', 'MobilePrintMaximumUploadSize', '0'),
+    ('SYSTEM', 'MobilePrintAllowUserToAddFunds', 'False'), ('SYSTEM', 'MobilePrintGuestAccountsAllowed', 'False'),
+    ('SYSTEM', 'MobilePrintGuestDuration', '1'), ('SYSTEM', 'MobilePrintGuestKeepLoggedIn', 'False'), ('SYSTEM', 'MobilePrintTimeFormat', 'HH:mm'),
+    ('SYSTEM', 'MobilePrintCustomLinks', ''), ('SYSTEM', 'MobilePrintPayPalExternalName', ''),
+    ('SYSTEM', 'PayPalTransactionFeesFlat', '0'), ('SYSTEM', 'PayPalTransactionFeesPercentage', '0'), ('SYSTEM', 'PayPalDefaultCurrencyName', 'USD'),
+    ('SYSTEM', 'PayPalMinimumAmount', '0'), ('SYSTEM', 'PayPalMaximumAmount', '0'), ('SYSTEM', 'PayPalDefaultFundsAmount', '0'),
+    ('SYSTEM', 'PayPalBusinessEmail', ''), ('SYSTEM', 'PayPalEmbedButtonId', ''), ('SYSTEM', 'PayPalTransactionFeeResponsibility', '0');

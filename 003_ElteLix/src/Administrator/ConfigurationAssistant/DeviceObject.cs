@@ -11,7 +11,7 @@ using ElteLix.Administrator.ContextViews.Servers;
 namespace ElteLix.Administrator.ConfigurationAssistant
 {
     [DebuggerDisplay("Device={Name}")]
-    public class DeviceObject : WrapperObject
+    public partial class DeviceObject : WrapperObject
     {
         private bool select;
         private string networkAddress;
@@ -97,7 +97,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         public Device Device
         {
             get { return device; }
-            private set { device = value; }
+            set { device = value; if (value != null) { name = name ?? value.Name; DeviceType = value.DeviceType; } }
         }
 
         [Browsable(false)]

@@ -14,7 +14,7 @@ using ElteLix.Library.Utility;
 namespace ElteLix.Administrator.ConfigurationAssistant
 {
     [DebuggerDisplay("Queue={Name}")]
-    public class QueueObject : WrapperObject
+    public partial class QueueObject : WrapperObject
     {
         private string description;
 

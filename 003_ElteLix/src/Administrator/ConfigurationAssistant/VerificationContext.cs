@@ -5,7 +5,7 @@ using ElteLix.Library.Utility;
 
 namespace ElteLix.Administrator.ConfigurationAssistant
 {
-	public class VerificationContext
+	public partial class VerificationContext
 	{
 		private IList<DeviceObject> devices;
 		

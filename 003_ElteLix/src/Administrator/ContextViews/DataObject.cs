@@ -409,9 +409,14 @@ namespace ElteLix.Administrator.ContextViews
                                         obj = converter.ConvertFrom(obj.ToString());
                                     }
                                 }
-                                else
+                                else if (typeof(IConvertible).IsAssignableFrom(pdType))
                                 {
                                     obj = Convert.ChangeType(obj, pdType);
+                                }
+                                else
+                                {
+                                    // no conversion to the property's type: the subclass's Populate reads the column
+                                    continue;
                                 }
                             }
                             pd.SetValue(this, obj);

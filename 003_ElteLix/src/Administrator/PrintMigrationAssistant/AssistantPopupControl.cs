@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.ServiceProcess;
 using ElteLix.Administrator.Controls;
-using ElteLix.Communications.Administrator.Remote.Proxy;
 
 
 namespace ElteLix.Administrator.PrintMigrationAssistant

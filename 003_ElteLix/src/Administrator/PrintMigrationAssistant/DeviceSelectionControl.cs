@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ConfigurationAssistant;
 using System.Collections.Generic;
-using ElteLix.Administrator.Server;
 using System.Linq;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors.Repository;

@@ -14,7 +14,6 @@ using ElteLix.Administrator.ContextViews.PrinterDrivers;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
-using ElteLix.Communications.Administrator.Remote.Proxy;
 using ElteLix.Library.ToString;
 using ElteLix.Uniprint.BaseComClient;
 

@@ -7,7 +7,7 @@ using System.Drawing;
 using ElteLix.Administrator.ConfigurationAssistant;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 using ElteLix.Administrator.Controls;
-using ElteLix.Administrator.Resources.Images;
+using static ElteLix.Administrator.Resources.Images;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {

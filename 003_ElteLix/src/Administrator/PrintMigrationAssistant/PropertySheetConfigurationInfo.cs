@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ElteLix.AssetManagement;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Administrator.Library;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant

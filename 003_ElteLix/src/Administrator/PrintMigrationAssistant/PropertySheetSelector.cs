@@ -8,7 +8,7 @@ using DevExpress.XtraEditors;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ConfigurationAssistant;
 using ElteLix.Administrator.ContextViews.Systems;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using ElteLix.Administrator.Library;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant

@@ -13,6 +13,7 @@ using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using ElteLix.Administrator.ContextViews.TypeConverters;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews.PrintGroups;
 using ElteLix.Administrator.ContextViews.Systems;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 using DevExpress.XtraGrid.Columns;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.Library;

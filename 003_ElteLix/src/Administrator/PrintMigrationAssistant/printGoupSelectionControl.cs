@@ -19,7 +19,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Library;
-using ElteLix.Administrator.Resources;
+using static ElteLix.Administrator.Resources;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {

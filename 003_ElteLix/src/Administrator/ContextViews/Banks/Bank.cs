@@ -36,7 +36,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
         private bool _tryBlankPassword;
         private bool _passwordRequired;
         private BindingList<GuestCardTypeDefinition> _guestCardTypes;
-        private List<EDIEvritroStation> _associatedWithStations;
+        private List<EDIEvritroStation> _associatedWithStations = new List<EDIEvritroStation>();
         private string _dbSourceOfIdentificationName;
         private string _dbSourceOfPaymentName;
 

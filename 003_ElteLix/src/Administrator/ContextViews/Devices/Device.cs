@@ -25,7 +25,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 {
     [ResourceDefinition(ReferenceType = "Context:Devices")]
 	[RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
-	public class Device : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, ICreateDataObject, IGroupRowObject
+	public partial class Device : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, ICreateDataObject, IGroupRowObject
 	{
         public static Device EvritroControlled = new Device(DeviceControlType.EvritroControlled);
         public static Device WindowsPrinterObject = new Device((DeviceControlType)99); // doesn't exist.

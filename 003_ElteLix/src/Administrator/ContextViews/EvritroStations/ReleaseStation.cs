@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
     [ResourceDefinition(ReferenceType = "Context:Release Stations")]
 	[RefreshDataObjectPolicy(typeof(EDIEvritroStation), typeof(PCEvritroStation), DisableCascadeRefresh = true)]
-    public class ReleaseStation : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, IDiagramObjectInterface, Devices.XtraListBoxItem
+    public partial class ReleaseStation : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IFindObjectWithDataRow, IListBoxItem, IDiagramObjectInterface, Devices.XtraListBoxItem
     {		
         private PCEvritroStation pcStation;
         private EDIEvritroStation ediStation;

@@ -10,7 +10,7 @@ using ElteLix.Library.Configuration;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
-	public class TerminalTypeListBoxEditor : ListBoxEditor<XmlTerminalType>
+	public partial class TerminalTypeListBoxEditor : ListBoxEditor<XmlTerminalType>
 	{
 		#region Fields
 		public TerminalTypeListBoxEditor()

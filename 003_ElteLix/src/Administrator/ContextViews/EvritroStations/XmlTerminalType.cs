@@ -33,7 +33,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
     /// The terminal type of a release station: its gateway definition (menu items, deployment) as listed by the
     /// server, and the attribute flags an EDI station stores beside it.
     /// </summary>
-    public class XmlTerminalType : XmlTerminalMenuItem, IListBoxItem
+    public partial class XmlTerminalType : XmlTerminalMenuItem, IListBoxItem
     {
         public static readonly XmlTerminalType Unused = new XmlTerminalType(0);
         public static readonly XmlTerminalType MfdEnabled = new XmlTerminalType(0x1);

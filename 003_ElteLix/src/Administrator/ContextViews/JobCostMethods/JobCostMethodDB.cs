@@ -116,9 +116,11 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             return (int)costingType;
         }
 
-        public static void Insert(PSComDBClient dbClient, string name)
+        /// <summary>Adds a method of this name; returns its id.</summary>
+        public static int Insert(PSComDBClient dbClient, string name)
         {
             dbClient.ExecuteNonQuery("INSERT INTO JobCostMethod (Name, CostingTypeRefId, TimeStamp) VALUES (@p0, @p1, randomblob(8))", name, Map(CostingType.AttributeCosting));
+            return Convert.ToInt32(dbClient.ExecuteScalar("SELECT Id FROM JobCostMethod WHERE Name = @p0", name));
         }
 
         public static PSComTable Update(PSComDBClient dbClient, int id, string name, int costingType, bool perPageCost, bool perJobCost,

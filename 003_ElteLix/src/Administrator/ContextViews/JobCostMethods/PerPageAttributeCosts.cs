@@ -649,7 +649,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         #region IDatabaseCreateAction Members
         void IDatabaseCreateAction.Create(PSComDBClient dbClient)
         {
-            JobCostMethodDB.Insert(dbClient, Name);
+            Id = JobCostMethodDB.Insert(dbClient, Name);
+            Refresh(dbClient);
         }
         #endregion
 

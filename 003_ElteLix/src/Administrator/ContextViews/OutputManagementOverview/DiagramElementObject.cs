@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 {
-    public class DiagramElementObject : IDiagramObjectInterface
+    public partial class DiagramElementObject : IDiagramObjectInterface
     {
         string name;
         Image image;

@@ -35,6 +35,8 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
         public QuestionDataView()
             : base(typeof(Question))
         {
+            // the view lists the question groups too (their group rows) and creates them
+            DataObject.SetMainContextView(typeof(QuestionGroup), this);
         }
 
         /// <summary>

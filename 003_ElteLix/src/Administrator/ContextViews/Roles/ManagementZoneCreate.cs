@@ -3,7 +3,7 @@
  * holding the permission level to grant that role on the new zone. The constructor builds these
  * properties from the role pool, EnumItemPredication hides level choices that clash with a
  * property's current settings, and Create writes a privilege row for each role left at Permit.
- * Create reads the zone's Id, so it needs that Id to be set before the call.
+ * Create inserts the zone and then its privilege rows, which name the new zone's Id.
  */
 namespace ElteLix.Administrator.ContextViews.Roles
 {
@@ -60,9 +60,12 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         public void Create(PSComDBClient dbClient)
         {
+            // The zone itself first: the privilege rows name its Id.
+            dbClient.Execute("INSERT INTO EVRITRO!PRNTR!MANGD!ZONE (name) VALUES (?)", AdmUtilities.CreateOsqlParameter("Name", KnownOsqlTypes.VarChar, this.Name));
+            this.Id = (int)dbClient.LastIdentity;
             // Only properties whose privilege level is Permit produce an insert; Inherit and the
-            // other levels write nothing.
-            foreach (var prop in this.GetCustomProperties().Where(cp => (ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel) cp.CreatePrivilegeNature == ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit))
+            // other levels (and the properties that carry none) write nothing.
+            foreach (var prop in this.GetCustomProperties().Where(cp => Equals(cp.CreatePrivilegeNature, ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit)))
             {
                 // Role and type reference are embedded as quoted literals after escaping, and the
                 // zone Id is passed as the integer parameter.

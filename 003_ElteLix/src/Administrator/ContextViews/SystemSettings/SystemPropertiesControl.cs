@@ -31,6 +31,13 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             pages.TabPages.Add(tabPage);
         }
 
+        /// <summary>The pages load once the control has its window: they invoke their reads on it.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            OnRefresh();
+        }
+
         public void OnRefresh()
         {
             foreach (TabPage tabPage in pages.TabPages)
@@ -45,7 +52,6 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
             protected override void OnInitialize(AsyncStatus status)
             {
                 base.OnInitialize(status);
-                ((SystemPropertiesControl)this.Control).OnRefresh();
             }
 
             public override void Refresh(object item, ActionEventArgs args)

@@ -1241,7 +1241,7 @@ namespace ElteLix.Administrator.ContextViews.Users
             if (listType == typeof(Role))
             {
                 Func<Role, Boolean> roleCheck = r => !role(r);
-                Func<Role, Boolean> predicate = PSLib.LookAhead(GroupTable.GetGroups(this.Group.Id), o => (ResetPrivilegesFromRole || Purses.DiscountTuition) && o.Id == this.Group.Id)
+                Func<Role, Boolean> predicate = PSLib.LookAhead(this.Group == null ? null : GroupTable.GetGroups(this.Group.Id), o => (ResetPrivilegesFromRole || Purses.DiscountTuition) && o.Id == this.Group.Id)
                      ? role
                      : roleCheck;
                 return o => predicate((Role)o);

@@ -73,10 +73,11 @@ namespace ElteLix.Administrator.ContextViews.Users
             return value != null;
         }
 
-        /// <summary>Whether any of the items matches.</summary>
+        /// <summary>Whether nothing ahead is in the way: none of the items matches (the role list of a user shows the
+        /// roles unless the user's group resets the privileges from its role).</summary>
         public static bool LookAhead<T>(IEnumerable<T> items, Func<T, bool> match)
         {
-            return items != null && items.Any(match);
+            return items == null || !items.Any(match);
         }
 
         public static bool IsNullOrEmpty(string value)

@@ -20,11 +20,14 @@ namespace ElteLix.Administrator.ContextViews.Users
         }
     }
 
-    /// <summary>Reads a check of the value; a failure the check throws is shown to the administrator and reads as false.</summary>
+    /// <summary>Reads a check of the value; a failure the check throws is shown to the administrator and reads as false.
+    /// No value (a cleared amount) has nothing to check.</summary>
     internal static class WithMessageBox
     {
         public static bool DoRead<TIn, TOut>(TIn value, Func<TIn, TOut> read, Func<TOut, bool> result)
         {
+            if (value == null)
+                return true;
             try
             {
                 return result(read(value));

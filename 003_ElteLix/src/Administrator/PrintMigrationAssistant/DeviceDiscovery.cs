@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Computers;
+using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.EvritroStations;
+using ElteLix.Administrator.ContextViews.Servers;
+
+namespace ElteLix.Administrator.PrintMigrationAssistant
+{
+    /// <summary>The devices the assistant offers: the console's devices of the product's control type.</summary>
+    public static class DeviceCache
+    {
+        public static IEnumerable<Device> GetDeviceList(DeviceControlType productType, bool repopulate)
+        {
+            return BindingListCache.Cache.Populate<Device>(repopulate).Where(d => d.DeviceControl == productType);
+        }
+    }
+
+    /// <summary>The print servers a device of the product can be assigned to.</summary>
+    public static class ServerCache
+    {
+        public static IEnumerable<Server> GetServerList(DeviceControlType productType, bool repopulate)
+        {
+            return BindingListCache.Cache.Populate<Server>(repopulate);
+        }
+    }
+
+    /// <summary>A device that prints through its Windows printer object alone (no release station of the product).</summary>
+    public class TraditionalDevice : Device
+    {
+    }
+
+    /// <summary>The server the console is logged on to, and the lists it holds.</summary>
+    public class ServerHost
+    {
+        public static readonly ServerHost Current = new ServerHost();
+
+        public IEnumerable<T> Populate<T>()
+        {
+            if (typeof(T) == typeof(XmlTerminalType))
+                return TerminalTypeDataSource.GetFilteredTerminalTypes(null).Cast<T>();
+            return BindingListCache.Cache.Populate<T>();
+        }
+    }
+
+    public static class CommonExceptionHandler
+    {
+        public static void ShowException(Exception exception)
+        {
+            Tracer.ShowExceptionMessage(Application.ProductName, exception.Message, exception);
+        }
+    }
+}
+
+namespace ElteLix.Administrator.ViewManagement
+{
+    public enum ContextViewSites
+    {
+        Popup
+    }
+
+    /// <summary>The window a view's dialogs are owned by.</summary>
+    public class ViewRegistry
+    {
+        public ViewRegistry(IWin32Window viewHandle)
+        {
+            ViewHandle = viewHandle;
+        }
+
+        public IWin32Window ViewHandle { get; private set; }
+    }
+
+    public static class ViewManager
+    {
+        /// <summary>Shows the wizard that adds an object, as a dialog of the view.</summary>
+        public static DialogResult ShowAddWizard<T>(ContextViewSites site, IWin32Window viewHandle) where T : Form, new()
+        {
+            using (var wizard = new T())
+                return wizard.ShowDialog(viewHandle);
+        }
+    }
+}
+
+namespace ElteLix.Administrator.Wizards.TraditionalDevice
+{
+    using ElteLix.Administrator.ContextViews;
+    using ElteLix.Administrator.ContextViews.Devices;
+
+    /// <summary>Adds a print device: the insert dialog of a controlled device.</summary>
+    public class DeviceWizard : InsertPropertyGrid
+    {
+        public DeviceWizard()
+            : base(typeof(ControlledDevice), new DataObject[0])
+        {
+        }
+    }
+}

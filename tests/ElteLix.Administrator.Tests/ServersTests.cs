@@ -1,0 +1,39 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Servers;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class ServersTests
+    {
+        /// <summary>Servers enter themselves in the database when they start (the stand-in does): the console lists, edits and re-reads them.</summary>
+        [Fact]
+        public void Server_IsListedUpdatedAndRefreshedThroughTheGridsActions()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            DataRow row = Server.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().First();
+            var listed = new Server(row);
+            string description = listed.Description;
+            var list = new BindingList<DataObject> { listed };
+
+            listed.Description = "Print room server";
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            try
+            {
+                var read = new Server(row);
+                read.Description = null;
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, read);
+                Assert.Equal("Print room server", read.Description);
+            }
+            finally
+            {
+                listed.Description = description;
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            }
+        }
+    }
+}

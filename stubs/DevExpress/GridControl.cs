@@ -329,14 +329,19 @@ namespace DevExpress.XtraGrid.Menu
         }
         protected void AddSortMenuItems()
         {
-            AddMenuItem(GridStringId.MenuColumnSortAscending, OnMenuItemClick);
-            AddMenuItem(GridStringId.MenuColumnSortDescending, OnMenuItemClick);
-            AddMenuItem(GridStringId.MenuColumnClearSorting, OnMenuItemClick);
+            foreach (GridStringId id in new[] { GridStringId.MenuColumnSortAscending, GridStringId.MenuColumnSortDescending, GridStringId.MenuColumnClearSorting })
+                base.Items.Add(new DXSortMenuItem(GridLocalizer.Active.GetLocalizedString(id), OnMenuItemClick) { Tag = id, Id = id });
         }
         protected Image GetColumnCustomisationImage() { return null; }
         protected void SetFont(DXMenuItemCollection items) { }
         protected virtual void OnMenuItemClick(object sender, EventArgs e) { }
         public void Show(Point p) { if (View != null && View.GridControl != null) ShowPopup(View.GridControl, p); }
+    }
+
+    /// <summary>A sorting item of a column header's menu.</summary>
+    public class DXSortMenuItem : DXMenuItem
+    {
+        public DXSortMenuItem(string caption, EventHandler click) : base(caption, click) { }
     }
 
     /// <summary>The menu of a column header: sorting, column chooser, filter row and best fit.</summary>

@@ -61,6 +61,7 @@ namespace DevExpress.Utils
         private Color backColor = Color.Empty, backColor2 = Color.Empty, foreColor = Color.Empty, borderColor = Color.Empty;
         private Font font;
         private Image image;
+        private FontStyle fontStyleDelta;
         public AppearanceObject() { Options = new AppearanceOptions(); TextOptions = new TextOptions(); }
         public event EventHandler Changed;
         public AppearanceOptions Options { get; private set; }
@@ -71,6 +72,8 @@ namespace DevExpress.Utils
         public Color BorderColor { get { return borderColor; } set { borderColor = value; Options.UseBorderColor = true; OnChanged(); } }
         public Font Font { get { return font ?? Control.DefaultFont; } set { font = value; Options.UseFont = value != null; OnChanged(); } }
         public Image Image { get { return image; } set { image = value; Options.UseImage = value != null; OnChanged(); } }
+        /// <summary>The styles added to the font's own.</summary>
+        public FontStyle FontStyleDelta { get { return fontStyleDelta; } set { fontStyleDelta = value; Font = new Font(Font, Font.Style | value); } }
         public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
         public void Assign(AppearanceObject source)
         {

@@ -20,7 +20,7 @@ namespace ElteLix.Administrator.Tests
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
             var list = new BindingList<DataObject>();
-            var created = new ComputerGroupCreate(new DataObject[0]) { Name = "Library PCs", UserGroupPermissions = new System.Collections.Generic.List<ElteLix.Administrator.ContextViews.UITypeEditors.IListBoxItem>() };
+            var created = new ComputerGroupCreate(new DataObject[0]) { Name = "Library PCs" };
 
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, created);
             var listed = new ComputerGroup(Row("Library PCs"));

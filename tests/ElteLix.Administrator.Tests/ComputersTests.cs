@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.Tests
             var list = new BindingList<DataObject>();
             var branch = new BranchCreate { Name = "Computer tests" };
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, branch);
-            var group = new ComputerGroupCreate(new DataObject[0]) { Name = "Computer tests", UserGroupPermissions = new System.Collections.Generic.List<ElteLix.Administrator.ContextViews.UITypeEditors.IListBoxItem>() };
+            var group = new ComputerGroupCreate(new DataObject[0]) { Name = "Computer tests" };
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, group);
             var type = new ComputerTypeCreate { Name = "Computer tests" };
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, type);

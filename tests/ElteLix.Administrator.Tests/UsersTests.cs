@@ -45,5 +45,16 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("asmith"));
         }
+
+        [Fact]
+        public void NewUser_WithoutAGroup_IsOfferedTheNamedRoles()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            string description = null;
+            var offered = new UserCreate().ListBoxItemPredication(null, typeof(Role), ref description);
+            Assert.True(offered(new Role { Name = "Students" }));
+            Assert.False(offered(new Role()));
+        }
     }
 }

@@ -725,3 +725,37 @@ SELECT q.*, CASE WHEN instr(',' || @p0 || ',', ',ServerName,') > 0 THEN s.Name E
     0 AS CustomDriver
     FROM Queue q LEFT JOIN Server s ON s.Id = q.server_id LEFT JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id
     LEFT JOIN QuestionGroup qg ON qg.id = q.question_group_id ORDER BY q.name;
+
+-- PROCEDURE proc_PrintGroupGetQueues
+SELECT q.*, s.Name AS ServerName, g.Name AS PrintGroupName, qg.name AS QuestionGroupName, q.printer_device_id AS PrinterDeviceId
+    FROM Queue q LEFT JOIN Server s ON s.Id = q.server_id LEFT JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id
+    LEFT JOIN QuestionGroup qg ON qg.id = q.question_group_id
+    WHERE instr('#' || (SELECT Queues FROM PrintGroup WHERE PrintGroupID = @p0) || '#', '#' || q.id || '#') > 0 ORDER BY q.name;
+
+-- PROCEDURE proc_PrintGroupGetPrinterByPrintGroup
+SELECT * FROM ControlledDevice
+    WHERE instr('#' || (SELECT Printers FROM PrintGroup WHERE PrintGroupID = @p0) || '#', '#' || Id || '#') > 0 ORDER BY Name;
+
+-- PROCEDURE proc_PrintGroupGetQueues
+-- (replaces the one above: the columns Queue.Populate reads, as QueueLoadAll gives them)
+SELECT q.*, s.Name AS ServerName, g.Name AS PrintGroupName, q.printer_device_id AS PrinterDeviceId,
+    ifnull(s.Name, '') AS PrintServerName, ifnull(q.print_group_id, 0) AS PrintGroup, ifnull(qg.name, '') AS QuestionGroupName,
+    0 AS CustomDriver
+    FROM Queue q LEFT JOIN Server s ON s.Id = q.server_id LEFT JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id
+    LEFT JOIN QuestionGroup qg ON qg.id = q.question_group_id
+    WHERE instr('#' || (SELECT Queues FROM PrintGroup WHERE PrintGroupID = @p0) || '#', '#' || q.id || '#') > 0 ORDER BY q.name;
+
+-- PROCEDURE DiscountRateFetch
+SELECT CostDiscountID, CostDiscountID AS Id, Name,
+    (SELECT group_concat(b.UnitRangeStart || ':' || b.Rate, ';') FROM CostDiscount b
+     WHERE b.CostDiscountID = d.CostDiscountID AND b.UnitRangeStart > 0) AS RateBreaks
+FROM CostDiscount d WHERE UnitRangeStart = 0 ORDER BY Name;
+
+-- PROCEDURE DiscountRateUpdate
+UPDATE CostDiscount SET Name = @Name WHERE CostDiscountID = @Id;
+DELETE FROM CostDiscount WHERE CostDiscountID = @Id AND UnitRangeStart > 0;
+WITH RECURSIVE split(rest, item) AS (SELECT ifnull(@RateBreaks, '') || ';', NULL
+    UNION ALL SELECT substr(rest, instr(rest, ';') + 1), substr(rest, 1, instr(rest, ';') - 1) FROM split WHERE rest <> '')
+INSERT INTO CostDiscount (CostDiscountID, Name, UnitRangeStart, Rate)
+    SELECT @Id, @Name, CAST(substr(item, 1, instr(item, ':') - 1) AS INTEGER), CAST(substr(item, instr(item, ':') + 1) AS REAL)
+    FROM split WHERE item <> '';

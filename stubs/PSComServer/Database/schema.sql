@@ -381,3 +381,12 @@ INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES
     ('SYSTEM', 'PayPalTransactionFeesFlat', '0'), ('SYSTEM', 'PayPalTransactionFeesPercentage', '0'), ('SYSTEM', 'PayPalDefaultCurrencyName', 'USD'),
     ('SYSTEM', 'PayPalMinimumAmount', '0'), ('SYSTEM', 'PayPalMaximumAmount', '0'), ('SYSTEM', 'PayPalDefaultFundsAmount', '0'),
     ('SYSTEM', 'PayPalBusinessEmail', ''), ('SYSTEM', 'PayPalEmbedButtonId', ''), ('SYSTEM', 'PayPalTransactionFeeResponsibility', '0');
+
+-- The first account (admin) may edit job cost methods and print groups: the device configuration assistant offers only
+-- those it may edit (JobCostMethod.EditedType, PrintGroup.EditedType ask for "Edit").
+INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) VALUES
+    ('Edit', 'Context:Job Cost Methods', '', 'Edit'), ('Edit', 'Context:Print Groups', '', 'Edit');
+
+-- The print server a printer driver is installed on (PrinterDriver.Server: the device configuration assistant's direct
+-- print page lists the drivers of the chosen server).
+ALTER TABLE Drivers ADD COLUMN Server TEXT;

@@ -156,6 +156,59 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 			}
 		}
 
+		// The print migration assistant's answers.
+
+		/// <summary>The release option the migration builds, following the printing environment chosen.</summary>
+		public PrintOptionType PrintOption {
+			get {
+				switch (PrintingEnvironmentType) {
+					case PrintingEnvironment.SecureReleaseHere:
+						return PrintOptionType.SECURERELEASEHERE;
+					case PrintingEnvironment.DirectPrinting:
+						return PrintOptionType.DIRECT;
+					default:
+						return PrintOptionType.NONE;
+				}
+			}
+		}
+
+		public IList<object> Pages { get; } = new List<object>();
+
+		public string LocationName { get; set; }
+
+		/// <summary>The server queues and release stations are made on.</summary>
+		public Server ResourceServer {
+			get { return HSSServer; }
+		}
+
+		public PrinterDriver QueueDriver {
+			get { return PrintQueues.Concat(SelectedQueues ?? new QueueObject[0]).Select(q => q.Driver).FirstOrDefault(d => d != null); }
+		}
+
+		public bool CreateWindowsPrinters { get; set; }
+
+		public IList<DeviceObject> Devices { get; set; }
+
+		private Server hssServer;
+
+		/// <summary>The server being configured: the one chosen, else the default print server.</summary>
+		public Server HSSServer {
+			get { return hssServer ?? GetDefaultPrintServer(); }
+			set { hssServer = value; }
+		}
+
+		public string DeviceType { get; set; }
+
+		public bool IsConfigurationRequired { get; set; }
+
+		public PrintGroup PrintGroup { get; set; }
+
+		public List<QueueObject> PrintQueues { get; set; } = new List<QueueObject>();
+
+		public PrintGroupAssistantState AssistantState { get; set; }
+
+		public bool wasRunSuccessfully;
+
 		#endregion
 
 		#region Methods

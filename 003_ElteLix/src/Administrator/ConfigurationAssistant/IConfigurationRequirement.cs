@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
     using ElteLix.Administrator.ContextViews.Servers;
     using System.Collections.Generic;
 
-    public interface IConfigurationRequirement
+    public partial interface IConfigurationRequirement
     {
         /// <summary>
         /// Holds a terminal type for each device, separate from the single XmlTerminalType below.

@@ -16,6 +16,14 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         [Description("")]
         NotDefined = 0,
         [SRDescription("ConfigurationAssistant.PrintEnvironmentType.SecureReleaseHere")]
-        SecureReleaseHere = 1
+        SecureReleaseHere = 1,
+
+        // The print migration assistant's environments.
+        IntegratedMultiFunctionPeripheral = 3,
+        Windows = 4,
+        TrackPrinting = 5,
+        ExternalPeripheral = 6,
+        ExternalLegacyPeripheral = 7,
+        ManagedPeripheral = 8
     }
 }

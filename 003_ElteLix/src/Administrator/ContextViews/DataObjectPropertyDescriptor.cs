@@ -300,7 +300,8 @@ namespace ElteLix.Administrator.ContextViews
         /// <param name="value"></param>
         public override void SetValue(object component, object value)
         {
-            this.m_BasePropertyDescriptor.SetValue(component, value);
+            if (!this.m_BasePropertyDescriptor.IsReadOnly)
+                this.m_BasePropertyDescriptor.SetValue(component, value);
         }
 
         #endregion PropertyDescriptor

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Administrator.ConfigurationAssistant;
@@ -98,15 +100,15 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
     /// <summary>The drivers of the legacy system that carry over to the new one: those the server lists.</summary>
     public class DriversMigrationMaping
     {
-        public DriversMigrationMaping(Version legacyVersion, Version newVersion)
+        public DriversMigrationMaping(System.Version legacyVersion, System.Version newVersion)
         {
             LegacyVersion = legacyVersion;
             NewVersion = newVersion;
             OldDriverList = BindingListCache.Cache.Populate<PrinterDriver>().Select(d => d.Name).ToList();
         }
 
-        public Version LegacyVersion { get; private set; }
-        public Version NewVersion { get; private set; }
+        public System.Version LegacyVersion { get; private set; }
+        public System.Version NewVersion { get; private set; }
         public List<string> OldDriverList { get; private set; }
     }
 
@@ -125,10 +127,40 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             get { return Setting("GridColumnInformation"); }
         }
 
+        /// <summary>The background colour (an ARGB number), else the control colour.</summary>
+        public Color UiBackgroundColor
+        {
+            get { string value = Text("BackgroundColor"); return value == null ? SystemColors.Control : Color.FromArgb(Convert.ToInt32(value)); }
+        }
+
+        /// <summary>The background image's bytes (base 64), else none.</summary>
+        public byte[] UiBackgroundImage
+        {
+            get { string value = Text("BackgroundImage"); return value == null ? null : Convert.FromBase64String(value); }
+        }
+
         private static bool Setting(string name)
         {
+            return Text(name) == "1";
+        }
+
+        private static string Text(string name)
+        {
             var view = AdminGlobal.DBClient.PCSETTINGS.Get("UserInterface", name);
-            return view.Count > 0 && Convert.ToString(view[0]["PSC_VALUE"]) == "1";
+            return view.Count > 0 ? Convert.ToString(view[0]["PSC_VALUE"]) : null;
+        }
+    }
+
+    public static class AssetManagement
+    {
+        /// <summary>The image stored as bytes, else none.</summary>
+        public static Image GetImageFromData(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+                return null;
+            using (var stream = new MemoryStream(data))
+            using (var image = Image.FromStream(stream))
+                return new Bitmap(image);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.ServiceProcess;
@@ -95,6 +96,34 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 return true;
             }
         }
+        /// <summary>The answers the popup reads and sets.</summary>
+        public virtual ConfigurationAssistant.ConfigurationAssistantDataObject DataObject
+        {
+            get { return configurationAssistantDataObject; }
+            set { configurationAssistantDataObject = value; }
+        }
+
+        protected ConfigurationAssistant.ConfigurationAssistantDataObject ConfigurationAssistantDataObject
+        {
+            get { return configurationAssistantDataObject; }
+        }
+
+        protected ConfigurationAssistant.ConfigurationAssistantDataObject configurationAssistantDataObject;
+
+        /// <summary>The popup's own values by name (its designer seeds them).</summary>
+        public Dictionary<string, object> Resources { get; } = new Dictionary<string, object>();
+
+        /// <summary>Raised when the popup's answers change.</summary>
+        public new event EventHandler Update;
+
+        /// <summary>The popup's answers changed: OK is offered when they are acceptable.</summary>
+        protected void AssistantPopupControl_Update(object sender, EventArgs e)
+        {
+            okButton.Enabled = IsAcceptable;
+            if (Update != null && sender != this)
+                Update(this, EventArgs.Empty);
+        }
+
         public ErrorProviderFixed ErrorProvider
         {
             get { return errorProvider; }
@@ -185,6 +214,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         private void okButton_Click(object sender, EventArgs e)
         {
+            DialogResult = DialogResult.OK;
             if (onDialogResult != null)
                 onDialogResult(this, e);
 
@@ -192,6 +222,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         private void cancelButton_Click(object sender, EventArgs e)
         {
+            DialogResult = DialogResult.Cancel;
             if (onDialogResult != null)
                 onDialogResult(this, e);
         }

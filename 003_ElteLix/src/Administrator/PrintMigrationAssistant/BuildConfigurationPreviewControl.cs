@@ -12,6 +12,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         private IContainer components;
         private TextBox buildConfigurationPreview;
 
+        /// <summary>Set once the user has finished on the preview: the steps then stay as they are.</summary>
+        public bool finishClick;
+
         #endregion
 
 

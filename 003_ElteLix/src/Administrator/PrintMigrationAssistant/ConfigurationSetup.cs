@@ -366,7 +366,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 		#region Configuration Assistant
 
 		private PropertySheet CreatePropertySheet(AssistantPopupControl propertySheetControl, PropertySheetSelector propertySheetSelector) {
-			return new PropertySheet(propertySheetControl) {
+			if (propertySheetSelector.PropertySheet != null)
+				Controls.Remove(propertySheetSelector.PropertySheet);
+			PropertySheet propertySheet = new PropertySheet(propertySheetControl) {
 				OnBeginAnimation = delegate(PropertySheet p) {
 					ActivePropertySheet = p;
 					SetupAnimation(propertySheetSelector, p.IsClosed ? ConfigurationSetupAnimationPanel.AnimationState.Opening : ConfigurationSetupAnimationPanel.AnimationState.Closing);
@@ -401,6 +403,11 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 					}
 				}
 			};
+			// The sheet opens beside the steps, from its selector.
+			propertySheet.Location = new Point(propertySheetSelector.Parent.Right, 0);
+			propertySheetSelector.PropertySheet = propertySheet;
+			Controls.Add(propertySheet);
+			return propertySheet;
 		}
 
 		#region Printing Environment ( Step 1 of Configuration Assistant )
@@ -1062,6 +1069,26 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 			public AnimationState State {
 				get { return state; }
 				set { state = value; }
+			}
+
+			/// <summary>Where the drawn image sits on the panel.</summary>
+			public Point OffsetLocation { get; set; }
+
+			/// <summary>Shows the part of the image in the rectangle (all of it for an empty one) as the panel's background.</summary>
+			public void DrawRectangleImage(Image image, Rectangle rectangle) {
+				if (image == null)
+					return;
+				Rectangle part = rectangle.IsEmpty ? new Rectangle(Point.Empty, image.Size) : Rectangle.Intersect(rectangle, new Rectangle(Point.Empty, image.Size));
+				Bitmap bitmap = new Bitmap(Math.Max(1, part.Width), Math.Max(1, part.Height));
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+					graphics.DrawImage(image, new Rectangle(Point.Empty, bitmap.Size), part, GraphicsUnit.Pixel);
+				BackgroundImage = bitmap;
+			}
+
+			/// <summary>Draws the part of the image in the rectangle at the location.</summary>
+			public void DrawRectangleImage(Image image, Rectangle rectangle, Point location) {
+				OffsetLocation = location;
+				DrawRectangleImage(image, rectangle);
 			}
 		}
 

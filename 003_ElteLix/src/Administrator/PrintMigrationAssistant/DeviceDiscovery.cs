@@ -46,21 +46,23 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         }
     }
 
+    /// <summary>Where a view shows an added object's wizard.</summary>
+    public enum ContextViewSites
+    {
+        Popup
+    }
+
     public static class CommonExceptionHandler
     {
         public static void ShowException(Exception exception)
         {
-            Tracer.ShowExceptionMessage(Application.ProductName, exception.Message, exception);
+            Tracer.ShowExceptionMessage(System.Windows.Forms.Application.ProductName, exception.Message, exception);
         }
     }
 }
 
 namespace ElteLix.Administrator.ViewManagement
 {
-    public enum ContextViewSites
-    {
-        Popup
-    }
 
     /// <summary>The window a view's dialogs are owned by.</summary>
     public class ViewRegistry
@@ -76,7 +78,7 @@ namespace ElteLix.Administrator.ViewManagement
     public static class ViewManager
     {
         /// <summary>Shows the wizard that adds an object, as a dialog of the view.</summary>
-        public static DialogResult ShowAddWizard<T>(ContextViewSites site, IWin32Window viewHandle) where T : Form, new()
+        public static DialogResult ShowAddWizard<T>(PrintMigrationAssistant.ContextViewSites site, IWin32Window viewHandle) where T : Form, new()
         {
             using (var wizard = new T())
                 return wizard.ShowDialog(viewHandle);

@@ -75,6 +75,15 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 			column5.Caption = Strings.Driver;
 		}
 
+		/// <summary>Lists the devices again, keeping those selected.</summary>
+		public void RefreshDevices()
+		{
+			BindingList<DeviceObject> dataSource = this.CreateDataSource();
+			dataSource.ListChanged += new ListChangedEventHandler( this.dataSource_ListChanged );
+			this.ConfigurationAssistantDataObject.Devices = dataSource;
+			this.gridControl1.DataSource = dataSource;
+		}
+
 		private void SetMaxLength( GridColumn column, int textMaxLength )
 		{
 			RepositoryItem i;
@@ -195,6 +204,26 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 		#endregion
 
 		#region - Event Handlers -
+		private void dataSource_ListChanged( object sender, ListChangedEventArgs e )
+		{
+			this.SelectedDevices.Clear();
+			this.SelectedDevices.AddRange( ( ( BindingList<DeviceObject> )sender ).Where( d => d.Selected ) );
+		}
+
+		private void DeviceSelectionControl_EditValueChanged( object sender, EventArgs e )
+		{
+			this.gridView1.PostEditor();
+		}
+
+		private void driverRepositoryItemComboBox_EditValueChanged( object sender, EventArgs e )
+		{
+			this.gridView1.PostEditor();
+		}
+
+		private void serverRepositoryItemComboBox_EditValueChanged( object sender, EventArgs e )
+		{
+			this.gridView1.PostEditor();
+		}
 		#endregion
 	}
 }

@@ -50,7 +50,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             InitializeComponent();
             okButton.BackColor = cancelButton.BackColor = ExtraColors.ControlBackground;
             ((ConfigurationAssistantDataObject)configurationSetup.DataObject).PropertyChanged += new PropertyChangedEventHandler(ConfigurationAssistantDataObject_PropertyChanged);
-            configurationSetup.OnAssistantPopupOpended += new PropertySheet.OpenedEventHandler(configurationSetup_OnAssistantPopupOpended);
+            configurationSetup.OnAssistantPopupOpened += new PropertySheet.OpenedEventHandler(configurationSetup_OnAssistantPopupOpended);
             configurationSetup.OnAssistantPopupClosed += new PropertySheet.OpenedEventHandler(configurationSetup_OnAssistantPopupClosed);
         }
 
@@ -147,7 +147,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             executionLog.WriteLine("Creating {0} Station for device \"{1}\"", xmlTerminalType, controlledDevice.Name);
             ReleaseStation releaseStation = new ReleaseStation(dbClient, controlledDevice);
             releaseStation.Name = MakeUniqueReleaseStationName(stationName);
-            releaseStation.Server = server;
+            releaseStation.PrintServer = server;
             releaseStation.Options.XmlTerminalType = xmlTerminalType;
             releaseStation.SetOperationTypes(opTypes);
             releaseStation.Save();
@@ -419,7 +419,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     releaseStation.Options.XmlTerminalType = XmlTerminalType.LOCK_DOC;
                     releaseStation.SetOperationTypes(EvritroStationOperationTypes.AUDIT);
                     // We will also need to set secure release timeouts on the queue
-                    releaseStation.Server.Options.JobTimeout = 60;
+                    releaseStation.PrintServer.Options.JobTimeout = 60;
                     break;
 
 

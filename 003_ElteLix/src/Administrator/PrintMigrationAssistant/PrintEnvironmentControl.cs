@@ -7,7 +7,7 @@ using System.Drawing;
 using ElteLix.Administrator.ConfigurationAssistant;
 using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 using ElteLix.Administrator.Controls;
-using static ElteLix.Administrator.Resources.Images;
+using static ElteLix.Administrator.Resources;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {

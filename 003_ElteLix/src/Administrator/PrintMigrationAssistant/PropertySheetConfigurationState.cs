@@ -4,6 +4,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
         NotSet,
         Error,
         Warning,
-        Ok
+        Ok,
+        Ready
     }
 }

@@ -86,6 +86,37 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         }
 
 
+        /// <summary>The step's name, shown as the link.</summary>
+        public string Label
+        {
+            get { return this.PropertySheetName; }
+            set { this.PropertySheetName = value; }
+        }
+
+        /// <summary>The step's key, the name shown until the localized label is set.</summary>
+        public string HiddenLabelText
+        {
+            get { return this.propertySheetName.Text; }
+            set { this.propertySheetName.Text = value; }
+        }
+
+        public bool LabelVisible { get; set; }
+
+        /// <summary>Whether the step's sheet is the one open: the selector is drawn in its hover state.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool Selected
+        {
+            get { return this.IndicatorDisplayType == IndicatorType.Hover; }
+            set { this.IndicatorDisplayType = value ? IndicatorType.Hover : IndicatorType.Normal; }
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public bool SelectorEnabled
+        {
+            get { return this.Enabled; }
+            set { this.Enabled = value; }
+        }
+
         [System.ComponentModel.Browsable(false)]
         public PropertySheet PropertySheet
         {

@@ -218,6 +218,15 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         }
 
         /// <summary>
+        /// Lists the chosen devices again, with the terminal types last selected for them.
+        /// </summary>
+        public void RefreshControl()
+        {
+            this.DeviceReleaseStations = this.ConfigurationAssistantDataObject.DeviceReleaseStations ?? new Dictionary<DeviceObject, XmlTerminalType>();
+            this.gridControl1.DataSource = this.CreateDataSource();
+        }
+
+        /// <summary>
         /// Build the data structure for the gridControl from the configuration assistant engine.
         /// </summary>
         /// <returns>The populated data structure required by the DataGrid.</returns>
@@ -405,7 +414,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         /// <summary>
         /// The assistant engine used to create the wizard pages specific to devices.
         /// </summary>
-        private ConfigurationAssistantDataObject ConfigurationAssistantDataObject { get; set; }
+        private new ConfigurationAssistantDataObject ConfigurationAssistantDataObject { get { return base.ConfigurationAssistantDataObject; } }
 
         protected override void Dispose(bool disposing)
         {

@@ -35,6 +35,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             this.queueDescriptionLabel = new System.Windows.Forms.Label();
             this.separatorLabel = new System.Windows.Forms.Label();
             this.addQueueButton = new System.Windows.Forms.Button();
+            this.dxErrorProvider1 = new DevExpress.XtraEditors.DXErrorProvider.DXErrorProvider(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.serverRepositoryItemComboBox)).BeginInit();
@@ -167,5 +168,6 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         private Label queueDescriptionLabel;
         private Label separatorLabel;
         private Button addQueueButton;
+        private DevExpress.XtraEditors.DXErrorProvider.DXErrorProvider dxErrorProvider1;
     }
 }

@@ -401,6 +401,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             });
         }
 
+        /// <summary>Shows the page's panels again (a click on the print group label).</summary>
+        private void ShowPanels(object sender, EventArgs e)
+        {
+            foreach (Control control in Controls)
+                control.Visible = true;
+        }
+
         private void addQueueButton_Click(object sender, EventArgs e)
         {
             this.AssistantPopupControl_Update(this, null);
@@ -451,6 +458,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         private bool IsEnabledPrintGroup(PrintGroup pg)
         {
             return pg.State == AssetState.Enabled;
+        }
+
+        /// <summary>The version a system setting holds, else 0.0.</summary>
+        private static System.Version parseString(string version)
+        {
+            System.Version result;
+            return System.Version.TryParse(version, out result) ? result : new System.Version(0, 0);
         }
     }
 }

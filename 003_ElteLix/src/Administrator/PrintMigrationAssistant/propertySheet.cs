@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -13,7 +14,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         public delegate void OpenedEventHandler(object sender, EventArgs e);
 
-        public event ClosedEventHandler Closed;
+        public event OpenedEventHandler Closed;
 
         public delegate void ClosedEventHandler(object sender, EventArgs e);
 
@@ -21,9 +22,58 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         private PropertySheetState state;
 
 
+        private Action<PropertySheet> onBeginAnimation;
+
+
         public PropertySheet()
             : base()
         {
+            OpenAnimation = new List<IAnimation>();
+            CloseAnimation = new List<IAnimation>();
+            Visible = false;
+        }
+
+        /// <summary>A sheet showing the popup; the popup's OK and Cancel close it.</summary>
+        public PropertySheet(AssistantPopupControl assistantPopupControl)
+            : this()
+        {
+            this.AssistantPopupControl = assistantPopupControl;
+            assistantPopupControl.OnDialogResult += (sender, e) => this.OnBeginAnimation(this);
+        }
+
+        /// <summary>Starts the sheet's opening or closing: runs the handler set here, then opens a closed sheet or closes an open one.</summary>
+        public Action<PropertySheet> OnBeginAnimation
+        {
+            get
+            {
+                return p =>
+                {
+                    if (onBeginAnimation != null)
+                        onBeginAnimation(p);
+                    if (p.IsClosed)
+                        p.Open();
+                    else
+                        p.Close();
+                };
+            }
+            set { onBeginAnimation = value; }
+        }
+
+        public Action<PropertySheet> OnControlOpened { get; set; }
+
+        public Action<PropertySheet> OnControlClosed { get; set; }
+
+        public string TaskbarText { get; set; }
+
+        public ConfigurationSetup.BorderStyle AnimationBorder { get; set; }
+
+        public List<IAnimation> OpenAnimation { get; private set; }
+
+        public List<IAnimation> CloseAnimation { get; private set; }
+
+        public bool IsClosed
+        {
+            get { return this.State != PropertySheetState.Opened; }
         }
 
 
@@ -123,6 +173,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 
                 this.State = PropertySheetState.Opened;
+                if (OnControlOpened != null)
+                    OnControlOpened(this);
             }
             );
         }
@@ -133,6 +185,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             {
                 this.Visible = false;
                 this.State = PropertySheetState.Closed;
+                if (OnControlClosed != null)
+                    OnControlClosed(this);
             }
                 );
         }

@@ -264,9 +264,9 @@ namespace ElteLix.Administrator.ContextViews.Branches
 
         public override object DefaultValue(System.ComponentModel.PropertyDescriptor propertyDescriptor)
         {
-            if (DataObjectCache.Singleton.DataRecords<Branch>() == DataObjectCache.Singleton.GetAllRecords(propertyDescriptor.ComponentType))
+            if (propertyDescriptor.Name == "SignupServer")
             {
-                if (propertyDescriptor.Name == "SignupServer")
+                if (DataObjectCache.Singleton.DataRecords<Branch>() == DataObjectCache.Singleton.GetAllRecords(propertyDescriptor.ComponentType))
                 {
                     return DataObjectCache.Singleton.EnumerableDataRecords<Server>(server => server.IsWANConnection).FirstOrDefault();
                 }

@@ -464,7 +464,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
                                                          Limits.WhereApplied(_id).Select(x => x.Id));
             int? additionTempID = dbClient.PromptTempInsert("T_ADDINFOPROMPT",
                                                             AdditionalInformations.WhereApplied(_id).Select(x => x.Id));
-            int? branchTempID = dbClient.PermissionTempInsert(UserGroupPermissions.Select(x => x.Id), null,
+            int? branchTempID = dbClient.PermissionTempInsert((UserGroupPermissions ?? new List<UITypeEditors.IListBoxItem>()).Select(x => x.Id), null,
                                                               GeneralSQLStatement.RelComputerGroupToUserGroup);
 
             List<SqlParameter> parameters = new List<SqlParameter>();

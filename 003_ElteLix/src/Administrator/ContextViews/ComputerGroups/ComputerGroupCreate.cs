@@ -59,7 +59,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
                                                          Limits.WhereApplied(Id).Select(x => x.Id));
             int? additionTempID = dbClient.PromptTempInsert("T_ADDINFOPROMPT",
                                                             AdditionalInformations.WhereApplied(Id).Select(x => x.Id));
-            int? branchTempID = dbClient.PermissionTempInsert(UserGroupPermissions.Select(x => x.Id), null,
+            int? branchTempID = dbClient.PermissionTempInsert((UserGroupPermissions ?? new List<UITypeEditors.IListBoxItem>()).Select(x => x.Id), null,
                                                               GeneralSQLStatement.RelComputerGroupToUserGroup);
 
             DataObjectPropertyDescriptorCollection properties = DataObjectPropertyDescriptorCollection.Create(this);

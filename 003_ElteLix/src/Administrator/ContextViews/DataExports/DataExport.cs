@@ -470,9 +470,13 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             // Goes through Columns.DataExport, which is this profile whenever Columns was built
             // with this. The key is the prefix, a dot and the view name, for example
-            // Column_position_mapping.Jobs for a view named Jobs. ViewName must be set, and
-            // reading a view that has no stored list throws KeyNotFoundException.
-            get { return Columns.DataExport.columnGroups[Column_position_mapping + '.' + this.ViewName.Name]; }
+            // Column_position_mapping.Jobs for a view named Jobs. With no view or no stored list
+            // for it the profile has no columns yet.
+            get
+            {
+                Collection<Column> columns;
+                return this.ViewName != null && Columns.DataExport.columnGroups.TryGetValue(Column_position_mapping + '.' + this.ViewName.Name, out columns) ? columns : new Collection<Column>();
+            }
             set
             {
                 // The wrapper is created if missing, so the store below has a target.

@@ -41,7 +41,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     #region Constructors
 
     public ControlledDevice()
-      : this(null)
+      : this((DataRow)null)
     {
       Master_MD = DBNull.Value;
       Support_MD = DBNull.Value;
@@ -1409,6 +1409,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
       using (PSComDBClient dbClient = new PSComDBClient())
       {
+        if (Id == 0)
+          InsertRow(dbClient);
         Update(dbClient);
       }
     }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using ElteLix.Administrator.ContextViews.OutputManagementOverview;
 
 namespace ElteLix.Administrator.ContextViews.Devices
 {
@@ -9,8 +11,24 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public bool IsPending { get; set; }
     }
 
-    public partial class Device
+    /// <summary>A device as an element of the overview diagram.</summary>
+    public partial class Device : IDiagramObjectInterface
     {
+        [Browsable(false)]
+        public Image Image
+        {
+            get { return ElteLix.Administrator.Resources.DiagramImages.Device; }
+        }
+
+        public void OnDrawForeground(Graphics graphics, DiagramElement diagramElement)
+        {
+        }
+
+        public Size CalculateSize(DiagramElement diagramElement)
+        {
+            return new Size(90, 75);
+        }
+
         /// <summary>The device's control type as a code: "1" controlled, "2" Windows printer object.</summary>
         [Browsable(false)]
         public string DeviceType

@@ -31,7 +31,7 @@ using System.Data;
 namespace ElteLix.Administrator.ContextViews.Devices
 {
     [RefreshDataObjectPolicy]
-    class DevicesDataView : DataObjectView
+    partial class DevicesDataView : DataObjectView
     {
         public DevicesDataView()
             : base(typeof(ControlledDevice))
@@ -102,7 +102,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
             TaskPadMenuItems.Add(menuItem1);
             TaskPadMenuItems.Add(menuItem2);
             TaskPadMenuItems.Add(menuItem3);
+            AddPrintMigrationAction();
         }
+
+        /// <summary>Offers the print migration assistant (where it is built).</summary>
+        partial void AddPrintMigrationAction();
 
         public static ContextViewMenuItem BuildDeviceConfigurationAssistantMenuItem(IWin32Window parent, Action refreshAction, string resName, string resDescription)
         {

@@ -22,7 +22,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
         PrintAndCopyAccounting = Printer | Copier,
         Embedded = 0x4,
         EmbeddedWithUPD = 0x8,
-        PrintCopyScan = 0x10
+        PrintCopyScan = 0x10,
+        Release = 0x20
     }
 
     public static class ManagedDeviceFunctionTypeExtensions

@@ -40,6 +40,8 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
     public override void Populate(DataRow dataRow)
     {
       base.Populate(dataRow);
+      if (dataRow.Table.Columns.Contains("RateBreaks"))
+        RateBreaks = dataRow["RateBreaks"] as string;
     }
 
     [Browsable(false)]

@@ -26,6 +26,13 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         PPMT = 0x40,
         PCManaged = 0x100,
         EDIMask = 0x200,
-        EXMask = 0x400
+        EXMask = 0x400,
+
+        // The print migration assistant's station operations.
+        ALT = 0x800,
+        PRINTRELEASE = Print,
+        DEVELOPMENT = 0x1000,
+        SWITCHPRINTING = 0x2000,
+        AUDIT = 0x4000
     }
 }

@@ -14,3 +14,64 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.EvritroStations
+{
+    using System.Linq;
+    using ElteLix.Administrator.ContextViews.Devices;
+    using ElteLix.Uniprint.BaseComClient;
+
+    /// <summary>The print migration assistant's settings of a release station.</summary>
+    public class ReleaseStationOptions
+    {
+        public XmlTerminalType XmlTerminalType { get; set; }
+    }
+
+    public partial class ReleaseStation
+    {
+        private PSComDBClient migrationClient;
+        private ControlledDevice migrationDevice;
+        private ReleaseStationOptions options;
+
+        /// <summary>A new release station for the device that the print migration assistant saves through the client.</summary>
+        public ReleaseStation(PSComDBClient dbClient, ControlledDevice device)
+            : this()
+        {
+            migrationClient = dbClient;
+            migrationDevice = device;
+            ObjData["Id"] = 0;
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public ReleaseStationOptions Options
+        {
+            get { return options ?? (options = new ReleaseStationOptions()); }
+        }
+
+        public void SetOperationTypes(EvritroStationOperationTypes operationTypes)
+        {
+            ObjData["OperationType"] = (int)operationTypes;
+        }
+
+        /// <summary>Adds the station (its row, its terminal type and its device) when it has none yet.</summary>
+        public void Save()
+        {
+            PSComDBClient dbClient = migrationClient ?? AdminGlobal.DBClient;
+            if (Id != 0)
+                return;
+            int stationId = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO EvritroStation (Name, PrintServerId, OperationType) VALUES (@p0, @p1, @p2); SELECT last_insert_rowid();",
+                Name, PrintServer == null ? (object)System.DBNull.Value : PrintServer.Id, ObjData["OperationType"] ?? 0));
+            Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO ReleaseStation (StationId) VALUES (@p0); SELECT last_insert_rowid();", stationId));
+            dbClient.ExecuteNonQuery("INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, @p1)", stationId, Options.XmlTerminalType.ToString());
+            if (migrationDevice != null)
+                dbClient.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (@p0, @p1)", migrationDevice.Id, Id);
+        }
+
+        /// <summary>The first release station of the device of the id, as the devices list holds it.</summary>
+        public static ReleaseStation GetFromDeviceView(int deviceId)
+        {
+            ControlledDevice device = ControlledDevice.ControlledDevicesList.OfType<ControlledDevice>().FirstOrDefault(d => d.Id == deviceId);
+            return device == null || device.ReleaseStations == null ? null : device.ReleaseStations.OfType<ReleaseStation>().FirstOrDefault();
+        }
+    }
+}

@@ -18,7 +18,7 @@ namespace ElteLix.Administrator.ContextViews.Groups
 
     [RefreshDataObjectPolicy(DisableCascadeRefresh = true)]
     [Security.ResourceDefinition(ReferenceType = "Context:User Groups")]
-    public class Group : DataObject, IDatabaseRefreshAction, IListBoxItem, IFindObjectWithDataRow, ILicensable
+    public class Group : DataObject, IDatabaseRefreshAction, IDatabaseCreateAction, IDatabaseUpdateAction, IDatabaseDeleteAction, IListBoxItem, IFindObjectWithDataRow, ILicensable
     {
         private const string SelectSql = "SELECT USERGROUP, NAME FROM USERGROUP";
 
@@ -49,9 +49,16 @@ namespace ElteLix.Administrator.ContextViews.Groups
             get { return this.Id; }
         }
 
+        private string name;
+
+        /// <summary>The group's name; a change made in the view is saved through Update.</summary>
         [SRCategory("Group.Category.General")]
         [SRDisplayName("Group.Name.DisplayName")]
-        public string Name { get; set; }
+        public string Name
+        {
+            get { return this.name; }
+            set { SetProperty("Name", ref this.name, value); }
+        }
 
         [Browsable(false)]
         public ConstraintIdOf<ConstraintCostCenter<Users.AvailableUserTraits>, ConstraintCostCenter<Users.SelectedUserTraits>> CostCenterConstraints { get; set; }
@@ -83,6 +90,23 @@ namespace ElteLix.Administrator.ContextViews.Groups
             {
                 this.Populate(groups.Rows[0]);
             }
+        }
+
+        /// <summary>The group view's insert, edit and delete.</summary>
+        public void Create(PSComDBClient dbClient)
+        {
+            dbClient.ExecuteNonQuery("INSERT INTO USERGROUP (NAME) VALUES (@p0)", this.Name);
+            this.Id = (int)dbClient.LastIdentity;
+        }
+
+        public void Update(PSComDBClient dbClient)
+        {
+            dbClient.ExecuteNonQuery("UPDATE USERGROUP SET NAME = @p0 WHERE USERGROUP = @p1", this.Name, this.Id);
+        }
+
+        public void Delete(PSComDBClient dbClient)
+        {
+            dbClient.ExecuteNonQuery("DELETE FROM USERGROUP WHERE USERGROUP = @p0", this.Id);
         }
 
         /// <summary>

@@ -178,7 +178,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
         public override string ToString()
         {
-            return String.Format("{0:#,0.00##} / page", priceLines.Min(d => d.Cost));
+            return priceLines.Count == 0 ? String.Empty : String.Format("{0:#,0.00##} / page", priceLines.Min(d => d.Cost));
         }
     }
 

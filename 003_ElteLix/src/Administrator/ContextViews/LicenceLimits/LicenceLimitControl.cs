@@ -38,6 +38,7 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 			{
 				throw new InvalidOperationException(GetType().Name + " can only be used with " + typeof(LicenceLimitFormView).Name);
 			}
+			AddTaskPadAction(new ContextViewMenuItem("Refresh", (sender, e) => OnRefresh(sender, null)));
 		}
 
 		private void SelectActionNode(string actionNode)

@@ -11,6 +11,11 @@ namespace ElteLix.Administrator.ContextViews.LicenceLimits
 
         private LicenceLimitSummaryControl summary;
 
+        public LicenceLimitSummaryPanel()
+        {
+            InitializeComponents();
+        }
+
         private void InitializeComponents()
         {
             summary = new LicenceLimitSummaryControl();

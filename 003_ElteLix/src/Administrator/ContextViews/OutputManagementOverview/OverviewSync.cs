@@ -54,7 +54,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     }
 
     /// <summary>The top of the overview's tree of queues.</summary>
-    internal static class Overview
+    internal static partial class Overview
     {
         public static readonly object topLevelFolder = new object();
     }

@@ -392,6 +392,8 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             if (propertyDescriptor.Name == "SupportedArchitectures")
                 return Architectures.MustRebuild;
+            if (propertyDescriptor.PropertyType == typeof(List<IListBoxItem>))
+                return new List<IListBoxItem>();
 
             return base.DefaultValue(propertyDescriptor);
         }
@@ -644,6 +646,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
         public override void AddActions()
         {
+            base.AddActions();
             BuildPackagesAction = new ContextViewMenuItem("Build Packages →", "Build the package file to be used in deployments.", BuildSelectedPackages);
             // Build Operations
             // Custom menu items

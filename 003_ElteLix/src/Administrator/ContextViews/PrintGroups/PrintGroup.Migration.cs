@@ -36,3 +36,29 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         }
     }
 }
+
+namespace ElteLix.Administrator.ContextViews.PrintGroups
+{
+    public partial class PrintGroup
+    {
+        private ElteLix.Uniprint.BaseComClient.PSComDBClient migrationClient;
+
+        /// <summary>A new print group of the name that the print migration assistant saves through the client.</summary>
+        public static PrintGroup CreateByName(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient, string name, string description)
+        {
+            return new PrintGroup { Name = name, Description = description, migrationClient = dbClient };
+        }
+
+        /// <summary>Adds the print group's row when it has none yet, else writes its name, description and print option.</summary>
+        public void Save()
+        {
+            ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient = migrationClient ?? AdminGlobal.DBClient;
+            if (Id == 0)
+                Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO PrintGroup (Name, Description, PrintOption) VALUES (@p0, @p1, @p2); SELECT last_insert_rowid();",
+                    Name, Description ?? string.Empty, (int)PrintOption));
+            else
+                dbClient.ExecuteNonQuery("UPDATE PrintGroup SET Name = @p1, Description = @p2, PrintOption = @p3 WHERE PrintGroupID = @p0",
+                    Id, Name, Description ?? string.Empty, (int)PrintOption);
+        }
+    }
+}

@@ -80,6 +80,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             _printOption = (PrintOptionType)dataRow["PrintOption"];
             _purgeTime = dataRow["PurgeTime"] == DBNull.Value ? (int?)null : (int)dataRow["PurgeTime"];
             DBJobCostMethodName = dataRow["JobCostMethodName"] as string;
+            _jobCostMethod = BindingListCache.Cache.Populate(typeof(JobCostMethod)).Cast<JobCostMethod>().FirstOrDefault(j => j.Name == DBJobCostMethodName) ?? JobCostMethod.None;
             DBRelatedPrinters = ((string)dataRow["Printers"]).Split(new char[] { DataObject.HASH_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries).Select(s=>int.Parse(s));
             DBRelatedQueues = ((string)dataRow["Queues"]).Split(new char[] { DataObject.HASH_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries).Select(s => int.Parse(s));
             _printGroupFlags = (PrintGroupFlags)Convert.ToInt32(dataRow["PrintGroupFlags"]);
@@ -113,6 +114,8 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         {
             if (propertyDescriptor.Name == "JobCostMethod")
                 return JobCostMethod.None;
+            if (propertyDescriptor.Name == "BannerTemplate")
+                return new TemplateText(null);
             return base.DefaultValue(propertyDescriptor);
         }
 
@@ -258,7 +261,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         [MergableProperty(false)]
         public List<IListBoxItem> RelatedQueues
         {
-            private set { _relatedQueues = value; }
+            set { _relatedQueues = value; }
             get { return _relatedQueues; }
         }
 

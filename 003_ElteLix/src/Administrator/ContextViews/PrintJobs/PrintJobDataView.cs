@@ -81,7 +81,8 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         }
 
         public override void Initialize(FormView parentSelectionFormView)
-        {           
+        {
+            base.Initialize(parentSelectionFormView);
             this.inputPanel = (PrintJobInputPanel)this.ContextControlPanel;
             this.pageRefreshButton1.Click -= this.pageRefreshButton1_Click;
 

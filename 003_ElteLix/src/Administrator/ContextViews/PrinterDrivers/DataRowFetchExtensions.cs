@@ -1,5 +1,5 @@
 /*
- * Typed reads of the rows the printer, driver and prompt lists fetch (DBNull reads as the default).
+ * Typed reads of the rows the printer, driver and prompt lists fetch (DBNull, or a column the row lacks, reads as the default).
  */
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ContextViews
     {
         public static T Fetch<T>(this DataRow dataRow, string columnName)
         {
-            return Convert<T>(dataRow[columnName]);
+            return dataRow.Table.Columns.Contains(columnName) ? Convert<T>(dataRow[columnName]) : default(T);
         }
 
         public static T Fetch<T>(this DataRow dataRow, int columnIndex)

@@ -36,6 +36,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
 
         public override void Populate(DataRow dataRow)
         {
+            DataRow = dataRow;
             base.Populate(dataRow);
         }
 

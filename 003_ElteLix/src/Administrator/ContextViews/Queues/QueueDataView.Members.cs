@@ -21,9 +21,10 @@ namespace ElteLix.Administrator.ContextViews.Queues
             get { return SelectedObjects ?? new List<DataObject>(); }
         }
 
+        /// <summary>The queue the grid has focused (it stays when an action clears the Selection).</summary>
         private DataObject SelectedObject
         {
-            get { return SelectedDataObject; }
+            get { return Grid.GridView.GetFocusedRow() as DataObject; }
         }
 
         /// <summary>Asks the administrator to confirm an action; true for Yes.</summary>

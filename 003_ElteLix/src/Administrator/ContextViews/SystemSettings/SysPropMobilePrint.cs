@@ -77,7 +77,13 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
 			public static CustomLinkList FromJsonString(string input)
 			{
-				return JsonSerializer.Deserialize<CustomLinkList>(input);
+				// read as a plain list: Mono's serializer makes no list of a derived list type (the page saves "[]" itself)
+				var links = JsonSerializer.Deserialize<List<CustomLink>>(input);
+				if (links == null)
+					return null;
+				var list = new CustomLinkList();
+				links.ForEach(list.Add);
+				return list;
 			}
 
 			public void Move(int oldIndex, int newIndex)

@@ -51,6 +51,9 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         protected void SetupBindings()
         {
             this.OnPrintFailureAction.Items.AddRange(SR.GetEnumDescriptions(typeof(PrintFailureActionTypeEnum)));
+            // the page's edits are stored as the administrator makes them
+            this.OnPrintFailureAction.SelectionChangeCommitted += (s, e) => SecureReleaseConfigurationProperties.Instance.OnPrintFailure = this.OnPrintFailureAction.SelectedIndex.ToString();
+            this.FreeReprintTag.Validated += (s, e) => SecureReleaseConfigurationProperties.Instance.FreeReprintTag = this.FreeReprintTag.Text;
         }
 
         protected override void Dispose(bool disposing)

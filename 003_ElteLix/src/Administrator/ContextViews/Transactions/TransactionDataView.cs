@@ -160,7 +160,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                         string lineToWrite = "";
                         int countInFile = 0;
                         DataAccessor dataAccessor = new DataAccessor(this.ContextView.CreateDBClient());
-                        dataAccessor.Table = TransactionType.DBTableName;
+                        dataAccessor.Table = Transaction.DBTableName;
                         dataAccessor.SelectColumns.Add("*");
                         dataAccessor.OrderBy.Add(new DataOrderBy("id"));
                         dataAccessor.WhereFilter = this.BuildWhereFilter();

@@ -754,7 +754,7 @@ namespace ElteLix.Administrator.ContextViews.Users
 
         protected void ViewUserTransactions(object item, EventArgs args)
         {
-            ContextViewMenuItem viewUserTransactionsAction = (ContextViewMenuItem)item;
+            ContextViewMenuItem viewUserTransactionsAction = item as ContextViewMenuItem ?? this.ViewUserTransactionsAction; // the actions pane hands on its own action
 
             ToggleViewAction("Evritro.Administrator.TransactionDataView", viewUserTransactionsAction, delegate (int x) { });
 
@@ -792,7 +792,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         protected void ViewUserQueuedJobs(object item, EventArgs args)
         {
 
-            ContextViewMenuItem viewUserQueuedJobsAction = (ContextViewMenuItem)item;
+            ContextViewMenuItem viewUserQueuedJobsAction = item as ContextViewMenuItem ?? this.ViewUserQueuedJobsAction; // the actions pane hands on its own action
             ToggleViewAction("Evritro.Administrator.QueueDataView", viewUserQueuedJobsAction, delegate (int x) { });
 
             switch (this.SampleData.GetSelectionCount())
@@ -828,7 +828,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         protected void ViewUserPrintedJobs(object item, EventArgs args)
         {
 
-            ContextViewMenuItem viewUserPrintedJobsAction = (ContextViewMenuItem)item;
+            ContextViewMenuItem viewUserPrintedJobsAction = item as ContextViewMenuItem ?? this.ViewUserPrintedJobsAction; // the actions pane hands on its own action
             ToggleViewAction("Evritro.Administrator.JobDataView", viewUserPrintedJobsAction, delegate (int x) { });
 
             switch (this.SampleData.GetSelectionCount())
@@ -936,7 +936,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                     job.SetFileArchive(rangesForm.TextFilename, rangesForm.CSVFilename);
                     job.SetArchiveOptions(rangesForm.PurgeDatabaseRecords, false);
                     job.SetTransactionSearch(TransactionSelectionCode.AllTransactions);
-                    job.SetDateRange(rangesForm.SelectRangeOnly, rangesForm.StartTime, rangesForm.EndTime);
+                    job.SetDateRange(rangesForm.SelectRangeOnly, rangesForm.StartDate.GetValueOrDefault(), rangesForm.EndDate.GetValueOrDefault());
                     job.SetSearchDefinition(optionsForm.GetUserArchiveInformation());
                     job.SetArchiveOutput(optionsForm.GetArchiveOption());
 

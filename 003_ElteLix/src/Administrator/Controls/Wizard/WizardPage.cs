@@ -10,6 +10,8 @@ using ElteLix.Administrator.Controls;
 
 namespace ElteLix.Administrator.Controls.Wizard
 {
+    using ComboBox = System.Windows.Forms.ComboBox;
+
     /// <summary>
     /// A page in a wizard.
     /// </summary>

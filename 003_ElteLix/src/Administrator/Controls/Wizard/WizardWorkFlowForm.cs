@@ -109,6 +109,12 @@ namespace ElteLix.Administrator.Controls.Wizard
             }
         }
 
+        /// <summary>The pages on the way taken to the page shown, first to last.</summary>
+        protected IEnumerable<WizardPage> PagesTaken
+        {
+            get { return System.Linq.Enumerable.Concat(System.Linq.Enumerable.Select(System.Linq.Enumerable.Reverse(history), i => pages[i]), new[] { ActivePage }); }
+        }
+
         /// <summary>Adds a page to the list; a page joins the wizard (and is bound to its data) only once.</summary>
         public void AddPage(WizardPage page)
         {

@@ -128,6 +128,10 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 if (!list.Exists(mc => mc.ModelCode == station.TerminalType && mc.Server == server))
                     list.Add(new ReleaseStationModelCode { ModelCode = station.TerminalType, Name = station.TerminalType, Server = server });
             }
+            foreach (Servers.Server printServer in BindingListCache.Cache.Populate<Servers.Server>(false))
+                foreach (XmlTerminalType type in TerminalTypeDataSource.GetFilteredTerminalTypes(null))
+                    if (!list.Exists(mc => mc.ModelCode == type.Name && mc.Server == printServer.Name))
+                        list.Add(new ReleaseStationModelCode { ModelCode = type.Name, Name = type.Name, Server = printServer.Name });
             return list;
         }
     }

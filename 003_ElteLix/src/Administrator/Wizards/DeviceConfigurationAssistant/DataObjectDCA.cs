@@ -20,7 +20,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     /// <summary>
     /// Data object for holding the revelent details for configurating print devices on a print server.
     /// </summary>
-    public class DataObjectDCA : WizardDataObject, IConfigurationRequirement
+    public partial class DataObjectDCA : WizardDataObject, IConfigurationRequirement
     {
         #region Public Fields
 

@@ -210,7 +210,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             // labelDescription
             // 
-            this.labelDescription.Anchor = ((AnchorStyles)((AnchorStyles.Left | AnchorStyles.Right)));
+            this.labelDescription.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right)));
             this.labelDescription.Location = new System.Drawing.Point(22, 25);
             this.labelDescription.Name = "labelDescription";
             this.labelDescription.Size = new System.Drawing.Size(383, 23);

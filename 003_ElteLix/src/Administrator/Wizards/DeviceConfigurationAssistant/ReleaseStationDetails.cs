@@ -166,6 +166,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationTypeName", true, DataSourceUpdateMode.OnPropertyChanged));
             this.name.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName"));
             this.textBoxName.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => s.Name).ToList();
         }
 
         private void ReleaseStationDetails_Load(object sender, EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -56,7 +57,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
             }
 
 
-            return (UserList_WizardPage(wizardDataObject));
+            return typeof(UserList);
         }
 
         private Type AliasGeneration_WizardPage(WizardDataObject wizardDataObject) {
@@ -249,6 +250,12 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
             return null;
         }
         #endregion
+
+        /// <summary>Finish: the command line of the batch load is made of the options of the pages taken, in their order.</summary>
+        protected override void okButton_Click(object sender, EventArgs e) {
+            CommandLineInterface.ExCommandLine = string.Join(" ", PagesTaken.OfType<IWizardCommandLineOption>().Select(p => p.CommandLineOption()).Where(o => o.Length > 0));
+            base.okButton_Click(sender, e);
+        }
 
         /// <summary>The page type of the page.</summary>
         private static Type GetType(WizardPage page) {

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.PrintGroups;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class PrintGroupsTests
+    {
+        private static DataRow Row(string name)
+        {
+            return PrintGroup.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().SingleOrDefault(r => (string)r["Name"] == name);
+        }
+
+        [Fact]
+        public void PrintGroup_IsCreatedListedUpdatedAndDeletedThroughTheGridsActions()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            // A queue for the group to hold (queues come from the print servers).
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Queue (name, description) VALUES (@p0, '')", "Pg tests queue");
+            Queue queue = Queue.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Select(r => new Queue(r)).Single(q => q.Name == "Pg tests queue");
+            var list = new BindingList<DataObject>();
+
+            // The insert grid starts the new group from its default values.
+            var created = new PrintGroupCreate();
+            created.ResetValues();
+            created.Name = "Pg tests";
+            created.RelatedQueues = new List<IListBoxItem> { queue };
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, created);
+            var listed = new PrintGroup(Row("Pg tests"));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, listed);
+            Assert.Equal(queue.Id, listed.RelatedQueues.Single().ListBoxId);
+
+            listed.Description = "updated";
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
+            Assert.Equal("updated", Row("Pg tests")["Description"]);
+
+            list.Add(listed);
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
+            Assert.Empty(list.Where(o => o == listed));
+            Assert.Null(Row("Pg tests"));
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.DataExports;
+using ElteLix.Administrator.ContextViews.DiscountRates;
+using ElteLix.Administrator.ContextViews.Holidays;
+using ElteLix.Administrator.ContextViews.ImportExportProfiles;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    /// <summary>
+    /// The data objects of the discount rate, holiday, data export and import/export profile views, created, read
+    /// back, updated and deleted through the grid's actions as the views run them.
+    /// </summary>
+    public class ViewsBTests
+    {
+        private static DataRow Row(DataTable table, string column, string name)
+        {
+            return table.Rows.Cast<DataRow>().SingleOrDefault(r => r[column] as string == name);
+        }
+
+        private static BindingList<DataObject> LogOn()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            return new BindingList<DataObject>();
+        }
+
+        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
+        {
+            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
+        }
+
+        [Fact]
+        public void DiscountRate_IsCreatedAndItsRateBreaksAreUpdatedReadBackAndDeleted()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new DiscountRateCreate { Name = "Bulk rates" });
+            var rate = new DiscountRate(Row(DiscountRate.Populate(AdminGlobal.DBClient), "Name", "Bulk rates"));
+            Assert.Empty(rate.Rates);
+
+            rate.Rates.Add(new DiscountRateBreak(100, 0.5f) { DiscountRate = rate });
+            rate.Rates.Add(new DiscountRateBreak(10, 0.75f) { DiscountRate = rate });
+            Act(list, DatabaseAction.Update, rate);
+            var read = new DiscountRate(Row(DiscountRate.Populate(AdminGlobal.DBClient), "Name", "Bulk rates"));
+            Assert.Equal(new int?[] { 10, 100 }, read.RateBreakThresholds.Select(b => b.RateBreak));
+            Assert.Equal(new float?[] { 0.75f, 0.5f }, read.RateBreakThresholds.Select(b => b.DiscountPerUnit));
+
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, read);
+            Assert.Null(Row(DiscountRate.Populate(AdminGlobal.DBClient), "Name", "Bulk rates"));
+        }
+
+        [Fact]
+        public void HolidayGroup_IsCreatedWithItsHolidaysRenamedAndDeleted()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new HolidayGroupCreate { Name = "Bank holidays", Description = "d" });
+            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
+            Assert.Equal("Bank holidays", group.Name);
+
+            group.Name = "Public holidays";
+            Act(list, DatabaseAction.Update, group);
+            Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
+            Assert.NotNull(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
+
+            list.Add(group);
+            Act(list, DatabaseAction.Delete, group);
+            Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
+        }
+
+        [Fact]
+        public void DataExport_NewProfileHasNoColumnsAndIsCreatedUpdatedAndDeleted()
+        {
+            var list = LogOn();
+            var export = new DataExportCreate { Name = "Monthly usage" };
+            Assert.Empty(export.ColumnCollection);
+            Act(list, DatabaseAction.Create, export);
+            DataRow row = Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Monthly usage");
+            Assert.NotNull(row);
+
+            var listed = new DataExport(row);
+            listed.Name = "Weekly usage";
+            Act(list, DatabaseAction.Update, listed);
+            Assert.NotNull(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Weekly usage"));
+
+            list.Add(listed);
+            Act(list, DatabaseAction.Delete, listed);
+            Assert.Null(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Weekly usage"));
+        }
+
+        [Fact]
+        public void ImportProfile_IsCreatedListedUpdatedAndDeleted()
+        {
+            var list = LogOn();
+            var profile = new ImportProfileCreate { Name = "Cost centre import" };
+            Act(list, DatabaseAction.Create, profile);
+            DataRow row = Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "Cost centre import");
+            Assert.NotNull(row);
+
+            var listed = new ImportProfile(row);
+            listed.Name = "User import";
+            Act(list, DatabaseAction.Update, listed);
+            Assert.NotNull(Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "User import"));
+
+            list.Add(listed);
+            Act(list, DatabaseAction.Delete, listed);
+            Assert.Null(Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "User import"));
+        }
+    }
+}

@@ -484,7 +484,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     dc.ReadOnly = !gridEditable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit != null && c.ColumnEdit.ReadOnly);
                     dc.AutoSizeMode = OptionsView.ColumnAutoWidth && !c.OptionsColumn.FixedWidth ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
                     if (dc.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill) dc.FillWeight = Math.Max(1, c.Width);
-                    else dc.Width = Math.Max(c.Width, 5);
+                    else dc.Width = Math.Max(Math.Max(c.Width, 5), dc.MinimumWidth);
                     dc.MinimumWidth = Math.Max(2, c.MinWidth);
                     dc.Resizable = c.OptionsColumn.AllowSize && OptionsCustomization.AllowColumnResizing ? DataGridViewTriState.True : DataGridViewTriState.False;
                     dc.Frozen = c.Fixed == FixedStyle.Left;

@@ -120,7 +120,13 @@ namespace Microsoft.ManagementConsole
         /// <summary>The object the node stands for.</summary>
         public object Node { get; set; }
 
-        public SelectionData SelectionData { get; set; }
+        /// <summary>What the node's verbs act on: the node itself and its first view, unless a snap-in sets another.</summary>
+        public SelectionData SelectionData
+        {
+            get { return selectionData ?? (selectionData = new SelectionData { Targets = { this, 0 } }); }
+            set { selectionData = value; }
+        }
+        private SelectionData selectionData;
 
         public List<string> ClipBoardFormats { get { return clipBoardFormats; } }
 

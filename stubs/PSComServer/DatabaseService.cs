@@ -311,7 +311,8 @@ namespace PSComServer
             while (reader.Read())
             {
                 var values = new object[reader.FieldCount];
-                reader.GetValues(values);
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = ReadValue(reader, i);
                 rows.Add(values);
             }
             var table = new DataTable();
@@ -325,6 +326,13 @@ namespace PSComServer
                 table.Rows.Add(values.Select((v, i) => v == null || v is DBNull || table.Columns[i].DataType.IsInstanceOfType(v)
                                                           ? v : Convert.ChangeType(v, table.Columns[i].DataType)).ToArray());
             return table;
+        }
+
+        /// <summary>A DATETIME cell's text that is not ISO 8601 (such as DateTime.Now's text that given SQL writes) is read as invariant-culture text.</summary>
+        private static object ReadValue(SqliteDataReader reader, int i)
+        {
+            try { return reader.GetValue(i); }
+            catch (FormatException) { return DateTime.Parse(reader.GetString(i), System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         private static void Encode(PSComEncodePacket packet, DataTable table)

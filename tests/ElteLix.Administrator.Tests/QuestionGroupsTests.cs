@@ -37,32 +37,40 @@ namespace ElteLix.Administrator.Tests
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            // the snap-in's UI context, which the data object cache posts to (ConsoleTestFixture does not make it)
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
-            var list = new BindingList<DataObject>();
-            var group = (QuestionGroup)System.Activator.CreateInstance(new QuestionGroup().CreateDataObjectType);
-            group.Name = "Project codes";
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, group);
-            var listedGroup = new QuestionGroup(GroupRow("Project codes"));
+            // the snap-in's UI context, which the data object cache sends to (ConsoleTestFixture does not make it)
+            System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
+            AdminGlobal.SynchronizationContext = before ?? new System.Threading.SynchronizationContext();
+            try
+            {
+                var list = new BindingList<DataObject>();
+                var group = (QuestionGroup)System.Activator.CreateInstance(new QuestionGroup().CreateDataObjectType);
+                group.Name = "Project codes";
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, group);
+                var listedGroup = new QuestionGroup(GroupRow("Project codes"));
 
-            var question = (DataObject)System.Activator.CreateInstance(((ICreateDataObject)System.Activator.CreateInstance(QuestionType)).CreateDataObjectType);
-            Set(question, "Name", "Which project?");
-            Set(question, "QuestionGroup", listedGroup);
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, question);
-            Assert.Equal(listedGroup.Id, System.Convert.ToInt32(QuestionRow("Which project?")["QuestionGroupId"]));
+                var question = (DataObject)System.Activator.CreateInstance(((ICreateDataObject)System.Activator.CreateInstance(QuestionType)).CreateDataObjectType);
+                Set(question, "Name", "Which project?");
+                Set(question, "QuestionGroup", listedGroup);
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, question);
+                Assert.Equal(listedGroup.Id, System.Convert.ToInt32(QuestionRow("Which project?")["QuestionGroupId"]));
 
-            var listedQuestion = ListedQuestion("Which project?");
-            Set(listedQuestion, "Name", "Which course?");
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listedQuestion);
-            Assert.NotNull(QuestionRow("Which course?"));
-            listedGroup.Name = "Course codes";
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listedGroup);
-            Assert.Null(GroupRow("Project codes"));
+                var listedQuestion = ListedQuestion("Which project?");
+                Set(listedQuestion, "Name", "Which course?");
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listedQuestion);
+                Assert.NotNull(QuestionRow("Which course?"));
+                listedGroup.Name = "Course codes";
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listedGroup);
+                Assert.Null(GroupRow("Project codes"));
 
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listedQuestion);
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listedGroup);
-            Assert.Null(QuestionRow("Which course?"));
-            Assert.Null(GroupRow("Course codes"));
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listedQuestion);
+                DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listedGroup);
+                Assert.Null(QuestionRow("Which course?"));
+                Assert.Null(GroupRow("Course codes"));
+            }
+            finally
+            {
+                AdminGlobal.SynchronizationContext = before;
+            }
         }
     }
 }

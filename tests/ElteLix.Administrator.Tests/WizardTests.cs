@@ -2,59 +2,162 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ElteLix.Administrator.ConfigurationAssistant;
 using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Banks;
 using ElteLix.Administrator.ContextViews.JobCostMethods;
 using ElteLix.Administrator.Controls.Wizard;
+using ElteLix.Administrator.Wizards.DeviceConfigurationAssistant;
+using ElteLix.Administrator.Wizards.UserBatchLoad;
 using Xunit;
 
 namespace ElteLix.Administrator.Tests
 {
+    /// <summary>The console's two wizards, walked page by page through their own Next and Finish (they make windows: run under xvfb).</summary>
     public class WizardTests
     {
+        private static void Logon()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+        }
+
+        private static WizardWorkFlowForm Open(string typeName)
+        {
+            var wizard = (WizardWorkFlowForm)Activator.CreateInstance(typeof(WizardPage).Assembly.GetType(typeName), true);
+            wizard.Show();
+            return wizard;
+        }
+
         private static void Next(WizardWorkFlowForm wizard)
         {
             typeof(WizardWorkFlowForm).GetMethod("Next", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wizard, null);
         }
 
-        private static void Set(Control wizard, string name, string text)
+        private static void Finish(WizardWorkFlowForm wizard)
         {
-            wizard.Controls.Find(name, true).Single().Text = text;
+            wizard.GetType().GetMethod("okButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wizard, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>Checks the button as a click does: its bound value is written when it loses the focus to Next.</summary>
+        private static void Check(WizardWorkFlowForm wizard, string name)
+        {
+            var button = Find<RadioButton>(wizard, name);
+            button.Checked = true;
+            foreach (Binding binding in button.DataBindings)
+                binding.WriteValue();
+        }
+
+        private static T Find<T>(WizardWorkFlowForm wizard, string name) where T : Control
+        {
+            return (T)wizard.ActivePage.Controls.Find(name, true).Single();
+        }
+
+        private static WizardWorkFlowForm OpenAssistant(string deviceName, string networkAddress)
+        {
+            Logon();
+            var list = new System.ComponentModel.BindingList<ContextViews.DataObject>();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new JobCostMethodCreate { Name = "Assistant costs " + deviceName });
+            BindingListCache.Cache.Populate<JobCostMethod>(true);
+            var wizard = Open("ElteLix.Administrator.Wizards.DeviceConfigurationAssistant.DeviceConfigurationAssistant");
+            Find<TextBox>(wizard, "textBoxDeviceName").Text = deviceName;
+            Find<TextBox>(wizard, "textBoxNetworkAddress").Text = networkAddress;
+            Next(wizard);
+            return wizard;
+        }
+
+        private static void GoToNewPrintGroupName(WizardWorkFlowForm wizard)
+        {
+            Next(wizard);
+            Find<RadioButton>(wizard, "newPrintGroup").Checked = true;
+            Next(wizard);
+            Next(wizard);
+            Next(wizard);
         }
 
         [Fact]
-        public void Scratch()
+        public void DeviceConfigurationAssistant_IsWalkedFromTheDeviceToTheNewReleaseStation()
         {
-            ConsoleTestFixture.Start();
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            DataObjectGrid.dataObjectAction(new System.ComponentModel.BindingList<ContextViews.DataObject>(), DatabaseAction.Create, AdminGlobal.DBClient, null, new JobCostMethodCreate { Name = "Wizard jcm" });
-            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) VALUES (@p0, 1, 1, @p1, @p2)", "Wizard driver", "Wizard model", AdminGlobal.ServerName);
-            Console.WriteLine("servers " + string.Join(",", BindingListCache.Cache.Populate<ContextViews.Servers.Server>(true).Select(x => x.Name)));
-            var jcms = BindingListCache.Cache.Populate<JobCostMethod>(true);
-            Console.WriteLine("jcm " + jcms.Count + " edited " + string.Join(",", jcms.Select(j => j.EditedType)));
-            var type = typeof(WizardPage).Assembly.GetType("ElteLix.Administrator.Wizards.DeviceConfigurationAssistant.DeviceConfigurationAssistant");
-            var wizard = (WizardWorkFlowForm)Activator.CreateInstance(type, true);
-            wizard.Show();
-            Console.WriteLine("page " + wizard.ActivePage.GetType().Name);
-            Set(wizard, "textBoxDeviceName", "Wizard device");
-            Set(wizard, "textBoxNetworkAddress", "10.0.0.9");
+            Logon();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) VALUES (@p0, 1, 1, @p0, @p1)", "Assistant driver", AdminGlobal.ServerName);
+            var bank = (Bank)Activator.CreateInstance(new Bank().CreateDataObjectType);
+            bank.Name = "Assistant bank";
+            DataObjectGrid.dataObjectAction(new System.ComponentModel.BindingList<ContextViews.DataObject>(), DatabaseAction.Create, AdminGlobal.DBClient, null, bank);
+            // The identification plug-ins are not in this repository: the bank is given one that identifies users.
+            BindingListCache.Cache.Populate<Bank>(true).Single(b => b.Name == "Assistant bank").SourceOfIdentification = new LoginDllDataObject { Name = "Card", HasId = true };
+
+            WizardWorkFlowForm wizard = OpenAssistant("Assistant device", "10.1.2.3");
+            GoToNewPrintGroupName(wizard);
+            Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
+            Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
             Next(wizard);
-            ((RadioButton)wizard.Controls.Find("directPrint", true).Single()).Checked = true;
-            Console.WriteLine("after radio page " + wizard.ActivePage.GetType().Name);
-            Next(wizard); Next(wizard);
-            Console.WriteLine("page " + wizard.ActivePage.GetType().Name);
-            Console.WriteLine(string.Join(",", wizard.ActivePage.Controls.Cast<Control>().Select(c => c.Name + ":" + c.GetType().Name)));
-            foreach (var n in new[] { "comboBoxServer", "comboBoxDriver" }) { var cb = (ComboBox)wizard.ActivePage.Controls.Find(n, true).Single(); Console.WriteLine(n + " items " + cb.Items.Count); if (cb.Items.Count > 0) cb.SelectedIndex = 0; }
-            Set(wizard.ActivePage, "textBoxQueueName", "WizQueue");
-            ((ComboBox)wizard.ActivePage.Controls.Find("comboBoxServer", true).Single()).SelectedIndex = 0;
-            Next(wizard); Console.WriteLine("page " + wizard.ActivePage.GetType().Name + " err " + wizard.ActivePage.ErrorText);
-            foreach (var n in new[] { "comboBoxServer", "comboBoxStationType" }) { var cb = (ComboBox)wizard.ActivePage.Controls.Find(n, true).Single(); Console.WriteLine(n + " items " + cb.Items.Count); if (cb.Items.Count > 0) cb.SelectedIndex = 0; }
-            Set(wizard.ActivePage, "textBoxName", "WizStation");
-            for (int i = 0; i < 3; i++)
-            {
-                Next(wizard);
-                Console.WriteLine("page " + wizard.ActivePage.GetType().Name + " err " + wizard.ActivePage.ErrorText);
-            }
+            Assert.IsType<QueueDetails>(wizard.ActivePage);
+            var data = (DataObjectDCA)wizard.WizardDataObject;
+            data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+            Next(wizard);
+            Assert.IsType<ReleaseStationOption>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<ReleaseStationDetails>(wizard.ActivePage);
+            // What the page's server and station type lists and name box write (under Mono the page's bound combo boxes fail when drawn).
+            data.StationServerName = AdminGlobal.ServerName;
+            data.StationTypeName = "Payment";
+            data.ReleaseStationName = "Assistant station";
+            Next(wizard);
+            Assert.IsType<ReleaseStationDetails>(wizard.ActivePage);
+
+            Assert.True(wizard.ActivePage.IsValid(data));
+            Assert.Null(wizard.Controller.NextWizardPageType(typeof(ReleaseStationDetails)));
+        }
+
+        [Fact]
+        public void DeviceConfigurationAssistant_RefusesABadNetworkAddressAndAPrintGroupNameInUse()
+        {
+            WizardWorkFlowForm wizard = OpenAssistant("Refused device", "bad address!");
+            Assert.IsType<DeviceDetails>(wizard.ActivePage);
+            Find<TextBox>(wizard, "textBoxNetworkAddress").Text = "10.1.2.4";
+            Next(wizard);
+            GoToNewPrintGroupName(wizard);
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "Group in use", "", new byte[8]);
+            BindingListCache.Cache.Populate<ContextViews.PrintGroups.PrintGroup>(true);
+            Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Group in use";
+            Next(wizard);
+            Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
+        }
+
+        [Fact]
+        public void UserBatchLoad_WalkedFromAnAsciiFile_FinishesWithTheOptionsOfThePagesTaken()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            Logon();
+            WizardWorkFlowForm wizard = Open("ElteLix.Administrator.Wizards.UserBatchLoad.UserBatchLoadWizard");
+            Assert.IsType<OperationPage>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<UserList>(wizard.ActivePage);
+            Check(wizard, "asciiTextFile");
+            Next(wizard);
+            Assert.IsType<AliasGeneration>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<UserListAsciiTextFile>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<UserListAsciiTextFile>(wizard.ActivePage);
+            Find<TextBox>(wizard, "fileName").Text = file;
+            Next(wizard);
+            Assert.IsType<BillingOption>(wizard.ActivePage);
+            Check(wizard, "advance");
+            Next(wizard);
+            Assert.IsType<UserBalance>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<UserGroupCreate>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<ArchiveLogFile>(wizard.ActivePage);
+            Next(wizard);
+            Assert.IsType<Wizards.UserBatchLoad.Logging>(wizard.ActivePage);
+
+            Finish(wizard);
+
+            Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            Assert.StartsWith("-o1 -aliasflag 1 -billing 1 -user admin -password", CommandLineInterface.ExCommandLine);
         }
     }
 }

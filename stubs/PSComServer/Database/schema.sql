@@ -390,3 +390,7 @@ INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) 
 -- The print server a printer driver is installed on (PrinterDriver.Server: the device configuration assistant's direct
 -- print page lists the drivers of the chosen server).
 ALTER TABLE Drivers ADD COLUMN Server TEXT;
+
+-- A queue's data type: 'Device' for the queue a peripheral (a cashier, not controlled by the product) stands behind
+-- (the console's device list reads it from QueueLoadAll; q.* carries it).
+ALTER TABLE Queue ADD COLUMN queue_datatype TEXT;

@@ -187,7 +187,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 
 		public bool CreateWindowsPrinters { get; set; }
 
-		public IList<DeviceObject> Devices { get; set; }
+		public IList<DeviceObject> Devices { get; set; } = new List<DeviceObject>();
 
 		private Server hssServer;
 

@@ -832,6 +832,7 @@ namespace ElteLix.Administrator.ContextViews
             gridView1.Appearance.Row.Font = new System.Drawing.Font("Tahoma", 9.75F);
             gridView1.Appearance.Row.Options.UseFont = true;
             gridView1.OptionsSelection.InvertSelection = true;
+            gridView1.OptionsSelection.MultiSelect = true;
             gridView1.OptionsView.RowAutoHeight = true;
             gridView1.OptionsView.ShowGroupExpandCollapseButtons = false;
             gridView1.ShowButtonMode = DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum.ShowOnlyInEditor;

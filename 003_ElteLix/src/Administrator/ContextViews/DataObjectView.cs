@@ -36,6 +36,7 @@ namespace ElteLix.Administrator.ContextViews
             InitializeComponent();
             GridItemExpansionState = new PropertyGridItemExpansionState();
             objectsChanged = new List<object>();
+            dataObjectGrid1.GridView.CellValueChanged += (sender, e) => PropertyChanged(dataObjectGrid1.GridView.GetRow(e.RowHandle), new PropertyChangedEventArgs(e.Column.FieldName));
         }
 
         /// <summary>
@@ -123,6 +124,8 @@ namespace ElteLix.Administrator.ContextViews
 
             if (selectedObjects != null && selectedObjects.Count == 1)
             {
+                StopListeningForObjectChanges(propertyGrid1.SelectedObject);
+                ListenForObjectChanges(selectedObjects[0]);
                 propertyGrid1.SelectedObject = LoggedInUser.ReadOnlyUser ? null : selectedObjects[0];
                 return;
             }

@@ -51,7 +51,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         {
             if (listName != "ListSpoolerNames")
                 throw new ArgumentOutOfRangeException("listName", listName, null);
-            return BindingListCache.Cache.Populate<Server>().Select(s => (object)s.Name).ToArray();
+            return ServerHelper.ServerList().Select(s => (object)s.Name).ToArray();
         }
     }
 

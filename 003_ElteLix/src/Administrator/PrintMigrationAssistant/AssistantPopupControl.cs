@@ -108,7 +108,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             get { return configurationAssistantDataObject; }
         }
 
-        protected ConfigurationAssistant.ConfigurationAssistantDataObject configurationAssistantDataObject;
+        protected ConfigurationAssistant.ConfigurationAssistantDataObject configurationAssistantDataObject = new ConfigurationAssistant.ConfigurationAssistantDataObject();
 
         /// <summary>The popup's own values by name (its designer seeds them).</summary>
         public Dictionary<string, object> Resources { get; } = new Dictionary<string, object>();

@@ -403,8 +403,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 					}
 				}
 			};
-			// The sheet opens beside the steps, from its selector.
-			propertySheet.Location = new Point(propertySheetSelector.Parent.Right, 0);
+			// The sheet opens over the assistant, from its selector.
+			propertySheet.Location = Point.Empty;
 			propertySheetSelector.PropertySheet = propertySheet;
 			Controls.Add(propertySheet);
 			return propertySheet;

@@ -19,12 +19,12 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         }
     }
 
-    /// <summary>The print servers a device of the product can be assigned to.</summary>
+    /// <summary>The print servers a device of the product can be assigned to: the servers the console shows.</summary>
     public static class ServerCache
     {
         public static IEnumerable<Server> GetServerList(DeviceControlType productType, bool repopulate)
         {
-            return BindingListCache.Cache.Populate<Server>(repopulate);
+            return ServerHelper.ServerList();
         }
     }
 

@@ -339,6 +339,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         private void configurationSetup_OnAssistantPopupOpended(object sender, EventArgs e)
         {
+            // the popup's own OK and Cancel stand where the assistant's are
+            okButton.Visible = cancelButton.Visible = false;
         }
 
 
@@ -1006,6 +1008,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             this.okButton.Text = "OK";
             this.okButton.UseVisualStyleBackColor = true;
             this.okButton.Click += new System.EventHandler(this.okButton_Click);
+            this.okButton.Click += new System.EventHandler(this.ConfigurationAssistant_Click);
             // 
             // MigrationAssistant
             // 

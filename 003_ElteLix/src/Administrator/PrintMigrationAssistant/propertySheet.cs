@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -74,6 +75,12 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         public bool IsClosed
         {
             get { return this.State != PropertySheetState.Opened; }
+        }
+
+        /// <summary>Whether another sheet beside this one is open: the popups are opened (closed) when the first opens (the last closes).</summary>
+        private bool OthersOpen
+        {
+            get { return Parent != null && Parent.Controls.OfType<PropertySheet>().Any(s => s != this && !s.IsClosed); }
         }
 
 
@@ -172,8 +179,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 this.Visible = true;
 
 
+                bool firstOpen = !OthersOpen;
                 this.State = PropertySheetState.Opened;
-                if (OnControlOpened != null)
+                if (firstOpen && OnControlOpened != null)
                     OnControlOpened(this);
             }
             );
@@ -185,7 +193,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             {
                 this.Visible = false;
                 this.State = PropertySheetState.Closed;
-                if (OnControlClosed != null)
+                if (!OthersOpen && OnControlClosed != null)
                     OnControlClosed(this);
             }
                 );

@@ -337,6 +337,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
             accessor.SelectColumns.Add("t.*");
             accessor.SelectColumns.Add("s.hostname as serverName");
             accessor.SelectColumns.Add("b.name as bankName");
+            accessor.SelectColumns.Add("ot.transaction_id IS NOT NULL as isOffline");
             accessor.Join(new DataJoin("tt", "ttype_id", "t", "id"));
             accessor.Join(new DataJoin("u", "user_id", "t", "id", DataJoin.JoinType.LeftOuterJoin));
             accessor.Join(new DataJoin("s", "server_id", "t", "id", DataJoin.JoinType.LeftOuterJoin));

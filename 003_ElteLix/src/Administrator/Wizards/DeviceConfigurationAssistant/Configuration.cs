@@ -1,18 +1,24 @@
 namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Windows.Forms;
+    using ElteLix.Administrator.ConfigurationAssistant;
     using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Administrator.ContextViews.EvritroStations;
+    using ElteLix.Administrator.ContextViews.JobCostMethods;
+    using ElteLix.Administrator.ContextViews.Queues;
     using ElteLix.Administrator.ContextViews.PrintGroups;
+    using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Uniprint.BaseComClient;
 
     /// <summary>
-    /// Carries out what the device configuration assistant gathered: creates the device, then the new
+    /// Carries out what the device configuration assistant gathered: creates the queues, the new
     /// print group (unless the device prints directly or an existing group is used), then the new
     /// release station (unless an existing one is used), each through the console's own create
-    /// objects, and refreshes the console's lists of them.
+    /// objects, then the device joined to them, and refreshes the console's lists of them.
     /// </summary>
     internal class Configuration
     {
@@ -27,17 +33,23 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         {
             PSComDBClient dbClient = AdminGlobal.DBClient;
 
-            ControlledDeviceCreate device = new ControlledDeviceCreate();
-            device.Name = this.dataObject.DeviceName;
-            device.NetworkAddress = this.dataObject.NetworkAddress;
-            device.ManagedDeviceFunctions = this.dataObject.DeviceFunctionType;
-            device.Create(dbClient);
-            BindingListCache.Cache.Populate<ControlledDevice>(true);
+            // The queues of the queue page go into the existing print group, or into the new one below.
+            List<IListBoxItem> queues = new List<IListBoxItem>();
+            foreach (QueueObject queueObject in this.dataObject.SelectedQueues)
+            {
+                Queue queue = new Queue { Name = queueObject.Name, QueueDescription = queueObject.Description, PrintGroup = this.dataObject.ExistingPrintGroup, RelatedPrinters = new List<IListBoxItem>(), PrintServer = queueObject.Server, Driver = queueObject.Driver };
+                dbClient.ExecuteNonQuery("INSERT INTO Queue (name, description, server_id, print_group_id) VALUES (@p0, @p1, @p2, @p3)",
+                    queue.Name, queue.QueueDescription ?? string.Empty, queue.PrintServer.Id, queue.PrintGroup == null ? 0 : queue.PrintGroup.Id);
+                queue.Id = Convert.ToInt32(dbClient.ExecuteScalar("SELECT MAX(id) FROM Queue WHERE name = @p0", queue.Name));
+                queues.Add(queue);
+            }
 
             if (!this.dataObject.isDirectPrint && this.dataObject.useNewPrintGroup)
             {
                 PrintGroupCreate printGroup = new PrintGroupCreate();
                 printGroup.Name = string.IsNullOrEmpty(this.dataObject.PrintGroupNameNew) ? this.dataObject.PrintGroupName : this.dataObject.PrintGroupNameNew;
+                printGroup.JobCostMethod = JobCostMethodCollection.GetJobCostMethods(null).Find(jcm => jcm.EditedType);
+                printGroup.RelatedQueues = queues;
                 printGroup.Create(dbClient);
                 BindingListCache.Cache.Populate<PrintGroup>(true);
             }
@@ -49,6 +61,19 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 station.Create(dbClient);
                 BindingListCache.Cache.Populate<ReleaseStation>(true);
             }
+
+            // The device joins the print group and the release station, new or chosen.
+            PrintGroup group = this.dataObject.isDirectPrint ? null : BindingListCache.Cache.Populate<PrintGroup>(false).FirstOrDefault(pg => pg.Name == this.dataObject.PrintGroupName);
+            ReleaseStation releaseStation = BindingListCache.Cache.Populate<ReleaseStation>(false).FirstOrDefault(rs => rs.Name == this.dataObject.ReleaseStationName);
+            ControlledDeviceCreate device = new ControlledDeviceCreate();
+            device.Name = this.dataObject.DeviceName;
+            device.NetworkAddress = this.dataObject.NetworkAddress;
+            device.ManagedDeviceFunctions = this.dataObject.DeviceFunctionType;
+            device.JobAttributes = new List<IListBoxItem>();
+            device.PrintGroups = new List<IListBoxItem>(new IListBoxItem[] { group }.Where(item => item != null));
+            device.ReleaseStations = new List<IListBoxItem>(new IListBoxItem[] { releaseStation }.Where(item => item != null));
+            device.Create(dbClient);
+            BindingListCache.Cache.Populate<ControlledDevice>(true);
         }
     }
 
@@ -60,7 +85,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         public static void ValidateException(Exception exception)
         {
             ErrorLogging.Log(exception.ToString(), true);
-            MessageBoxHelper.ShowMessageBox(null, exception.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(exception.Message, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }

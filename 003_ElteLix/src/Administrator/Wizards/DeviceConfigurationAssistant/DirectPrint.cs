@@ -64,7 +64,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "ServerName", true, DataSourceUpdateMode.OnPropertyChanged));
             this.driver.DataBindings.Add(new Binding("Text", dataObjectDCA, "DriverName"));
             this.comboBoxDriver.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "DriverName", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => s.Name).ToList();
+            this.comboBoxServer.ValueMember = "Value";
+            this.comboBoxServer.DisplayMember = "Name";
+            this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => new { Value = s.Name, s.Name }).ToList();
         }
 
         /// <summary>

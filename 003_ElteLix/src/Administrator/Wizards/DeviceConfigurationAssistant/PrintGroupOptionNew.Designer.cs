@@ -26,7 +26,6 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.textBoxPrintGroupName.Location = new System.Drawing.Point(140, 24);
             this.textBoxPrintGroupName.Name = "textBoxPrintGroupName";
             this.textBoxPrintGroupName.Size = new System.Drawing.Size(300, 20);
-            this.textBoxPrintGroupName.TextChanged += new System.EventHandler(this.textBoxPrintGroupName_TextChanged);
             this.textBoxPrintGroupName.Validated += new System.EventHandler(this.textBoxPrintGroupName_Validated);
             // 
             // PrintGroupOptionNew

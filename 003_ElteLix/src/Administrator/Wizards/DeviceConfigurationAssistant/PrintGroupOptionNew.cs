@@ -50,6 +50,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // Trims the box in place, so surrounding spaces are removed from what the user sees
             // before the checks run.
             this.textBoxPrintGroupName.Text = this.textBoxPrintGroupName.Text.Trim();
+            ((DataObjectDCA)this.WizardDataObject).printGroupName = this.textBoxPrintGroupName.Text;
 
             // The blank test comes first, so an empty name never causes the print group list to be
             // loaded.

@@ -166,7 +166,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationTypeName", true, DataSourceUpdateMode.OnPropertyChanged));
             this.name.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName"));
             this.textBoxName.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName", true, DataSourceUpdateMode.OnPropertyChanged));
-            this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => s.Name).ToList();
+            this.comboBoxServer.ValueMember = this.comboBoxStationType.ValueMember = "Value";
+            this.comboBoxServer.DisplayMember = this.comboBoxStationType.DisplayMember = "Name";
+            this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => new { Value = s.Name, s.Name }).ToList();
         }
 
         private void ReleaseStationDetails_Load(object sender, EventArgs e)

@@ -72,7 +72,11 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
         public void BeginUpdateSaveAlternateNameFormat()
         {
             string format = StringResources.SR.GetString("User.FullNameFormat");
-            ThreadPool.QueueUserWorkItem(state => { connection.SetSysProperty("AlternateNameFormat", format); OnStateChanged(); });
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                try { connection.SetSysProperty("AlternateNameFormat", format); OnStateChanged(); }
+                catch (Exception ex) { ContextViews.ExceptionManager.HandleException(ex); }
+            });
         }
 
         /// <summary>The user's cost centre constraints are gone: the state of the system changed.</summary>

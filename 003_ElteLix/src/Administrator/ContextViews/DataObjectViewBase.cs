@@ -201,6 +201,8 @@ namespace ElteLix.Administrator.ContextViews
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
+            // the detail pane takes the room under the grid
+            panel1.Height = Math.Max(panel1.Height, ClientSize.Height - verticalLayoutPanel1.Height - splitter1.Height);
         }
 
         /// <summary>

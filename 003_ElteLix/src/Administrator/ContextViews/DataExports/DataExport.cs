@@ -92,6 +92,10 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             if (dataRow != null)
             {
+                // The listed row names the profile (Name, Id, Timestamp) as Refresh does.
+                base.Populate(dataRow);
+                this.Id = Convert.ToInt32(dataRow["Id"]);
+                this.Timestamp = dataRow["Timestamp"] as byte[];
                 foreach (var key in (from object k in dataRow.Table.ExtendedProperties.Keys where ((String)k).StartsWith(Column_position_mapping) select (String)k))
                 {
                     if (columnGroups.ContainsKey(key))

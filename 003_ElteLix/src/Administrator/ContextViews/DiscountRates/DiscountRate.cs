@@ -40,6 +40,9 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
     public override void Populate(DataRow dataRow)
     {
       base.Populate(dataRow);
+      // Id is not browsable and Name is read-only in the grid, so the base fills neither.
+      Id = Convert.ToInt32(dataRow["Id"]);
+      Name = dataRow["Name"] as string;
       if (dataRow.Table.Columns.Contains("RateBreaks"))
         RateBreaks = dataRow["RateBreaks"] as string;
     }

@@ -91,7 +91,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private void FieldDelimiterSet(Delimiter value) { this.fieldDelimiter = value; }
         private TextQualifier TextQualifierGet() { return this.textQualifier; }
         private void TextQualifierSet(TextQualifier value) { this.textQualifier = value; }
-        private Fields FieldNamesGet() { return this.fieldNames ?? (this.fieldNames = new Fields(this, this.profile)); }
+        // A detail of no unit's profile (the import profile's general template) has no field names.
+        private Fields FieldNamesGet() { return this.fieldNames ?? (this.profile == null ? null : this.fieldNames = new Fields(this, this.profile)); }
         private void FieldNamesSet(Fields value) { this.fieldNames = value; }
         private bool AppendToFileGet() { return this.appendToFile; }
         private void AppendToFileSet(bool value) { this.appendToFile = value; }

@@ -49,11 +49,11 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             set { AutoScrollPosition = value; }
         }
 
-        /// <summary>The overview as it is drawn now.</summary>
+        /// <summary>The overview as it is drawn now; none while it has no size.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Image Source
         {
-            get { return Diagram.CreateCanvasImage(Diagram.Size); }
+            get { return Diagram.Width > 0 && Diagram.Height > 0 ? Diagram.CreateCanvasImage(Diagram.Size) : null; }
         }
 
         /// <summary>Reads the print system again and draws it.</summary>

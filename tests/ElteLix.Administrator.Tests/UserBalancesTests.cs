@@ -1,6 +1,8 @@
+using System.ComponentModel;
 using System.Data;
 using System.Linq;
-using System.Windows.Forms;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.Users;
 using Xunit;
 
@@ -17,18 +19,23 @@ namespace ElteLix.Administrator.Tests
         public void Credit_ThroughTheBalanceDialog_ChangesTheUsersPurse()
         {
             ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var admin = new User(Row("admin"));
-            double before = System.Convert.ToDouble(Row("admin")["PurseLabel1"]);
+            var list = new BindingList<DataObject>();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new RoleCreate { Name = "Payers" });
+            var role = Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Where(r => (string)r["Name"] == "Payers").Select(r => new Role(r)).Single();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new UserCreate { LogonId = "payer", LastName = "Payer", AccessLevel = role });
+            var user = new User(Row("payer"));
+            double before = System.Convert.ToDouble(Row("payer")["PurseLabel1"]);
 
-            using (var dialog = new BalanceUpdate(BalanceOperation.Credit, false, admin) { UpdateType = BalanceUpdateType.CreditBalance })
+            using (var dialog = new BalanceUpdate(BalanceOperation.Credit, false, user) { UpdateType = BalanceUpdateType.CreditBalance })
             {
-                dialog.CreateControl();
+                dialog.Show();
                 dialog.Controls.Find("purseTextBox1", false).Single().Text = "2.50";
-                AdminGlobal.DBClient.User_UpdateBalance(new[] { admin.Id }, dialog);
+                AdminGlobal.DBClient.User_UpdateBalance(new[] { user.Id }, dialog);
             }
 
-            Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("admin")["PurseLabel1"]), 2);
+            Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("payer")["PurseLabel1"]), 2);
         }
     }
 }

@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews {
                 }
             }
 
-            var result = new List<PropertyDescriptor>(pdc.Cast<PropertyDescriptor>().Where(p=> !p.IsBrowsable).Select(p=> new DataObjectPropertyDescriptor (this,p.Name,new DataObjectPropertyBehaviour() {IsHidden = true})));
+            var result = new List<PropertyDescriptor>(pdc.Cast<PropertyDescriptor>().Where(p=> !p.IsBrowsable).Select(p=> new DataObjectPropertyDescriptor (this,p.Name,new DataObjectPropertyBehaviour() {IsHidden = true}, p.Attributes.OfType<Attribute>().ToArray())));
 
 
             result.AddRange(

@@ -57,7 +57,10 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
       DeleteRateBreakAction = new ContextViewMenuItem(SR.DiscountRateBreakDeleteDisplayName,
                       new EventHandler(DeleteRateBreakRecord));
 
+      // The base constructor runs this before InitializeComponent, so the rate-break menu is made here and joined to the view's actions.
+      actionsMenuItem = actionsMenuItem ?? new ContextViewMenuItem(SR.DiscountRateBreakListGroupBox);
       actionsMenuItem.DropDownItems.AddRange(new ContextViewMenuItem[] { InsertRateBreakAction, DeleteRateBreakAction});
+      this.ContextActions.Add(actionsMenuItem);
     }
 
     public override void UpdateActions()
@@ -187,7 +190,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
       this.dataGrid = new DiscountRateBreakDataGrid();
       this.dataGrid.Dock = DockStyle.Bottom;
       this.Controls.Add(this.dataGrid);
-      this.actionsMenuItem = new ContextViewMenuItem(SR.DiscountRateBreakListGroupBox);
+      this.actionsMenuItem = this.actionsMenuItem ?? new ContextViewMenuItem(SR.DiscountRateBreakListGroupBox);
       this.createInsertAction = this.InsertAction;
       this.deleteAction = this.DeleteAction;
     }

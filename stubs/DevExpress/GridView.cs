@@ -495,6 +495,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (indicatorWidth > 3) surface.RowHeadersWidth = indicatorWidth;
                 if (ColumnPanelRowHeight > 3) surface.ColumnHeadersHeight = ColumnPanelRowHeight;
                 if (rowHeight > 3) surface.RowTemplate.Height = rowHeight;
+                else surface.RowTemplate.Height = Math.Max(20, appearance.Row.Font.Height + 6);
                 surface.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
                 surface.MultiSelect = OptionsSelection.MultiSelect;
                 surface.ReadOnly = !gridEditable;

@@ -27,7 +27,6 @@ namespace ElteLix.Administrator.Tests
             view.Grid.RefreshRecords(null);
             var grid = view.Grid.GridView;
             int handle = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Framework pane");
-            System.Console.WriteLine("DISPLAY[" + grid.GetRowCellDisplayText(handle, "Name") + "] edit=" + grid.Columns["Name"].ColumnEdit);
             grid.SelectRow(handle);
             Assert.Equal("Framework pane", ((Environment)Find<System.Windows.Forms.PropertyGrid>(view).SelectedObject).Name);
 

@@ -37,5 +37,29 @@ namespace ElteLix.Administrator.Tests
 
             Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("payer")["PurseLabel1"]), 2);
         }
+
+        [Fact]
+        public void Delete_LeavesTheLoggedOnAdministratorsOwnRow()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = new UserDataView())
+            using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.RefreshRecordsNoThrow();
+                System.Windows.Forms.Application.DoEvents();
+                // were the delete to ask, its confirmation is answered OK
+                answer.Tick += (s, e) => { foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList()) f.DialogResult = System.Windows.Forms.DialogResult.OK; };
+                answer.Start();
+
+                view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
+            }
+
+            Assert.Equal("admin", Row("admin")["LogonId"]);
+        }
     }
 }

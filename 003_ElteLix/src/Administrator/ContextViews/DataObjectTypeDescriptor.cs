@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.ContextViews {
                 }
             }
 
-            var result = new List<PropertyDescriptor>(pdc.Cast<PropertyDescriptor>().Where(p=> !p.IsBrowsable).Select(p=> new DataObjectPropertyDescriptor (this,p.Name,new DataObjectPropertyBehaviour() {IsHidden = true}, p.Attributes.OfType<Attribute>().ToArray())));
+            var result = new List<PropertyDescriptor>(pdc.Cast<PropertyDescriptor>().Where(p=> !p.IsBrowsable).Select(p=> new DataObjectPropertyDescriptor (this,p.Name,new DataObjectPropertyBehaviour() {IsHidden = true})));
 
 
             result.AddRange(
@@ -167,7 +167,8 @@ namespace ElteLix.Administrator.ContextViews {
 
             var visibleDescriptors =
                 pdCollection.Cast<PropertyDescriptor>().Where(
-                    p => p.GetType() != typeof(DataObjectCustomPropertyDescriptor) || !((DataObjectCustomPropertyDescriptor)p).IsHidden);
+                    p => (p.GetType() != typeof(DataObjectCustomPropertyDescriptor) || !((DataObjectCustomPropertyDescriptor)p).IsHidden)
+                        && (attributes == null || !(p is DataObjectPropertyDescriptor && ((DataObjectPropertyDescriptor)p).PropertyBehaviour.IsHidden)));
 
             return new PropertyDescriptorCollection(visibleDescriptors.ToArray());
         }

@@ -401,7 +401,7 @@ namespace ElteLix.Administrator.ContextViews
 
         private void DeleteEventHandler(object item, EventArgs args)
         {
-            if (DeleteSelectedObject_Confirmation(dataObjectGrid1.GridView.GetSelectedRecords().ToArray()))
+            if (CanEnableDeleteAction(dataObjectGrid1.GridView.GetSelectedObjects<DataObject>()) && DeleteSelectedObject_Confirmation(dataObjectGrid1.GridView.GetSelectedRecords().ToArray()))
             {
                 DeleteSelectedObjects();
             }

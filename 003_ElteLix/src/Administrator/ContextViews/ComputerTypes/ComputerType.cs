@@ -225,7 +225,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
             get { return this._name; }
             set{
                 const char sep = ',';
-                if (value.Contains(sep))
+                if (value != null && value.Contains(sep))
                     value = value.Remove(value.IndexOf(sep));
                 SetProperty<string>(ref _name, value);
             }

@@ -39,6 +39,11 @@ namespace MmcHost
         internal static SnapInBase StartSnapIn(string assemblyPath, string typeName)
         {
             Assembly assembly = Assembly.LoadFrom(assemblyPath);
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(assembly.Location), new AssemblyName(e.Name).Name + ".dll");
+                return System.IO.File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
             Type type = assembly.GetType(typeName, true);
             if (!typeof(SnapInBase).IsAssignableFrom(type))
             {

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
-        public void DataObjectView_ShowsTheSelectedRowInItsPaneAndSavesAnInCellEdit()
+        public void DataObjectView_ShowsTheSelectedRowInItsPaneAndSavesEachInCellEdit()
         {
             ConsoleTestFixture.Start();
             if (AdminGlobal.SynchronizationContext == null)
@@ -31,7 +31,8 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("Framework pane", ((Environment)Find<System.Windows.Forms.PropertyGrid>(view).SelectedObject).Name);
 
             grid.SetRowCellValue(handle, "Name", "Framework cell");
-            Assert.Contains(Environment.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>(), r => (string)r["Name"] == "Framework cell");
+            grid.SetRowCellValue(handle, "Description", "second edit");
+            Assert.Contains(Environment.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>(), r => (string)r["Name"] == "Framework cell" && (string)r["Description"] == "second edit");
         }
     }
 }

@@ -78,7 +78,9 @@ namespace ElteLix.Administrator.Tests
             var export = new DataExportCreate { Name = "Monthly usage" };
             Assert.Empty(export.ColumnCollection);
             Act(list, DatabaseAction.Create, export);
-            DataRow row = Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Monthly usage");
+            export.Name = "Daily usage";
+            Act(list, DatabaseAction.Update, export);
+            DataRow row = Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Daily usage");
             Assert.NotNull(row);
 
             var listed = new DataExport(row);

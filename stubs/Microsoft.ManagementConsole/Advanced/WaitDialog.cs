@@ -302,7 +302,7 @@ namespace Microsoft.ManagementConsole.Advanced
         /// <summary>Shows the dialog on a thread of its own, so the caller can work; WaitDialogComplete ends it.</summary>
         public void StartWaitor()
         {
-            Thread thread = new Thread(() => ShowDialog());
+            Thread thread = new Thread(() => { try { ShowDialog(); } catch (ObjectDisposedException) { } });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.ContextViews
     /// <summary>
     /// Provides passthrough methods for controls used by the context parent FormView.
     /// </summary>
-    public class ContextViewControl : System.Windows.Forms.UserControl
+    public class ContextViewControl : BaseUserControl
                                               , Microsoft.ManagementConsole.IFormViewControl
     {
         private FormView                     fromView;        

@@ -86,6 +86,8 @@ namespace ElteLix.Administrator.ContextViews
                         if (dataObject != null)
                         {
                             DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Update, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                            // read the saved row back (its new time stamp), so that the next edit is not taken for a stale one
+                            DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
                         }
                         break;
                     }

@@ -273,7 +273,11 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         {
             Form form = control as Form;
             if (form != null)
+            {
+                foreach (Control content in form.Controls)
+                    form.ClientSize = new Size(Math.Max(form.ClientSize.Width, content.MinimumSize.Width), Math.Max(form.ClientSize.Height, content.MinimumSize.Height));
                 return owner == null ? form.ShowDialog() : form.ShowDialog(owner);
+            }
             AssistantPopupControl popup = (AssistantPopupControl)control;
             using (Form window = new Form { Text = Constant.MessageBoxCaption, ClientSize = popup.Size, StartPosition = FormStartPosition.CenterParent })
             {

@@ -20,6 +20,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         public ConfigurationSetup(IContainer container)
             : this()
         {
+            MinimumSize = Size; // the designer's layout, which the window it is docked in must hold
             container.Add(this);
         }
 

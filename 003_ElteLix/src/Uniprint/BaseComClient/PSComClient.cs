@@ -48,6 +48,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         private TcpClient tcpClient;
         private NetworkStream stream;
+        private readonly object exchangeLock = new object();
 
         private PSComDBClient dbClient;
 
@@ -245,6 +246,12 @@ namespace ElteLix.Uniprint.BaseComClient
         /// </summary>
         public PSComDecodePacket SendSync(PSComPacket packet)
         {
+            lock (exchangeLock)
+                return Exchange(packet);
+        }
+
+        private PSComDecodePacket Exchange(PSComPacket packet)
+        {
             Connect();
             try
             {
@@ -266,7 +273,10 @@ namespace ElteLix.Uniprint.BaseComClient
                 throw;
             }
             if (reply.MessageId != packet.MessageId)
+            {
+                Disconnect();
                 throw new PSComPacketException("The PSCom reply does not answer the request " + packet.VerbName);
+            }
             return reply;
         }
 

@@ -70,6 +70,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public IEnumerable<object> Objects(ConstraintId key)
         {
+            if (key == null)
+                return Enumerable.Empty<object>();   // a property the insert form reset: no constraint
             Register(key);
             return registered[key];
         }
@@ -207,6 +209,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         /// else the constraint it was read with (none for a new object).</summary>
         public static int? GetId(this ConstraintId key, ConstraintHelper constraintHelper)
         {
+            if (key == null)
+                return null;
             constraintHelper.Register(key);
             return key.TempTableId ?? (key.ContextObjectId == 0 ? (int?)null : key.ContextObjectId);
         }

@@ -53,27 +53,27 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public override void AddActions()
         {
-            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription);
+            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription, (EventHandler)null);
             createChargingModelAction.Click += OnCreateChargingModelMenuItemClick;
             TaskPadMenuItems.Add(createChargingModelAction);
 
-            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription);
+            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription, (EventHandler)null);
             createCategoryAction.Click += OnCreateCategoryMenuItemClick;
             TaskPadMenuItems.Add(createCategoryAction);
 
-            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription);
+            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription, (EventHandler)null);
             createCostCenterAction.Click += OnCreateCostCenterMenuItemClick;
             TaskPadMenuItems.Add(createCostCenterAction);
 
-            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription);
+            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription, (EventHandler)null);
             createGrantAction.Click += OnCreateGrantActionClick;
             TaskPadMenuItems.Add(createGrantAction);
 
-            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription);
+            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription, (EventHandler)null);
             resetUserGrantAction.Click += OnResetUserGrantActionClick;
             TaskPadMenuItems.Add(resetUserGrantAction);
 
-            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription);
+            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription, (EventHandler)null);
             showOfflineAction.Click += OnShowHideOfflineMenuItemClick;
             TaskPadMenuItems.Add(showOfflineAction);
         }

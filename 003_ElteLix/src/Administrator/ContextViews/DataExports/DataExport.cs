@@ -350,6 +350,8 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             {
                 throw new PSComException(result.ToString());
             }
+            // The update gives the profile a new timestamp, which the next update must send.
+            this.Timestamp = dbClient.GetDataExportProfile(this.Id).Rows[0].GetBytes(PQueueComDBManager.DataExportProfileIndexes.TIMESTAMP);
         }
 
         Type ICreateDataObject.CreateDataObjectType
@@ -483,7 +485,8 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             }
             set
             {
-                // The wrapper is created if missing, so the store below has a target.
+                // The wrapper is created if missing, so the store below has a target; with no view there is no list to store.
+                if (this.ViewName == null) return;
                 if (Columns == null) Columns = new ExportColumns(this);
                 this.Columns.DataExport.columnGroups[Column_position_mapping + '.' + this.ViewName.Name] = value;
             }
@@ -517,6 +520,9 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             {
                 throw new PSComException(result.ToString());
             }
+            // The new profile's id and timestamp, which its edits and its delete send.
+            this.Id = (int)dbClient.LastIdentity;
+            this.Timestamp = dbClient.GetDataExportProfile(this.Id).Rows[0].GetBytes(PQueueComDBManager.DataExportProfileIndexes.TIMESTAMP);
         }
 
         public override string SRRootName

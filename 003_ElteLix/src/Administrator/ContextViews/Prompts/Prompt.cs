@@ -45,22 +45,22 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         [Browsable(false)]
         public byte[] Timestamp
         {
-            get { return DataRow.Fetch<byte[]>(nameof(Timestamp)); }
-            set { DataRow[nameof(Timestamp)] = value; }
+            get { return DataRow.Fetch<byte[]>(LastWriteTimeColumnName); }
+            set { DataRow[LastWriteTimeColumnName] = value; }
         }
 
         [Browsable(false)]
         public int Id
         {
-            get { return DataRow.Fetch<int>(nameof(Id)); }
-            set { DataRow[nameof(Id)] = value; }
+            get { return DataRow.Fetch<int>("PromptId"); }
+            set { DataRow["PromptId"] = value; }
         }
 
         [Browsable(false)]
         public int PlaceholderCount
         {
-            get { return DataRow.Fetch<int>(nameof(PlaceholderCount)); }
-            set { DataRow[nameof(PlaceholderCount)] = value; }
+            get { return DataRow.Fetch<int>("PlaceHolders"); }
+            set { DataRow["PlaceHolders"] = value; }
         }
 
         [ReadOnly(true)]
@@ -86,15 +86,15 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         [DataObjectGridColumn("Prompt", AllowFilter = true, FilterMode = DevExpress.XtraGrid.ColumnFilterMode.DisplayText, FormatProvider = typeof(ElteLix.Administrator.ContextViews.Prompts.MultilineValueFormatter))]
         public string PromptText
         {
-            get { return DataRow.Fetch<string>(nameof(PromptText)); }
-            set  { DataRow[nameof(PromptText)] = value; }
+            get { return DataRow.Fetch<string>("Prompt"); }
+            set  { DataRow["Prompt"] = value; }
         }
 
         [Browsable(false)]
         public string Description
         {
-            get { return DataRow.Fetch<string>(nameof(Description)); }
-            set { DataRow[nameof(Description)] = value; }
+            get { return DataRow.Fetch<string>("PromptDescription"); }
+            set { DataRow["PromptDescription"] = value; }
         }
 
         [ReadOnly(true)]
@@ -102,12 +102,12 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         [ElteLix.Administrator.StringResources.SRCategory("Prompt.Category.General")]
         public string Group
         {
-            get { return DataRow.Fetch<string>(nameof(Group)); }
-            set { DataRow[nameof(Group)] = value; }
+            get { return DataRow.Fetch<string>("Class"); }
+            set { DataRow["Class"] = value; }
         }
 
         /// <summary>The column of the row's last write, which Update carries over.</summary>
-        private const string LastWriteTimeColumnName = nameof(Timestamp);
+        private const string LastWriteTimeColumnName = "LastWriteTime";
 
         private void RefreshTimestamp(DataRow dataRow)
         {

@@ -157,7 +157,10 @@ namespace ElteLix.Administrator.ContextViews.Users
                               : updateType == BalanceUpdateType.SetBalance ? Users.BalanceOperation.Set
                               : Users.BalanceOperation.BatchSetOfflineLimit;
                 bool batch = selection.Count != 1;
-                this.BalanceUpdate = new BalanceUpdate(operation, batch, batch ? null : (User)selection[0]) { UpdateType = updateType };
+                this.BalanceUpdate = new BalanceUpdate(operation, batch, batch ? null : (User)selection[0]) {
+                    // a debit goes the credit's way (the view combines negative and positive); its operation subtracts
+                    UpdateType = updateType == BalanceUpdateType.DebitBalance ? BalanceUpdateType.CreditBalance : updateType
+                };
             }
 
             public BalanceUpdate BalanceUpdate { get; private set; }

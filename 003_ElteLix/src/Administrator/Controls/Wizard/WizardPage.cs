@@ -206,12 +206,12 @@ namespace ElteLix.Administrator.Controls.Wizard
 
         protected void combobox_SelectedValueChanged(object sender, EventArgs e)
         {
-            Debug.Session(888, "combobox_SelectedValueChanged", "Received combobox_SelectedValueChanged " + ((ComboBox)sender).Text + " " + ((ComboBox)sender).SelectedValue.ToString(), DebugLevel.Medium);
+            Debug.Session(888, "combobox_SelectedValueChanged", "Received combobox_SelectedValueChanged " + ((ComboBox)sender).Text + " " + Convert.ToString(((ComboBox)sender).SelectedValue), DebugLevel.Medium);
             System.Text.StringBuilder tmp = new System.Text.StringBuilder();
             tmp.AppendLine("SelectedValueChanged");
             tmp.AppendLine(sender.GetType().ToString());
             tmp.AppendLine(((ComboBox)sender).Name);
-            tmp.AppendLine(((ComboBox)sender).SelectedValue.ToString());
+            tmp.AppendLine(Convert.ToString(((ComboBox)sender).SelectedValue));
             tmp.AppendLine(new System.Diagnostics.StackTrace().ToString());
             AdministratorBase.Logger.Log((AdministratorBase.LogData)tmp, ElteLix.Framework.Logging.Category.Information, 0);
 		}

@@ -196,7 +196,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             QueueObject queueObject = this.InsertRow();
             // Searches the verificationId column from row 0 for the new object's id as display
             // text, which gives the row handle used to start editing below.
-            int rowHandle = this.gridView1.LocateByDisplayText(0, this.gridView1.Columns["Queue.verificationId"], queueObject.verificationId.ToString());
+            int rowHandle = this.gridView1.GetRowHandle(this.SelectedQueues.IndexOf(queueObject));
 
             // brings main form to display
             ConfigurationAssistantWiz assistantForm = this.ParentWizard as ConfigurationAssistantWiz;
@@ -215,7 +215,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             int[] selectedRows = this.gridView1.GetSelectedRows();
             if (selectedRows.Length > 0)
             {
-                int verificationId = (int)this.gridView1.GetRowCellValue(selectedRows[0], "Queue.verificationId");
+                int verificationId = ((QueueObject)this.gridView1.GetRow(selectedRows[0])).verificationId;
 
                 // remove rows from the underlying data
                 DataObjectDCA dataObjectDCA = (DataObjectDCA)this.WizardDataObject;
@@ -239,7 +239,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // Only a change in a server column affects the driver choices: that row's driver items
             // are cleared when the new server value is null, and any other server value leaves
             // them as they are. Validate runs after every cell change.
-            if (e.Column.FieldName.Contains(".server"))
+            if (e.Column.Name.Contains(".server"))
             {
                 // update the driver entries to show available drivers for the selected servers
                 RepositoryItemComboBox driverRepositoryItemComboBox = this.GetRepositoryItemComboBox(e.RowHandle, "Queue.driver");
@@ -269,8 +269,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         {
             if (e.Column.Name.EndsWith(".name"))
             {
-                string server = this.gridView1.GetRowCellDisplayText(e.RowHandle, "Queue.server");
-                string driver = this.gridView1.GetRowCellDisplayText(e.RowHandle, "Queue.driver");
+                string server = this.gridView1.GetRowCellDisplayText(e.RowHandle, this.gridView1.Columns["Queue.server"]);
+                string driver = this.gridView1.GetRowCellDisplayText(e.RowHandle, this.gridView1.Columns["Queue.driver"]);
 
                 if (string.IsNullOrEmpty(server))
                 {
@@ -292,7 +292,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // cells are left to the grid.
             if ((info != null) && e.Column.Name.EndsWith(".name"))
             {
-                int verificationId = (int)this.gridView1.GetRowCellValue(e.RowHandle, "Queue.verificationId");
+                int verificationId = ((QueueObject)this.gridView1.GetRow(e.RowHandle)).verificationId;
 
                 if (!this.VerificationContext.ValidateError(verificationId))
                 {
@@ -315,9 +315,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         {
             // Refuses to open the editor on a name column while the focused row has no server,
             // which matches the ghosted style those cells get.
-            if (this.gridView1.FocusedColumn.FieldName.EndsWith(".name"))
+            if (this.gridView1.FocusedColumn.Name.EndsWith(".name"))
             {
-                string server = this.gridView1.GetRowCellDisplayText(this.gridView1.FocusedRowHandle, "Queue.server");
+                string server = this.gridView1.GetRowCellDisplayText(this.gridView1.FocusedRowHandle, this.gridView1.Columns["Queue.server"]);
 
                 e.Cancel = string.IsNullOrEmpty(server);
             }
@@ -332,6 +332,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.gridControl1.BeginUpdate();
             this.gridControl1.DataSource = dataObjectDCA.SelectedQueues;
             this.gridControl1.EndUpdate();
+            this.serverRepositoryItemComboBox.Items.AddRange(BindingListCache.Cache.Populate<Server>(false).ToArray());
+            this.driverRepositoryItemComboBox.Items.AddRange(PrinterDriverCollection.GetPrinterDrivers(Program.GetInstance().Context).ToArray());
         }
 
         private void QueueDetails_Enter(object sender, EventArgs e)

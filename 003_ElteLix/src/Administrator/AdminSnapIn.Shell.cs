@@ -32,7 +32,13 @@ namespace ElteLix.Administrator
         /// <summary>Signalled when a server's properties have been written back.</summary>
         public readonly ManualResetEvent UpdateCompleted = new ManualResetEvent(true);
 
-        public ScopeNode CurrentScopeNode { get; set; }
+        /// <summary>The node the console has selected, unless one was set.</summary>
+        public ScopeNode CurrentScopeNode
+        {
+            get { return currentScopeNode ?? (RootNode == null ? null : RootNode.SelectedScopeNode); }
+            set { currentScopeNode = value; }
+        }
+        private ScopeNode currentScopeNode;
 
         public string CurrentScopeNodePath { get; set; }
 

@@ -759,3 +759,8 @@ WITH RECURSIVE split(rest, item) AS (SELECT ifnull(@RateBreaks, '') || ';', NULL
 INSERT INTO CostDiscount (CostDiscountID, Name, UnitRangeStart, Rate)
     SELECT @Id, @Name, CAST(substr(item, 1, instr(item, ':') - 1) AS INTEGER), CAST(substr(item, instr(item, ':') + 1) AS REAL)
     FROM split WHERE item <> '';
+
+-- PROCEDURE ResourceObjectPopulate
+SELECT t.id, t.ccontextobjectresource_id, t.name, t.pckaging_folder, t.install_order, t.module_flags, t.x64_flags, t.x64_filename,
+    t.x86_flags, t.x86_filename, ifnull(t.spoolq_id, 0) AS spoolq_id, ifnull(t.module_type, 0) AS module_type, t.timestamp
+    FROM CUSTOMMODULETABLE t WHERE @p5 = 1 AND ({@p11}) ORDER BY t.install_order, t.name;

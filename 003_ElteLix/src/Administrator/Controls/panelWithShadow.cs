@@ -14,6 +14,7 @@ namespace ElteLix.Administrator.Controls
             : base()
         {
             this.Padding = new Padding(1, 2, 2, 2);
+            this.BackColor = SystemColors.Control;
         }
 
         protected override void RenderSence(PaintEventArgs e)

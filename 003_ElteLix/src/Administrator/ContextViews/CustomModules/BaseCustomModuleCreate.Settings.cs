@@ -42,8 +42,15 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         [Browsable(false)]
         public string Logo { get; set; }
 
+        /// <summary>The resource object the module is registered under (until one is set: the data object's own).</summary>
         [Browsable(false)]
-        public ResourceObject ResourceObject { get; set; }
+        public ResourceObject ResourceObject
+        {
+            get { return resourceObject ?? (resourceObject = base.GetResourceObject()); }
+            set { resourceObject = value; }
+        }
+
+        private ResourceObject resourceObject;
 
         /// <summary>The module's flags as its list entry shows them.</summary>
         [Browsable(false)]

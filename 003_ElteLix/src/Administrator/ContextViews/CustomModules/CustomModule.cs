@@ -244,7 +244,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
 
         public Type CreateDataObjectType
         {
-            get { return typeof(CustomModule); }
+            get { return typeof(CustomModuleCreate); }
         }
 
         public Func<DataRow, bool> GetObjectMatchFunction()

@@ -1,7 +1,7 @@
 /*
  * Lists resource objects (custom modules, cost centres, users, ...) through the server's listing procedure
  * ResourceObjectPopulate: the callers' arguments go in order as @p0, @p1, ..., a list as its items joined
- * by commas.
+ * by commas; custom modules hand their where clause as the twelfth (@p11).
  */
 namespace ElteLix.Administrator.ContextViews
 {
@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews
         /// </summary>
         public static void PopulateFromStoredProcedure(DataObject dataObject, PSComDBClient dbClient, int? resourceObjectId, int resourceType, int? contextObjectId)
         {
-            DataTable dataTable = Populate(dbClient, null, FilterTypes.List, 0, 0, contextObjectId, resourceType, 0, 0, "t.id = " + (resourceObjectId ?? 0));
+            DataTable dataTable = Populate(dbClient, null, FilterTypes.List, 0, 0, contextObjectId, resourceType, 0, 0, null, null, 0, "t.id = " + (resourceObjectId ?? 0));
             if (dataTable.Rows.Count > 0)
             {
                 dataObject.Populate(dataTable.Rows[0]);

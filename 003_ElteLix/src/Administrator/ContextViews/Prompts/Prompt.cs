@@ -39,6 +39,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
 
         public override void Populate(DataRow dataRow)
         {
+            DataRow = dataRow;
             base.Populate(dataRow);
         }
 

@@ -50,6 +50,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 printGroup.Name = string.IsNullOrEmpty(this.dataObject.PrintGroupNameNew) ? this.dataObject.PrintGroupName : this.dataObject.PrintGroupNameNew;
                 printGroup.JobCostMethod = JobCostMethodCollection.GetJobCostMethods(null).Find(jcm => jcm.EditedType);
                 printGroup.RelatedQueues = queues;
+                printGroup.BannerTemplate = new PrintGroup.TemplateText(string.Empty);
                 printGroup.Create(dbClient);
                 BindingListCache.Cache.Populate<PrintGroup>(true);
             }

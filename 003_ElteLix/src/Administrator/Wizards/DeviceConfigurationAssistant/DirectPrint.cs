@@ -61,9 +61,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // WinForms throws ArgumentException when a second binding is added to the same control
             // property.
             this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "ServerName"));
-            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "ServerName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "ServerName", true, DataSourceUpdateMode.OnPropertyChanged) { DataSourceNullValue = null });
             this.driver.DataBindings.Add(new Binding("Text", dataObjectDCA, "DriverName"));
-            this.comboBoxDriver.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "DriverName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxDriver.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "DriverName", true, DataSourceUpdateMode.OnPropertyChanged) { DataSourceNullValue = null });
             this.comboBoxServer.ValueMember = "Value";
             this.comboBoxServer.DisplayMember = "Name";
             this.comboBoxServer.DataSource = ContextViews.BindingListCache.Cache.Populate<Server>(false).Select(s => new { Value = s.Name, s.Name }).ToList();

@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             this.printGroupName.DataBindings.Add(new Binding("Text", dataObjectDCA, "printGroupName"));
             // OnPropertyChanged updates printGroupName on every selection rather than when focus
             // leaves; the label binding above only displays the same value.
-            this.comboBoxPrintGroup.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "printGroupName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxPrintGroup.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "printGroupName", true, DataSourceUpdateMode.OnPropertyChanged) { DataSourceNullValue = null });
         }
 
         protected override void Dispose(bool disposing)

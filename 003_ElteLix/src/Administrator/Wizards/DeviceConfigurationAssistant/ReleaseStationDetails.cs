@@ -161,9 +161,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // DataBinding is meant to run once per page instance, because WinForms throws
             // ArgumentException when a second binding is added to the same control property.
             this.server.DataBindings.Add(new Binding("Text", dataObjectDCA, "StationServerName"));
-            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationServerName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxServer.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationServerName", true, DataSourceUpdateMode.OnPropertyChanged) { DataSourceNullValue = null });
             this.stationType.DataBindings.Add(new Binding("Text", dataObjectDCA, "StationTypeName"));
-            this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationTypeName", true, DataSourceUpdateMode.OnPropertyChanged));
+            this.comboBoxStationType.DataBindings.Add(new Binding("SelectedValue", dataObjectDCA, "StationTypeName", true, DataSourceUpdateMode.OnPropertyChanged) { DataSourceNullValue = null });
             this.name.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName"));
             this.textBoxName.DataBindings.Add(new Binding("Text", dataObjectDCA, "releaseStationName", true, DataSourceUpdateMode.OnPropertyChanged));
             this.comboBoxServer.ValueMember = this.comboBoxStationType.ValueMember = "Value";

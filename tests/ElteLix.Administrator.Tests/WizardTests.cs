@@ -76,8 +76,8 @@ namespace ElteLix.Administrator.Tests
             Next(wizard);
         }
 
-        [Fact]
-        public void DeviceConfigurationAssistant_IsWalkedFromTheDeviceToTheNewReleaseStation()
+        /// <summary>Walks the assistant from the device to a valid new release station; returns its data.</summary>
+        private static DataObjectDCA WalkToTheNewReleaseStation()
         {
             Logon();
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) VALUES (@p0, 1, 1, @p0, @p1)", "Assistant driver", AdminGlobal.ServerName);
@@ -108,6 +108,19 @@ namespace ElteLix.Administrator.Tests
 
             Assert.True(wizard.ActivePage.IsValid(data));
             Assert.Null(wizard.Controller.NextWizardPageType(typeof(ReleaseStationDetails)));
+            return data;
+        }
+
+        [Fact]
+        public void DeviceConfigurationAssistant_IsWalkedFromTheDeviceToTheNewReleaseStation()
+        {
+            WalkToTheNewReleaseStation();
+        }
+
+        [Fact(Skip = null, DisplayName = "x Finish stops at new EDIEvritroStationCreate(): EDIEvritroStation(DataRow) reads the custom property MfdPollPeriod that no release station has (NullReferenceException)")]
+        public void DeviceConfigurationAssistant_Finish_CreatesTheQueueGroupStationAndDevice()
+        {
+            DataObjectDCA data = WalkToTheNewReleaseStation();
 
             // What Finish runs (its error path shows a message box, so the configuration is run as Finish runs it).
             var configuration = Activator.CreateInstance(typeof(DataObjectDCA).Assembly.GetType("ElteLix.Administrator.Wizards.DeviceConfigurationAssistant.Configuration"), data);

@@ -860,7 +860,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 			panel3.Controls.Add(this.line3);
 			panel3.Controls.Add(this.line4);
 			panel3.Controls.Add(this.propertySheetSelectorBuildConfigurationPreview);
-			panel3.Dock = System.Windows.Forms.DockStyle.Top;
+			panel3.Dock = System.Windows.Forms.DockStyle.Left;
 			panel3.Location = new System.Drawing.Point(0, 0);
 			panel3.Name = "panel3";
 			panel3.Size = new System.Drawing.Size(247, 640);

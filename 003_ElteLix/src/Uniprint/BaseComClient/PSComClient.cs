@@ -188,12 +188,15 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public void Disconnect()
         {
-            if (stream != null)
-                stream.Close();
-            if (tcpClient != null)
-                tcpClient.Close();
-            stream = null;
-            tcpClient = null;
+            lock (exchangeLock)
+            {
+                if (stream != null)
+                    stream.Close();
+                if (tcpClient != null)
+                    tcpClient.Close();
+                stream = null;
+                tcpClient = null;
+            }
         }
 
         public void Dispose()

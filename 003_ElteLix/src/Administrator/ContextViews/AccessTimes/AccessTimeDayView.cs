@@ -94,18 +94,18 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
         public int FullHourlyHeight
         {
-            get { return Height / 24; }
+            get { return HalfHourHeight * 2; }
         }
         public int DayHeaderWidth
         {
-            get { return (int)(Width - 55f) / 7; }
+            get { return (Width - HourLabelWidth) / 7; }
         }
 
         protected override void SetupVerticalScrollBar(VScrollBar verticalScrollBar)
         {
             verticalScrollBar.Visible = true;
             int fulHourHeight = FullHourlyHeight;
-            int height = (HalfHourHeight*fulHourHeight*24) + (HeaderHeight * 2);
+            int height = (fulHourHeight*24) + (HeaderHeight * 2);
             verticalScrollBar.Maximum = Math.Max((height / 4) * 5, verticalScrollBar.Height);
             verticalScrollBar.LargeChange = verticalScrollBar.Maximum / 10;
         }
@@ -113,14 +113,14 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         protected override void AdjustVerticalScrollBar(VScrollBar verticalScrollBar)
         {
             int fulHourHeight = FullHourlyHeight;
-            int height = (HalfHourHeight*fulHourHeight*24) + (HeaderHeight * 2);
-            Height = height;
+            int height = (fulHourHeight*24) + (HeaderHeight * 2);
             verticalScrollBar.Visible = VisibleDisplayArea.Height < height;
             Invalidate();
         }
 
         protected override void OnDrawBackground(Graphics graphics, Rectangle visibleArea)
         {
+            Console.Error.WriteLine("DBG draw " + Size + " " + ClientSize + " " + visibleArea + " " + VerticalScrollbar.Visible + " " + VerticalScrollbar.Maximum);
             base.OnDrawBackground(graphics, visibleArea);
 
             DrawHourLabels(graphics, visibleArea);

@@ -295,6 +295,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
                 dbClient.GetSpParam<int?>(21, ResourceObject.Metadata, "ID_ResourceObject");
                 dbClient.GetSpParam<int?>(22, Metadata, Const.mdIdKey);
                 dbClient.GetSpParam<int?>(23, Metadata, Const.mdTimestampKey);
+                this.Id = Metadata[Const.mdIdKey] as int? ?? 0;
             }
         }
 

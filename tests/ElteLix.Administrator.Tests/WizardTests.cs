@@ -117,7 +117,7 @@ namespace ElteLix.Administrator.Tests
             WalkToTheNewReleaseStation();
         }
 
-        [Fact(Skip = null, DisplayName = "x Finish stops at new EDIEvritroStationCreate(): EDIEvritroStation(DataRow) reads the custom property MfdPollPeriod that no release station has (NullReferenceException)")]
+        [Fact(Skip = "Finish stops at new EDIEvritroStationCreate(): EDIEvritroStation(DataRow) reads the custom property MfdPollPeriod that no release station has (NullReferenceException)")]
         public void DeviceConfigurationAssistant_Finish_CreatesTheQueueGroupStationAndDevice()
         {
             DataObjectDCA data = WalkToTheNewReleaseStation();

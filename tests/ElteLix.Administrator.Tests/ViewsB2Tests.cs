@@ -8,7 +8,7 @@ using Xunit;
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>
-    /// The data objects of the custom module, release station and device views, created, listed, updated and deleted
+    /// The data objects of the custom module view, created, listed, updated and deleted
     /// through the grid's actions as the views run them.
     /// </summary>
     public class ViewsB2Tests

@@ -764,3 +764,9 @@ INSERT INTO CostDiscount (CostDiscountID, Name, UnitRangeStart, Rate)
 SELECT t.id, t.ccontextobjectresource_id, t.name, t.pckaging_folder, t.install_order, t.module_flags, t.x64_flags, t.x64_filename,
     t.x86_flags, t.x86_filename, ifnull(t.spoolq_id, 0) AS spoolq_id, ifnull(t.module_type, 0) AS module_type, t.timestamp
     FROM CUSTOMMODULETABLE t WHERE @p5 = 1 AND ({@p11}) ORDER BY t.install_order, t.name;
+
+-- PROCEDURE DataChangeSerialize
+INSERT INTO DataChange (TypeName) VALUES (@p0);
+
+-- PROCEDURE DataChangeObjects
+SELECT Id, TypeName, ChangedAt FROM DataChange ORDER BY Id;

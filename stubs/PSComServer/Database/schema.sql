@@ -394,3 +394,6 @@ ALTER TABLE Drivers ADD COLUMN Server TEXT;
 -- A queue's data type: 'Device' for the queue a peripheral (a cashier, not controlled by the product) stands behind
 -- (the console's device list reads it from QueueLoadAll; q.* carries it).
 ALTER TABLE Queue ADD COLUMN queue_datatype TEXT;
+
+-- The data changes consoles record (ObjectSerializer.SerializeDataChanges) so that other consoles read those objects again.
+CREATE TABLE DataChange (Id INTEGER PRIMARY KEY, TypeName TEXT NOT NULL, ChangedAt TEXT NOT NULL DEFAULT CURRENT_TIMESTAMP);

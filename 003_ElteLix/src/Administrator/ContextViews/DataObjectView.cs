@@ -21,6 +21,7 @@ namespace ElteLix.Administrator.ContextViews
         private delegate void UpdateDetailViewDelegate(List<DataObject> selectedObjects);
 
         List<Object> objectsChanged;
+        private bool saving;
         private System.ComponentModel.IContainer components;
         protected PropertyGrid propertyGrid1;
 
@@ -83,11 +84,20 @@ namespace ElteLix.Administrator.ContextViews
                 default:
                     {
                         DataObject dataObject = itemModified as DataObject;
-                        if (dataObject != null)
+                        // the refresh below sets the object's properties again: those changes are not edits
+                        if (dataObject != null && !saving)
                         {
-                            DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Update, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
-                            // read the saved row back (its new time stamp), so that the next edit is not taken for a stale one
-                            DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                            saving = true;
+                            try
+                            {
+                                DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Update, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                                // read the saved row back (its new time stamp), so that the next edit is not taken for a stale one
+                                DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                            }
+                            finally
+                            {
+                                saving = false;
+                            }
                         }
                         break;
                     }

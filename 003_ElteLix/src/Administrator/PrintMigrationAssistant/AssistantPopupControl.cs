@@ -145,6 +145,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         #endregion
 
 
+        /// <summary>The page's own controls (added after the base's) stand in front of the contents panel.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            contentsPanel.SendToBack();
+        }
+
         #region Protected Methods
 
         protected void SetError(ErrorProvider errorProvider, Control control, string value)

@@ -337,11 +337,11 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 		}
 
 		private void AssistantPopupControl_OnDialogResult(object sender, EventArgs e) {
-			propertySheetSelectorPrintEnvironment.Selected = printingEnvironmentPropertySheet.IsClosed;
-			propertySheetSelectorDevices.Selected = deviceSelectionPropertySheet.IsClosed;
-			propertySheetSelectorRelease.Selected = releaseStationTypePropertySheet.IsClosed;
-			propertySheetSelectorPrintGroup.Selected = printGroupSelectionPropertySheet.IsClosed;
-			propertySheetSelectorBuildConfigurationPreview.Selected = buildConfigurationPreviewPropertySheet.IsClosed;
+			propertySheetSelectorPrintEnvironment.Selected = printingEnvironmentPropertySheet?.IsClosed != false;
+			propertySheetSelectorDevices.Selected = deviceSelectionPropertySheet?.IsClosed != false;
+			propertySheetSelectorRelease.Selected = releaseStationTypePropertySheet?.IsClosed != false;
+			propertySheetSelectorPrintGroup.Selected = printGroupSelectionPropertySheet?.IsClosed != false;
+			propertySheetSelectorBuildConfigurationPreview.Selected = buildConfigurationPreviewPropertySheet?.IsClosed != false;
 		}
 
 		#endregion

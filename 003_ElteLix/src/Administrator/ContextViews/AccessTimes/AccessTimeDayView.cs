@@ -115,12 +115,10 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
             int fulHourHeight = FullHourlyHeight;
             int height = (fulHourHeight*24) + (HeaderHeight * 2);
             verticalScrollBar.Visible = VisibleDisplayArea.Height < height;
-            Invalidate();
         }
 
         protected override void OnDrawBackground(Graphics graphics, Rectangle visibleArea)
         {
-            Console.Error.WriteLine("DBG draw " + Size + " " + ClientSize + " " + visibleArea + " " + VerticalScrollbar.Visible + " " + VerticalScrollbar.Maximum);
             base.OnDrawBackground(graphics, visibleArea);
 
             DrawHourLabels(graphics, visibleArea);

@@ -44,6 +44,9 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         public CostCenterDataView()
             : base(typeof(CostCenter))
         {
+            // the view lists and creates the charging models and categories too
+            DataObject.SetMainContextView(typeof(ChargingModel), this);
+            DataObject.SetMainContextView(typeof(Category), this);
         }
 
         public override void AddInsertAction()

@@ -1,6 +1,6 @@
 /*
- * The release stations list that ReleaseStationsNode opens: the framework's list, edit and delete over
- * ReleaseStation; Insert creates a PC release station (PCEvritroStationCreate, created under this node's permission).
+ * The release stations list that ReleaseStationsNode opens: the framework's list, edit, create and delete
+ * over ReleaseStation.
  */
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
@@ -9,11 +9,6 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public ReleaseStationDataView()
             : base(typeof(ReleaseStation))
         {
-        }
-
-        public override System.Type InsertDataObjectType
-        {
-            get { return typeof(PCEvritroStationCreate); }
         }
     }
 }

@@ -338,7 +338,6 @@ namespace ElteLix.Administrator.Controls.Diagram
 
         protected virtual void AdjustHorizontalScrollBar(HScrollBar horizontalScrollBar)
         {
-            Invalidate();
         }
 
 

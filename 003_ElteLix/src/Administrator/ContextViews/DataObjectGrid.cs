@@ -650,7 +650,7 @@ namespace ElteLix.Administrator.ContextViews
                     if (dataObject is IDatabaseCreateAction)
                     {
                         ((IDatabaseCreateAction)dataObject).Create(dbClient);
-                        if (bindingList != null)
+                        if (bindingList != null && (!(dataObject is IBindingListInsertionCheck) || ((IBindingListInsertionCheck)dataObject).CanInsertDataObject(bindingList, dataObject)))
                             bindingList.Add(dataObject);
                         if (dataObject is IDatabaseCreateGroupAction)
                         {

@@ -154,7 +154,7 @@ namespace ElteLix.Administrator.ContextViews.Alerts
         /// <returns>A DataTable containing all alerts in the database that match the filter conditions</returns>
         public static DataTable Populate(PSComDBClient dbClient, string whereFilter)
         {
-            return dbClient.ReadSQLAlertsReport(String.Format("WHERE {0}", whereFilter));
+            return dbClient.ReadSQLAlertsReport(String.Format("WHERE {0}", String.IsNullOrEmpty(whereFilter) ? "1 = 1" : whereFilter));
         }
 
         #endregion

@@ -142,9 +142,15 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
     }
 
-    public partial class ChargingModel
+    public partial class ChargingModel : IBindingListInsertionCheck
     {
         private FolderBindingSource _adminBindingSource;
+
+        /// <summary>The cost-centre view lists the node created with it (InsertedChildObjects), not the object itself.</summary>
+        public bool CanInsertDataObject(System.ComponentModel.IBindingList bindingList, DataObject dataObject)
+        {
+            return typeof(IList<ChargingModel>).IsInstanceOfType(bindingList);
+        }
 
         /// <summary>The folder of the charging model.</summary>
         public AdminFolder AdminFolderObject
@@ -170,9 +176,15 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
     }
 
-    public partial class Category
+    public partial class Category : IBindingListInsertionCheck
     {
         private FolderBindingSource _adminBindingSource;
+
+        /// <summary>The cost-centre view lists the node created with it (InsertedChildObjects), not the object itself.</summary>
+        public bool CanInsertDataObject(System.ComponentModel.IBindingList bindingList, DataObject dataObject)
+        {
+            return typeof(IList<Category>).IsInstanceOfType(bindingList);
+        }
 
         /// <summary>The folder of the category.</summary>
         public AdminFolder AdminFolderObject

@@ -44,7 +44,9 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
 
         public static T FindOnId<T>(DataObjectTable table, int id) where T : DataObject
         {
-            return table.Objects.OfType<T>().FirstOrDefault(o => o.ID == id);
+            // a record created since the cached list was filled is found once the list is read again
+            return table.Objects.OfType<T>().FirstOrDefault(o => o.ID == id)
+                ?? BindingListCache.Cache.RefreshList(typeof(T), true, null).OfType<T>().FirstOrDefault(o => o.ID == id);
         }
     }
 

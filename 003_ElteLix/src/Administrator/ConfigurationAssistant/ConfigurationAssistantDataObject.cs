@@ -47,7 +47,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 		Dictionary<DeviceObject, XmlTerminalType> deviceReleaseStations;
 		string printGroupName;
 		PrintGroup existingPrintGroup;
-		IList<QueueObject> selectedQueues;
+		IList<QueueObject> selectedQueues = new List<QueueObject>();
 
 		public PrintingEnvironment PrintingEnvironmentType {
 			get { return printingEnvironmentType; }

@@ -153,10 +153,15 @@ namespace ElteLix.Administrator.ContextViews
             get { return this.Key; }
         }
 
-        /// <summary>The custom property of the name (null for none).</summary>
+        /// <summary>The custom property of the name; for a real property of the name, its behaviour (null for none).</summary>
         public DataObjectCustomProperty GetCustomProperty(string name)
         {
-            return this.HasCustomProperties() ? this.GetCustomProperties().ToList().Find(name, false) : null;
+            DataObjectCustomProperty customProperty = this.HasCustomProperties() ? this.GetCustomProperties().ToList().Find(name, false) : null;
+            if (customProperty != null || this.GetType().GetProperty(name) == null)
+                return customProperty;
+            if (!(this.PropertyBehaviours[name] is DataObjectCustomProperty))
+                this.PropertyBehaviours[name] = new DataObjectCustomProperty(name);
+            return (DataObjectCustomProperty)this.GetPropertyBehaviour(name);
         }
 
         [Browsable(false)]

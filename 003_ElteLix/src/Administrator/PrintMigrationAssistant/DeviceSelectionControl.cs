@@ -81,6 +81,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 			BindingList<DeviceObject> dataSource = this.CreateDataSource();
 			dataSource.ListChanged += new ListChangedEventHandler( this.dataSource_ListChanged );
 			this.ConfigurationAssistantDataObject.Devices = dataSource;
+			this.ConfigurationAssistantDataObject.SelectedDevices = this.SelectedDevices;
 			this.gridControl1.DataSource = dataSource;
 		}
 

@@ -92,6 +92,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                                              .OrderBy(pg => pg.Name)
                                              .ToList();
             this.printGroupName.DisplayMember = GlobalConstants.ASSET_FIELD_NAME;
+            this.printGroupName.FormattingEnabled = true; // Asset is hidden from binding (not browsable): show it through Format
+            this.printGroupName.Format += (s, e) => e.Value = ((PrintGroup)e.ListItem).Asset;
             this.printGroupName.SelectedItem = null;
 
             this.Update += this.AssistantPopupControl_Update;
@@ -112,8 +114,11 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         {
             Runner.Run(this, () =>
             {
-                printGroupName.SelectedItem = null;
-                printGroupName.SelectedItem = configurationAssistantDataObject.PrintGroup;
+                if (printGroupName.SelectedItem != configurationAssistantDataObject.PrintGroup) // else the reset re-enters TextChanged and drops the choice
+                {
+                    printGroupName.SelectedItem = null;
+                    printGroupName.SelectedItem = configurationAssistantDataObject.PrintGroup;
+                }
                 selectedQueuesDataSource.Clear();
                 foreach (var queue in configurationAssistantDataObject.PrintQueues)
                 {
@@ -149,6 +154,16 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
                  this.UpdateDescriptions();
              });
+        }
+
+        /// <summary>The assistant's answers; they take the page's print group (none chosen yet) at once, as the overview reads it when the page opens.</summary>
+        public override ConfigurationAssistant.ConfigurationAssistantDataObject DataObject
+        {
+            set
+            {
+                base.DataObject = value;
+                printGroupName_TextChanged(this, EventArgs.Empty);
+            }
         }
 
         public string PrintGroupName
@@ -201,6 +216,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             Runner.Run(this, () =>
             {
                 configurationAssistantDataObject.PrintQueues = selectedQueuesDataSource.ToList();
+                configurationAssistantDataObject.SelectedQueues = configurationAssistantDataObject.PrintQueues;
             });
         }
 
@@ -381,6 +397,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 {
                     configurationAssistantDataObject.PrintGroup = new PrintGroup { Asset = PrintGroupName };
                 }
+                configurationAssistantDataObject.ExistingPrintGroup = configurationAssistantDataObject.PrintGroup;
+                configurationAssistantDataObject.PrintGroupName = PrintGroupName;
 
                 configurationAssistantDataObject.PrintGroup.Validate();
 

@@ -371,7 +371,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
       Checked = "ControlledDevice.ReleaseStations.CheckedList.Filter.Checked")]
     [PropertySortOrder(5)]
     [SRCategory("ControlledDevice.Category.Printer")]
-    public List<IListBoxItem> ReleaseStations { get; set; }
+    public List<IListBoxItem> ReleaseStations { get; set; } = new List<IListBoxItem>();
 
     private List<IListBoxItem> PreviousReleaseStations { get; set; }
 

@@ -176,8 +176,17 @@ namespace ElteLix.Administrator.ContextViews.Branches
         {
             System.Data.DataTable dataTable;
 
-            dataTable = dbClient.GetDataTable("admin_Branch_S1", System.Data.CommandType.StoredProcedure,
-                "@Id", this.Id, "@TimestampOrg", dbClient.GetTimestampForRefresh(this.Timestamp));
+            dataTable = new System.Data.DataTable();
+            using (System.Data.SqlClient.SqlDataAdapter dataAdapter = new System.Data.SqlClient.SqlDataAdapter("admin_Branch_S1", (System.Data.SqlClient.SqlConnection)dbClient.Connection))
+            {
+                dataAdapter.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
+                dataAdapter.SelectCommand.Parameters.Add(GetSqlParameter("@Id"));
+                dataAdapter.SelectCommand.Parameters.Add(GetSqlParameter("@TimestampOrg"));
+                dataAdapter.SelectCommand.Parameters["@Id"].Value = this.Id;
+                dataAdapter.SelectCommand.Parameters["@TimestampOrg"].Value = dbClient.GetTimestampForRefresh(this.Timestamp);
+
+                dataAdapter.Fill(dataTable);
+            }
             if (AdministratorConstants.ExpandedRefreshDataObject == true)
             {
                 RefreshTableIndexCache.RefreshTableIndexes(typeof(Branch).Name, dataTable);
@@ -204,13 +213,34 @@ namespace ElteLix.Administrator.ContextViews.Branches
 
         public void Update(PSComDBClient dbClient)
         {
-            int count = dbClient.ExecuteNonQuery("admin_Branch_U1", System.Data.CommandType.StoredProcedure, "@Name", this.Name,
-                "@Description", this.Description, "@SignupServer", this.SignupServer == null ? (object)DBNull.Value : this.SignupServer.Id,
-                "@Id", this.Id, "@TimestampOrg", dbClient.GetTimestampForUpdate(this.Timestamp));
-            if (count == 0)
+            System.Data.SqlClient.SqlCommand sqlCommand = new System.Data.SqlClient.SqlCommand("admin_Branch_U1", (System.Data.SqlClient.SqlConnection)dbClient.Connection);
+            sqlCommand.CommandType = System.Data.CommandType.StoredProcedure;
+
+            System.Data.SqlClient.SqlParameter param1 = AddSqlParameter(sqlCommand.Parameters, "@Name");
+            System.Data.SqlClient.SqlParameter param2 = AddSqlParameter(sqlCommand.Parameters, "@Description");
+            System.Data.SqlClient.SqlParameter param3 = AddSqlParameter(sqlCommand.Parameters, "@SignupServer");
+            System.Data.SqlClient.SqlParameter param4 = AddSqlParameter(sqlCommand.Parameters, "@Id");
+            System.Data.SqlClient.SqlParameter param5 = AddSqlParameter(sqlCommand.Parameters, "@TimestampOrg");
+
+            param1.Value = this.Name;
+            param2.Value = this.Description;
+            param3.Value = this.SignupServer == null ? (object)DBNull.Value : this.SignupServer.Id;
+            param4.Value = this.Id;
+            param5.Value = dbClient.GetTimestampForUpdate(this.Timestamp);
+
+            System.Data.DataTable dataTable2 = new System.Data.DataTable();
+            using (System.Data.SqlClient.SqlDataAdapter dataAdapter = new System.Data.SqlClient.SqlDataAdapter())
             {
-                throw new System.InvalidOperationException(AdministratorSR.Instance.GetString(AdministratorSR.Exception.DataObject.UpdateFailed));
+
+                dataAdapter.UpdateCommand = sqlCommand;
+                int count = dataAdapter.Update(PopulateDataTableWithSingleDataObject(dataTable2));
+                System.Diagnostics.Debug.Assert(count <= 1, "Update statements updated more than 1 record.");
+                if (count == 0)
+                {
+                    throw new System.InvalidOperationException(AdministratorSR.Instance.GetString(AdministratorSR.Exception.DataObject.UpdateFailed));
+                }
             }
+            dataTable2.Dispose();
         }
 
         #endregion
@@ -219,8 +249,25 @@ namespace ElteLix.Administrator.ContextViews.Branches
 
         public void Delete(PSComDBClient dbClient)
         {
-            dbClient.ExecuteNonQuery("admin_Branch_D2", System.Data.CommandType.StoredProcedure,
-                "@Id", this.Id, "@TimestampOrg", dbClient.GetTimestampForUpdate(this.Timestamp));
+            System.Data.SqlClient.SqlCommand sqlCommand = new System.Data.SqlClient.SqlCommand("admin_Branch_D2", (System.Data.SqlClient.SqlConnection)dbClient.Connection);
+            sqlCommand.CommandType = System.Data.CommandType.StoredProcedure;
+
+            System.Data.SqlClient.SqlParameter pid = AddSqlParameter(sqlCommand.Parameters, "@Id");
+            System.Data.SqlClient.SqlParameter ptimestamporg = AddSqlParameter(sqlCommand.Parameters, "@TimestampOrg");
+
+            pid.Value = this.Id;
+
+            ptimestamporg.Value = dbClient.GetTimestampForUpdate(this.Timestamp);
+
+            System.Data.DataTable dtinputDataTable = new System.Data.DataTable();
+
+            using (System.Data.SqlClient.SqlDataAdapter sqlDataAdapter = new System.Data.SqlClient.SqlDataAdapter())
+            {
+                sqlDataAdapter.DeleteCommand = sqlCommand;
+                int count = sqlDataAdapter.Update(PopulateDataTableWithSingleDataObject(dtinputDataTable));
+                System.Diagnostics.Debug.Assert(count <= 1, "Delete statement deleted more than 1 record.");
+            }
+            dtinputDataTable.Dispose();
         }
 
         #endregion
@@ -229,7 +276,12 @@ namespace ElteLix.Administrator.ContextViews.Branches
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            DataTable dataTable = dbClient.GetDataTable("admin_Branch_s0", System.Data.CommandType.StoredProcedure);
+            DataTable dataTable = new DataTable();
+            using (System.Data.SqlClient.SqlDataAdapter sqlDataAdapter = new System.Data.SqlClient.SqlDataAdapter("admin_Branch_s0", (System.Data.SqlClient.SqlConnection)dbClient.Connection))
+            {
+                sqlDataAdapter.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
+                sqlDataAdapter.Fill(dataTable);
+            }
             if (AdministratorConstants.ExpandedRefreshDataObject == true)
             {
                 RefreshTableIndexCache.RefreshTableIndexes(typeof(Branch).Name, dataTable);
@@ -306,9 +358,26 @@ namespace ElteLix.Administrator.ContextViews.Branches
 
         public void Create(PSComDBClient dbClient)
         {
-            DataTable dataTable = dbClient.GetDataTable("admin_Branch_I1", System.Data.CommandType.StoredProcedure, "@Name", this.Name,
-                "@Description", this.Description, "@SignupServer", this.SignupServer == null ? (object)DBNull.Value : this.SignupServer.Id);
-            this.Populate(dataTable.Rows[0]);
+            System.Data.SqlClient.SqlCommand sqlCommand = new System.Data.SqlClient.SqlCommand("admin_Branch_I1", (System.Data.SqlClient.SqlConnection)dbClient.Connection);
+            sqlCommand.CommandType = System.Data.CommandType.StoredProcedure;
+
+            System.Data.SqlClient.SqlParameter param1 = AddSqlParameter(sqlCommand.Parameters, "@Name");
+            System.Data.SqlClient.SqlParameter param2 = AddSqlParameter(sqlCommand.Parameters, "@Description");
+            System.Data.SqlClient.SqlParameter param3 = AddSqlParameter(sqlCommand.Parameters, "@SignupServer");
+
+            param1.Value = this.Name;
+            param2.Value = this.Description;
+            param3.Value = this.SignupServer == null ? (object)DBNull.Value : this.SignupServer.Id;
+
+            System.Data.DataTable dataTable = new System.Data.DataTable();
+            using (System.Data.SqlClient.SqlDataAdapter dataAdapter = new System.Data.SqlClient.SqlDataAdapter())
+            {
+                dataAdapter.InsertCommand = sqlCommand;
+                int count = dataAdapter.Update(PopulateDataTableWithSingleDataObject(dataTable));
+
+                System.Diagnostics.Debug.Assert(count == 1, "Update statements updated more than 1 record.");
+            }
+            dataTable.Dispose();
 
         }
         #endregion

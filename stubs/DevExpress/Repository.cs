@@ -223,6 +223,12 @@ namespace DevExpress.XtraEditors.Repository
         public bool AutoExpandAllItems { get; set; }
         internal void RaiseSelectedValueChanged(object sender) { if (SelectedValueChanged != null) SelectedValueChanged(sender, EventArgs.Empty); }
         internal bool RaiseDrawItem(object sender, ListBoxDrawItemEventArgs e) { if (DrawItem == null) return false; DrawItem(sender, e); return e.Handled; }
+        /// <summary>Typed text picks the item shown with that text (auto-complete), else stays text.</summary>
+        internal override object Parse(object value)
+        {
+            object v = base.Parse(value);
+            return v is string ? Items.Cast<object>().FirstOrDefault(i => GetDisplayText(i) == (string)v) ?? v : v;
+        }
         public override void Assign(RepositoryItem item)
         {
             base.Assign(item);

@@ -16,6 +16,11 @@ namespace ElteLix.Administrator.Tests
     /// <summary>The console's two wizards, walked page by page through their own Next and Finish (they make windows: run under xvfb).</summary>
     public class WizardTests
     {
+        private class InTurnContext : System.Threading.SynchronizationContext
+        {
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { d(state); }
+        }
+
         private static void Logon()
         {
             ConsoleTestFixture.Start();
@@ -76,16 +81,17 @@ namespace ElteLix.Administrator.Tests
             Next(wizard);
         }
 
-        /// <summary>Walks the assistant from the device to a valid new release station; returns its data.</summary>
-        private static DataObjectDCA WalkToTheNewReleaseStation()
+        /// <summary>Walks the assistant from the device to a valid new release station, its last page.</summary>
+        private static WizardWorkFlowForm WalkToTheNewReleaseStation()
         {
             Logon();
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) VALUES (@p0, 1, 1, @p0, @p1)", "Assistant driver", AdminGlobal.ServerName);
             var bank = (Bank)Activator.CreateInstance(new Bank().CreateDataObjectType);
             bank.Name = "Assistant bank";
+            // The bank identifies users by a login plug-in the server lists; the assistant reads the bank back from the server.
+            bank.SourceOfIdentification = BindingListCache.Cache.Populate<LoginDllDataObject>(false).First(dll => dll.HasId);
             DataObjectGrid.dataObjectAction(new System.ComponentModel.BindingList<ContextViews.DataObject>(), DatabaseAction.Create, AdminGlobal.DBClient, null, bank);
-            // The identification plug-ins are not in this repository: the bank is given one that identifies users.
-            BindingListCache.Cache.Populate<Bank>(true).Single(b => b.Name == "Assistant bank").SourceOfIdentification = new LoginDllDataObject { Name = "Card", HasId = true };
+            BindingListCache.Cache.Populate<Bank>(true);
 
             WizardWorkFlowForm wizard = OpenAssistant("Assistant device", "10.1.2.3");
             GoToNewPrintGroupName(wizard);
@@ -108,13 +114,33 @@ namespace ElteLix.Administrator.Tests
 
             Assert.True(wizard.ActivePage.IsValid(data));
             Assert.Null(wizard.Controller.NextWizardPageType(typeof(ReleaseStationDetails)));
-            return data;
+            return wizard;
         }
 
         [Fact]
-        public void DeviceConfigurationAssistant_IsWalkedFromTheDeviceToTheNewReleaseStation()
+        public void DeviceConfigurationAssistant_IsWalkedToFinish_WhichMakesTheQueueGroupStationAndDevice()
         {
-            WalkToTheNewReleaseStation();
+            WizardWorkFlowForm wizard = WalkToTheNewReleaseStation();
+            // what Finish posts to the snap-in's UI thread (a queue's list refresh) runs in turn, not on a pool thread
+            System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
+            AdminGlobal.SynchronizationContext = new InTurnContext();
+            try
+            {
+                Finish(wizard);
+            }
+            finally
+            {
+                AdminGlobal.SynchronizationContext = before;
+            }
+
+            Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            var db = AdminGlobal.DBClient;
+            object device = db.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Assistant device", "10.1.2.3");
+            object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Assistant group");
+            object station = db.ExecuteScalar("SELECT r.Id FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId JOIN StationTerminalType t ON t.StationId = s.Id WHERE s.Name = @p0 AND t.StationIdentifier = @p1", "Assistant station", "Payment");
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant queue")));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
         }
 
         [Fact]

@@ -157,6 +157,11 @@ CREATE TABLE Bank (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL DEFAULT '', Source
     CardSwipe BOOLEAN NOT NULL DEFAULT 0, Status INTEGER NOT NULL DEFAULT 1, Timestamp BLOB);
 CREATE VIEW spGetBank AS SELECT * FROM Bank WHERE Status = 1;
 CREATE TABLE LoginTerminalType (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, HasCash BOOLEAN NOT NULL DEFAULT 0, HasId BOOLEAN NOT NULL DEFAULT 0, DllPath TEXT);
+-- The login plug-ins the console names: "(none)" (LoginDllIds.NotApplicableDllId), the identification ones of LoginDllIds
+-- under their id names, and the funds-transfer one a bank pays from (Bank.UpdateSourceOfPayment).
+INSERT INTO LoginTerminalType (Id, Name, HasCash, HasId) VALUES (0, '(none)', 0, 0), (14, 'Serial', 0, 1), (8, 'KeyPwd', 0, 1),
+    (20, 'KeyFlp', 0, 1), (7, 'KeyWdg', 0, 1), (11, 'KeyMouse', 0, 1), (39, 'Express', 0, 1);
+INSERT INTO LoginTerminalType (Name, HasCash, HasId) VALUES ('Evritro.StradaTransfer.dll', 1, 0);
 CREATE VIEW spGetLoginTerminalType AS SELECT * FROM LoginTerminalType;
 
 -- The print service's jobs: the queued ones and the printed ones (copied from it as they change).

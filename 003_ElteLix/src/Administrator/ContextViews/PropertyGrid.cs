@@ -402,7 +402,14 @@ namespace ElteLix.Administrator.ContextViews
         private void ListEditorNavigation(Keys keys)
         {
             if (ListEditorNavigationInterface != null)
+            {
+                // the value taken from the list is a change of the property, as the drop-down's would be
+                GridItem item = SelectedGridItem;
+                object oldValue = item == null ? null : item.Value;
                 ListEditorNavigationInterface.Navigate(this, keys);
+                if (item != null && !object.Equals(oldValue, item.Value))
+                    OnPropertyValueChanged(new PropertyValueChangedEventArgs(item, oldValue));
+            }
         }
 
         private bool IsNavigatableKey(Keys keyData)

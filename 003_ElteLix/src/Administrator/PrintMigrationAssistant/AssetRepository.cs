@@ -1,3 +1,5 @@
+// Stand-in for the asset repository the print migration assistant reads (drivers, print groups, the system, its
+// preferences): it reads this console's own data objects instead (see README).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,16 +43,15 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             return GetAll(type).Cast<object>().FirstOrDefault(o => Equals(Convert.ToString(o.GetType().GetProperty(keyFields[0]).GetValue(o, null)), Convert.ToString(id)));
         }
 
+        /// <summary>The administered system (the one object of the type asked for).</summary>
         public object GetById(Type type, PSComDBClient system)
         {
-            return type == typeof(ContextViews.Systems.System) ? new ContextViews.Systems.System(system) : GetAll(type).Cast<object>().FirstOrDefault();
+            return new ContextViews.Systems.System(system);
         }
 
-        /// <summary>The values of a named list: ListSpoolerNames, the names of the print servers.</summary>
+        /// <summary>The values of a named list (ListSpoolerNames): the names of the print servers.</summary>
         public object[] Enumerate(string listName)
         {
-            if (listName != "ListSpoolerNames")
-                throw new ArgumentOutOfRangeException("listName", listName, null);
             return ServerHelper.ServerList().Select(s => (object)s.Name).ToArray();
         }
     }
@@ -102,52 +103,35 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
     {
         public DriversMigrationMaping(System.Version legacyVersion, System.Version newVersion)
         {
-            LegacyVersion = legacyVersion;
-            NewVersion = newVersion;
             OldDriverList = BindingListCache.Cache.Populate<PrinterDriver>().Select(d => d.Name).ToList();
         }
 
-        public System.Version LegacyVersion { get; private set; }
-        public System.Version NewVersion { get; private set; }
         public List<string> OldDriverList { get; private set; }
     }
 
-    /// <summary>The console's user-interface preferences (server settings UserInterface/EnableFiltering, GridColumnInformation).</summary>
+    /// <summary>The console's user-interface preferences: it keeps none, so the defaults (no filtering, no column hints, plain background).</summary>
     public class AppPreferencesCache
     {
         public static readonly AppPreferencesCache Settings = new AppPreferencesCache();
 
         public bool UserInterfaceEnableFiltering
         {
-            get { return Setting("EnableFiltering"); }
+            get { return false; }
         }
 
         public bool UserInterfaceGridColumnInformation
         {
-            get { return Setting("GridColumnInformation"); }
+            get { return false; }
         }
 
-        /// <summary>The background colour (an ARGB number), else the control colour.</summary>
         public Color UiBackgroundColor
         {
-            get { string value = Text("BackgroundColor"); return value == null ? SystemColors.Control : Color.FromArgb(Convert.ToInt32(value)); }
+            get { return SystemColors.Control; }
         }
 
-        /// <summary>The background image's bytes (base 64), else none.</summary>
         public byte[] UiBackgroundImage
         {
-            get { string value = Text("BackgroundImage"); return value == null ? null : Convert.FromBase64String(value); }
-        }
-
-        private static bool Setting(string name)
-        {
-            return Text(name) == "1";
-        }
-
-        private static string Text(string name)
-        {
-            var view = AdminGlobal.DBClient.PCSETTINGS.Get("UserInterface", name);
-            return view.Count > 0 ? Convert.ToString(view[0]["PSC_VALUE"]) : null;
+            get { return null; }
         }
     }
 

@@ -1,3 +1,5 @@
+// Stand-in for the shell of the console the print migration assistant came from (its status bar, views, SQL Server
+// instance, error log and message boxes): the assistant reaches this console and its PSCom server instead (see README).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -113,10 +115,10 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         internal static class Configuration
         {
-            /// <summary>Whether the console runs in design (developer) mode.</summary>
+            /// <summary>Whether the console runs in design (developer) mode: this one has none.</summary>
             public static bool DesignMode
             {
-                get { return Debugger.IsAttached; }
+                get { return false; }
             }
         }
     }
@@ -347,10 +349,10 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         public DatabaseConnection DatabaseConnection { get; private set; }
 
-        /// <summary>The console's servers of the type (all of them for IDLE) that run compatible software.</summary>
+        /// <summary>The console's servers (all of them run its software, whatever their type).</summary>
         public List<Server> GetServers(string softwareCode, ServerType serverType)
         {
-            return ServerHelper.ServerList().Where(s => serverType == ServerType.IDLE || s.TypeAttribute == serverType).ToList();
+            return ServerHelper.ServerList().ToList();
         }
     }
 

@@ -609,7 +609,6 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				printGroupSelectionPropertySheet.Closed -= printGroupSelectionPropertySheet_Closed;
 				printGroupSelectionPropertySheet.Opened -= printGroupSelectionPropertySheet_Opened;
 
-				printGroupSelectionPropertySheet = null;
 				this.Refresh(this);
 
 				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;
@@ -659,6 +658,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 
 		void buildConfigurationPreviewPropertySheet_Closed(object sender, EventArgs e) {
 			if (buildConfigurationPreviewControl.DialogResult == DialogResult.OK) {
+				MigrationAssistant.BuildConfiguration(ConfigurationAssistantDataObject, FindForm());
 				printGroupSelectionPropertySheet.Closed += PropertySheet_Closed;
 				printGroupSelectionPropertySheet.OnBeginAnimation.Invoke(printGroupSelectionPropertySheet);
 

@@ -1,3 +1,5 @@
+// Stand-in for the device discovery of the console the print migration assistant came from (device and server caches,
+// the add-device wizard): it offers this console's controlled devices and servers instead (see README).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,12 +12,12 @@ using ElteLix.Administrator.ContextViews.Servers;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {
-    /// <summary>The devices the assistant offers: the console's devices of the product's control type.</summary>
+    /// <summary>The devices the assistant offers: those of the console's controlled devices, for the product's control type.</summary>
     public static class DeviceCache
     {
         public static IEnumerable<Device> GetDeviceList(DeviceControlType productType, bool repopulate)
         {
-            return BindingListCache.Cache.Populate<Device>(repopulate).Where(d => d.DeviceControl == productType);
+            return BindingListCache.Cache.Populate<ControlledDevice>(repopulate).Select(Device.Of).Where(d => d.DeviceControl == productType).ToList();
         }
     }
 
@@ -38,11 +40,10 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
     {
         public static readonly ServerHost Current = new ServerHost();
 
+        /// <summary>The list of the type the server holds: its terminal types (XmlTerminalType).</summary>
         public IEnumerable<T> Populate<T>()
         {
-            if (typeof(T) == typeof(XmlTerminalType))
-                return TerminalTypeDataSource.GetFilteredTerminalTypes(null).Cast<T>();
-            return BindingListCache.Cache.Populate<T>();
+            return TerminalTypeDataSource.GetFilteredTerminalTypes(null).Cast<T>();
         }
     }
 

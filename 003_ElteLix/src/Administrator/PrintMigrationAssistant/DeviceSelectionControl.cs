@@ -176,6 +176,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 				if( deviceObject != null )
 				{
 					deviceObject.Device = this.SelectedDevices.Where( d2 => d.Name == d2.Device.Name ).Select( d2 => d2.Device ).FirstOrDefault() ?? d;
+					this.SelectedDevices.RemoveAll( d2 => d.Name == d2.Device.Name );
 					if( deviceObject.Selected )
 						this.SelectedDevices.Add( deviceObject );
 				}

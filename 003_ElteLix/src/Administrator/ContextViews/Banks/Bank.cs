@@ -67,6 +67,8 @@ namespace ElteLix.Administrator.ContextViews.Banks
                 Name  = ( string )dataRow["Name" ];
                 DBSourceOfIdentificationName = ( string )dataRow["SourceOfIdentification" ];
                 DBSourceOfPaymentName = ( string )dataRow["SourceOfPayment" ];
+                SourceOfIdentification = LoginDll(DBSourceOfIdentificationName);
+                SourceOfPayment = LoginDll(DBSourceOfPaymentName);
 
                 Timestamp = ( byte[] )dataRow["Timestamp"];
 
@@ -153,6 +155,12 @@ namespace ElteLix.Administrator.ContextViews.Banks
         {
             get { return _dbSourceOfPaymentName; }
             set { _dbSourceOfPaymentName = value; }
+        }
+
+        // the login dll of the name the EvritroServer stores, from the console's list of them (spGetLoginTerminalType)
+        private static LoginDllDataObject LoginDll(string name)
+        {
+            return BindingListCache.Cache.Populate<LoginDllDataObject>(false).FirstOrDefault(dll => dll.Name == name);
         }
 
         #endregion Supporting properties

@@ -109,6 +109,12 @@ namespace ElteLix.Administrator.ContextViews.Banks
             }
         }
 
+        // the grid column, the property pane and the editor's list show the display name
+        public override string ToString()
+        {
+            return ((IListBoxItem)this).ListBoxDisplayName;
+        }
+
         [Category("General")]
         [DisplayName("Has Cash")]
         [TypeConverter(typeof(YesNoTypeConverter))]

@@ -56,11 +56,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
         private DeviceOptions options;
 
-        /// <summary>A new device for the print migration assistant; Save adds it.</summary>
+        /// <summary>A new device for the print migration assistant, with no print groups or job attributes yet (as Populate starts one); Save adds it.</summary>
         public ControlledDevice(PSComDBClient dbClient)
             : this()
         {
             CopyLines = new CopyLineConfiguration(string.Empty);
+            PrintGroups = new List<IListBoxItem>();
+            JobAttributes = new List<IListBoxItem>();
         }
 
         [Browsable(false)]

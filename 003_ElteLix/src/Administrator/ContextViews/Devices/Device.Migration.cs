@@ -41,5 +41,18 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             get { return IsDirty ? new[] { new DeviceAction { IsPending = true } } : new DeviceAction[0]; }
         }
+
+        /// <summary>
+        /// The device of a controlled device, made as the device list makes it (Populate) and named as it names it
+        /// (SyncDevices): the print migration assistant's devices.
+        /// </summary>
+        public static Device Of(ControlledDevice controlledDevice)
+        {
+            Device device = DeviceMgr.GetInstance().GetNullDevice();
+            device.ControlledDevice = controlledDevice;
+            device.DataRow[Queues.Queue.ColumnName.id] = controlledDevice.Id;
+            device.DataRow[Queues.Queue.ColumnName.name] = controlledDevice.Name;
+            return device;
+        }
     }
 }

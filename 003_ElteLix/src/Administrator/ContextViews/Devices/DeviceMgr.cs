@@ -69,12 +69,20 @@ namespace ElteLix.Administrator.ContextViews.Devices
     {
         private DeviceMgr() : base(null) { }
 
-        public static DeviceMgr GetInstance() { return new DeviceMgr(); }
+        private static readonly DeviceMgr instance = new DeviceMgr();
 
-        public DataTable DeviceTable { get { return Table ?? CloneTable(); } }
+        public static DeviceMgr GetInstance() { return instance; }
 
-        /// <summary>An empty table of the queue's columns.</summary>
+        /// <summary>The table the devices being listed are added to: the last one CloneTable made.</summary>
+        public DataTable DeviceTable { get; private set; }
+
+        /// <summary>A new empty table of the queue's columns, which becomes the DeviceTable.</summary>
         public DataTable CloneTable()
+        {
+            return DeviceTable = EmptyTable();
+        }
+
+        private static DataTable EmptyTable()
         {
             using (PSComDBClient dbClient = DB.GetClient())
             {
@@ -85,7 +93,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         /// <summary>The prototype device (of the given kind) whose values a new row starts from.</summary>
         public Device GetNullDevice(DeviceControlType deviceControl = DeviceControlType.EvritroControlled)
         {
-            DataRow row = CloneTable().NewRow();
+            DataRow row = EmptyTable().NewRow();
             row[Queue.ColumnName.name] = Resources.ContextView_NullIdentifier;
             row[Queue.ColumnName.active] = true;
             return new Device(deviceControl) { DataRow = row };

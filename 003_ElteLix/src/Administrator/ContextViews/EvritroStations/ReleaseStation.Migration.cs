@@ -17,6 +17,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
+    using System.Collections.Generic;
     using System.Linq;
     using ElteLix.Administrator.ContextViews.Devices;
     using ElteLix.Uniprint.BaseComClient;
@@ -64,14 +65,17 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO ReleaseStation (StationId) VALUES (@p0); SELECT last_insert_rowid();", stationId));
             dbClient.ExecuteNonQuery("INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, @p1)", stationId, Options.XmlTerminalType.ToString());
             if (migrationDevice != null)
-                dbClient.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (@p0, @p1)", migrationDevice.Id, Id);
+                dbClient.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (@p0, @p1)", migrationDevice.Id, stationId);
         }
 
-        /// <summary>The first release station of the device of the id, as the devices list holds it.</summary>
+        /// <summary>The first release station of the device of the id in the devices list: its stations as the device reads them on Refresh, from the release-station list.</summary>
         public static ReleaseStation GetFromDeviceView(int deviceId)
         {
             ControlledDevice device = ControlledDevice.ControlledDevicesList.OfType<ControlledDevice>().FirstOrDefault(d => d.Id == deviceId);
-            return device == null || device.ReleaseStations == null ? null : device.ReleaseStations.OfType<ReleaseStation>().FirstOrDefault();
+            if (device == null)
+                return null;
+            List<int> stationIds = ((IEnumerable<int>)AdminGlobal.DBClient.GetAssociatedDataFromDB(TickType.Operator, device, "Join", TableType.Term, "Station_id", "Term_id")).ToList();
+            return BindingListCache.Cache.Populate<ReleaseStation>().FirstOrDefault(r => stationIds.Contains(r.Id));
         }
     }
 }

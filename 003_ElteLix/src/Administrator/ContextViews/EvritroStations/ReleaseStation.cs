@@ -28,18 +28,17 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         private PCEvritroStation pcStation;
         private EDIEvritroStation ediStation;
 
-        /// <summary>The station's values by name, kept in the data object's value store.</summary>
-        private ValueStore ObjData { get { return objData ?? (objData = new ValueStore(this)); } }
+        /// <summary>The station's values by name, held as a data row holds its columns: setting one raises no change (and so no validation before Station is set).</summary>
+        private ValueStore ObjData { get { return objData ?? (objData = new ValueStore()); } }
         private ValueStore objData;
 
         private class ValueStore
         {
-            private readonly DataObject owner;
-            public ValueStore(DataObject owner) { this.owner = owner; }
+            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
             public object this[string name]
             {
-                get { return owner.GetValue<object>(name); }
-                set { owner.SetValue(name, value); }
+                get { object value; return values.TryGetValue(name, out value) ? value : null; }
+                set { values[name] = value; }
             }
         }
 

@@ -178,12 +178,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
     internal static partial class Overview
     {
-        /// <summary>The product's printers: every device, with the print option it takes (spooled when released at a station).</summary>
+        /// <summary>The product's printers: every device the assistant offers, with the print option it takes (spooled when released at a station).</summary>
         public static IEnumerable<Printer> ElteLixPrinters
         {
             get
             {
-                return BindingListCache.Cache.Populate<Device>().Select(d => new Printer
+                return PrintMigrationAssistant.DeviceCache.GetDeviceList(DeviceControlType.EvritroControlled, false).Select(d => new Printer
                 {
                     DeviceMasterId = d.Id,
                     SlaveId = d.Id,

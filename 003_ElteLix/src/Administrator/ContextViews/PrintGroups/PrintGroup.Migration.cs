@@ -39,26 +39,25 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
 
 namespace ElteLix.Administrator.ContextViews.PrintGroups
 {
+    using ElteLix.Administrator.ContextViews.JobCostMethods;
+    using ElteLix.Uniprint.BaseComClient;
+
     public partial class PrintGroup
     {
-        private ElteLix.Uniprint.BaseComClient.PSComDBClient migrationClient;
+        private PSComDBClient migrationClient;
 
-        /// <summary>A new print group of the name that the print migration assistant saves through the client.</summary>
-        public static PrintGroup CreateByName(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient, string name, string description)
+        /// <summary>A new print group of the name, with the defaults of a new group, that the print migration assistant saves through the client.</summary>
+        public static PrintGroup CreateByName(PSComDBClient dbClient, string name, string description)
         {
-            return new PrintGroup { Name = name, Description = description, migrationClient = dbClient };
+            return new PrintGroup { Name = name, Description = description, JobCostMethod = JobCostMethod.None, BannerTemplate = new TemplateText(null), migrationClient = dbClient };
         }
 
-        /// <summary>Adds the print group's row when it has none yet, else writes its name, description and print option.</summary>
+        /// <summary>Adds the print group's row as the console's own create does (a new group has no printers or queues yet).</summary>
         public void Save()
         {
-            ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient = migrationClient ?? AdminGlobal.DBClient;
-            if (Id == 0)
-                Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO PrintGroup (Name, Description, PrintOption) VALUES (@p0, @p1, @p2); SELECT last_insert_rowid();",
-                    Name, Description ?? string.Empty, (int)PrintOption));
-            else
-                dbClient.ExecuteNonQuery("UPDATE PrintGroup SET Name = @p1, Description = @p2, PrintOption = @p3 WHERE PrintGroupID = @p0",
-                    Id, Name, Description ?? string.Empty, (int)PrintOption);
+            System.Data.DataTable result = (migrationClient ?? AdminGlobal.DBClient).Create(ProcedureEnum.proc_PrintGroup, new object[] {
+                Name, Description, (int)PrintOption, PurgeTime, JobCostMethod.Id, null, null, (int)PrintGroupFlags, (int)BannerType, BannerPath, BannerTemplate.Data });
+            Id = System.Convert.ToInt32(result.Rows[0]["PrintGroupID"]);
         }
     }
 }

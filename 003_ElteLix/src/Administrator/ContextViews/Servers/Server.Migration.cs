@@ -32,7 +32,6 @@ namespace ElteLix.Administrator.ContextViews.Servers
             get { return ElteLix.Administrator.ServerType.Queue; }
         }
 
-        /// <summary>The release of the server software: the one this console is built with.</summary>
         /// <summary>The server's type as its code.</summary>
         [Browsable(false)]
         public string DeviceType
@@ -40,6 +39,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
             get { return ((int)TypeAttribute).ToString(); }
         }
 
+        /// <summary>The release of the server software: the one this console is built with.</summary>
         [Browsable(false)]
         public ConfigurationAssistant.Version Version
         {

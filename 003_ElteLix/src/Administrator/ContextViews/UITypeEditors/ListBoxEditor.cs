@@ -55,9 +55,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
-        /// Constructor for an editor that shows its items in another entry control
+        /// Constructor for an editor that shows its items in another entry control (protected: the property grid
+        /// hands a public one taking a Type the property's type)
         /// </summary>
-        public ListBoxEditor(Type controlType)
+        protected ListBoxEditor(Type controlType)
             : base(controlType)
         {
         }

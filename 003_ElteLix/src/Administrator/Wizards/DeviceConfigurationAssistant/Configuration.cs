@@ -11,14 +11,15 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     using ElteLix.Administrator.ContextViews.JobCostMethods;
     using ElteLix.Administrator.ContextViews.Queues;
     using ElteLix.Administrator.ContextViews.PrintGroups;
+    using ElteLix.Administrator.ContextViews.Servers;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Uniprint.BaseComClient;
 
     /// <summary>
     /// Carries out what the device configuration assistant gathered: creates the queues, the new
-    /// print group (unless the device prints directly or an existing group is used), then the new
-    /// release station (unless an existing one is used), each through the console's own create
-    /// objects, then the device joined to them, and refreshes the console's lists of them.
+    /// print group (unless the device prints directly or an existing group is used) through the
+    /// console's own create object, then the new release station (unless an existing one is used),
+    /// then the device joined to them, and refreshes the console's lists of them.
     /// </summary>
     internal class Configuration
     {
@@ -55,11 +56,15 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 BindingListCache.Cache.Populate<PrintGroup>(true);
             }
 
+            // A new release station is made as the print migration assistant makes one: its name, the print server and
+            // the terminal type the details page chose (an EDI station's own create needs the EDI plug-in's document).
             if (!this.dataObject.useExistingReleaseStation)
             {
-                EDIEvritroStationCreate station = new EDIEvritroStationCreate();
+                ReleaseStation station = new ReleaseStation(dbClient, null);
                 station.Name = string.IsNullOrEmpty(this.dataObject.ReleaseStationNameNew) ? this.dataObject.ReleaseStationName : this.dataObject.ReleaseStationNameNew;
-                station.Create(dbClient);
+                station.PrintServer = BindingListCache.Cache.Populate<Server>(false).FirstOrDefault(s => s.Name == this.dataObject.StationServerName);
+                station.Options.XmlTerminalType = this.dataObject.XmlTerminalType;
+                station.Save();
                 BindingListCache.Cache.Populate<ReleaseStation>(true);
             }
 

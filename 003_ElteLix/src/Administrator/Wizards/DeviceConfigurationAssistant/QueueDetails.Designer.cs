@@ -34,6 +34,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
+            this.gridView1.OptionsBehavior.Editable = true;
+            this.gridView1.OptionsBehavior.ReadOnly = false;
             columnName.Caption = "Name";
             columnName.FieldName = "Name";
             columnName.Name = "Queue.name";

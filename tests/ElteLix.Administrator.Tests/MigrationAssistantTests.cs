@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using ElteLix.Administrator.ConfigurationAssistant;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.PrintGroups;
+using ElteLix.Administrator.ContextViews.Queues;
+using ElteLix.Administrator.PrintMigrationAssistant;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class MigrationAssistantTests
+    {
+        [Fact]
+        public void MigrationAssistant_BuildsTheSelectedDeviceAndItsPrintGroup_WhichThePrintGroupListReads()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            // The snap-in without its window (its start asks questions in message boxes): it lists the server
+            // logged on to, and has read no licence, so a device it is asked about gets no licensed feature.
+            var snapIn = (AdminSnapIn)FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
+            typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
+            AdminGlobal.adminSnapIn = snapIn;
+            try
+            {
+                // A device of the system migrated from, which this one does not hold yet, chosen on the devices page;
+                // the printing environment left as the assistant starts it.
+                var legacy = new ControlledDevice(AdminGlobal.DBClient) { Name = "Migrated printer" };
+                var configuration = new ConfigurationAssistantDataObject { PrintingEnvironmentType = PrintingEnvironment.IntegratedMultiFunctionPeripheral };
+                configuration.SelectedDevices = new List<DeviceObject> { new DeviceObject { Device = Device.Of(legacy) } };
+
+                // What the preview page's OK runs.
+                MigrationAssistant.BuildConfiguration(configuration, null);
+
+                DataRow row = PrintGroup.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Migrated printer NONE");
+                Assert.Equal(PrintOptionType.NONE, new PrintGroup(row).PrintOption);
+                PrintGroup listed = BindingListCache.Cache.Populate<PrintGroup>(true).Single(g => g.Name == "Migrated printer NONE");
+                object deviceId = AdminGlobal.DBClient.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0", "Migrated printer");
+                Assert.Equal(listed.Id, System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT Group_id FROM Group_to_station WHERE Station_id = @p0", deviceId)));
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+    }
+}

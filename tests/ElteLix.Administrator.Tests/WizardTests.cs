@@ -121,7 +121,9 @@ namespace ElteLix.Administrator.Tests
         public void DeviceConfigurationAssistant_IsWalkedToFinish_WhichMakesTheQueueGroupStationAndDevice()
         {
             WizardWorkFlowForm wizard = WalkToTheNewReleaseStation();
-            // what Finish posts to the snap-in's UI thread (a queue's list refresh) runs in turn, not on a pool thread
+            // The snap-in without its window, which has read no licence (a new device asks it), and its UI thread, on
+            // which what Finish posts (a queue's list refresh) runs in turn.
+            AdminGlobal.adminSnapIn = (AdminSnapIn)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
             System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
             AdminGlobal.SynchronizationContext = new InTurnContext();
             try
@@ -131,6 +133,7 @@ namespace ElteLix.Administrator.Tests
             finally
             {
                 AdminGlobal.SynchronizationContext = before;
+                AdminGlobal.adminSnapIn = null;
             }
 
             Assert.Equal(DialogResult.OK, wizard.DialogResult);

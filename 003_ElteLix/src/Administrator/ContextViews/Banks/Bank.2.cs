@@ -304,14 +304,17 @@ namespace ElteLix.Administrator.ContextViews.Banks
             get { return IdentifiesUser(); }
         }
 
-        /// <summary>The print servers that run release stations of this bank.</summary>
+        /// <summary>
+        /// The print servers that run release stations of this bank, of the stations already read (a bank's
+        /// validation reads every property while the lists are read: it reads no list itself).
+        /// </summary>
         [Browsable(false)]
         public List<ElteLix.Administrator.ContextViews.Servers.Server> ReleaseStationServers
         {
             get
             {
-                return BindingListCache.Cache.Populate<ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStation>(false)
-                    .Where(s => s.StationBank != null && s.StationBank.Id == Id && s.PrintServer != null)
+                return DataObjectCache.Singleton.EnumerableDataRecords<ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStation>(
+                        s => s.StationBank != null && s.StationBank.Id == Id && s.PrintServer != null)
                     .Select(s => s.PrintServer).Distinct().ToList();
             }
         }

@@ -70,6 +70,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             // addQueueButton
             // 
+            this.addQueueButton.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.addQueueButton.Location = new System.Drawing.Point(384, 268);
             this.addQueueButton.Name = "addQueueButton";
             this.addQueueButton.Size = new System.Drawing.Size(90, 24);
@@ -78,6 +79,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // 
             // removeQueueButton
             // 
+            this.removeQueueButton.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.removeQueueButton.Location = new System.Drawing.Point(480, 268);
             this.removeQueueButton.Name = "removeQueueButton";
             this.removeQueueButton.Size = new System.Drawing.Size(90, 24);

@@ -50,5 +50,39 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.adminSnapIn = null;
             }
         }
+
+        [Fact]
+        public void MigrationAssistant_TheEnvironmentPagesChoiceIsThePrintOptionBuilt()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            var snapIn = (AdminSnapIn)FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
+            typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
+            AdminGlobal.adminSnapIn = snapIn;
+            try
+            {
+                // The environment page opened from its step, Secure Release Here chosen, and its OK.
+                var setup = new ConfigurationSetup();
+                var page = (PrintEnvironmentControl)Field(setup, "printingEnvironmentControl");
+                ((PropertySheetSelector)Field(setup, "propertySheetSelectorPrintEnvironment")).PropertySheet.Open();
+                ((System.Windows.Forms.RadioButton)Field(page, "secureReleaseHere")).Checked = true;
+                typeof(AssistantPopupControl).GetMethod("okButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+
+                // The build reads the choice as its print option, and the OK goes on to the preview page.
+                Assert.Equal(PrintOptionType.SECURERELEASEHERE, ((IConfigurationRequirement)setup.DataObject).PrintOption);
+                Assert.False(((PropertySheetSelector)Field(setup, "propertySheetSelectorBuildConfigurationPreview")).PropertySheet.IsClosed);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
     }
 }

@@ -435,6 +435,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 
 		private void printingEnvironmentPropertySheet_Closed(object sender, EventArgs e) {
 			if (printingEnvironmentControl.DialogResult == DialogResult.OK) {
+				ConfigurationAssistantDataObject.PrintingEnvironmentType = printingEnvironmentControl.PrintingEnvironmentType;
+				if (buildConfigurationPreviewPropertySheet == null) CreateBuildConfigurationPreviewPopup();
 				buildConfigurationPreviewPropertySheet.Closed += PropertySheet_Closed;
 				buildConfigurationPreviewPropertySheet.OnBeginAnimation.Invoke(buildConfigurationPreviewPropertySheet);
 
@@ -447,6 +449,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;
 			}
 			else if (printingEnvironmentControl.DialogResult == DialogResult.Cancel) {
+				if (deviceSelectionPropertySheet == null) CreateDeviceSelectionPopup();
 				deviceSelectionPropertySheet.Closed += PropertySheet_Closed;
 				deviceSelectionPropertySheet.OnBeginAnimation.Invoke(deviceSelectionPropertySheet);
 
@@ -491,6 +494,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 
 		void deviceSelectionPropertySheet_Closed(object sender, EventArgs e) {
 			if (deviceSelectionControl.DialogResult == DialogResult.OK) {
+				if (releaseStationTypePropertySheet == null) CreateTerminalTypePopup();
 				releaseStationTypePropertySheet.Closed += PropertySheet_Closed;
 				releaseStationTypePropertySheet.OnBeginAnimation.Invoke(releaseStationTypePropertySheet);
 
@@ -503,6 +507,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				releaseStationTypePropertySheet.Closed -= PropertySheet_Closed;
 			}
 			else if (deviceSelectionControl.DialogResult == DialogResult.Cancel) {
+				if (printingEnvironmentPropertySheet == null) CreatePrintingEnvironmentPopup();
 				printingEnvironmentPropertySheet.Closed += PropertySheet_Closed;
 				printingEnvironmentPropertySheet.OnBeginAnimation.Invoke(printingEnvironmentPropertySheet);
 
@@ -547,6 +552,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 
 		void releaseStationTypePropertySheet_Closed(object sender, EventArgs e) {
 			if (terminalTypeSelectionControl.DialogResult == DialogResult.OK) {
+				if (printGroupSelectionPropertySheet == null) CreatePrintGroupSelectionPopup();
 				printGroupSelectionPropertySheet.Closed += PropertySheet_Closed;
 				printGroupSelectionPropertySheet.OnBeginAnimation.Invoke(printGroupSelectionPropertySheet);
 
@@ -559,6 +565,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				printGroupSelectionPropertySheet.Closed -= PropertySheet_Closed;
 			}
 			else if (terminalTypeSelectionControl.DialogResult == DialogResult.Cancel) {
+				if (deviceSelectionPropertySheet == null) CreateDeviceSelectionPopup();
 				deviceSelectionPropertySheet.Closed += PropertySheet_Closed;
 				deviceSelectionPropertySheet.OnBeginAnimation.Invoke(deviceSelectionPropertySheet);
 
@@ -603,6 +610,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 
 		void printGroupSelectionPropertySheet_Closed(object sender, EventArgs e) {
 			if (printGroupSelectionControl.DialogResult == DialogResult.OK) {
+				if (buildConfigurationPreviewPropertySheet == null) CreateBuildConfigurationPreviewPopup();
 				buildConfigurationPreviewPropertySheet.Closed += PropertySheet_Closed;
 				buildConfigurationPreviewPropertySheet.OnBeginAnimation.Invoke(buildConfigurationPreviewPropertySheet);
 
@@ -614,6 +622,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;
 			}
 			else if (printGroupSelectionControl.DialogResult == DialogResult.Cancel) {
+				if (releaseStationTypePropertySheet == null) CreateTerminalTypePopup();
 				releaseStationTypePropertySheet.Closed += PropertySheet_Closed;
 				releaseStationTypePropertySheet.OnBeginAnimation.Invoke(releaseStationTypePropertySheet);
 
@@ -659,6 +668,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 		void buildConfigurationPreviewPropertySheet_Closed(object sender, EventArgs e) {
 			if (buildConfigurationPreviewControl.DialogResult == DialogResult.OK) {
 				MigrationAssistant.BuildConfiguration(ConfigurationAssistantDataObject, FindForm());
+				if (printGroupSelectionPropertySheet == null) CreatePrintGroupSelectionPopup();
 				printGroupSelectionPropertySheet.Closed += PropertySheet_Closed;
 				printGroupSelectionPropertySheet.OnBeginAnimation.Invoke(printGroupSelectionPropertySheet);
 
@@ -693,6 +703,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 					propertySheetSelectorPrintEnvironment.Invalidate();
 				}
 
+				if (printingEnvironmentPropertySheet == null) CreatePrintingEnvironmentPopup();
 				printingEnvironmentPropertySheet.Closed += PropertySheet_Closed;
 				printingEnvironmentPropertySheet.OnBeginAnimation.Invoke(printingEnvironmentPropertySheet);
 

@@ -46,6 +46,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 			this.printEnvironmentOverview.Name = "printEnvironmentOverview";
 			this.Controls.Add( this.panel2 );
 			this.panel2.BringToFront();
+			this.okButton.BringToFront(); // the preview fills the page below the options; OK and Cancel stand on it
+			this.cancelButton.BringToFront();
 			// 
 			// PrintEnvironmentControl
 			// 

@@ -96,11 +96,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 		private void TrackPrintingOverview()
 		{
+			this.PrintingEnvironmentType = PrintingEnvironment.TrackPrinting;
 			CreateOverview( this.printEnvironmentOverview, PrintingEnvironment.TrackPrinting, this.ConfigurationAssistantDataObject.IsConfigurationRequired );
 		}
 
 		private void SecureReleaseHereOverview()
 		{
+			this.PrintingEnvironmentType = PrintingEnvironment.SecureReleaseHere;
 			CreateOverview( this.printEnvironmentOverview, PrintingEnvironment.SecureReleaseHere, this.ConfigurationAssistantDataObject.IsConfigurationRequired );
 		}
 

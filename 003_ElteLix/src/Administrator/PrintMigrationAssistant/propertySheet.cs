@@ -39,7 +39,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             : this()
         {
             this.AssistantPopupControl = assistantPopupControl;
-            assistantPopupControl.OnDialogResult += (sender, e) => this.OnBeginAnimation(this);
+            assistantPopupControl.OnDialogResult += (sender, e) => { if (this.AssistantPopupControl == sender) this.OnBeginAnimation(this); }; // a sheet made again for the popup holds it now
         }
 
         /// <summary>Starts the sheet's opening or closing: runs the handler set here, then opens a closed sheet or closes an open one.</summary>

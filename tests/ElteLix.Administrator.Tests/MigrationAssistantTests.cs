@@ -16,18 +16,22 @@ namespace ElteLix.Administrator.Tests
 {
     public class MigrationAssistantTests
     {
-        [Fact]
-        public void MigrationAssistant_BuildsTheSelectedDeviceAndItsPrintGroup_WhichThePrintGroupListReads()
+        // Logs on, and puts in place the snap-in without its window (its start asks questions in message boxes): it
+        // lists the server logged on to, and has read no licence, so a device it is asked about gets no licensed feature.
+        private static void LogOnWithWindowlessSnapIn()
         {
             ConsoleTestFixture.Start();
             AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            // The snap-in without its window (its start asks questions in message boxes): it lists the server
-            // logged on to, and has read no licence, so a device it is asked about gets no licensed feature.
             var snapIn = (AdminSnapIn)FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
             typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
             AdminGlobal.adminSnapIn = snapIn;
+        }
+        [Fact]
+        public void MigrationAssistant_BuildsTheSelectedDeviceAndItsPrintGroup_WhichThePrintGroupListReads()
+        {
+            LogOnWithWindowlessSnapIn();
             try
             {
                 // A device of the system migrated from, which this one does not hold yet, chosen on the devices page;
@@ -54,13 +58,7 @@ namespace ElteLix.Administrator.Tests
         [Fact]
         public void MigrationAssistant_TheEnvironmentPagesChoiceIsThePrintOptionBuilt()
         {
-            ConsoleTestFixture.Start();
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var snapIn = (AdminSnapIn)FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
-            typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
-            AdminGlobal.adminSnapIn = snapIn;
+            LogOnWithWindowlessSnapIn();
             try
             {
                 // The environment page opened from its step, Secure Release Here chosen, and its OK.

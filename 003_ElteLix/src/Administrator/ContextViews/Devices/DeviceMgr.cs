@@ -209,16 +209,6 @@ namespace ElteLix.Administrator.ContextViews.Devices
         }
     }
 
-    /// <summary>
-    /// The application the device views run in: always the management console here, never the start centre or the touch workbench.
-    /// </summary>
-    internal static class WorkbenchApplication
-    {
-        public static bool RunningAsStartCenter { get { return false; } }
-
-        public static bool IsTouch { get { return false; } }
-    }
-
     /// <summary>A message for the administrator about a device.</summary>
     public class LogInformationEventArgs : EventArgs
     {

@@ -6,8 +6,8 @@ using ElteLix.SecureRelease.Contracts;
 namespace ElteLix.Administrator.ContextViews.SystemSettings
 {
     /// <summary>
-    /// Stand-in for the release server's web-service plug-ins (another program): the console holds none of its
-    /// interfaces, so no web service is connected and the pages that need it keep their defaults.
+    /// The release server's web-service plug-ins (another program; its contracts are in stubs/ConsoleStandIns): the
+    /// console holds none of its interfaces, so no web service is connected and the pages that need it keep their defaults.
     /// </summary>
     public partial class SystemPropertiesConnection
     {
@@ -52,23 +52,5 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
                     call(this.plugin);
             }
         }
-    }
-}
-
-namespace ElteLix.SecureRelease.Contracts
-{
-    /// <summary>The release server's web service, as the system pages call it.</summary>
-    public interface ISecureRelease
-    {
-        string EvritroReleaseUrl { get; }
-
-        bool TestServerConnectionWithHandshake(string server);
-
-        IEnumerable<ReleasePlugin> GetPlugins();
-    }
-
-    public class ReleasePlugin
-    {
-        public string Name { get; set; }
     }
 }

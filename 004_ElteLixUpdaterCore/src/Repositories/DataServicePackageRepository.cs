@@ -6,6 +6,7 @@ namespace ElteLix.Updater.Core.Repositories
     using System.Linq;
     using System.Net;
     using System.Runtime.Versioning;
+    using ElteLix.Administrator.Updater.Service.Client;
     using ElteLix.Updater.Logging;
     using ElteLix.Updater.Core.Packages;
     using ElteLix.Updater.Core.Repositories;
@@ -81,8 +82,9 @@ namespace ElteLix.Updater.Core.Repositories
             JToken jtoken;
             try
             {
+                HttpStatusCode httpStatusCode;
                 WebRequest request = HttpWebRequest.Create(requestUri);
-                using (WebResponse response = request.GetResponse())
+                return HttpHelper.HttpRequestHelper<T[]>(request, out httpStatusCode, null, (response) =>
                 {
                     using (StreamReader streamReader = new StreamReader(response.GetResponseStream()))
                     {
@@ -95,7 +97,7 @@ namespace ElteLix.Updater.Core.Repositories
                         }
                         return result;
                     }
-                }
+                });
             }
             catch (WebException ex)
             {
@@ -379,19 +381,13 @@ namespace ElteLix.Updater.Core.Repositories
                 request.ContentType = "application/json";
                 request.Method = "POST";
                 HttpStatusCode httpStatusCode;
-                using (Stream stream = request.GetRequestStream())
+                var version = ElteLix.Administrator.Updater.Service.Client.HttpHelper.HttpRequestHelper<Version>(request, out httpStatusCode, (stream) =>
                 {
                     StreamWriter streamWriter = new StreamWriter(stream);
                     var json = JsonConvert.SerializeObject(packageStateChange, new JsonSerializerSettings() { Converters = new JsonConverter[] { new StringEnumConverter() } });
                     streamWriter.Write(json);
                     streamWriter.Flush();
-                }
-                Version version;
-                using (var response = (HttpWebResponse)request.GetResponse())
-                {
-                    httpStatusCode = response.StatusCode;
-                    version = GetServiceVersionFromHeaders(response.Headers);
-                }
+                }, (response) => GetServiceVersionFromHeaders(response.Headers));
                 if (httpStatusCode != HttpStatusCode.OK && httpStatusCode != HttpStatusCode.Accepted)
                 {
                     throw new WebException("Error executing package state change on remote library service. " + httpStatusCode);

@@ -48,13 +48,18 @@ namespace ElteLix.Administrator.Updater.Service.Client
                 // Allows the caller to write data to the request stream.
                 if (writeToRequestStream != null)
                 {
-                    writeToRequestStream(request.GetRequestStream());
+                    using (Stream requestStream = request.GetRequestStream())
+                    {
+                        writeToRequestStream(requestStream);
+                    }
                 }
 
-                // Perform the request and return the result.
-                WebResponse response = request.GetResponse();
-                httpStatusCode = ((HttpWebResponse)response).StatusCode;
-                return responseHandler == null ? default(T) : responseHandler(response);
+                // Perform the request and return the result; the response is closed once handled, so its connection is free again.
+                using (WebResponse response = request.GetResponse())
+                {
+                    httpStatusCode = ((HttpWebResponse)response).StatusCode;
+                    return responseHandler == null ? default(T) : responseHandler(response);
+                }
             }
             catch (Exception ex)
             {

@@ -70,6 +70,7 @@ namespace ElteLix.Updater
         [Option("whatif")]
         public bool WhatIf { get; set; }
 
+        [Option("allowmultipleversions", HelpText = "Keeps each version in its own id.version folder, as the updater service reads them (its commands set it).")]
         public bool AllowMultipleVersions { get; set; }
 
         [Option("checkdowngrade")]

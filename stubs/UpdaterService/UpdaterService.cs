@@ -6,7 +6,9 @@
  *   GET  ManagedPackages                    the installed packages (JSON array of DataServices.Package)
  *   GET  UpdatablePackages                  their updates from the package sources, the local folder and the task file
  *   POST UpdatablePackages                  a PackageStateChange or BatchPackageStateChange: download or install
- *   GET  ManagedPackages/ServiceVersion     the API version, in the X-ElteLix-Updater-API header (on every answer)
+ *   GET  ManagedPackages/ServiceVersion     the API version, in the X-ElteLix-Updater-API header (on every answer to a
+ *                                           call the service serves; an error answer has none, and the clients take it
+ *                                           for a failure)
  *   GET  {ManagedPackages|UpdatablePackages}/{id}/{version}/Package   the package file from the local folder
  * The answers the clients read only the header of have no body.
  * Errors answer with a JSON object holding ExceptionMessage. An https address needs a certificate for its port
@@ -164,6 +166,10 @@ namespace ElteLix.Updater.Service
         private static void Write(HttpListenerResponse response, HttpStatusCode statusCode, object value)
         {
             var body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value));
+            if ((int)statusCode >= 400)
+            {
+                response.Headers.Remove("X-ElteLix-Updater-API");
+            }
             response.StatusCode = (int)statusCode;
             response.ContentType = "application/json; charset=utf-8";
             response.ContentLength64 = body.Length;

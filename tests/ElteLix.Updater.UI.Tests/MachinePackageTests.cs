@@ -19,7 +19,7 @@ namespace ElteLix.Updater.UI.Tests
     /// package views, against the updater service stand-in. The WPF parts (views, commands, converters) do not load
     /// under Mono, so the calls the commands make on the repository are made here directly.
     /// </summary>
-    public class MachinePackageTests : IClassFixture<UpdaterServiceTestMachine>
+    public partial class MachinePackageTests : IClassFixture<UpdaterServiceTestMachine>
     {
         private readonly UpdaterServiceTestMachine _machine;
 

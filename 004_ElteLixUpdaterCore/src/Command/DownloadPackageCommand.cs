@@ -343,6 +343,16 @@ namespace ElteLix.Updater.Core.Command
 
             package.PackageTaskAddEntry(packageTaskFile, restorePackage ? PackageTaskState.Restoring : PackageTaskState.Downloading, packageManager.WhatIf);
 
+            // Without side-by-side paths an older version sits in the folder the new one is expanded into, and its files
+            // and package file would be kept over the new ones: remove it first, so the newer version replaces it.
+            var installPath = packageManager.PathResolver.GetInstallPath(package);
+            foreach (var olderPackage in packageManager.LocalRepository.FindPackagesById(package.Id).Where(p => p.Version < package.Version && packageManager.PathResolver.GetInstallPath(p) == installPath).ToList())
+            {
+                Log.Info("Package {0} replaces {1}", package.GetFullName(), olderPackage.GetFullName());
+                packageManager.UninstallPackage(olderPackage, true, false);
+                olderPackage.PackageTaskDeleteEntry(packageTaskFile, packageManager.WhatIf);
+            }
+
             var dataServicePackage = package as DataServicePackage;
             if (dataServicePackage != null)
             {

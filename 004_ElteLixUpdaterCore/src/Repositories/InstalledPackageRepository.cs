@@ -53,6 +53,13 @@ namespace ElteLix.Updater.Core.Repositories
 		private readonly Configuration.Configuration _configuration;
 
 		/// <summary>
+		/// The commands this repository starts are service-level commands: they set
+		/// IPackageCommandOptions.AllowMultipleVersions, so the updater stores each version in its
+		/// own id.version folder, where the side-by-side path resolver of this repository reads it.
+		/// </summary>
+		public const string AllowMultipleVersionsSwitch = "--allowmultipleversions";
+
+		/// <summary>
 		/// The same root path feeds both the resolver and the physical file system; a null
 		/// configuration becomes the default one in the main constructor.
 		/// </summary>
@@ -288,6 +295,7 @@ namespace ElteLix.Updater.Core.Repositories
 			{
 				commands.Add(new CommandLineBuilder(Path.Combine(directory, updaterExecutable)).WithArgument("download")
 				                                       .WithArgument(Path.Combine(_fileSystem.Root, Updater.Core.Constants.PackageTaskFile))
+				                                       .WithSwitch(AllowMultipleVersionsSwitch)
 				                                       .WithParameters("--source", sources)
 				                                       .WithParameter("--repositorypath", _fileSystem.Root)
 				                                       .WithParameter("--task", Path.Combine(_fileSystem.Root, Updater.Core.Constants.PackageTaskFile)));
@@ -325,6 +333,7 @@ namespace ElteLix.Updater.Core.Repositories
 				.WithArgument((asTask) ? "task" : "download")
 				.WithArgument(package.Id)
 				.WithSwitch((asTask) ? "--download" : null)
+				.WithSwitch(AllowMultipleVersionsSwitch)
 				.WithParameter("--version", package.Version.ToString())
 				.WithParameters("--source", sources)
 				.WithParameter("--repositorypath", _fileSystem.Root)
@@ -360,6 +369,7 @@ namespace ElteLix.Updater.Core.Repositories
 			{
 				commands.Add(new CommandLineBuilder(Path.Combine(directory, updaterExecutable)).WithArgument("install")
 				                                                                               .WithArgument(Path.Combine(_fileSystem.Root, Updater.Core.Constants.PackageTaskFile))
+				                                                                               .WithSwitch(AllowMultipleVersionsSwitch)
 				                                                                               .WithParameters("--source", sources)
 				                                                                               .WithParameter("--repositorypath", _fileSystem.Root)
 				                                                                               .WithParameter("--task", Path.Combine(_fileSystem.Root, Updater.Core.Constants.PackageTaskFile)));
@@ -391,6 +401,7 @@ namespace ElteLix.Updater.Core.Repositories
 				.WithArgument((asTask) ? "task" : "install")
 				.WithArgument(package.Id)
 				.WithSwitch((asTask) ? "--install" : null)
+				.WithSwitch(AllowMultipleVersionsSwitch)
 				.WithParameter("--version", package.Version.ToString())
 				.WithParameters("--source", sources)
 				.WithParameter("--repositorypath", _fileSystem.Root)

@@ -26,6 +26,25 @@ namespace ElteLix.Administrator.ContextViews.UpdaterService
             base.OnInitialize(status);
             _updaterServiceControl = (UpdaterServiceControl)this.Control;
             _updaterServiceControl.OnRefresh(null, null);
+            ContextViewRefresh.Refresh += this.RefreshActionHandler;
+        }
+
+        protected override void OnShutdown(SyncStatus status)
+        {
+            ContextViewRefresh.Refresh -= this.RefreshActionHandler;
+            base.OnShutdown(status);
+        }
+
+        /// <summary>
+        /// The console hands a refresh to its views through ContextViewRefresh (the node's Refresh verb raises it for
+        /// the node): the view reloads when the refresh is for its node, or for every node.
+        /// </summary>
+        public override void RefreshActionHandler(ScopeNode scopeNode, AsyncStatus status)
+        {
+            if (scopeNode == null || scopeNode == this.ScopeNode)
+            {
+                this.Refresh(null, null);
+            }
         }
 
         /// <summary>

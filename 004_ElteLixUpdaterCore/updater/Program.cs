@@ -1,6 +1,8 @@
 /*
  * updater.exe: parses the verb and its switches into the verb's options class and runs its
- * executor. Exit code 0 on success, 1 when the command fails, 2 for a command line it cannot read.
+ * executor. Exit code 0 when the command ran to its end (a refusal it logs, such as an install
+ * without its checksum manifest, included), 1 when it stopped with an error, 2 for a command line
+ * it cannot read.
  */
 using System;
 using CommandLine;

@@ -30,7 +30,7 @@ namespace ElteLix.Updater.Core.Tests
                 try
                 {
                     repository.DownloadPackages(new[] { new PackageName("Demo.App", new SemanticVersion("1.1.0")) });
-                    for (int i = 0; i < 600 && !folder.Tasks().Contains("Demo.App 1.1.0 Downloaded"); i++)
+                    for (int i = 0; i < 600 && !HasTask(folder, "Demo.App 1.1.0 Downloaded"); i++)
                     {
                         Thread.Sleep(100);
                     }
@@ -44,6 +44,23 @@ namespace ElteLix.Updater.Core.Tests
                 Assert.Equal("Demo.App 1.1.0", update.GetFullName());
                 Assert.Equal(PackageTaskState.Downloaded, update.State);
                 Assert.Equal("Demo.App 1.0.0", repository.GetPackages().Select(p => p.GetFullName()).Single());
+            }
+        }
+
+        /// <summary>Whether the task file holds the entry; false while the updater is writing it.</summary>
+        private static bool HasTask(UpdaterTestFolder folder, string task)
+        {
+            try
+            {
+                return folder.Tasks().Contains(task);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
             }
         }
     }

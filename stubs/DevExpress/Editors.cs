@@ -602,7 +602,8 @@ namespace DevExpress.XtraEditors
             if (ItemCheck != null) ItemCheck(this, new Controls.ItemCheckEventArgs(e.Index, ce.NewValue));
         }
 
-        public void SetItemCheckState(int index, CheckState state) { list.SetItemCheckState(index, state); items[index].CheckState = list.GetItemCheckState(index); }
+        /// <summary>Sets the check state of the item at the index; an index that names no item is ignored.</summary>
+        public void SetItemCheckState(int index, CheckState state) { if (index < 0 || index >= items.Count) return; list.SetItemCheckState(index, state); items[index].CheckState = list.GetItemCheckState(index); }
         public void SetItemChecked(int index, bool value) { SetItemCheckState(index, value ? CheckState.Checked : CheckState.Unchecked); }
         public CheckState GetItemCheckState(int index) { return items[index].CheckState; }
         public bool GetItemChecked(int index) { return items[index].CheckState == CheckState.Checked; }

@@ -59,8 +59,23 @@ namespace DevExpress.XtraGrid.Columns
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
         public object Tag { get; set; }
+        public void SetSummary(SummaryItemType type, string displayFormat) { SummaryType = type; DisplayFormat = displayFormat; }
     }
     public class GridColumnSummaryItem : GridSummaryItem { }
+    /// <summary>A group summary: what is summed over which field, shown under a column (groups are not drawn here).</summary>
+    public class GridGroupSummaryItem : GridSummaryItem
+    {
+        public GridColumn ShowInGroupColumnFooter { get; set; }
+    }
+    public class GridGroupSummaryItemCollection : System.Collections.Generic.List<GridGroupSummaryItem>
+    {
+        public GridGroupSummaryItem Add(SummaryItemType type, string fieldName, GridColumn showInGroupColumnFooter, string displayFormat)
+        {
+            GridGroupSummaryItem item = new GridGroupSummaryItem { SummaryType = type, FieldName = fieldName, ShowInGroupColumnFooter = showInGroupColumnFooter, DisplayFormat = displayFormat };
+            Add(item);
+            return item;
+        }
+    }
 
     /// <summary>A column filter: its criteria (or its text form) and the text shown for it.</summary>
     public class ColumnFilterInfo

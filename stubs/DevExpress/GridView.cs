@@ -262,6 +262,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             FocusRectStyle = DrawFocusRectStyle.CellFocus;
         }
         public GridView(GridControl grid) : this() { GridControl = grid; }
+        public GridGroupSummaryItemCollection GroupSummary { get; } = new GridGroupSummaryItemCollection();
 
         public event RowCellCustomDrawEventHandler CustomDrawCell;
         public event RowObjectCustomDrawEventHandler CustomDrawGroupRow;

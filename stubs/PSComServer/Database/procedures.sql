@@ -340,12 +340,12 @@ SELECT JobAttributeId, DisplayName, JobAttributeFlags, JobAttributeUses, Timesta
 SELECT JobAttributeId AS Id, DisplayName AS Name, PerJob AS Flags FROM JobAttribute WHERE PerJob = (@p0 = 1) ORDER BY JobAttributeId;
 
 -- PROCEDURE GetGroupsForJobCostMethod
-SELECT a.DisplayName AS attrName, g.Cost AS cost FROM JobCostGroup g JOIN JobAttribute a ON a.JobAttributeId = g.AttributeId
-    WHERE g.JobCostMethodId = @p0;
+SELECT a.DisplayName AS attrName, c.Cost AS cost FROM JobCostAttributeCost c JOIN JobAttribute a ON a.JobAttributeId = c.AttributeId
+    WHERE c.JobCostMethodId = @p0 AND c.GroupId IS NULL;
 
 -- PROCEDURE GetPerAttributeCosts
 SELECT c.AttributeId AS attrLookupId, a.DisplayName AS attrName, c.GroupId AS groupId, c.Cost AS cost
-    FROM JobCostAttributeCost c JOIN JobAttribute a ON a.JobAttributeId = c.AttributeId WHERE c.JobCostMethodId = @p0;
+    FROM JobCostAttributeCost c JOIN JobAttribute a ON a.JobAttributeId = c.AttributeId WHERE c.JobCostMethodId = @p0 AND c.GroupId IS NOT NULL;
 
 -- PROCEDURE BankExecuteSelect
 INSERT INTO Bank (Status, Timestamp) SELECT @p1, randomblob(8) WHERE @p0 IS NULL;

@@ -18,8 +18,8 @@ namespace ElteLix.Administrator.ContextViews
 
         public const string Empty = "";
 
-        /// <summary>Joins the parts of a compound column name ("Type_ID").</summary>
-        public const string Separator = "_";
+        /// <summary>Joins a type's name and its key into a column name, as the tables name them (JobCostAttributeCombinationId).</summary>
+        public const string Separator = "";
 
         public const char Tab = '\t';
 

@@ -25,5 +25,10 @@ namespace ElteLix.Administrator.ContextViews
         {
             public const string DefaultPageAttribute = "DefaultPageAttribute";
         }
+
+        public static class GeneralSettings
+        {
+            public const string NotApplicable = "NotApplicable";
+        }
     }
 }

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods
 {
-    public class JobCostAttribute : IComparable<JobCostAttribute>
+    public partial class JobCostAttribute : IComparable<JobCostAttribute>
     {
         /// <summary>
         /// GetJobCostAttributes tests these values with bitwise AND, though each attribute gets

@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods
 {
-    public class JobCostAttributeCombination : IEnumerable<JobCostAttribute>, IComparable<JobCostAttributeCombination>
+    public partial class JobCostAttributeCombination : IEnumerable<JobCostAttribute>, IComparable<JobCostAttributeCombination>
     {
         /// <summary>
         /// Cached joined names; null means the text must be rebuilt.

@@ -33,7 +33,31 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         public const string JobCostAttributeCombinationId = "JobCostAttributeCombinationId";
         public const string JobCostAttributeUsage = "JobCostAttributeUsage";
         public const string JobCostAttributeConfigurationUsage = "JobCostAttributeConfigurationUsage";
+        /// <summary>The id and name of the attribute a row of the per-page editor's table stands for.</summary>
+        public const string JobCostAttributeId = "JobCostAttributeId";
+        public const string JobCostAttributeName = "JobCostAttributeName";
+        /// <summary>Whether a line of the per-page editor's table is one of the method's price lines (its attributes checked).</summary>
+        public const string Shared = "Shared";
         public const int JobCostAttributeDefaultPriceLine = 0;
+    }
+
+    /// <summary>The key column of a referenced type: a column is named by the type's name and this (JobCostAttributeCombinationId).</summary>
+    public sealed class Column
+    {
+        public static readonly Column ID = new Column("Id");
+
+        private Column(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>The kinds of job cost attribute: a document's (per-job) attributes.</summary>
+    public enum JobCostAttributeType
+    {
+        Document = (int)JobCostAttribute.Flag.PerJob
     }
 
     /// <summary>The columns of a job cost method.</summary>

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Windows.Forms;
 using ElteLix.Com;
 using ElteLix.Uniprint.BaseComClient;
 
@@ -139,6 +140,76 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 (object)perSquareInchCost ?? DBNull.Value, thirdPartyCharging);
         }
 
+        /// <summary>The per-page editor's table of a method whose costs were not read yet: its price lines and paper sizes.</summary>
+        public static DataTable GetPerPageCostAttributeLineOverride(int jcmId)
+        {
+            using (PSComDBClient dbClient = Administrator.DB.GetClient())
+            {
+                JobCostAttributeDB.InitializeRepository(dbClient);
+                return new PerPageAttributeCosts(dbClient, new JobCostMethod { Id = jcmId }).ClonedDataTable;
+            }
+        }
+
+        /// <summary>
+        /// Gives the per-page table the shape the per-page editor reads: beside each price line (paper size, attribute
+        /// combination, cost), whether it is one of the method's lines, and a line of each paper size alone that names
+        /// the paper size (its usage, id and name); the lines the method lacks are added, not shared.
+        /// </summary>
+        internal static void AddPaperSizeLines(DataTable table)
+        {
+            DataColumn shared = table.Columns.Add(DataCostElement.Shared, typeof(bool));
+            foreach (DataRow row in table.Rows)
+                row[shared] = true;
+            foreach (string name in new[] { DataCostElement.JobCostAttributeUsage, DataCostElement.JobCostAttributeConfigurationUsage, DataCostElement.JobCostAttributeId })
+                table.Columns.Add(name, typeof(int));
+            table.Columns.Add(DataCostElement.JobCostAttributeName, typeof(string));
+            foreach (JobCostAttribute paperSize in JobCostAttribute.GetJobCostAttributes(JobCostAttribute.Flag.PerPage).OrderBy(a => a.AttributeId))
+            {
+                DataRow line = table.Rows.Cast<DataRow>().FirstOrDefault(r => (JobCostAttribute)r[DataCostElement.JobCostPaperSizeId] == paperSize
+                    && !((JobCostAttributeCombination)r[DataCostElement.JobCostAttributeCombinationId]).Any());
+                if (line == null)
+                    line = table.Rows.Add(paperSize, new JobCostAttributeCombination(), 0f, false);
+                line[DataCostElement.JobCostAttributeUsage] = JobCostAttributeUsage.PaperSize.Value;
+                line[DataCostElement.JobCostAttributeId] = paperSize.AttributeId;
+                line[DataCostElement.JobCostAttributeName] = paperSize.AttributeName;
+            }
+            foreach (DataColumn column in table.Columns)
+            {
+                column.ReadOnly = column.ColumnName != DataCostElement.Cost && column != shared;
+                if (table.Columns.IndexOf(column) > table.Columns.IndexOf(DataCostElement.Cost))
+                    column.ColumnMapping = MappingType.Hidden;
+            }
+        }
+
+        /// <summary>Lists the paper size in the editor's check list, checked when the method prices it; the editor's grid shows the shared lines.</summary>
+        public static void GetPerPageCostAttributeLines(DevExpress.XtraEditors.CheckedListBoxControl paperSizeList, JobCostAttribute paperSize, DataTable priceLine, DataTable priceLines)
+        {
+            DataRowView line = new DataView(priceLine).Cast<DataRowView>().First(v =>
+                v.Row[DataCostElement.JobCostAttributeUsage].Equals(JobCostAttributeUsage.PaperSize.Value) && new JobCostAttribute(v.Row) == paperSize);
+            paperSizeList.Items.Add(line, paperSize.DisplayName, (bool)line[DataCostElement.Shared] ? CheckState.Checked : CheckState.Unchecked, true);
+            priceLines.DefaultView.RowFilter = DataCostElement.Shared + " = true";
+        }
+
+        /// <summary>Adds, for each paper size, the (not shared) line of the paper size with the attribute, unless the table has it.</summary>
+        public static void SetAvailableJobAttributes(DataTable priceLines, StyledBandedGridView view, JobCostAttribute attribute, IEnumerable<JobCostAttribute> paperSizes)
+        {
+            foreach (JobCostAttribute paperSize in paperSizes)
+            {
+                if (priceLines.Rows.Cast<DataRow>().Any(r => (JobCostAttribute)r[DataCostElement.JobCostPaperSizeId] == paperSize
+                        && ((JobCostAttributeCombination)r[DataCostElement.JobCostAttributeCombinationId]).SequenceEqual(new[] { attribute })))
+                    continue;
+                JobCostAttributeCombination combination = new JobCostAttributeCombination();
+                combination.Add(attribute);
+                DataRow row = priceLines.NewRow();
+                row[DataCostElement.JobCostPaperSizeId] = paperSize;
+                row[DataCostElement.JobCostAttributeCombinationId] = combination;
+                row[DataCostElement.Cost] = 0f;
+                row[DataCostElement.Shared] = false;
+                priceLines.Rows.Add(row);
+            }
+            view.BestFitColumns();
+        }
+
         public static void Delete(PSComDBClient dbClient, int id)
         {
             PerPageCostAttributeLineDB.DeleteJobCostPaperAttributeCombinations(dbClient, id);
@@ -167,7 +238,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         {
             foreach (DataRow row in table.Rows)
             {
-                if (row.RowState == DataRowState.Deleted)
+                if (row.RowState == DataRowState.Deleted || !IsPriceLine(row))
                     continue;
                 int paperSizeId = ((JobCostAttribute)row[DataCostElement.JobCostPaperSizeId]).AttributeId;
                 var attributes = ((JobCostAttributeCombination)row[DataCostElement.JobCostAttributeCombinationId]).Select(a => a.AttributeId.ToString()).ToList();
@@ -178,6 +249,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                         jcmId, paperSizeId, attribute, row[DataCostElement.Cost]);
             }
             perPageTempId = perPageAttributeTempId = (uint)jcmId;
+        }
+
+        /// <summary>Whether a row of the per-page table is one of the method's price lines (not a line the editor left unchecked).</summary>
+        internal static bool IsPriceLine(DataRow row)
+        {
+            return !row.Table.Columns.Contains(DataCostElement.Shared) || (bool)row[DataCostElement.Shared];
         }
 
         public static void DeleteJobCostPaperAttributeCombinations(PSComDBClient dbClient, int jcmId)
@@ -204,7 +281,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         /// </summary>
         public static void GetPerJobCostAttributeOverridableTemp(PSComDBClient dbClient, DataTable table, int jcmId)
         {
-            var rows = table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
+            var rows = table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && PerPageCostAttributeLineDB.IsPriceLine(r))
                 .GroupBy(r => ((JobCostAttribute)r[DataCostElement.JobCostPaperSizeId]).AttributeId);
             foreach (var paperSize in rows)
             {
@@ -235,7 +312,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         {
             foreach (DataRow row in table.Rows)
             {
-                if (row.RowState == DataRowState.Deleted)
+                if (row.RowState == DataRowState.Deleted || row[Constants.JobCostAttributeColumn] == DBNull.Value)
                     continue;
                 int attributeId = ((JobCostAttribute)row[Constants.JobCostAttributeColumn]).AttributeId;
                 if (row[Constants.DefaultCostColumn] != DBNull.Value)
@@ -251,6 +328,35 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         public static void DeleteJobCostAttributeOverridesForJCM(PSComDBClient dbClient, int jcmId)
         {
             dbClient.ExecuteNonQuery("DELETE FROM JobCostAttributeCost WHERE JobCostMethodId = @p0", jcmId);
+        }
+    }
+
+    /// <summary>The job cost attributes the server defines, from the attribute registry (JobCostAttribute), by kind or name.</summary>
+    public static class JobCostAttributeDB
+    {
+        /// <summary>Fills the registry from the server once; it stays empty while the server defines no attribute.</summary>
+        public static void InitializeRepository(PSComDBClient dbClient)
+        {
+            if (JobCostAttribute.GetJobCostAttributes(0).Count == 0)
+                JobCostAttribute.InitializeRepository(dbClient);
+        }
+
+        /// <summary>The attributes of the kind that the table does not list yet (by display name).</summary>
+        public static IEnumerable<JobCostAttribute> GetJobCostAttributes(DataTable table, JobCostAttributeType type)
+        {
+            return GetJobCostAttributesInUse(type).Where(a => !table.Rows.Cast<DataRow>().Any(r => Equals(r[0], a.DisplayName))).ToList();
+        }
+
+        /// <summary>The attributes of the kind, in id order.</summary>
+        public static IEnumerable<JobCostAttribute> GetJobCostAttributesInUse(JobCostAttributeType type)
+        {
+            return JobCostAttribute.GetJobCostAttributes((JobCostAttribute.Flag)type).OrderBy(a => a.AttributeId).ToList();
+        }
+
+        /// <summary>The attribute of the name; the default line's name stands for the not-applicable attribute.</summary>
+        public static JobCostAttribute GetJobCostAttributeByName(string name)
+        {
+            return name == Localize.General.DefaultPageAttribute ? PerJobAttributeCosts.GetNaApplicablePriceLine() : JobCostAttribute.GetAttribute(name);
         }
     }
 

@@ -115,6 +115,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                         jobCostOverridesTable.Dispose();
                     }
                 }
+                JobCostMethodDB.AddPaperSizeLines(dataTable);
 
                 Modified = true;
             }
@@ -349,7 +350,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
 
         [System.ComponentModel.MergableProperty(false)]
-        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(PerPageEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(6)]
         public PerPageAttributeCosts PerPageAttributeCosts
@@ -362,7 +363,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
         }
 
-        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(PerJobEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [System.ComponentModel.MergableProperty(false)]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(7)]
@@ -496,6 +497,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 }
 
                 Populate(dataTable.Rows[0]);
+                JobCostAttributeDB.InitializeRepository(dbClient);
                 _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
                 _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
                 List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);

@@ -77,6 +77,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             private set { cost = value; }
         }
 
+        /// <summary>What a page or job of the line costs in all.</summary>
+        public float TotalCost
+        {
+            get { return Cost; }
+        }
+
         public string Key
         {
             get { return key; }

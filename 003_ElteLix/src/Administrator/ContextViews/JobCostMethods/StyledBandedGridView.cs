@@ -55,6 +55,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             this.ShowGridMenu += new DevExpress.XtraGrid.Views.Grid.GridMenuEventHandler(StyledBandedGridView_ShowGridMenu);
         }
 
+        public StyledBandedGridView(IContainer container) : this()
+        {
+            if (container != null)
+                container.Add(this);
+        }
+
         public void SetAlternativeRowColoring(bool allow)
         {
             if (allow)

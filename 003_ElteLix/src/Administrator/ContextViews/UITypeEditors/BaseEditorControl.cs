@@ -25,7 +25,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public BaseEditorControl()
         {
             InitializeComponent();
-            Modified = false;
+            modified = false;
             okButton.Enabled = false;
             EscapeKeyPressed = false;
             CloseOnLeftArrow = false;
@@ -38,6 +38,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public BaseEditorControl(IWindowsFormsEditorService editorService) : this()
         {
             EditorService = editorService;
+        }
+
+        /// <summary>
+        /// The panel that holds the editor's contents above its buttons.
+        /// </summary>
+        protected Panel Panel_Internal
+        {
+            get { return contentsPanel; }
         }
 
         /// <summary>

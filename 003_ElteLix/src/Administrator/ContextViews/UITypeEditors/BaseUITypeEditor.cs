@@ -50,6 +50,21 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
+        /// Whether a cost typed for an item is one to keep: empty means none; a cost that is not a number of 0 or more
+        /// is refused with a message.
+        /// </summary>
+        protected static bool IsValidPrintableCost(string name, string cost)
+        {
+            if (string.IsNullOrEmpty(cost))
+                return false;
+            float value;
+            if (float.TryParse(cost, out value) && value >= 0)
+                return true;
+            DevExpress.XtraEditors.XtraMessageBox.Show(string.Format("The cost of {0} must be a number of 0 or more: {1}", name, cost), "Check Data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
+        }
+
+        /// <summary>
         /// Creates a new <see cref="BaseUITypeEditor"/> instance.
         /// </summary>
         /// <param name="controlType">The type of control to host for editing.</param>

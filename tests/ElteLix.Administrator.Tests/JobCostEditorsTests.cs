@@ -1,0 +1,68 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing.Design;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using DevExpress.XtraEditors;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.JobCostMethods;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    public class JobCostEditorsTests
+    {
+        /// <summary>The property grid's side of an editor: its context and the drop-down, where the user acts.</summary>
+        private class PropertyGridSide : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            public Action<Control> User;
+            public object Instance { get; set; }
+            public IContainer Container { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public void DropDownControl(Control control) { User(control); }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
+        }
+
+        [Fact]
+        public void PerPageEditor_SavesTheCostOfTheCheckedPaperSizeAndTheMethodReadsItBack()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            // the paper sizes the print server defines
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
+            var list = new BindingList<ContextViews.DataObject>();
+            var method = new JobCostMethodCreate { Name = "Per-page editor" };
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);
+
+            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
+            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property };
+            side.User = control =>
+            {
+                var paperSizes = (CheckedListBoxControl)control.Controls.Find("PaperSizeCheckedList", true).Single();
+                Assert.Equal(CheckState.Unchecked, paperSizes.GetItemCheckState(0));
+                paperSizes.SetItemChecked(Enumerable.Range(0, paperSizes.Items.Count).Single(i => paperSizes.GetItemText(i) == "Editor A4"), true);
+                var grid = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)control.Controls.Find("PriceLineGridControl", true).Single()).MainView;
+                Assert.Equal(1, grid.RowCount);
+                grid.SetRowCellValue(0, "Cost", "0.25");
+            };
+            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, method);
+
+            DataTable lines = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id);
+            DataRow line = lines.Rows.Cast<DataRow>().Single();
+            Assert.Equal(901, Convert.ToInt32(line["JobCostPaperSizeId"]));
+            Assert.Equal(0.25, Convert.ToDouble(line["Cost"]));
+            var readBack = new JobCostMethod(JobCostMethod.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Per-page editor"));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, readBack);
+            Assert.Equal("0.25 / page", readBack.PerPageAttributeCosts.ToString());
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, readBack);
+        }
+    }
+}

@@ -246,6 +246,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
             var defaultPerPageCostObject = dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.DefaultPerPageCost)];
             _defaultPerPageCost = defaultPerPageCostObject as float?;
+            ReadCosts(AdminGlobal.DBClient);
         }
 
         public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
@@ -497,16 +498,21 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 }
 
                 Populate(dataTable.Rows[0]);
-                JobCostAttributeDB.InitializeRepository(dbClient);
-                _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
-                _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
-                List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);
-                _groupOverrides = BindingListCache.Cache.Populate(typeof(Groups.Group)).Cast<Groups.Group>().Where(g => groupIds.Contains(g.Id)).Cast<UITypeEditors.IListBoxItem>().ToList();
             }
             finally
             {
                 dataTable.Dispose();
             }
+        }
+
+        /// <summary>Reads the method's per-page and per-job costs and group overrides, which its list columns, editors and Update use.</summary>
+        private void ReadCosts(PSComDBClient dbClient)
+        {
+            JobCostAttributeDB.InitializeRepository(dbClient);
+            _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
+            _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
+            List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);
+            _groupOverrides = BindingListCache.Cache.Populate(typeof(Groups.Group)).Cast<Groups.Group>().Where(g => groupIds.Contains(g.Id)).Cast<UITypeEditors.IListBoxItem>().ToList();
         }
 
         private int? GetGroup(int index)

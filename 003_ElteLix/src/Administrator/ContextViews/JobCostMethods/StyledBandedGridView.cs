@@ -18,6 +18,9 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods
 {
+    // The library's grid view, not ElteLix.Administrator.ContextViews.GridView, which the enclosing namespace would name.
+    using GridView = DevExpress.XtraGrid.Views.Grid.GridView;
+
     [ToolboxItem(false)]
     public class StyledBandedGridView : BandedGridView
     {

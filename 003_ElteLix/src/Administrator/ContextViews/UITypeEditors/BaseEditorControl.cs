@@ -245,6 +245,17 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
+        /// A control that a derived editor docks to fill the whole editor takes the place of the (empty) contents panel,
+        /// which would otherwise cover it.
+        /// </summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (e.Control.Dock == DockStyle.Fill && contentsPanel != null)
+                contentsPanel.Visible = false;
+        }
+
+        /// <summary>
         /// Hides the OK and Cancel buttons
         /// </summary>
         protected void HideOkCancelButtons()

@@ -115,6 +115,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                         jobCostOverridesTable.Dispose();
                     }
                 }
+                JobCostMethodDB.AddPaperSizeLines(dataTable);
 
                 Modified = true;
             }
@@ -245,6 +246,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
             var defaultPerPageCostObject = dataRow[GetSecurityColumnName(DataUtilities.JobCostMethod.DefaultPerPageCost)];
             _defaultPerPageCost = defaultPerPageCostObject as float?;
+            ReadCosts(AdminGlobal.DBClient);
         }
 
         public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
@@ -349,7 +351,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         }
 
         [System.ComponentModel.MergableProperty(false)]
-        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(PerPageEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(6)]
         public PerPageAttributeCosts PerPageAttributeCosts
@@ -362,7 +364,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
         }
 
-        [System.ComponentModel.Editor(typeof(UITypeEditors.NullEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [System.ComponentModel.Editor(typeof(PerJobEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [System.ComponentModel.MergableProperty(false)]
         [StringResources.SRCategory("JobCostMethod.Category.General")]
         [PropertySortOrder(7)]
@@ -496,15 +498,21 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 }
 
                 Populate(dataTable.Rows[0]);
-                _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
-                _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
-                List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);
-                _groupOverrides = BindingListCache.Cache.Populate(typeof(Groups.Group)).Cast<Groups.Group>().Where(g => groupIds.Contains(g.Id)).Cast<UITypeEditors.IListBoxItem>().ToList();
             }
             finally
             {
                 dataTable.Dispose();
             }
+        }
+
+        /// <summary>Reads the method's per-page and per-job costs and group overrides, which its list columns, editors and Update use.</summary>
+        private void ReadCosts(PSComDBClient dbClient)
+        {
+            JobCostAttributeDB.InitializeRepository(dbClient);
+            _perPageAttributeCosts = new PerPageAttributeCosts(dbClient, this);
+            _perJobAttributeCosts = new PerJobAttributeCosts(dbClient, this);
+            List<int> groupIds = DataOverridesDB.GetGroupIds(dbClient, _id);
+            _groupOverrides = BindingListCache.Cache.Populate(typeof(Groups.Group)).Cast<Groups.Group>().Where(g => groupIds.Contains(g.Id)).Cast<UITypeEditors.IListBoxItem>().ToList();
         }
 
         private int? GetGroup(int index)

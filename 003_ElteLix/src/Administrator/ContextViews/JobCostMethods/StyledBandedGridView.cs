@@ -18,6 +18,9 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace ElteLix.Administrator.ContextViews.JobCostMethods
 {
+    // The library's grid view, not ElteLix.Administrator.ContextViews.GridView, which the enclosing namespace would name.
+    using GridView = DevExpress.XtraGrid.Views.Grid.GridView;
+
     [ToolboxItem(false)]
     public class StyledBandedGridView : BandedGridView
     {
@@ -53,6 +56,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             this.CustomDrawCell += new RowCellCustomDrawEventHandler(StyledBandedGridView_CustomDrawCell);
             this.ValidatingEditor += new DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventHandler(StyledBandedGridView_ValidatingEditor);
             this.ShowGridMenu += new DevExpress.XtraGrid.Views.Grid.GridMenuEventHandler(StyledBandedGridView_ShowGridMenu);
+        }
+
+        public StyledBandedGridView(IContainer container) : this()
+        {
+            if (container != null)
+                container.Add(this);
         }
 
         public void SetAlternativeRowColoring(bool allow)

@@ -25,7 +25,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public BaseEditorControl()
         {
             InitializeComponent();
-            Modified = false;
+            modified = false;
             okButton.Enabled = false;
             EscapeKeyPressed = false;
             CloseOnLeftArrow = false;
@@ -38,6 +38,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public BaseEditorControl(IWindowsFormsEditorService editorService) : this()
         {
             EditorService = editorService;
+        }
+
+        /// <summary>
+        /// The panel that holds the editor's contents above its buttons.
+        /// </summary>
+        protected Panel Panel_Internal
+        {
+            get { return contentsPanel; }
         }
 
         /// <summary>
@@ -234,6 +242,17 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// A control that a derived editor docks to fill the whole editor takes the place of the (empty) contents panel,
+        /// which would otherwise cover it.
+        /// </summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (e.Control.Dock == DockStyle.Fill && contentsPanel != null)
+                contentsPanel.Visible = false;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace ElteLix.Administrator.Security
 #if NET40
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 #endif
-    public sealed class ReferenceTypePermissionAttribute : CodeAccessSecurityAttribute
+    public sealed partial class ReferenceTypePermissionAttribute : CodeAccessSecurityAttribute
     {
         /// <summary>
         /// Constructor

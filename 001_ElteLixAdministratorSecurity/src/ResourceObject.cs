@@ -2,7 +2,7 @@ using System;
 
 namespace ElteLix.Administrator.Security
 {
-    public class ResourceObject : IComparable, IEquatable<ResourceObject>
+    public partial class ResourceObject : IComparable, IEquatable<ResourceObject>
     {
         #region Constructors
 
@@ -99,7 +99,7 @@ namespace ElteLix.Administrator.Security
 
         public string DisplayName
         {
-            get { return String.IsNullOrEmpty(this.Name) ? this.ReferenceType : this.Name; }
+            get { return this.displayName ?? (String.IsNullOrEmpty(this.Name) ? this.ReferenceType : this.Name); }
         }
 
         public bool IsSecurable

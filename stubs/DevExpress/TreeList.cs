@@ -183,6 +183,8 @@ namespace DevExpress.XtraTreeList
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
+        /// <summary>The parent field value of the root records.</summary>
+        public object RootValue { get; set; } = 0;
         public int TreeLevelWidth { get { return View.Indent; } set { View.Indent = Math.Max(value, 4); } }
         public ToolTipController ToolTipController { get { return toolTipController; } set { toolTipController = value; if (value != null) value.Attach(View); } }
         public TreeListNode FocusedNode { get; set; }
@@ -206,9 +208,11 @@ namespace DevExpress.XtraTreeList
             {
                 Dictionary<object, TreeListNode> byKey = new Dictionary<object, TreeListNode>();
                 List<TreeListNode> all = new List<TreeListNode>();
+                int index = 0;
                 foreach (object row in rows)
                 {
-                    TreeListNode n = new TreeListNode(NextId(), this) { DataRecord = row };
+                    // A bound node's Id is the index of its record in the data source.
+                    TreeListNode n = new TreeListNode(index++, this) { DataRecord = row };
                     n.Key = Field(row, KeyFieldName);
                     CheckState s; if (n.Key != null && states.TryGetValue(n.Key, out s)) n.checkState = s;
                     if (n.Key != null && !byKey.ContainsKey(n.Key)) byKey[n.Key] = n;
@@ -218,7 +222,7 @@ namespace DevExpress.XtraTreeList
                 {
                     object parentKey = Field(n.DataRecord, ParentFieldName);
                     TreeListNode parent;
-                    if (parentKey != null && !Equals(parentKey, n.Key) && byKey.TryGetValue(parentKey, out parent)) parent.Nodes.AddCore(n);
+                    if (parentKey != null && !Equals(parentKey, RootValue) && !Equals(parentKey, n.Key) && byKey.TryGetValue(parentKey, out parent)) parent.Nodes.AddCore(n);
                     else nodes.AddCore(n);
                 }
             }
@@ -458,7 +462,7 @@ namespace DevExpress.XtraTreeList.Columns
         public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
-        public void BestFit() { }
+        public bool BestFit { get; set; }
     }
 
     public class TreeListColumnCollection : CollectionBase

@@ -319,5 +319,8 @@ namespace ElteLix.Administrator.Controls
         {
             get { return Controls; }
         }
+
+        /// <summary>Whether the panels show their titles.</summary>
+        public bool IsTitleVisible { get; set; }
     }
 }

@@ -151,7 +151,8 @@ namespace ElteLix.Administrator.StringResources
         public static string Enum_TransactionTypeCode_PrintRelease { get { return LoadString("Enum_TransactionTypeCode_PrintRelease"); } }
         public static string Enum_TransactionTypeCode_Scan { get { return LoadString("Enum_TransactionTypeCode_Scan"); } }
         public static string Enum_TransactionTypeCode_SmartDocuments { get { return LoadString("Enum_TransactionTypeCode_SmartDocuments"); } }
-        public static string FontAdministratorControls { get { return LoadString("FontAdministratorControls"); } }
+        /// <summary>The font of the administrator's controls: the resources hold none, so the controls' default.</summary>
+        public static System.Drawing.Font FontAdministratorControls { get { return System.Windows.Forms.Control.DefaultFont; } }
         public static string ObjectTypeQueue { get { return LoadString("ObjectTypeQueue"); } }
         public static string ObjectTypeStation { get { return LoadString("ObjectTypeStation"); } }
         public static string PhysicalResourceRateCategoryRoot { get { return LoadString("PhysicalResourceRateCategoryRoot"); } }
@@ -224,6 +225,23 @@ namespace ElteLix.Administrator.StringResources
 
         public SRDescriptionAttribute(string description) : base(description)
         {
+        }
+
+        /// <summary>The description of the enumeration value named by the text (the text itself when it names none).</summary>
+        public static object FormatCustomDisplayText(string text, Type enumType)
+        {
+            if (enumType == null || !enumType.IsEnum || !Enum.IsDefined(enumType, text ?? string.Empty))
+                return text;
+            FieldInfo field = enumType.GetField(text);
+            var description = (SRDescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(SRDescriptionAttribute));
+            return description != null ? description.Description : text;
+        }
+
+        /// <summary>Shows an enumeration value of an editor as its description.</summary>
+        public static void RetrieveCustomDisplayText(DevExpress.XtraEditors.Controls.CustomDisplayTextEventArgs e)
+        {
+            if (e.Value is Enum)
+                e.DisplayText = Convert.ToString(FormatCustomDisplayText(e.Value.ToString(), e.Value.GetType()));
         }
 
         public override string Description

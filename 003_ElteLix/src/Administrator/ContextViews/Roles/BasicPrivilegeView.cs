@@ -10,10 +10,16 @@ using System.Drawing;
 using ElteLix.Administrator.Security;
 using ElteLix.Administrator.Security.UI;
 using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
+using ComboBox = System.Windows.Forms.ComboBox;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using ElteLix.Administrator.Library;
+using ElteLix.Administrator.Managers;
+using ElteLix.Administrator.Security.DB;
+using ElteLix.Administrator.Library.Lib;
+using ElteLix.Administrator.Library.Enums;
 using ElteLix.Administrator.Controls;
+using ElteLix.Administrator.Library.DB;
 using DevExpress.XtraEditors.DXErrorProvider;
 
 namespace ElteLix.Administrator.ContextViews.Roles
@@ -209,6 +215,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             CurrentRole = role;
             if (role == null) role = new Role();
+            // The entries the check boxes show and the grant sets (added to the role's list while it has none).
+            MoveQueuedJobs = PrivilegeResource.Find(resourcePrivileges, new ResourceObject("Context:Print Jobs", "MoveQueuedJobs"), PrivilegeTypes.Application);
+            MovePrintedJobs = PrivilegeResource.Find(resourcePrivileges, new ResourceObject("Context:Print Jobs", "MovePrintedJobs"), PrivilegeTypes.Application);
+            DeleteJobs = PrivilegeResource.Find(resourcePrivileges, new ResourceObject("Context:Print Jobs", "DeleteJobs"), PrivilegeTypes.Application);
+            PrintWithoutPassword = PrivilegeResource.Find(resourcePrivileges, new ResourceObject("Context:Print Jobs", "PrintWOPwd"), PrivilegeTypes.Application);
+            ChargeUserAccounts = PrivilegeResource.Find(resourcePrivileges, new ResourceObject("Context:User Accounts", "ChargeUserAccounts"), PrivilegeTypes.Application);
+            GlobalResourcePrivilege = PrivilegeResource.Global(resourcePrivileges);
+            if (ApplicationRole == null) ApplicationRole = new ResourcePrivilege(new ResourceObject(), PrivilegeTypes.Application);
             managementZonePrivilegeEditor.Initialize();
             bool hasEditPrivileges = CanEditPrivileges(role);
             NegationPermission negationPermission;

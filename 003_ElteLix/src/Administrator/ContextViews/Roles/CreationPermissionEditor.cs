@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
     using System.Linq.Expressions;
     using System.Windows.Forms;
 
-    public class CreationPermissionEditor : UserControl, INotifyPropertyChanged
+    public partial class CreationPermissionEditor : UserControl, INotifyPropertyChanged
     {
         private DevExpress.Utils.ToolTipController toolTipController;
         private DevExpress.XtraEditors.LabelControl labelDescription;
@@ -360,7 +360,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
         /// node itself, with an Id from a shared counter, the Id of its parent row and the check
         /// state the tree writes back.
         /// </summary>
-        private class CreationPermission
+        private partial class CreationPermission
         {
             #region Fields (5)
 

@@ -17,7 +17,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
     [ResourceDefinition(ReferenceType = "Privileges:Management Zone")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh=true)]
-    public class ManagementZone : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
+    public partial class ManagementZone : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
         ICreateDataObject, IFindObjectWithDataRow, IListBoxItem
     {
         private int _id;
@@ -42,6 +42,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             {
                 this.Id = 0;
                 this.Name = "Default Zone";
+                this.RootKey = this.ThreadKey = null;
             }
             else
             {
@@ -49,6 +50,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 // those columns fails here.
                 this.Id = Convert.ToInt32(dataRow["id"]);
                 this.Name = Convert.ToString(dataRow["name"]);
+                this.RootKey = this.ThreadKey = this.Id;
                 base.DataRow = dataRow;
             }
         }
@@ -121,6 +123,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             string text = string.Format(
                 "DELETE FROM EVRITRO!PRNTR!MANGD!ZONE WHERE id = {0}", this.Id);
             dbClient.Execute(text);
+            this.IsCurrent = false;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ using System.Windows.Forms;
 
 namespace ElteLix.Administrator.ContextViews.Roles
 {
-    public class ResourceObjectPrivilegeEditor : UserControl, INotifyPropertyChanged
+    public partial class ResourceObjectPrivilegeEditor : UserControl, INotifyPropertyChanged
     {
         #region Data Members
         private PropertyChangedEventHandler propertyChanged;
@@ -134,6 +134,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             FullControl = 3,
             [SRDescription("ResourceObject.PermissionLevel.Custom.Description")]
             Custom = 0,
+            ViewConfiguration = 8,
+            ModifyConfiguration = 9,
+            CustomPermission = 10,
             Permit = 4,
             Deny = 5,
             Inherit = 6,

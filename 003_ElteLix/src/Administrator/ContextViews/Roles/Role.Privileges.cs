@@ -17,6 +17,44 @@ namespace ElteLix.Administrator.ContextViews.Roles
         private static readonly int[] privilegeFlags = { UIPrivilege.LIST, UIPrivilege.READ, UIPrivilege.BASIC, UIPrivilege.MANAGE, UIPrivilege.ALTER };
         private BindingList<ResourcePrivilege> rolePrivileges;
 
+        /// <summary>The built-in administrators' role, which the zone editor does not list.</summary>
+        public const int SystemAdminRoleID = (int)EvritroRole.EvritroAdmin;
+
+        /// <summary>The role's id, as the zone editor names it.</summary>
+        [Browsable(false)]
+        public int RoleId
+        {
+            get { return Id; }
+        }
+
+        /// <summary>Every stored role.</summary>
+        public static System.Collections.Generic.IEnumerable<Role> All()
+        {
+            using (PSComDBClient client = new PSComDBClient())
+                return Populate(client).Rows.Cast<DataRow>().Select(row => new Role(row)).ToList();
+        }
+
+        /// <summary>The zone tree the role lies in (RootKey); roles are not placed in zones here, so the default zone's (none).</summary>
+        [Browsable(false)]
+        public int? ManagementZoneReference
+        {
+            get { return null; }
+        }
+
+        /// <summary>Whether the role's privileges may be changed: not for a system or locked role.</summary>
+        [Browsable(false)]
+        public bool PrivilegesAreEditable
+        {
+            get { return (this.Flags & (RoleFlags.System | RoleFlags.Locked)) == 0; }
+        }
+
+        /// <summary>The role's entries on print queues.</summary>
+        [Browsable(false)]
+        internal System.Collections.Generic.IEnumerable<ResourcePrivilege> PrintQueues
+        {
+            get { return RolePrivileges.Where(rp => rp.ResourceObject.IsQueue()); }
+        }
+
         /// <summary>The key the privilege rows name the role by.</summary>
         [Browsable(false)]
         public string PrimaryKey
@@ -33,6 +71,12 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (rolePrivileges == null)
                 {
                     rolePrivileges = new BindingList<ResourcePrivilege>();
+                    // An entry an editor adds to the list is the role's.
+                    rolePrivileges.ListChanged += (sender, e) =>
+                    {
+                        if (e.ListChangedType == ListChangedType.ItemAdded && rolePrivileges[e.NewIndex].Role == null)
+                            rolePrivileges[e.NewIndex].Role = this;
+                    };
                     using (PSComDBClient client = new PSComDBClient())
                     {
                         DataTable table = client.ExecuteDataTable(PQ.S0(GrantedPrivilegeTable).W(PQ.F("[Role]").EQ(Name)).U(client));

@@ -1,6 +1,6 @@
 /*
  * The actions of the roles view: new/delete role, new/delete zone, grant privileges, merge roles,
- * summary report, swap view (off: only the detailed privilege editor is built), restore default
+ * summary report, swap view (between the basic privilege view and the detailed editor), restore default
  * permissions and reassign zones. Each writes through the data objects of this folder.
  */
 namespace ElteLix.Administrator.ContextViews.Roles
@@ -152,9 +152,23 @@ namespace ElteLix.Administrator.ContextViews.Roles
             }
         }
 
+        /// <summary>
+        /// Swaps between the basic privilege view and the detailed editor, once the roles are loaded; the notifications
+        /// the swap itself raises do not reload the role.
+        /// </summary>
         private void SwapPrivilegeEditor(object sender, ActionEventArgs e)
         {
-            // Only the detailed editor is built; there is no other view to swap to.
+            if (!intialViewSet)
+                return;
+            refreshOnViewSwap = true;
+            try
+            {
+                rolePrivilegesEditor1.SelectedViewIndex = rolePrivilegesEditor1.SelectedViewIndex < 0 ? 0 : -1;
+            }
+            finally
+            {
+                refreshOnViewSwap = false;
+            }
         }
 
         private void RestoreDefaultPermissions(object sender, ActionEventArgs e)

@@ -8,12 +8,16 @@ namespace ElteLix.Administrator.ContextViews.Roles {
     using ElteLix.Administrator.Security.UI;
     using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
     using ElteLix.Administrator.Security;
+    using ElteLix.Security.Utility;
+    using ElteLix.Administrator.ContextViews.PrinterSettings.NetworkPrinting;
     using ElteLix.Library.Utility;
+    using MMC.Controls;
 
     public partial class RolePrivilegeControl : ContextViewControl {
         private bool canGrantPrivileges;
         private bool refreshOnViewSwap;
         private bool intialViewSet;
+        private BasicPrivilegeView basicPrivilegeView;
         private System.ComponentModel.IContainer components;
         private ElteLix.Administrator.Security.UI.RolePrivilegesEditor rolePrivilegesEditor1;
         private Microsoft.ManagementConsole.Action insertAction;
@@ -37,7 +41,14 @@ namespace ElteLix.Administrator.ContextViews.Roles {
             // rolePrivilegesEditor1
             //
             this.rolePrivilegesEditor1.Visible = false;
+            this.rolePrivilegesEditor1.SummaryMode = false;
             this.rolePrivilegesEditor1.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(rolePrivilegesEditor1_PropertyChanged);
+            this.basicPrivilegeView = new ElteLix.Administrator.ContextViews.Roles.BasicPrivilegeView();
+            this.basicPrivilegeView.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(rolePrivilegesEditor1_PropertyChanged);
+            this.basicPrivilegeView.Visible = false;
+            this.rolePrivilegesEditor1.Views.Add(this.basicPrivilegeView);
+
+            this.rolePrivilegesEditor1.SelectedViewIndex = 0;
 
             // 
             // RolePrivilegeControl
@@ -55,7 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Roles {
             this.GrantPrivilegesAction = new Microsoft.ManagementConsole.Action("Grant Privileges", "Grant the selected role privileges over desired resources.");
             this.GrantPrivilegesAction.ImageIndex = AdminGlobal.adminSnapIn.GetImageIndex("12344");
             this.GrantPrivilegesAction.Triggered += new Microsoft.ManagementConsole.Action.ActionEventHandler(GrantPrivileges);
-            this.GrantPrivilegesAction.Enabled = canGrantPrivileges = LoggedInAdminInfo.AdminGroup == AdminGroup.UserType_FullAdmin;
+            this.GrantPrivilegesAction.Enabled = canGrantPrivileges = SecurityClient.Current.IsAdministrator();
             this.MergeRoleAction = new Microsoft.ManagementConsole.Action("Merge Role", "Merge the privileges of other roles into the selected role.");
             this.MergeRoleAction.ImageIndex = AdminGlobal.adminSnapIn.GetImageIndex("14776");
             this.MergeRoleAction.Triggered += new Microsoft.ManagementConsole.Action.ActionEventHandler(MergeRole);
@@ -66,8 +77,6 @@ namespace ElteLix.Administrator.ContextViews.Roles {
             this.SwapPrivilegeEditorViewAction = new Microsoft.ManagementConsole.Action("Swap View", "View privilage details.");
             this.SwapPrivilegeEditorViewAction.Tag = "add_32.png";
             this.SwapPrivilegeEditorViewAction.Triggered += new Microsoft.ManagementConsole.Action.ActionEventHandler(SwapPrivilegeEditor);
-            // The basic privilege view is left out of the build, so the detailed editor is the only view.
-            this.SwapPrivilegeEditorViewAction.Enabled = false;
             this.RestoreDefaultPermissionsAction = new Microsoft.ManagementConsole.Action("Restore Default Permissions", "Revert the selected role to have default privileges.");
             this.RestoreDefaultPermissionsAction.Triggered += new Microsoft.ManagementConsole.Action.ActionEventHandler(RestoreDefaultPermissions);
             this.RestoreDefaultPermissionsAction.Enabled = canGrantPrivileges;

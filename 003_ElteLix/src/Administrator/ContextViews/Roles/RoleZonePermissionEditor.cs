@@ -13,8 +13,14 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.Handler;
+using InsertPropertyGrid;
+using ElteLix.Administrator.Common;
+using ElteLix.Administrator.Context;
+using ElteLix.Administrator.Factory;
 using ElteLix.Administrator.Security.UI;
+using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
 using ElteLix.Administrator.StringResources;
+using ElteLix.Administrator.UI;
 using ElteLix.Uniprint.BaseComClient;
 using BaseConstants = ElteLix.Administrator.Common.Constants;
 using Constants = ElteLix.Administrator.Common.Constants;
@@ -24,10 +30,10 @@ namespace ElteLix.Administrator.ContextViews.Roles
     public partial class RoleZonePermissionEditor : UserControl, INotifyPropertyChanged
     {
         private static readonly string LevelNone = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.None.ToString();
-        private static readonly string LevelView = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.View.ToString();
-        private static readonly string LevelModify = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Modify.ToString();
+        private static readonly string LevelView = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.ViewConfiguration.ToString();
+        private static readonly string LevelModify = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.ModifyConfiguration.ToString();
         private static readonly string LevelFullControl = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.FullControl.ToString();
-        private static readonly string LevelCustom = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Custom.ToString();
+        private static readonly string LevelCustom = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.CustomPermission.ToString();
 
         private const string ZONEOBJECT = " #ZoneObject# ";
         private const string ZONE = " Zone ";
@@ -91,7 +97,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
                 string sql = "DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId;";
-                PSComDBParameter parameter = new PSComDBParameter("@ManagementZoneId", zone.Id, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0);
+                PSComDBParameter parameter = new PSComDBParameter("@ManagementZoneId", zone.ManagementZoneId, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0);
                 dbClient.Execute(sql, parameter);
             }
 
@@ -125,14 +131,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
-                string sql = "INSERT INTO ManagementZones (ManagementZoneName,DisplayName,ZoneType,ZoneId) VALUES ('" + (createdZone.Name ?? string.Empty).Replace("'", "''") + "','" + (createdZone.Name ?? string.Empty).Replace("'", "''") + "'," + ((int)EvritroManagementZoneTypeEnum.Domain) + ",'" + (Convert.ToString(createdZone.ZoneId) ?? string.Empty).Replace("'", "''") + "');";
+                string sql = "INSERT INTO ManagementZones (ManagementZoneName,DisplayName,ZoneType,ZoneId) VALUES ('" + (createdZone.ManagementZoneName ?? string.Empty).Replace("'", "''") + "','" + (createdZone.DisplayName ?? string.Empty).Replace("'", "''") + "'," + ((int)EvritroManagementZoneTypeEnum.Domain) + ",'" + (Convert.ToString(createdZone.ZoneId) ?? string.Empty).Replace("'", "''") + "');";
                 dbClient.Execute(sql);
             }
             
             gridView1.BeginUpdate();
             {
                 DataTable newSource = GetRoleZonePrivilegeLevels();
-                while (newSource.Columns.Contains(ZONE + createdZone.Name) == false)
+                while (newSource.Columns.Contains(ZONE + createdZone.DisplayName) == false)
                 {
                     newSource = GetRoleZonePrivilegeLevels();
                 }
@@ -159,7 +165,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 var displayName = gridView1.FocusedColumn.FieldName.Substring((Constants.ZONE_COLUMN_NAME + ManagementZone.GetDisplayNamePrefix).Length);
                 foreach (var zone in SystemContext.Current.ManagementZones)
                 {
-                    if (zone.Name == displayName)
+                    if (zone.DisplayName == displayName)
                     {
                         return zone;
                     }
@@ -249,75 +255,75 @@ namespace ElteLix.Administrator.ContextViews.Roles
             foreach (DataRow row in target.Rows)
             {
                 string updatedPermission = string.Empty;
-                row[ZONEOBJECT + zone.Name] = zone;
-                row[ZONE + zone.Name] = LevelNone;
+                row[ZONEOBJECT + zone.DisplayName] = zone;
+                row[ZONE + zone.DisplayName] = LevelNone;
 
                 if ((bool)(from p in queryResult.AsEnumerable()
                            where p.Field<int>("RoleId") == (int)EvritroRole.EvritroAdmin &&
-                                 p.Field<string>("ManagementZoneName") == zone.Name
-                           select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
+                                 p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
+                           select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.Name] = LevelFullControl;
+                        row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
                 else if ((bool)(from p in queryResult.AsEnumerable()
                                 where p.Field<int>("RoleId") == (int)EvritroRole.EvritroTech &&
-                                      p.Field<string>("ManagementZoneName") == zone.Name
-                                select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
+                                      p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
+                                select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.TECH_ADMIN)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.Name] = LevelFullControl;
+                        row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
                 else if ((bool)(from p in queryResult.AsEnumerable()
                                 where p.Field<int>("RoleId") == (int)EvritroRole.DBAdmin &&
-                                      p.Field<string>("ManagementZoneName") == zone.Name
-                                select p.Field<string>("ManagementZoneName") == zone.Name).FirstOrDefault())
+                                      p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
+                                select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
                     updatedPermission = ManageJobsPrivilege.ADMIN_JOB;
 
                     if (row["RoleName"].Equals(BaseConstants.DB_ADMIN)
                         && !string.IsNullOrEmpty(updatedPermission))
                     {
-                        row[ZONE + zone.Name] = LevelFullControl;
+                        row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
                 else
                 {
                     foreach (var item in from p in queryResult.AsEnumerable()
                                          where p.Field<int>("RoleId") == (int)row["RoleId"] &&
-                                               p.Field<string>("ManagementZoneName") == zone.Name
+                                               p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                          select p)
                     {
                         if (string.IsNullOrEmpty(updatedPermission))
                         {
-                            updatedPermission += item.Field<string>("ManagementZoneName") == zone.Name ? ManageJobsPrivilege.ADMIN_JOB : string.Empty;
+                            updatedPermission += item.Field<string>("ManagementZoneName") == zone.ManagementZoneName ? ManageJobsPrivilege.ADMIN_JOB : string.Empty;
                         }
 
                         if (string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.Name] = LevelNone;
-                            row[ZONEOBJECT + zone.Name] = zone;
+                            row[ZONE + zone.DisplayName] = LevelNone;
+                            row[ZONEOBJECT + zone.DisplayName] = zone;
                         }
                         else if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR)
                                  && !string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.Name] = LevelFullControl;
-                            row[ZONEOBJECT + zone.Name] = zone;
+                            row[ZONE + zone.DisplayName] = LevelFullControl;
+                            row[ZONEOBJECT + zone.DisplayName] = zone;
                         }
                         else if (!string.IsNullOrEmpty(updatedPermission))
                         {
-                            row[ZONE + zone.Name] = LevelModify;
-                            row[ZONEOBJECT + zone.Name] = zone;
+                            row[ZONE + zone.DisplayName] = LevelModify;
+                            row[ZONEOBJECT + zone.DisplayName] = zone;
                         }
                     }
                 }
@@ -402,7 +408,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                     db.ClearBoundParameters();
                     db.BindParameter(managementZonePrivilegesTable);
                     db.ClearBoundParameters();
-                    db.BindParameter(new PSComDBParameter("@ManagementZoneId", zone.Id, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0));
+                    db.BindParameter(new PSComDBParameter("@ManagementZoneId", zone.ManagementZoneId, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0));
                     db.Execute("DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId;");
 
                     foreach (DataRowView role in gridView1.DataSource as DataView)
@@ -426,7 +432,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                             // Save whatever this combobox user selection.
                             string newValue = gridView1.FocusedColumn == null || gridView1.FocusedRowHandle == -1 ? LevelNone : gridView1.GetRowCellValue(gridView1.FocusedRowHandle, gridView1.Columns[e.Column.FieldName]) as string;
                   
-                            string managementZonePrivileges = PrivilegesFactory.Instance.CreateResourcePrivilege(zone.Id, ResourcePrivilege.ResourcePrivilege_ManagementZone_TypeId, matchingRool.RoleId);
+                            string managementZonePrivileges = PrivilegesFactory.Instance.CreateResourcePrivilege(zone.ManagementZoneId, ResourcePrivilege.ResourcePrivilege_ManagementZone_TypeId, matchingRool.RoleId);
 
                             // Change to let Evritro role managed separately in sql procedure.
                             if (roleName.CompareTo(BaseConstants.EVRITRO) == Constants.STRINGS_EQUAL
@@ -468,8 +474,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                             db.ClearBoundParameters();
                             DataRow row = managementZonePrivilegesTable.Value as DataRow;
-                            row["PrivilegeId"] = (int)ElteLix.Administrator.Security.UI.PrivilegeManager.GetPrivilege(PrivilegeTypeEnum.ManagementZonePrivilege, zone.Id, matchingRool.RoleId).Id;
-                            row["ManagementZoneId"] = zone.Id;
+                            row["PrivilegeId"] = (int)ElteLix.Administrator.Security.UI.PrivilegeManager.GetPrivilege(PrivilegeTypeEnum.ManagementZonePrivilege, zone.ManagementZoneId, matchingRool.RoleId).Id;
+                            row["ManagementZoneId"] = zone.ManagementZoneId;
                             row["RoleId"] = matchingRool.RoleId;
                             row["ManagementZonePrivileges"] = managementZonePrivileges.Trim();
                             managementZonePrivilegesTable.Value = row;

@@ -3,10 +3,12 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
+using ElteLix.Administrator.Context;
 using ElteLix.Administrator.Security.UI;
 using ResourcePrivilege = ElteLix.Administrator.Security.UI.ResourcePrivilege;
 using ElteLix.Administrator.StringResources;
 using ElteLix.Uniprint.BaseComClient;
+using BusinessConstants = ElteLix.Administrator.Common.Constants;
 using System.Collections.Generic;
 using System.Drawing;
 using System.ComponentModel;
@@ -64,7 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         internal void SetupRoles(IEnumerable<Role> roles)
         {
-            this.resourceObjectPrivilegeEditor.SetupResourceObjects(roles);
+            this.resourceObjectPrivilegeEditor.SetupRoles(roles);
         }
 
         internal void UpdatePrivileges(Role role, IEnumerable<ResourcePrivilege> resourcePrivileges)

@@ -8,6 +8,8 @@ namespace ElteLix.Administrator.ContextViews
     {
         public const string EvritroRegistryKey = @"SOFTWARE\Evritro";
         public const string EvritroUpdaterAgentServiceUpdaterSettingsRegistryKey = EvritroRegistryKey + @"\Updater Agent";
+        /// <summary>The key of the organisation whose rows the zone editor's privilege tables hold.</summary>
+        public const string EVRITRO_ORGANIZATION_ID = "EvritroOrganizationId";
     }
 
     /// <summary>Reads settings of the print system's services from the local machine's registry.</summary>

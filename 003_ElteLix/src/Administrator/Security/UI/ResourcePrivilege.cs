@@ -5,11 +5,15 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 using ElteLix.Administrator.ContextViews.Roles;
+using ElteLix.Administrator.Library.Enums;
 
 namespace ElteLix.Administrator.Security.UI
 {
-    /// <summary>The privilege flags the role privileges editor grants on a resource object.</summary>
-    internal static class Privilege
+    /// <summary>
+    /// The privilege a resource privilege entry holds: the flags the role privileges editor grants on the object (it
+    /// converts to and from them), and the operation the basic privilege view leaves for them.
+    /// </summary>
+    public class Privilege : IComparable<Privilege>
     {
         public const int NONE = 0;
         public const int LIST = 1;
@@ -26,10 +30,54 @@ namespace ElteLix.Administrator.Security.UI
             new KeyValuePair<int, string>(ALTER, "Alter")
         };
 
+        private string privilegeOperation = PrivilegeOperator.None.ToString();
+
+        public Privilege() { }
+
+        public Privilege(int flags)
+        {
+            PrivilegeFlags = flags;
+        }
+
+        /// <summary>The granted privilege flags.</summary>
+        public int PrivilegeFlags { get; set; }
+
+        /// <summary>Checked while any flag is granted.</summary>
+        public PrivilegeStatus Status
+        {
+            get { return PrivilegeFlags != NONE ? PrivilegeStatus.Checked : PrivilegeStatus.Unchecked; }
+        }
+
+        /// <summary>The flags a grant gives.</summary>
+        protected virtual int GrantedFlags
+        {
+            get { return PrivilegeFlags; }
+        }
+
+        /// <summary>A PrivilegeOperator's name: Grant sets the flags a grant gives, Revoke clears them, None leaves them.</summary>
+        public string PrivilegeOperation
+        {
+            get { return privilegeOperation; }
+            set
+            {
+                privilegeOperation = value;
+                if (value == PrivilegeOperator.Grant.ToString())
+                    PrivilegeFlags = GrantedFlags;
+                else if (value == PrivilegeOperator.Revoke.ToString())
+                    PrivilegeFlags = NONE;
+            }
+        }
+
         /// <summary>The names of the flags set in the privilege.</summary>
         public static IEnumerable<string> Names(int privilege)
         {
             return names.Where(n => (privilege & n.Key) == n.Key).Select(n => n.Value);
+        }
+
+        /// <summary>The flags of the named privileges; names without a flag are left out.</summary>
+        public static int FromNames(IEnumerable<string> privileges)
+        {
+            return names.Where(n => privileges != null && privileges.Contains(n.Value)).Aggregate(NONE, (all, n) => all | n.Key);
         }
 
         public static string LookUp(int privilege)
@@ -38,21 +86,47 @@ namespace ElteLix.Administrator.Security.UI
                 return "None";
             return privilege == ALL ? "All" : string.Join(", ", Names(privilege).ToArray());
         }
+
+        public int CompareTo(Privilege other)
+        {
+            return PrivilegeFlags.CompareTo(ReferenceEquals(other, null) ? NONE : other.PrivilegeFlags);
+        }
+
+        public static implicit operator int(Privilege privilege)
+        {
+            return ReferenceEquals(privilege, null) ? NONE : privilege.PrivilegeFlags;
+        }
+
+        public static implicit operator Privilege(int flags)
+        {
+            return new Privilege(flags);
+        }
+
+        public override string ToString()
+        {
+            return LookUp(PrivilegeFlags);
+        }
     }
 
     partial class ResourcePrivilege
     {
-        private int privilege;
+        private Privilege privilege = new Privilege();
         private bool selected;
 
-        /// <summary>The granted privilege flags.</summary>
+        /// <summary>
+        /// The granted privilege. A plain value (flags, as the detailed editor assigns them) is taken into the privilege
+        /// held, which keeps its kind; a privilege of another kind replaces it.
+        /// </summary>
         [Browsable(false)]
-        public int Privilege
+        public Privilege Privilege
         {
             get { return privilege; }
             set
             {
-                privilege = value;
+                if (!ReferenceEquals(value, null) && value.GetType() == typeof(Privilege))
+                    privilege.PrivilegeFlags = value.PrivilegeFlags;
+                else
+                    privilege = ReferenceEquals(value, null) ? new Privilege() : value;
                 OnPropertyChanged(new PropertyChangedEventArgs("Privilege"));
             }
         }
@@ -120,10 +194,10 @@ namespace ElteLix.Administrator.Security.UI
         /// <summary>Stores the privilege of the role on the object: the set flags granted, the others revoked.</summary>
         private void ApplyGlobalLocalRolePrivileges()
         {
-            if (Role == null || ResourceObject == null)
+            if (Role == null || ResourceObject == null || string.IsNullOrEmpty(ResourceObject.Name))
                 return;
             var granted = UI.Privilege.Names(privilege).ToArray();
-            var revoked = UI.Privilege.Names(UI.Privilege.ALL & ~privilege).ToArray();
+            var revoked = UI.Privilege.Names(UI.Privilege.ALL & ~(int)privilege).ToArray();
             if (revoked.Length > 0)
                 RevokePrivileges(Role.Name, ResourceObject, revoked);
             if (granted.Length > 0)

@@ -26,7 +26,7 @@ using ElteLix.Administrator.ContextViews.Roles;
 
 namespace ElteLix.Administrator.Security.UI
 {
-	public class RolePrivilegesEditor : UserControl, INotifyPropertyChanged
+	public partial class RolePrivilegesEditor : UserControl, INotifyPropertyChanged
 	{
 		private IContainer components;
 		private SplitContainer splitContainer1;
@@ -323,6 +323,7 @@ namespace ElteLix.Administrator.Security.UI
 			ResourcePrivileges_SetupTreeView();
 			UserGroupsRequirement(SelectedRole, ResourcePrivileges);
 			BatchPrivileges = false;
+			UpdateSelectedView();
 		}
 
         private void SetupRolesGrid()
@@ -422,6 +423,9 @@ namespace ElteLix.Administrator.Security.UI
 			var resourcePrivileges = ResourcePrivileges;
 
 			if (resourcePrivileges == null)
+				return;
+
+			if (GrantSelectedViewPrivileges())
 				return;
 
 			BatchPrivileges = true;

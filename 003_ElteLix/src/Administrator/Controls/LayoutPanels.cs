@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Text;
@@ -320,7 +321,37 @@ namespace ElteLix.Administrator.Controls
             get { return Controls; }
         }
 
-        /// <summary>Whether the panels show their titles.</summary>
-        public bool IsTitleVisible { get; set; }
+        private bool isTitleVisible;
+
+        /// <summary>
+        /// Whether the panels show their titles: each panel (a title label and its content) is then stacked below the
+        /// one before, its content below its title, and the group scrolls when they do not fit.
+        /// </summary>
+        public bool IsTitleVisible
+        {
+            get { return isTitleVisible; }
+            set
+            {
+                isTitleVisible = value;
+                AutoScroll = value;
+                PerformLayout();
+            }
+        }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            if (isTitleVisible) {
+                foreach (Control panel in Controls) {
+                    Label title = panel.Controls.OfType<Label>().FirstOrDefault();
+                    Control content = panel.Controls.Cast<Control>().FirstOrDefault(c => c != title);
+                    if (title == null || content == null)
+                        continue;
+                    panel.Dock = DockStyle.None;
+                    panel.Padding = new Padding(0, title.Bottom + 3, 0, 0);
+                    panel.Height = panel.Padding.Top + content.Height;
+                }
+            }
+            base.OnLayout(levent);
+        }
     }
 }

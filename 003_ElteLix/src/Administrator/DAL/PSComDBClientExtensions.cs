@@ -48,10 +48,13 @@ namespace ElteLix.Administrator
         }
 
         /// <summary>
-        /// The management zone of the name, or null.
+        /// The management zone of the name (the default zone for its own name, or "zonce" as the basic privilege view
+        /// names it), or null.
         /// </summary>
         public static ManagementZone GetManagementZoneInfo(this PSComDBClient dbClient, string name)
         {
+            if (name == ManagementZone.DefaultZoneName || name == "zonce")
+                return new ManagementZone();
             DataTable table = dbClient.GetDataTable("SELECT * FROM EVRITRO!PRNTR!MANGD!ZONE WHERE name = @p0", name);
             return table.Rows.Count == 0 ? null : new ManagementZone(table.Rows[0]);
         }

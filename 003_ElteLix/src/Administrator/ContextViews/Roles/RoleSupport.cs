@@ -65,39 +65,8 @@ namespace ElteLix.Administrator.Library.Lib
 
 namespace ElteLix.Administrator.Library.DB
 {
-    /// <summary>The management zones where the console keeps them (ManagementZone's table), by name.</summary>
-    public static class ManagementZoneDB
+    public static class DataTableExtensions
     {
-        public static ManagementZone[] GetAllManagementZoneInfo(this PSComDBClient dbClient)
-        {
-            return ManagementZone.Populate(dbClient).Rows.Cast<DataRow>().Select(row => new ManagementZone(row)).ToArray();
-        }
-
-        /// <summary>The zone of the name; the default zone for its own name (or "zonce"); null when there is none.</summary>
-        public static ManagementZone GetManagementZoneInfo(this PSComDBClient dbClient, string name)
-        {
-            if (name == ManagementZone.DefaultZoneName || name == "zonce")
-                return new ManagementZone();
-            DataTable table = dbClient.Execute("SELECT * FROM EVRITRO!PRNTR!MANGD!ZONE WHERE name = ?",
-                AdmUtilities.CreateOsqlParameter("Name", KnownOsqlTypes.VarChar, name));
-            return table.Rows.Count > 0 ? new ManagementZone(table.Rows[0]) : null;
-        }
-
-        /// <summary>Stores the zone's name: a zone with an Id is renamed, one without is added.</summary>
-        public static int UpdateManagementZoneInfo(this PSComDBClient dbClient, ManagementZone zone)
-        {
-            if (zone.Id > 0)
-            {
-                zone.Update(dbClient);
-                return 1;
-            }
-            int rows = dbClient.Execute("INSERT INTO EVRITRO!PRNTR!MANGD!ZONE (name) VALUES (?)",
-                AdmUtilities.CreateOsqlParameter("Name", KnownOsqlTypes.VarChar, zone.Name));
-            zone.Id = (int)dbClient.LastIdentity;
-            zone.RootKey = zone.Id;
-            return rows;
-        }
-
         public static List<T> ToList<T>(this DataTable table, Func<DataRow, T> convert)
         {
             return table.Rows.Cast<DataRow>().Select(convert).ToList();

@@ -1,0 +1,67 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Views.Grid;
+using ElteLix.Administrator.ContextViews.Roles;
+using ElteLix.Administrator.Security.UI;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    /// <summary>The basic role privilege view inside the role privileges editor, as the Roles node opens it.</summary>
+    public class RolePrivilegeViewTests
+    {
+        private static DataRow Stored(string role, string objectName)
+        {
+            return AdminGlobal.DBClient.ExecuteDataTable("SELECT * FROM [Security].[ResourceGrantedPrivilege]").Rows.Cast<DataRow>()
+                .SingleOrDefault(r => (string)r["Role"] == role && (string)r["ObjectName"] == objectName);
+        }
+
+        [Fact]
+        public void BasicView_GrantsZoneViewAndPrintJobRights_WhichAreStoredWhereTheDetailedEditorReadsThem()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            new RoleCreate { Name = "Dispatchers" }.Create(AdminGlobal.DBClient);
+            new ManagementZoneCreate { Name = "East" }.Create(AdminGlobal.DBClient);
+            Role role = new Role(Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Dispatchers"));
+
+            // As RolePrivilegeControl joins them: the basic view is the editor's selected view, and a role's selection
+            // sets up its privileges.
+            var editor = new RolePrivilegesEditor();
+            var view = new BasicPrivilegeView();
+            editor.Views.Add(view);
+            editor.SelectedViewIndex = 0;
+            MethodInfo setup = typeof(RolePrivilegesEditor).GetMethod("SetupResourcePrivileges", BindingFlags.Instance | BindingFlags.NonPublic);
+            PropertyInfo rolePrivileges = typeof(Role).GetProperty("RolePrivileges", BindingFlags.Instance | BindingFlags.NonPublic);
+            editor.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "SelectedRowChange" && editor.SelectedRole != null)
+                    setup.Invoke(editor, new[] { rolePrivileges.GetValue(editor.SelectedRole, null) });
+            };
+            editor.SetupRoles(new[] { role }.ToList());
+
+            var zones = (GridView)((DevExpress.XtraGrid.GridControl)view.Controls.Find("resourceObjectGridControl", true).First()).MainView;
+            int east = Enumerable.Range(0, zones.RowCount).Single(h => (string)zones.GetRowCellValue(h, "ObjectName") == "East");
+            zones.SetRowCellValue(east, zones.Columns["PermissionLevel"], ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.View);
+            ((CheckBox)view.Controls.Find("movePrintJobCheckBox", true).Single()).Checked = true;
+            ((CheckBox)view.Controls.Find("deletePrintJobsCheckBox", true).Single()).Checked = true;
+
+            editor.GrantPrivileges();
+            editor.AddPrivileges(null);
+            for (int i = 0; i < 50 && Stored("Dispatchers", "DeleteJobs") == null; i++)
+                Thread.Sleep(100);
+
+            Assert.Equal(1L, Convert.ToInt64(Stored("Dispatchers", "East")["Read"]));
+            Assert.Equal(1L, Convert.ToInt64(Stored("Dispatchers", "MoveQueuedJobs")["Use"]));
+            Assert.Equal(1L, Convert.ToInt64(Stored("Dispatchers", "MovePrintedJobs")["Use"]));
+            Assert.Equal(1L, Convert.ToInt64(Stored("Dispatchers", "DeleteJobs")["Use"]));
+            Assert.Null(Stored("Dispatchers", "PrintWOPwd"));
+
+        }
+    }
+}

@@ -274,9 +274,15 @@ namespace DevExpress.XtraTreeList
             return new TreeListHitInfo { Node = h.Node == null ? null : (TreeListNode)h.Node.Tag, Column = Columns.Count > 0 ? Columns[0] : null, MousePoint = pt };
         }
         /// <summary>The text of a node: its first visible column's value, through GetNodeDisplayValue.</summary>
+        /// <summary>The node's text: the texts of the visible columns in order (the TreeView draws one text a node).</summary>
         internal string GetDisplayText(TreeListNode node)
         {
-            TreeListColumn column = Columns.Cast<TreeListColumn>().Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).FirstOrDefault();
+            List<TreeListColumn> columns = Columns.Cast<TreeListColumn>().Where(c => c.Visible).OrderBy(c => c.VisibleIndex < 0 ? int.MaxValue : c.VisibleIndex).ToList();
+            if (columns.Count == 0) columns.Add(null);
+            return string.Join("    ", columns.Select(column => GetDisplayText(node, column)).Where(text => text.Length > 0).ToArray());
+        }
+        private string GetDisplayText(TreeListNode node, TreeListColumn column)
+        {
             object value = column != null ? node.GetValue(column) : node.DataRecord;
             if (GetNodeDisplayValue != null) { GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(node, column, value); GetNodeDisplayValue(this, e); value = e.Value; }
             return Convert.ToString(value);

@@ -142,7 +142,9 @@ namespace DevExpress.Utils
             if (Format != null)
             {
                 ICustomFormatter cf = Format.GetFormat(typeof(ICustomFormatter)) as ICustomFormatter;
-                if (cf != null) return cf.Format(fs, val, Format);
+                // As string.Format does, a formatter that gives no text leaves the value to format itself.
+                string custom = cf != null ? cf.Format(fs, val, Format) : null;
+                if (custom != null) return custom;
             }
             if (string.IsNullOrEmpty(fs) || FormatType == FormatType.None) return Convert.ToString(val);
             try { return fs.Contains("{") ? string.Format(fs, val) : (val is IFormattable ? ((IFormattable)val).ToString(fs, null) : val.ToString()); }

@@ -11,10 +11,16 @@ namespace ElteLix.Administrator
 
     public partial class AdminScopeNode
     {
-        /// <summary>The class whose permission attributes tell what the node's context allows.</summary>
+        /// <summary>The class of the objects of the node's context (its tag names it), else the node's own class.</summary>
         public System.Type ObjectType
         {
-            get { return this.GetType(); }
+            get
+            {
+                string context = this.Tag as string;
+                System.Type objectType = context != null && context.StartsWith(ContextTagPrefix.CONTEXT_TAG)
+                    ? Security.ReferenceTypeMixin.ObjectTypeOf(context) : null;
+                return objectType ?? this.GetType();
+            }
         }
 
         public IEnumerable<AdminScopeNode> ChildNodes
@@ -80,26 +86,45 @@ namespace ElteLix.Administrator.Security
 
     public static class ReferenceTypeMixin
     {
-        private static HashSet<string> creatableReferenceTypes;
+        private static List<Type> objectTypes;
 
-        /// <summary>The contexts whose objects a create class of the console demands the Create permission for.</summary>
-        private static HashSet<string> CreatableReferenceTypes
+        /// <summary>The console's classes of objects that are resources of a reference type and can be created.</summary>
+        private static IEnumerable<Type> CreatableObjectTypes
         {
             get
             {
-                if (creatableReferenceTypes == null)
-                    creatableReferenceTypes = new HashSet<string>(typeof(ReferenceTypeMixin).Assembly.GetTypes()
-                        .SelectMany(type => Attribute.GetCustomAttributes(type, typeof(CreateResourcePermissionAttribute), false))
-                        .Cast<CreateResourcePermissionAttribute>()
-                        .Select(attribute => attribute.ReferenceType)
-                        .Where(referenceType => referenceType != null));
-                return creatableReferenceTypes;
+                if (objectTypes == null)
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = typeof(ReferenceTypeMixin).Assembly.GetTypes();
+                    }
+                    catch (System.Reflection.ReflectionTypeLoadException e)
+                    {
+                        // Classes built on libraries this runtime lacks (the WPF views) are left out.
+                        types = e.Types.Where(type => type != null).ToArray();
+                    }
+                    objectTypes = types.Where(type => Definition(type) != null && typeof(ContextViews.ICreateDataObject).IsAssignableFrom(type)).ToList();
+                }
+                return objectTypes;
             }
         }
 
+        private static ResourceDefinitionAttribute Definition(Type type)
+        {
+            return (ResourceDefinitionAttribute)Attribute.GetCustomAttribute(type, typeof(ResourceDefinitionAttribute), false);
+        }
+
+        /// <summary>The class of the creatable objects of the reference type, or null.</summary>
+        public static Type ObjectTypeOf(string referenceType)
+        {
+            return CreatableObjectTypes.FirstOrDefault(type => Definition(type).ReferenceType == referenceType);
+        }
+
         /// <summary>
-        /// The reference type permissions of the class (those it declares itself are instance class only), each
-        /// followed by the Create permission on its context where objects of the context can be created.
+        /// The reference type permissions of the class (those it declares itself are instance class only, where the
+        /// runtime shows them), and the Create permission on its reference type when its objects can be created.
         /// </summary>
         public static IEnumerable<ReferenceTypePermissionAttribute> GetPermissions(Type type)
         {
@@ -108,15 +133,15 @@ namespace ElteLix.Administrator.Security
             {
                 attribute.InstanceClassOnly = declared.Contains(attribute);
                 yield return attribute;
-                if (CreatableReferenceTypes.Contains(attribute.ReferenceType))
-                    yield return new ReferenceTypePermissionAttribute(SecurityAction.Demand)
-                    {
-                        ReferenceType = attribute.ReferenceType,
-                        Privileges = "Create",
-                        InstanceClassOnly = attribute.InstanceClassOnly,
-                        ScopeShift = Policy.PrivilegePermissionScope.Zone
-                    };
             }
+            if (CreatableObjectTypes.Contains(type))
+                yield return new ReferenceTypePermissionAttribute(SecurityAction.Demand)
+                {
+                    ReferenceType = Definition(type).ReferenceType,
+                    Privileges = "Create",
+                    InstanceClassOnly = true,
+                    ScopeShift = Policy.PrivilegePermissionScope.Zone
+                };
         }
     }
 }

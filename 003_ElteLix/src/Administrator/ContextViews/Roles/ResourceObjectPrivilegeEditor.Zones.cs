@@ -120,6 +120,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             foreach (ManagementZone zone in ManagementZone.GetManagementZone())
                 this.Add(PrivilegeResource.Find(resourcePrivileges, zone.ResourceObject(), PrivilegeTypes.ManagementZone), false);
             this.resourceObjectGridView.OptionsBehavior.Editable = editable;
+            this.resourceObjectGridView.OptionsBehavior.ReadOnly = !editable;
         }
 
         /// <summary>Gives the entries of the zones the level of the rows not among them (the default zone's row).</summary>

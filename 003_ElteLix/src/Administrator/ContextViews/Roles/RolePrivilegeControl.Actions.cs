@@ -43,6 +43,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
         private void LoadRoles()
         {
             rolePrivilegesEditor1.SetupRoles(ReadRoles());
+            // The selected role's privileges again: they may name a zone or a role created since.
+            if (rolePrivilegesEditor1.SelectedRole != null)
+                rolePrivilegesEditor1.SetupResourcePrivileges(rolePrivilegesEditor1.SelectedRole.RolePrivileges);
             rolePrivilegesEditor1.Visible = true;
             intialViewSet = true;
         }

@@ -8,6 +8,7 @@
 namespace ElteLix.Administrator.ContextViews.Roles
 {
     using ElteLix.Administrator.ContextViews.UITypeEditors;
+    using ElteLix.Administrator.ModelLinkage;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
@@ -29,10 +30,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
         }
 
         /// <summary>
-        /// Name, like every property, is revalidated by DataObject.OnPropertyChanged when it is edited.
+        /// Registers Name for change tracking and revalidation, so edits to it are seen by the data
+        /// object framework.
         /// </summary>
         public ManagementZone(DataRow dataRow) : base(dataRow)
         {
+            base.PropertyGetterRequiresChangeTracker.Add(base.OsqlPropertyGetterRequiresChangeTracker("Name", false));
+            base.PropertySetterCausesRevalidation.Add(base.OsqlPropertySetterCausesRevalidation("Name", false));
         }
 
         public override void Populate(DataRow dataRow)

@@ -189,7 +189,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 switch (Flags)
                 {
                     case RoleFlags.AssetOfficer:
-                        return new InformationMessage(SR.LoadString("Role.Flags.AssetOfficer.Message"), "AssetOfficerInformation");
+                        return new InformationMessage(SR.LoadString("Role.Flags.AssetOfficer.Message"), "AssetOfficerInformation", SR.LoadString("Role.Flags.AssetOfficer.Message.DetailLink"));
                 }
             }
 

@@ -146,6 +146,10 @@ namespace InsertPropertyGrid
 {
 }
 
+namespace ElteLix.Administrator.ModelLinkage
+{
+}
+
 namespace ElteLix.Administrator.ContextViews.PrinterSettings.NetworkPrinting
 {
 }

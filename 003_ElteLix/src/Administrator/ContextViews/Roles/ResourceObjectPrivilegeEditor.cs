@@ -263,7 +263,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             {
                 get
                 {
-                    string[] privileges = resourcePrivilege.GetPrivileges();
+                    string[] privileges = resourcePrivilege.Privileges;
                     if (privileges == null || privileges.Length == 0)
                         return ResourceObjectPermissionLevel.None;
                     if (privileges.SequenceEqual(new string[] { PrivilegeTypes.ReadPrivilege }))
@@ -274,7 +274,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         return ResourceObjectPermissionLevel.Modify;
                     return ResourceObjectPermissionLevel.Custom;
                 }
-                set { resourcePrivilege.SetPrivileges(ResourceObjectPrivilegeEditor.PermissionLevelToPrivileges(value)); }
+                set { resourcePrivilege.Privileges = ResourceObjectPrivilegeEditor.PermissionLevelToPrivileges(value); }
             }
         }
 
@@ -284,8 +284,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         {
             item.Name = rp.Object;
 
-            if (defaultPrivileges.All(dp => rp.GetPrivileges().Contains(dp)))
-                rp.SetPrivileges(defaultPrivileges);
+            if (defaultPrivileges.All(dp => rp.Privileges.Contains(dp)))
+                rp.Privileges = defaultPrivileges;
 
             ResourceObjectPrivilege rop = new ResourceObjectPrivilege();
             
@@ -354,18 +354,18 @@ namespace ElteLix.Administrator.ContextViews.Roles
             
             var resourceObjectsToDisplay = from li in listItems 
                                            where
-                                               (resourcePrivileges.Any(rp => escapeSingleQuote(rp.Object) == li.Name))
+                                               (resourcePrivileges.Any(rp => escapeSingleQuote(rp.Instance) == li.Name))
                                                ||
-                                               (createResourcePrivileges.Any(rp => escapeSingleQuote(rp.Object) == li.Name))
+                                               (createResourcePrivileges.Any(rp => escapeSingleQuote(rp.Instance) == li.Name))
                                            select li;
 
             foreach (IListBoxItem li in resourceObjectsToDisplay)
             {
                 rop = new ResourceObjectPrivilege();
                 rop.ResourcePrivilege =
-                    resourcePrivileges.FirstOrDefault(rp => escapeSingleQuote(rp.Object) == li.Name)
+                    resourcePrivileges.FirstOrDefault(rp => escapeSingleQuote(rp.Instance) == li.Name)
                     ??
-                    createResourcePrivileges.First(rp => escapeSingleQuote(rp.Object) == li.Name);
+                    createResourcePrivileges.First(rp => escapeSingleQuote(rp.Instance) == li.Name);
 
                 rop.Object = li;
                 rop.PropertyChanged += Forward_PropertyChanged;
@@ -432,9 +432,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return 
                 this.FocusedResourceObject != null 
                     ?
-                        resourcePrivileges.FirstOrDefault(rp => rp.Object == this.FocusedResourceObject.Name) != null
+                        resourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Name) != null
                         &&
-                        createResourcePrivileges.FirstOrDefault(rp => rp.Object == this.FocusedResourceObject.Name) != null 
+                        createResourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Name) != null 
                             ? CheckState.Checked 
                             : CheckState.Unchecked
                     : CheckState.Indeterminate;
@@ -466,9 +466,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
             return
                role != null
                       ? (from rp in resourcePrivileges
-                         where (rp.GetPrivileges().Contains(privilege))
+                         where (rp.Privileges.Contains(privilege))
                                &&
-                               (rp.Role.Name == role.Name)
+                               (rp.Principal == role.Name)
                          select rp).Count() == 0
                       : true;
         }
@@ -479,9 +479,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
                role != null
                       ? (from rp in this.resourcePrivileges
                          where (rp != resourcePrivilege)
-                  && (rp.GetPrivileges().Any(s => privileges.Contains(s)))
+                  && (rp.Privileges.Any(s => privileges.Contains(s)))
                                &&
-                               (rp.Role.Name == role.Name)
+                               (rp.Principal == role.Name)
                          select rp).Count() == 0
                       : true;
         }
@@ -513,18 +513,18 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (createCheckBox.CheckState == CheckState.Checked)
                 {
                     if (
-                        resourcePrivileges.FirstOrDefault(r => r.Object == item.Value.ToString() && r.Role.Name == ((Role)item.Value).Name) == null)
+                        resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) == null)
                     {
-                        rp = new ResourcePrivilege(new Security.ResourceObject("Context:Roles", ((Role)item.Value).Name)) { Role = (Role)item.Value };
+                        rp = new ResourcePrivilege((Role)item.Value);
                         createResourcePrivileges.Add(rp);
                         this.AddResourceObject(item, rp, new[] { "Read", "Alter" });
                     }
 
                     createCheckBox.CheckState = CreateCheckBoxState();
                 }
-                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Object == item.Value.ToString() && r.Role.Name == ((Role)item.Value).Name) != null))
+                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) != null))
                 {
-                    createResourcePrivileges.Remove(createResourcePrivileges.FirstOrDefault(c => c.Role.Name == ((Role)item.Value).Name && c.Object == item.Value.ToString()));
+                    createResourcePrivileges.Remove(createResourcePrivileges.FirstOrDefault(c => c.Principal == ((Role)item.Value).Name && c.Instance == item.Value.ToString()));
                     createResourcePrivileges.Remove(focusedRop.ResourcePrivilege);
                     resourceObjectPrivileges.Remove(focusedRop);
                 }

@@ -195,10 +195,29 @@ namespace ElteLix.Administrator.Security.UI
             this.negationPermission = negationPermission;
         }
 
+        /// <summary>The privilege of the role on itself (the role editors' Create of a role).</summary>
+        public ResourcePrivilege(Role role)
+            : this(new ResourceObject("Context:Roles", role.Name))
+        {
+            Role = role;
+        }
+
         /// <summary>The name of the object.</summary>
         public string Name
         {
             get { return ResourceObject.Name; }
+        }
+
+        /// <summary>The object's name, as the role editors match it.</summary>
+        public string Instance
+        {
+            get { return Object; }
+        }
+
+        /// <summary>The name of the role that holds the privilege.</summary>
+        public string Principal
+        {
+            get { return Role == null ? null : Role.Name; }
         }
 
         /// <summary>The names of the granted privileges.</summary>

@@ -8,6 +8,7 @@
 namespace ElteLix.Administrator.ContextViews.Roles
 {
     using ElteLix.Administrator.ContextViews.UITypeEditors;
+    using ElteLix.Administrator.ModelLinkage;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
     using ElteLix.Uniprint.BaseComClient;
@@ -17,7 +18,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
     [ResourceDefinition(ReferenceType = "Privileges:Management Zone")]
     [RefreshDataObjectPolicy(DisableCascadeRefresh=true)]
-    public class ManagementZone : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
+    public partial class ManagementZone : DataObject, IDatabaseRefreshAction, IDatabaseUpdateAction, IDatabaseDeleteAction,
         ICreateDataObject, IFindObjectWithDataRow, IListBoxItem
     {
         private int _id;
@@ -29,10 +30,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
         }
 
         /// <summary>
-        /// Name, like every property, is revalidated by DataObject.OnPropertyChanged when it is edited.
+        /// Registers Name for change tracking and revalidation, so edits to it are seen by the data
+        /// object framework.
         /// </summary>
         public ManagementZone(DataRow dataRow) : base(dataRow)
         {
+            base.PropertyGetterRequiresChangeTracker.Add(base.OsqlPropertyGetterRequiresChangeTracker("Name", false));
+            base.PropertySetterCausesRevalidation.Add(base.OsqlPropertySetterCausesRevalidation("Name", false));
         }
 
         public override void Populate(DataRow dataRow)
@@ -42,6 +46,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             {
                 this.Id = 0;
                 this.Name = "Default Zone";
+                this.RootKey = this.ThreadKey = null;
             }
             else
             {
@@ -49,6 +54,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 // those columns fails here.
                 this.Id = Convert.ToInt32(dataRow["id"]);
                 this.Name = Convert.ToString(dataRow["name"]);
+                this.RootKey = this.ThreadKey = this.Id;
                 base.DataRow = dataRow;
             }
         }
@@ -121,6 +127,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             string text = string.Format(
                 "DELETE FROM EVRITRO!PRNTR!MANGD!ZONE WHERE id = {0}", this.Id);
             dbClient.Execute(text);
+            this.IsCurrent = false;
         }
 
         /// <summary>

@@ -250,7 +250,14 @@ namespace PSComServer
                         job.PrintGroup = r["to_print_group"];
                         return Request.Equated();
                     }
-                    case "REPRINT_JOB": FindJob(r.Int("job_id")).Status = "Queued"; return Request.Equated();
+                    case "REPRINT_JOB":
+                    {
+                        Job job = FindJob(r.Int("job_id"));
+                        job.Status = "Queued";
+                        if (r.Has("charge_user"))
+                            Record("reprint", job.User, Cost(job), r.Int("charge_user") != 0, "job_id", job.Id.ToString(), "routing", r["routing"]);
+                        return Request.Equated();
+                    }
                     case "GET_SPOOL_DATA": return Request.Equated("data", Convert.ToBase64String(FindJob(r.Int("job_id")).Data));
                     case "SAVE_SPOOL_FILE": FindJob(r.Int("job_id")).Status = "Saved"; return Request.Equated();
                     case "PRINT_JOBS":

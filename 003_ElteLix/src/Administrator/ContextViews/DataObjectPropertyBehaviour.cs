@@ -115,9 +115,18 @@ namespace ElteLix.Administrator.ContextViews
         }
 
         /// <summary>
-        /// Whether the property is left out of the properties the data object shows.
+        /// Whether the property is left out of the properties the data object shows: when set, or while HiddenWhile holds.
         /// </summary>
-        public bool IsHidden { get; set; }
+        public bool IsHidden
+        {
+            get { return this.isHidden || (this.HiddenWhile != null && this.HiddenWhile()); }
+            set { this.isHidden = value; }
+        }
+
+        private bool isHidden;
+
+        /// <summary>A condition under which the property is hidden as well (e.g. while its object is being created).</summary>
+        public Func<bool> HiddenWhile { get; set; }
 
         /// <summary>Whether the property is offered (shown) at all: the opposite of IsHidden.</summary>
         public bool Availability

@@ -146,6 +146,7 @@ namespace ElteLix.Administrator.ContextViews
             ValueUIService.AddPropertyValueUIHandler(new PropertyValueUIHandler(PropertyGridUIInformationService.InformationService));
             ServiceProvider.AddService<IUIService>(GridUIService);
             ServiceProvider.AddService<IPropertyValueUIService>(ValueUIService);
+            ServiceProvider.AddService<IListBoxItemServiceProvider>(new ListBoxItemServiceProvider());
             
             this.Site = ServiceProvider;
             

@@ -215,6 +215,13 @@ namespace ElteLix.Uniprint.BaseComClient
             Conversation(request);
         }
 
+        /// <summary>Reprints the job with its routing; the user is charged for the new print only when asked.</summary>
+        public void ReprintJob(string queue, uint jobId, string proctor, bool chargeUser, string routing)
+        {
+            Conversation("@REPRINT_JOB&queue=" + queue + "&job_id=" + jobId + "&proctor=" + proctor +
+                         "&charge_user=" + (chargeUser ? 1 : 0) + "&routing=" + routing);
+        }
+
         public void MoveJob(uint jobId,
                             string toPrintGroup,
                             int verify,

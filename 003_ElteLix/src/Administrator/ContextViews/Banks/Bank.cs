@@ -175,11 +175,8 @@ namespace ElteLix.Administrator.ContextViews.Banks
         public BankCreate()
         {
             // IdentificationSource and PaymentSource depend on availability of LoginDlls, so not known on creation time.
-            // Left out of the build (README): the property policies are not in this program, so both sources show.
-#if PROPERTY_POLICIES
             HidePropertiesPolicy.SetHidePropertiesWhenCreated(this, true);
             RemoveEntryAttributesPolicy.SetRemoveEntryAttributesWhenCreated(this, true);
-#endif
         }
     }
 }

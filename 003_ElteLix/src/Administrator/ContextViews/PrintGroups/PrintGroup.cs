@@ -116,6 +116,8 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 return JobCostMethod.None;
             if (propertyDescriptor.Name == "BannerTemplate")
                 return new TemplateText(null);
+            if (propertyDescriptor.Name == "RelatedQueues")
+                return new List<IListBoxItem>();
             return base.DefaultValue(propertyDescriptor);
         }
 
@@ -256,7 +258,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
 
         [SRCategory("PrintGroup.Category.General")]
         [PropertySortOrder(7)]
-        [Editor(typeof(FilterCheckListItemEditor<Queue>), typeof(UITypeEditor))]
+        [Editor(typeof(QueueListEditor), typeof(UITypeEditor))]
         [TypeConverter(typeof(ListBoxItemNameTypeConverter<Queue>))]
         [MergableProperty(false)]
         public List<IListBoxItem> RelatedQueues
@@ -637,6 +639,33 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
             {
                 return UITypeEditorEditStyle.Modal;
+            }
+
+            public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
+            {
+                var list = new List<IListBoxItem>();
+                if (value != null)
+                    foreach (Queue queue in (List<IListBoxItem>)value)
+                    {
+                        queue.AddTo(list);
+                    }
+                SimpleListViewItem ControlItem;
+                foreach (var server in provider.GetService<IListBoxItemServiceProvider>().GetListItems(typeof(Server)).Cast<Server>()
+                    .Where(server => server.Kind == 0))
+                {
+                    ControlItem = new SimpleListViewItem(server, GetStatusImage(server), server.NameAndPort.ServerName, list.Exists(q => q.GetType() == typeof(Queue) && ((Queue)q).Server == server));
+                    ((SimpleListControl)control).Items.Add(ControlItem);
+                }
+            }
+
+            private static Image GetStatusImage(Server server)
+            {
+                return server.Kind.GetServerImage(server.ConnectionStatus);
+            }
+
+            public override object Value(Control control, object originalValue)
+            {
+                return ((SimpleListControl)control).Items.Where(a => a.Checked).Select(a => ((IListBoxItem)a.Value).Queues(true)).Cast<IListBoxItem>().DefaultIfEmpty(new Queue()).Union(((List<IListBoxItem>)originalValue).Where(q => q.GetType() == typeof(Queue))).ToList();
             }
         }
 

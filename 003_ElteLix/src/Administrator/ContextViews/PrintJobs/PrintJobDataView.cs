@@ -452,7 +452,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                                 }
                                 else
                                 {
-                                    printClient.ReprintJob(null, (uint)printJob.Id.Value, AdminUtils.GetNetworkUserName());
+                                    printClient.ReprintJob(null, (uint)printJob.Id.Value, AdminUtils.GetNetworkUserName(), actionForm.ChargeUser, printJob.Routing);
                                 }
                             }
                             

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using ElteLix.Administrator.ContextViews.Servers;
 using ElteLix.Administrator.Security;
 
@@ -32,10 +33,11 @@ namespace ElteLix.Administrator.ContextViews.Queues
         [Browsable(false)]
         public bool MakeWindowsPrinter { get; set; }
 
+        /// <summary>The queue's print server: its PrintServer, else the server of the name its row gives, of those already read.</summary>
         [Browsable(false)]
         public Server Server
         {
-            get { return PrintServer; }
+            get { return PrintServer ?? DataObjectCache.Singleton.EnumerableDataRecords<Server>(server => server.Name == DBPrintServerName).FirstOrDefault(); }
         }
 
         /// <summary>The queue's name under its print server.</summary>

@@ -12,6 +12,17 @@ namespace ElteLix.Administrator.ContextViews.Queues
             get { return PrintDevice == null ? PrinterDevices.PrinterConnectionState.Unknown : PrintDevice.ConnectionState; }
         }
 
+        /// <summary>Two stored queues of the same id are the same queue (the print-group editor joins its lists by it).</summary>
+        public override bool Equals(object obj)
+        {
+            return Id == 0 ? ReferenceEquals(this, obj) : obj is Queue && Id == ((Queue)obj).Id;
+        }
+
+        public override int GetHashCode()
+        {
+            return Id == 0 ? base.GetHashCode() : Id;
+        }
+
         /// <summary>Whether every queue of the list can reach its printer device.</summary>
         public static bool AreAllQueuesRunning(System.Collections.Generic.IEnumerable<UITypeEditors.IListBoxItem> queues)
         {
@@ -55,6 +66,18 @@ namespace ElteLix.Administrator.ContextViews.Queues
             T oldValue = field;
             field = value;
             OnPropertyChanged(propertyName, oldValue, value);
+        }
+    }
+
+    public static class QueueListItemExtensions
+    {
+        /// <summary>
+        /// The queue of a print server, from the console's queue list (read again when asked); a blank queue when the
+        /// server has none.
+        /// </summary>
+        public static UITypeEditors.IListBoxItem Queues(this UITypeEditors.IListBoxItem server, bool repopulate)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(BindingListCache.Cache.Populate<Queue>(repopulate), queue => queue.Server == server) ?? new Queue();
         }
     }
 }

@@ -41,9 +41,44 @@ namespace ElteLix.Administrator.ContextViews.Servers
             AdminGlobal.dbConnectionManager.RunAction(action);
         }
 
+        /// <summary>What the server is to the console: a print server (0) when it runs the print server service or holds queues.</summary>
+        [Browsable(false)]
+        public ServerKind Kind
+        {
+            get
+            {
+                return HasService(PrintServerServiceName) || BindingListCache.Cache.Populate<Queues.Queue>().Any(queue => queue.Server == this)
+                    ? ServerKind.PrintServer : ServerKind.Other;
+            }
+        }
+
+        /// <summary>The server as it is named to the user (its ServerName).</summary>
+        [Browsable(false)]
+        public Server NameAndPort { get { return this; } }
+
+        /// <summary>The server's status as its last check found it.</summary>
+        [Browsable(false)]
+        public ServerStatusEnum ConnectionStatus { get { return Status; } }
+
         private bool HasServiceType(string serviceType)
         {
             return Services != null && Services.Any(s => string.Equals(s.ServiceType, serviceType, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+
+    public enum ServerKind { PrintServer = 0, Other = 1 }
+
+    public static class ServerKindExtensions
+    {
+        /// <summary>The server's icon with a dot of its status: green running, gray unknown, red otherwise.</summary>
+        public static System.Drawing.Image GetServerImage(this ServerKind kind, ServerStatusEnum status)
+        {
+            var image = new System.Drawing.Bitmap(Properties.Resources.ServerIcon, 16, 16);
+            using (var graphics = System.Drawing.Graphics.FromImage(image))
+            using (var brush = new System.Drawing.SolidBrush(status == ServerStatusEnum.Running ? System.Drawing.Color.Green
+                       : status == ServerStatusEnum.Unknown ? System.Drawing.Color.Gray : System.Drawing.Color.Red))
+                graphics.FillEllipse(brush, 8, 8, 7, 7);
+            return image;
         }
     }
 }

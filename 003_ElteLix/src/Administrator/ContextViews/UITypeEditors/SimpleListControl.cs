@@ -91,6 +91,33 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
       return maxHeight;
     }
 
+    /// <summary>The rows the control lists when it is given items rather than a table: each one ticked in its own cell.</summary>
+    public BindingList<SimpleListViewItem> Items {
+      get {
+        if(items == null) {
+          items = new BindingList<SimpleListViewItem>();
+          gridView1.OptionsBehavior.Editable = true;
+          gridView1.OptionsBehavior.ReadOnly = false;
+          gridView1.Columns.AddVisible("Checked").Width = 24;
+          foreach(string field in new[] { "Image", "Text" })
+            gridView1.Columns.AddVisible(field).OptionsColumn.AllowEdit = false;
+          gridView1.Columns["Text"].Width = 340;
+          gridControl1.DataSource = items;
+          gridControl1.BringToFront();
+          gridView1.CustomDrawCell += (sender, e) => {
+            Image image = e.CellValue as Image;
+            if(image != null) {
+              e.Graphics.DrawImage(image, e.Bounds.X + 2, e.Bounds.Y + (e.Bounds.Height - image.Height) / 2);
+              e.Handled = true;
+            }
+          };
+        }
+        return items;
+      }
+    }
+
+    private BindingList<SimpleListViewItem> items;
+
     public DataTable DataSource {
       // Only a DataTable source is returned; any other source reads as null.
       get { return gridControl1.DataSource as DataTable; }

@@ -78,6 +78,12 @@ namespace ElteLix.Administrator.ContextViews
 
     public abstract partial class DataObject
     {
+        /// <summary>Whether the object is in error: a property in error, or an information message of a reason the test takes.</summary>
+        protected bool HasErrorCondition(Func<InformationReason, bool> reason)
+        {
+            return this.HasErrorCondition() || (this.informationMessages != null && this.informationMessages.Any(message => reason(message.Reason)));
+        }
+
         private int updateChangesDepth;
         private Dictionary<string, string> validationDescriptors;
 

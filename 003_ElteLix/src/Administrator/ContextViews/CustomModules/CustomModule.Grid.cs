@@ -18,9 +18,24 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         public const int InstallOrderDefault = 2000;
     }
 
+    /// <summary>When a module is loaded: with every package, or on demand, when a package names it.</summary>
+    [System.Flags]
+    public enum CustomModuleLoading
+    {
+        Always = 0x01,
+        OnDemand = 0x02
+    }
+
     /// <summary>How custom modules set up their properties in the property grid.</summary>
     public partial class CustomModule
     {
+        /// <summary>On demand unless the module's flags include it in all packages.</summary>
+        [Browsable(false)]
+        public CustomModuleLoading Loading
+        {
+            get { return (ModuleFlags & CustomModuleFlags.IncludeInAllPackages) != 0 ? CustomModuleLoading.Always : CustomModuleLoading.OnDemand; }
+        }
+
         /// <summary>
         /// The resource type the server files custom modules under (the listing procedure's resource type); inside
         /// custom modules the name stands for this, not for the inherited resource type name.

@@ -178,7 +178,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         string IUnitProfile.GetIniString()
         {
-            return GeneralDetail.GetIniString() + string.Concat(PerCategoryDetails.Select(p => p.ProfileDetail.GetIniString()));
+            Dictionary<Category, PerUnitProfile> perCategoryProfile = PerCategoryDetails.ToDictionary(p => p.GetObject<Category>(), p => (PerUnitProfile)p.GetObject<ProfileDetail>(), CategoryComparer.Instance);
+            return GeneralDetail.GetIniString((perCategoryProfile));
         }
 
         Type ICreateDataObject.CreateDataObjectType
@@ -228,7 +229,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                     SetPropertyError(Property.Name<ExportProfile>(p => p.PerCategoryDetails), SR.GetString("PerCategoryDetailsError.Body"));
                 }
             }
-            return base.HasErrorCondition();
+            return HasErrorCondition(r => r == 0);
         }
 
         public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)

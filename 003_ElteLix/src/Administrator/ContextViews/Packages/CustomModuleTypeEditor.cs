@@ -24,7 +24,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             if (list != null)
             {
                 string[] customModuleNames = (from IListBoxItem source in list
-                                            where (((CustomModule)source).ModuleFlags & CustomModuleFlags.IncludeInAllPackages) == 0
+                                            where ((((CustomModule)source).Loading & (CustomModuleLoading.OnDemand)) == (CustomModuleLoading.OnDemand))
                                             select ((
                 IListBoxItem)source).DisplayText).ToArray();
                 return System.String.Format("{0}", customModuleNames);
@@ -94,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             try
             {
                 BindingList<T> customModuleList = DataObject.Cache.Populate<T>();
-                return (from source in customModuleList where source != null && (source.ModuleFlags & CustomModuleFlags.IncludeInAllPackages) == 0 orderby source.DisplayText select source).Cast<IListBoxItem>().ToList();
+                return (from source in customModuleList where source != null && ((source.Loading & CustomModuleLoading.OnDemand) == CustomModuleLoading.OnDemand) orderby source.DisplayText select source).Cast<IListBoxItem>().ToList();
             }
             catch (Exception x)
             {
@@ -158,7 +158,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                 value.AddRange(bindingList.Cast<object>().Where<object>(delegate (object source)
                 {
                     return source != null &&
-                     (((CustomModule)source).ModuleFlags & CustomModuleFlags.IncludeInAllPackages) != 0;
+                     (((CustomModule)source).Loading & CustomModuleLoading.OnDemand) == 0;
                 })
                 .Cast<IListBoxItem>());
                 result = this.ConvertCheckedListItems(from selectedItem in value orderby selectedItem.DisplayText select selectedItem, originalValue as List<IListBoxItem>);

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
@@ -70,12 +69,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         /// <summary>
         /// Defines server selection based on privilege status: the server hosts the service, the service is not
-        /// running, and the server offers every name in Privileges.
+        /// running, and the administrator holds every privilege in Privileges on the server.
         /// </summary>
         private bool CanSelectPrivileges(PSServer server)
         {
             if (server.HasService(ServiceName) && PSServer.GetServerServiceStatus(server, ServiceName) != ServerStatusEnum.Running)
-                return (privileges ?? new string[0]).All(server.HasService);
+                return server.HasAllPermission(privileges ?? new string[0]);
             return false;
         }
 

@@ -15,6 +15,7 @@ namespace ElteLix.Administrator.ContextViews.Costings { }
 namespace ElteLix.Administrator.ContextViews.Csps { }
 namespace ElteLix.Administrator.ContextViews.Databases { }
 namespace ElteLix.Administrator.ContextViews.DeviceFirmwares { }
+namespace ElteLix.Administrator.ContextViews.DirectionalMessaging { }
 namespace ElteLix.Administrator.ContextViews.EPIBackupRestore.EPIBackupSchedules { }
 namespace ElteLix.Administrator.ContextViews.EPIBackupRestore.EPIBackups { }
 namespace ElteLix.Administrator.ContextViews.EPIBackupRestore.EPIRestores { }

@@ -91,6 +91,19 @@ namespace Microsoft.ManagementConsole.Advanced
             ownerWindow = console as IWin32Window;
         }
 
+        /// <summary>
+        /// A dialog over the console's view that runs the worker once it shows (ShowDialogDelegate), logs the worker's
+        /// progress messages and closes when it ends; LastBackgroundException then holds the worker's error.
+        /// </summary>
+        public WaitDialog(object console, BackgroundWorker worker) : this(console)
+        {
+            FormView view = console as FormView;
+            ownerWindow = ownerWindow ?? (view == null ? null : view.Control);
+            worker.ProgressChanged += (sender, e) => { if (e.UserState != null) { LogStatusMessage(e.UserState.ToString()); } Progress = e.ProgressPercentage; };
+            worker.RunWorkerCompleted += (sender, e) => { LastBackgroundException = e.Error; Complete(e.Error == null ? DialogResult.OK : DialogResult.Abort); };
+            Shown += (sender, e) => { if (!worker.IsBusy) { worker.RunWorkerAsync(); } };
+        }
+
         /// <summary>A dialog that runs the work when ShowWaitDialog is called, showing itself only if the work outlasts the delay.</summary>
         public WaitDialog(Func<object, object> work, string title, string statusText, bool canCancel, TimeSpan showDelay)
             : this(title, statusText)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ElteLix.Administrator.ContextViews
 {
-    public class DataObjectCustomProperty : DataObjectPropertyBehaviour
+    public partial class DataObjectCustomProperty : DataObjectPropertyBehaviour
     {
         private object value;
         private string category;

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.ContextViews
     /// <summary>
     /// Provides a base class for an XmlDetailView comprised of a Xml control and the Xml DataGrid.
     /// </summary>
-    public class DataObjectView : DataObjectViewBase
+    public partial class DataObjectView : DataObjectViewBase
     {
         public delegate void RefreshDetailViewDelegate();
         private delegate void UpdateDetailViewDelegate(List<DataObject> selectedObjects);

@@ -16,6 +16,22 @@ namespace ElteLix.Administrator
             get { return SR.LoadString(key); }
         }
 
+        /// <summary>
+        /// The type whose string resources (its SRDisplayName) describe objects of the type: the type itself when it
+        /// declares them, else (inherit) its nearest base type that does; null when none does, or an error when asked.
+        /// </summary>
+        public static System.Type GetStringResourceType(System.Type type, bool inherit, bool throwIfMissing)
+        {
+            for (System.Type candidate = type; candidate != null; candidate = inherit ? candidate.BaseType : null)
+            {
+                if (candidate.IsDefined(typeof(SRDisplayNameAttribute), false))
+                    return candidate;
+            }
+            if (throwIfMissing)
+                throw new System.ArgumentException("No string resources describe " + type, "type");
+            return null;
+        }
+
         /// <summary>Whether the resources hold the key.</summary>
         public bool KeyExists(string key)
         {

@@ -1,5 +1,5 @@
 /*
- * Members that the import and export profiles call on the cost-centre objects: a category's cost centres, the
+ * Members that the import and export profiles call on the cost-centre objects: the categories, a category's cost centres, the
  * well-known category ids, a cost centre's export target, a charging model's kind and the charging model a
  * profile takes when none is chosen.
  */
@@ -20,6 +20,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
     public partial class Category
     {
+        /// <summary>The categories in the database, as read now.</summary>
+        public static IEnumerable<Category> GetCategories(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            return Populate(dbClient).Rows.Cast<System.Data.DataRow>().Select(row => new Category(row)).ToList();
+        }
+
         /// <summary>The cost centres loaded in this category.</summary>
         [Browsable(false)]
         public IEnumerable<CostCenter> CostCenters

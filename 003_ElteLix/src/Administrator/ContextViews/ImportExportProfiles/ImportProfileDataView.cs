@@ -4,12 +4,16 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using ElteLix.Administrator;
     using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.CostCenters;
+    using ElteLix.Administrator.ContextViews.DirectionalMessaging;
     using ElteLix.Administrator.ContextViews.Printers;
+    using ElteLix.Administrator.ContextViews.Progress;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
+    using ElteLix.Administrator.ToolLauncher;
     using ElteLix.Library.Utility;
     using ElteLix.Uniprint.BaseComClient;
+    using ElteLix.Uniprint.Database;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -29,6 +33,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         public ImportProfileDataView() : base(typeof(ImportProfile))
         {
+            this.InitializeControls();
+            this.InitializeComponent();
         }
 
         private void InitializeComponent()
@@ -68,7 +74,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             get
             {
-                return (this._RunProfileAction ?? (this._RunProfileAction = new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), new EventHandler(this.OnRunProfile))));
+                return (this._RunProfileAction ?? new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), ContentUtils.GetMenuEditImage(), new EventHandler(this.OnRunProfile), "ProfileImport", new string[] { "Import", "Import Profile" }));
             }
             set
             {
@@ -81,7 +87,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             base.AddActions();
             if (!((DBContextView) base.ContextView).IsRememberMe)
             {
-                base.TaskPadMenuItems.Add(this.RunProfileAction);
+                base.AddAction(this.RunProfileAction, StringResourceManager.GetStringResourceType(typeof(ImportProfileCreate), false, false), false, false);
             }
         }
 
@@ -105,7 +111,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 unit2.PerCategoryDetails.Add(new ProfilePerCategory(category, BaseProfile.BaseProfileType.Import));
             }
-            base.InsertRecord(create, EventArgs.Empty);
+            base.Insert(create);
         }
 
         public override void Initialize(Microsoft.ManagementConsole.FormView parentSelectionFormView)
@@ -125,7 +131,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         private void propertyGrid1_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
-            DataObjectCustomProperty changedItem = e.ChangedItem as DataObjectCustomProperty;
+            DataObjectCustomProperty changedItem = e.ChangedItem.Tag as DataObjectCustomProperty;
             if (changedItem != null)
             {
                 if (((changedItem.Value == base.Incremental) || (changedItem.Value == base.OverwriteRates)) || ((changedItem.Value == base.ChargingModel) || (changedItem.Value == base.GeneralDetailTemplateSitesRow)))
@@ -145,7 +151,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private void ExpandActiveUnits()
         {
             ImportUnit unit;
-            IEnumerable<ImportUnit> source = this.ImportProfile.Units.Where<ImportUnit>(delegate (ImportUnit u) {
+            IEnumerable<ImportUnit> source = base.ImportProfile.Units.Where<ImportUnit>(delegate (ImportUnit u) {
                 return u.IsActive;
             });
             if (source.Count<ImportUnit>() == 1)
@@ -166,7 +172,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         new List<string[]> { new string[] { unit.Unit.ToString() } }
                     }
                 };
-                ((IExpandedStateRetainable) this.ImportProfile).SetExpandedPaths(dictionary["Units"]);
+                (base.GetManager().GetDataObjectView(typeof(ImportProfile)) as IExpandedStateRetainable).SetExpandedPaths(dictionary["Units"]);
             }
         }
 
@@ -174,7 +180,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (TypeChargingModel.Flex == ((this.ChargingModels.SelectedItem == null) ? default(TypeChargingModel) : this.ChargingModels.SelectedItem.TypeChargingModel))
             {
-                StringResourceMessageBox.Show(this.FromView, "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Text", "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Caption", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                StringResourceMessageBox.Show(base.ContextView.ContainerHost.FormView, "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Text", "ImportProfile.RunProfile.NotSupportedNotificationForFlexProject.Caption", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 sender = this.ChargingModels.SelectedItem.Name;
                 this.ProfileResult.Text = SR.GetString("ImportProfile.RunProfile.NotSupportedError", new object[] { sender });
             }
@@ -187,7 +193,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 string profileResult = "";
                 string dumpedData = "";
                 this.ExpandActiveUnits();
-                foreach (ImportUnit unit in this.ImportProfile.Units)
+                foreach (ImportUnit unit in base.ImportProfile.Units)
                 {
                     if (unit.IsActive)
                     {
@@ -196,7 +202,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         string unitIniString = unit.Unit.GetIniString();
                         unit.IniParser.ParseIniString(unitIniString);
                         dictionary["AdminConfigurationFolder"] = unit.IniParser["AdminConfigurationFolder", "Path"];
-                        if ((unit == this.ImportProfile.Units[this.ImportProfile.Units.Count - 1]) && (sender == this.ImportProfile.Units))
+                        if ((unit == base.ImportProfile.Units[base.ImportProfile.Units.Count - 1]) && (sender == base.ImportProfile.Units))
                         {
                             dictionary["GenerateExportXmlFile"] = "1";
                         }
@@ -272,7 +278,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                                     }
                                 }
                             }
-                            if (((unit == this.ImportProfile.Units[this.ImportProfile.Units.Count - 1]) && testOnly) && ((this.ImportProfile.GetIndividualUpdatedProperties(sender)[this] != null) && this.ImportProfile.GetIndividualUpdatedProperties(sender)[this].ToString().Contains("Units")))
+                            if (((unit == base.ImportProfile.Units[base.ImportProfile.Units.Count - 1]) && testOnly) && ((base.ImportProfile.GetIndividualUpdatedProperties(sender)[this] != null) && base.ImportProfile.GetIndividualUpdatedProperties(sender)[this].ToString().Contains("Units")))
                             {
                                 dictionary["GenerateExportXmlFile"] = "1";
                             }
@@ -285,7 +291,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                         ProgressToolMessageBox messageBox = new ProgressToolMessageBox(propertyCollection, "UnitProfile", (this.ChargingModels.SelectedItem.TypeChargingModel == TypeChargingModel.Fixed) ? 2 : 1, this.ChargingModels.SelectedItem.Name);
                         this.ProfileResult.Text = "";
                         this.DumpedData.Text = "";
-                        WaitDialog waitDialog = new WaitDialog(this.FromView, messageBox);
+                        WaitDialog waitDialog = new WaitDialog(base.ContextView.ContainerHost.FormView, messageBox);
                         ThreadPool.QueueUserWorkItem(delegate (object stateObject) {
                             Microsoft.ManagementConsole.FormView view = (Microsoft.ManagementConsole.FormView) stateObject;
                             view.Invoke(waitDialog.ShowDialogDelegate);
@@ -304,11 +310,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                                 {
                                     lastBackgroundException = ((WebException) lastBackgroundException).Message;
                                 }
-                                StringResourceMessageBox.Show(this.FromView, "Progress.ErrorDialog.Exception.Text", "Progress.ActiveTestDialog.Caption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new object[] { lastBackgroundException.ToString() });
+                                StringResourceMessageBox.Show(base.ContextView.ContainerHost.FormView, "Progress.ErrorDialog.Exception.Text", "Progress.ActiveTestDialog.Caption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new object[] { lastBackgroundException.ToString() });
                             }
+                            view.Invoke(new Action(() => { this.ProfileResult.AppendText(profileResult); this.DumpedData.AppendText(dumpedData); }));
                             view.Invoke(new Action<int>(view.ConfirmAllPendingFormActions), new object[] { toolExitCode });
                             view.Invoke(new Action(this.ScrollToBottom), new object[0]);
-                        }, this.FromView);
+                        }, base.ContextView.ContainerHost.FormView);
                     }
                 }
             }

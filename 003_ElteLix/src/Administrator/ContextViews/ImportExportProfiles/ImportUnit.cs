@@ -28,12 +28,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private int id;
         private string name;
 
-        /// <summary>An import unit of the given kind, with no settings yet.</summary>
+        /// <summary>An import unit of the given kind, with the general detail of its own settings (none yet).</summary>
         public ImportUnit(Unit unit)
         {
             this.unit = unit;
             this.iniParser = new IniParser(string.Empty);
             this.perCategoryDetails = new PerCategoryDetailCollection();
+            this.generalDetail = new ProfileDetail(this, null);
         }
 
         public override void Populate(DataRow dataRow)
@@ -168,9 +169,10 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             builder.AppendFormat("OverwriteAttributes={0}{1}", (this.importProfile.GeneralDetailTemplate == null) ? null : (object) this.importProfile.GeneralDetailTemplate.OverwriteAttributes, Environment.NewLine);
             builder.AppendFormat("ExportXmlDate={0}{1}", 2, Environment.NewLine);
             builder.AppendFormat("ExportImportLibrary={0}{1}", this.GeneralDetail.ExportImportLibrary, Environment.NewLine);
-            foreach (ProfilePerCategory detail in this.PerCategoryDetails)
+            builder.Append(this.GeneralDetail.GetIniString());
+            foreach (PerCategoryDetail detail in this.PerCategoryDetails)
             {
-                builder.Append(detail.ProfileDetail.GetIniString());
+                builder.Append(detail.GetIniString());
             }
             return builder.ToString();
         }

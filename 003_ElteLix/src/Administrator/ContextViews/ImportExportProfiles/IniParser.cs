@@ -101,6 +101,60 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
         }
 
+        /// <summary>
+        /// The status-log sub-folders by registry source and retrieval id: the lines "id=sub-folder" of the sections
+        /// [StatusLogSubFolders.source].
+        /// </summary>
+        public Dictionary<string, Dictionary<int, string>> StatusLogSubFolderIdList
+        {
+            get
+            {
+                Dictionary<string, Dictionary<int, string>> list = new Dictionary<string, Dictionary<int, string>>();
+                foreach (KeyValuePair<string, string> entry in dictionary)
+                {
+                    string[] sectionAndName = SectionAndName(entry.Key);
+                    int retrievalId;
+                    if (!sectionAndName[0].StartsWith("StatusLogSubFolders.", System.StringComparison.OrdinalIgnoreCase) || !int.TryParse(sectionAndName[1], out retrievalId))
+                        continue;
+                    string source = sectionAndName[0].Substring("StatusLogSubFolders.".Length);
+                    if (!list.ContainsKey(source))
+                        list[source] = new Dictionary<int, string>();
+                    list[source][retrievalId] = entry.Value;
+                }
+                return list;
+            }
+        }
+
+        /// <summary>
+        /// The settings that name a status log's retrieval (Files, Attributes, Lookups), by retrieval id: section and
+        /// name "Retrieval" of each section that holds a line "RetrievalId=id".
+        /// </summary>
+        public Dictionary<int, Dictionary<string, string>> StatusLogPathKeyByRetrievalId
+        {
+            get
+            {
+                Dictionary<int, Dictionary<string, string>> keys = new Dictionary<int, Dictionary<string, string>>();
+                foreach (KeyValuePair<string, string> entry in dictionary)
+                {
+                    string[] sectionAndName = SectionAndName(entry.Key);
+                    int retrievalId;
+                    if (!string.Equals(sectionAndName[1], "RetrievalId", System.StringComparison.OrdinalIgnoreCase) || !int.TryParse(entry.Value, out retrievalId))
+                        continue;
+                    if (!keys.ContainsKey(retrievalId))
+                        keys[retrievalId] = new Dictionary<string, string>();
+                    keys[retrievalId][sectionAndName[0]] = "Retrieval";
+                }
+                return keys;
+            }
+        }
+
+        /// <summary>The section (without its brackets) and the name of a key "[section]name".</summary>
+        private static string[] SectionAndName(string key)
+        {
+            int end = key.IndexOf(']');
+            return end < 0 ? new[] { string.Empty, key } : new[] { key.Substring(1, end - 1), key.Substring(end + 1) };
+        }
+
         private Dictionary<string, string>
             dictionary = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
     }

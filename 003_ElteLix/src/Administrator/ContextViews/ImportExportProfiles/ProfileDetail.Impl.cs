@@ -1,7 +1,8 @@
 /*
  * The bodies of ProfileDetail's members: the file settings of a unit's (or one category's) import/export
  * profile, read from the profile row or from the unit's configuration section, copied from the general
- * detail, and written out as lines of the unit's INI text for the import/export tool.
+ * detail, and written out as lines of the unit's INI text for the import/export tool (a unit's general detail under
+ * the unit's section, a category's under the category's), with the source the import's records come from.
  */
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
@@ -26,6 +27,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         /// <summary>The apportionment table the import spreads the charges by (0: none; general detail).</summary>
         [System.ComponentModel.Browsable(false)]
         public int? ApportionmentTable { get; set; } = 0;
+
+        /// <summary>Where the import's records come from: 0 the detail's file, 1 the local dump, 2 the dump of the host below.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int RegistrySource { get; set; }
+
+        [System.ComponentModel.Browsable(false)]
+        public string RegistrySourceHost { get; set; }
 
         public ProfileDetail(IUnitProfile profile, string categoryName)
             : this(profile == null ? Unit.None : profile.Unit)
@@ -112,6 +120,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             StringBuilder builder = new StringBuilder();
             if (!string.IsNullOrEmpty(this.categoryName))
                 builder.AppendFormat("[{0}]{1}", this.categoryName, Environment.NewLine);
+            else if (this.profile != null)
+                builder.AppendFormat("[{0}]{1}", this.unit, Environment.NewLine);
             builder.AppendFormat("IsActive={0}{1}", this.isActive, Environment.NewLine);
             builder.AppendFormat("FileName={0}{1}", this.filename, Environment.NewLine);
             builder.AppendFormat("FileFormat={0}{1}", this.fileFormat, Environment.NewLine);
@@ -119,6 +129,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             builder.AppendFormat("FieldDelimiter={0}{1}", this.fieldDelimiter, Environment.NewLine);
             builder.AppendFormat("TextQualifier={0}{1}", this.textQualifier, Environment.NewLine);
             builder.AppendFormat("AppendToFile={0}{1}", this.appendToFile, Environment.NewLine);
+            builder.AppendFormat("RegistrySource={0}{1}", this.RegistrySource, Environment.NewLine);
+            builder.AppendFormat("RegistrySourceHost={0}{1}", this.RegistrySourceHost, Environment.NewLine);
             builder.AppendFormat("DefaultRate={0}{1}", this.defaultRate == null ? null : this.defaultRate.Name, Environment.NewLine);
             builder.AppendFormat("FieldNames={0}{1}", this.fieldNames == null ? null : string.Join(",", this.fieldNames.ConvertAll(f => f.Name)), Environment.NewLine);
             return builder.ToString();
@@ -140,6 +152,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             this.filename = parser.GetString(section, "FileName") ?? this.filename;
             this.appendToFile = parser.GetBool(section, "AppendToFile") ?? this.appendToFile;
             this.isActive = parser.GetBool(section, "IsActive") ?? (this.isActive || !isCategory);
+            this.RegistrySource = parser.GetInteger(section, "RegistrySource") ?? this.RegistrySource;
+            this.RegistrySourceHost = parser.GetString(section, "RegistrySourceHost") ?? this.RegistrySourceHost;
             EndOfLine eol;
             if (Enum.TryParse(parser.GetString(section, "EolCharacters"), out eol)) this.eolCharacters = eol;
             FileFormat format;

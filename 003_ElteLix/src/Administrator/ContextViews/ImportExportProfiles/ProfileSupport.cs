@@ -1,9 +1,10 @@
 /*
  * Members the import/export profiles call and nothing held: a profile detail's name, description and
  * drop-path setting, a per-category row's typed parts, the export profile's window title, an import profile's
- * deleted state and kind, an import unit's active state, property states, privileges and resources, the import
- * profiles' view (list, create, edit, delete and run), a message box of string resources, a unit's INI lines as
- * a dictionary, property names read from expressions, and the error a refresh raises when the profile's row is gone.
+ * deleted state, kind, units and updated properties, an import unit's profile and active state, property states,
+ * privileges and resources, the kinds of profile, a category's detail as a run reads it, the tool's configuration of
+ * a unit, a message box of string resources, a unit's INI lines as a dictionary and as a tool's settings, property
+ * names read from expressions, and the error a refresh raises when the profile's row is gone.
  */
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
@@ -98,8 +99,44 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
+    public partial class ImportProfile
+    {
+        private readonly List<string> updatedProperties = new List<string>();
+
+        /// <summary>Tells each of the profile's units the profile it belongs to.</summary>
+        public void AdoptUnits()
+        {
+            foreach (ImportUnit unit in this.Units ?? new ImportUnitCollection())
+                unit.Profile = this;
+        }
+
+        /// <summary>The names of the properties set one by one on the profile since it was made (by the view that lists it).</summary>
+        public System.Collections.Hashtable GetIndividualUpdatedProperties(object sender)
+        {
+            System.Collections.Hashtable updated = new System.Collections.Hashtable();
+            if (this.MainContextView != null)
+                updated[this.MainContextView] = string.Join(",", this.updatedProperties);
+            return updated;
+        }
+
+        /// <summary>A change is noted among the updated properties, and the units are told their profile.</summary>
+        public override void OnPropertyChanged(string propertyName, object oldValue, object newValue)
+        {
+            if (!this.updatedProperties.Contains(propertyName))
+                this.updatedProperties.Add(propertyName);
+            this.AdoptUnits();
+            base.OnPropertyChanged(propertyName, oldValue, newValue);
+        }
+    }
+
     public partial class ImportUnit
     {
+        /// <summary>The profile the unit belongs to.</summary>
+        internal ImportProfile Profile
+        {
+            set { this.importProfile = value; }
+        }
+
         /// <summary>The profile's units while this unit is active among them; null while it is not.</summary>
         private ImportUnitCollection PropertyValueDefaults { get; set; }
 
@@ -177,62 +214,55 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
-    /// <summary>The import profiles: listed, created, edited and deleted by the data-object view, and run.</summary>
-    [ToolboxItem(false)]
-    internal class ImportProfileDataView : DataObjectView
+    /// <summary>The kinds of profile.</summary>
+    public static class BaseProfile
     {
-        private ContextViewMenuItem runProfileAction;
+        public enum BaseProfileType
+        {
+            Import,
+            Export,
+        }
+    }
 
-        public ImportProfileDataView()
-            : base(typeof(ImportProfile))
+    /// <summary>One category's detail of a unit's profile, as a run reads it.</summary>
+    public interface PerCategoryDetail
+    {
+        string GetIniString();
+
+        Category Category { get; }
+
+        /// <summary>How the category's data is collected (2: from the tool's status logs).</summary>
+        System.Runtime.CompilerServices.StrongBox<int> DataCollectionType { get; }
+    }
+
+    public partial class ProfilePerCategory : PerCategoryDetail
+    {
+        /// <summary>A category's row of an import or export profile (the same for either kind): inactive, its detail written under the category's section.</summary>
+        public ProfilePerCategory(Category category, BaseProfile.BaseProfileType profileType)
+            : this((IUnitProfile)null, category.Name)
         {
         }
 
-        /// <summary>The import profile selected in the view.</summary>
-        private ImportProfile ImportProfile
+        [Browsable(false)]
+        public System.Runtime.CompilerServices.StrongBox<int> DataCollectionType { get; } = new System.Runtime.CompilerServices.StrongBox<int>(0);
+
+        string PerCategoryDetail.GetIniString()
         {
-            get { return this.SelectedDataObject as ImportProfile; }
+            return this.ProfileDetail.GetIniString();
         }
 
-        private ContextViewMenuItem RunProfileAction
+        Category PerCategoryDetail.Category
         {
-            get
-            {
-                return this.runProfileAction ?? (this.runProfileAction = new ContextViewMenuItem(
-                    SR.GetString("ImportProfile.RunProfile.DisplayName"),
-                    SR.GetString("ImportProfile.RunProfile.Description"),
-                    new EventHandler(this.OnRunProfile)));
-            }
+            get { return this.GetObject<Category>(); }
         }
+    }
 
-        public override void AddActions()
+    internal static class UnitExtensions
+    {
+        /// <summary>The import/export tool's configuration of the unit: its admin configuration folder (the console's).</summary>
+        public static string GetIniString(this Unit unit)
         {
-            base.AddActions();
-            if (!base.TaskPadMenuItems.Contains(this.RunProfileAction))
-                base.TaskPadMenuItems.Add(this.RunProfileAction);
-        }
-
-        /// <summary>A new profile starts with no units.</summary>
-        public override void InsertRecord(object item, EventArgs args)
-        {
-            ImportProfileCreate create = new ImportProfileCreate();
-            create.Units = new ImportUnitCollection();
-            base.InsertRecord(create, EventArgs.Empty);
-        }
-
-        private void OnRunProfile(object sender, EventArgs e)
-        {
-            string profileResult;
-            string profileName;
-            if (this.ImportProfile == null)
-            {
-                MessageBox.Show(SR.GetString("ImportProfilesView.RunProfile.Error1"));
-                return;
-            }
-            this.Cursor = Cursors.WaitCursor;
-            foreach (ImportProfile item in base.SelectedObjects)
-                ImportExportTool.Instance.RunProfile(null, item.Id, false, out profileResult, out profileName);
-            this.Cursor = Cursors.Default;
+            return "[AdminConfigurationFolder]" + Environment.NewLine + "Path=" + AppDomain.CurrentDomain.BaseDirectory + Environment.NewLine;
         }
     }
 
@@ -247,6 +277,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
     internal static class IniStringExtensions
     {
+        /// <summary>The settings as the collection handed to a tool.</summary>
+        public static System.Management.Instrumentation.PropertyCollection ToPropertyCollection(this Dictionary<string, string> settings)
+        {
+            return new System.Management.Instrumentation.PropertyCollection(settings);
+        }
+
         /// <summary>The text's "name{separator}value" lines as a dictionary (a later line wins).</summary>
         public static Dictionary<string, string> ToDictionary(this string text, char separator)
         {

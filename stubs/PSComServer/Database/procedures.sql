@@ -313,15 +313,28 @@ DELETE FROM CostDiscount WHERE CostDiscountID = @Id;
 SELECT randomblob(8) AS Timestamp;
 
 -- PROCEDURE import profile insert
-INSERT INTO ImportProfile (Name, Timestamp) VALUES (@p5, @p4);
+-- (@p7 runs the charging model's id, Incremental and OverwriteRates together, e.g. '3TrueFalse...' or 'TrueFalse...')
+INSERT INTO ImportProfile (Name, ChargingModelId, Incremental, OverwriteRates, Timestamp)
+    VALUES (@p5, nullif(CAST(@p7 AS INTEGER), 0), ltrim(@p7, '0123456789') LIKE 'True%',
+        substr(ltrim(@p7, '0123456789'), CASE WHEN ltrim(@p7, '0123456789') LIKE 'True%' THEN 5 ELSE 6 END) LIKE 'True%', @p4);
 SELECT last_insert_rowid() AS Id;
 
 -- PROCEDURE import profile update
-UPDATE ImportProfile SET Name = @p5, Timestamp = randomblob(8) WHERE ImportProfileId = @p1 AND Timestamp = @p4;
+UPDATE ImportProfile SET Name = @p5, ChargingModelId = nullif(CAST(@p7 AS INTEGER), 0), Incremental = ltrim(@p7, '0123456789') LIKE 'True%',
+    OverwriteRates = substr(ltrim(@p7, '0123456789'), CASE WHEN ltrim(@p7, '0123456789') LIKE 'True%' THEN 5 ELSE 6 END) LIKE 'True%',
+    Timestamp = randomblob(8) WHERE ImportProfileId = @p1 AND Timestamp = @p4;
 INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
 
 -- PROCEDURE import profile delete
+DELETE FROM ImportProfileUnit WHERE ImportProfileId BETWEEN @p2 AND @p3;
 DELETE FROM ImportProfile WHERE ImportProfileId BETWEEN @p2 AND @p3;
+
+-- PROCEDURE import profile unit update
+-- (@p1 the profile, @p2 active, @p3 number target, @p5 the unit, @p7 its settings)
+INSERT OR REPLACE INTO ImportProfileUnit (ImportProfileId, Unit, IsActive, NumberTargetId, Settings) VALUES (@p1, @p5, @p2, @p3, @p7);
+
+-- PROCEDURE fetch import profile unit data
+SELECT ImportProfileId, Unit, IsActive, NumberTargetId, Settings FROM ImportProfileUnit WHERE ImportProfileId BETWEEN @p0 AND @p1 ORDER BY Unit;
 
 -- PROCEDURE iScriptIns.Code
 INSERT INTO Script (Name, Source, TimeStamp) VALUES (@Name, @Source, randomblob(8));

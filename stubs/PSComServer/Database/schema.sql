@@ -140,6 +140,9 @@ CREATE TABLE PlatformStartupFile (PlatformStartupFileID INTEGER PRIMARY KEY, Env
 
 CREATE TABLE ImportProfile (ImportProfileId INTEGER PRIMARY KEY, Name TEXT NOT NULL, ChargingModelId INTEGER, Incremental BOOLEAN NOT NULL DEFAULT 0,
     OverwriteRates BOOLEAN NOT NULL DEFAULT 0, Timestamp BLOB);
+-- An import profile's units: active or not, their number target and their settings (the unit's INI lines).
+CREATE TABLE ImportProfileUnit (ImportProfileId INTEGER NOT NULL, Unit TEXT NOT NULL, IsActive BOOLEAN NOT NULL DEFAULT 0,
+    NumberTargetId INTEGER NOT NULL DEFAULT 0, Settings TEXT, PRIMARY KEY (ImportProfileId, Unit));
 CREATE TABLE Script (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Source TEXT, ObjectCode BLOB, TimeStamp BLOB);
 
 -- Temporary id lists that a later procedure applies.

@@ -1074,15 +1074,29 @@ namespace ElteLix.Administrator.ContextViews
                 #endregion
 
                 // Iterate over the property grid's data objects to do inter-property and cross-object validation
-                foreach (DataObject child in obj.GetProperties().Cast<PropertyDescriptor>().Select(pd => pd.GetValue(obj)).OfType<DataObject>().Where(child => !ReferenceEquals(child, obj)))
+                // (an object that refers back to one being validated, such as a detail to its unit, is not validated again)
+                validating = validating ?? new List<DataObject>();
+                validating.Add(obj);
+                try
                 {
-                    child.ApplyBulkChanges(this2 =>
+                    foreach (DataObject child in obj.GetProperties().Cast<PropertyDescriptor>().Select(pd => pd.GetValue(obj)).OfType<DataObject>().Where(child => !validating.Any(v => ReferenceEquals(v, child))).ToList())
                     {
-                        this2.ValidatePropertyValues(checkForMessageType);
-                    });
+                        child.ApplyBulkChanges(this2 =>
+                        {
+                            this2.ValidatePropertyValues(checkForMessageType);
+                        });
+                    }
+                }
+                finally
+                {
+                    validating.RemoveAt(validating.Count - 1);
                 }
             });
         }
+
+        /// <summary>The objects whose children are being validated on this thread.</summary>
+        [ThreadStatic]
+        private static List<DataObject> validating;
 
         bool IErrorInfo.ObjectOrParentHasErrorCondition()
         {

@@ -312,7 +312,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                                 }
                                 StringResourceMessageBox.Show(base.ContextView.ContainerHost.FormView, "Progress.ErrorDialog.Exception.Text", "Progress.ActiveTestDialog.Caption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new object[] { lastBackgroundException.ToString() });
                             }
-                            view.Invoke(new Action(() => { this.ProfileResult.AppendText(profileResult); this.DumpedData.AppendText(dumpedData); }));
+                            view.Invoke(new Action(() => { if (messageBox.ExitCode != null) { this.ProfileResult.AppendText(messageBox.ExitCode.ResultMessage); this.DumpedData.AppendText(messageBox.ExitCode.GUIDumpedData); } }));
                             view.Invoke(new Action<int>(view.ConfirmAllPendingFormActions), new object[] { toolExitCode });
                             view.Invoke(new Action(this.ScrollToBottom), new object[0]);
                         }, base.ContextView.ContainerHost.FormView);

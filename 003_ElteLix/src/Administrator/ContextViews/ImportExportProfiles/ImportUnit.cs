@@ -28,13 +28,14 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private int id;
         private string name;
 
-        /// <summary>An import unit of the given kind, with the general detail of its own settings (none yet).</summary>
+        /// <summary>An import unit of the given kind, named after it, with the general detail of its own settings (none yet).</summary>
         public ImportUnit(Unit unit)
         {
             this.unit = unit;
+            this.name = unit.ToString();
             this.iniParser = new IniParser(string.Empty);
             this.perCategoryDetails = new PerCategoryDetailCollection();
-            this.generalDetail = new ProfileDetail(this, null);
+            this.generalDetail = this.NewGeneralDetail();
         }
 
         public override void Populate(DataRow dataRow)

@@ -19,6 +19,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             return ("(" + SR.GetString("ImportProfile.Unit.Collection") + ")");
         }
 
+        /// <summary>A unit added knows the collection it is in.</summary>
+        protected override void InsertItem(int index, ImportUnit item)
+        {
+            base.InsertItem(index, item);
+            item.Collection = this;
+        }
+
         /// <summary>Whether every one of the units is among these.</summary>
         public bool Contains(ImportUnitCollection units)
         {

@@ -1,7 +1,7 @@
 /*
  * Members the import/export profiles call and nothing held: a profile detail's name, description and
  * drop-path setting, a per-category row's typed parts, the export profile's window title, an import profile's
- * deleted state, kind, units and updated properties, an import unit's profile and active state, property states,
+ * deleted state, kind, stored units and updated properties, an import unit's profile, active state and storage, property states,
  * privileges and resources, the kinds of profile, a category's detail as a run reads it, the tool's configuration of
  * a unit, a message box of string resources, a unit's INI lines as a dictionary and as a tool's settings, property
  * names read from expressions, and the error a refresh raises when the profile's row is gone.
@@ -99,9 +99,42 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
-    public partial class ImportProfile
+    public partial class ImportProfile : IRefreshRelated, ElteLix.Administrator.DatabaseCache.IDatabaseEvent
     {
         private readonly List<string> updatedProperties = new List<string>();
+
+        /// <summary>A profile read again reads its units again.</summary>
+        void IRefreshRelated.RefreshRelated(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.ReadUnits(dbClient);
+        }
+
+        /// <summary>A profile of the list just read reads its units.</summary>
+        void ElteLix.Administrator.DatabaseCache.IDatabaseEvent.Changed(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.ReadUnits(dbClient);
+        }
+
+        /// <summary>Writes each of the profile's units.</summary>
+        internal void WriteUnits(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.AdoptUnits();
+            foreach (ImportUnit unit in this.Units ?? new ImportUnitCollection())
+                unit.Update(dbClient);
+        }
+
+        /// <summary>The profile's units as stored, each with its settings.</summary>
+        private void ReadUnits(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            ImportUnitCollection units = new ImportUnitCollection();
+            System.Data.DataRowCollection rows = dbClient.FetchTableResource("import profile unit data", this.Id, this.Id).Tables[0].Rows;
+            foreach (System.Data.DataRow row in rows)
+                units.Add(new ImportUnit((Unit)Enum.Parse(typeof(Unit), row["Unit"].ToString())));
+            for (int i = 0; i < rows.Count; i++)
+                units[i].Read(Convert.ToBoolean(rows[i]["IsActive"]), (NumberTarget)Convert.ToInt32(rows[i]["NumberTargetId"]), rows[i]["Settings"].ToString());
+            this.Units = units;
+            this.AdoptUnits();
+        }
 
         /// <summary>Tells each of the profile's units the profile it belongs to.</summary>
         public void AdoptUnits()
@@ -137,13 +170,45 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             set { this.importProfile = value; }
         }
 
+        /// <summary>The text the unit's list shows: its name (the data object's text is this unit's list text).</summary>
+        private new string DisplayText
+        {
+            get { return this.Unit.ToString(); }
+        }
+
         /// <summary>The profile's units while this unit is active among them; null while it is not.</summary>
         private ImportUnitCollection PropertyValueDefaults { get; set; }
 
-        /// <summary>The units of the unit's profile (none while the unit is in no profile).</summary>
+        /// <summary>The units of the unit's profile (before it knows its profile, the collection it was added to).</summary>
         private ImportUnitCollection Units
         {
-            get { return this.importProfile == null ? new ImportUnitCollection() : this.importProfile.Units; }
+            get { return this.importProfile != null ? this.importProfile.Units : (this.Collection ?? new ImportUnitCollection()); }
+        }
+
+        /// <summary>The collection the unit was added to.</summary>
+        internal ImportUnitCollection Collection { get; set; }
+
+        /// <summary>The unit's general detail, of the unit's own settings section (the default unit's has no field list: a detail of no unit's profile).</summary>
+        private ProfileDetail NewGeneralDetail()
+        {
+            return this.Unit == Unit.Default ? new ProfileDetail(Unit.Default) : new ProfileDetail(this, null);
+        }
+
+        /// <summary>Takes the stored state and settings of the unit (its general detail from the unit's section).</summary>
+        internal void Read(bool isActive, NumberTarget target, string settings)
+        {
+            this.IniParser.ParseIniString(settings);
+            this.GeneralDetail = this.NewGeneralDetail();
+            this.Target = target;
+            if (isActive)
+                this.IsActive = true;
+        }
+
+        /// <summary>Writes the unit of its profile: active or not, its number target and its general detail's settings.</summary>
+        public override void Update(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            dbClient.PerformAction("import profile unit update", "", this.importProfile.Id, this.IsActive, (int)this.Target, null, this.Unit.ToString(), null,
+                this.GeneralDetail == null ? string.Empty : this.GeneralDetail.GetIniString());
         }
 
         private UnitProperty GetDataObjectCustomProperty(string propertyName)

@@ -146,12 +146,13 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value
             , System.Attribute[] attributes)
-            => (context == null || context.PropertyDescriptor == null)
+            => (context == null || context.PropertyDescriptor == null || context.PropertyDescriptor.Converter is PropertySortOrderTypeConverter)
                 ? SortedProperties(value, attributes)
                 : context.PropertyDescriptor.Converter.GetProperties(context, value, attributes);
 
         /// <summary>
-        /// The properties of an object shown on its own, in the order of their PropertySortOrder.
+        /// The properties of an object shown on its own (or as a property whose converter is this one), in the order of
+        /// their PropertySortOrder.
         /// </summary>
         private static PropertyDescriptorCollection SortedProperties(object value, System.Attribute[] attributes)
         {

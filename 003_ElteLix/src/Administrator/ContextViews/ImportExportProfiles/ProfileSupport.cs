@@ -99,7 +99,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
-    public partial class ImportProfile : IRefreshRelated, ElteLix.Administrator.DatabaseCache.IDatabaseEvent
+    public partial class ImportProfile : IRefreshRelated, ElteLix.Administrator.DatabaseCache.IDatabaseEvent, ElteLix.Administrator.DataObjects.IDataObject
     {
         private readonly List<string> updatedProperties = new List<string>();
 
@@ -109,10 +109,22 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             this.ReadUnits(dbClient);
         }
 
-        /// <summary>A profile of the list just read reads its units.</summary>
+        /// <summary>A profile of the list just read reads its units, and takes its charging model as a refresh does.</summary>
         void ElteLix.Administrator.DatabaseCache.IDatabaseEvent.Changed(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
         {
             this.ReadUnits(dbClient);
+            if (this.DBChargingModelId != 0)
+                this.ChargingModel = ContextViews.DataObject.First<ChargingModel>(c => c.Id == this.DBChargingModelId);
+        }
+
+        string ElteLix.Administrator.DataObjects.IDataObject.GetName()
+        {
+            return this.Name;
+        }
+
+        int ElteLix.Administrator.DataObjects.IDataObject.GetId()
+        {
+            return this.Id;
         }
 
         /// <summary>Writes each of the profile's units.</summary>

@@ -7,6 +7,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Administrator.Security;
     using ElteLix.Administrator.StringResources;
+    using ElteLix.Administrator.ToolLauncher;
     using System;
     using System.ComponentModel;
     using System.Data;

@@ -1,6 +1,7 @@
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
     using ElteLix.Administrator.StringResources;
+    using ElteLix.Administrator.ToolLauncher;
     using System.Collections.ObjectModel;
     using System.Linq;
 

@@ -1,6 +1,7 @@
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
     using ElteLix.Administrator.StringResources;
+    using ElteLix.Administrator.ToolLauncher;
     using System.Collections.ObjectModel;
     using System.Linq;
 
@@ -17,6 +18,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 return base[0].ToString();
             }
             return ("(" + SR.GetString("ImportProfile.Unit.Collection") + ")");
+        }
+
+        /// <summary>A unit added knows the collection it is in.</summary>
+        protected override void InsertItem(int index, ImportUnit item)
+        {
+            base.InsertItem(index, item);
+            item.Collection = this;
         }
 
         /// <summary>Whether every one of the units is among these.</summary>

@@ -1,9 +1,10 @@
 /*
  * Members the import/export profiles call and nothing held: a profile detail's name, description and
  * drop-path setting, a per-category row's typed parts, the export profile's window title, an import profile's
- * deleted state and kind, an import unit's active state, property states, privileges and resources, the import
- * profiles' view (list, create, edit, delete and run), a message box of string resources, a unit's INI lines as
- * a dictionary, property names read from expressions, and the error a refresh raises when the profile's row is gone.
+ * deleted state, kind, stored units and updated properties, an import unit's profile, active state and storage, property states,
+ * privileges and resources, the kinds of profile, a category's detail as a run reads it, the tool's configuration of
+ * a unit, a message box of string resources, a unit's INI lines as a dictionary and as a tool's settings, property
+ * names read from expressions, and the error a refresh raises when the profile's row is gone.
  */
 namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 {
@@ -98,15 +99,128 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
+    public partial class ImportProfile : IRefreshRelated, ElteLix.Administrator.DatabaseCache.IDatabaseEvent, ElteLix.Administrator.DataObjects.IDataObject
+    {
+        private readonly List<string> updatedProperties = new List<string>();
+
+        /// <summary>A profile read again reads its units again.</summary>
+        void IRefreshRelated.RefreshRelated(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.ReadUnits(dbClient);
+        }
+
+        /// <summary>A profile of the list just read reads its units, and takes its charging model as a refresh does.</summary>
+        void ElteLix.Administrator.DatabaseCache.IDatabaseEvent.Changed(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.ReadUnits(dbClient);
+            if (this.DBChargingModelId != 0)
+                this.ChargingModel = ContextViews.DataObject.First<ChargingModel>(c => c.Id == this.DBChargingModelId);
+        }
+
+        string ElteLix.Administrator.DataObjects.IDataObject.GetName()
+        {
+            return this.Name;
+        }
+
+        int ElteLix.Administrator.DataObjects.IDataObject.GetId()
+        {
+            return this.Id;
+        }
+
+        /// <summary>Writes each of the profile's units.</summary>
+        internal void WriteUnits(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            this.AdoptUnits();
+            foreach (ImportUnit unit in this.Units ?? new ImportUnitCollection())
+                unit.Update(dbClient);
+        }
+
+        /// <summary>The profile's units as stored, each with its settings.</summary>
+        private void ReadUnits(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            ImportUnitCollection units = new ImportUnitCollection();
+            System.Data.DataRowCollection rows = dbClient.FetchTableResource("import profile unit data", this.Id, this.Id).Tables[0].Rows;
+            foreach (System.Data.DataRow row in rows)
+                units.Add(new ImportUnit((Unit)Enum.Parse(typeof(Unit), row["Unit"].ToString())));
+            for (int i = 0; i < rows.Count; i++)
+                units[i].Read(Convert.ToBoolean(rows[i]["IsActive"]), (NumberTarget)Convert.ToInt32(rows[i]["NumberTargetId"]), rows[i]["Settings"].ToString());
+            this.Units = units;
+            this.AdoptUnits();
+        }
+
+        /// <summary>Tells each of the profile's units the profile it belongs to.</summary>
+        public void AdoptUnits()
+        {
+            foreach (ImportUnit unit in this.Units ?? new ImportUnitCollection())
+                unit.Profile = this;
+        }
+
+        /// <summary>The names of the properties set one by one on the profile since it was made (by the view that lists it).</summary>
+        public System.Collections.Hashtable GetIndividualUpdatedProperties(object sender)
+        {
+            System.Collections.Hashtable updated = new System.Collections.Hashtable();
+            if (this.MainContextView != null)
+                updated[this.MainContextView] = string.Join(",", this.updatedProperties);
+            return updated;
+        }
+
+        /// <summary>A change is noted among the updated properties, and the units are told their profile.</summary>
+        public override void OnPropertyChanged(string propertyName, object oldValue, object newValue)
+        {
+            if (!this.updatedProperties.Contains(propertyName))
+                this.updatedProperties.Add(propertyName);
+            this.AdoptUnits();
+            base.OnPropertyChanged(propertyName, oldValue, newValue);
+        }
+    }
+
     public partial class ImportUnit
     {
+        /// <summary>The profile the unit belongs to.</summary>
+        internal ImportProfile Profile
+        {
+            set { this.importProfile = value; }
+        }
+
+        /// <summary>The text the unit's list shows: its name (the data object's text is this unit's list text).</summary>
+        private new string DisplayText
+        {
+            get { return this.Unit.ToString(); }
+        }
+
         /// <summary>The profile's units while this unit is active among them; null while it is not.</summary>
         private ImportUnitCollection PropertyValueDefaults { get; set; }
 
-        /// <summary>The units of the unit's profile (none while the unit is in no profile).</summary>
+        /// <summary>The units of the unit's profile (before it knows its profile, the collection it was added to).</summary>
         private ImportUnitCollection Units
         {
-            get { return this.importProfile == null ? new ImportUnitCollection() : this.importProfile.Units; }
+            get { return this.importProfile != null ? this.importProfile.Units : (this.Collection ?? new ImportUnitCollection()); }
+        }
+
+        /// <summary>The collection the unit was added to.</summary>
+        internal ImportUnitCollection Collection { get; set; }
+
+        /// <summary>The unit's general detail, of the unit's own settings section (the default unit's has no field list: a detail of no unit's profile).</summary>
+        private ProfileDetail NewGeneralDetail()
+        {
+            return this.Unit == Unit.Default ? new ProfileDetail(Unit.Default) : new ProfileDetail(this, null);
+        }
+
+        /// <summary>Takes the stored state and settings of the unit (its general detail from the unit's section).</summary>
+        internal void Read(bool isActive, NumberTarget target, string settings)
+        {
+            this.IniParser.ParseIniString(settings);
+            this.GeneralDetail = this.NewGeneralDetail();
+            this.Target = target;
+            if (isActive)
+                this.IsActive = true;
+        }
+
+        /// <summary>Writes the unit of its profile: active or not, its number target and its general detail's settings.</summary>
+        public override void Update(ElteLix.Uniprint.BaseComClient.PSComDBClient dbClient)
+        {
+            dbClient.PerformAction("import profile unit update", "", this.importProfile.Id, this.IsActive, (int)this.Target, null, this.Unit.ToString(), null,
+                this.GeneralDetail == null ? string.Empty : this.GeneralDetail.GetIniString());
         }
 
         private UnitProperty GetDataObjectCustomProperty(string propertyName)
@@ -177,62 +291,55 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         }
     }
 
-    /// <summary>The import profiles: listed, created, edited and deleted by the data-object view, and run.</summary>
-    [ToolboxItem(false)]
-    internal class ImportProfileDataView : DataObjectView
+    /// <summary>The kinds of profile.</summary>
+    public static class BaseProfile
     {
-        private ContextViewMenuItem runProfileAction;
+        public enum BaseProfileType
+        {
+            Import,
+            Export,
+        }
+    }
 
-        public ImportProfileDataView()
-            : base(typeof(ImportProfile))
+    /// <summary>One category's detail of a unit's profile, as a run reads it.</summary>
+    public interface PerCategoryDetail
+    {
+        string GetIniString();
+
+        Category Category { get; }
+
+        /// <summary>How the category's data is collected (2: from the tool's status logs).</summary>
+        System.Runtime.CompilerServices.StrongBox<int> DataCollectionType { get; }
+    }
+
+    public partial class ProfilePerCategory : PerCategoryDetail
+    {
+        /// <summary>A category's row of an import or export profile (the same for either kind): inactive, its detail written under the category's section.</summary>
+        public ProfilePerCategory(Category category, BaseProfile.BaseProfileType profileType)
+            : this((IUnitProfile)null, category.Name)
         {
         }
 
-        /// <summary>The import profile selected in the view.</summary>
-        private ImportProfile ImportProfile
+        [Browsable(false)]
+        public System.Runtime.CompilerServices.StrongBox<int> DataCollectionType { get; } = new System.Runtime.CompilerServices.StrongBox<int>(0);
+
+        string PerCategoryDetail.GetIniString()
         {
-            get { return this.SelectedDataObject as ImportProfile; }
+            return this.ProfileDetail.GetIniString();
         }
 
-        private ContextViewMenuItem RunProfileAction
+        Category PerCategoryDetail.Category
         {
-            get
-            {
-                return this.runProfileAction ?? (this.runProfileAction = new ContextViewMenuItem(
-                    SR.GetString("ImportProfile.RunProfile.DisplayName"),
-                    SR.GetString("ImportProfile.RunProfile.Description"),
-                    new EventHandler(this.OnRunProfile)));
-            }
+            get { return this.GetObject<Category>(); }
         }
+    }
 
-        public override void AddActions()
+    internal static class UnitExtensions
+    {
+        /// <summary>The import/export tool's configuration of the unit: its admin configuration folder (the console's).</summary>
+        public static string GetIniString(this Unit unit)
         {
-            base.AddActions();
-            if (!base.TaskPadMenuItems.Contains(this.RunProfileAction))
-                base.TaskPadMenuItems.Add(this.RunProfileAction);
-        }
-
-        /// <summary>A new profile starts with no units.</summary>
-        public override void InsertRecord(object item, EventArgs args)
-        {
-            ImportProfileCreate create = new ImportProfileCreate();
-            create.Units = new ImportUnitCollection();
-            base.InsertRecord(create, EventArgs.Empty);
-        }
-
-        private void OnRunProfile(object sender, EventArgs e)
-        {
-            string profileResult;
-            string profileName;
-            if (this.ImportProfile == null)
-            {
-                MessageBox.Show(SR.GetString("ImportProfilesView.RunProfile.Error1"));
-                return;
-            }
-            this.Cursor = Cursors.WaitCursor;
-            foreach (ImportProfile item in base.SelectedObjects)
-                ImportExportTool.Instance.RunProfile(null, item.Id, false, out profileResult, out profileName);
-            this.Cursor = Cursors.Default;
+            return "[AdminConfigurationFolder]" + Environment.NewLine + "Path=" + AppDomain.CurrentDomain.BaseDirectory + Environment.NewLine;
         }
     }
 
@@ -247,6 +354,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
     internal static class IniStringExtensions
     {
+        /// <summary>The settings as the collection handed to a tool.</summary>
+        public static System.Management.Instrumentation.PropertyCollection ToPropertyCollection(this Dictionary<string, string> settings)
+        {
+            return new System.Management.Instrumentation.PropertyCollection(settings);
+        }
+
         /// <summary>The text's "name{separator}value" lines as a dictionary (a later line wins).</summary>
         public static Dictionary<string, string> ToDictionary(this string text, char separator)
         {

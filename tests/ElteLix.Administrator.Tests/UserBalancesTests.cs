@@ -38,28 +38,41 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("payer")["PurseLabel1"]), 2);
         }
 
+        /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for and deleted.</summary>
         [Fact]
-        public void Delete_LeavesTheLoggedOnAdministratorsOwnRow()
+        public void Delete_FromTheUsersView_LeavesTheLoggedOnAdministratorAndDeletesAnotherOnceConfirmed()
         {
             ConsoleTestFixture.Start();
             AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            var list = new BindingList<DataObject>();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new RoleCreate { Name = "Leavers" });
+            var role = Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Where(r => (string)r["Name"] == "Leavers").Select(r => new Role(r)).Single();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new UserCreate { LogonId = "leaver", LastName = "Leaver", AccessLevel = role });
+
             using (var form = new System.Windows.Forms.Form())
             using (var view = new UserDataView())
-            using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+            using (var answer = new DialogAnswer(System.Windows.Forms.DialogResult.OK))
             {
                 form.Controls.Add(view);
                 form.Show();
-                view.RefreshRecordsNoThrow();
-                System.Windows.Forms.Application.DoEvents();
-                // were the delete to ask, its confirmation is answered OK
-                answer.Tick += (s, e) => { foreach (var f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList()) f.DialogResult = System.Windows.Forms.DialogResult.OK; };
-                answer.Start();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                System.Func<string, int> handle = logonId => Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "LogonId") == logonId);
 
+                grid.SelectRow(handle("admin"));
+                Assert.Equal("admin", ((User)view.Grid.GridView.GetSelectedObjects().Single()).LogonId);
                 view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
+                Assert.Empty(answer.Answered);
+
+                grid.ClearSelection();
+                grid.SelectRow(handle("leaver"));
+                view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
+                Assert.NotEmpty(answer.Answered);
             }
 
             Assert.Equal("admin", Row("admin")["LogonId"]);
+            Assert.DoesNotContain(User.Populate(AdminGlobal.DBClient, null).Rows.Cast<DataRow>(), r => (string)r["LogonId"] == "leaver");
         }
     }
 }

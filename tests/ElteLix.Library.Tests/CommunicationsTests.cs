@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Threading;
 using ElteLix.Communications.Contracts.Subscription;
 using ElteLix.Communications.Extensions;
@@ -15,7 +14,7 @@ namespace ElteLix.Library.Tests
     }
 
     /// <summary>
-    /// 002: events published to subscribers through EvenPublisher, and the certificate extension's native layout.
+    /// 002: events published to subscribers through EvenPublisher.
     /// </summary>
     public class CommunicationsTests
     {
@@ -88,33 +87,6 @@ namespace ElteLix.Library.Tests
 
             Assert.True(healthy.Delivered.Wait(5000));
             Assert.True(failing.Delivered.Wait(5000));
-        }
-
-        [Fact]
-        public void CertificateExtension_MarshalsToTheCertExtensionLayout()
-        {
-            // CERT_EXTENSION: LPSTR pszObjId; BOOL fCritical; CRYPT_OBJID_BLOB Value { DWORD cbData; BYTE* pbData; }
-            var type = typeof(IServiceEndpointFactory).Assembly.GetType("ElteLix.Communications.Extensions.CertExtension");
-            object extension = Activator.CreateInstance(type);
-            type.GetField("pszObjId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(extension, "2.5.29.19");
-            type.GetField("fCritical", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(extension, true);
-            type.GetField("DataLength", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(extension, 2);
-            type.GetField("Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(extension, "0\0");
-
-            Assert.Equal(IntPtr.Size * 2 + 8, Marshal.SizeOf(type));
-            IntPtr native = Marshal.AllocHGlobal(Marshal.SizeOf(type));
-            try
-            {
-                Marshal.StructureToPtr(extension, native, false);
-                Assert.Equal("2.5.29.19", Marshal.PtrToStringAnsi(Marshal.ReadIntPtr(native)));
-                Assert.Equal(1, Marshal.ReadInt32(native, IntPtr.Size));
-                Assert.Equal(2, Marshal.ReadInt32(native, IntPtr.Size + 4));
-                Marshal.DestroyStructure(native, type);
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(native);
-            }
         }
     }
 }

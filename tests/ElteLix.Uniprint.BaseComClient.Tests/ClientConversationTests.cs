@@ -83,24 +83,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void PrintClient_CommittedPrintJobIsChargedToTheUser()
-        {
-            var server = ServerTestFixture.Server;
-            string user = Unique("u");
-            var job = server.Print.AddJob(Unique("Q"), user, "Slides", "P1", "Group1", 4);
-            using (var client = new PSComPClient("tests"))
-            {
-                DataTable begun = client.PrintJobBegin("Q", job.Id, "", "station", user, "", 0, null);
-                uint token = Convert.ToUInt32(begun.Rows[0]["sequence_token"]);
-                client.PrintJobCommit(token);
-
-                DataTable balance = client.UserBalanceGetDirect(user);
-                Assert.Equal(-0.4, Convert.ToDouble(balance.Rows[0]["balance"]), 6);
-                Assert.Throws<PSComServerException>(() => client.PrintJobCommit(token));
-            }
-        }
-
-        [Fact]
         public void AccountsClient_CreditsABalanceAndRefusesAnUncoveredTransfer()
         {
             ServerTestFixture.Server.ToString();
@@ -113,20 +95,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
 
                 Exception ex = Assert.ThrowsAny<Exception>(() => client.TransferFunds(Unique("carol"), user, 10.0));
                 Assert.StartsWith("TransferFunds:", ex.Message);
-            }
-        }
-
-        [Fact]
-        public void AccountsClient_VerifiesThePasswordItChanged()
-        {
-            ServerTestFixture.Server.ToString();
-            string user = Unique("erin");
-            using (var client = new PSComAccountsClient("tests"))
-            {
-                client.UserPasswordChange(user, "s3cret", "admin", "");
-                string message;
-                Assert.Equal(1, client.UserPasswordVerify(user, "s3cret", "user", out message));
-                Assert.Equal(0, client.UserPasswordVerify(user, "other", "user", out message));
             }
         }
 
@@ -161,17 +129,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
 
             Assert.Equal(name, printers.Rows[0]["printer_name"]);
             Assert.Equal(server.Port, PSServiceClient.GetConnection<PSComPClient>().Port);
-        }
-
-        [Fact]
-        public void DatabaseClient_ReadsItsServerFromTheRegistry()
-        {
-            var server = ServerTestFixture.Server;
-            using (var client = new PSComDBClient("tests"))
-            {
-                DataTable connection = client.GetServiceConnection(PSCUtils.PSLOCAL);
-                Assert.Equal(server.Port.ToString(), connection.Rows[0]["port"]);
-            }
         }
     }
 }

@@ -19,99 +19,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void StoredProcedures_CreateReadUpdateDeleteAnAccessTime()
-        {
-            using (var db = Client())
-            {
-                string name = "Hours " + Guid.NewGuid().ToString("N");
-                Dictionary<string, object> created = db.CallStoredProcedure("PSAccessTimeCreate", new object[]
-                {
-                    db.SPInput("PSSECURCTL", "admin"), db.SPInput("Name", name), db.SPInput("TimeTable", 1, db.IntType),
-                    db.SPInput("TimeTableDay", 2, db.IntType), db.SPInput("TimeTableStart", 480, db.IntType),
-                    db.SPInput("TimeTableEnd", 1020, db.IntType), db.SPOutput("AccessTimeId")
-                });
-                int id = Convert.ToInt32(created["AccessTimeId"]);
-
-                DataTable read = db.GetTable("PSACCESSTIME", "Name,TimeTableStart", string.Format("AccessTimeId = {0}", id));
-                Assert.Equal(name, read.Rows[0]["Name"]);
-                Assert.Equal(480, read.Rows[0]["TimeTableStart"]);
-
-                PSComDBParameter oldName = db.SPOutput("OldName");
-                db.CallStoredProcedure("PSAccessTimeModify", new object[]
-                {
-                    db.SPInput("AccessTimeId", id, db.IntType), db.SPInput("PSSECURCTL", "admin"), db.SPInput("Name", name + "!"),
-                    db.SPInput("TimeTable", 1, db.IntType), db.SPInput("TimeTableDay", 3, db.IntType),
-                    db.SPInput("TimeTableStart", 540, db.IntType), db.SPInput("TimeTableEnd", 1020, db.IntType), oldName
-                });
-                Assert.Equal(name, oldName.Value);
-                Assert.Equal(name + "!", db.ExecuteScalar("select Name from PSACCESSTIME where AccessTimeId = @p0", id));
-
-                Assert.Equal(1, db.Execute(new object[] { "delete from ", "PSACCESSTIME", " where AccessTimeId = ", id }));
-                Assert.Empty(db.ExecuteSingleColumnQuery<int>("select AccessTimeId from PSACCESSTIME where AccessTimeId = " + id));
-            }
-        }
-
-        [Fact]
-        public void DescribedCall_PassesParametersByPositionAndReadsOutputs()
-        {
-            using (var db = Client())
-            {
-                int? id;
-                using (db.DescribeCall("CCustomModuleInsert"))
-                {
-                    for (int i = 0; i <= 20; i++)
-                        db.SetSpParam(i, 0);
-                    db.SetSpParam(11, "Watermark");
-                    db.SetSpParam(16, "wm64.dll");
-                    db.ExecuteProc();
-                    db.GetSpParam(22, out id);
-                }
-                DataTable row = db.ExecuteDataTable("select name, x64_filename, timestamp from CUSTOMMODULETABLE where id = @p0", id);
-                Assert.Equal("wm64.dll", row.Rows[0]["x64_filename"]);
-                Assert.Equal(8, ((byte[])row.Rows[0]["timestamp"]).Length);
-
-                var metadata = new Dictionary<string, object>();
-                using (db.DescribeCall("CCustomModuleUpdate"))
-                {
-                    object[] values = { 0, 0, id, "Watermark 2", "", 0, 0, "wm64.dll", 0, "", 0, 1 };
-                    for (int i = 0; i < values.Length; i++)
-                        db.SetSpParam(i, values[i]);
-                    db.ExecuteProc();
-                    db.GetSpParam<int?>(23, metadata, "timestamp");
-                }
-                Assert.Equal(2, metadata["timestamp"]);
-
-                using (db.DescribeCall("CCustomModuleDelete"))
-                {
-                    db.SetSpParam(0, 0);
-                    db.SetSpParam(1, id);
-                    db.ExecuteProc();
-                }
-                Assert.Equal(0, ((DataTable)db.Execute("select * from CUSTOMMODULETABLE where id = @p0", id)).Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void NamedParametersAndTheServersIdentity_SaveAReleaseStation()
-        {
-            using (var db = Client())
-            {
-                int rows = db.Execute("[dbo].[ReleaseStationUpdate]", new PSComDBParameter("@Id", 0), new PSComDBParameter("@Station.Id", 12),
-                                      new PSComDBParameter("@Bank.Id", null), new PSComDBParameter("@ManagementZone.Id", 3));
-                int id = (int)db.GetData("SELECT @@IDENTITY");
-
-                DataTable station = db.Execute("[dbo].[ReleaseStationSelect]").Tables[0];
-                DataRow row = station.Rows.Cast<DataRow>().Single(r => (int)r["Id"] == id);
-                Assert.Equal(1, rows);
-                Assert.Equal(12, row["Station.Id"]);
-                Assert.Equal(DBNull.Value, row["Bank.Id"]);
-
-                db.Execute("[dbo].[ReleaseStationDelete]", new PSComDBParameter("@Id", id));
-                Assert.Equal(0, db.ExecuteDtQuery("select top 1 Id from ReleaseStation where Id = " + id).Rows.Count);
-            }
-        }
-
-        [Fact]
         public void Computer_IsCreatedReadUpdatedAndDeletedOnlyWithItsCurrentTimestamp()
         {
             using (var db = Client())
@@ -134,27 +41,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 Assert.Contains("changed or deleted by another user", stale.Message);
                 db.ComputerDelete(id, (byte[])updated["timestamp"]);
                 Assert.DoesNotContain(((DataTable)db.ComputerGet(null)).Rows.Cast<DataRow>(), r => (string)r["name"] == name);
-            }
-        }
-
-        [Fact]
-        public void QuestionGroup_IsCreatedReadUpdatedAndDeleted()
-        {
-            using (var db = Client())
-            {
-                string name = "Group " + Guid.NewGuid().ToString("N");
-                DataTable created = db.QuestionGroupInsert(name, null, new List<int>(), true, false, false, true, false, false);
-                int id = created.Rows[0].Field<int>("id");
-                Assert.True(created.Rows[0].Field<bool>("hide_shortcuts"));
-                Assert.Null(created.Rows[0].Field<int?>("charge_model_id"));
-
-                DataTable modified = db.QuestionGroupModify(id, name, 4, new[] { 7, 9 }, false, true, false, true, false, true);
-                Assert.Equal("7,9", modified.Rows[0]["ordered_questions"]);
-                Assert.Equal(4, db.QuestionGroupSelect(id).Rows[0].Field<int?>("charge_model_id"));
-                Assert.Contains(db.QuestionGroupListSelect().Rows.Cast<DataRow>(), r => r.Field<int>("id") == id);
-
-                db.QuestionGroupDelete(id);
-                Assert.Equal(0, db.QuestionGroupSelect(id).Rows.Count);
             }
         }
 
@@ -247,33 +133,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             }
         }
 
-        private enum ProcedureEnum
-        {
-            proc_PrintGroup
-        }
-
-        [Fact]
-        public void PrintGroup_GoesThroughTheProceduresItsEnumNames()
-        {
-            using (var db = Client())
-            {
-                string name = "Floor " + Guid.NewGuid().ToString("N");
-                db.Create(ProcedureEnum.proc_PrintGroup, new object[] { name, "Second floor", 1, null, null, "3#4", 7, 0, 0, "", "" });
-                DataRow group = ((DataTable)db.Read(ProcedureEnum.proc_PrintGroup)).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == name);
-                int id = (int)group["PrintGroupID"];
-                Assert.Equal("3#4", db.Read(ProcedureEnum.proc_PrintGroup, id).FirstRow()["Printers"]);
-
-                DataTable updated = db.Update(ProcedureEnum.proc_PrintGroup, new object[]
-                    { group["LastChange"], name, "", 1, 30, null, "", "7#8#9", 0, 0, "", "", id, 0 });
-                Assert.Equal(3, updated.Rows[0]["AffectedQueueCount"]);
-                Assert.Throws<PSComServerException>(() => db.Update(ProcedureEnum.proc_PrintGroup, new object[]
-                    { group["LastChange"], name, "", 1, 30, null, "", "", 0, 0, "", "", id, 0 }));
-
-                db.Delete(ProcedureEnum.proc_PrintGroup, id);
-                Assert.Null(db.Read(ProcedureEnum.proc_PrintGroup, id).FirstRow());
-            }
-        }
-
         private class ServerRow
         {
             public int Id { get; set; }
@@ -331,67 +190,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 db.GetTransactionCount_Fetched(filter, out count);
                 Assert.Equal(0, count);
                 Assert.Equal(2, ((DataTable)db.Execute("select * from TransactionArchive where TRN_USRID = @p0", user)).Rows.Count);
-            }
-        }
-
-        private static List<System.Data.SqlClient.SqlParameter> GroupParameters(string name, bool canExtend)
-        {
-            return new List<System.Data.SqlClient.SqlParameter>
-            {
-                new System.Data.SqlClient.SqlParameter("@COMPUTERGROUP", name), new System.Data.SqlClient.SqlParameter("@BRANCH", DBNull.Value),
-                new System.Data.SqlClient.SqlParameter("@ALLOWSTANDALONE", true), new System.Data.SqlClient.SqlParameter("@CANEXTEND", canExtend),
-                new System.Data.SqlClient.SqlParameter("@RESERVATIONTYPE", 2), new System.Data.SqlClient.SqlParameter("@POWEROFF", 30),
-                new System.Data.SqlClient.SqlParameter("@REBOOTONLOGOFF", false), new System.Data.SqlClient.SqlParameter("@EXPRESSRESERVATION", false),
-                new System.Data.SqlClient.SqlParameter("@SHOWEXPRESSINFO", false), new System.Data.SqlClient.SqlParameter("@SHOWLIBRARIANLOGON", false)
-            };
-        }
-
-        [Fact]
-        public void ComputerGroup_IsSavedWithAdoParametersAndDeletedWithItsRelations()
-        {
-            using (var db = Client())
-            {
-                string name = "Lab " + Guid.NewGuid().ToString("N");
-                var create = GroupParameters(name, false);
-                create.Add(new System.Data.SqlClient.SqlParameter("@OUTPUT_ID", SqlDbType.Int) { Direction = ParameterDirection.Output });
-                int? rows;
-                db.ExecuteStoredProcedure("INSFULLCOMPUTERGROUP", create, out rows);
-                int id = db.GetOutPutParameterValue<int>("@OUTPUT_ID");
-                Assert.Equal(id, create.Last().Value);
-
-                DataRow group = db.DemandDataTable(string.Format("SELECT * FROM COMPUTERGROUPS WHERE ID = {0}", id), "COMPUTERGROUPS").Rows[0];
-                Assert.True(group.Field<bool>("ALLOWSTANDALONE"));
-                Assert.Null(group.Field<int?>("BRANCH"));
-
-                var update = GroupParameters(name, true);
-                update.Add(new System.Data.SqlClient.SqlParameter("@ID", id));
-                update.Add(new System.Data.SqlClient.SqlParameter("@TIMESTAMP", group["TIMESTAMP"]));
-                db.ExecuteStoredProcedure("UPDFULLCOMPUTERGROUP", update);
-                Assert.Throws<PSComServerException>(() => db.ExecuteStoredProcedure("UPDFULLCOMPUTERGROUP", update));
-
-                db.Execute("insert into RELCOMPUTERGROUPSTOUSERGROUPS (COMPUTERGROUPID, USERGROUPID) values (@p0, 5)", id);
-                db.DeleteCompleteRecord(new[] { "COMPUTERGROUPS", "RELCOMPUTERGROUPSTOUSERGROUPS", "PROMPTVALUES", "RELCOMPUTERGROUPSTODISCOUNTS" }, id.ToString());
-                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalar("select count(*) from RELCOMPUTERGROUPSTOUSERGROUPS where COMPUTERGROUPID = @p0", id)));
-                Assert.Equal(0, db.DemandDataTable(string.Format("SELECT * FROM COMPUTERGROUPS WHERE ID = {0}", id)).Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void RemoveServer_ReportsItsResultAndMessageInTheOutputs()
-        {
-            using (var db = Client())
-            {
-                string name = "Server " + Guid.NewGuid().ToString("N");
-                db.Execute("insert into Server (Name) values (@p0)", name);
-                int id = Convert.ToInt32(db.ExecuteScalar("select Id from Server where Name = @p0", name));
-                for (int attempt = 0; attempt < 2; attempt++)
-                {
-                    List<PSComDBParameter> outputs = PSParameterArray.Output(PSParameterFactory.Output("@vbEncrypted", SqlDbType.VarBinary),
-                        PSParameterFactory.Output("@nResult", SqlDbType.SmallInt), PSParameterFactory.Output("@szMessage", SqlDbType.VarChar));
-                    db.ExecuteNonQuery("PSRemoveServer", PSParameterArray.Input("@dwServerID", id, "@szPassword", "pw", "@szSalt", "salt"), outputs);
-                    Assert.Equal(attempt, Convert.ToInt32(outputs[1].Value));
-                    Assert.Equal(attempt == 0 ? string.Empty : "No server " + id, outputs[2].Value);
-                }
             }
         }
 

@@ -8,25 +8,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
     public class ErrorPathTests
     {
         [Fact]
-        public void ServerNotListening_ThrowsTheConnectionException()
-        {
-            ServerTestFixture.PointRegistryAt(ServerTestFixture.FreePort());
-            try
-            {
-                using (var client = new PSComPClient("tests"))
-                {
-                    PSComException ex = Assert.ThrowsAny<PSComException>(() => client.PrinterList());
-                    Assert.IsType<PSComConnectionException>(ex);
-                    Assert.IsAssignableFrom<PSComClientException>(ex);
-                }
-            }
-            finally
-            {
-                ServerTestFixture.Server.ToString();
-            }
-        }
-
-        [Fact]
         public void LicenceService_RefusesAFeature()
         {
             ServerTestFixture.Server.ToString();

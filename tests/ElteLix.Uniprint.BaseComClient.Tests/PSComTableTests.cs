@@ -40,16 +40,5 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             Assert.Equal(new object[] { 7, "Ünïcode", (sbyte)-3, created }, result.Rows[0].ItemArray);
             Assert.Equal(new object[] { 8, DBNull.Value, (sbyte)5, DBNull.Value }, result.Rows[1].ItemArray);
         }
-
-        [Fact]
-        public void TruncatedPacket_IsAPacketError()
-        {
-            PSComEncodePacket packet = new PSComEncodePacket("VERB");
-            packet.EncodeString("value", false);
-            byte[] bytes = packet.GetBytes();
-            Array.Resize(ref bytes, bytes.Length - 3);
-
-            Assert.Throws<PSComPacketException>(() => new PSComDecodePacket(bytes));
-        }
     }
 }

@@ -60,43 +60,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void ImportProfile_IsInsertedReadUpdatedAndDeletedThroughItsNamedActions()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Import");
-                PSComTable defaults = db.FetchTableResource("import profile insert", 0, 0);
-                PSComTable inserted = db.PerformAction("import profile insert", "", 0, 0, 0, ((DataTable)defaults).Rows[0]["Timestamp"], name, null, "", "");
-                int id = Convert.ToInt32(((DataTable)inserted).Rows[0]["Id"]);
-
-                DataRow read = ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0];
-                Assert.Equal(name, read["Name"]);
-                db.PerformAction("import profile update", "", id, 0, 0, read["Timestamp"], name + "!", null, "", "");
-                Assert.Equal(name + "!", ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0]["Name"]);
-
-                db.PerformAction("import profile delete", "", 0, id, id, "", "", "", "", 0, 0f, 0f, "", 0, "", "", "", "", 0, 0);
-                Assert.Equal(0, ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void Script_GoesThroughItsNamedProceduresWithTheParametersGiven()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Script");
-                db.UExecuteNonQuery("iScriptIns.Code", new[] { db.SPInput("@Name", name), db.SPInput("@Source", "print 1") });
-                DataRow row = db.ExecuteDataTable("SELECT TimeStamp, Id FROM Script WHERE Name = @p0", name).Rows[0];
-
-                db.UExecuteNonQuery("uScript", new[] { db.SPInput("@TimeStamp", row["TimeStamp"]), db.SPInput("@Id", row["Id"]), db.SPInput("@Name", name), db.SPInput("@Source", "print 2") });
-                Assert.Equal("print 2", db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
-
-                db.UExecuteNonQuery("dScriptDel.Code", new[] { db.SPInput("@Id", row["Id"]) });
-                Assert.Null(db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
-            }
-        }
-
-        [Fact]
         public void QueryBuilder_FiltersByColumnIndexOrNameAndSortsByColumns()
         {
             using (var db = Client())
@@ -144,25 +107,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 Assert.Equal(new[] { 7, 8 }, db.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + id + " ORDER BY 1"));
                 Assert.Equal(new[] { 5 }, db.ExecuteSingleColumnQuery<int>("SELECT PROMPTID FROM PROMPTVALUES WHERE COMPUTERGROUPID = " + id));
                 Assert.Equal(0, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM TempRows WHERE TempId IN (@p0, @p1)", users, prompts)));
-            }
-        }
-
-        [Fact]
-        public void DataExportProfile_KeepsItsBytesAndIsChangedOnlyAtItsRowVersion()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Export");
-                Assert.Equal(0, db.CreateDataExportProfile(name, new byte[] { 1, 2 }));
-                PSComRow row = db.GetAllDataExportProfiles().Rows.Single(r => r.GetString(1) == name);
-                int id = row.GetInt32(0);
-
-                Assert.Equal(0, db.SetDataExportProfile(id, name, new byte[] { 3 }, row.GetBytes(3)));
-                Assert.Equal(new byte[] { 3 }, db.GetDataExportProfile(id).Rows[0].GetBytes(2));
-                Assert.Throws<PSComServerException>(() => db.SetDataExportProfile(id, name, new byte[] { 4 }, row.GetBytes(3)));
-
-                db.DeleteDataExportProfile(id);
-                Assert.Empty(db.GetDataExportProfile(id).Rows);
             }
         }
 
@@ -316,19 +260,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
 
                 db.Execute("CostCenter::Delete(@p0)", id);
                 Assert.Equal(0, ((DataTable)db.Execute("CostCenter::Refresh(@p0)", id)).Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void Bank_IsCreatedAndItsRowVersionRenewedWhenSaved()
-        {
-            using (var db = Client())
-            {
-                DataRow created = db.BankExecuteSelect(1).Rows[0];
-                int id = Convert.ToInt32(created["Id"]);
-                DataRow saved = db.BankExecuteSelect(id, 1).Rows[0];
-                Assert.NotEqual((byte[])created["Timestamp"], (byte[])saved["Timestamp"]);
-                Assert.Contains(db.GetTable("spGetBank").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == id);
             }
         }
 

@@ -7,10 +7,25 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
 {
     /// <summary>
     /// The server stand-in, in-process on a free loopback port, and the registry values that point the clients at it.
+    /// The registry is Mono's in the folder MONO_REGISTRY_PATH names (.ci/test gives each run a temporary one); without
+    /// it the process takes a temporary folder of its own, so a console or another run on the machine cannot re-point it.
     /// </summary>
     public static class ServerTestFixture
     {
         private static PSComServer.Server server;
+
+        static ServerTestFixture()
+        {
+            if (!string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")))
+                return;
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "monoreg-tests-" + Guid.NewGuid().ToString("N"));
+            System.Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                if (System.IO.Directory.Exists(folder))
+                    System.IO.Directory.Delete(folder, true);
+            };
+        }
 
         public static PSComServer.Server Server
         {

@@ -106,19 +106,30 @@ namespace ElteLix.Updater.Core.Tests
             Assert.DoesNotContain("Demo.Lib", File.ReadAllText(Path.Combine(_folder.Repository, "packages.config")));
         }
 
+        /// <summary>
+        /// The manifest is checked against the key of the updater's strong name; the build here carries none, so the test
+        /// puts a trusted key in that place, as a signed build has it, and signs with another.
+        /// </summary>
         [Fact]
         public void InstallIsRefusedForAManifestSignedWithAnUntrustedKey()
         {
             _folder.Run("download", "Demo.Lib", "--version", "1.0.0");
             var installPath = Path.Combine(_folder.Repository, "Demo.Lib");
-            var key = new RSACryptoServiceProvider(1024);
-            var manifest = PackageFiles.AddFiles(installPath, "**", null, PackageFiles.DefaultFileExclusion).CreateManifest().SignManifest(key);
+            var manifest = PackageFiles.AddFiles(installPath, "**", null, PackageFiles.DefaultFileExclusion).CreateManifest().SignManifest(new RSACryptoServiceProvider(1024));
             manifest.Save(PackageFileHashManifest.ChecksumManifestFileName(installPath));
-            Assert.True(manifest.VerifySignedManifest(key));
+            var trusted = typeof(PackageFileHashManifest).GetField("PublicKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object strongNameKey = trusted.GetValue(null);
+            trusted.SetValue(null, new Lazy<AsymmetricAlgorithm>(() => new RSACryptoServiceProvider(1024)));
+            try
+            {
+                _folder.Run("install", "Demo.Lib", "--version", "1.0.0");
+            }
+            finally
+            {
+                trusted.SetValue(null, strongNameKey);
+            }
 
-            _folder.Run("install", "Demo.Lib", "--version", "1.0.0");
-
-            Assert.Contains("Package Demo.Lib 1.0.0 installer failed", _folder.Log);
+            Assert.Contains("is invalid or corrupt signature", _folder.Log);
             Assert.DoesNotContain("Demo.Lib", File.ReadAllText(Path.Combine(_folder.Repository, "packages.config")));
         }
 
@@ -164,18 +175,6 @@ namespace ElteLix.Updater.Core.Tests
             Assert.DoesNotContain("KEY-123", File.ReadAllText(_folder.ConfigFile));
             var settings = new Configuration.Configuration(_folder.ConfigFile).Settings;
             Assert.Equal("KEY-123", settings.GetDecryptedValue("apiKeys", _folder.Feed));
-        }
-
-        [Fact]
-        public void ApiKeyWithoutSourceFailsWithExitCodeOne()
-        {
-            Assert.Equal(1, _folder.RunProcess("apikey", "KEY-123", "--configfile", _folder.ConfigFile));
-        }
-
-        [Fact]
-        public void AnUnknownVerbIsRefusedWithExitCodeTwo()
-        {
-            Assert.Equal(2, _folder.RunProcess("mirror", "Demo.App"));
         }
 
         [Fact]

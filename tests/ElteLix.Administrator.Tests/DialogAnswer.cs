@@ -6,24 +6,26 @@ using System.Windows.Forms;
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>
-    /// Answers each modal dialog that opens while it is in use, once the dialog has appeared (its message loop is idle
-    /// with it open), and counts them.
+    /// Answers each modal dialog that opens on this thread while it is in use, as soon as the dialog has appeared (a
+    /// timer looks for one on each tick of the thread's message loops, a dialog's own included), and counts them.
     /// </summary>
     public sealed class DialogAnswer : IDisposable
     {
         private readonly DialogResult answer;
         private readonly HashSet<Form> seen = new HashSet<Form>(System.Windows.Forms.Application.OpenForms.Cast<Form>());
+        private readonly Timer look = new Timer { Interval = 20 };
 
         public DialogAnswer(DialogResult answer)
         {
             this.answer = answer;
-            System.Windows.Forms.Application.Idle += this.OnIdle;
+            this.look.Tick += this.OnTick;
+            this.look.Start();
         }
 
         /// <summary>The titles and texts of the dialogs answered, in turn.</summary>
         public List<string> Answered { get; } = new List<string>();
 
-        private void OnIdle(object sender, EventArgs e)
+        private void OnTick(object sender, EventArgs e)
         {
             foreach (Form dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && this.seen.Add(f)).ToList())
             {
@@ -34,7 +36,7 @@ namespace ElteLix.Administrator.Tests
 
         public void Dispose()
         {
-            System.Windows.Forms.Application.Idle -= this.OnIdle;
+            this.look.Dispose();
         }
     }
 }

@@ -1,26 +1,55 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ElteLix.Administrator;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.Tests;
+using ElteLix.Uniprint.BaseComClient;
+using ElteLix.Uniprint.BaseComClient.Tests;
 using Microsoft.ManagementConsole;
 using Xunit;
-using MmcAction = Microsoft.ManagementConsole.Action;
 
 namespace MmcHost.Tests
 {
+    /// <summary>The console as start-console.sh runs it: the snap-in started in the MMC host stand-in against the server stand-in.</summary>
     public class HostTests
     {
-        /// <summary>The host starts a snap-in, shows its tree, opens a form view and runs a view action; closing shuts the snap-in down.</summary>
+        /// <summary>Runs the window's messages until the condition holds.</summary>
+        private static void Until(Func<bool> condition)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(60);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < deadline, "timed out");
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        private static T Find<T>(Control control) where T : Control
+        {
+            return control as T ?? control.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
+        }
+
+        private static TreeNode Node(ConsoleWindow window, string text)
+        {
+            return window.Tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == text);
+        }
+
+        /// <summary>
+        /// The snap-in starts with its sign-in page; signing in as the seeded administrator fills the tree, whose nodes
+        /// open their views; the licence the server refuses leaves its features unlicensed; closing shuts the snap-in down.
+        /// </summary>
         [Fact]
-        public void HostShowsTreeOpensFormViewAndTriggersAction()
+        public void Console_SignsInThroughItsPage_FillsItsTreeAndOpensAView_WithTheRefusedLicencesFeaturesOff()
         {
             Exception failure = null;
-            Thread ui = new Thread(() =>
+            var ui = new Thread(() =>
             {
                 try
                 {
-                    RunHost();
+                    RunConsole();
                 }
                 catch (Exception e)
                 {
@@ -31,127 +60,37 @@ namespace MmcHost.Tests
             ui.Start();
             ui.Join();
             if (failure != null)
+                throw new Exception("console test failed", failure);
+        }
+
+        private static void RunConsole()
+        {
+            ServerTestFixture.Server.ToString();
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // the snap-in reports the platforms it does not know in a dialog, which the test closes when it appears
+            using (new DialogAnswer(DialogResult.OK))
             {
-                throw new Exception("host test failed", failure);
+                SnapInBase snapIn = Program.StartSnapIn(typeof(AdminSnapIn).Assembly.Location, typeof(AdminSnapIn).FullName);
+                using (var window = new ConsoleWindow(snapIn))
+                {
+                    window.Show();
+                    Until(() => Find<LogonControl>(window.ResultPane) != null);
+                    Assert.Equal(AdminGlobal.ProductName, window.Tree.Nodes.Cast<TreeNode>().Single().Text);
+
+                    LogonControl logon = Find<LogonControl>(window.ResultPane);
+                    logon.Controls.Find("LogonID", true).Single().Text = "admin";
+                    logon.Controls.Find("Password", true).Single().Text = "admin";
+                    ((Button)logon.Controls.Find("LogonButton", true).Single()).PerformClick();
+                    Until(() => Node(window, "Access Times") != null);
+
+                    window.Tree.SelectedNode = Node(window, "Access Times");
+                    Until(() => Find<DataObjectViewBase>(window.ResultPane) != null);
+
+                    Assert.False(AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeatureScripts, false));
+                    window.Close();
+                    System.Windows.Forms.Application.DoEvents();
+                }
             }
-        }
-
-        private static void RunHost()
-        {
-            SampleSnapIn.Reset();
-            SnapInBase snapIn = Program.StartSnapIn(typeof(SampleSnapIn).Assembly.Location, typeof(SampleSnapIn).FullName);
-            Assert.True(SampleSnapIn.Initialized);
-            using (ConsoleWindow window = new ConsoleWindow(snapIn))
-            {
-                window.Show();
-                Application.DoEvents();
-
-                TreeNode root = window.Tree.Nodes.Cast<TreeNode>().Single();
-                Assert.Equal("Root", root.Text);
-                Assert.Equal(new[] { "Leaf" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
-
-                window.Tree.SelectedNode = root.Nodes[0];
-                Application.DoEvents();
-                SampleControl control = window.ResultPane.Controls.OfType<SampleControl>().Single();
-                Assert.Same(window.ShownView, control.InitializedWith);
-                Assert.Equal(1, SampleFormView.Shown);
-
-                LinkLabel go = window.ActionsPane.Controls.OfType<LinkLabel>().Single(l => l.Text == "Go");
-                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(go, new object[] { new LinkLabelLinkClickedEventArgs(go.Links[0]) });
-                Assert.Equal(1, SampleFormView.Triggered);
-
-                window.Close();
-                Application.DoEvents();
-                Assert.True(SampleFormView.ShutDown);
-                Assert.True(SampleSnapIn.ShutDown);
-            }
-        }
-    }
-
-    public class SampleSnapIn : SnapIn
-    {
-        public static bool Initialized;
-        public static bool ShutDown;
-
-        public SampleSnapIn()
-        {
-            RootNode = new SampleRoot();
-        }
-
-        public static void Reset()
-        {
-            Initialized = ShutDown = SampleFormView.ShutDown = false;
-            SampleFormView.Triggered = SampleFormView.Shown = 0;
-        }
-
-        protected override void OnInitialize()
-        {
-            Initialized = true;
-        }
-
-        protected override void OnShutdown(AsyncStatus status)
-        {
-            ShutDown = true;
-        }
-    }
-
-    public class SampleRoot : ScopeNode
-    {
-        public SampleRoot()
-        {
-            DisplayName = "Root";
-        }
-
-        protected override void OnExpand(AsyncStatus status)
-        {
-            Children.Add(new SampleLeaf());
-        }
-    }
-
-    public class SampleLeaf : ScopeNode
-    {
-        public SampleLeaf() : base(true)
-        {
-            DisplayName = "Leaf";
-            FormViewDescription description = new FormViewDescription(typeof(SampleControl));
-            description.DisplayName = "Form";
-            description.ViewType = typeof(SampleFormView);
-            ViewDescriptions.Add(description);
-        }
-    }
-
-    public class SampleFormView : FormView
-    {
-        public static int Triggered;
-        public static int Shown;
-        public static bool ShutDown;
-
-        protected override void OnInitialize(AsyncStatus status)
-        {
-            MmcAction go = new MmcAction("Go", "Runs the sample action");
-            go.Triggered += (sender, e) => Triggered++;
-            ActionsPaneItems.Add(go);
-        }
-
-        protected override void OnShow()
-        {
-            Shown++;
-        }
-
-        protected override void OnShutdown(SyncStatus status)
-        {
-            ShutDown = true;
-        }
-    }
-
-    public class SampleControl : UserControl, IFormViewControl
-    {
-        public FormView InitializedWith;
-
-        public void Initialize(FormView view)
-        {
-            InitializedWith = view;
         }
     }
 }

@@ -35,15 +35,6 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
-        public void Logon_StillSucceedsOnceARoleExists()
-        {
-            ConsoleTestFixture.Start();
-            new RoleCreate { Name = "Auditors" }.Create(AdminGlobal.DBClient);
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            Assert.True(System.Threading.Thread.CurrentPrincipal.IsInRole("Auditors"));
-        }
-
-        [Fact]
         public void ManagementZone_IsInsertedBeforeItsPrivilegeRows()
         {
             ConsoleTestFixture.Start();

@@ -29,23 +29,28 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("AGAIN", settings.FreeReprintTag);
         }
 
-        /// <summary>The Mobile Print and PayPal pages read their properties through the connection; the schema ships their defaults.</summary>
+        /// <summary>The Mobile Print page shows the system properties the server holds, as its reload reads them.</summary>
         [Fact]
-        public void SystemProperty_IsWrittenAndReadThroughTheConnection()
+        public void MobilePrintPage_ShowsTheStoredSystemPropertiesOnReload()
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var connection = new SystemPropertiesConnection();
-            Assert.Equal("1", connection.SysProperty("MobilePrintDefaultCopies"));
-
-            connection.SetSysProperty("MobilePrintDefaultCopies", 2);
+            string stored = Stored("SYSTEM", "MobilePrintDefaultCopies");
+            AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = '7' WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintDefaultCopies'");
             try
             {
-                Assert.Equal("2", connection.SysProperty("MobilePrintDefaultCopies"));
+                using (var form = new System.Windows.Forms.Form())
+                using (var page = new SysPropMobilePrint())
+                {
+                    form.Controls.Add(page);
+                    form.Show();
+                    page.Reload();
+                    Assert.Equal(7, ((System.Windows.Forms.NumericUpDown)page.Controls.Find("DefaultCopies", true).Single()).Value);
+                }
             }
             finally
             {
-                connection.SetSysProperty("MobilePrintDefaultCopies", 1);
+                AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintDefaultCopies'", stored);
             }
         }
     }

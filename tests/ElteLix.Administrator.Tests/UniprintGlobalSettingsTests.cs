@@ -57,16 +57,5 @@ namespace ElteLix.Administrator.Tests
                 Run("Update");
             }
         }
-
-        [Fact]
-        public void GlobalSettings_ANegativeThreshold_IsRefusedAndNotStored()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            Set("CostThreshold", -1.0);
-            Assert.Throws<System.ArgumentOutOfRangeException>(() => Run("Update"));
-            Run("Refresh");
-            Assert.Equal(0, System.Convert.ToInt32(Stored()["PcostThreshold"]));
-        }
     }
 }

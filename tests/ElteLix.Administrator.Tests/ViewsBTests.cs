@@ -53,21 +53,40 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row(DiscountRate.Populate(AdminGlobal.DBClient), "Name", "Bulk rates"));
         }
 
+        /// <summary>
+        /// A holiday group's dates are edited in its list editor, whose Add keeps one row a day, and handed to the group
+        /// by the editor's value as the property grid does; the group's save stores them.
+        /// </summary>
         [Fact]
-        public void HolidayGroup_IsCreatedWithItsHolidaysRenamedAndDeleted()
+        public void HolidayGroup_IsCreatedWithTheHolidaysItsEditorAddsRenamedAndDeleted()
         {
             var list = LogOn();
             Act(list, DatabaseAction.Create, new HolidayGroupCreate { Name = "Bank holidays", Description = "d" });
             var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
-            Assert.Equal("Bank holidays", group.Name);
+            Act(list, DatabaseAction.Refresh, group);
+            Assert.Equal(0, group.Holidays.Holidays.Rows.Count);
 
+            using (var form = new System.Windows.Forms.Form())
+            using (var editor = new HolidayListEditorControl())
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                editor.PopulateData(group.Holidays.Holidays);
+                var add = (System.Windows.Forms.Button)editor.Controls.Find("Add", true).Single();
+                add.PerformClick();
+                add.PerformClick();
+                var holidayListEditor = System.Activator.CreateInstance(typeof(HolidayListEditorControl).Assembly.GetType("ElteLix.Administrator.ContextViews.Holidays.HolidayListEditor"));
+                holidayListEditor.GetType().GetMethod("Value").Invoke(holidayListEditor, new object[] { editor, group.Holidays });
+            }
             group.Name = "Public holidays";
             Act(list, DatabaseAction.Update, group);
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
-            Assert.NotNull(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
+            var read = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
+            Act(list, DatabaseAction.Refresh, read);
+            Assert.Equal(System.DateTime.Today, ((System.DateTime)read.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
 
-            list.Add(group);
-            Act(list, DatabaseAction.Delete, group);
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, read);
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
         }
 

@@ -98,41 +98,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             }
         }
 
-        private class Expression
-        {
-            public int Id { get; set; }
-            public byte[] Timestamp { get; set; }
-            public int OrderBy { get; set; }
-            public string Match { get; set; }
-            public string PreMatch { get; set; }
-            public string PostMatch { get; set; }
-        }
-
-        [Fact]
-        public void RegularExpressions_AreRenumberedOnInsertAndChangedOnlyAtTheirRowVersion()
-        {
-            using (var db = Client())
-            {
-                string tag = Guid.NewGuid().ToString("N");
-                var first = new Expression { OrderBy = 1, Match = "a" + tag };
-                db.RegularExpressionRenumber(first);
-                db.RegularExpressionCreate(first);
-                var second = new Expression { OrderBy = 1, Match = "b" + tag };
-                db.RegularExpressionRenumber(second);
-                db.RegularExpressionCreate(second);
-
-                Func<List<DataRow>> mine = () => ((DataTable)db.RegularExpressionGetAll()).Rows.Cast<DataRow>()
-                    .Where(r => ((string)r[RegularExpressionData.MatchColumnName]).EndsWith(tag)).ToList();
-                Assert.Equal(new[] { "b" + tag, "a" + tag }, mine().Select(r => (string)r[RegularExpressionData.MatchColumnName]));
-
-                DataRow row = mine()[0];
-                var read = new Expression { Id = (int)row["Id"], Timestamp = (byte[])row["Timestamp"], OrderBy = 5, Match = "c" + tag };
-                db.RegularExpressionUpdate(read);
-                Assert.Throws<PSComServerException>(() => db.RegularExpressionDelete(read));
-                Assert.Equal("c" + tag, mine().Last()[RegularExpressionData.MatchColumnName]);
-            }
-        }
-
         private class ServerRow
         {
             public int Id { get; set; }

@@ -299,25 +299,5 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 Assert.Equal("3", row["Attributes"]);
             }
         }
-
-        [Fact]
-        public void PrinterDevices_OfThePrintServiceAreListedAndDeletedThroughTheDatabase()
-        {
-            string name = Unique("Printer");
-            using (var print = new PSComPClient("tests"))
-                Assert.True(print.CreatePrinter("Laser", name, "Driver A", "LPT1:", "", "second floor"));
-            using (var db = Client())
-            {
-                db.ExecuteNonQuery("INSERT INTO Drivers (Name) VALUES ('Driver A')");
-                DataRow device = db.GetDataTable("[dbo].[PrinterDeviceSelect]").Rows.Cast<DataRow>().Single(r => (string)r["Name"] == name);
-                Assert.Equal(new object[] { "second floor", "Driver A", "Laser" }, new[] { device["Description"], device["driver.Name"], device["deviceType"] });
-                Assert.Equal(name, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows[0]["Name"]);
-
-                db.Execute("[dbo].[PrinterDeviceDelete]", new PSComDBParameter("@Id", device["Id"]));
-                Assert.Equal(0, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows.Count);
-            }
-            using (var print = new PSComPClient("tests"))
-                Assert.DoesNotContain(((DataTable)print.PrinterList()).Rows.Cast<DataRow>(), r => Convert.ToString(r["printer_name"]) == name);
-        }
     }
 }

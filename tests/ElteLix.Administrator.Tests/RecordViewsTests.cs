@@ -1,0 +1,64 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.PrinterDevices;
+using ElteLix.Administrator.ContextViews.SystemSettings;
+using ElteLix.Uniprint.BaseComClient;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    /// <summary>
+    /// Data objects of the console whose records were tested only through the database client's own calls: here they
+    /// go through the grid's actions, as their views run them.
+    /// </summary>
+    public class RecordViewsTests
+    {
+        private static BindingList<DataObject> LogOn()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            return new BindingList<DataObject>();
+        }
+
+        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
+        {
+            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
+        }
+
+        /// <summary>A new regular expression takes the place its order asks for, the ones from there on moving down.</summary>
+        [Fact]
+        public void RegularExpression_IsInsertedAtItsPlaceUpdatedAndDeletedThroughTheGridsActions()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new RegularExpression { OrderBy = 1, Match = "re first", PreMatch = "", PostMatch = "" });
+            Act(list, DatabaseAction.Create, new RegularExpression { OrderBy = 1, Match = "re second", PreMatch = "", PostMatch = "" });
+            System.Func<RegularExpression[]> listed = () => RegularExpression.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>()
+                .Select(r => new RegularExpression(r)).Where(e => e.Match.StartsWith("re ")).OrderBy(e => e.OrderBy).ToArray();
+            Assert.Equal(new[] { "re second", "re first" }, listed().Select(e => e.Match));
+
+            RegularExpression read = listed()[1];
+            read.Match = "re third";
+            Act(list, DatabaseAction.Update, read);
+            Assert.Equal(new[] { "re second", "re third" }, listed().Select(e => e.Match));
+
+            foreach (RegularExpression expression in listed())
+                Act(list, DatabaseAction.Delete, expression);
+            Assert.Empty(listed());
+        }
+
+        /// <summary>The printers of the print service are listed with their description, driver and kind.</summary>
+        [Fact]
+        public void PrinterDevice_OfThePrintService_IsListedWithItsDescriptionDriverAndKind()
+        {
+            LogOn();
+            using (var print = new PSComPClient("tests"))
+                Assert.True(print.CreatePrinter("Laser", "Hall printer", "Hall driver", "LPT1:", "", "second floor"));
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name) VALUES ('Hall driver')");
+
+            var device = new PrinterDevice(PrinterDevice.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Hall printer"));
+            Assert.Equal(new[] { "second floor", "Hall driver", "Laser" }, new[] { device.Description, device.Driver.Name, device.DeviceType });
+        }
+    }
+}

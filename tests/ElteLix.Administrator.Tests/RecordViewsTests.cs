@@ -60,5 +60,19 @@ namespace ElteLix.Administrator.Tests
             var device = new PrinterDevice(PrinterDevice.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Hall printer"));
             Assert.Equal(new[] { "second floor", "Hall driver", "Laser" }, new[] { device.Description, device.Driver.Name, device.DeviceType });
         }
+
+        /// <summary>An alert the print service raises is listed by the alerts view's filter with its server and message.</summary>
+        [Fact]
+        public void Alert_RaisedByThePrintService_IsListedByItsFilterWithItsServerAndMessage()
+        {
+            LogOn();
+            using (var print = new PSComPClient("tests"))
+                print.RaiseAlert(2, 1042, "Out of paper", "alerted user", "print", "Tray 1");
+
+            var alert = new ElteLix.Administrator.ContextViews.Alerts.Alert(ElteLix.Administrator.ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, "a.username = 'alerted user'").Rows.Cast<DataRow>().Single());
+            Assert.Equal(new object[] { "Out of paper", System.Environment.MachineName }, new object[] { alert.DataRow["Message"], alert.Server.Name });
+            Assert.Empty(ElteLix.Administrator.ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, "a.username = 'someone else'").Rows);
+
+        }
     }
 }

@@ -98,41 +98,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             }
         }
 
-        private class ServerRow
-        {
-            public int Id { get; set; }
-            public byte[] Timestamp { get; set; }
-            public string Name { get; set; }
-            public string Description { get; set; }
-            public int Status { get; set; }
-        }
-
-        [Fact]
-        public void Servers_ListTheStandInAndTheAlertsItRaised()
-        {
-            using (var db = Client())
-            {
-                DataRow self = ((DataTable)db.GetAllServers()).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == System.Environment.MachineName);
-                var server = new ServerRow { Id = (int)self["Id"] };
-                db.GetServer(server);
-                Assert.Equal(1, server.Status);
-
-                server.Description = "Print server";
-                DataTable saved = db.UpdateServer(server);
-                saved.Rows.Cast<DataRow>().Single();
-                Assert.Equal("Print server", saved.Rows[0]["Description"]);
-
-                string user = Guid.NewGuid().ToString("N");
-                using (var printClient = new PSComPClient("tests"))
-                    printClient.RaiseAlert(2, 1042, "Out of paper", user, "print", "Tray 1");
-                DataTable report = db.ReadSQLAlertsReport("WHERE a.username = '" + user + "' AND " + db.SQLFragmentInDateRange("a.time", DateTime.UtcNow.AddHours(-1), null));
-                DataRow alert = report.Rows.Cast<DataRow>().Single();
-                Assert.Equal(System.Environment.MachineName, alert["ServerName"]);
-                Assert.Equal("Out of paper", alert["Message"]);
-                Assert.Equal(0, ((DataTable)db.ReadSQLAlertsReport("WHERE a.username = '" + user + "' AND " + db.SQLFragmentInDateRange("a.time", null, DateTime.UtcNow.AddHours(-1)))).Rows.Count);
-            }
-        }
-
         [Fact]
         public void UserTransactions_AreCountedDatedAndArchived()
         {

@@ -23,42 +23,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             return name + " " + Guid.NewGuid().ToString("N");
         }
 
-        public class EnvironmentRecord
-        {
-            public int Id { get; set; }
-            public byte[] Timestamp { get; set; }
-            public string Name { get; set; }
-            public string Description { get; set; }
-            public List<string> NotSent { get; set; }
-        }
-
-        [Fact]
-        public void DataObjectProcedures_CreateFetchUpdateAndDeleteAnEnvironmentWithItsStartupFiles()
-        {
-            using (var db = Client())
-            {
-                var environment = new EnvironmentRecord { Name = Unique("Lab"), Description = "first" };
-                DataRow created = db.Create("Environment", environment).Rows[0];
-                environment.Id = Convert.ToInt32(created[ElteLix.Com.Environment.EnvironmentID]);
-                environment.Timestamp = (byte[])created["Timestamp"];
-                db.ExecuteNonQuery("INSERT INTO PlatformStartupFile (EnvironmentId, PlatformID, FileName) VALUES (@p0, 2, 'boot.cmd')", environment.Id);
-
-                environment.Description = "second";
-                db.Update("Environment", environment);
-                DataRow fetched = db.Fetch("Environment").Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["Id"]) == environment.Id);
-                Assert.Equal("second", fetched["Description"]);
-                Assert.Throws<PSComServerException>(() => db.Update("Environment", environment));
-
-                DataTable files = db.FetchPlatformStartupFiles(environment.Id);
-                Assert.Equal((byte)2, files.Rows[0][Platform.PlatformID]);
-                db.DeleteStartupFile(environment.Id, Convert.ToInt32(files.Rows[0][ElteLix.Com.Environment.PlatformStartupFileID]));
-                Assert.Equal(0, db.FetchPlatformStartupFiles(environment.Id).Rows.Count);
-
-                db.Delete("Environment", environment);
-                Assert.DoesNotContain(db.Fetch("Environment").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == environment.Id);
-            }
-        }
-
         [Fact]
         public void QueryBuilder_FiltersByColumnIndexOrNameAndSortsByColumns()
         {

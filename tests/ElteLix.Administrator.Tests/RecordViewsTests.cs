@@ -74,5 +74,28 @@ namespace ElteLix.Administrator.Tests
             Assert.Empty(ElteLix.Administrator.ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, "a.username = 'someone else'").Rows);
 
         }
+
+        /// <summary>The user groups a new computer group admits reach the server in a temporary list, which its procedure applies to the group.</summary>
+        [Fact]
+        public void ComputerGroup_IsCreatedWithTheUserGroupsItAdmits()
+        {
+            var list = LogOn();
+            var admitted = new[] { "Admitted A", "Admitted B" }.Select(name =>
+            {
+                var group = new ElteLix.Administrator.ContextViews.Groups.Group { Name = name };
+                Act(list, DatabaseAction.Create, group);
+                return group;
+            }).ToList();
+
+            var created = new ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroupCreate(new DataObject[0])
+            {
+                Name = "Admitting PCs",
+                UserGroupPermissions = admitted.Cast<ElteLix.Administrator.ContextViews.UITypeEditors.IListBoxItem>().ToList()
+            };
+            Act(list, DatabaseAction.Create, created);
+
+            Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id),
+                AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + created.Id + " ORDER BY 1"));
+        }
     }
 }

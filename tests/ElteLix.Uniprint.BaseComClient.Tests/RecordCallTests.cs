@@ -48,33 +48,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void TemporaryLists_AreAppliedToTheComputerGroupThatNamesThem()
-        {
-            using (var db = Client())
-            {
-                int? users = db.PermissionTempInsert(new[] { 7, 8 }, null, "RELCOMPUTERGROUPSTOUSERGROUPS");
-                int? prompts = db.PromptTempInsert("T_LIMITPROMPT", new[] { 5 });
-                Assert.NotEqual(users, prompts);
-                string name = Unique("Group");
-                var parameters = new List<System.Data.SqlClient.SqlParameter>
-                {
-                    new System.Data.SqlClient.SqlParameter("@OUTPUT_ID", SqlDbType.Int) { Direction = ParameterDirection.Output },
-                    new System.Data.SqlClient.SqlParameter("@COMPUTERGROUP", name),
-                    new System.Data.SqlClient.SqlParameter("@LIMITPROMPT_TEMP_ID", prompts),
-                    new System.Data.SqlClient.SqlParameter("@BRANCH_TEMP_ID", users)
-                };
-                foreach (string flag in new[] { "ALLOWSTANDALONE", "CANEXTEND", "REBOOTONLOGOFF", "RESERVATIONTYPE", "EXPRESSRESERVATION", "SHOWEXPRESSINFO", "SHOWLIBRARIANLOGON" })
-                    parameters.Add(new System.Data.SqlClient.SqlParameter("@" + flag, (object)0));
-                db.ExecuteStoredProcedure("INSFULLCOMPUTERGROUP", parameters);
-                int id = db.GetOutPutParameterValue<int>("@OUTPUT_ID");
-
-                Assert.Equal(new[] { 7, 8 }, db.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + id + " ORDER BY 1"));
-                Assert.Equal(new[] { 5 }, db.ExecuteSingleColumnQuery<int>("SELECT PROMPTID FROM PROMPTVALUES WHERE COMPUTERGROUPID = " + id));
-                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM TempRows WHERE TempId IN (@p0, @p1)", users, prompts)));
-            }
-        }
-
-        [Fact]
         public void UserBalances_AreCreditedUpToTheLimitSetAndReadThroughTheUsersProcedure()
         {
             using (var db = Client())

@@ -55,7 +55,8 @@ namespace ElteLix.Administrator.Tests
             LogOn();
             using (var print = new PSComPClient("tests"))
                 Assert.True(print.CreatePrinter("Laser", "Hall printer", "Hall driver", "LPT1:", "", "second floor"));
-            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name) VALUES ('Hall driver')");
+            // the console lists one driver a driver file
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, DriverPath) VALUES ('Hall driver', @p0)", @"\\print01\hall.dll");
 
             var device = new PrinterDevice(PrinterDevice.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Hall printer"));
             Assert.Equal(new[] { "second floor", "Hall driver", "Laser" }, new[] { device.Description, device.Driver.Name, device.DeviceType });

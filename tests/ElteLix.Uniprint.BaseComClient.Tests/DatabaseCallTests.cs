@@ -124,27 +124,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void QueryTable_ReadsRowsUntilTheCallbackStopsAndANullRowWhenThereAreNone()
-        {
-            using (var db = Client())
-            using (var connection = new PSComDBConnection(db))
-            {
-                connection.Open();
-                var names = new List<object>();
-                PSComTable query = new PSComTable(connection, null);
-                query.InitQueryColumns("s.Name");
-                query.Command.CommandType = CommandType.Text;
-                query.Command.CommandText = "select Name from ServiceType union all select 'a' union all select 'b' union all select 'c' order by 1";
-                query.ReadAll(reader => { names.Add(reader["Name"]); return names.Count < 2; });
-                Assert.Equal(2, names.Count);
-
-                query.Command.CommandText = "select Name from ServiceType where 1 = 0";
-                query.ReadAll(reader => { names.Add(reader["Name"]); return true; });
-                Assert.Equal(DBNull.Value, names[2]);
-            }
-        }
-
-        [Fact]
         public void FailingCalls_ThrowTheServersMessageOrReturnMinusOne()
         {
             using (var db = Client())

@@ -97,23 +97,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void SystemLogRecord_IsSavedThroughAClientOfItsOwn()
-        {
-            ServerTestFixture.Server.ToString();
-            string type = Unique("delete job");
-            Assert.True(PSComDBClient.DoDBCall(client =>
-            {
-                PSComTable record = client.GetIndividualEntity("SystemLog");
-                record.SetValue("Type", type);
-                record.SetValue("SubType", "someone");
-                return client.AddOrUpdateItem(record);
-            }, 5));
-            using (var db = Client())
-                Assert.Equal("someone", db.ExecuteScalar("SELECT SubType FROM SystemLog WHERE Type = @p0", type));
-            Assert.False(PSComDBClient.DoDBCall(client => client.AddOrUpdateItem(client.GetIndividualEntity("NoSuchTable")), 5));
-        }
-
-        [Fact]
         public void QueueLists_CarryTheFilteredNamesAndPageThroughTheDataLog()
         {
             using (var db = Client())

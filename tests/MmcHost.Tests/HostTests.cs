@@ -37,19 +37,37 @@ namespace MmcHost.Tests
             return window.Tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == text);
         }
 
-        /// <summary>
-        /// The snap-in starts with its sign-in page; signing in as the seeded administrator fills the tree, whose nodes
-        /// open their views; the licence the server refuses leaves its features unlicensed; closing shuts the snap-in down.
-        /// </summary>
-        [Fact]
-        public void Console_SignsInThroughItsPage_FillsItsTreeAndOpensAView_WithTheRefusedLicencesFeaturesOff()
+        /// <summary>Starts the console on a thread of its own, as the host's Main does, signs in as the seeded administrator and runs the test's part.</summary>
+        private static void InConsole(Action<ConsoleWindow> signedIn)
         {
             Exception failure = null;
             var ui = new Thread(() =>
             {
                 try
                 {
-                    RunConsole();
+                    ServerTestFixture.Server.ToString();
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    // the snap-in reports the platforms it does not know in a dialog, which the test closes when it appears
+                    using (new DialogAnswer(DialogResult.OK))
+                    {
+                        SnapInBase snapIn = Program.StartSnapIn(typeof(AdminSnapIn).Assembly.Location, typeof(AdminSnapIn).FullName);
+                        using (var window = new ConsoleWindow(snapIn))
+                        {
+                            window.Show();
+                            Until(() => Find<LogonControl>(window.ResultPane) != null);
+                            Assert.Equal(AdminGlobal.ProductName, window.Tree.Nodes.Cast<TreeNode>().Single().Text);
+
+                            LogonControl logon = Find<LogonControl>(window.ResultPane);
+                            logon.Controls.Find("LogonID", true).Single().Text = "admin";
+                            logon.Controls.Find("Password", true).Single().Text = "admin";
+                            ((Button)logon.Controls.Find("LogonButton", true).Single()).PerformClick();
+                            Until(() => Node(window, "Access Times") != null);
+
+                            signedIn(window);
+                            window.Close();
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+                    }
                 }
                 catch (Exception e)
                 {
@@ -63,34 +81,25 @@ namespace MmcHost.Tests
                 throw new Exception("console test failed", failure);
         }
 
-        private static void RunConsole()
+        /// <summary>
+        /// The snap-in starts with its sign-in page; signing in as the seeded administrator fills the tree, whose nodes
+        /// open their views. The signed-in console reads the features of the licence the server refuses as off, and
+        /// records what the administrator does in the server's system log under the administrator's name. (One start a
+        /// test run: the snap-in's statics stay with the process.)
+        /// </summary>
+        [Fact]
+        public void Console_SignsInThroughItsPage_OpensAView_ReadsTheRefusedLicence_AndRecordsTheAdministratorsActions()
         {
-            ServerTestFixture.Server.ToString();
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            // the snap-in reports the platforms it does not know in a dialog, which the test closes when it appears
-            using (new DialogAnswer(DialogResult.OK))
+            InConsole(window =>
             {
-                SnapInBase snapIn = Program.StartSnapIn(typeof(AdminSnapIn).Assembly.Location, typeof(AdminSnapIn).FullName);
-                using (var window = new ConsoleWindow(snapIn))
-                {
-                    window.Show();
-                    Until(() => Find<LogonControl>(window.ResultPane) != null);
-                    Assert.Equal(AdminGlobal.ProductName, window.Tree.Nodes.Cast<TreeNode>().Single().Text);
+                window.Tree.SelectedNode = Node(window, "Access Times");
+                Until(() => Find<DataObjectViewBase>(window.ResultPane) != null);
+                Assert.False(AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeatureScripts, false));
 
-                    LogonControl logon = Find<LogonControl>(window.ResultPane);
-                    logon.Controls.Find("LogonID", true).Single().Text = "admin";
-                    logon.Controls.Find("Password", true).Single().Text = "admin";
-                    ((Button)logon.Controls.Find("LogonButton", true).Single()).PerformClick();
-                    Until(() => Node(window, "Access Times") != null);
-
-                    window.Tree.SelectedNode = Node(window, "Access Times");
-                    Until(() => Find<DataObjectViewBase>(window.ResultPane) != null);
-
-                    Assert.False(AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeatureScripts, false));
-                    window.Close();
-                    System.Windows.Forms.Application.DoEvents();
-                }
-            }
+                AdminGlobal.RecordActionEvent("Print Jobs", "delete job", "host test");
+                System.Data.DataRow row = AdminGlobal.DBClient.ExecuteDataTable("SELECT Category, UserId FROM SystemLog WHERE SubType = 'host test'").Rows.Cast<System.Data.DataRow>().Single();
+                Assert.Equal(new object[] { "Print Jobs", "admin" }, row.ItemArray);
+            });
         }
     }
 }

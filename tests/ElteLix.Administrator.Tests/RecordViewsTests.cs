@@ -98,5 +98,18 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id),
                 AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + created.Id + " ORDER BY 1"));
         }
+
+        /// <summary>The prompts view lists the server's prompts grouped by their class, then by their text, as its query asks.</summary>
+        [Fact]
+        public void Prompts_AreListedInTheOrderOfTheirClassThenTheirText()
+        {
+            LogOn();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Prompts (Name, Class, Prompt) VALUES ('Listed 1', 'sort b', 'a'), ('Listed 2', 'sort a', 'z'), ('Listed 3', 'sort a', 'm')");
+
+            var prompts = ElteLix.Administrator.ContextViews.Prompts.Prompt.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>()
+                .Select(r => new ElteLix.Administrator.ContextViews.Prompts.Prompt(r)).Where(p => p.Name.StartsWith("Listed ")).ToList();
+            Assert.Equal(new[] { "Listed 3", "Listed 2", "Listed 1" }, prompts.Select(p => p.Name));
+            Assert.Equal(new[] { "m", "z", "a" }, prompts.Select(p => p.PromptText));
+        }
     }
 }

@@ -58,8 +58,18 @@ namespace ElteLix.Administrator.Tests
             // the console lists one driver a driver file
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, DriverPath) VALUES ('Hall driver', @p0)", @"\\print01\hall.dll");
 
-            var device = new PrinterDevice(PrinterDevice.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Hall printer"));
-            Assert.Equal(new[] { "second floor", "Hall driver", "Laser" }, new[] { device.Description, device.Driver.Name, device.DeviceType });
+            DataRow row = PrinterDevice.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Hall printer");
+            try
+            {
+                var device = new PrinterDevice(row);
+                Assert.Equal(new[] { "second floor", "Hall driver", "Laser" }, new[] { device.Description, device.Driver.Name, device.DeviceType });
+            }
+            finally
+            {
+                // the other tests' views (the device assistant's among them) list the printers the service holds
+                AdminGlobal.DBClient.Execute("[dbo].[PrinterDeviceDelete]", new PSComDBParameter("@Id", row["Id"]));
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM Drivers WHERE Name = 'Hall driver'");
+            }
         }
 
         /// <summary>An alert the print service raises is listed by the alerts view's filter with its server and message.</summary>
@@ -110,6 +120,35 @@ namespace ElteLix.Administrator.Tests
                 .Select(r => new ElteLix.Administrator.ContextViews.Prompts.Prompt(r)).Where(p => p.Name.StartsWith("Listed ")).ToList();
             Assert.Equal(new[] { "Listed 3", "Listed 2", "Listed 1" }, prompts.Select(p => p.Name));
             Assert.Equal(new[] { "m", "z", "a" }, prompts.Select(p => p.PromptText));
+        }
+
+        private static DataTable Jobs(string kind, string where)
+        {
+            var type = typeof(ElteLix.Administrator.ContextViews.PrintJobs.PrintJob).Assembly.GetType("ElteLix.Administrator.ContextViews.PrintJobs." + kind);
+            return (DataTable)type.GetMethod("Populate", new[] { typeof(PSComDBClient), typeof(string) }).Invoke(null, new object[] { AdminGlobal.DBClient, where });
+        }
+
+        /// <summary>The print service's jobs are listed as queued until printed, then as printed; a queued job's delete removes it from the service.</summary>
+        [Fact]
+        public void PrintJobs_AreListedAsQueuedOrPrinted_AndAQueuedOneIsDeletedFromThePrintService()
+        {
+            var list = LogOn();
+            var server = ElteLix.Uniprint.BaseComClient.Tests.ServerTestFixture.Server;
+            var queued = server.Print.AddJob("Jobs queue", "bob", "Queued", "P1", "Group1", 2);
+            var printed = server.Print.AddJob("Jobs queue", "bob", "Printed", "P1", "Group1", 5);
+            using (var print = new PSComPClient("tests"))
+                print.PrintJobCommit(System.Convert.ToUInt32(((DataTable)print.PrintJobBegin("Jobs queue", printed.Id, "", "station", "bob", "", 0, null)).Rows[0]["sequence_token"]));
+
+            DataRow row = Jobs("QueuedPrintJob", "Queue = 'Jobs queue'").Rows.Cast<DataRow>().Single();
+            Assert.Equal(new[] { (int)printed.Id }, Jobs("PrintedPrintJob", "Queue = 'Jobs queue'").Rows.Cast<DataRow>().Select(r => System.Convert.ToInt32(r["Id"])));
+
+            var job = new ElteLix.Administrator.ContextViews.PrintJobs.PrintJob(row);
+            Assert.Equal((int)queued.Id, job.Id);
+            list.Add(job);
+            Act(list, DatabaseAction.Delete, job);
+            Assert.Empty(Jobs("QueuedPrintJob", "Queue = 'Jobs queue'").Rows);
+            using (var print = new PSComPClient("tests"))
+                Assert.DoesNotContain(((DataTable)print.ListJobsQueue("Jobs queue")).Rows.Cast<DataRow>(), r => System.Convert.ToString(r["job_id"]) == queued.Id.ToString());
         }
     }
 }

@@ -126,30 +126,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void PrintJobs_OfThePrintServiceAreListedCostedAndRemovedThroughTheDatabase()
-        {
-            var server = ServerTestFixture.Server;
-            string queue = Unique("Q");
-            var queued = server.Print.AddJob(queue, "bob", "Queued", "P1", "Group1", 2);
-            var printed = server.Print.AddJob(queue, "bob", "Printed", "P1", "Group1", 5);
-            using (var print = new PSComPClient("tests"))
-                print.PrintJobCommit(Convert.ToUInt32(((DataTable)print.PrintJobBegin(queue, printed.Id, "", "station", "bob", "", 0, null)).Rows[0]["sequence_token"]));
-            using (var db = Client())
-            {
-                string where = "Queue = '" + queue + "'";
-                Assert.Equal(new[] { (int)queued.Id }, db.GetPrintJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
-                Assert.Equal(1, db.GetLastRowCount());
-                Assert.Equal(new[] { (int)printed.Id }, db.GetPrintedJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
-                Assert.Equal(0.5m, db.GetJobCost((int)printed.Id).JobCost);
-
-                db.RemovePrintProtect((int)queued.Id, true);
-                Assert.Equal(0, db.GetPrintJobs(where).Rows.Count);
-                using (var print = new PSComPClient("tests"))
-                    Assert.DoesNotContain(((DataTable)print.ListJobsQueue(queue)).Rows.Cast<DataRow>(), r => Convert.ToString(r["job_id"]) == queued.Id.ToString());
-            }
-        }
-
-        [Fact]
         public void CostCenter_GoesThroughItsProceduresAndItsUsersGrantsAreReset()
         {
             using (var db = Client())

@@ -13,18 +13,23 @@ namespace ElteLix.Administrator.Tests
         public void DataObjectAction_ServerNotListening_ThrowsAndLeavesTheListAlone()
         {
             ConsoleTestFixture.Start();
-            ServerTestFixture.PointRegistryAt(ServerTestFixture.FreePort());
-            try
+            // a port bound without listening: a connection is refused, and nothing else can take the port meanwhile
+            using (var closed = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp))
             {
-                var list = new BindingList<DataObject>();
-                AdminGlobal.dbConnectionManager.RunAction(client =>
-                    Assert.ThrowsAny<PSComConnectionException>(() =>
-                        DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, client, null, new DiscountRateCreate { Name = "Unreached" })));
-                Assert.Empty(list);
-            }
-            finally
-            {
-                ConsoleTestFixture.Start();
+                closed.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+                ServerTestFixture.PointRegistryAt(((System.Net.IPEndPoint)closed.LocalEndPoint).Port);
+                try
+                {
+                    var list = new BindingList<DataObject>();
+                    AdminGlobal.dbConnectionManager.RunAction(client =>
+                        Assert.ThrowsAny<PSComConnectionException>(() =>
+                            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, client, null, new DiscountRateCreate { Name = "Unreached" })));
+                    Assert.Empty(list);
+                }
+                finally
+                {
+                    ConsoleTestFixture.Start();
+                }
             }
         }
     }

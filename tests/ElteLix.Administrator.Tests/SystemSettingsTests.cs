@@ -29,28 +29,28 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("AGAIN", settings.FreeReprintTag);
         }
 
-        /// <summary>The Mobile Print page shows the system properties the server holds, as its reload reads them.</summary>
+        /// <summary>The PayPal page shows the system properties the server holds, as its reload reads them.</summary>
         [Fact]
-        public void MobilePrintPage_ShowsTheStoredSystemPropertiesOnReload()
+        public void PayPalPage_ShowsTheStoredSystemPropertiesOnReload()
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            string stored = Stored("SYSTEM", "MobilePrintDefaultCopies");
-            AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = '7' WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintDefaultCopies'");
+            string stored = Stored("SYSTEM", "PayPalBusinessEmail");
+            AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = 'payments@example.org' WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'PayPalBusinessEmail'");
             try
             {
                 using (var form = new System.Windows.Forms.Form())
-                using (var page = new SysPropMobilePrint())
+                using (var page = new SysPropPayPal())
                 {
                     form.Controls.Add(page);
                     form.Show();
                     page.Reload();
-                    Assert.Equal(7, ((System.Windows.Forms.NumericUpDown)page.Controls.Find("DefaultCopies", true).Single()).Value);
+                    Assert.Equal("payments@example.org", page.Controls.Find("BusinessAccount", true).Single().Text);
                 }
             }
             finally
             {
-                AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintDefaultCopies'", stored);
+                AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'PayPalBusinessEmail'", stored);
             }
         }
     }

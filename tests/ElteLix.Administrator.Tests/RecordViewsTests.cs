@@ -104,9 +104,18 @@ namespace ElteLix.Administrator.Tests
                 UserGroupPermissions = admitted.Cast<ElteLix.Administrator.ContextViews.UITypeEditors.IListBoxItem>().ToList()
             };
             Act(list, DatabaseAction.Create, created);
-
-            Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id),
-                AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + created.Id + " ORDER BY 1"));
+            try
+            {
+                Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id),
+                    AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + created.Id + " ORDER BY 1"));
+            }
+            finally
+            {
+                // while a computer group admits user groups, the console cannot read computer groups back (their
+                // relation rows are read by a column the table lacks): the other tests' groups would not list
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = @p0", created.Id);
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM COMPUTERGROUPS WHERE ID = @p0", created.Id);
+            }
         }
 
         /// <summary>The prompts view lists the server's prompts grouped by their class, then by their text, as its query asks.</summary>

@@ -29,23 +29,28 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("AGAIN", settings.FreeReprintTag);
         }
 
-        /// <summary>The Mobile Print and PayPal pages read their properties through the connection; the schema ships their defaults.</summary>
+        /// <summary>The PayPal page shows the system properties the server holds, as its reload reads them.</summary>
         [Fact]
-        public void SystemProperty_IsWrittenAndReadThroughTheConnection()
+        public void PayPalPage_ShowsTheStoredSystemPropertiesOnReload()
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var connection = new SystemPropertiesConnection();
-            Assert.Equal("1", connection.SysProperty("MobilePrintDefaultCopies"));
-
-            connection.SetSysProperty("MobilePrintDefaultCopies", 2);
+            string stored = Stored("SYSTEM", "PayPalBusinessEmail");
+            AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = 'payments@example.org' WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'PayPalBusinessEmail'");
             try
             {
-                Assert.Equal("2", connection.SysProperty("MobilePrintDefaultCopies"));
+                using (var form = new System.Windows.Forms.Form())
+                using (var page = new SysPropPayPal())
+                {
+                    form.Controls.Add(page);
+                    form.Show();
+                    page.Reload();
+                    Assert.Equal("payments@example.org", page.Controls.Find("BusinessAccount", true).Single().Text);
+                }
             }
             finally
             {
-                connection.SetSysProperty("MobilePrintDefaultCopies", 1);
+                AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'PayPalBusinessEmail'", stored);
             }
         }
     }

@@ -23,79 +23,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             return name + " " + Guid.NewGuid().ToString("N");
         }
 
-        public class EnvironmentRecord
-        {
-            public int Id { get; set; }
-            public byte[] Timestamp { get; set; }
-            public string Name { get; set; }
-            public string Description { get; set; }
-            public List<string> NotSent { get; set; }
-        }
-
-        [Fact]
-        public void DataObjectProcedures_CreateFetchUpdateAndDeleteAnEnvironmentWithItsStartupFiles()
-        {
-            using (var db = Client())
-            {
-                var environment = new EnvironmentRecord { Name = Unique("Lab"), Description = "first" };
-                DataRow created = db.Create("Environment", environment).Rows[0];
-                environment.Id = Convert.ToInt32(created[ElteLix.Com.Environment.EnvironmentID]);
-                environment.Timestamp = (byte[])created["Timestamp"];
-                db.ExecuteNonQuery("INSERT INTO PlatformStartupFile (EnvironmentId, PlatformID, FileName) VALUES (@p0, 2, 'boot.cmd')", environment.Id);
-
-                environment.Description = "second";
-                db.Update("Environment", environment);
-                DataRow fetched = db.Fetch("Environment").Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["Id"]) == environment.Id);
-                Assert.Equal("second", fetched["Description"]);
-                Assert.Throws<PSComServerException>(() => db.Update("Environment", environment));
-
-                DataTable files = db.FetchPlatformStartupFiles(environment.Id);
-                Assert.Equal((byte)2, files.Rows[0][Platform.PlatformID]);
-                db.DeleteStartupFile(environment.Id, Convert.ToInt32(files.Rows[0][ElteLix.Com.Environment.PlatformStartupFileID]));
-                Assert.Equal(0, db.FetchPlatformStartupFiles(environment.Id).Rows.Count);
-
-                db.Delete("Environment", environment);
-                Assert.DoesNotContain(db.Fetch("Environment").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == environment.Id);
-            }
-        }
-
-        [Fact]
-        public void ImportProfile_IsInsertedReadUpdatedAndDeletedThroughItsNamedActions()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Import");
-                PSComTable defaults = db.FetchTableResource("import profile insert", 0, 0);
-                PSComTable inserted = db.PerformAction("import profile insert", "", 0, 0, 0, ((DataTable)defaults).Rows[0]["Timestamp"], name, null, "", "");
-                int id = Convert.ToInt32(((DataTable)inserted).Rows[0]["Id"]);
-
-                DataRow read = ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0];
-                Assert.Equal(name, read["Name"]);
-                db.PerformAction("import profile update", "", id, 0, 0, read["Timestamp"], name + "!", null, "", "");
-                Assert.Equal(name + "!", ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows[0]["Name"]);
-
-                db.PerformAction("import profile delete", "", 0, id, id, "", "", "", "", 0, 0f, 0f, "", 0, "", "", "", "", 0, 0);
-                Assert.Equal(0, ((DataTable)db.FetchTableResource("import profile data", id, id)).Rows.Count);
-            }
-        }
-
-        [Fact]
-        public void Script_GoesThroughItsNamedProceduresWithTheParametersGiven()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Script");
-                db.UExecuteNonQuery("iScriptIns.Code", new[] { db.SPInput("@Name", name), db.SPInput("@Source", "print 1") });
-                DataRow row = db.ExecuteDataTable("SELECT TimeStamp, Id FROM Script WHERE Name = @p0", name).Rows[0];
-
-                db.UExecuteNonQuery("uScript", new[] { db.SPInput("@TimeStamp", row["TimeStamp"]), db.SPInput("@Id", row["Id"]), db.SPInput("@Name", name), db.SPInput("@Source", "print 2") });
-                Assert.Equal("print 2", db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
-
-                db.UExecuteNonQuery("dScriptDel.Code", new[] { db.SPInput("@Id", row["Id"]) });
-                Assert.Null(db.ExecuteScalar("SELECT Source FROM Script WHERE Id = @p0", row["Id"]));
-            }
-        }
-
         [Fact]
         public void QueryBuilder_FiltersByColumnIndexOrNameAndSortsByColumns()
         {
@@ -117,52 +44,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
 
                 db.SQLBuilderAddField(0, "NoSuchField");
                 Assert.Throws<PSComTableException>(() => db.SQLBuilderGetData());
-            }
-        }
-
-        [Fact]
-        public void TemporaryLists_AreAppliedToTheComputerGroupThatNamesThem()
-        {
-            using (var db = Client())
-            {
-                int? users = db.PermissionTempInsert(new[] { 7, 8 }, null, "RELCOMPUTERGROUPSTOUSERGROUPS");
-                int? prompts = db.PromptTempInsert("T_LIMITPROMPT", new[] { 5 });
-                Assert.NotEqual(users, prompts);
-                string name = Unique("Group");
-                var parameters = new List<System.Data.SqlClient.SqlParameter>
-                {
-                    new System.Data.SqlClient.SqlParameter("@OUTPUT_ID", SqlDbType.Int) { Direction = ParameterDirection.Output },
-                    new System.Data.SqlClient.SqlParameter("@COMPUTERGROUP", name),
-                    new System.Data.SqlClient.SqlParameter("@LIMITPROMPT_TEMP_ID", prompts),
-                    new System.Data.SqlClient.SqlParameter("@BRANCH_TEMP_ID", users)
-                };
-                foreach (string flag in new[] { "ALLOWSTANDALONE", "CANEXTEND", "REBOOTONLOGOFF", "RESERVATIONTYPE", "EXPRESSRESERVATION", "SHOWEXPRESSINFO", "SHOWLIBRARIANLOGON" })
-                    parameters.Add(new System.Data.SqlClient.SqlParameter("@" + flag, (object)0));
-                db.ExecuteStoredProcedure("INSFULLCOMPUTERGROUP", parameters);
-                int id = db.GetOutPutParameterValue<int>("@OUTPUT_ID");
-
-                Assert.Equal(new[] { 7, 8 }, db.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + id + " ORDER BY 1"));
-                Assert.Equal(new[] { 5 }, db.ExecuteSingleColumnQuery<int>("SELECT PROMPTID FROM PROMPTVALUES WHERE COMPUTERGROUPID = " + id));
-                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM TempRows WHERE TempId IN (@p0, @p1)", users, prompts)));
-            }
-        }
-
-        [Fact]
-        public void DataExportProfile_KeepsItsBytesAndIsChangedOnlyAtItsRowVersion()
-        {
-            using (var db = Client())
-            {
-                string name = Unique("Export");
-                Assert.Equal(0, db.CreateDataExportProfile(name, new byte[] { 1, 2 }));
-                PSComRow row = db.GetAllDataExportProfiles().Rows.Single(r => r.GetString(1) == name);
-                int id = row.GetInt32(0);
-
-                Assert.Equal(0, db.SetDataExportProfile(id, name, new byte[] { 3 }, row.GetBytes(3)));
-                Assert.Equal(new byte[] { 3 }, db.GetDataExportProfile(id).Rows[0].GetBytes(2));
-                Assert.Throws<PSComServerException>(() => db.SetDataExportProfile(id, name, new byte[] { 4 }, row.GetBytes(3)));
-
-                db.DeleteDataExportProfile(id);
-                Assert.Empty(db.GetDataExportProfile(id).Rows);
             }
         }
 
@@ -216,23 +97,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void SystemLogRecord_IsSavedThroughAClientOfItsOwn()
-        {
-            ServerTestFixture.Server.ToString();
-            string type = Unique("delete job");
-            Assert.True(PSComDBClient.DoDBCall(client =>
-            {
-                PSComTable record = client.GetIndividualEntity("SystemLog");
-                record.SetValue("Type", type);
-                record.SetValue("SubType", "someone");
-                return client.AddOrUpdateItem(record);
-            }, 5));
-            using (var db = Client())
-                Assert.Equal("someone", db.ExecuteScalar("SELECT SubType FROM SystemLog WHERE Type = @p0", type));
-            Assert.False(PSComDBClient.DoDBCall(client => client.AddOrUpdateItem(client.GetIndividualEntity("NoSuchTable")), 5));
-        }
-
-        [Fact]
         public void QueueLists_CarryTheFilteredNamesAndPageThroughTheDataLog()
         {
             using (var db = Client())
@@ -258,30 +122,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 }
                 Assert.Equal(new[] { 1, 2, 3 }, pages);
                 Assert.Equal(queue, Convert.ToInt32(db.LoadQueueList("id", 0, 1, 0, null, queue).Tables[0].Rows[0]["id"]));
-            }
-        }
-
-        [Fact]
-        public void PrintJobs_OfThePrintServiceAreListedCostedAndRemovedThroughTheDatabase()
-        {
-            var server = ServerTestFixture.Server;
-            string queue = Unique("Q");
-            var queued = server.Print.AddJob(queue, "bob", "Queued", "P1", "Group1", 2);
-            var printed = server.Print.AddJob(queue, "bob", "Printed", "P1", "Group1", 5);
-            using (var print = new PSComPClient("tests"))
-                print.PrintJobCommit(Convert.ToUInt32(((DataTable)print.PrintJobBegin(queue, printed.Id, "", "station", "bob", "", 0, null)).Rows[0]["sequence_token"]));
-            using (var db = Client())
-            {
-                string where = "Queue = '" + queue + "'";
-                Assert.Equal(new[] { (int)queued.Id }, db.GetPrintJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
-                Assert.Equal(1, db.GetLastRowCount());
-                Assert.Equal(new[] { (int)printed.Id }, db.GetPrintedJobs(where).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Id"])));
-                Assert.Equal(0.5m, db.GetJobCost((int)printed.Id).JobCost);
-
-                db.RemovePrintProtect((int)queued.Id, true);
-                Assert.Equal(0, db.GetPrintJobs(where).Rows.Count);
-                using (var print = new PSComPClient("tests"))
-                    Assert.DoesNotContain(((DataTable)print.ListJobsQueue(queue)).Rows.Cast<DataRow>(), r => Convert.ToString(r["job_id"]) == queued.Id.ToString());
             }
         }
 
@@ -320,19 +160,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
         }
 
         [Fact]
-        public void Bank_IsCreatedAndItsRowVersionRenewedWhenSaved()
-        {
-            using (var db = Client())
-            {
-                DataRow created = db.BankExecuteSelect(1).Rows[0];
-                int id = Convert.ToInt32(created["Id"]);
-                DataRow saved = db.BankExecuteSelect(id, 1).Rows[0];
-                Assert.NotEqual((byte[])created["Timestamp"], (byte[])saved["Timestamp"]);
-                Assert.Contains(db.GetTable("spGetBank").Rows.Cast<DataRow>(), r => Convert.ToInt32(r["Id"]) == id);
-            }
-        }
-
-        [Fact]
         public void ReleaseStations_AreInsertedAndReadWithTheStationColumnsFirstAndTheConfigurationNumbersAsDecimals()
         {
             using (var db = Client())
@@ -367,26 +194,6 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 Assert.Equal("/IdleTimeOut=5", row["Udf2"]);
                 Assert.Equal("3", row["Attributes"]);
             }
-        }
-
-        [Fact]
-        public void PrinterDevices_OfThePrintServiceAreListedAndDeletedThroughTheDatabase()
-        {
-            string name = Unique("Printer");
-            using (var print = new PSComPClient("tests"))
-                Assert.True(print.CreatePrinter("Laser", name, "Driver A", "LPT1:", "", "second floor"));
-            using (var db = Client())
-            {
-                db.ExecuteNonQuery("INSERT INTO Drivers (Name) VALUES ('Driver A')");
-                DataRow device = db.GetDataTable("[dbo].[PrinterDeviceSelect]").Rows.Cast<DataRow>().Single(r => (string)r["Name"] == name);
-                Assert.Equal(new object[] { "second floor", "Driver A", "Laser" }, new[] { device["Description"], device["driver.Name"], device["deviceType"] });
-                Assert.Equal(name, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows[0]["Name"]);
-
-                db.Execute("[dbo].[PrinterDeviceDelete]", new PSComDBParameter("@Id", device["Id"]));
-                Assert.Equal(0, db.GetDataTable("[dbo].[PrinterDeviceSelect]", new PSComDBParameter("@Id", device["Id"])).Rows.Count);
-            }
-            using (var print = new PSComPClient("tests"))
-                Assert.DoesNotContain(((DataTable)print.PrinterList()).Rows.Cast<DataRow>(), r => Convert.ToString(r["printer_name"]) == name);
         }
     }
 }

@@ -620,9 +620,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (item != null) value = item.Parse(value);
                 if (value is string && ((string)value).Length == 0 && c.ColumnType != typeof(string)) value = null;
             }
+            // A value the ValidatingEditor handlers refuse, or one they or the data source throw on, is not kept: the
+            // DataGridView keeps the cell in edit and OnDataError shows the error on it.
             BaseContainerValidateEditorEventArgs v = RaiseValidatingEditor(value);
-            if (!v.Valid) { surface.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = v.ErrorText ?? "Invalid value"; return; }
-            surface.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = "";
+            if (!v.Valid) throw new InvalidOperationException(v.ErrorText ?? "Invalid value");
             SetRowCellValue(e.RowIndex, c, v.Value);
         }
         private RepositoryItem GetEditItem(int rowHandle, GridColumn c)
@@ -668,9 +669,22 @@ namespace DevExpress.XtraGrid.Views.Grid
             e.Control.KeyPress += OnEditorKeyPress;
             RaiseShownEditor();
         }
-        private void OnEditorKeyPress(object sender, KeyPressEventArgs e) { if (GridControl != null) GridControl.RaiseEditorKeyPress(sender, e); }
+        private void OnEditorKeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (GridControl != null) GridControl.RaiseEditorKeyPress(sender, e);
+            // Enter posts the value, as the library's editors do, also where a host's message loop (a property grid's
+            // drop-down under Mono) passes keys on without ProcessDialogKey.
+            if (e.KeyChar == '\r' && !e.Handled && surface.IsCurrentCellInEditMode) { surface.EndEdit(); e.Handled = true; }
+        }
         private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e) { RaiseHiddenEditor(); surface.InvalidateCell(e.ColumnIndex, e.RowIndex); }
-        private void OnDataError(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }
+        private ToolTip editorError;
+        private void OnDataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            e.ThrowException = false;
+            // As the library displays an invalid value's error: in a tooltip at the editor, which stays open.
+            if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && surface.EditingControl != null)
+                (editorError ?? (editorError = new ToolTip())).Show(e.Exception.Message, surface.EditingControl, 0, surface.EditingControl.Height, 5000);
+        }
 
         /// <summary>The appearance a cell is painted with: row, even/odd, column, selection, then RowStyle and RowCellStyle.</summary>
         private AppearanceObject CellAppearance(int rowHandle, GridColumn c, bool selected)

@@ -64,5 +64,47 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("0.25 / page", readBack.PerPageAttributeCosts.ToString());
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, readBack);
         }
+
+        [Fact]
+        public void PerPageEditor_RefusesACostThatIsNoNumberAndSavesTheCheckedPaperSizeAlone()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
+            var list = new BindingList<ContextViews.DataObject>();
+            var method = new JobCostMethodCreate { Name = "Refused cost" };
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);
+
+            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
+            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property };
+            side.User = control =>
+            {
+                var paperSizes = (CheckedListBoxControl)control.Controls.Find("PaperSizeCheckedList", true).Single();
+                paperSizes.SetItemChecked(Enumerable.Range(0, paperSizes.Items.Count).Single(i => paperSizes.GetItemText(i) == "Editor A3"), true);
+                using (var dropDown = new Form())
+                {
+                    dropDown.Controls.Add(control);
+                    dropDown.Show();
+                    var grid = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)control.Controls.Find("PriceLineGridControl", true).Single()).MainView;
+                    grid.FocusedRowHandle = 0;
+                    grid.FocusedColumn = grid.Columns["Cost"];
+                    grid.ShowEditor();
+                    grid.ActiveEditor.Text = "abc";
+                    Assert.False(grid.PostEditor());
+                    Assert.True(grid.IsEditing);
+                    Assert.Equal(0f, grid.GetRowCellValue(0, "Cost"));
+                    grid.HideEditor();
+                    dropDown.Controls.Remove(control);
+                }
+            };
+            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, method);
+
+            DataRow line = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id).Rows.Cast<DataRow>().Single();
+            Assert.Equal(902, Convert.ToInt32(line["JobCostPaperSizeId"]));
+            Assert.Equal(0.0, Convert.ToDouble(line["Cost"]));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, method);
+        }
     }
 }

@@ -151,6 +151,8 @@ CREATE TABLE TempRows (TempId INTEGER NOT NULL, TableName TEXT, RelationType TEX
 CREATE TABLE JobAttribute (JobAttributeId INTEGER PRIMARY KEY, DisplayName TEXT NOT NULL, JobAttributeFlags INTEGER NOT NULL DEFAULT 0,
     JobAttributeUses INTEGER NOT NULL DEFAULT 0, PerJob BOOLEAN NOT NULL DEFAULT 0, Timestamp BLOB);
 CREATE TABLE JobCostAttributeCost (JobCostMethodId INTEGER, AttributeId INTEGER, GroupId INTEGER, Cost REAL NOT NULL DEFAULT 0);
+-- The per-job line of a job with none of the attributes (the per-job editor's first line), under which its cost is kept.
+INSERT INTO JobAttribute (JobAttributeId, DisplayName, PerJob) VALUES (0, 'DefaultPageAttribute', 1);
 
 CREATE TABLE Bank (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL DEFAULT '', SourceOfIdentification TEXT NOT NULL DEFAULT '',
     SourceOfPayment TEXT NOT NULL DEFAULT '', CanTransferFunds BOOLEAN NOT NULL DEFAULT 0, Plugins INTEGER NOT NULL DEFAULT 0,

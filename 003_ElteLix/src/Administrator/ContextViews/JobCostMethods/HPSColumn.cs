@@ -125,8 +125,10 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
     }
 
     /// <summary>
-    /// The scope of a check of the user's input: an exception raised in it is not caught here and goes on to the
-    /// application's exception box.
+    /// The scope of a check of the user's input (a grid's ValidatingEditor): an exception raised in it goes on to the
+    /// grid, which refuses the value and shows the exception's message at the cell, as the library does. The scope
+    /// itself cannot see the exception pass (a using block does not catch, and Mono has neither exception pointers
+    /// nor first-chance notifications).
     /// </summary>
     public static class ExceptionBox
     {

@@ -58,6 +58,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             return row == null ? Common.Empty : String.Format("{0:#,0.00##}", row[Constants.DefaultCostColumn]);
         }
 
+        /// <summary>What the pane and list show (the type's converter is ToString only): the cost of a job with none of the attributes.</summary>
+        public override string ToString()
+        {
+            return PriceLines.Count == 0 ? String.Empty : String.Format("{0:#,0.00##} / job", PriceLines.Min(d => d.Cost));
+        }
+
         /// <summary>Sets the default cost of the attribute on the line of the editor's table that names it.</summary>
         public void SetAttributeConfiguration(JobCostAttribute attribute, float cost)
         {

@@ -81,6 +81,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
 
             Modified = false;
+            // Checking a paper size or attribute, or typing a cost, changes the price lines: the editor's value changed and OK saves it.
+            priceLines.RowChanged += (sender, e) => { Modified = true; EanbleOkButton = true; };
         }
 
         #region Form Information

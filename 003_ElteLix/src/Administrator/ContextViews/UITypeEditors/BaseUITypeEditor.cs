@@ -115,6 +115,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             if (editorService != null)
                 editorService.DropDownControl(EntryForm);
 
+            // Left with Cancel or Escape, the value stays as it was:
+            if (EntryForm is BaseEditorControl && ((BaseEditorControl)EntryForm).EscapeKeyPressed)
+                return value;
+
             // Return the editor's value:
             return Value(EntryForm, value);
         }

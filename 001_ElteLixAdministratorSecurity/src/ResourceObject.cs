@@ -154,9 +154,10 @@ namespace ElteLix.Administrator.Security
             return String.Equals(this.ReferenceType, referenceType, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>The resource's type: its reference type, empty for a resource that names none.</summary>
         public string GetResourceType()
         {
-            return this.ReferenceType;
+            return this.ReferenceType ?? string.Empty;
         }
 
         public override string ToString()

@@ -120,11 +120,14 @@ namespace Microsoft.ManagementConsole
         /// <summary>The object the node stands for.</summary>
         public object Node { get; set; }
 
-        /// <summary>What the node's verbs act on: the node itself and its first view, unless a snap-in sets another.</summary>
+        /// <summary>
+        /// What the node's verbs act on: the node itself and its first view, unless a snap-in sets other targets
+        /// (one that sets only a security context keeps these targets).
+        /// </summary>
         public SelectionData SelectionData
         {
             get { return selectionData ?? (selectionData = new SelectionData { Targets = { this, 0 } }); }
-            set { selectionData = value; }
+            set { selectionData = value != null && value.Empty ? new SelectionData(value) { Targets = { this, 0 } } : value; }
         }
         private SelectionData selectionData;
 

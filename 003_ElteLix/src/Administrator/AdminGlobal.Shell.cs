@@ -40,7 +40,24 @@ namespace ElteLix.Administrator
         public static int ColorDepth = 32;
         public static Task StatusTask;
         public static Framework.ShowHelpCallBack showHelp;
-        public static Dictionary<string, Image> Images = new Dictionary<string, Image>();
+        public static ImageTable Images = new ImageTable();
+
+        /// <summary>The console's images by name: one not added is the resources' image of that name (else a blank placeholder).</summary>
+        public class ImageTable : Dictionary<string, Image>
+        {
+            public new Image this[string name]
+            {
+                get
+                {
+                    Image image;
+                    if (!TryGetValue(name, out image))
+                        base[name] = image = Resources.GetImage(name);
+                    return image;
+                }
+                set { base[name] = value; }
+            }
+        }
+
         public static AdminLogonServices LogonServices = new AdminLogonServices();
         public static ElteLix.Administrator.ContextViews.Servers.Server PServer;
 

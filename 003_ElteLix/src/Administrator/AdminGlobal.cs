@@ -1330,7 +1330,8 @@ namespace ElteLix.Administrator
             // check if the user has sufficient permissions to view this node
             HasAccess = ApplicationSecurity.HasNodePermission(this);
             this.ActionsPaneItems.Clear();
-            if (HasAccess)
+            // A folder node (such as Charging) shows no view of its own, so it has no view actions to take over.
+            if (HasAccess && DefaultViews.Count > 0)
             {
                 control = (BaseUserControl)((DefaultViews[((int[])SelectionData)[0]])).ViewData;
                 actionPane = control.ActionsPaneItems;

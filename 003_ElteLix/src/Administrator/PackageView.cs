@@ -45,7 +45,7 @@ namespace ElteLix.Administrator
     }
 
     /// <summary>Lists the installer packages; "Save" copies the chosen one to a folder, "Help" shows its topic.</summary>
-    public class PackageViewControl : UserControl, IFormViewControl
+    public class PackageViewControl : BaseUserControl, IFormViewControl
     {
         private readonly ListView list = new ListView();
         private readonly ImageList images = new ImageList();

@@ -14,7 +14,7 @@ namespace ElteLix.Administrator
     /// The packages' global settings: the updater's configuration (service address, repository and cache
     /// folders, log folder, package caching), edited in a property grid and written to its file at once.
     /// </summary>
-    public class PackagesGlobal : UserControl, IFormViewControl
+    public class PackagesGlobal : BaseUserControl, IFormViewControl
     {
         private readonly PropertyGrid grid = new PropertyGrid();
 

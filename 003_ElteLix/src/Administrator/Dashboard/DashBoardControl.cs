@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.Dashboard
     }
 
     /// <summary>The dashboard: system status at the top, the graph selection and graphs, then the news feed.</summary>
-    public class DashBoardControl : UserControl, IFormViewControl
+    public class DashBoardControl : BaseUserControl, IFormViewControl
     {
         private readonly SystemStatus systemStatus = new SystemStatus();
         private readonly GraphSelectionPanel graphSelectionPanel = new GraphSelectionPanel();

@@ -636,7 +636,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A panel with a border style.</summary>
-    public class PanelControl : Panel
+    public class PanelControl : Panel, ISupportInitialize
     {
         private BorderStyles border;
         public PanelControl() { Appearance = new AppearanceObject(); Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; }; }
@@ -647,6 +647,8 @@ namespace DevExpress.XtraEditors
         }
         public AppearanceObject Appearance { get; private set; }
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
 

@@ -166,7 +166,7 @@ namespace DevExpress.Utils
         private readonly ImageCollectionImages images = new ImageCollectionImages();
         public ImageCollection() { }
         public ImageCollection(IContainer container) { if (container != null) container.Add(this); }
-        public Size ImageSize { get; set; }
+        public Size ImageSize { get { return images.ImageSize; } set { images.ImageSize = value; } }
         public ImageCollectionStreamer ImageStream { get; set; }
         public ImageCollectionImages Images { get { return images; } }
         public void AddImage(Image image) { images.Add(image); }
@@ -179,7 +179,13 @@ namespace DevExpress.Utils
     public class ImageCollectionImages : List<Image>
     {
         private readonly Dictionary<int, string> keys = new Dictionary<int, string>();
-        public void SetKeyName(int index, string name) { keys[index] = name; }
+        internal Size ImageSize = new Size(16, 16);
+        /// <summary>Names the image at the index; one that no image stream (a designer's binary resource) holds is a blank placeholder.</summary>
+        public void SetKeyName(int index, string name)
+        {
+            while (Count <= index) Add(new Bitmap(ImageSize.Width, ImageSize.Height));
+            keys[index] = name;
+        }
     }
 
     public class ImageCollectionStreamer { public ImageCollectionStreamer(ImageCollection owner) { } }

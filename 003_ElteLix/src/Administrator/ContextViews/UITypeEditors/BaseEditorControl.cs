@@ -237,6 +237,17 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
+        /// A derived editor that lays its controls on the editor itself rather than in the contents panel shows
+        /// them in front of the (then empty) contents panel.
+        /// </summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (contentsPanel != null && e.Control != contentsPanel && contentsPanel.Controls.Count == 0)
+                contentsPanel.SendToBack();
+        }
+
+        /// <summary>
         /// Hides the OK and Cancel buttons
         /// </summary>
         protected void HideOkCancelButtons()

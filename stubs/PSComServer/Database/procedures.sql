@@ -717,8 +717,9 @@ UPDATE Bank SET Name = @Name, SourceOfIdentification = @SourceOfIdentification, 
     AutomaticCardRegistration = @AutomaticCardRegistration, CardSwipe = @CardSwipe WHERE Id = @Id;
 
 -- PROCEDURE QueueLoadAll
--- (replaces the one above: adds the columns Queue.Populate reads, PrintServerName, PrintGroup, QuestionGroupName and CustomDriver)
-SELECT q.*, CASE WHEN instr(',' || @p0 || ',', ',ServerName,') > 0 THEN s.Name END AS ServerName,
+-- (replaces the one above: adds the columns Queue.Populate reads, PrintServerName, PrintGroup, QuestionGroupName and CustomDriver,
+-- and the queue's server id under the name the device list (Device, a row of the queue table) gives it, server)
+SELECT q.*, q.server_id AS server, CASE WHEN instr(',' || @p0 || ',', ',ServerName,') > 0 THEN s.Name END AS ServerName,
     CASE WHEN instr(',' || @p0 || ',', ',PrintGroup,') > 0 THEN g.Name END AS PrintGroupName,
     CASE WHEN instr(',' || @p0 || ',', ',PrinterDevice,') > 0 THEN q.printer_device_id END AS PrinterDeviceId,
     ifnull(s.Name, '') AS PrintServerName, ifnull(q.print_group_id, 0) AS PrintGroup, ifnull(qg.name, '') AS QuestionGroupName,

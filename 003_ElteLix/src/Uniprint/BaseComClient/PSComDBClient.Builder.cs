@@ -176,6 +176,9 @@ namespace ElteLix.Uniprint.BaseComClient
             DataTable result = table.Clone();
             foreach (DataRow row in rows)
                 result.ImportRow(row);
+            // A row read is the table's record (its first column the key): a value set in it is written to the table.
+            string update = "UPDATE " + builderTable + " SET \"{0}\" = @p0 WHERE \"" + result.Columns[0].ColumnName + "\" = @p1";
+            result.ColumnChanged += (sender, e) => Call(string.Format(update, e.Column.ColumnName), new[] { e.ProposedValue, e.Row[0] });
             var dataSet = new DataSet();
             dataSet.Tables.Add(result);
             return dataSet;

@@ -119,6 +119,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public void Refresh(PSComDBClient dbClient)
         {
                 dbClient.SQLBuilderSelect(PSComDBClient.Table.Prompts);
+                dbClient.SQLBuilderAddFilter(PSComDBClient.Enum.Context.PromptId, this.Id);
                 dbClient.SQLBuilderAddField(2, "PromptLocalization");
                 dbClient.SQLBuilderAddSort(2, summary: "level:prompt");
                 dbClient.SQLBuilderAddSort(3, summary: "level:prompt");
@@ -128,6 +129,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public void Update(PSComDBClient dbClient)
         {
             dbClient.SQLBuilderSelect(PSComDBClient.Table.Prompts);
+            dbClient.SQLBuilderAddFilter(PSComDBClient.Enum.Context.PromptId, this.Id);
             DataTable data = GetData( dbClient ).Tables[0];
             DataRow dataRow = data.Rows[0];
 

@@ -96,9 +96,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             // Load the control with the initial values:
             SetupEntryControl(EntryForm, context, provider, value);
 
-            // Let the user edit in the drop-down:
+            // Let the user edit in the drop-down, which shows the control (a control that starts hidden, such as an
+            // empty check list, is shown as the .NET grid's drop-down shows it; Mono's leaves it hidden):
             if (editorService != null)
+            {
+                EntryForm.Visible = true;
                 editorService.DropDownControl(EntryForm);
+            }
 
             // Return the editor's value:
             return Value(EntryForm, value);

@@ -11,15 +11,15 @@ namespace ElteLix.Uniprint.BaseComClient.Utility
         public const string ResourcesPrefix = "@Resources:";
 
         /// <summary>
-        /// The full path of "@Resources:folder/name": the file in the Resources folder beside the program. Other paths
-        /// are returned as they are.
+        /// The full path of "@Resources:folder/name": the file in the Resources folder beside the program's assemblies (a
+        /// snap-in's folder, not its host's). Other paths are returned as they are.
         /// </summary>
         public static string MapPath(string path)
         {
             if (path == null || !path.StartsWith(ResourcesPrefix, StringComparison.OrdinalIgnoreCase))
                 return path;
             string relative = path.Substring(ResourcesPrefix.Length).Replace('/', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", relative);
+            return Path.Combine(Path.GetDirectoryName(typeof(File).Assembly.Location), "Resources", relative);
         }
     }
 }

@@ -72,8 +72,9 @@ namespace ElteLix.Administrator.Dashboard
                 ? Registry.CurrentUser.CreateSubKey(keyPath) : Registry.CurrentUser.OpenSubKey(keyPath, true);
             if (key == null)
                 return;
+            // An enumeration's value is written as its number, as the settings' readers parse it.
             using (key)
-                key.SetValue(valueName, kind == RegistryValueKind.String ? Convert.ToString(value, CultureInfo.CurrentCulture) : value, kind);
+                key.SetValue(valueName, kind == RegistryValueKind.String ? Convert.ToString(value is Enum ? Convert.ToInt64(value) : value, CultureInfo.CurrentCulture) : value, kind);
         }
     }
 }

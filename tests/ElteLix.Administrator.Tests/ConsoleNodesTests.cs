@@ -1,0 +1,113 @@
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.EvritroStations;
+using ElteLix.Administrator.ContextViews.Prompts;
+using Xunit;
+
+namespace ElteLix.Administrator.Tests
+{
+    /// <summary>The views of the scope tree's nodes, opened and used as the host opens them.</summary>
+    public class ConsoleNodesTests
+    {
+        private static void LogOn()
+        {
+            ConsoleTestFixture.Start();
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+        }
+
+        // The snap-in without its window (its start asks questions in message boxes), listing the server logged on to.
+        private static AdminSnapIn WindowlessSnapIn()
+        {
+            var snapIn = (AdminSnapIn)FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
+            typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
+            typeof(AdminSnapIn).GetField("imageIndex", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(snapIn, new System.Collections.Generic.Dictionary<string, int>());
+            return AdminGlobal.adminSnapIn = snapIn;
+        }
+
+        [Fact]
+        public void Dashboard_OpensAgain_ReadingTheFeedSettingsItSaved()
+        {
+            LogOn();
+            for (int opening = 0; opening < 2; opening++)
+            {
+                using (var dashboard = new Dashboard.DashBoardControl())
+                {
+                    Assert.NotEmpty(dashboard.Controls.Cast<System.Windows.Forms.Control>());
+                }
+            }
+        }
+
+        [Fact]
+        public void SelfAssignSettings_AVisitorAccountDurationSavedOnItsPageIsReadBack()
+        {
+            LogOn();
+            var page = new SignupGlobalAccounts();
+            SignupGlobal.SignupGlobalData.InitPage(page);
+            var period = (System.Windows.Forms.NumericUpDown)typeof(SignupGlobalAccounts).GetField("VisitorPeriod", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            period.Value = 14;
+
+            Assert.True(SignupGlobal.SignupGlobalData.SavePage(page));
+
+            Assert.Equal(14L, System.Convert.ToInt64(AdminGlobal.DBClient.ExecuteScalar("SELECT visitor_account_duration FROM SIGNUPGLOBAL")));
+            Assert.True(SignupGlobal.SignupGlobalData.LoadPage(page));
+            Assert.Equal(14, SignupGlobal.SignupGlobalData.VisitorAccountDuration);
+        }
+
+        [Fact]
+        public void EdiStationSchema_AcceptsTheEdiElementWithPropertiesAndNamedTasks_AndRefusesOneWithoutThem()
+        {
+            const string good = "<EDI><EDIProperty Name='Port' Section='EDI' Label='Port' Type='Integer'>9100</EDIProperty>" +
+                                "<Modules><Tasks Name='Task/Copy' /></Modules></EDI>";
+            Assert.True(new EvritroStation.IniSchemaValidation().ValidateFromString(good));
+
+            Assert.False(new EvritroStation.IniSchemaValidation().ValidateFromString("<EDI><Modules><Tasks Name='Task/Copy' /></Modules></EDI>"));
+            Assert.False(new EvritroStation.IniSchemaValidation().ValidateFromString("<EDI><EDIProperty Name='Port' /><Modules><Tasks /></Modules></EDI>"));
+        }
+
+        [Fact]
+        public void Prompts_AnEditedPromptIsSavedToItsOwnRow()
+        {
+            LogOn();
+            var db = AdminGlobal.DBClient;
+            db.ExecuteNonQuery("INSERT INTO Prompts (Name, Class, Prompt, PromptDescription) VALUES ('AAA first', 'Logon', 'Hello', ''), ('ZZZ second', 'Logon', 'Bye', '')");
+            DataRow row = Prompt.Populate(db).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "ZZZ second");
+            var prompt = new Prompt(row);
+
+            prompt.PromptText = "Goodbye";
+            prompt.Update(db);
+
+            Assert.Equal("Goodbye", db.ExecuteScalar("SELECT Prompt FROM Prompts WHERE Name = 'ZZZ second'"));
+            Assert.Equal("Hello", db.ExecuteScalar("SELECT Prompt FROM Prompts WHERE Name = 'AAA first'"));
+        }
+
+        [Fact]
+        public void Refresh_OnAFolderNodeWithNoViewOfItsOwn_KeepsItsChildren()
+        {
+            LogOn();
+            AdminSnapIn snapIn = WindowlessSnapIn();
+            try
+            {
+                var charging = new ChargingNode();
+                snapIn.CurrentScopeNode = charging;
+                charging.ExpandNode();
+                int children = charging.Children.Count;
+
+                typeof(Microsoft.ManagementConsole.ScopeNode).GetMethod("Refresh", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(charging, new object[] { new Microsoft.ManagementConsole.AsyncStatus() });
+
+                Assert.Equal(children, charging.Children.Count);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+    }
+}

@@ -204,8 +204,13 @@ namespace ElteLix.Administrator.Controls
 		{
 		}
 
+		// A new panel starts expanded, at its full height.
 		private void createData()
 		{
+			expanded = true;
+			collapsable = true;
+			fullHeight = Height;
+			UpdatePanel();
 		}
 
 		private void createPaths()
@@ -230,6 +235,21 @@ namespace ElteLix.Administrator.Controls
 		#region handle events
 		protected virtual void headerPanel_Paint(object sender, PaintEventArgs e)
 		{
+			// The caption: its colours (a gradient when a second colour is set), image and text.
+			Rectangle bounds = captionPanel.ClientRectangle;
+			if (bounds.Width <= 0 || bounds.Height <= 0)
+				return;
+			Color first = captionBackColor1.IsEmpty ? captionPanel.BackColor : captionBackColor1;
+			using (Brush brush = captionBackColor2.IsEmpty ? (Brush)new SolidBrush(first) : new LinearGradientBrush(bounds, first, captionBackColor2, captionGradientMode))
+				e.Graphics.FillRectangle(brush, bounds);
+			int left = captionPadding.Left + 4;
+			if (captionImage != null)
+			{
+				e.Graphics.DrawImage(captionImage, left, (bounds.Height - captionImage.Height) / 2);
+				left += captionImage.Width + 4;
+			}
+			TextRenderer.DrawText(e.Graphics, captionText, captionFont ?? new Font(Font, FontStyle.Bold),
+				new Rectangle(left, 0, bounds.Width - left, bounds.Height), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
 		}
 
 		private void CollapsablePanel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
@@ -238,6 +258,8 @@ namespace ElteLix.Administrator.Controls
 
 		protected override void OnSizeChanged(EventArgs e)
 		{
+			base.OnSizeChanged(e);
+			UpdatePanel();
 		}
 		#endregion
 
@@ -299,8 +321,16 @@ namespace ElteLix.Administrator.Controls
 		{
 		}
 
+		// The caption spans the panel and the controls docked in it start below the caption; the contents panel
+		// follows the caption and shows while it holds controls.
 		private void UpdatePanel()
 		{
+			captionPanel.Width = Width;
+			contentsPanel.SetBounds(0, captionPanel.Bottom, Width, contentsPanel.Height);
+			contentsPanel.Visible = expanded && contentsPanel.Controls.Count > 0;
+			if (Padding.Top != captionPanel.Height)
+				Padding = new Padding(Padding.Left, captionPanel.Height, Padding.Right, Padding.Bottom);
+			captionPanel.Invalidate();
 		}
 
 		[Category("Collapsable Panel")]
@@ -314,6 +344,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionImage = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionImage() { return bShouldSerializeCaptionImage; }
@@ -329,6 +360,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionFont = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionFont() { return bShouldSerializeCaptionFont; }
@@ -344,6 +376,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionText = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionText() { return bShouldSerializeCaptionText; }
@@ -359,6 +392,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionPanel.Height = value; UpdatePanel();
 			}
 		}
 		public bool ShouldSerializeCaptionHeight() { return bShouldSerializeCaptionHeight; }
@@ -374,6 +408,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionPadding = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionPadding() { return bShouldSerializeCaptionPadding; }
@@ -390,6 +425,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionBackColor1 = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionBackColor() { return bShouldSerializeCaptionBackColor; }
@@ -405,6 +441,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionBackColor2 = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionBackColor2() { return bShouldSerializeCaptionBackColor2; }
@@ -420,6 +457,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				borderColor = value; Invalidate();
 			}
 		}
 		public bool ShouldSerializeBorderColor() { return bShouldSerializeBorderColor; }
@@ -435,6 +473,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				captionGradientMode = value; captionPanel.Invalidate();
 			}
 		}
 		public bool ShouldSerializeCaptionGradientMode() { return bShouldSerializeCaptionGradientMode; }
@@ -451,6 +490,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				expanded = value; UpdatePanel();
 			}	
 		}
 
@@ -471,6 +511,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				collapsable = value;
 			}
 		}
 		public bool ShouldSerializeCollapsable() { return bShouldSerializeCollapsable; }
@@ -487,6 +528,7 @@ namespace ElteLix.Administrator.Controls
 			}
 			set
 			{
+				fullHeight = value;
 			}
 		}
 		public bool ShouldSerializeFullHeight() { return bShouldSerializeFullHeight; }

@@ -203,6 +203,22 @@ namespace ElteLix.Administrator.Controls
             Invalidate();
         }
 
+        /// <summary>Expanded, the panel is as tall as its title and content (one that auto-sizes leaves that to WinForms).</summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            if (!expanded || AutoSize || Controls.Count == 0)
+                return;
+            int bottom = HeaderHeight;
+            foreach (Control control in Controls)
+            {
+                if (control.Visible)
+                    bottom = Math.Max(bottom, control.Bottom - AutoScrollPosition.Y + Padding.Bottom);
+            }
+            if (Height != bottom)
+                Height = bottom;
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);

@@ -431,6 +431,14 @@ namespace ElteLix.Administrator.ContextViews.ComputerTypes
 
         public Type CreateDataObjectType { get { return typeof(ComputerTypeCreate); } }
 
+        /// <summary>A computer type's lists (user group permissions, alternative types) start empty, as Create reads them.</summary>
+        public override object DefaultValue(PropertyDescriptor propertyDescriptor)
+        {
+            if (propertyDescriptor.PropertyType == typeof(List<IListBoxItem>))
+                return new List<IListBoxItem>();
+            return base.DefaultValue(propertyDescriptor);
+        }
+
         #endregion
 
         #region IGroupRowObject Members

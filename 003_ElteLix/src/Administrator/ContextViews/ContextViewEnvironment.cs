@@ -129,7 +129,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             var principal = Thread.CurrentPrincipal as Principal;
             // A presentation element that names no resource type is granted by the ADMIN grant alone.
-            if (resourceObject.GetResourceType() == null)
+            if (string.IsNullOrEmpty(resourceObject.GetResourceType()))
                 resourceObject = new ResourceObject("ADMIN", string.Empty);
             return principal != null && principal.HasPermission(resourceObject, privilege);
         }

@@ -410,3 +410,7 @@ ALTER TABLE Queue ADD COLUMN queue_datatype TEXT;
 
 -- The data changes consoles record (ObjectSerializer.SerializeDataChanges) so that other consoles read those objects again.
 CREATE TABLE DataChange (Id INTEGER PRIMARY KEY, TypeName TEXT NOT NULL, ChangedAt TEXT NOT NULL DEFAULT CURRENT_TIMESTAMP);
+
+-- The id of a job's user, under the names the user view's job lists filter by (queued: QUE_USRID; printed: USJ_USRID).
+ALTER TABLE PrintJob ADD COLUMN QUE_USRID INTEGER;
+ALTER TABLE PrintedJob ADD COLUMN USJ_USRID INTEGER;

@@ -381,7 +381,8 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public DataTable GetPrintedJobs(string where)
         {
-            return Call("SELECT * FROM PrintedJob" + (string.IsNullOrEmpty(where) ? string.Empty : " WHERE " + where), null);
+            // The printed jobs are the usage log of jobs (a filter may name them Logs_Usage_Job).
+            return Call("SELECT * FROM PrintedJob AS Logs_Usage_Job" + (string.IsNullOrEmpty(where) ? string.Empty : " WHERE " + where), null);
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images indexed by position, as ImageList holds them.</summary>
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageCollectionImages images = new ImageCollectionImages();
         public ImageCollection() { }
@@ -173,6 +173,8 @@ namespace DevExpress.Utils
         public void AddImage(Image image, string name) { images.Add(image); }
         public void Clear() { images.Clear(); }
         public Image this[int index] { get { return index >= 0 && index < images.Count ? images[index] : null; } }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     /// <summary>The images of an ImageCollection, each with an optional key name.</summary>

@@ -25,9 +25,22 @@ namespace ElteLix.Administrator
                 page.Initialize();
         }
 
-        /// <summary>The view of the sign-up settings.</summary>
+        /// <summary>The view of the sign-up settings: its pages' save and refresh are the view's actions.</summary>
         public class SignupGlobalFormView : FormView
         {
+            protected override void OnInitialize(AsyncStatus status)
+            {
+                base.OnInitialize(status);
+                foreach (SignupGlobalPageControl page in ((SignupGlobalControl)Control).pages)
+                {
+                    var save = new Microsoft.ManagementConsole.Action(Resources.GetString("Save"), string.Empty);
+                    save.Triggered += page.OnSave;
+                    var refresh = new Microsoft.ManagementConsole.Action(Resources.GetString("Refresh"), string.Empty);
+                    refresh.Triggered += page.OnRefresh;
+                    ActionsPaneItems.Add(save);
+                    ActionsPaneItems.Add(refresh);
+                }
+            }
         }
     }
 }

@@ -109,5 +109,39 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.adminSnapIn = null;
             }
         }
+
+        [Fact]
+        public void ComputerGroups_AGroupAdmittingAUserGroupIsReadBack()
+        {
+            LogOn();
+            var db = AdminGlobal.DBClient;
+            db.ExecuteNonQuery("INSERT INTO USERGROUP (NAME) VALUES ('Admitted group')");
+            db.ExecuteNonQuery("INSERT INTO COMPUTERGROUPS (COMPUTERGROUP) VALUES ('Admitting lab')");
+            db.ExecuteNonQuery("INSERT INTO RELCOMPUTERGROUPSTOUSERGROUPS (COMPUTERGROUPID, USERGROUPID) SELECT c.ID, u.USERGROUP FROM COMPUTERGROUPS c, USERGROUP u " +
+                               "WHERE c.COMPUTERGROUP = 'Admitting lab' AND u.NAME = 'Admitted group'");
+            try
+            {
+                Assert.Contains(BindingListCache.Cache.Populate<ContextViews.ComputerGroups.ComputerGroup>(true), g => g.Name == "Admitting lab");
+            }
+            finally
+            {
+                db.ExecuteNonQuery("DELETE FROM RELCOMPUTERGROUPSTOUSERGROUPS");
+                db.ExecuteNonQuery("DELETE FROM COMPUTERGROUPS WHERE COMPUTERGROUP = 'Admitting lab'");
+                db.ExecuteNonQuery("DELETE FROM USERGROUP WHERE NAME = 'Admitted group'");
+            }
+        }
+
+        [Fact]
+        public void PackageDefinitions_APackageWithoutEulaIsListedWithItsModules()
+        {
+            LogOn();
+            // As the package's create writes it: no EULA file.
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into package (name, description, baseName, supportedArchitectures, lastBuildTime, eulaFilename, packageGroup) " +
+                                                 "values ('Listed package', '', '', 0, '2026-01-01 00:00:00', null, '')");
+
+            var listed = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Listed package");
+
+            Assert.Empty(listed.EvritroModules);
+        }
     }
 }

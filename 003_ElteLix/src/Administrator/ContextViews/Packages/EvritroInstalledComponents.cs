@@ -311,6 +311,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             var sqlCommand = @"select [id],[timestamp],[name],[description], [baseName],[supportedArchitectures],[lastBuildTime],[eulaFilename],[packageGroup], [isDeleted] from package";
             var dataTable = dbClient.ExecuteDtQuery(sqlCommand);
             dataTable.TableName = typeof(Package).Name.ToLower();
+            PackageAccess.WithModules(dbClient, dataTable);
             return dataTable;
         }
 

@@ -23,20 +23,26 @@ namespace ElteLix.Administrator.ContextViews.Packages
             DataTable package = dbClient.ExecuteDataTable("select * from package where id = @p0", id);
             if (package == null || package.Rows.Count == 0)
                 return null;
+            return WithModules(dbClient, package).Rows[0];
+        }
 
-            DataTable modules = dbClient.ExecuteDataTable(
-                "select pm.prm_id, cm.type from packageModules pm left outer join core_module cm on cm.id = pm.prm_id where pm.packageId = @p0 order by pm.installOrder", id);
-            var rows = modules.Rows.Cast<DataRow>().ToList();
-            Func<Func<DataRow, bool>, int[]> ids = match => rows.Where(match).Select(r => Convert.ToInt32(r["prm_id"])).ToArray();
-
+        /// <summary>The packages' rows with the modules of each (the columns a package reads its modules from).</summary>
+        public static DataTable WithModules(PSComDBClient dbClient, DataTable package)
+        {
             package.Columns.Add("customModules", typeof(int[]));
             package.Columns.Add("evritroModules", typeof(int[]));
             package.Columns.Add("spoolqs", typeof(int[]));
-            DataRow row = package.Rows[0];
-            row["customModules"] = ids(r => !r.IsNull("type") && Convert.ToInt32(r["type"]) == 1);
-            row["evritroModules"] = ids(r => !r.IsNull("type") && Convert.ToInt32(r["type"]) != 1);
-            row["spoolqs"] = ids(r => r.IsNull("type"));
-            return row;
+            foreach (DataRow row in package.Rows)
+            {
+                DataTable modules = dbClient.ExecuteDataTable(
+                    "select pm.prm_id, cm.type from packageModules pm left outer join core_module cm on cm.id = pm.prm_id where pm.packageId = @p0 order by pm.installOrder", row["id"]);
+                var rows = modules.Rows.Cast<DataRow>().ToList();
+                Func<Func<DataRow, bool>, int[]> ids = match => rows.Where(match).Select(r => Convert.ToInt32(r["prm_id"])).ToArray();
+                row["customModules"] = ids(r => !r.IsNull("type") && Convert.ToInt32(r["type"]) == 1);
+                row["evritroModules"] = ids(r => !r.IsNull("type") && Convert.ToInt32(r["type"]) != 1);
+                row["spoolqs"] = ids(r => r.IsNull("type"));
+            }
+            return package;
         }
     }
 }

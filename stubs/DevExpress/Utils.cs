@@ -163,25 +163,33 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images indexed by position, as ImageList holds them.</summary>
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         private readonly ImageCollectionImages images = new ImageCollectionImages();
         public ImageCollection() { }
         public ImageCollection(IContainer container) { if (container != null) container.Add(this); }
-        public Size ImageSize { get; set; }
+        public Size ImageSize { get { return images.ImageSize; } set { images.ImageSize = value; } }
         public ImageCollectionStreamer ImageStream { get; set; }
         public ImageCollectionImages Images { get { return images; } }
         public void AddImage(Image image) { images.Add(image); }
         public void AddImage(Image image, string name) { images.Add(image); }
         public void Clear() { images.Clear(); }
         public Image this[int index] { get { return index >= 0 && index < images.Count ? images[index] : null; } }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     /// <summary>The images of an ImageCollection, each with an optional key name.</summary>
     public class ImageCollectionImages : List<Image>
     {
         private readonly Dictionary<int, string> keys = new Dictionary<int, string>();
-        public void SetKeyName(int index, string name) { keys[index] = name; }
+        internal Size ImageSize = new Size(16, 16);
+        /// <summary>Names the image at the index; one that no image stream (a designer's binary resource) holds is a blank placeholder.</summary>
+        public void SetKeyName(int index, string name)
+        {
+            while (Count <= index) Add(new Bitmap(ImageSize.Width, ImageSize.Height));
+            keys[index] = name;
+        }
     }
 
     public class ImageCollectionStreamer { public ImageCollectionStreamer(ImageCollection owner) { } }

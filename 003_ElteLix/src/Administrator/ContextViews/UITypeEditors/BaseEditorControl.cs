@@ -245,14 +245,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
-        /// A control that a derived editor docks to fill the whole editor takes the place of the (empty) contents panel,
-        /// which would otherwise cover it.
+        /// A derived editor that lays its controls on the editor itself rather than in the contents panel shows
+        /// them in front of the (then empty) contents panel.
         /// </summary>
         protected override void OnControlAdded(ControlEventArgs e)
         {
             base.OnControlAdded(e);
-            if (e.Control.Dock == DockStyle.Fill && contentsPanel != null)
-                contentsPanel.Visible = false;
+            if (contentsPanel != null && e.Control != contentsPanel && contentsPanel.Controls.Count == 0)
+                contentsPanel.SendToBack();
         }
 
         /// <summary>

@@ -111,9 +111,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             // Load the control with the initial values:
             SetupEntryControl(EntryForm, context, provider, value);
 
-            // Let the user edit in the drop-down:
+            // Let the user edit in the drop-down, which shows the control (a control that starts hidden, such as an
+            // empty check list, is shown as the .NET grid's drop-down shows it; Mono's leaves it hidden):
             if (editorService != null)
+            {
+                EntryForm.Visible = true;
                 editorService.DropDownControl(EntryForm);
+            }
 
             // Left with Cancel or Escape, the value stays as it was:
             if (EntryForm is BaseEditorControl && ((BaseEditorControl)EntryForm).EscapeKeyPressed)

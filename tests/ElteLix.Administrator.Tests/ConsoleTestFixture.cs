@@ -17,6 +17,9 @@ namespace ElteLix.Administrator.Tests
                 var server = new ElteLix.Administrator.ContextViews.Servers.Server(AdminGlobal.ServerName);
                 ElteLix.Administrator.ContextViews.SystemSettings.SystemSettings.SetSystemProperties(server, null);
                 AdminGlobal.PServer = server;
+                // the print server's paper sizes, which no console view creates and the console reads once
+                using (var dbClient = ElteLix.Administrator.DB.GetClient())
+                    dbClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
             }
         }
     }

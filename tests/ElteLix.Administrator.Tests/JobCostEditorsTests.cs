@@ -34,8 +34,6 @@ namespace ElteLix.Administrator.Tests
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            // the paper sizes the print server defines
-            AdminGlobal.DBClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
             var list = new BindingList<ContextViews.DataObject>();
             var method = new JobCostMethodCreate { Name = "Per-page editor" };
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);
@@ -70,7 +68,6 @@ namespace ElteLix.Administrator.Tests
         {
             ConsoleTestFixture.Start();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            AdminGlobal.DBClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
             var list = new BindingList<ContextViews.DataObject>();
             var method = new JobCostMethodCreate { Name = "Refused cost" };
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);

@@ -86,7 +86,7 @@ namespace ElteLix.Administrator.Tests
 
         }
 
-        /// <summary>The user groups a new computer group admits reach the server in a temporary list, which its procedure applies to the group.</summary>
+        /// <summary>The user groups a new computer group admits reach the server in a temporary list, which its procedure applies to the group; the group read back admits them.</summary>
         [Fact]
         public void ComputerGroup_IsCreatedWithTheUserGroupsItAdmits()
         {
@@ -104,18 +104,9 @@ namespace ElteLix.Administrator.Tests
                 UserGroupPermissions = admitted.Cast<ElteLix.Administrator.ContextViews.UITypeEditors.IListBoxItem>().ToList()
             };
             Act(list, DatabaseAction.Create, created);
-            try
-            {
-                Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id),
-                    AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT USERGROUPID FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = " + created.Id + " ORDER BY 1"));
-            }
-            finally
-            {
-                // while a computer group admits user groups, the console cannot read computer groups back (their
-                // relation rows are read by a column the table lacks): the other tests' groups would not list
-                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM RELCOMPUTERGROUPSTOUSERGROUPS WHERE COMPUTERGROUPID = @p0", created.Id);
-                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM COMPUTERGROUPS WHERE ID = @p0", created.Id);
-            }
+            var read = new ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup(ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup
+                .Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["COMPUTERGROUP"] == "Admitting PCs"));
+            Assert.Equal(admitted.Select(g => g.Id).OrderBy(id => id), read.UserGroupPermissions.Select(g => g.Id).OrderBy(id => id));
         }
 
         /// <summary>The prompts view lists the server's prompts grouped by their class, then by their text, as its query asks.</summary>

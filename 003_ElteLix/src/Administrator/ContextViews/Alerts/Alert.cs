@@ -61,6 +61,7 @@ namespace ElteLix.Administrator.ContextViews.Alerts
         {
             // Save the updated values
             DataRow = dataRow;
+            Id = Convert.ToInt32(dataRow["Id"]);
             _server = new Server() {
                 Id = Convert.ToInt32(dataRow["Server"]),
                 Name = Convert.ToString(dataRow["ServerName"])

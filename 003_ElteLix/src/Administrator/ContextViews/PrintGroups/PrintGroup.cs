@@ -87,6 +87,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             _bannerType = (BannerOptionType)dataRow["BannerType"];
             _bannerPath = (string)dataRow["BannerPath"];
             _bannerTemplate = new TemplateText((string)dataRow["BannerTemplate"]); 
+            RefreshRelatedQueues(AdminGlobal.DBClient);
         }
 
         public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)
@@ -545,6 +546,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
 
         public void RefreshRelatedQueues(PSComDBClient dbClient)
         {
+            _relatedQueues = null;
             foreach (Queue queue in dbClient.GetDataTable(PrintGroup.ProcedureEnum.proc_PrintGroupGetQueues, Id).AsEnumerable().Select(row => new Queue(row)))
             {
                 queue.AddTo(ref _relatedQueues);

@@ -128,6 +128,11 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
 			ConnectionState = PrinterConnectionState.Available;
 		}
 
+		public PrinterDevice()
+			: this((DataRow)null)
+		{
+		}
+
 		public PrinterDevice(DataRow dataRow)
 			: base(dataRow)
 		{
@@ -169,6 +174,11 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
         /// <param name="dataRow"> row with data present</param>
         public override void Populate(DataRow dataRow)
         {
+            if(dataRow["Id"] != DBNull.Value)
+                Id = Convert.ToInt32(dataRow["Id"]);
+            Name = dataRow["Name"].ToString();
+            Server = dataRow["Server"].ToString();
+
             if(dataRow["Description"] != DBNull.Value)
             Description = (string)dataRow["Description"].ToString();
 

@@ -72,6 +72,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
             Func<int?, int?> ifZeroThenNull = v => v == 0 ? null : v;
 
             DBPrintServerName = ((string)dataRow["PrintServerName"]).Trim();
+            _server = BindingListCache.Cache.Populate<Server>().FirstOrDefault(s => s.Name == DBPrintServerName);
             DBPrintGroup = ifZeroThenNull((int)dataRow["PrintGroup"]);
             DBQuestionGroupName = ((string)dataRow["QuestionGroupName"]).Trim();
             DBCustomDriver = ifZeroThenNull((int)dataRow["CustomDriver"]);

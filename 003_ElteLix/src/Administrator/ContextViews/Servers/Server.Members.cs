@@ -47,7 +47,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         {
             get
             {
-                return HasService(PrintServerServiceName) || BindingListCache.Cache.Populate<Queues.Queue>().Any(queue => queue.Server == this)
+                return HasService(PrintServerServiceName) || DataObjectCache.Singleton.EnumerableDataRecords<Queues.Queue>(queue => queue.Server == this).Any()
                     ? ServerKind.PrintServer : ServerKind.Other;
             }
         }

@@ -676,6 +676,16 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			MobilePrintFeatureBox.TabStop = false;
 			MobilePrintFeatureBox.Text = "Mobile Printing";
 			// 
+			// MobilePrintBank
+			// 
+			this.MobilePrintBank.DisplayMember = "Name";
+			this.MobilePrintBank.ValueMember = "Id";
+			// 
+			// PrintCenterChargingModel
+			// 
+			this.PrintCenterChargingModel.DisplayMember = "Value";
+			this.PrintCenterChargingModel.ValueMember = "Key";
+			// 
 			// GuestAccounts
 			// 
 			this.GuestAccounts.AutoSize = true;

@@ -4,13 +4,14 @@ namespace ElteLix.Administrator.Tests
 {
     /// <summary>
     /// The server stand-in of the client tests (ServerTestFixture, shared with them), and what the snap-in's start
-    /// makes: the connection manager, the system properties and the server.
+    /// makes: the synchronization context, the connection manager, the system properties and the server.
     /// </summary>
     public static class ConsoleTestFixture
     {
         public static void Start()
         {
             ServerTestFixture.PointRegistryAt(ServerTestFixture.Server.Port);
+            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
             if (AdminGlobal.dbConnectionManager == null)
             {
                 AdminGlobal.dbConnectionManager = new ElteLix.Administrator.ConnectionPool.DBConnectionManager(string.Empty);

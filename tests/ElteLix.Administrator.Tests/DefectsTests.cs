@@ -21,7 +21,6 @@ namespace ElteLix.Administrator.Tests
         private static BindingList<DataObject> LogOn()
         {
             ConsoleTestFixture.Start();
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
             Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
             return new BindingList<DataObject>();
         }

@@ -41,14 +41,18 @@ namespace ElteLix.Administrator.ContextViews.Servers
             AdminGlobal.dbConnectionManager.RunAction(action);
         }
 
-        /// <summary>What the server is to the console: a print server (0) when it runs the print server service or holds queues.</summary>
+        /// <summary>
+        /// What the server is to the console: a print server (0) when it runs the print server service or holds queues
+        /// (while the servers are being read, of the queues already read: reading the queues reads their servers).
+        /// </summary>
         [Browsable(false)]
         public ServerKind Kind
         {
             get
             {
-                return HasService(PrintServerServiceName) || DataObjectCache.Singleton.EnumerableDataRecords<Queues.Queue>(queue => queue.Server == this).Any()
-                    ? ServerKind.PrintServer : ServerKind.Other;
+                var queues = BindingListCache.Cache.CachedDataObjectType(typeof(Server)) ? BindingListCache.Cache.FindObjects<Queues.Queue>()
+                    : DataObjectCache.Singleton.EnumerableDataRecords<Queues.Queue>(queue => true);
+                return HasService(PrintServerServiceName) || queues.Any(queue => queue.Server == this) ? ServerKind.PrintServer : ServerKind.Other;
             }
         }
 

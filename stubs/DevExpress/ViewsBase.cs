@@ -456,7 +456,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public IList<GridColumn> VisibleColumns { get { return VisibleColumnsList(); } }
         protected virtual void OnRowsChanged() { }
 
-        /// <summary>Adds a column for each field of the data source.</summary>
+        /// <summary>Adds a column for each field of the data source; a property of a collection type (a list) makes none.</summary>
         public override void PopulateColumns()
         {
             BeginUpdate();
@@ -465,7 +465,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 columns.Clear();
                 foreach (PropertyDescriptor p in properties)
                 {
-                    if (!p.IsBrowsable) continue;
+                    if (!p.IsBrowsable || (typeof(IList).IsAssignableFrom(p.PropertyType) && !p.PropertyType.IsArray)) continue;
                     GridColumn c = columns.AddVisible(p.Name);
                     if (p.IsReadOnly) c.OptionsColumn.ReadOnly = true;
                 }

@@ -107,5 +107,22 @@ namespace ElteLix.Administrator.Tests
                 Assert.Contains("Mobile model", models.Items.Cast<KeyValuePair<string, string>>().Select(m => m.Value));
             }
         }
+
+        /// <summary>A listed queue shows its row's description and print group (read when asked: the print groups read their queues); the group's pane names its one queue.</summary>
+        [Fact]
+        public void Queue_Listed_ShowsItsDescriptionAndPrintGroup()
+        {
+            LogOn();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, LastChange) VALUES ('Described group', randomblob(8))");
+            int groupId = AdminGlobal.DBClient.ExecuteSingleColumnQuery<int>("SELECT PrintGroupID FROM PrintGroup WHERE Name = 'Described group'").Single();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Queue (name, description, print_group_id, timestamp) VALUES ('Described queue', 'front desk', @p0, randomblob(8))", groupId);
+            AdminGlobal.DBClient.ExecuteNonQuery("UPDATE PrintGroup SET Queues = '#' || (SELECT id FROM Queue WHERE name = 'Described queue') || '#' WHERE PrintGroupID = @p0", groupId);
+
+            BindingListCache.Cache.Populate<PrintGroup>(true);
+            Queue queue = BindingListCache.Cache.Populate<Queue>(true).Single(q => q.Name == "Described queue");
+            PrintGroup group = queue.PrintGroup;
+            Assert.Equal(new[] { "front desk", "Described group", "-Described queue-" },
+                         new[] { queue.QueueDescription, group.Name, TypeDescriptor.GetProperties(group)["RelatedQueues"].Converter.ConvertToString(group.RelatedQueues) });
+        }
     }
 }

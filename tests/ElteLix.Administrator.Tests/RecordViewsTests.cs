@@ -72,7 +72,7 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
-        /// <summary>An alert the print service raises is listed by the alerts view's filter with its server and message.</summary>
+        /// <summary>An alert the print service raises is listed by the alerts view's filter with its server, message, user and item.</summary>
         [Fact]
         public void Alert_RaisedByThePrintService_IsListedByItsFilterWithItsServerAndMessage()
         {
@@ -81,7 +81,8 @@ namespace ElteLix.Administrator.Tests
                 print.RaiseAlert(2, 1042, "Out of paper", "alerted user", "print", "Tray 1");
 
             var alert = new ElteLix.Administrator.ContextViews.Alerts.Alert(ElteLix.Administrator.ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, "a.username = 'alerted user'").Rows.Cast<DataRow>().Single());
-            Assert.Equal(new object[] { "Out of paper", System.Environment.MachineName }, new object[] { alert.DataRow["Message"], alert.Server.Name });
+            Assert.Equal(new object[] { "Out of paper", "alerted user", "Tray 1", 1042, System.Environment.MachineName },
+                         new object[] { alert.Message, alert.User, alert.Item, alert.ErrorCode, alert.Server.Name });
             Assert.Empty(ElteLix.Administrator.ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, "a.username = 'someone else'").Rows);
 
         }

@@ -66,6 +66,15 @@ namespace ElteLix.Administrator.ContextViews.Alerts
                 Id = Convert.ToInt32(dataRow["Server"]),
                 Name = Convert.ToString(dataRow["ServerName"])
             };
+            ServiceType = Convert.ToString(dataRow["ServiceType"]);
+            Operation = Convert.ToString(dataRow["Operation"]);
+            User = Convert.ToString(dataRow["User"]);
+            Client = Convert.ToString(dataRow["Client"]);
+            When = Convert.ToDateTime(dataRow["When"]);
+            Item = Convert.ToString(dataRow["Item"]);
+            Severity = Convert.ToString(dataRow["Severity"]);
+            ErrorCode = Convert.ToInt32(dataRow["ErrorCode"]);
+            Message = Convert.ToString(dataRow["Message"]);
         }
 
         #endregion

@@ -68,6 +68,11 @@ namespace ElteLix.Administrator.ContextViews.Groups
             get { return this.Name; }
         }
 
+        public override string ToString()
+        {
+            return this.Name;
+        }
+
         public IEnumerable<int> LimitIDs()
         {
             return new[] { this.Id };

@@ -111,6 +111,11 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             return Id;
         }
 
+        public override string ToString()
+        {
+            return Name;
+        }
+
         public override object DefaultValue(PropertyDescriptor propertyDescriptor)
         {
             if (propertyDescriptor.Name == "JobCostMethod")

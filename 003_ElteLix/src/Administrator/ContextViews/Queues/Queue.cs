@@ -73,7 +73,9 @@ namespace ElteLix.Administrator.ContextViews.Queues {
 
             DBPrintServerName = ((string)dataRow["PrintServerName"]).Trim();
             _server = BindingListCache.Cache.Populate<Server>().FirstOrDefault(s => s.Name == DBPrintServerName);
+            _description = Convert.ToString(dataRow["description"]);
             DBPrintGroup = ifZeroThenNull((int)dataRow["PrintGroup"]);
+            _printGroup = null;
             DBQuestionGroupName = ((string)dataRow["QuestionGroupName"]).Trim();
             DBCustomDriver = ifZeroThenNull((int)dataRow["CustomDriver"]);
         }
@@ -179,8 +181,10 @@ namespace ElteLix.Administrator.ContextViews.Queues {
         [Editor(typeof(ListBoxEditor<PrintGroup>), typeof(UITypeEditor)), TypeConverter(typeof(ListBoxItemTypeConverter<PrintGroup>))]
         [DataObjectGridColumn(FormatProvider = typeof(ListBoxItemTypeConverter<PrintGroup>)), DefaultValue((string)null)]
         public PrintGroup PrintGroup {
-            get { return ConvertPropertyValue<PrintGroup>(_printGroup); }
+            // the group of the row's id, read when first asked (the print groups read their queues)
+            get { return ConvertPropertyValue<PrintGroup>(_printGroup ?? (_printGroup = DBPrintGroup == null ? null : BindingListCache.Cache.FindObjects<PrintGroup>().FirstOrDefault(g => g.Id == DBPrintGroup))); }
             set {
+                DBPrintGroup = null;
                 if (value != null && value.Id == /*ALL*/ 120003578) {
                     FacilitatedException.ShowInformation(SRP.Instance.GetString("Dialogs.Queue.ChangePrintGroupToAll.Caption"),
                         SRP.Instance.GetString("Dialogs.Queue.ChangePrintGroupToAll.Text"));

@@ -210,7 +210,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
                 if (value.GetType() == typeof(List<IListBoxItem>))
                 {
                     List<IListBoxItem> items = value as List<IListBoxItem>;
-                    if (items.Count >= 2)
+                    if (items.Count >= 1)
                     {
                         PropertyInfo propertyInfo = items[0].GetType().GetProperty(displayMember, BindingFlags.Public | BindingFlags.IgnoreCase | BindingFlags.Instance);
 

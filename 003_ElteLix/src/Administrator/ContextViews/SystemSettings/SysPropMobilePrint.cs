@@ -676,15 +676,41 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			MobilePrintFeatureBox.TabStop = false;
 			MobilePrintFeatureBox.Text = "Mobile Printing";
 			// 
+			// MobilePrintBankLabel
+			// 
+			this.MobilePrintBankLabel.AutoSize = true;
+			this.MobilePrintBankLabel.Location = new System.Drawing.Point(10, 19);
+			this.MobilePrintBankLabel.Name = "MobilePrintBankLabel";
+			this.MobilePrintBankLabel.Size = new System.Drawing.Size(35, 13);
+			this.MobilePrintBankLabel.TabIndex = 0;
+			this.MobilePrintBankLabel.Text = "Bank:";
+			// 
 			// MobilePrintBank
 			// 
 			this.MobilePrintBank.DisplayMember = "Name";
 			this.MobilePrintBank.ValueMember = "Id";
+			this.MobilePrintBank.Location = new System.Drawing.Point(13, 35);
+			this.MobilePrintBank.Name = "MobilePrintBank";
+			this.MobilePrintBank.Size = new System.Drawing.Size(417, 21);
+			this.MobilePrintBank.TabIndex = 1;
+			// 
+			// PrintCenterChargingModelLabel
+			// 
+			this.PrintCenterChargingModelLabel.AutoSize = true;
+			this.PrintCenterChargingModelLabel.Location = new System.Drawing.Point(10, 65);
+			this.PrintCenterChargingModelLabel.Name = "PrintCenterChargingModelLabel";
+			this.PrintCenterChargingModelLabel.Size = new System.Drawing.Size(84, 13);
+			this.PrintCenterChargingModelLabel.TabIndex = 2;
+			this.PrintCenterChargingModelLabel.Text = "Charging model:";
 			// 
 			// PrintCenterChargingModel
 			// 
 			this.PrintCenterChargingModel.DisplayMember = "Value";
 			this.PrintCenterChargingModel.ValueMember = "Key";
+			this.PrintCenterChargingModel.Location = new System.Drawing.Point(13, 81);
+			this.PrintCenterChargingModel.Name = "PrintCenterChargingModel";
+			this.PrintCenterChargingModel.Size = new System.Drawing.Size(417, 21);
+			this.PrintCenterChargingModel.TabIndex = 3;
 			// 
 			// GuestAccounts
 			// 

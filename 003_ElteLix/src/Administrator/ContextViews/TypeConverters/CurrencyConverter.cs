@@ -93,7 +93,10 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
             {
                 var num = value.ToString();
                 num = num.Replace(".", culture.NumberFormat.NumberDecimalSeparator).Replace(",", culture.NumberFormat.NumberDecimalSeparator);
-                return CurrencyConverter.Instance.ValidateInput((string)num) ? (object)Double.Parse((string)num, culture) : null;
+                var amount = CurrencyConverter.Instance.ValidateInput((string)num) ? (object)Double.Parse((string)num, culture) : null;
+                // The amount in the type of the property it is for (a float? cost takes no double).
+                Type type = (amount == null || context == null || context.PropertyDescriptor == null) ? null : context.PropertyDescriptor.PropertyType;
+                return type == null ? amount : Convert.ChangeType(amount, Nullable.GetUnderlyingType(type) ?? type, culture);
             }
             else
             {
@@ -118,6 +121,9 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 
             if (amount is double)
                 return ((double)amount).ToString(EditFormatString, culture);
+
+            if (amount is float)
+                return ((float)amount).ToString(EditFormatString, culture);
 
             if (amount is int?)
                 return ((int?)amount).Value.ToString(EditFormatString, culture);

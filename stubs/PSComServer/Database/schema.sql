@@ -133,11 +133,13 @@ CREATE TABLE Prompts (PromptId INTEGER PRIMARY KEY, Name TEXT NOT NULL, Class TE
     PlaceHolders INTEGER NOT NULL DEFAULT 0, PromptLocalization TEXT, LastWriteTime BLOB);
 CREATE TABLE PlaceholdersForPrompt (PlaceholderId INTEGER PRIMARY KEY, PromptId INTEGER NOT NULL, Position INTEGER, Length INTEGER, Kind INTEGER);
 CREATE TABLE PrinterTypes (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Timestamp BLOB);
+-- the null printer type (id 0), which a device row starts from
+INSERT INTO PrinterTypes (Id, Name) VALUES (0, '(none)');
 CREATE TABLE Drivers (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, DriverPath TEXT, Environment TEXT);
 CREATE TABLE BlackListedDrivers (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, DriverPath TEXT);
 
 CREATE TABLE Queue (id INTEGER PRIMARY KEY, name TEXT NOT NULL, description TEXT, server_id INTEGER, print_group_id INTEGER,
-    question_group_id INTEGER, printer_device_id INTEGER, def_cost_rule_id INTEGER, hold_period INTEGER, weight INTEGER, printer_type INTEGER,
+    question_group_id INTEGER, printer_device_id INTEGER, def_cost_rule_id INTEGER, hold_period INTEGER, weight INTEGER, printer_type TEXT,
     active BOOLEAN NOT NULL DEFAULT 1, visible BOOLEAN NOT NULL DEFAULT 1, timestamp BLOB);
 CREATE TABLE QueueTrustee (queue_id INTEGER, user_id INTEGER);
 CREATE TABLE QueueDataLog (id INTEGER PRIMARY KEY, queue_id INTEGER, device_name TEXT, pages INTEGER, logged DATETIME DEFAULT CURRENT_TIMESTAMP);
@@ -178,7 +180,7 @@ CREATE VIEW spGetLoginTerminalType AS SELECT * FROM LoginTerminalType;
 -- The print service's jobs: the queued ones and the printed ones (copied from it as they change).
 CREATE TABLE PrintJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Status TEXT, Pages INTEGER,
     Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, PrintProtect BOOLEAN NOT NULL DEFAULT 1,
-    IsQueued BOOLEAN NOT NULL DEFAULT 1, CostCenterId INTEGER);
+    IsQueued BOOLEAN NOT NULL DEFAULT 1, CostCenterId INTEGER, server_id INTEGER);
 CREATE TABLE PrintedJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Pages INTEGER,
     Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, Printed DATETIME DEFAULT CURRENT_TIMESTAMP,
     CostCenterId INTEGER);

@@ -90,12 +90,14 @@ namespace ElteLix.Administrator.ContextViews.Devices
             }
         }
 
-        /// <summary>The prototype device (of the given kind) whose values a new row starts from.</summary>
+        /// <summary>The prototype device (of the given kind) whose values a new row starts from: on the first print server, of the null printer type.</summary>
         public Device GetNullDevice(DeviceControlType deviceControl = DeviceControlType.EvritroControlled)
         {
             DataRow row = EmptyTable().NewRow();
             row[Queue.ColumnName.name] = Resources.ContextView_NullIdentifier;
             row[Queue.ColumnName.active] = true;
+            row[Queue.ColumnName.server] = ServerMgr.GetInstance().Select(s => s.Id).FirstOrDefault();
+            row[Queue.ColumnName.printer_type] = ResourceCommon.nullIdentifier;
             return new Device(deviceControl) { DataRow = row };
         }
     }

@@ -302,6 +302,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         public override void Populate(DataRow dataRow)
         {
             ExceptionHelper.ThrowIfNull("dataRow", dataRow);
+            DataRow = dataRow;
             base.Populate(dataRow);
 
             GetJobCostResponse res = PSComDBClient.GetConnectedDBClient(this).GetJobCost(Id.Value);

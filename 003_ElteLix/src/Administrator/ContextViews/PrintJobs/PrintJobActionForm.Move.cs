@@ -9,15 +9,15 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 {
     partial class PrintJobActionForm
     {
-        /// <summary>A print group offered by its label (the grid's device column shows the Caption).</summary>
+        /// <summary>A print group offered by its label (the grid's device column shows the Name).</summary>
         private sealed class PrintGroupChoice
         {
-            public PrintGroupChoice(string caption)
+            public PrintGroupChoice(string name)
             {
-                Caption = caption;
+                Name = name;
             }
 
-            public string Caption { get; private set; }
+            public string Name { get; private set; }
         }
 
         public PrintJobActionForm(IEnumerable<string> printGroups, bool enablePrinterSelection) : this()
@@ -36,7 +36,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             get
             {
                 PrintGroupChoice choice = this.gridView1.GetRow(this.gridView1.FocusedRowHandle) as PrintGroupChoice;
-                return choice == null ? null : choice.Caption;
+                return choice == null ? null : choice.Name;
             }
         }
 

@@ -28,6 +28,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterTypes
 
         public override void Populate(DataRow dataRow)
         {
+            DataRow = dataRow;
             base.Populate(dataRow);
         }
 

@@ -51,7 +51,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(method.BaseJobCost);
         }
     
-        /// <summary>Each device row starts from the null device (the first print server, the null printer type), so the list reads once a device exists.</summary>
+        /// <summary>Each device row starts from the null device (the null id, the first print server, the null printer type), so the list reads once a device exists.</summary>
         [Fact]
         public void DeviceList_IsReadOnceADeviceExists()
         {
@@ -68,7 +68,8 @@ namespace ElteLix.Administrator.Tests
                 Assert.NotEmpty(BindingListCache.Cache.Populate<ControlledDevice>(true));
                 var devices = BindingListCache.Cache.Populate<Device>(true);
                 Assert.NotEmpty(devices);
-                Assert.All(devices, d => Assert.Equal(new object[] { true, 0 }, new object[] { d.PrintServer != null, d.PrinterType.Id }));
+                // the printed jobs' view looks a job's device up by its id
+                Assert.All(devices, d => Assert.Equal(new object[] { 0, true, 0 }, new object[] { d.Id, d.PrintServer != null, d.PrinterType.Id }));
             }
             finally
             {

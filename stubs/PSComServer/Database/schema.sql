@@ -409,9 +409,10 @@ INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES
     ('SYSTEM', 'PayPalBusinessEmail', ''), ('SYSTEM', 'PayPalEmbedButtonId', ''), ('SYSTEM', 'PayPalTransactionFeeResponsibility', '0');
 
 -- The first account (admin) may edit job cost methods and print groups: the device configuration assistant offers only
--- those it may edit (JobCostMethod.EditedType, PrintGroup.EditedType ask for "Edit").
+-- those it may edit (JobCostMethod.EditedType, PrintGroup.EditedType ask for "Edit"); it may read devices: the reprint
+-- form offers the devices it may read.
 INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) VALUES
-    ('Edit', 'Context:Job Cost Methods', '', 'Edit'), ('Edit', 'Context:Print Groups', '', 'Edit');
+    ('Edit', 'Context:Job Cost Methods', '', 'Edit'), ('Edit', 'Context:Print Groups', '', 'Edit'), ('Read', 'Context:Devices', '', 'Read');
 
 -- The print server a printer driver is installed on (PrinterDriver.Server: the device configuration assistant's direct
 -- print page lists the drivers of the chosen server).

@@ -82,11 +82,14 @@ namespace ElteLix.Administrator.ContextViews.Devices
             return DeviceTable = EmptyTable();
         }
 
+        /// <summary>An empty table of the queue's columns, whose new rows have the null identifier as id.</summary>
         private static DataTable EmptyTable()
         {
             using (PSComDBClient dbClient = DB.GetClient())
             {
-                return JETWrapper.GetDevices(dbClient, 0).Clone();
+                DataTable table = JETWrapper.GetDevices(dbClient, 0).Clone();
+                table.Columns[Queue.ColumnName.id].DefaultValue = ResourceCommon.nullIdentifier;
+                return table;
             }
         }
 

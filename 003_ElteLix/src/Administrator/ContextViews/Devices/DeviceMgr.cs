@@ -82,20 +82,25 @@ namespace ElteLix.Administrator.ContextViews.Devices
             return DeviceTable = EmptyTable();
         }
 
+        /// <summary>An empty table of the queue's columns, whose new rows have the null identifier as id.</summary>
         private static DataTable EmptyTable()
         {
             using (PSComDBClient dbClient = DB.GetClient())
             {
-                return JETWrapper.GetDevices(dbClient, 0).Clone();
+                DataTable table = JETWrapper.GetDevices(dbClient, 0).Clone();
+                table.Columns[Queue.ColumnName.id].DefaultValue = ResourceCommon.nullIdentifier;
+                return table;
             }
         }
 
-        /// <summary>The prototype device (of the given kind) whose values a new row starts from.</summary>
+        /// <summary>The prototype device (of the given kind) whose values a new row starts from: on the first print server, of the null printer type.</summary>
         public Device GetNullDevice(DeviceControlType deviceControl = DeviceControlType.EvritroControlled)
         {
             DataRow row = EmptyTable().NewRow();
             row[Queue.ColumnName.name] = Resources.ContextView_NullIdentifier;
             row[Queue.ColumnName.active] = true;
+            row[Queue.ColumnName.server] = ServerMgr.GetInstance().Select(s => s.Id).FirstOrDefault();
+            row[Queue.ColumnName.printer_type] = ResourceCommon.nullIdentifier;
             return new Device(deviceControl) { DataRow = row };
         }
     }

@@ -7,19 +7,13 @@ using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.EvritroStations;
 using ElteLix.Administrator.ContextViews.Prompts;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>The views of the scope tree's nodes, opened and used as the host opens them.</summary>
     public class ConsoleNodesTests
     {
-        private static void LogOn()
-        {
-            ConsoleTestFixture.Start();
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-        }
-
         // The snap-in without its window (its start asks questions in message boxes), listing the server logged on to.
         private static AdminSnapIn WindowlessSnapIn()
         {

@@ -1,3 +1,6 @@
+using System.ComponentModel;
+using ElteLix.Administrator.ContextViews;
+using Xunit;
 using ElteLix.Uniprint.BaseComClient.Tests;
 
 namespace ElteLix.Administrator.Tests
@@ -22,6 +25,20 @@ namespace ElteLix.Administrator.Tests
                 using (var dbClient = ElteLix.Administrator.DB.GetClient())
                     dbClient.ExecuteNonQuery("INSERT OR IGNORE INTO JobAttribute (JobAttributeId, DisplayName, JobAttributeFlags, PerJob) VALUES (901, 'Editor A4', 2, 0), (902, 'Editor A3', 2, 0)");
             }
+        }
+
+        /// <summary>Starts as above and logs the seeded administrator on; the list is the one a view's grid acts on.</summary>
+        public static BindingList<DataObject> LogOn()
+        {
+            Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            return new BindingList<DataObject>();
+        }
+
+        /// <summary>Runs a grid action on the item, as a data view runs it.</summary>
+        public static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
+        {
+            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
         }
     }
 }

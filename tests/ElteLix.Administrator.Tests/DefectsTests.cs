@@ -12,24 +12,13 @@ using ElteLix.Administrator.ContextViews.SystemSettings;
 using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Uniprint.BaseComClient;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>Data objects as the console lists them (its cached lists), then acted on through the grid's actions.</summary>
     public class DefectsTests
     {
-        private static BindingList<DataObject> LogOn()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            return new BindingList<DataObject>();
-        }
-
-        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
-        {
-            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
-        }
-
         [Fact]
         public void PrinterDevice_ListedFromThePrintService_IsDeletedThroughTheGridsAction()
         {

@@ -10,19 +10,13 @@ using ElteLix.Administrator.ContextViews.UITypeEditors;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Uniprint.BaseComClient.Tests;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>Jobs of the first commit joined again: the print group's queue editor, the bank's creation policies, reprint.</summary>
     public class FirstCommitJoinsTests
     {
-        private static void LogOn()
-        {
-            ConsoleTestFixture.Start();
-            AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-        }
-
         [Fact]
         public void QueueListEditor_TicksTheServersOfTheGroupsQueues_AndATickedServerAddsItsQueueOnce()
         {

@@ -6,6 +6,7 @@ using ElteLix.Administrator.ContextViews.PrinterDevices;
 using ElteLix.Administrator.ContextViews.SystemSettings;
 using ElteLix.Uniprint.BaseComClient;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
@@ -15,18 +16,6 @@ namespace ElteLix.Administrator.Tests
     /// </summary>
     public class RecordViewsTests
     {
-        private static BindingList<DataObject> LogOn()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            return new BindingList<DataObject>();
-        }
-
-        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
-        {
-            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
-        }
-
         /// <summary>A new regular expression takes the place its order asks for, the ones from there on moving down.</summary>
         [Fact]
         public void RegularExpression_IsInsertedAtItsPlaceUpdatedAndDeletedThroughTheGridsActions()

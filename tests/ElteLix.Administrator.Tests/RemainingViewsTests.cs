@@ -11,6 +11,7 @@ using ElteLix.Administrator.ContextViews.JobCostMethods;
 using ElteLix.Administrator.ContextViews.PrintJobs;
 using ElteLix.Uniprint.BaseComClient;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
@@ -26,12 +27,6 @@ namespace ElteLix.Administrator.Tests
             public object GetService(Type serviceType) { return null; }
             public bool OnComponentChanging() { return true; }
             public void OnComponentChanged() { }
-        }
-
-        private static void LogOn()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
         }
 
         /// <summary>A cost typed in the pane (the converter's masked text) is taken by the method's float? cost; other text clears it.</summary>

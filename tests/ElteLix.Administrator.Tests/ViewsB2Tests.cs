@@ -4,6 +4,7 @@ using System.Linq;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.CustomModules;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
@@ -13,18 +14,6 @@ namespace ElteLix.Administrator.Tests
     /// </summary>
     public class ViewsB2Tests
     {
-        private static BindingList<DataObject> LogOn()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            return new BindingList<DataObject>();
-        }
-
-        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
-        {
-            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
-        }
-
         private static CustomModule ListedModule(string name)
         {
             DataRow row = CustomModule.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().SingleOrDefault(r => r["name"] as string == name);

@@ -7,6 +7,7 @@ using ElteLix.Administrator.ContextViews.DiscountRates;
 using ElteLix.Administrator.ContextViews.Holidays;
 using ElteLix.Administrator.ContextViews.ImportExportProfiles;
 using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
@@ -21,17 +22,6 @@ namespace ElteLix.Administrator.Tests
             return table.Rows.Cast<DataRow>().SingleOrDefault(r => r[column] as string == name);
         }
 
-        private static BindingList<DataObject> LogOn()
-        {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            return new BindingList<DataObject>();
-        }
-
-        private static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
-        {
-            DataObjectGrid.dataObjectAction(list, action, AdminGlobal.DBClient, null, item);
-        }
 
         [Fact]
         public void DiscountRate_IsCreatedAndItsRateBreaksAreUpdatedReadBackAndDeleted()

@@ -32,11 +32,9 @@ namespace ElteLix.Administrator.Tests
         [Fact]
         public void PerPageEditor_SavesTheCostOfTheCheckedPaperSizeAndTheMethodReadsItBack()
         {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var list = new BindingList<ContextViews.DataObject>();
+            var list = ConsoleTestFixture.LogOn();
             var method = new JobCostMethodCreate { Name = "Per-page editor" };
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
 
             PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
             var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
@@ -51,26 +49,24 @@ namespace ElteLix.Administrator.Tests
                 grid.SetRowCellValue(0, "Cost", "0.25");
             };
             property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, method);
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
 
             DataTable lines = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id);
             DataRow line = lines.Rows.Cast<DataRow>().Single();
             Assert.Equal(901, Convert.ToInt32(line["JobCostPaperSizeId"]));
             Assert.Equal(0.25, Convert.ToDouble(line["Cost"]));
             var readBack = new JobCostMethod(JobCostMethod.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Per-page editor"));
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, readBack);
+            ConsoleTestFixture.Act(list, DatabaseAction.Refresh, readBack);
             Assert.Equal("0.25 / page", readBack.PerPageAttributeCosts.ToString());
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, readBack);
+            ConsoleTestFixture.Act(list, DatabaseAction.Delete, readBack);
         }
 
         [Fact]
         public void PerPageEditor_RefusesACostThatIsNoNumberAndSavesTheCheckedPaperSizeAlone()
         {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            var list = new BindingList<ContextViews.DataObject>();
+            var list = ConsoleTestFixture.LogOn();
             var method = new JobCostMethodCreate { Name = "Refused cost" };
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, method);
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
 
             PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
             var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
@@ -96,12 +92,12 @@ namespace ElteLix.Administrator.Tests
                 }
             };
             property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, method);
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
 
             DataRow line = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id).Rows.Cast<DataRow>().Single();
             Assert.Equal(902, Convert.ToInt32(line["JobCostPaperSizeId"]));
             Assert.Equal(0.0, Convert.ToDouble(line["Cost"]));
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, method);
+            ConsoleTestFixture.Act(list, DatabaseAction.Delete, method);
         }
     }
 }

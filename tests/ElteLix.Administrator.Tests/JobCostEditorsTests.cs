@@ -29,6 +29,26 @@ namespace ElteLix.Administrator.Tests
             public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
         }
 
+        /// <summary>Opens the method's per-page cost editor as the property pane does, lets the user act, saves the method.</summary>
+        private static void EditPerPageCosts(BindingList<ContextViews.DataObject> list, JobCostMethodCreate method, Action<Control> user)
+        {
+            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
+            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property, User = user };
+            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
+        }
+
+        /// <summary>Checks the named paper size in the editor's list; gives its state before.</summary>
+        private static CheckState CheckPaperSize(Control control, string name)
+        {
+            var paperSizes = (CheckedListBoxControl)control.Controls.Find("PaperSizeCheckedList", true).Single();
+            int index = Enumerable.Range(0, paperSizes.Items.Count).Single(i => paperSizes.GetItemText(i) == name);
+            CheckState before = paperSizes.GetItemCheckState(index);
+            paperSizes.SetItemChecked(index, true);
+            return before;
+        }
+
         [Fact]
         public void PerPageEditor_SavesTheCostOfTheCheckedPaperSizeAndTheMethodReadsItBack()
         {
@@ -36,20 +56,13 @@ namespace ElteLix.Administrator.Tests
             var method = new JobCostMethodCreate { Name = "Per-page editor" };
             ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
 
-            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
-            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
-            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property };
-            side.User = control =>
+            EditPerPageCosts(list, method, control =>
             {
-                var paperSizes = (CheckedListBoxControl)control.Controls.Find("PaperSizeCheckedList", true).Single();
-                Assert.Equal(CheckState.Unchecked, paperSizes.GetItemCheckState(0));
-                paperSizes.SetItemChecked(Enumerable.Range(0, paperSizes.Items.Count).Single(i => paperSizes.GetItemText(i) == "Editor A4"), true);
+                Assert.Equal(CheckState.Unchecked, CheckPaperSize(control, "Editor A4"));
                 var grid = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)control.Controls.Find("PriceLineGridControl", true).Single()).MainView;
                 Assert.Equal(1, grid.RowCount);
                 grid.SetRowCellValue(0, "Cost", "0.25");
-            };
-            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
-            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
+            });
 
             DataTable lines = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id);
             DataRow line = lines.Rows.Cast<DataRow>().Single();
@@ -68,13 +81,9 @@ namespace ElteLix.Administrator.Tests
             var method = new JobCostMethodCreate { Name = "Refused cost" };
             ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
 
-            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
-            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
-            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property };
-            side.User = control =>
+            EditPerPageCosts(list, method, control =>
             {
-                var paperSizes = (CheckedListBoxControl)control.Controls.Find("PaperSizeCheckedList", true).Single();
-                paperSizes.SetItemChecked(Enumerable.Range(0, paperSizes.Items.Count).Single(i => paperSizes.GetItemText(i) == "Editor A3"), true);
+                CheckPaperSize(control, "Editor A3");
                 using (var dropDown = new Form())
                 {
                     dropDown.Controls.Add(control);
@@ -90,9 +99,7 @@ namespace ElteLix.Administrator.Tests
                     grid.HideEditor();
                     dropDown.Controls.Remove(control);
                 }
-            };
-            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
-            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
+            });
 
             DataRow line = AdminGlobal.DBClient.ExecuteDataTable("SELECT JobCostPaperSizeId, Cost FROM PerPageCostAttributeLine WHERE JobCostMethodId = @p0", method.Id).Rows.Cast<DataRow>().Single();
             Assert.Equal(902, Convert.ToInt32(line["JobCostPaperSizeId"]));

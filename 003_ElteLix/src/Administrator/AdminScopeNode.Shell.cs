@@ -64,6 +64,40 @@ namespace ElteLix.Administrator
         {
             return AddFormView(displayName, viewType, controlType, replacesDefaultView);
         }
+
+        /// <summary>
+        /// The children as a node adds them: a node whose permission attributes are not granted is left out (the .NET
+        /// runtime demanded them when such a node was made; under Mono the console checks them).
+        /// </summary>
+        protected new PermittedChildren Children
+        {
+            get { return new PermittedChildren(base.Children); }
+        }
+
+        protected sealed class PermittedChildren : System.Collections.IEnumerable
+        {
+            private readonly ScopeNodeCollection children;
+
+            public PermittedChildren(ScopeNodeCollection children)
+            {
+                this.children = children;
+            }
+
+            public int Count { get { return children.Count; } }
+
+            public ScopeNode this[int index] { get { return children[index]; } }
+
+            public void Add(ScopeNode node)
+            {
+                if (Security.ApplicationSecurity.HasNodePermission(node))
+                    children.Add(node);
+            }
+
+            public System.Collections.IEnumerator GetEnumerator()
+            {
+                return children.GetEnumerator();
+            }
+        }
     }
 
     /// <summary>A view description of a content page defined by an XML configuration file.</summary>

@@ -375,7 +375,13 @@ INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) 
     ('Context:User Accounts'), ('Context:User Groups'), ('Context:Packages Global Settings'), ('Context:Print Jobs'),
     ('Context:Job Cost Methods'), ('Context:Package Definitions'), ('Context:Popup Questions'), ('Context:Client Installers'),
     ('Context:Export Profiles'), ('Context:Output Management Overview'), ('Context:Devices'), ('Context:Import Profiles'),
-    ('Context:Charging Models'), ('Context:Queues'), ('Context:Discount Rate Schedules'), ('Context:Uniprint Global Settings'));
+    ('Context:Charging Models'), ('Context:Queues'), ('Context:Discount Rate Schedules'), ('Context:Uniprint Global Settings'),
+    ('Context:Servers'), ('Context:Dashboard'), ('Context:System'), ('Context:System Settings'), ('Context:Job Management'),
+    ('Context:Transactions'), ('Context:Alerts'), ('Context:Access Times'), ('Context:License Limits'), ('Context:Data Export Profiles'),
+    ('Context:Scripts'), ('Context:Prompts'), ('Context:Print Groups'), ('Context:Release Stations'), ('Context:Banks'),
+    ('Context:Custom Modules'), ('Context:Roles'), ('Context:Updater Service'), ('Context:Knowledge Base'));
+-- The role the scope nodes demand (ApplicationRolePermission), which an installed server gives its administrator.
+INSERT INTO Role (Name) VALUES ('Evritro Administrator');
 
 -- Computer types (ComputerType's list, create, update and delete procedures); EnvironmentID is listed as Id.
 CREATE TABLE ComputerType (ComputerTypeID INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, BranchID INTEGER, Description TEXT,
@@ -413,6 +419,12 @@ INSERT OR IGNORE INTO PCSETTINGS (PSC_CATEGORY, PSC_NAME, PSC_VALUE) VALUES
 -- form offers the devices it may read.
 INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) VALUES
     ('Edit', 'Context:Job Cost Methods', '', 'Edit'), ('Edit', 'Context:Print Groups', '', 'Edit'), ('Read', 'Context:Devices', '', 'Read');
+-- It may create what the device configuration assistant creates (CreateResourcePermission: Apply on the context, and
+-- Read and Write on its own account).
+INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) VALUES
+    ('Apply', 'Context:Print Groups', '', 'Apply'), ('Apply', 'Context:Queues', '', 'Apply'), ('Apply', 'Context:Devices', '', 'Apply'),
+    ('Apply', 'Context:Release Stations', '', 'Apply'), ('Read', 'ElteLix.Administrator.Security.Principal', 'admin', 'Read'),
+    ('Write', 'ElteLix.Administrator.Security.Principal', 'admin', 'Write');
 
 -- The print server a printer driver is installed on (PrinterDriver.Server: the device configuration assistant's direct
 -- print page lists the drivers of the chosen server).

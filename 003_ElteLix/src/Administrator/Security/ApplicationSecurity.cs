@@ -16,7 +16,7 @@ namespace ElteLix.Administrator.Security
             if (node == null)
                 return false;
             foreach (CodeAccessSecurityAttribute attribute in
-                     Attribute.GetCustomAttributes(node.GetType(), typeof(CodeAccessSecurityAttribute), true)) {
+                     DeclarativeSecurity.GetCustomAttributes(node.GetType(), typeof(CodeAccessSecurityAttribute), true)) {
                 if (!HasCustomPermission(node, attribute))
                     return false;
             }

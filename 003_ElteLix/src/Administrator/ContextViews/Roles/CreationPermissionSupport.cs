@@ -128,8 +128,8 @@ namespace ElteLix.Administrator.Security
         /// </summary>
         public static IEnumerable<ReferenceTypePermissionAttribute> GetPermissions(Type type)
         {
-            var declared = Attribute.GetCustomAttributes(type, typeof(ReferenceTypePermissionAttribute), false);
-            foreach (ReferenceTypePermissionAttribute attribute in Attribute.GetCustomAttributes(type, typeof(ReferenceTypePermissionAttribute), true))
+            var declared = DeclarativeSecurity.GetCustomAttributes(type, typeof(ReferenceTypePermissionAttribute), false);
+            foreach (ReferenceTypePermissionAttribute attribute in DeclarativeSecurity.GetCustomAttributes(type, typeof(ReferenceTypePermissionAttribute), true))
             {
                 attribute.InstanceClassOnly = declared.Contains(attribute);
                 yield return attribute;

@@ -62,7 +62,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         {
             try
             {
-                foreach (CreateResourcePermissionAttribute attribute in createType.GetCustomAttributes(typeof(CreateResourcePermissionAttribute), true))
+                foreach (CreateResourcePermissionAttribute attribute in DeclarativeSecurity.GetCustomAttributes(createType, typeof(CreateResourcePermissionAttribute), true))
                     attribute.CreatePermission().Demand();
                 return true;
             }

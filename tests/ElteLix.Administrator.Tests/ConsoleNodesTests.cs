@@ -105,6 +105,27 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void AccessPolicy_AddsANodeOnlyForAUserHoldingAccessContextOnItsContext()
+        {
+            LogOn();
+            AdminSnapIn snapIn = WindowlessSnapIn();
+            try
+            {
+                var parent = new ChargingNode();
+                Security.AccessPolicyManager.AccessPolicy.CanViewContext(parent, typeof(AccessTimesNode));
+                ActAs("clerk", "resource_type_name <> 'Context:Access Times'");
+
+                Security.AccessPolicyManager.AccessPolicy.CanViewContext(parent, typeof(AccessTimesNode));
+
+                Assert.Single(parent.Children.OfType<AccessTimesNode>());
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        [Fact]
         public void ComputerGroups_AGroupAdmittingAUserGroupIsReadBack()
         {
             LogOn();

@@ -35,6 +35,21 @@ namespace ElteLix.Administrator.Tests
             return new BindingList<DataObject>();
         }
 
+        /// <summary>
+        /// Makes another user the current principal: the seeded roles, and of the seeded privileges those the filter
+        /// (a DataView row filter) keeps.
+        /// </summary>
+        public static void ActAs(string user, string privilegeFilter)
+        {
+            System.Data.DataTable roles = AdminGlobal.DBClient.GetRoles(), privileges = AdminGlobal.DBClient.GetPrivileges();
+            var principal = new Security.Principal(new Security.Identity(user, true, false)) {
+                GetRoles = () => roles,
+                GetPrivileges = () => new System.Data.DataView(privileges, privilegeFilter, null, System.Data.DataViewRowState.CurrentRows).ToTable()
+            };
+            principal.ChangeIdentity(principal.Identity);
+            System.Threading.Thread.CurrentPrincipal = principal;
+        }
+
         /// <summary>Runs a grid action on the item, as a data view runs it.</summary>
         public static void Act(BindingList<DataObject> list, DatabaseAction action, DataObject item)
         {

@@ -35,5 +35,17 @@ namespace ElteLix.Administrator.Tests
                 DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
             }
         }
+
+        /// <summary>The device configuration assistant asks the server whether the administrator may create an object of a create class.</summary>
+        [Fact]
+        public void HasCreatePermission_ForTheSeededAdministratorOnACreateTypeItHolds_NotForAUserWithoutItsGrant()
+        {
+            ConsoleTestFixture.LogOn();
+            Assert.True(AdminGlobal.PServer.HasCreatePermission(typeof(ContextViews.PrintGroups.PrintGroupCreate)));
+
+            ConsoleTestFixture.ActAs("clerk", "privilege <> 'Apply'");
+
+            Assert.False(AdminGlobal.PServer.HasCreatePermission(typeof(ContextViews.PrintGroups.PrintGroupCreate)));
+        }
     }
 }

@@ -88,10 +88,14 @@ namespace MmcHost.Tests
         /// test run: the snap-in's statics stay with the process.)
         /// </summary>
         [Fact]
-        public void Console_SignsInThroughItsPage_OpensAView_ReadsTheRefusedLicence_AndRecordsTheAdministratorsActions()
+        public void Console_SignsInThroughItsPage_ShowsNoLicensedNode_OpensAView_ReadsTheRefusedLicence_AndRecordsTheAdministratorsActions()
         {
             InConsole(window =>
             {
+                var shown = window.Tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Tag).ToList();
+                Assert.Contains(shown, node => node is UsersParentNode);
+                Assert.DoesNotContain(shown, node => node is PrintingNode);
+
                 window.Tree.SelectedNode = Node(window, "Access Times");
                 Until(() => Find<DataObjectViewBase>(window.ResultPane) != null);
                 Assert.False(AdminGlobal.IsFeatureLicenced(PSLicence.ELicenceFeature.FeatureScripts, false));

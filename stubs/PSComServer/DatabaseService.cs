@@ -99,8 +99,9 @@ namespace PSComServer
                     {
                         object[] values = { (long)job.Id, job.Name, job.User, job.Queue, job.Printer, job.PrintGroup, job.Pages, job.Copies, print.Cost(job), job.Submitted, job.Status, print.HostId };
                         if (job.Status == "Printed")
-                            Run("INSERT OR IGNORE INTO PrintedJob (Id, Name, UserName, Queue, Printer, PrintGroup, Pages, Copies, Cost, Submitted, USJ_USRID) " +
-                                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, (SELECT PRI_ID FROM Users WHERE PRI_Username = @p2))", values);
+                            Run("INSERT OR IGNORE INTO PrintedJob (Id, Name, UserName, Queue, Printer, PrintGroup, Pages, Copies, Cost, Submitted, USJ_USRID, device_id) " +
+                                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, (SELECT PRI_ID FROM Users WHERE PRI_Username = @p2), " +
+                                "(SELECT Id FROM ControlledDevice WHERE Name = @p4))", values);
                         else
                             Run("INSERT OR IGNORE INTO PrintJob (Id) VALUES (@p0); UPDATE PrintJob SET Name = @p1, UserName = @p2, Queue = @p3, Printer = @p4, " +
                                 "PrintGroup = @p5, Pages = @p6, Copies = @p7, Cost = @p8, Submitted = @p9, Status = @p10, server_id = @p11, " +

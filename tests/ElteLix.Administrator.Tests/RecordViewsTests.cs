@@ -118,6 +118,23 @@ namespace ElteLix.Administrator.Tests
             return (DataTable)type.GetMethod("Populate", new[] { typeof(PSComDBClient), typeof(string) }).Invoke(null, new object[] { AdminGlobal.DBClient, where });
         }
 
+        /// <summary>A queued job shows its name, spool time, page count and protection; printed, also the printer it printed on.</summary>
+        [Fact]
+        public void PrintJobs_ShowTheirNameSpoolTimePagesAndProtection_AndAPrintedOneItsDevice()
+        {
+            LogOn();
+            var job = ElteLix.Uniprint.BaseComClient.Tests.ServerTestFixture.Server.Print.AddJob("Columns queue", "carol", "Report.pdf", "P7", "Group1", 3);
+            var queued = new ElteLix.Administrator.ContextViews.PrintJobs.PrintJob(Jobs("QueuedPrintJob", "Queue = 'Columns queue'").Rows.Cast<DataRow>().Single());
+            Assert.Equal(new object[] { "Report.pdf", 3, true }, new object[] { queued.JobName, queued.PageCount, queued.IsProtected });
+            Assert.Equal(job.Submitted, queued.SpoolTime, System.TimeSpan.FromSeconds(1));
+
+            using (var print = new PSComPClient("tests"))
+                print.PrintJobCommit(System.Convert.ToUInt32(((DataTable)print.PrintJobBegin("Columns queue", job.Id, "", "station", "carol", "", 0, null)).Rows[0]["sequence_token"]));
+            var type = typeof(ElteLix.Administrator.ContextViews.PrintJobs.PrintJob).Assembly.GetType("ElteLix.Administrator.ContextViews.PrintJobs.PrintedPrintJob");
+            var printed = (ElteLix.Administrator.ContextViews.PrintJobs.PrintJob)System.Activator.CreateInstance(type, Jobs("PrintedPrintJob", "Queue = 'Columns queue'").Rows.Cast<DataRow>().Single());
+            Assert.Equal(new object[] { "Report.pdf", 3, "P7" }, new object[] { printed.JobName, printed.PageCount, type.GetProperty("DevicePrintedOn").GetValue(printed) });
+        }
+
         /// <summary>The print service's jobs are listed as queued until printed, then as printed; a queued job's delete removes it from the service.</summary>
         [Fact]
         public void PrintJobs_AreListedAsQueuedOrPrinted_AndAQueuedOneIsDeletedFromThePrintService()

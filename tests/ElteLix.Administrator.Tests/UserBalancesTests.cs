@@ -15,8 +15,9 @@ namespace ElteLix.Administrator.Tests
             return User.Populate(AdminGlobal.DBClient, null).Rows.Cast<DataRow>().Single(r => (string)r["LogonId"] == logonId);
         }
 
+        /// <summary>A credit through the balance dialog changes the purse and is written as a Credit transaction of its amount, which the transactions view lists.</summary>
         [Fact]
-        public void Credit_ThroughTheBalanceDialog_ChangesTheUsersPurse()
+        public void Credit_ThroughTheBalanceDialog_ChangesTheUsersPurseAndIsListedAsACreditTransaction()
         {
             ConsoleTestFixture.Start();
             AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();
@@ -36,6 +37,9 @@ namespace ElteLix.Administrator.Tests
             }
 
             Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("payer")["PurseLabel1"]), 2);
+            var credit = new ElteLix.Administrator.ContextViews.Transactions.Transaction(ElteLix.Administrator.ContextViews.Transactions.Transaction
+                .Populate(AdminGlobal.DBClient, "t.user_id = " + user.Id).Rows.Cast<DataRow>().Single());
+            Assert.Equal(new object[] { 2.5, "Credit" }, new object[] { credit.Amount, credit.Type });
         }
 
         /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for and deleted.</summary>

@@ -401,11 +401,20 @@ SELECT t.TRN_DATE AS transactionDate, ifnull(y.TYP_NAME, '') AS jobType, t.TRN_A
 SELECT * FROM UserList WHERE {@whereClause} ORDER BY PRI_Username;
 
 -- PROCEDURE User_CreditBalance
+-- (a balance change is written as a transaction of its type: credit 6, debit 7, set balance 8, of the amount it changes, if any)
+INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION, type, user)
+    SELECT * FROM (SELECT PUR_UserId, TYP_ID, datetime('now', 'localtime'), ((CASE WHEN @p2 > 0 THEN min(PUR_Balance + @p1, @p2) ELSE PUR_Balance + @p1 END)
+        - PUR_Balance) / 100.0 AS amount, TYP_NAME, TYP_NAME, PRI_Username
+        FROM Purse JOIN Users ON PRI_ID = PUR_UserId JOIN TransactionType ON TYP_ID = CASE WHEN @p1 < 0 THEN 7 ELSE 6 END
+        WHERE PUR_ID = @p3 AND PUR_UserId = @p0) WHERE amount <> 0;
 UPDATE Purse SET PUR_Balance = CASE WHEN @p2 > 0 THEN min(PUR_Balance + @p1, @p2) ELSE PUR_Balance + @p1 END
     WHERE PUR_ID = @p3 AND PUR_UserId = @p0;
 INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
 
 -- PROCEDURE User_SetBalance
+INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION, type, user)
+    SELECT PUR_UserId, TYP_ID, datetime('now', 'localtime'), (@p1 - PUR_Balance) / 100.0, TYP_NAME, TYP_NAME, PRI_Username
+    FROM Purse JOIN Users ON PRI_ID = PUR_UserId JOIN TransactionType ON TYP_ID = 8 WHERE PUR_ID = @p2 AND PUR_UserId = @p0 AND PUR_Balance <> @p1;
 UPDATE Purse SET PUR_Balance = @p1 WHERE PUR_ID = @p2 AND PUR_UserId = @p0;
 INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
 
@@ -413,6 +422,11 @@ INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
 UPDATE Purse SET PUR_OfflineLimit = @p1 WHERE instr(',' || @p0 || ',', ',' || PUR_UserId || ',') > 0;
 
 -- PROCEDURE User_UpdateBalance
+INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION, type, user)
+    SELECT * FROM (SELECT PUR_UserId, TYP_ID, datetime('now', 'localtime'), CASE @p2 WHEN 0 THEN @p3 WHEN 1 THEN -@p3 ELSE @p3 - PUR_Balance END / 100.0 AS amount,
+        TYP_NAME, TYP_NAME, PRI_Username FROM Purse JOIN Users ON PRI_ID = PUR_UserId JOIN TransactionType ON TYP_ID = 6 + min(@p2, 2)
+        WHERE PUR_Label = @p1 AND instr(',' || @p0 || ',', ',' || PUR_UserId || ',') > 0)
+    WHERE amount <> 0;
 UPDATE Purse SET PUR_Balance = CASE @p2 WHEN 0 THEN PUR_Balance + @p3 WHEN 1 THEN PUR_Balance - @p3 ELSE @p3 END
     WHERE PUR_Label = @p1 AND instr(',' || @p0 || ',', ',' || PUR_UserId || ',') > 0;
 

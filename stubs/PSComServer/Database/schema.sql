@@ -23,7 +23,12 @@ CREATE TABLE Server (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Descript
     hostname AS (Name));
 CREATE TABLE Alerts (Id INTEGER PRIMARY KEY, Server INTEGER, ServiceId INTEGER, Severity INTEGER, error_code INTEGER, message TEXT,
     username TEXT, client TEXT, operation TEXT, item TEXT, time DATETIME DEFAULT CURRENT_TIMESTAMP,
-    Created DATETIME DEFAULT CURRENT_TIMESTAMP, Timestamp BLOB);
+    Created DATETIME DEFAULT CURRENT_TIMESTAMP, Timestamp BLOB,
+    -- what the archive writes of an alert: when it was raised and received, how often, and when it was sent on
+    DatePrinted AS (time), Received AS (Created), ServiceType AS (ServiceId), Note AS (message), MessageId AS (error_code), SpoolId AS (item),
+    Occurrences INTEGER NOT NULL DEFAULT 1, AlertSent DATETIME, FollowupSent DATETIME, ReportSent DATETIME, LastAlertSent DATETIME,
+    LastFollowupSent DATETIME, "Alert Sent" AS (ifnull(AlertSent, '')), "Followup Sent" AS (ifnull(FollowupSent, '')),
+    "Report Sent" AS (ifnull(ReportSent, '')), "Last Alert Sent" AS (ifnull(LastAlertSent, '')), "Last Followup Sent" AS (ifnull(LastFollowupSent, '')));
 CREATE TABLE AlertServices (Id INTEGER PRIMARY KEY, name TEXT);
 CREATE TABLE AlertSeverity (Id INTEGER PRIMARY KEY, name TEXT);
 
@@ -119,11 +124,11 @@ CREATE TABLE PrintGroup (PrintGroupID INTEGER PRIMARY KEY, Name TEXT NOT NULL UN
 
 CREATE TABLE Transactions (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NULL, TRN_TYPID INTEGER NOT NULL, TRN_DATE DATETIME NOT NULL,
     TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT, server_id INTEGER, bank_id INTEGER,
-    id AS (TRN_ID), time AS (TRN_DATE), amount AS (TRN_AMOUNT), ttype_id AS (TRN_TYPID), user_id AS (TRN_USRID));
--- (an archived row keeps the transaction list's names as copies)
+    id AS (TRN_ID), time AS (TRN_DATE), amount AS (TRN_AMOUNT), ttype_id AS (TRN_TYPID), user_id AS (TRN_USRID), type TEXT, user TEXT);
+-- (a row keeps its type's and user's names as the list reads them; an archived row keeps the list's names as copies)
 CREATE TABLE TransactionArchive (TRN_ID INTEGER PRIMARY KEY, TRN_USRID INTEGER NOT NULL, TRN_TYPID INTEGER NOT NULL, TRN_DATE DATETIME NOT NULL,
     TRN_AMOUNT REAL NOT NULL DEFAULT 0, TRN_DESCRIPTION TEXT, server_id INTEGER, bank_id INTEGER,
-    id INTEGER, time DATETIME, amount REAL, ttype_id INTEGER, user_id INTEGER);
+    id INTEGER, time DATETIME, amount REAL, ttype_id INTEGER, user_id INTEGER, type TEXT, user TEXT);
 
 CREATE TABLE Privilege (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL);
 CREATE TABLE PCSETTINGS (PSC_CATEGORY TEXT NOT NULL, PSC_NAME TEXT NOT NULL, PSC_VALUE TEXT, PRIMARY KEY (PSC_CATEGORY, PSC_NAME));
@@ -180,10 +185,12 @@ CREATE VIEW spGetLoginTerminalType AS SELECT * FROM LoginTerminalType;
 -- The print service's jobs: the queued ones and the printed ones (copied from it as they change).
 CREATE TABLE PrintJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Status TEXT, Pages INTEGER,
     Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, PrintProtect BOOLEAN NOT NULL DEFAULT 1,
-    IsQueued BOOLEAN NOT NULL DEFAULT 1, CostCenterId INTEGER, server_id INTEGER);
+    IsQueued BOOLEAN NOT NULL DEFAULT 1, CostCenterId INTEGER, server_id INTEGER,
+    job_id AS (Id), JobName AS (Name), SpoolTime AS (Submitted), IsProtected AS (PrintProtect), PageCount AS (Pages));
 CREATE TABLE PrintedJob (Id INTEGER PRIMARY KEY, Name TEXT, UserName TEXT, Queue TEXT, Printer TEXT, PrintGroup TEXT, Pages INTEGER,
     Copies INTEGER NOT NULL DEFAULT 1, Cost REAL NOT NULL DEFAULT 0, Submitted DATETIME, Printed DATETIME DEFAULT CURRENT_TIMESTAMP,
-    CostCenterId INTEGER);
+    CostCenterId INTEGER, IsProtected BOOLEAN NOT NULL DEFAULT 0, device_id INTEGER,
+    job_id AS (Id), JobName AS (Name), SpoolTime AS (Submitted), PageCount AS (Pages), DevicePrintedOn AS (Printer));
 -- The print service's printers (copied from it as they change).
 CREATE TABLE PrinterDevice (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, Server TEXT, Description TEXT, DriverName TEXT, DeviceType TEXT);
 
@@ -194,6 +201,9 @@ CREATE TABLE Question (Id INTEGER PRIMARY KEY, QuestionGroupId INTEGER NOT NULL,
 CREATE TABLE DataExportProfile (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL UNIQUE, ExportProfile BLOB, Timestamp BLOB);
 
 CREATE TABLE TransactionType (TYP_ID INTEGER PRIMARY KEY, TYP_NAME TEXT NOT NULL);
+-- The print server's transaction types: its jobs' and the balance changes made from the console.
+INSERT INTO TransactionType (TYP_ID, TYP_NAME) VALUES (1, 'Print'), (2, 'Copy'), (3, 'Scan'), (4, 'Fax'), (5, 'Audit'), (6, 'Credit'),
+    (7, 'Debit'), (8, 'Set Balance');
 -- The transaction list's names of the same rows (transactions t, transaction_types tt, users u, server s, bank b) and
 -- the transactions recorded while the server was off line.
 CREATE VIEW transaction_types AS SELECT TYP_ID AS id, TYP_NAME AS type, TYP_NAME AS name FROM TransactionType;

@@ -333,6 +333,7 @@ namespace ElteLix.Administrator.Controls
             this.actionGroupBox.SuspendLayout();
             this.selectionGroupBox.SuspendLayout();
 
+            this.tableLayoutPanel1.AutoSize = true;
             this.tableLayoutPanel1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.tableLayoutPanel1.ColumnCount = 2;
             this.tableLayoutPanel1.MinimumSize = new System.Drawing.Size(290, 150);
@@ -355,15 +356,15 @@ namespace ElteLix.Administrator.Controls
             //actionGroupBox
             // 
             this.actionGroupBox.Location = new System.Drawing.Point(148 + 3, 3);
-            this.actionGroupBox.Size = new System.Drawing.Size(139, 145);
+            this.actionGroupBox.Size = new System.Drawing.Size(139, 210);
             // 
             // checkBoxPurge //
-            this.checkBoxPurge.Location = new System.Drawing.Point(144 + 5, 30);
+            this.checkBoxPurge.Location = new System.Drawing.Point(4, 20);
             this.checkBoxPurge.Size = new System.Drawing.Size(131, 24);
             // 
             // checkBoxText
             // 
-            this.checkBoxText.Location = new System.Drawing.Point(144 + 5, 56);
+            this.checkBoxText.Location = new System.Drawing.Point(4, 46);
             this.checkBoxText.Size = new System.Drawing.Size(131, 28);
             this.checkBoxText.Checked = true;      // start-up value
             this.checkBoxText.Tag = this.textBoxTextFilename;
@@ -371,7 +372,7 @@ namespace ElteLix.Administrator.Controls
             // 
             // checkBoxCSV
             // 
-            this.checkBoxCSV.Location = new System.Drawing.Point(144 + 5, 88);
+            this.checkBoxCSV.Location = new System.Drawing.Point(4, 126);
             this.checkBoxCSV.Size = new System.Drawing.Size(131, 28);
             this.checkBoxCSV.Checked = true;      // start-up value
             this.checkBoxCSV.Tag = this.textBoxCSVFilename;
@@ -379,27 +380,27 @@ namespace ElteLix.Administrator.Controls
             // 
             // buttonOpenText
             // 
-            this.buttonOpenText.Location = new System.Drawing.Point(144 + 5, 738 + 30+6);
+            this.buttonOpenText.Location = new System.Drawing.Point(4, 98);
             this.buttonOpenText.Size = new System.Drawing.Size(131, 23);
             this.buttonOpenText.Text = Resources.ArchiveChangeFile;
             this.buttonOpenText.Click += new System.EventHandler(this.OpenFile_Click);
             // 
             // buttonOpenCSV
             // 
-            this.buttonOpenCSV.Location = new System.Drawing.Point(144 + 5, 113 + 30+10);
+            this.buttonOpenCSV.Location = new System.Drawing.Point(4, 178);
             this.buttonOpenCSV.Size = new System.Drawing.Size(131, 23);
             this.buttonOpenCSV.Text = Resources.ArchiveChangeFile;
             this.buttonOpenCSV.Click += new System.EventHandler(this.OpenFile_Click);
             // 
             // textBoxTextFilename
             // 
-            this.textBoxTextFilename.Location = new System.Drawing.Point(144 + 5, 147);
+            this.textBoxTextFilename.Location = new System.Drawing.Point(4, 74);
             this.textBoxTextFilename.Size = new System.Drawing.Size(131, 20);
             this.textBoxTextFilename.Validating += new System.ComponentModel.CancelEventHandler(this.ValidateAll);
             // 
             // textBoxCSVFilename
             // 
-            this.textBoxCSVFilename.Location = new System.Drawing.Point(144 + 5, 173);
+            this.textBoxCSVFilename.Location = new System.Drawing.Point(4, 154);
             this.textBoxCSVFilename.Size = new System.Drawing.Size(131, 20);
             this.textBoxCSVFilename.Validating += new System.ComponentModel.CancelEventHandler(this.ValidateAll);
             // 

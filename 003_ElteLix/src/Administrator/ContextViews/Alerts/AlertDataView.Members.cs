@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls;
 using ElteLix.Com;
@@ -75,7 +76,9 @@ namespace ElteLix.Administrator.ContextViews.Alerts
                              Func<bool, string> header, Func<PSComTable, bool, string> row, DateTime? start, DateTime? end, bool outputCSV)
         {
             string where = dbClient.SQLFragmentInDateRange("Created", start, end);
-            PSComTable table = dbClient.Execute("SELECT " + string.Join(", ", dbFields) + " FROM \"Alerts\" WHERE " + where);
+            // the fields, then the columns the rows are written from
+            PSComTable table = dbClient.Execute("SELECT " + string.Join(", ", dbFields.Concat(columns.Select(c => c.Key)).Distinct().Select(f => "\"" + f + "\"")) +
+                                                " FROM \"Alerts\" WHERE " + where);
             if (waitDialog.CancellationPending)
                 return false;
             File.WriteAllText(outputCSV ? this.archiveForm.CSVFilename : this.archiveForm.TextFilename, header(outputCSV) + row(table, outputCSV));

@@ -283,7 +283,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                 this.ProgressCount = count;
             }
 
-            /// <summary>The callback gets the archive's messages, or the exception that stopped it.</summary>
+            /// <summary>The callback gets the messages of a purging archive, or the exception that stopped it.</summary>
             public void Start(ArchiveJobList job, Action<object> callback)
             {
                 ThreadPool.QueueUserWorkItem(state =>
@@ -292,7 +292,9 @@ namespace ElteLix.Administrator.ContextViews.Users
                     {
                         this.view.archiveOptions = job;
                         this.view.Archive(job.UsersToArchive ?? new List<User>(), job.FilterString ?? (job.UsersToArchive == null ? "1=1" : null));
-                        callback(new List<string> { job.UserMessage });
+                        // the archive tells its end itself unless it purged: the callback tells it then
+                        if (job.DatabaseOptions.PurgeDatabase)
+                            callback(new List<string> { job.UserMessage });
                     }
                     catch (Exception e)
                     {

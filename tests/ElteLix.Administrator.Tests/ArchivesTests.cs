@@ -1,0 +1,55 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ElteLix.Administrator.Controls;
+using ElteLix.Uniprint.BaseComClient;
+using Xunit;
+using static ElteLix.Administrator.Tests.ConsoleTestFixture;
+
+namespace ElteLix.Administrator.Tests
+{
+    /// <summary>The archive dialog and the archives it starts.</summary>
+    public class ArchivesTests
+    {
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)typeof(ArchiveForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>The action box (purge, text and CSV file with their names and buttons) lies inside the dialog, each control inside the box.</summary>
+        [Fact]
+        public void ArchiveForm_ShowsItsActionBoxAndItsFileControlsInsideTheDialog()
+        {
+            using (var form = new RangeArchiveForm("All records"))
+            {
+                form.Show();
+                var box = Field<GroupBox>(form, "actionGroupBox");
+                Assert.True(form.ClientRectangle.Contains(form.RectangleToClient(box.RectangleToScreen(box.ClientRectangle))));
+                Assert.All(box.Controls.Cast<Control>(), c => Assert.True(box.ClientRectangle.Contains(c.Bounds), c.Text + " " + c.Bounds));
+            }
+        }
+
+        /// <summary>Alerts > Archive of all records to a chosen CSV file writes the header and a line per alert.</summary>
+        [Fact]
+        public void AlertsArchive_WritesEveryAlertToTheChosenCsvFile()
+        {
+            LogOn();
+            using (var print = new PSComPClient("tests"))
+                print.RaiseAlert(2, 1043, "Archived alert", "archive user", "print", "Tray 2");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            using (var form = new RangeArchiveForm("All records"))
+            {
+                Field<CheckBox>(form, "checkBoxText").Checked = false;
+                Field<Control>(form, "textBoxCSVFilename").Text = file;
+                var view = System.Activator.CreateInstance(typeof(AdminSnapIn).Assembly.GetType("ElteLix.Administrator.ContextViews.Alerts.AlertDataView"), true);
+                view.GetType().GetMethod("Archive", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(RangeArchiveForm), typeof(Microsoft.ManagementConsole.Advanced.WaitDialog) }, null)
+                    .Invoke(view, new object[] { form, new Microsoft.ManagementConsole.Advanced.WaitDialog() });
+            }
+            string[] lines = File.ReadAllLines(file);
+            Assert.StartsWith("datePrinted,alertId,received", lines[0]);
+            Assert.Equal(System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Alerts")), lines.Length - 1);
+            File.Delete(file);
+        }
+    }
+}

@@ -42,6 +42,22 @@ namespace ElteLix.Administrator.ContextViews
       {
         this.DataView.RefreshRecords(null);
       }
+      ContextViewRefresh.Refresh += this.RefreshActionHandler;
+    }
+
+    protected override void OnShutdown(SyncStatus status)
+    {
+      ContextViewRefresh.Refresh -= this.RefreshActionHandler;
+      base.OnShutdown(status);
+    }
+
+    /// <summary>A node's Refresh verb that hands the refresh to its views (ContextViewRefresh) reloads the records of the node's view.</summary>
+    public override void RefreshActionHandler(ScopeNode scopeNode, AsyncStatus status)
+    {
+      if (scopeNode == this.ScopeNode)
+      {
+        this.Refresh(null, null);
+      }
     }
 
     private void OnShowFilterImpl(object item, ActionEventArgs args)

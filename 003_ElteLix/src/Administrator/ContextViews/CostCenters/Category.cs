@@ -216,6 +216,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             get { return Name; }
         }
 
+        /// <summary>The name it is listed and shown by (the list converter's default text).</summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
         [SRCategory( "ChargingModel.Category.General" )]
         [PropertySortOrder( 1 )]
         [DataObjectEntry( Length = 32 )]

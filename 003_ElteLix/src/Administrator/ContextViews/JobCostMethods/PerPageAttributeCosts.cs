@@ -423,6 +423,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 return Name;
             }
         }
+
+        /// <summary>The name it is listed and shown by (the list converter's default text).</summary>
+        public override string ToString()
+        {
+            return Name;
+        }
         #endregion
 
         public override void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -190,6 +190,13 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 });
                 
             }
+            else if (applicationRoleComboBoxEdit.Properties.Items.Count == 0)
+            {
+                // another view has read the roles into the shared list: this view's box lists them too
+                applicationRoleLabel.Visible = applicationRoleComboBoxEdit.Visible = applicationRoles.Count > 1;
+                applicationRoleComboBoxEdit.Properties.Items.Add(CustomStrings.Localization("None"));
+                applicationRoleComboBoxEdit.Properties.Items.AddRange(applicationRoles.Skip(1).Select(r => r.Name).ToList());
+            }
 
             List<ResourceObject> resourceObjectsLocal = usersList.GetAllUserAccounts(returnFullPath: true);
             foreach(ResourceObject r in resourceObjectsLocal)

@@ -117,6 +117,9 @@ namespace ElteLix.Administrator.ContextViews.Roles
         internal void Update(BindingList<ResourcePrivilege> resourcePrivileges, bool editable)
         {
             this.resourcePrivileges = resourcePrivileges;
+            // the rows already there (the default zone's) show the level the role holds under their name
+            foreach (ResourcePrivilege row in this.privileges.Where(row => resourcePrivileges.Any(rp => PrivilegeResource.ReferenceMatch(rp, row))))
+                row.Privilege = PrivilegeResource.Find(resourcePrivileges, row.ResourceObject, PrivilegeTypes.ManagementZone).Privilege;
             foreach (ManagementZone zone in ManagementZone.GetManagementZone())
                 this.Add(PrivilegeResource.Find(resourcePrivileges, zone.ResourceObject(), PrivilegeTypes.ManagementZone), false);
             this.resourceObjectGridView.OptionsBehavior.Editable = editable;

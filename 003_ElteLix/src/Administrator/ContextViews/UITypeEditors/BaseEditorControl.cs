@@ -72,9 +72,20 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public object Value { get; set; }
 
         /// <summary>
-        /// How the user left the control: OK once he picked a value.
+        /// How the user left the control: OK once he picked a value. Set, it ends the editor as it ends a form: the
+        /// drop-down closes.
         /// </summary>
-        public DialogResult DialogResult { get; set; }
+        public DialogResult DialogResult
+        {
+            get { return dialogResult; }
+            set
+            {
+                dialogResult = value;
+                if (value != DialogResult.None && EditorService != null)
+                    EditorService.CloseDropDown();
+            }
+        }
+        private DialogResult dialogResult;
 
         /// <summary>
         /// The tallest the control asks to be in its drop-down: its own designed height.

@@ -95,7 +95,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     Func<object, bool> f = null;//Default
                     var s = string.Empty;
                     if (o is IListBoxItemPredication)
-                        f = (o as IListBoxItemPredication).ListBoxItemPredication(context, typeof(T), ref s);
+                        f = ListBoxFilterSourceHelper.FilterSourcePredicate(o as IListBoxItemPredication, context, typeof(T), out s);
                     if (!found)
                     {
                         HelpDescription = s;

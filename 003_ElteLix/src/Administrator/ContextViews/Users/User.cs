@@ -482,6 +482,9 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 Logging.LogService.DebugMethod("Method: AccessLevel Get");
 
+                // a role read as its id alone (Populate) stands for the listed role of that id
+                if (_accessLevel != null && _accessLevel.Name == null)
+                    _accessLevel = Cache.FindObject<Role>(new UniquenessConstraint("Id", _accessLevel.Id)) ?? _accessLevel;
                 return _accessLevel;
             }
             

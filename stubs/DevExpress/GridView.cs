@@ -681,9 +681,30 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void OnDataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             e.ThrowException = false;
-            // As the library displays an invalid value's error: in a tooltip at the editor, which stays open.
-            if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && surface.EditingControl != null)
-                (editorError ?? (editorError = new ToolTip())).Show(e.Exception.Message, surface.EditingControl, 0, surface.EditingControl.Height, 5000);
+            // As the library displays an invalid value's error: in a tooltip at the editor, while the editor is open,
+            if ((e.Context & DataGridViewDataErrorContexts.Commit) == 0 || surface.EditingControl == null) return;
+            (editorError ?? (editorError = new ToolTip())).Show(e.Exception.Message, surface.EditingControl, 0, surface.EditingControl.Height, 5000);
+            // which goes with the editor: the value posted or the edit cancelled, or the editor gone with its view or drop-down
+            if (editorErrorWatch == null)
+            {
+                editorErrorWatch = new System.Windows.Forms.Timer { Interval = 200 };
+                editorErrorWatch.Tick += OnEditorErrorWatch;
+            }
+            errorEditor = surface.EditingControl;
+            editorErrorWatch.Start();
+        }
+        private System.Windows.Forms.Timer editorErrorWatch;
+        private Control errorEditor;
+        private void OnEditorErrorWatch(object sender, EventArgs e)
+        {
+            Control shown = errorEditor;
+            while (shown != null && shown.Visible && !shown.IsDisposed && !(shown is Form))
+                shown = shown.Parent;
+            if (shown is Form && shown.Visible && !shown.IsDisposed && errorEditor == surface.EditingControl && surface.IsCurrentCellInEditMode)
+                return;
+            editorErrorWatch.Stop();
+            if (editorError != null) editorError.Dispose();
+            editorError = null;
         }
 
         /// <summary>The appearance a cell is painted with: row, even/odd, column, selection, then RowStyle and RowCellStyle.</summary>

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.CostCenters;
+using ElteLix.Administrator.ContextViews.TypeConverters;
 using Xunit;
 
 namespace ElteLix.Administrator.Tests
@@ -12,6 +13,30 @@ namespace ElteLix.Administrator.Tests
         private static DataRow Row(string name)
         {
             return CostCenter.Populate(AdminGlobal.DBClient, "1 = 1").Rows.Cast<DataRow>().SingleOrDefault(r => (string)r["cost_centers.name"] == name);
+        }
+
+        [Fact]
+        public void NewCostCenter_StoresTheChargingModelAndRootCategoryPickedInItsLists_AndShowsThemByName()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            var model = new ChargingModelCreate { Name = "ModelT" };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, model);
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+            var category = new CategoryCreate { Name = "CatT" };
+            JobCostEditorsTests.PropertyGridSide.Edit(category, "ChargingModel", control => JobCostEditorsTests.PropertyGridSide.Click(control, "ModelT"));
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, category);
+            DataObject.Cache.RepopulateList(typeof(Category));
+            var created = new CostCenterCreate { Name = "CCT" };
+
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "CostCenterChargingModel", control => JobCostEditorsTests.PropertyGridSide.Click(control, "ModelT"));
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "Category", control => JobCostEditorsTests.PropertyGridSide.Click(control, "CatT"));
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, created);
+
+            var listed = new CostCenter(Row("CCT"));
+            Assert.Equal(model.Id, listed.ChargingModel.Id);
+            Assert.Equal(category.Id, listed.Category.Id);
+            Assert.Equal("ModelT", new ListBoxItemTypeConverter<ChargingModel>().Format(null, listed.ChargingModel, null));
+            Assert.Equal("CatT", new ListBoxItemTypeConverter<Category>().Format(null, listed.Category, null));
         }
 
         [Fact]

@@ -3,39 +3,70 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing.Design;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using DevExpress.XtraEditors;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.JobCostMethods;
+using ElteLix.Administrator.ContextViews.UITypeEditors;
 using Xunit;
 
 namespace ElteLix.Administrator.Tests
 {
     public class JobCostEditorsTests
     {
-        /// <summary>The property grid's side of an editor: its context and the drop-down, where the user acts.</summary>
-        private class PropertyGridSide : ITypeDescriptorContext, IWindowsFormsEditorService
+        /// <summary>The property grid's side of an editor: its context, its services and the drop-down, where the user acts.</summary>
+        internal class PropertyGridSide : ITypeDescriptorContext, IWindowsFormsEditorService
         {
             public Action<Control> User;
+            public bool Closed;
             public object Instance { get; set; }
             public IContainer Container { get { return null; } }
             public PropertyDescriptor PropertyDescriptor { get; set; }
-            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+            public object GetService(Type serviceType)
+            {
+                return serviceType == typeof(IWindowsFormsEditorService) ? (object)this
+                    : serviceType == typeof(IListBoxItemServiceProvider) ? new ListBoxItemServiceProvider() : null;
+            }
             public bool OnComponentChanging() { return true; }
             public void OnComponentChanged() { }
-            public void DropDownControl(Control control) { User(control); }
-            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                // the drop-down shows the control in a window of its own
+                using (var dropDown = new Form { ShowInTaskbar = false })
+                {
+                    dropDown.Controls.Add(control);
+                    dropDown.Show();
+                    User(control);
+                    dropDown.Controls.Remove(control);
+                }
+            }
+            public void CloseDropDown() { Closed = true; }
             public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
+
+            /// <summary>Opens the property's editor on the object as the property pane does, lets the user act, sets what it gives.</summary>
+            public static PropertyGridSide Edit(object instance, string name, Action<Control> user)
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(instance)[name];
+                var side = new PropertyGridSide { Instance = instance, PropertyDescriptor = property, User = user };
+                property.SetValue(instance, ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(side, side, property.GetValue(instance)));
+                return side;
+            }
+
+            /// <summary>Clicks the entry of that name in a list drop-down.</summary>
+            public static void Click(Control control, string name)
+            {
+                ListBox list = ((ListBoxEditorControl)control).ListBox;
+                list.SelectedIndex = Enumerable.Range(0, list.Items.Count).Single(i => list.GetItemText(list.Items[i]) == name);
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+            }
         }
 
         /// <summary>Opens the method's per-page cost editor as the property pane does, lets the user act, saves the method.</summary>
         private static void EditPerPageCosts(BindingList<ContextViews.DataObject> list, JobCostMethodCreate method, Action<Control> user)
         {
-            PropertyDescriptor property = TypeDescriptor.GetProperties(method)["PerPageAttributeCosts"];
-            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
-            var side = new PropertyGridSide { Instance = method, PropertyDescriptor = property, User = user };
-            property.SetValue(method, editor.EditValue(side, side, method.PerPageAttributeCosts));
+            PropertyGridSide.Edit(method, "PerPageAttributeCosts", user);
             ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
         }
 

@@ -18,6 +18,30 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void NewPrintGroup_StoresThePickedJobCostMethodAndTheTickedServersQueue()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            var method = new ContextViews.JobCostMethods.JobCostMethodCreate { Name = "Pg picked method" };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Server (Name, Status, Timestamp) VALUES (@p0, 2, randomblob(8))", "PgServer");
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Queue (name, description, server_id, timestamp) SELECT 'PgQueue', '', Id, randomblob(8) FROM Server WHERE Name = @p0", "PgServer");
+            foreach (var type in new[] { typeof(ContextViews.JobCostMethods.JobCostMethod), typeof(ContextViews.Servers.Server), typeof(Queue) })
+                DataObject.Cache.RepopulateList(type);
+            var created = new PrintGroupCreate();
+            created.ResetValues();
+            created.Name = "Pg picked";
+
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "JobCostMethod", control => JobCostEditorsTests.PropertyGridSide.Click(control, "Pg picked method"));
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "RelatedQueues", control => ((SimpleListControl)control).Items.Single(i => i.Text == "PgServer").Checked = true);
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, created);
+
+            Assert.Equal("Pg picked method", TypeDescriptor.GetProperties(created)["JobCostMethod"].Converter.ConvertToString(created.JobCostMethod));
+            DataRow row = AdminGlobal.DBClient.ExecuteDataTable("SELECT g.PrintGroupID, g.JobCostMethodId, q.print_group_id FROM PrintGroup g, Queue q WHERE g.Name = @p0 AND q.name = 'PgQueue'", "Pg picked").Rows[0];
+            Assert.Equal(method.Id, System.Convert.ToInt32(row["JobCostMethodId"]));
+            Assert.Equal(row["PrintGroupID"], row["print_group_id"]);
+        }
+
+        [Fact]
         public void PrintGroup_IsCreatedListedUpdatedAndDeletedThroughTheGridsActions()
         {
             ConsoleTestFixture.Start();

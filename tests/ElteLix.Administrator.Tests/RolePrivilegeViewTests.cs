@@ -21,19 +21,12 @@ namespace ElteLix.Administrator.Tests
                 .SingleOrDefault(r => (string)r["Role"] == role && (string)r["ObjectName"] == objectName);
         }
 
-        [Fact]
-        public void BasicView_GrantsZoneViewAndPrintJobRights_WhichAreStoredWhereTheDetailedEditorReadsThem()
+        /// <summary>The role in the basic view, as RolePrivilegeControl joins them: the basic view is the editor's selected view,
+        /// and a role's selection sets up its privileges.</summary>
+        private static RolePrivilegesEditor Open(Role role, out BasicPrivilegeView view)
         {
-            ConsoleTestFixture.Start();
-            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
-            new RoleCreate { Name = "Dispatchers" }.Create(AdminGlobal.DBClient);
-            new ManagementZoneCreate { Name = "East" }.Create(AdminGlobal.DBClient);
-            Role role = new Role(Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Dispatchers"));
-
-            // As RolePrivilegeControl joins them: the basic view is the editor's selected view, and a role's selection
-            // sets up its privileges.
             var editor = new RolePrivilegesEditor();
-            var view = new BasicPrivilegeView();
+            view = new BasicPrivilegeView();
             editor.Views.Add(view);
             editor.SelectedViewIndex = 0;
             MethodInfo setup = typeof(RolePrivilegesEditor).GetMethod("SetupResourcePrivileges", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -44,8 +37,47 @@ namespace ElteLix.Administrator.Tests
                     setup.Invoke(editor, new[] { rolePrivileges.GetValue(editor.SelectedRole, null) });
             };
             editor.SetupRoles(new[] { role }.ToList());
+            return editor;
+        }
 
-            var zones = (GridView)((DevExpress.XtraGrid.GridControl)view.Controls.Find("resourceObjectGridControl", true).First()).MainView;
+        private static GridView Zones(BasicPrivilegeView view)
+        {
+            return (GridView)((DevExpress.XtraGrid.GridControl)view.Controls.Find("resourceObjectGridControl", true).First()).MainView;
+        }
+
+        [Fact]
+        public void BasicView_DefaultZoneLevel_ReadsBackInTheNextView()
+        {
+            ConsoleTestFixture.LogOn();
+            new RoleCreate { Name = "Zoners" }.Create(AdminGlobal.DBClient);
+            Role role = new Role(Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Zoners"));
+            BasicPrivilegeView view;
+            RolePrivilegesEditor editor = Open(role, out view);
+            Zones(view).SetRowCellValue(0, Zones(view).Columns["PermissionLevel"], ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Modify);
+            editor.GrantPrivileges();
+            editor.AddPrivileges(null);
+            for (int i = 0; i < 50 && Stored("Zoners", "zonce") == null; i++)
+                Thread.Sleep(100);
+            Assert.Equal(1L, Convert.ToInt64(Stored("Zoners", "zonce")["Alter"]));
+
+            Open(role, out view);
+            Assert.Equal(ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Modify, Zones(view).GetRowCellValue(0, "PermissionLevel"));
+            Assert.NotEqual(string.Empty, ((DevExpress.XtraEditors.ComboBoxEdit)view.Controls.Find("applicationRoleComboBoxEdit", true).Single()).Text);
+        }
+
+        [Fact]
+        public void BasicView_GrantsZoneViewAndPrintJobRights_WhichAreStoredWhereTheDetailedEditorReadsThem()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            new RoleCreate { Name = "Dispatchers" }.Create(AdminGlobal.DBClient);
+            new ManagementZoneCreate { Name = "East" }.Create(AdminGlobal.DBClient);
+            Role role = new Role(Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Dispatchers"));
+
+            BasicPrivilegeView view;
+            RolePrivilegesEditor editor = Open(role, out view);
+
+            var zones = Zones(view);
             int east = Enumerable.Range(0, zones.RowCount).Single(h => (string)zones.GetRowCellValue(h, "ObjectName") == "East");
             zones.SetRowCellValue(east, zones.Columns["PermissionLevel"], ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.View);
             ((CheckBox)view.Controls.Find("movePrintJobCheckBox", true).Single()).Checked = true;

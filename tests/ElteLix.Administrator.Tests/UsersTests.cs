@@ -47,6 +47,32 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void AccessLevel_AClickOnARolePicksItClosesTheDropDownAndIsStored()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            Role role = NewRole("Clickers");
+            DataObject.Cache.RepopulateList(typeof(Role));
+            var created = new UserCreate { LogonId = "clicker", LastName = "Clicker" };
+
+            var side = JobCostEditorsTests.PropertyGridSide.Edit(created, "AccessLevel", control => JobCostEditorsTests.PropertyGridSide.Click(control, "Clickers"));
+            Assert.True(side.Closed);
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, created);
+            Assert.Equal(role.Id, System.Convert.ToInt32(Row("clicker")["DBAccessLevel"]));
+        }
+
+        [Fact]
+        public void AccessLevel_OfAListedUser_ShowsTheRolesName()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            var created = new UserCreate { LogonId = "reader", AccessLevel = NewRole("Readers") };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, created);
+            DataObject.Cache.RepopulateList(typeof(Role));
+
+            var listed = new User(Row("reader"));
+            Assert.Equal("Readers", TypeDescriptor.GetProperties(listed)["AccessLevel"].Converter.ConvertToString(listed.AccessLevel));
+        }
+
+        [Fact]
         public void NewUser_WithoutAGroup_IsOfferedTheNamedRoles()
         {
             ConsoleTestFixture.Start();

@@ -203,6 +203,8 @@ SELECT g.PrintGroupID, g.Name, g.Description, g.PrintOption, g.PurgeTime, j.Name
 INSERT INTO PrintGroup (Name, Description, PrintOption, PurgeTime, JobCostMethodId, Printers, Queues, PrintGroupFlags, BannerType,
     BannerPath, BannerTemplate, LastChange)
     VALUES (@p0, @p1, @p2, @p3, @p4, ifnull(@p5, ''), ifnull(@p6, ''), @p7, @p8, ifnull(@p9, ''), ifnull(@p10, ''), randomblob(8));
+-- a queue belongs to the print group that lists it
+UPDATE Queue SET print_group_id = last_insert_rowid() WHERE instr('#' || ifnull(@p6, '') || '#', '#' || id || '#') > 0;
 SELECT last_insert_rowid() AS PrintGroupID;
 
 -- PROCEDURE proc_PrintGroup_Update
@@ -210,11 +212,14 @@ UPDATE PrintGroup SET Name = @p1, Description = @p2, PrintOption = @p3, PurgeTim
     Queues = ifnull(@p7, ''), PrintGroupFlags = @p8, BannerType = @p9, BannerPath = ifnull(@p10, ''), BannerTemplate = ifnull(@p11, ''),
     LastChange = randomblob(8) WHERE PrintGroupID = @p12 AND LastChange = @p0;
 INSERT INTO RecordChanged SELECT 1 WHERE changes() = 0;
+UPDATE Queue SET print_group_id = CASE WHEN instr('#' || ifnull(@p7, '') || '#', '#' || id || '#') > 0 THEN @p12 END
+    WHERE print_group_id = @p12 OR instr('#' || ifnull(@p7, '') || '#', '#' || id || '#') > 0;
 SELECT CASE WHEN Queues = '' THEN 0 ELSE length(Queues) - length(replace(Queues, '#', '')) + 1 END AS AffectedQueueCount
     FROM PrintGroup WHERE PrintGroupID = @p12;
 
 -- PROCEDURE proc_PrintGroup_Delete
 DELETE FROM PrintGroup WHERE PrintGroupID = @p0;
+UPDATE Queue SET print_group_id = NULL WHERE print_group_id = @p0;
 
 -- PROCEDURE ServerGet
 SELECT Id, Name, Description, Status, Timestamp FROM Server WHERE @p0 IS NULL OR Id = @p0 ORDER BY Name;

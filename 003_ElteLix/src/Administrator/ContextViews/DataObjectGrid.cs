@@ -652,6 +652,16 @@ namespace ElteLix.Administrator.ContextViews
                         ((IDatabaseCreateAction)dataObject).Create(dbClient);
                         if (bindingList != null && (!(dataObject is IBindingListInsertionCheck) || ((IBindingListInsertionCheck)dataObject).CanInsertDataObject(bindingList, dataObject)))
                             bindingList.Add(dataObject);
+                        // made in a view of another kind, it joins its own kind's listed objects, which the list editors offer
+                        for (Type kind = dataObject.GetType(); kind != null; kind = kind.BaseType)
+                        {
+                            if (!BindingListCache.Cache.CachedDataObjectType(kind))
+                                continue;
+                            IBindingList listed = BindingListCache.Cache.Populate(kind);
+                            if (listed != bindingList && !listed.Contains(dataObject))
+                                listed.Add(dataObject);
+                            break;
+                        }
                         if (dataObject is IDatabaseCreateGroupAction)
                         {
                             foreach (DataObject child in ((IDatabaseCreateGroupAction)dataObject).InsertedChildObjects() ?? new List<DataObject>())

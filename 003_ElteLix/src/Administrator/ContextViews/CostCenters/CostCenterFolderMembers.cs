@@ -5,6 +5,7 @@
  * database calls throw.
  */
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using ElteLix.Uniprint.BaseComClient;
@@ -81,17 +82,19 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             get { return dummyItem ?? (dummyItem = new ChargingModel()); }
         }
 
+        [Browsable(false)]
         public bool IsDummyItem
         {
             get { return ReferenceEquals(this, DummyItem); }
         }
 
-        public string Caption { get; set; }
+        [Browsable(false)] public string Caption { get; set; }
 
-        public bool RootCategory { get; set; }
+        [Browsable(false)] public bool RootCategory { get; set; }
 
-        public bool IsDeleted { get; set; }
+        [Browsable(false)] public bool IsDeleted { get; set; }
 
+        [Browsable(false)]
         public bool IsNewDataObject
         {
             get { return IsNew; }
@@ -143,25 +146,28 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             get { return Cache.FindObjects<Category>().FirstOrDefault(c => c.RootCategory); }
         }
 
-        public string Caption { get; set; }
+        [Browsable(false)] public string Caption { get; set; }
 
-        public bool RootCategory { get; set; }
+        [Browsable(false)] public bool RootCategory { get; set; }
 
-        public bool IsDeleted { get; set; }
+        [Browsable(false)] public bool IsDeleted { get; set; }
 
+        [Browsable(false)]
         public bool IsNewDataObject
         {
             get { return IsNew; }
         }
 
         /// <summary>The id of the category above this one; null at the top.</summary>
-        public int? DBParentID { get; set; }
+        [Browsable(false)] public int? DBParentID { get; set; }
 
+        [Browsable(false)]
         public int? ParentId
         {
             get { return DBParentID; }
         }
 
+        [Browsable(false)]
         public Category ParentCategory
         {
             get { return DBParentID == null ? null : Cache.FindObject<Category>(new UniquenessConstraint("id", DBParentID)); }

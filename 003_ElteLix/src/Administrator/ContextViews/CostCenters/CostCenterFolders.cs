@@ -6,6 +6,7 @@
  * charging model or category creates the cost-centre node of the folder with it (CostCenterNode).
  */
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -116,7 +117,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             Expanded = expanded;
         }
 
-        public bool Expanded { get; private set; }
+        [Browsable(false)] public bool Expanded { get; private set; }
     }
 
     /// <summary>The kinds of charge of the stock charging model's rows; C is the placeholder category.</summary>
@@ -153,17 +154,20 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
 
         /// <summary>The folder of the charging model.</summary>
+        [Browsable(false)]
         public AdminFolder AdminFolderObject
         {
             get { return AdminFolder.Of(this); }
         }
 
+        [Browsable(false)]
         public AdminFolder AdministratorFolderObject
         {
             get { return AdminFolderObject; }
         }
 
         /// <summary>The binding source the charging model is entered through.</summary>
+        [Browsable(false)]
         public FolderBindingSource AdminBindingSource
         {
             get { return _adminBindingSource ?? (_adminBindingSource = new FolderBindingSource(this)); }
@@ -187,17 +191,20 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         }
 
         /// <summary>The folder of the category.</summary>
+        [Browsable(false)]
         public AdminFolder AdminFolderObject
         {
             get { return AdminFolder.Of(this); }
         }
 
+        [Browsable(false)]
         public AdminFolder AdministratorFolderObject
         {
             get { return AdminFolderObject; }
         }
 
         /// <summary>The binding source the category is entered through.</summary>
+        [Browsable(false)]
         public FolderBindingSource AdminBindingSource
         {
             get { return _adminBindingSource ?? (_adminBindingSource = new FolderBindingSource(this)); }

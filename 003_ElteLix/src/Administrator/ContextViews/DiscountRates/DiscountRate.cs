@@ -80,6 +80,12 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
       get { return _name; }
     }
 
+    /// <summary>The name it is listed and shown by (the list converter's default text).</summary>
+    public override string ToString()
+    {
+      return _name;
+    }
+
     [SRCategory("DiscountRate.Category.General")]
     [RefreshProperties(RefreshProperties.Repaint)]
     [TypeConverter(typeof(DiscountRateBreakCollectionConverter))]

@@ -3,6 +3,7 @@
  * The check reads the rate's loaded breaks, so its read-only transaction holds no connection.
  */
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.Helpers;
@@ -35,11 +36,13 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
         }
 
         /// <summary>The rate's breaks, in ascending order of their first unit.</summary>
+        [Browsable(false)]
         public IEnumerable<DiscountRateBreak> RateBreakThresholds
         {
             get { return (this.Rates ?? new DiscountRateBreakCollection()).Cast<DiscountRateBreak>(); }
         }
 
+        [Browsable(false)]
         public int ObjectIdentifier
         {
             get { return this.Id; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace ElteLix.Administrator.ContextViews.Users
 {
@@ -9,39 +10,39 @@ namespace ElteLix.Administrator.ContextViews.Users
     public partial class UserCreate
     {
         // server-side privileges
-        public bool AllowSystemAuthentication { get; set; }
-        public bool Server { get; set; }
-        public bool Service { get; set; }
-        public bool Offload { get; set; }
-        public bool Shadow { get; set; }
-        public bool Virtual { get; set; }
-        public bool Web { get; set; }
-        public bool Moodle { get; set; }
-        public bool Share { get; set; }
-        public bool Administrator { get; set; }
-        public bool Helpdesk { get; set; }
+        [Browsable(false)] public bool AllowSystemAuthentication { get; set; }
+        [Browsable(false)] public bool Server { get; set; }
+        [Browsable(false)] public bool Service { get; set; }
+        [Browsable(false)] public bool Offload { get; set; }
+        [Browsable(false)] public bool Shadow { get; set; }
+        [Browsable(false)] public bool Virtual { get; set; }
+        [Browsable(false)] public bool Web { get; set; }
+        [Browsable(false)] public bool Moodle { get; set; }
+        [Browsable(false)] public bool Share { get; set; }
+        [Browsable(false)] public bool Administrator { get; set; }
+        [Browsable(false)] public bool Helpdesk { get; set; }
 
         // user interface
-        public bool AllowPrint { get; set; }
-        public bool AllowPrintOverride { get; set; }
-        public bool AllowSetup { get; set; }
-        public bool AllowStream { get; set; }
+        [Browsable(false)] public bool AllowPrint { get; set; }
+        [Browsable(false)] public bool AllowPrintOverride { get; set; }
+        [Browsable(false)] public bool AllowSetup { get; set; }
+        [Browsable(false)] public bool AllowStream { get; set; }
 
         // quotas
-        public bool QuotaPeriodicUpdate { get; set; }
-        public double? QuotaPeriodicAllocation { get; set; }
-        public CurrencyType PeriodicAllocationCurrencyType { get; set; }
-        public bool QuotaPeriodicRollover { get; set; }
-        public bool QuotaControl { get; set; }
-        public bool QuotaControlUpdated { get; set; }
-        public double? QuotaControlAllocation { get; set; }
-        public CurrencyType QuotaControlAllocationCurrencyType { get; set; }
-        public bool QuotaControlRollover { get; set; }
-        public double? QuotaControlCollection { get; set; }
-        public CurrencyType QuotaControlCollectionCurrencyType { get; set; }
-        public bool DisableAccountLimits { get; set; }
+        [Browsable(false)] public bool QuotaPeriodicUpdate { get; set; }
+        [Browsable(false)] public double? QuotaPeriodicAllocation { get; set; }
+        [Browsable(false)] public CurrencyType PeriodicAllocationCurrencyType { get; set; }
+        [Browsable(false)] public bool QuotaPeriodicRollover { get; set; }
+        [Browsable(false)] public bool QuotaControl { get; set; }
+        [Browsable(false)] public bool QuotaControlUpdated { get; set; }
+        [Browsable(false)] public double? QuotaControlAllocation { get; set; }
+        [Browsable(false)] public CurrencyType QuotaControlAllocationCurrencyType { get; set; }
+        [Browsable(false)] public bool QuotaControlRollover { get; set; }
+        [Browsable(false)] public double? QuotaControlCollection { get; set; }
+        [Browsable(false)] public CurrencyType QuotaControlCollectionCurrencyType { get; set; }
+        [Browsable(false)] public bool DisableAccountLimits { get; set; }
 
         /// <summary>The web service server the user is registered with (0 for none).</summary>
-        public int Web_service_server { get; set; }
+        [Browsable(false)] public int Web_service_server { get; set; }
     }
 }

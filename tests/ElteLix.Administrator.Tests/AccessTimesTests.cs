@@ -40,5 +40,25 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Listed("Late hours"));
         }
+
+        /// <summary>A rename typed in the access times view's grid cell is stored, as one typed in its Name box.</summary>
+        [Fact]
+        public void Rename_TypedInTheViewsGridCell_IsStored()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new AccessTimeCreateObject { Name = "Cell hours", TimeTable = new AccessTimeBlockList(new List<AccessTimeBlock> { new AccessTimeBlock(2, 480, 600) }) });
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = new AccessTimeDataObjectView())
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                int row = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Cell hours");
+                grid.SelectRow(row);
+                grid.SetRowCellValue(row, "Name", "Cell evenings");
+            }
+            Assert.NotNull(Listed("Cell evenings"));
+        }
     }
 }

@@ -23,11 +23,8 @@ namespace ElteLix.Administrator.Tests
             var environment = new EnvironmentCreate { Name = "Lab tests", Description = "d" };
 
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, environment);
-            Assert.Same(environment, list.Single());
-            DataRow row = Row(Environment.Populate(AdminGlobal.DBClient), "Lab tests");
-            Assert.NotNull(row);
-
-            var listed = new Environment(row);
+            // the list holds the environment as stored (its id and time stamp), which an edit right after Insert updates
+            var listed = Assert.IsType<Environment>(list.Single());
             Assert.Equal("Lab tests", listed.Name);
             listed.Name = "Library tests";
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
@@ -37,10 +34,21 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Refresh, AdminGlobal.DBClient, null, listed);
             Assert.Equal("Library tests", listed.Name);
 
-            list.Add(listed);
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.DoesNotContain(listed, list);
             Assert.Null(Row(Environment.Populate(AdminGlobal.DBClient), "Library tests"));
+        }
+
+        /// <summary>Prompts have no delete action: their view offers no Delete, so none ends in an error.</summary>
+        [Fact]
+        public void PromptsView_OffersNoDelete()
+        {
+            ConsoleTestFixture.LogOn();
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObject).Assembly.GetType("ElteLix.Administrator.ContextViews.Prompts.PromptDataView"), true))
+            {
+                Assert.NotNull(view.InsertAction);
+                Assert.Null(view.DeleteAction);
+            }
         }
     }
 }

@@ -47,13 +47,14 @@ namespace ElteLix.Administrator.Tests
                 System.Windows.Forms.Application.DoEvents();
 
                 // Insert: the insert form of the view's new profile is filled as a user would, one unit active with the file
+                string name = "Cost centres " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 answer.Tick += (s, e) =>
                 {
                     var insert = System.Windows.Forms.Application.OpenForms.OfType<InsertPropertyGrid>().FirstOrDefault();
                     if (insert == null)
                         return;
                     var profile = (ImportProfileCreate)insert.CreateDataObject;
-                    profile.Name = "Cost centres " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                    profile.Name = name;
                     ImportUnit unit = profile.Units.Single(u => u.Unit == Unit.CostCenter);
                     unit.IsActive = true;
                     unit.GeneralDetail.FileName = file;
@@ -63,16 +64,16 @@ namespace ElteLix.Administrator.Tests
                 view.InsertRecord(null, EventArgs.Empty);
                 answer.Stop();
 
-                // the new profile's row is clicked
+                // the new profile's row, as stored, is clicked
                 var rows = view.Grid.GridView;
-                int created = Enumerable.Range(0, rows.RowCount).Single(row => rows.GetRow(row) is ImportProfileCreate);
+                int created = Enumerable.Range(0, rows.RowCount).Single(row => ((ImportProfile)rows.GetRow(row)).Name == name);
                 rows.UnselectRow(created);
                 rows.SelectRow(created);
                 System.Windows.Forms.Application.DoEvents();
 
                 // an edit of OverwriteRates in the property pane runs the profile's test
                 var grid = (PropertyGrid)view.Controls.Find("propertyGrid1", true).Single();
-                Assert.IsType<ImportProfileCreate>(grid.SelectedObject);
+                Assert.IsType<ImportProfile>(grid.SelectedObject);
                 GridItem root = grid.SelectedGridItem;
                 while (root.Parent != null)
                     root = root.Parent;

@@ -31,7 +31,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row("Jcm tests"));
             Assert.Equal(0.5f, new JobCostMethod(Row("Jcm tests 2")).BaseJobCost);
 
-            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, created);
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, list.Single());
             Assert.Empty(list);
             Assert.Null(Row("Jcm tests 2"));
         }

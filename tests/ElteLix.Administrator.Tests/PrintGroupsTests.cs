@@ -41,9 +41,8 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Update, AdminGlobal.DBClient, null, listed);
             Assert.Equal("updated", Row("Pg tests")["Description"]);
 
-            list.Add(listed);
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
-            Assert.Empty(list.Where(o => o == listed));
+            Assert.Empty(list);
             Assert.Null(Row("Pg tests"));
         }
     }

@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using System.Windows.Forms;
+using DataObject = ElteLix.Administrator.ContextViews.DataObject;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.Scripts;
 using Xunit;
@@ -34,6 +36,62 @@ namespace ElteLix.Administrator.Tests
 
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("Greeting"));
+        }
+
+        /// <summary>Types a name into the property pane's Name row, as a user does.</summary>
+        private static void EditNameInThePane(DataObjectView view, string name)
+        {
+            var pane = (System.Windows.Forms.PropertyGrid)view.Controls.Find("propertyGrid1", true).Single();
+            GridItem item = pane.SelectedGridItem;
+            while (item.Parent != null)
+                item = item.Parent;
+            item = item.GridItems.Cast<GridItem>().Single(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == "Name");
+            item.PropertyDescriptor.SetValue(pane.SelectedObject, name);
+            typeof(System.Windows.Forms.PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(pane, new object[] { new PropertyValueChangedEventArgs(item, null) });
+        }
+
+        /// <summary>Insert in the scripts view lists the script as stored: a pane edit right after it is saved, a refused one is shown and the view goes on.</summary>
+        [Fact]
+        public void Insert_InTheScriptsView_ListsTheStoredScript_WhosePaneEditsAreSaved()
+        {
+            ConsoleTestFixture.LogOn();
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(ScriptCreate).Assembly.GetType("ElteLix.Administrator.ContextViews.Scripts.ScriptDataView"), true))
+            using (var insert = new Timer { Interval = 100 })
+            {
+                form.Controls.Add(view);
+                form.Show();
+                // the console's thread is the one its windows run on
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                view.Grid.RefreshRecords(null);
+                insert.Tick += (s, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<InsertPropertyGrid>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    ((Script)dialog.CreateDataObject).Name = "Inserted";
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                insert.Start();
+                view.InsertRecord(null, System.EventArgs.Empty);
+                insert.Stop();
+
+                var grid = view.Grid.GridView;
+                int row = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Inserted");
+                Assert.Equal(System.Convert.ToInt32(Row("Inserted")["Id"]), Assert.IsType<Script>(grid.GetRow(row)).Id);
+                grid.SelectRow(row);
+                EditNameInThePane(view, "Renamed");
+                Assert.NotNull(Row("Renamed"));
+
+                AdminGlobal.DBClient.ExecuteNonQuery("UPDATE Script SET TimeStamp = randomblob(8) WHERE Name = 'Renamed'");
+                using (var answer = new DialogAnswer(DialogResult.OK))
+                {
+                    EditNameInThePane(view, "Refused");
+                    Assert.StartsWith("Error", Assert.Single(answer.Answered));
+                }
+                Assert.Null(Row("Refused"));
+            }
         }
 
         [Fact]

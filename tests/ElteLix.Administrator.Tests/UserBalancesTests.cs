@@ -38,7 +38,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(before + 2.5, System.Convert.ToDouble(Row("payer")["PurseLabel1"]), 2);
         }
 
-        /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for and deleted.</summary>
+        /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for once and deleted.</summary>
         [Fact]
         public void Delete_FromTheUsersView_LeavesTheLoggedOnAdministratorAndDeletesAnotherOnceConfirmed()
         {
@@ -68,7 +68,7 @@ namespace ElteLix.Administrator.Tests
                 grid.ClearSelection();
                 grid.SelectRow(handle("leaver"));
                 view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
-                Assert.NotEmpty(answer.Answered);
+                Assert.Single(answer.Answered);
             }
 
             Assert.Equal("admin", Row("admin")["LogonId"]);

@@ -120,5 +120,31 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Delete, listed);
             Assert.Null(Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "User import"));
         }
+
+        /// <summary>Run on an export profile leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
+        [Fact]
+        public void Run_OfAnExportProfile_LeavesAWaitDialogTheUserCloses()
+        {
+            var list = LogOn();
+            var profile = new ExportProfileCreate();
+            Act(list, DatabaseAction.Create, profile);
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(ExportProfile).Assembly.GetType("ElteLix.Administrator.ContextViews.ImportExportProfiles.ExportProfileDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ExportProfile)grid.GetRow(h)).Id == profile.Id));
+                view.GetType().GetMethod("OnRunProfile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(view, new object[] { null, System.EventArgs.Empty });
+
+                var wait = System.Windows.Forms.Application.OpenForms.OfType<Microsoft.ManagementConsole.Advanced.WaitDialog>().Single();
+                var close = wait.Controls[0].Controls.OfType<System.Windows.Forms.Button>().Single();
+                Assert.True(close.Enabled);
+                close.PerformClick();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Microsoft.ManagementConsole.Advanced.WaitDialog>());
+            }
+        }
     }
 }

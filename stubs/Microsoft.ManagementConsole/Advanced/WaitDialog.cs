@@ -262,6 +262,23 @@ namespace Microsoft.ManagementConsole.Advanced
             }
         }
 
+        /// <summary>Shows the dialog over its owner; with no work running, its Cancel becomes Close for the user.</summary>
+        public new void Show()
+        {
+            if (ownerWindow == null)
+            {
+                base.Show();
+            }
+            else
+            {
+                base.Show(ownerWindow);
+            }
+            if (running == 0)
+            {
+                OfferClose();
+            }
+        }
+
         public void Show(bool modal)
         {
             if (modal)
@@ -434,6 +451,11 @@ namespace Microsoft.ManagementConsole.Advanced
                 return;
             }
             completedResult = result;
+            OfferClose();
+        }
+
+        private void OfferClose()
+        {
             OnUi(() =>
             {
                 closeOnly = true;

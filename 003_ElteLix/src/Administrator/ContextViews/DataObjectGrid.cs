@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -649,9 +650,18 @@ namespace ElteLix.Administrator.ContextViews
                 case DatabaseAction.Create:
                     if (dataObject is IDatabaseCreateAction)
                     {
+                        // the list holds the object as it is read back (its id and time stamp), of the list's type
+                        Type listType = ListBindingHelper.GetListItemType(bindingList);
+                        Type storedType = listType != null && listType != typeof(DataObject) && listType.IsInstanceOfType(dataObject) ? listType : dataObject.GetType();
+                        while (storedType != listType && storedType.BaseType != typeof(DataObject) && typeof(IDatabaseCreateAction).IsAssignableFrom(storedType))
+                            storedType = storedType.BaseType;
+                        List<int> storedIds = StoredObjects(storedType, dbClient, whereFilter).Select(o => o.Id).ToList();
                         ((IDatabaseCreateAction)dataObject).Create(dbClient);
-                        if (bindingList != null && (!(dataObject is IBindingListInsertionCheck) || ((IBindingListInsertionCheck)dataObject).CanInsertDataObject(bindingList, dataObject)))
-                            bindingList.Add(dataObject);
+                        DataObject stored = StoredObjects(storedType, dbClient, whereFilter).FirstOrDefault(o => dataObject.Id != 0 ? o.Id == dataObject.Id : !storedIds.Contains(o.Id)) ?? dataObject;
+                        IBindingList storedList = listType != null && listType.IsInstanceOfType(stored) ? bindingList
+                            : BindingListCache.Cache.CachedDataObjectType(storedType) ? BindingListCache.Cache.Populate(storedType) : null;
+                        if (storedList != null && (!(dataObject is IBindingListInsertionCheck) || ((IBindingListInsertionCheck)dataObject).CanInsertDataObject(storedList, stored)))
+                            storedList.Add(stored);
                         if (dataObject is IDatabaseCreateGroupAction)
                         {
                             foreach (DataObject child in ((IDatabaseCreateGroupAction)dataObject).InsertedChildObjects() ?? new List<DataObject>())
@@ -683,6 +693,21 @@ namespace ElteLix.Administrator.ContextViews
                         ((IRefreshRelated)dataObject).RefreshRelated(dbClient);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The stored objects of a type as its list reads them, none where its rows carry no id.
+        /// </summary>
+        private static List<DataObject> StoredObjects(Type type, PSComDBClient dbClient, string whereFilter)
+        {
+            DataTable dataTable;
+            DatabaseTableMap.Table(type).Select(dbClient, whereFilter, out dataTable);
+            return dataTable.Rows.Cast<DataRow>().Select(row =>
+            {
+                DataObject stored = AdminGlobal.CreateDataObject(type);
+                stored.Populate(row);
+                return stored;
+            }).Where(o => o.Id != 0).ToList();
         }
 
         public static bool dataObjectActionOnSelectedObject(DatabaseAction databaseAction, string whereFilter, params Object[] selectedObjects)

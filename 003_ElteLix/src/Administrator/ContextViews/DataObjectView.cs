@@ -94,6 +94,21 @@ namespace ElteLix.Administrator.ContextViews
                                 // read the saved row back (its new time stamp), so that the next edit is not taken for a stale one
                                 DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
                             }
+                            catch (Exception ex)
+                            {
+                                // a refused save is shown as the views show their errors, the object shows its stored row
+                                // again (so the pane's second report of the same edit saves nothing new), the console goes on
+                                MessageBox.Show(this, ex.Message, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                try
+                                {
+                                    DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                                    dataObjectGrid1.GridView.RefreshRow(dataObjectGrid1.GridView.FocusedRowHandle);
+                                }
+                                catch (Exception refreshError)
+                                {
+                                    ExceptionManager.HandleException(refreshError);
+                                }
+                            }
                             finally
                             {
                                 saving = false;
@@ -177,6 +192,11 @@ namespace ElteLix.Administrator.ContextViews
         {
             // return true if we delete something so we can destroy the object
             return DeleteSelectedObjects(true);
+        }
+
+        protected override bool DeleteSelectedObjectsAsks
+        {
+            get { return true; }
         }
 
         /// <summary>

@@ -248,7 +248,26 @@ namespace ElteLix.Administrator.ContextViews
         {
             // default behavior always allows you to insert at the start.
             AddInsertAction();
+            // only objects with a delete action are offered for deletion (prompts have none)
+            if (!typeof(IDatabaseDeleteAction).IsAssignableFrom(TypeOfDataObject))
+                return;
             AddDeleteAction();
+            // a view whose DeleteSelectedObjects asks its own question (a DataObjectView's) is not asked here first
+            if (DeleteSelectedObjectsAsks)
+            {
+                DeleteAction.OnMenuEventHandler -= DeleteEventHandler;
+                DeleteAction.OnMenuEventHandler += (item, args) =>
+                {
+                    if (CanEnableDeleteAction(dataObjectGrid1.GridView.GetSelectedObjects<DataObject>()))
+                        DeleteSelectedObjects();
+                };
+            }
+        }
+
+        /// <summary>Whether the view's DeleteSelectedObjects asks the user before it deletes.</summary>
+        protected virtual bool DeleteSelectedObjectsAsks
+        {
+            get { return false; }
         }
 
         public virtual bool CanEnableDeleteAction(List<DataObject> selectedObjects)

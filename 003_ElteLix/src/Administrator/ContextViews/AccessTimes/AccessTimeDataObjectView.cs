@@ -40,6 +40,15 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
             AccessTimeName.KeyUp += new KeyEventHandler(keyUp);
             ManagementZoneName.GotFocus += OnValueEdited;
             accessTimeEditorControl1.ValueEdited += OnValueEdited;
+            // a name typed in the grid's cell is stored as one typed in the Name box
+            dataObjectGrid1.GridView.CellValueChanged += (sender, e) =>
+            {
+                if (dataObjectGrid1.GridView.GetRow(e.RowHandle) == selectedAccessTime)
+                {
+                    RefreshDetailView();
+                    OnValueEdited(sender, e);
+                }
+            };
 
             Bitmap faImage = new Bitmap(ElteLix.Administrator.Properties.Resources.red_x16_with_disabled_effect,
                 new Size(16, 16));

@@ -66,6 +66,11 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             return Controller.PrintJobService.GetQueuedPrintJobCount();
         }
 
+        protected override bool DeleteSelectedObjectsAsks
+        {
+            get { return false; }
+        }
+
         protected override bool DeleteSelectedObjects()
         {
             List<string> queuedJobIds = new List<string>();

@@ -121,13 +121,12 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "User import"));
         }
 
-        /// <summary>Run on an export profile leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
+        /// <summary>An export profile is stored with the name given on Insert; Run on it leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
         [Fact]
         public void Run_OfAnExportProfile_LeavesAWaitDialogTheUserCloses()
         {
             var list = LogOn();
-            var profile = new ExportProfileCreate();
-            Act(list, DatabaseAction.Create, profile);
+            Act(list, DatabaseAction.Create, new ExportProfileCreate { Name = "Run export" });
             using (var form = new System.Windows.Forms.Form())
             using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(ExportProfile).Assembly.GetType("ElteLix.Administrator.ContextViews.ImportExportProfiles.ExportProfileDataView"), true))
             {
@@ -135,7 +134,8 @@ namespace ElteLix.Administrator.Tests
                 form.Show();
                 view.Grid.RefreshRecords(null);
                 var grid = view.Grid.GridView;
-                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ExportProfile)grid.GetRow(h)).Id == profile.Id));
+                // the profile is listed under the name given on Insert
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ExportProfile)grid.GetRow(h)).Name == "Run export"));
                 view.GetType().GetMethod("OnRunProfile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(view, new object[] { null, System.EventArgs.Empty });
 
                 var wait = System.Windows.Forms.Application.OpenForms.OfType<Microsoft.ManagementConsole.Advanced.WaitDialog>().Single();

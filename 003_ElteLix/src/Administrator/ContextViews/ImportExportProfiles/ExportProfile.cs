@@ -393,6 +393,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             PSComTable result = dbClient.Execute(DataObjectDataSources.ExportProfilesInsert);
             Id = (int)result.Tables[0].Rows[0][0];
+            // the insert makes the row; the values given in the insert form are written to it
+            ((IDatabaseUpdateAction)this).Update(dbClient);
         }
         #endregion
 

@@ -42,7 +42,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(new object[] { 2.5, "Credit" }, new object[] { credit.Amount, credit.Type });
         }
 
-        /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for and deleted.</summary>
+        /// <summary>The users view's delete: the logged-on administrator's own row is refused without a question, another user's is asked for once and deleted.</summary>
         [Fact]
         public void Delete_FromTheUsersView_LeavesTheLoggedOnAdministratorAndDeletesAnotherOnceConfirmed()
         {
@@ -72,7 +72,7 @@ namespace ElteLix.Administrator.Tests
                 grid.ClearSelection();
                 grid.SelectRow(handle("leaver"));
                 view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
-                Assert.NotEmpty(answer.Answered);
+                Assert.Single(answer.Answered);
             }
 
             Assert.Equal("admin", Row("admin")["LogonId"]);

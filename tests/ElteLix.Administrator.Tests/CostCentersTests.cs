@@ -1,10 +1,14 @@
+using System;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ElteLix.Administrator.ContextViews;
 using ElteLix.Administrator.ContextViews.CostCenters;
 using ElteLix.Administrator.ContextViews.TypeConverters;
 using Xunit;
+using DataObject = ElteLix.Administrator.ContextViews.DataObject;
 
 namespace ElteLix.Administrator.Tests
 {
@@ -37,6 +41,51 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(category.Id, listed.Category.Id);
             Assert.Equal("ModelT", new ListBoxItemTypeConverter<ChargingModel>().Format(null, listed.ChargingModel, null));
             Assert.Equal("CatT", new ListBoxItemTypeConverter<Category>().Format(null, listed.Category, null));
+        }
+
+        /// <summary>The view's CreateCostCenter with a cost centre's row selected (as the grid selects its first row) opens the insert form, whose picks are stored.</summary>
+        [Fact]
+        public void CreateCostCenter_WithACostCentersRowSelected_StoresTheSecondWithTheModelAndCategoryPicked()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new ChargingModelCreate { Name = "ModelS" });
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+            var model = DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == "ModelS");
+            var category = new CategoryCreate { Name = "CatS", ChargingModel = model };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, category);
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CostCenterCreate { Name = "CCS1", CostCenterChargingModel = model, Category = category });
+
+            using (var form = new Form())
+            using (var view = new CostCenterDataView())
+            using (var answer = new Timer { Interval = 50 })
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => (grid.GetRow(h) as CostCenter)?.Name == "CCS1"));
+                answer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        var created = (dialog as InsertPropertyGrid)?.CreateDataObject as CostCenterCreate;
+                        if (created != null)
+                        {
+                            created.Name = "CCS2";
+                            created.CostCenterChargingModel = model;
+                            created.Category = category;
+                        }
+                        dialog.DialogResult = created != null ? DialogResult.OK : DialogResult.Cancel;
+                    }
+                };
+                answer.Start();
+                ((ContextViewMenuItem)typeof(CostCenterDataView).GetField("createCostCenterAction", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view))
+                    .OnMenuItemClick(null, EventArgs.Empty);
+            }
+
+            var listed = new CostCenter(Row("CCS2"));
+            Assert.Equal(new[] { model.Id, category.Id }, new[] { listed.ChargingModel.Id, listed.Category.Id });
         }
 
         [Fact]

@@ -2,6 +2,7 @@
  * The grid selection, filter and count members that CostCenterDataView works with, on the view's grid, and
  * the loaded charging models and categories its filters look up by name.
  */
+using System.Collections.Generic;
 using System.Linq;
 using DevExpress.XtraGrid.Columns;
 
@@ -40,6 +41,16 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         private DataObject[] GetSelectedDataObjects(bool propertyObject)
         {
             return DataObjectGrid.GetSelectedObjects(gridView, propertyObject).ToArray();
+        }
+
+        /// <summary>
+        /// The charging models of the selected rows (a cost centre's or category's own, a model itself): the selection
+        /// the cost-centre and grant create types start from.
+        /// </summary>
+        private List<DataObject> SelectedChargingModels()
+        {
+            return Grid.GetSelectedObjects().Select(o => o as ChargingModel ?? (o is Category ? ((Category)o).ChargingModel : (o as CostCenter)?.ChargingModel))
+                .Where(model => model != null).Distinct().ToList<DataObject>();
         }
 
         private void SelectAll(bool focus)

@@ -95,12 +95,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         protected void OnCreateCostCenterMenuItemClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(new CostCenter());
+            Grid.InsertRecord(new InsertPropertyGrid(new CostCenter().CreateDataObjectType, SelectedChargingModels()));
         }
 
         protected void OnCreateGrantActionClick(object item, EventArgs args)
         {
-            Grid.InsertRecord(new Grant());
+            Grid.InsertRecord(new InsertPropertyGrid(new Grant().CreateDataObjectType, SelectedChargingModels()));
         }
 
         protected void OnResetUserGrantActionClick(object item, EventArgs args)

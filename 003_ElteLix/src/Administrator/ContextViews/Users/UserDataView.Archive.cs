@@ -28,9 +28,11 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
             RangeArchiveForm form = new RangeArchiveForm();
             form.Title = Resources.ArchiveViewName;
-            form.SetSelectionOption(ArchiveJobList.CurrentSelected, Resources.UsersArchiveSelected);
-            form.SetSelectionOption(ArchiveJobList.FilteredUser, Resources.UsersArchive);
-            form.SetSelectionOption(ArchiveJobList.AllUser, Resources.UsersArchiveAll);
+            // the choices go below the time-range control, which the form puts at the top of their box
+            foreach (RadioButton option in new[] { form.SetSelectionOption(ArchiveJobList.CurrentSelected, Resources.UsersArchiveSelected),
+                form.SetSelectionOption(ArchiveJobList.FilteredUser, Resources.UsersArchive),
+                form.SetSelectionOption(ArchiveJobList.AllUser, Resources.UsersArchiveAll) })
+                option.Top += option.Parent.Controls.OfType<TimeRangeControl>().Single().Bottom;
             options = new ArchiveDialog();
             return form;
         }

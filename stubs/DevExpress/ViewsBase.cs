@@ -321,6 +321,9 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Reads the grid's DataSource (list, BindingList, DataTable, DataView, DataSet + DataMember) and reloads.</summary>
         private void Bind()
         {
+            // the rows shown so far are looked for by record in the new source
+            object focusedRow = GetRow(focusedRowHandle);
+            List<object> selectedRows = selected.Select(h => GetRow(h)).ToList();
             if (boundList != null) boundList.ListChanged -= OnListChanged;
             boundList = null;
             object source = GridControl == null ? null : GridControl.DataSource;
@@ -333,7 +336,7 @@ namespace DevExpress.XtraGrid.Views.Base
             boundList = list as IBindingList;
             if (boundList != null) boundList.ListChanged += OnListChanged;
             OnDataBound();
-            RefreshData();
+            RefreshData(focusedRow, selectedRows);
             RaiseDataSourceChanged();
         }
         protected virtual void OnDataBound() { }
@@ -351,12 +354,11 @@ namespace DevExpress.XtraGrid.Views.Base
         public PropertyDescriptorCollection GetItemProperties() { return properties; }
 
         /// <summary>Rebuilds the visible rows: filter, then sort; keeps the focused row on the same record.</summary>
-        public override void RefreshData()
+        public override void RefreshData() { RefreshData(GetRow(focusedRowHandle), selected.Select(h => GetRow(h)).ToList()); }
+        private void RefreshData(object focusedRow, List<object> selectedRows)
         {
             if (IsLockUpdate || (GridControl != null && GridControl.IsLoading)) { PendingRefresh = true; return; }
             PendingRefresh = false;
-            object focusedRow = GetRow(focusedRowHandle);
-            List<object> selectedRows = selected.Select(h => GetRow(h)).ToList();
             int oldCount = rows.Count;
             rows = new List<int>();
             if (list != null)

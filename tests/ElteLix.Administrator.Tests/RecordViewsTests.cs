@@ -157,5 +157,32 @@ namespace ElteLix.Administrator.Tests
             using (var print = new PSComPClient("tests"))
                 Assert.DoesNotContain(((DataTable)print.ListJobsQueue("Jobs queue")).Rows.Cast<DataRow>(), r => System.Convert.ToString(r["job_id"]) == queued.Id.ToString());
         }
+
+        /// <summary>After the queued-jobs view reads its jobs again, its pane shows the grid's focused job, not the one printed meanwhile.</summary>
+        [Fact]
+        public void QueuedJobs_AfterRefreshDropsAPrintedJob_ThePaneShowsTheFocusedJob()
+        {
+            LogOn();
+            var first = ElteLix.Uniprint.BaseComClient.Tests.ServerTestFixture.Server.Print.AddJob("Pane queue", "dave", "First", "P1", "Group1", 1);
+            ElteLix.Uniprint.BaseComClient.Tests.ServerTestFixture.Server.Print.AddJob("Pane queue", "dave", "Second", "P1", "Group1", 1);
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.PrintJobs.QueuedPrintJobDataView"), true))
+            {
+                ((Microsoft.ManagementConsole.IFormViewControl)view).Initialize(new Microsoft.ManagementConsole.FormView { Control = view });
+                form.Controls.Add(view);
+                form.Show();
+                view.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                var pane = (System.Windows.Forms.PropertyGrid)view.Controls.Find("propertyGrid1", true).Single();
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ElteLix.Administrator.ContextViews.PrintJobs.PrintJob)grid.GetRow(h)).Id == (int)first.Id));
+                Assert.Equal("First", ((ElteLix.Administrator.ContextViews.PrintJobs.PrintJob)pane.SelectedObject).JobName);
+
+                using (var print = new PSComPClient("tests"))
+                    print.PrintJobCommit(System.Convert.ToUInt32(((DataTable)print.PrintJobBegin("Pane queue", first.Id, "", "station", "dave", "", 0, null)).Rows[0]["sequence_token"]));
+                view.RefreshRecords(null);
+                Assert.Same(grid.GetRow(grid.FocusedRowHandle), pane.SelectedObject);
+            }
+        }
     }
 }

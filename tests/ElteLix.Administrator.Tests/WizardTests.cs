@@ -121,6 +121,9 @@ namespace ElteLix.Administrator.Tests
         public void DeviceConfigurationAssistant_IsWalkedToFinish_WhichMakesTheQueueGroupStationAndDevice()
         {
             WizardWorkFlowForm wizard = WalkToTheNewReleaseStation();
+            // The station list read before Finish, as the Release Stations view or an earlier run reads it.
+            BindingListCache.Cache.Populate<ContextViews.EvritroStations.PCEvritroStation>(true);
+            BindingListCache.Cache.Populate<ContextViews.EvritroStations.EDIEvritroStation>(true);
             // The snap-in without its window, which has read no licence (a new device asks it), and its UI thread, on
             // which what Finish posts (a queue's list refresh) runs in turn.
             AdminGlobal.adminSnapIn = (AdminSnapIn)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
@@ -144,6 +147,8 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant queue")));
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
+            Assert.Equal("1 1 9100", Convert.ToString(db.ExecuteScalar("SELECT Active || ' ' || Weight || ' ' || TCPPort FROM ControlledDevice WHERE Id = @p0", device)));
+            Assert.Equal("Assistant station", BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(false).Single(r => r.Id == Convert.ToInt32(station)).Name);
         }
 
         [Fact]

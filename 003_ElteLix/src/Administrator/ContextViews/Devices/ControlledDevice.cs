@@ -264,6 +264,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
     [Editor(typeof(EnumListBoxEditor<bool>), typeof(UITypeEditor))]
     [TypeConverter(typeof(YesNoTypeConverter))]
     [SRCategory("ControlledDevice.Category.General")]
+    [DefaultValue(true)]
     public bool Active { get; set; }
 
     [DataObjectGridColumn(HideByDefault = true)]
@@ -894,6 +895,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
                       select station.PrintServer
         where servers.Any() && restrictedServers.Intersect(servers).Any() // if any of the restricted servers are found in the user's selected ReleaseStations
         select string.Format(SR.GetString("ControlledDevice.InactiveNonBlockingErrorFormat"), pg.Name.Quote(), restrictedServers.Select(server => server.Name.Quote()).Concatenate(", "))).Concatenate(Environment.NewLine);
+    }
+
+    /// <summary>A new device's value of the property: the one its DefaultValue attribute declares (weight 1, port 9100...).</summary>
+    public override object DefaultValue(PropertyDescriptor propertyDescriptor)
+    {
+      DefaultValueAttribute attribute = (DefaultValueAttribute)propertyDescriptor.Attributes[typeof(DefaultValueAttribute)];
+      return attribute != null && attribute.Value != null ? attribute.Value : base.DefaultValue(propertyDescriptor);
     }
 
     public override InformationMessage GetInformationMessage(string propertyName, InformationReason reason)

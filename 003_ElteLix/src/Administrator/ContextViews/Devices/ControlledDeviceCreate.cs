@@ -19,6 +19,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             base.OutputPoolEnabled = false;
             base.EnablePrintQualityChecking = false;
             base.SystemDuplex = false;
+            base.Active = true; // also where the edition offers no Active property to set
             if (WorkbenchApplication.RunningAsStartCenter)
             {
                 base.ManagedDeviceFunctions = ManagedDeviceFunctionType.Embedded;

@@ -66,6 +66,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             dbClient.ExecuteNonQuery("INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, @p1)", stationId, Options.XmlTerminalType.ToString());
             if (migrationDevice != null)
                 dbClient.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (@p0, @p1)", migrationDevice.Id, stationId);
+            // a release station read from its row takes its name from the station list: read it again with the new station
+            BindingListCache.Cache.Populate(typeof(PCEvritroStation), true, null);
         }
 
         /// <summary>The first release station of the device of the id in the devices list: its stations as the device reads them on Refresh, from the release-station list.</summary>

@@ -11,6 +11,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     using ElteLix.Administrator.ContextViews.JobCostMethods;
     using ElteLix.Administrator.ContextViews.Queues;
     using ElteLix.Administrator.ContextViews.PrintGroups;
+    using ElteLix.Administrator.ContextViews.PrinterDrivers;
     using ElteLix.Administrator.ContextViews.Servers;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
     using ElteLix.Uniprint.BaseComClient;
@@ -35,8 +36,12 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             PSComDBClient dbClient = AdminGlobal.DBClient;
 
             // The queues of the queue page go into the existing print group, or into the new one below.
+            // A device that prints directly has the one queue of the direct print page: its name, server and driver.
+            IEnumerable<QueueObject> queueObjects = !this.dataObject.isDirectPrint ? this.dataObject.SelectedQueues : new[] { new QueueObject { Name = this.dataObject.QueueName,
+                Server = BindingListCache.Cache.Populate<Server>(false).FirstOrDefault(s => s.Name == this.dataObject.ServerName),
+                Driver = BindingListCache.Cache.Populate<PrinterDriver>(false).FirstOrDefault(d => d.ModelName == this.dataObject.DriverName || d.Server2008ModelName == this.dataObject.DriverName) } };
             List<IListBoxItem> queues = new List<IListBoxItem>();
-            foreach (QueueObject queueObject in this.dataObject.SelectedQueues)
+            foreach (QueueObject queueObject in queueObjects)
             {
                 Queue queue = new Queue { Name = queueObject.Name, QueueDescription = queueObject.Description, PrintGroup = this.dataObject.ExistingPrintGroup, RelatedPrinters = new List<IListBoxItem>(), PrintServer = queueObject.Server, Driver = queueObject.Driver };
                 dbClient.ExecuteNonQuery("INSERT INTO Queue (name, description, server_id, print_group_id) VALUES (@p0, @p1, @p2, @p3)",
@@ -72,6 +77,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             PrintGroup group = this.dataObject.isDirectPrint ? null : BindingListCache.Cache.Populate<PrintGroup>(false).FirstOrDefault(pg => pg.Name == this.dataObject.PrintGroupName);
             ReleaseStation releaseStation = BindingListCache.Cache.Populate<ReleaseStation>(false).FirstOrDefault(rs => rs.Name == this.dataObject.ReleaseStationName);
             ControlledDeviceCreate device = new ControlledDeviceCreate();
+            device.ResetValues(); // the values a new device starts with, as the devices view's Insert gives them
             device.Name = this.dataObject.DeviceName;
             device.NetworkAddress = this.dataObject.NetworkAddress;
             device.ManagedDeviceFunctions = this.dataObject.DeviceFunctionType;

@@ -58,15 +58,37 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
     /// <summary>Objects the assistant made or found, by lower-case name, so that new names stay unique.</summary>
     internal class NameCache : Dictionary<string, object>
     {
+        private readonly Func<IEnumerable<KeyValuePair<string, object>>> source;
+
+        public NameCache()
+        {
+        }
+
+        /// <summary>A cache that starts again from the named objects the console holds (read anew from its server).</summary>
+        public NameCache(Func<IEnumerable<KeyValuePair<string, object>>> source)
+        {
+            this.source = source;
+        }
+
+        /// <summary>The console's objects of the type, by the name the function gives (those without one left out).</summary>
+        public static NameCache Of<T>(Func<T, string> name)
+        {
+            return new NameCache(() => ElteLix.Administrator.ContextViews.BindingListCache.Cache.Populate<T>(true)
+                .Where(o => name(o) != null).Select(o => new KeyValuePair<string, object>(name(o), o)));
+        }
+
         public void Set(string name, object value)
         {
             this[name.ToLower()] = value;
         }
 
-        /// <summary>Forgets every object; the reason says who asked.</summary>
+        /// <summary>Forgets every object the assistant made or found and starts again from the console's; the reason says who asked.</summary>
         public void Clear(string reason)
         {
             Clear();
+            if (source != null)
+                foreach (KeyValuePair<string, object> named in source())
+                    Set(named.Key, named.Value);
         }
     }
 

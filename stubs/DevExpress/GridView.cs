@@ -612,7 +612,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 RepositoryItemCheckEdit ce = GetRowCellRepositoryItem(e.RowIndex, c) as RepositoryItemCheckEdit ?? new RepositoryItemCheckEdit();
                 CheckState s = value is CheckState ? (CheckState)value : (value is bool && (bool)value) ? CheckState.Checked : CheckState.Unchecked;
                 value = ce.GetValue(s);
-                ce.RaiseEditValueChanged(this);
+                // a handler that posts the editor (PostEditor) pushes the value again: it is told once
+                if (!pushingCheck) { pushingCheck = true; try { ce.RaiseEditValueChanged(this); } finally { pushingCheck = false; } }
             }
             else
             {
@@ -626,6 +627,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (!v.Valid) throw new InvalidOperationException(v.ErrorText ?? "Invalid value");
             SetRowCellValue(e.RowIndex, c, v.Value);
         }
+        private bool pushingCheck;
         private RepositoryItem GetEditItem(int rowHandle, GridColumn c)
         {
             RepositoryItem item = GetRowCellRepositoryItem(rowHandle, c);

@@ -40,14 +40,42 @@ namespace ElteLix.Administrator.Tests
                 var configuration = new ConfigurationAssistantDataObject { PrintingEnvironmentType = PrintingEnvironment.IntegratedMultiFunctionPeripheral };
                 configuration.SelectedDevices = new List<DeviceObject> { new DeviceObject { Device = Device.Of(legacy) } };
 
-                // What the preview page's OK runs.
-                MigrationAssistant.BuildConfiguration(configuration, null);
+                // What the preview page's OK runs; its completion message and log answered.
+                Build(configuration);
 
                 DataRow row = PrintGroup.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Migrated printer NONE");
                 Assert.Equal(PrintOptionType.NONE, new PrintGroup(row).PrintOption);
                 PrintGroup listed = BindingListCache.Cache.Populate<PrintGroup>(true).Single(g => g.Name == "Migrated printer NONE");
                 object deviceId = AdminGlobal.DBClient.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0", "Migrated printer");
                 Assert.Equal(listed.Id, System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT Group_id FROM Group_to_station WHERE Station_id = @p0", deviceId)));
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        [Fact]
+        public void MigrationAssistant_SecureReleaseHere_StoresAPrintGroupADeviceAndAReleaseStationJoined()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // A device the console holds, ticked on the devices page, and Secure Release Here on the environment page.
+                var db = AdminGlobal.DBClient;
+                db.ExecuteNonQuery("INSERT INTO ControlledDevice (Name, NetworkAddress) VALUES (@p0, @p1)", "Held printer", "10.0.0.9");
+                ControlledDevice held = BindingListCache.Cache.Populate<ControlledDevice>(true).Single(d => d.Name == "Held printer");
+                var configuration = new ConfigurationAssistantDataObject { PrintingEnvironmentType = PrintingEnvironment.SecureReleaseHere };
+                configuration.SelectedDevices = new List<DeviceObject> { new DeviceObject { Device = Device.Of(held) } };
+
+                Assert.Contains("The remote systems were updated with the new information.", string.Join("|", Build(configuration)));
+
+                // The device is made again under a name of its own, joined to its new print group and release station.
+                object device = db.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Held printer 001", "10.0.0.9");
+                object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Held printer_SECURERELEASEHERE");
+                Assert.Equal(1, System.Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
+                Assert.Equal(1, System.Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station t JOIN ReleaseStation r ON r.Id = t.Term_id "
+                    + "JOIN EvritroStation s ON s.Id = r.StationId WHERE t.Station_id = @p0 AND s.Name = @p1", device, "Held printer")));
             }
             finally
             {
@@ -76,6 +104,31 @@ namespace ElteLix.Administrator.Tests
             {
                 AdminGlobal.adminSnapIn = null;
             }
+        }
+
+        // Runs what the preview page's OK runs, answering OK to the messages and log it shows from its worker thread;
+        // returns their titles and texts.
+        private static List<string> Build(ConfigurationAssistantDataObject configuration)
+        {
+            var answered = new List<string>();
+            var seen = new HashSet<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>());
+            System.Threading.TimerCallback answer = state =>
+            {
+                foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    if (dialog.Modal && dialog.Visible && dialog.IsHandleCreated && seen.Add(dialog))
+                    {
+                        lock (answered) answered.Add(dialog.Text + ": " + Texts(dialog));
+                        dialog.BeginInvoke((System.Action)(() => dialog.DialogResult = System.Windows.Forms.DialogResult.OK));
+                    }
+            };
+            using (new System.Threading.Timer(answer, null, 100, 100))
+                MigrationAssistant.BuildConfiguration(configuration, null);
+            return answered;
+        }
+
+        private static string Texts(System.Windows.Forms.Control control)
+        {
+            return string.Join(" ", control.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text + " " + Texts(c)));
         }
 
         private static object Field(object owner, string name)

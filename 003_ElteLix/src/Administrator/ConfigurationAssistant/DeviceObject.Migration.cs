@@ -18,10 +18,11 @@ namespace ElteLix.Administrator.ConfigurationAssistant
     /// <summary>What the print migration assistant reads of a device: its choice, release stations and terminal types.</summary>
     public partial class DeviceObject
     {
+        /// <summary>Whether the device is ticked: a tick changed tells the list, and so the devices chosen.</summary>
         public bool Selected
         {
             get { return Select; }
-            set { Select = value; }
+            set { if (Select == value) return; Select = value; CheckAndFirePropertyChanged(nameof(Selected)); }
         }
 
         [Browsable(false)]

@@ -97,7 +97,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         public Device Device
         {
             get { return device; }
-            set { device = value; if (value != null) { name = name ?? value.Name; DeviceType = value.DeviceType; } }
+            set { device = value; if (value != null) { name = name ?? value.Name; DeviceType = value.DeviceType; networkAddress = networkAddress ?? (value.ControlledDevice == null ? null : value.ControlledDevice.NetworkAddress); } }
         }
 
         [Browsable(false)]

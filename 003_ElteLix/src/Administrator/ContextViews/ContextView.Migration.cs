@@ -12,11 +12,15 @@ namespace ElteLix.Administrator.ContextViews
     /// <summary>The devices the release (Evritro) views show.</summary>
     public class EvritroView
     {
-        /// <summary>The device of the id in the devices list, which is read again so that a device just saved is in it.</summary>
+        /// <summary>The device of the id in the devices list, which is read again so that a device just saved is in it; the
+        /// device selected reads its print groups and release stations, as the view's selection does (a save keeps them).</summary>
         public object SelectDeviceInView(int deviceId, object view)
         {
             BindingListCache.Cache.Populate<ControlledDevice>(true);
-            return ControlledDevice.ControlledDevicesList.OfType<ControlledDevice>().FirstOrDefault(d => d.Id == deviceId);
+            ControlledDevice device = ControlledDevice.ControlledDevicesList.OfType<ControlledDevice>().FirstOrDefault(d => d.Id == deviceId);
+            if (device != null)
+                device.Refresh(AdminGlobal.DBClient);
+            return device;
         }
     }
 

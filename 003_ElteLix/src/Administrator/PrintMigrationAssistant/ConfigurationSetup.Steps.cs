@@ -56,6 +56,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         {
             deviceSelectionControl = new DeviceSelectionControl();
             CreateDeviceSelectionPopup();
+            ConfigurationAssistantDataObject.SelectedDevices = deviceSelectionControl.SelectedDevices; // none chosen until the page is opened
         }
 
         private void InitializeReleaseStationServer()

@@ -617,6 +617,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				printGroupSelectionPropertySheet.Closed -= printGroupSelectionPropertySheet_Closed;
 				printGroupSelectionPropertySheet.Opened -= printGroupSelectionPropertySheet_Opened;
 
+				printGroupSelectionPropertySheet = null;
 				this.Refresh(this);
 
 				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;

@@ -51,6 +51,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 			this.gridView1.Columns[ 0 ].ColumnEdit = selectedCheckEdit;
 			this.gridView1.GridControl = this.gridControl1;
 			this.gridView1.Name = "gridView1";
+			this.gridView1.OptionsBehavior.ReadOnly = false; // the devices are ticked in the grid
 			// 
 			// descriptionLabel
 			// 

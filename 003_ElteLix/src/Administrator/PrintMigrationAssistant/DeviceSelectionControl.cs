@@ -169,9 +169,10 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 		private BindingList<DeviceObject> CreateDataSource()
 		{
 			var selectedDevicesDataSource = new BindingList<DeviceObject>();
+			bool noneSelected = this.SelectedDevices.Count == 0;
 			foreach( var d in DeviceCache.GetDeviceList( this.ProductType, true ).Where( d => !this.ShouldFilterOut( d ) ) )
 			{
-				var deviceObject = new DeviceObject { Device = d, Selected = this.SelectedDevices.Count == 0 || this.SelectedDevices.Any( dd => dd.Device.Name == d.Name ) };
+				var deviceObject = new DeviceObject { Device = d, Selected = noneSelected || this.SelectedDevices.Any( dd => dd.Device.Name == d.Name ) };
 				selectedDevicesDataSource.Add( deviceObject );
 				if( deviceObject != null )
 				{

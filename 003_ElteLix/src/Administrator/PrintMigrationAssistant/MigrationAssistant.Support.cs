@@ -1,16 +1,21 @@
 using System.Collections.Generic;
 using System.Linq;
+using ElteLix.Administrator.ContextViews.Devices;
+using ElteLix.Administrator.ContextViews.EvritroStations;
+using ElteLix.Administrator.ContextViews.PrintGroups;
+using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
 
 namespace ElteLix.Administrator.PrintMigrationAssistant
 {
     public partial class MigrationAssistant
     {
-        private static readonly NameCache cacheByPrintGroup = new NameCache();
-        private static readonly NameCache cacheByQueueName = new NameCache();
+        // The names in use: cleared at the start of a build, each starts again from the console's objects.
+        private static readonly NameCache cacheByPrintGroup = NameCache.Of<PrintGroup>(g => g.Name);
+        private static readonly NameCache cacheByQueueName = NameCache.Of<Queue>(q => q.Name);
         private static readonly NameCache cacheByPrinterDevice = new NameCache();
-        private static readonly NameCache cacheControlledDeviceByName = new NameCache();
-        private static readonly NameCache cacheReleaseStationByName = new NameCache();
+        private static readonly NameCache cacheControlledDeviceByName = NameCache.Of<ControlledDevice>(d => d.Name);
+        private static readonly NameCache cacheReleaseStationByName = NameCache.Of<ReleaseStation>(r => r.Name);
         private static readonly List<object> printGroupsFound = new List<object>();
 
         private static readonly DatabaseInstance instance = new DatabaseInstance();

@@ -607,6 +607,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                             case PrintOptionType.NONE:
                                 // attach they controlled device to the printgroup of a release station we have just created
                                 printGroup = CreatePrintGroup(dbClient, deviceObject.ControlledDevice.Name + " NONE", PrintOptionType.NONE, controlledDevice);
+                                executionLog.WriteLine("Created {0} Print Group \"{1}\"", printOption, printGroup.Name);
+                                executionLog.WriteLine("Associated device \"{0}\" with Print Group \"{1}\"", controlledDevice.Name, printGroup.Name);
 
                                 // set the print group for the controlled device
                                 controlledDevice.Options.PrintGroup = printGroup;
@@ -879,7 +881,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                                     StringBuilder logMessage = new StringBuilder();
                                     logMessage.Append(executionLog.ToString());
 
-                                    if (logMessage.Length > 0)
+                                    if (logMessage.Length > 0 || failures.Count > 0)
                                     {
                                         logMessage.Append("The Print Migration Assistant has completed.");
                                         if (failures.Count == 0)
@@ -1008,7 +1010,6 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             this.okButton.Text = "OK";
             this.okButton.UseVisualStyleBackColor = true;
             this.okButton.Click += new System.EventHandler(this.okButton_Click);
-            this.okButton.Click += new System.EventHandler(this.ConfigurationAssistant_Click);
             // 
             // MigrationAssistant
             // 

@@ -163,6 +163,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             {
                 if (keyData == Keys.Escape)
                 {
+                    // as the popup's Cancel: its page closes and the one before it opens
+                    if (AssistantPopupControl != null)
+                        AssistantPopupControl.DialogResult = DialogResult.Cancel;
                     this.Close();
                     return true;
                 }

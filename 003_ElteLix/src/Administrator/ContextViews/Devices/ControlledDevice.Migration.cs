@@ -60,8 +60,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public ControlledDevice(PSComDBClient dbClient)
             : this()
         {
+            ResetValues(); // the values a new device starts with, as the devices view's Insert gives them
+            Active = true;
             CopyLines = new CopyLineConfiguration(string.Empty);
             PrintGroups = new List<IListBoxItem>();
+            ReleaseStations = new List<IListBoxItem>();
             JobAttributes = new List<IListBoxItem>();
         }
 

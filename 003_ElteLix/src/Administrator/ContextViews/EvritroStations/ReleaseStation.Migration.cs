@@ -64,8 +64,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 Name, PrintServer == null ? (object)System.DBNull.Value : PrintServer.Id, ObjData["OperationType"] ?? 0));
             Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO ReleaseStation (StationId) VALUES (@p0); SELECT last_insert_rowid();", stationId));
             dbClient.ExecuteNonQuery("INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, @p1)", stationId, Options.XmlTerminalType.ToString());
+            // the device's next save joins it to the station (its release stations)
             if (migrationDevice != null)
-                dbClient.ExecuteNonQuery("INSERT INTO mfd_to_station (mfd_id, station_id) VALUES (@p0, @p1)", migrationDevice.Id, stationId);
+                migrationDevice.ReleaseStations.Add(this);
             // a release station read from its row takes its name from the station list: read it again with the new station
             BindingListCache.Cache.Populate(typeof(PCEvritroStation), true, null);
         }

@@ -667,9 +667,24 @@ namespace DevExpress.XtraGrid.Views.Grid
             RepositoryItemTextEdit te = c == null ? null : GetEditItem(FocusedRowHandle, c) as RepositoryItemTextEdit;
             if (box != null) box.MaxLength = te != null && te.MaxLength > 0 ? te.MaxLength : 32767;
             if (box != null && OptionsBehavior.AutoSelectAllInEditor) box.SelectAll();
+            RepositoryItemComboBox combo = c == null ? null : GetEditItem(FocusedRowHandle, c) as RepositoryItemComboBox;
+            if (box != null && combo != null && combo.Items.Count > 0) ShowPickList(box, combo);
             e.Control.KeyPress -= OnEditorKeyPress;
             e.Control.KeyPress += OnEditorKeyPress;
             RaiseShownEditor();
+        }
+        private ContextMenuStrip pickList;
+        /// <summary>A combo editor drops its items down below the cell, as the library's combo box does: one picked is posted.</summary>
+        private void ShowPickList(TextBox box, RepositoryItemComboBox combo)
+        {
+            if (pickList != null) pickList.Dispose();
+            pickList = new ContextMenuStrip();
+            foreach (object item in combo.Items)
+            {
+                string text = combo.GetDisplayText(item);
+                pickList.Items.Add(text, null, (sender, e) => { box.Text = text; if (surface.IsCurrentCellInEditMode) surface.EndEdit(); });
+            }
+            pickList.Show(box.PointToScreen(new Point(0, box.Height)));
         }
         private void OnEditorKeyPress(object sender, KeyPressEventArgs e)
         {
@@ -866,7 +881,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void OnSurfaceMouseWheel(object sender, MouseEventArgs e) { RaiseMouseWheel(DXMouseEventArgs.GetMouseArgs(e)); }
         private void OnSurfaceMouseLeave(object sender, EventArgs e) { RaiseMouseLeave(); }
         private void OnSurfaceDoubleClick(object sender, EventArgs e) { RaiseDoubleClick(); }
-        private void OnSurfaceClick(object sender, EventArgs e) { RaiseClick(); }
+        private void OnSurfaceClick(object sender, EventArgs e)
+        {
+            RaiseClick();
+            // a click on a combo cell opens its editor, and so its pick list
+            GridColumn c = surface.CurrentCell == null ? null : ColumnAt(surface.CurrentCell.ColumnIndex);
+            if (c != null && !surface.IsCurrentCellInEditMode && GetEditItem(FocusedRowHandle, c) is RepositoryItemComboBox) surface.BeginEdit(true);
+        }
         private void OnSurfaceKeyDown(object sender, KeyEventArgs e)
         {
             RaiseKeyDown(e);

@@ -81,26 +81,41 @@ namespace ElteLix.Administrator.Tests
             Next(wizard);
         }
 
-        /// <summary>Walks the assistant from the device to a valid new release station, its last page.</summary>
-        private static WizardWorkFlowForm WalkToTheNewReleaseStation()
+        /// <summary>Walks the assistant from the device (through the new print group and its queue, or the direct print
+        /// page) to a valid new release station, its last page.</summary>
+        private static WizardWorkFlowForm WalkToTheNewReleaseStation(string deviceName = "Assistant device", bool directPrint = false)
         {
             Logon();
-            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) VALUES (@p0, 1, 1, @p0, @p1)", "Assistant driver", AdminGlobal.ServerName);
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) SELECT @p0, 1, 1, @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM Drivers WHERE Name = @p0)", "Assistant driver", AdminGlobal.ServerName);
             var bank = (Bank)Activator.CreateInstance(new Bank().CreateDataObjectType);
-            bank.Name = "Assistant bank";
+            bank.Name = "Assistant bank " + deviceName;
             // The bank identifies users by a login plug-in the server lists; the assistant reads the bank back from the server.
             bank.SourceOfIdentification = BindingListCache.Cache.Populate<LoginDllDataObject>(false).First(dll => dll.HasId);
             DataObjectGrid.dataObjectAction(new System.ComponentModel.BindingList<ContextViews.DataObject>(), DatabaseAction.Create, AdminGlobal.DBClient, null, bank);
             BindingListCache.Cache.Populate<Bank>(true);
 
-            WizardWorkFlowForm wizard = OpenAssistant("Assistant device", "10.1.2.3");
-            GoToNewPrintGroupName(wizard);
-            Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
-            Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
-            Next(wizard);
-            Assert.IsType<QueueDetails>(wizard.ActivePage);
+            WizardWorkFlowForm wizard = OpenAssistant(deviceName, "10.1.2.3");
             var data = (DataObjectDCA)wizard.WizardDataObject;
-            data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+            if (directPrint)
+            {
+                Check(wizard, "directPrint");
+                Next(wizard);
+                Next(wizard);
+                Assert.IsType<DirectPrint>(wizard.ActivePage);
+                // What the page's server and driver lists write; the queue name typed.
+                data.ServerName = AdminGlobal.ServerName;
+                data.DriverName = "Assistant driver";
+                Find<TextBox>(wizard, "textBoxQueueName").Text = "Direct queue";
+            }
+            else
+            {
+                GoToNewPrintGroupName(wizard);
+                Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
+                Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
+                Next(wizard);
+                Assert.IsType<QueueDetails>(wizard.ActivePage);
+                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+            }
             Next(wizard);
             Assert.IsType<ReleaseStationOption>(wizard.ActivePage);
             Next(wizard);
@@ -108,7 +123,7 @@ namespace ElteLix.Administrator.Tests
             // What the page's server and station type lists and name box write (under Mono the page's bound combo boxes fail when drawn).
             data.StationServerName = AdminGlobal.ServerName;
             data.StationTypeName = "Payment";
-            data.ReleaseStationName = "Assistant station";
+            data.ReleaseStationName = deviceName + " station";
             Next(wizard);
             Assert.IsType<ReleaseStationDetails>(wizard.ActivePage);
 
@@ -124,8 +139,33 @@ namespace ElteLix.Administrator.Tests
             // The station list read before Finish, as the Release Stations view or an earlier run reads it.
             BindingListCache.Cache.Populate<ContextViews.EvritroStations.PCEvritroStation>(true);
             BindingListCache.Cache.Populate<ContextViews.EvritroStations.EDIEvritroStation>(true);
-            // The snap-in without its window, which has read no licence (a new device asks it), and its UI thread, on
-            // which what Finish posts (a queue's list refresh) runs in turn.
+            FinishInTheSnapIn(wizard);
+
+            Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            var db = AdminGlobal.DBClient;
+            object device = db.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Assistant device", "10.1.2.3");
+            object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Assistant group");
+            object station = db.ExecuteScalar("SELECT r.Id FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId JOIN StationTerminalType t ON t.StationId = s.Id WHERE s.Name = @p0 AND t.StationIdentifier = @p1", "Assistant device station", "Payment");
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant queue")));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
+            Assert.Equal("1 1 9100", Convert.ToString(db.ExecuteScalar("SELECT Active || ' ' || Weight || ' ' || TCPPort FROM ControlledDevice WHERE Id = @p0", device)));
+            Assert.Equal("Assistant device station", BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(false).Single(r => r.Id == Convert.ToInt32(station)).Name);
+        }
+
+        [Fact]
+        public void DeviceConfigurationAssistant_DirectPrint_StoresTheQueueTypedOnItsPage()
+        {
+            FinishInTheSnapIn(WalkToTheNewReleaseStation("Direct device", true));
+
+            object server = AdminGlobal.DBClient.ExecuteScalar("SELECT Id FROM Server WHERE Name = @p0", AdminGlobal.ServerName);
+            Assert.Equal(1, Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0 AND server_id = @p1", "Direct queue", server)));
+        }
+
+        /// <summary>Finish in the snap-in without its window, which has read no licence (a new device asks it), and on its
+        /// UI thread, on which what Finish posts (a queue's list refresh) runs in turn.</summary>
+        private static void FinishInTheSnapIn(WizardWorkFlowForm wizard)
+        {
             AdminGlobal.adminSnapIn = (AdminSnapIn)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(AdminSnapIn));
             System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
             AdminGlobal.SynchronizationContext = new InTurnContext();
@@ -138,17 +178,6 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.SynchronizationContext = before;
                 AdminGlobal.adminSnapIn = null;
             }
-
-            Assert.Equal(DialogResult.OK, wizard.DialogResult);
-            var db = AdminGlobal.DBClient;
-            object device = db.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Assistant device", "10.1.2.3");
-            object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Assistant group");
-            object station = db.ExecuteScalar("SELECT r.Id FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId JOIN StationTerminalType t ON t.StationId = s.Id WHERE s.Name = @p0 AND t.StationIdentifier = @p1", "Assistant station", "Payment");
-            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant queue")));
-            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
-            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
-            Assert.Equal("1 1 9100", Convert.ToString(db.ExecuteScalar("SELECT Active || ' ' || Weight || ' ' || TCPPort FROM ControlledDevice WHERE Id = @p0", device)));
-            Assert.Equal("Assistant station", BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(false).Single(r => r.Id == Convert.ToInt32(station)).Name);
         }
 
         [Fact]

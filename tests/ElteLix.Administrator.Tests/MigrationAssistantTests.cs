@@ -107,9 +107,12 @@ namespace ElteLix.Administrator.Tests
         }
 
         // Runs what the preview page's OK runs, answering OK to the messages and log it shows from its worker thread;
-        // returns their titles and texts.
+        // returns their titles and texts. The lists the build reads again are updated in turn on its thread (no UI
+        // thread here waits in a message loop, as the console's does behind the build's wait dialog).
         private static List<string> Build(ConfigurationAssistantDataObject configuration)
         {
+            System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
+            AdminGlobal.SynchronizationContext = new System.Threading.SynchronizationContext();
             var answered = new List<string>();
             var seen = new HashSet<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>());
             System.Threading.TimerCallback answer = state =>
@@ -121,8 +124,15 @@ namespace ElteLix.Administrator.Tests
                         dialog.BeginInvoke((System.Action)(() => dialog.DialogResult = System.Windows.Forms.DialogResult.OK));
                     }
             };
-            using (new System.Threading.Timer(answer, null, 100, 100))
-                MigrationAssistant.BuildConfiguration(configuration, null);
+            try
+            {
+                using (new System.Threading.Timer(answer, null, 100, 100))
+                    MigrationAssistant.BuildConfiguration(configuration, null);
+            }
+            finally
+            {
+                AdminGlobal.SynchronizationContext = before;
+            }
             return answered;
         }
 

@@ -612,7 +612,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 RepositoryItemCheckEdit ce = GetRowCellRepositoryItem(e.RowIndex, c) as RepositoryItemCheckEdit ?? new RepositoryItemCheckEdit();
                 CheckState s = value is CheckState ? (CheckState)value : (value is bool && (bool)value) ? CheckState.Checked : CheckState.Unchecked;
                 value = ce.GetValue(s);
-                ce.RaiseEditValueChanged(this);
+                // a handler that posts the editor (PostEditor) pushes the value again: it is told once
+                if (!pushingCheck) { pushingCheck = true; try { ce.RaiseEditValueChanged(this); } finally { pushingCheck = false; } }
             }
             else
             {
@@ -626,6 +627,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (!v.Valid) throw new InvalidOperationException(v.ErrorText ?? "Invalid value");
             SetRowCellValue(e.RowIndex, c, v.Value);
         }
+        private bool pushingCheck;
         private RepositoryItem GetEditItem(int rowHandle, GridColumn c)
         {
             RepositoryItem item = GetRowCellRepositoryItem(rowHandle, c);
@@ -665,9 +667,24 @@ namespace DevExpress.XtraGrid.Views.Grid
             RepositoryItemTextEdit te = c == null ? null : GetEditItem(FocusedRowHandle, c) as RepositoryItemTextEdit;
             if (box != null) box.MaxLength = te != null && te.MaxLength > 0 ? te.MaxLength : 32767;
             if (box != null && OptionsBehavior.AutoSelectAllInEditor) box.SelectAll();
+            RepositoryItemComboBox combo = c == null ? null : GetEditItem(FocusedRowHandle, c) as RepositoryItemComboBox;
+            if (box != null && combo != null && combo.Items.Count > 0) ShowPickList(box, combo);
             e.Control.KeyPress -= OnEditorKeyPress;
             e.Control.KeyPress += OnEditorKeyPress;
             RaiseShownEditor();
+        }
+        private ContextMenuStrip pickList;
+        /// <summary>A combo editor drops its items down below the cell, as the library's combo box does: one picked is posted.</summary>
+        private void ShowPickList(TextBox box, RepositoryItemComboBox combo)
+        {
+            if (pickList != null) pickList.Dispose();
+            pickList = new ContextMenuStrip();
+            foreach (object item in combo.Items)
+            {
+                string text = combo.GetDisplayText(item);
+                pickList.Items.Add(text, null, (sender, e) => { box.Text = text; if (surface.IsCurrentCellInEditMode) surface.EndEdit(); });
+            }
+            pickList.Show(box.PointToScreen(new Point(0, box.Height)));
         }
         private void OnEditorKeyPress(object sender, KeyPressEventArgs e)
         {
@@ -885,7 +902,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void OnSurfaceMouseWheel(object sender, MouseEventArgs e) { RaiseMouseWheel(DXMouseEventArgs.GetMouseArgs(e)); }
         private void OnSurfaceMouseLeave(object sender, EventArgs e) { RaiseMouseLeave(); }
         private void OnSurfaceDoubleClick(object sender, EventArgs e) { RaiseDoubleClick(); }
-        private void OnSurfaceClick(object sender, EventArgs e) { RaiseClick(); }
+        private void OnSurfaceClick(object sender, EventArgs e)
+        {
+            RaiseClick();
+            // a click on a combo cell opens its editor, and so its pick list
+            GridColumn c = surface.CurrentCell == null ? null : ColumnAt(surface.CurrentCell.ColumnIndex);
+            if (c != null && !surface.IsCurrentCellInEditMode && GetEditItem(FocusedRowHandle, c) is RepositoryItemComboBox) surface.BeginEdit(true);
+        }
         private void OnSurfaceKeyDown(object sender, KeyEventArgs e)
         {
             RaiseKeyDown(e);

@@ -7,6 +7,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
   public partial class ControlledDevice
   {
     /// <summary>The device's first print group.</summary>
+    [System.ComponentModel.Browsable(false)]
     public PrintGroup PrintGroup { get { return PrintGroups == null ? null : PrintGroups.OfType<PrintGroup>().FirstOrDefault(); } }
   }
 }

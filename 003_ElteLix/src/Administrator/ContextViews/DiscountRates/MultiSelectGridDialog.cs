@@ -82,6 +82,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
         public bool Checked { get; set; }
 
         /// <summary>The first unit of the break's range.</summary>
+        [System.ComponentModel.Browsable(false)]
         public int? UnitRangeStart
         {
             get { return this.RateBreak; }

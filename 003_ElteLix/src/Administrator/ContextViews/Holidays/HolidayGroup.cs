@@ -88,6 +88,7 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             get { return this.Name; }
         }
 
+        [Browsable(false)]
         public Type CreateDataObjectType
         {
             get { return typeof(HolidayGroupCreate); }

@@ -48,12 +48,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         }
 
         /// <summary>The kind of the row's last object: "device", "release_station", "queue" or "server".</summary>
+        [Browsable(false)]
         public string Type
         {
             get { return Device != null ? "device" : ReleaseStation != null ? "release_station" : Queue != null ? "queue" : "server"; }
         }
 
         /// <summary>The rows below this one (a row is one whole path: none).</summary>
+        [Browsable(false)]
         public BindingList<DiagramObject> ChildObjects
         {
             get { return childObjects; }
@@ -61,12 +63,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         readonly BindingList<DiagramObject> childObjects = new BindingList<DiagramObject>();
 
         /// <summary>The row's key: its kind and number.</summary>
+        [Browsable(false)]
         public string Key
         {
             get { return Type + ":" + RowId; }
         }
 
         /// <summary>The row's named values (its Name: the name of its last object).</summary>
+        [Browsable(false)]
         public System.Collections.Generic.Dictionary<string, DiagramObjectProperty> Properties
         {
             get

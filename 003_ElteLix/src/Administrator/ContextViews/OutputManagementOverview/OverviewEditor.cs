@@ -197,8 +197,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <summary>A queue the print system controls: its source filters and operational state.</summary>
     public class ControlledQueue : Queue
     {
+        [Browsable(false)]
         public List<QueueSourceFilter> SourceFilter { get; } = new List<QueueSourceFilter>();
 
+        [Browsable(false)]
         public int OperationalQueueId { get; private set; }
 
         /// <summary>Makes the queue with the id the one that takes the jobs.</summary>
@@ -216,8 +218,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <summary>A plug-in shown on the overview, with the objects it refers to.</summary>
     public class Plugin : DataObject
     {
+        [Browsable(false)]
         public object SelectedElement { get; set; }
 
+        [Browsable(false)]
         public List<int> ReferencedIds { get; } = new List<int>();
 
         public IEnumerable<int> GetReferencedIds()
@@ -242,6 +246,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         public string Location { get; set; }
         public string Comment { get; set; }
 
+        [Browsable(false)]
         public PSComDBClient DbClient
         {
             get { return AdminGlobal.DBClient; }
@@ -329,6 +334,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <summary>An object that refers to another object of the database (a queue's source filter).</summary>
     public abstract class ReferenceObjectBase : DataObject
     {
+        [Browsable(false)]
         public int ReferencedId { get; private set; }
 
         /// <summary>Reads the referenced object.</summary>

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using ElteLix.Administrator.ContextViews.Queues;
 using ElteLix.Administrator.ContextViews.Servers;
@@ -16,6 +17,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
     {
         private readonly DateTime statisticsStart = DateTime.Now;
 
+        [Browsable(false)]
         public ServerState State
         {
             get { return Status == ServerStatusEnum.Running ? ServerState.Online : Status == ServerStatusEnum.Paused ? ServerState.ShuttingDown : ServerState.Offline; }
@@ -27,6 +29,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             get { return base.ServerType == PrintServerType.LocalServer ? ElteLix.Administrator.ServerType.MainServer : ElteLix.Administrator.ServerType.CACHE; }
         }
 
+        [Browsable(false)]
         public EvritroServerStatus ServerStatus
         {
             get
@@ -39,9 +42,11 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             }
         }
 
+        [Browsable(false)]
         public PSComDBClient DBClient { get; private set; }
 
         /// <summary>Whether the last read of printed jobs timed out.</summary>
+        [Browsable(false)]
         public bool PrintTimeout { get; set; }
 
         public void ClearPrintTimeoutStatus()

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 
 namespace ElteLix.Administrator.ContextViews.Servers
@@ -28,21 +29,25 @@ namespace ElteLix.Administrator.ContextViews.Servers
         /// <summary>The plug-ins the service loads, as the panel lists them.</summary>
         public string Plugins { get; set; }
 
+        [Browsable(false)]
         public string ServiceViewContext_GroupLabel
         {
             get { return this.ServiceType; }
         }
 
+        [Browsable(false)]
         public bool IsEdiService
         {
             get { return string.Equals(this.ServiceType, EdiServiceType, StringComparison.OrdinalIgnoreCase); }
         }
 
+        [Browsable(false)]
         public int EdiId
         {
             get { return this.ServiceTypeId; }
         }
 
+        [Browsable(false)]
         public int ServerId
         {
             get { return this.Server.Id; }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Data;
 
 namespace ElteLix.Administrator.ContextViews.Users
@@ -16,8 +17,10 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
         }
 
+        [Browsable(false)]
         public int Id { get; set; }
 
+        [Browsable(false)]
         public int PGID { get; set; }
     }
 
@@ -32,6 +35,7 @@ namespace ElteLix.Administrator.ContextViews.Users
         {
         }
 
+        [Browsable(false)]
         public int Id { get; set; }
 
         public string Name { get; set; }

@@ -106,6 +106,34 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        [Fact]
+        public void MigrationAssistant_CancelOnTheReleaseStationsPage_GoesBackToTheDevicesPage()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // A console device without a release station, ticked on the devices page, whose OK opens the release stations page.
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ControlledDevice (Name, NetworkAddress) VALUES (@p0, @p1)", "Plain printer", "10.0.0.8");
+                BindingListCache.Cache.Populate<ControlledDevice>(true);
+                var setup = new ConfigurationSetup();
+                ((PropertySheetSelector)Field(setup, "propertySheetSelectorDevices")).PropertySheet.Open();
+                Press(Field(setup, "deviceSelectionControl"), "okButton_Click");
+
+                // Its Cancel draws the chosen devices in the diagram again and reopens the devices page.
+                Press(Field(setup, "terminalTypeSelectionControl"), "cancelButton_Click");
+                Assert.False(((PropertySheetSelector)Field(setup, "propertySheetSelectorDevices")).PropertySheet.IsClosed);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        private static void Press(object page, string button)
+        {
+            typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+        }
+
         // Runs what the preview page's OK runs, answering OK to the messages and log it shows from its worker thread;
         // returns their titles and texts. The lists the build reads again are updated in turn on its thread (no UI
         // thread here waits in a message loop, as the console's does behind the build's wait dialog).

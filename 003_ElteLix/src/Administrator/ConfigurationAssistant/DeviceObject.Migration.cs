@@ -80,10 +80,11 @@ namespace ElteLix.Administrator.ConfigurationAssistant
             get { return Id; }
         }
 
+        /// <summary>The device's printer object; a console (controlled) device has none, so one stands for it under its id.</summary>
         [Browsable(false)]
         public PrinterDevice PrinterDevice
         {
-            get { return Device == null ? null : UncontrolledDevice; }
+            get { return Device == null ? null : UncontrolledDevice ?? new PrinterDevice { Id = Id }; }
         }
     }
 }

@@ -131,9 +131,9 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
     public partial class DeviceDiagramElement
     {
-        /// <summary>A device still to be configured: no data object yet.</summary>
+        /// <summary>A device still to be configured: no data object yet, so a null device stands for it.</summary>
         public DeviceDiagramElement()
-            : this(new Device())
+            : this(DeviceMgr.GetInstance().GetNullDevice())
         {
         }
 
@@ -160,8 +160,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             UpdateElement();
         }
 
+        /// <summary>Shows a device still to be configured under the name given to the element.</summary>
         public void Setup(object queue, object releaseStation)
         {
+            ((Device)DiagramObjectInterface).DataRow[Queues.Queue.ColumnName.name] = Name;
             Setup(null, queue, releaseStation);
         }
     }

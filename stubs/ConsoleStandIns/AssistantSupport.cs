@@ -292,8 +292,22 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
     internal static class DialogWindows
     {
-        /// <summary>Shows the form, or the popup in a form of its own until its OK or Cancel, over the window.</summary>
+        /// <summary>
+        /// Shows the form, or the popup in a form of its own until its OK or Cancel, over the window; from work behind a
+        /// wait dialog, on the console's UI thread (under Mono a window shown on a second thread can wait for ever on
+        /// the X events that thread's loop takes).
+        /// </summary>
         public static DialogResult ShowDialogWindow(this Control control, IWin32Window owner)
+        {
+            System.Threading.SynchronizationContext ui = AdminGlobal.SynchronizationContext;
+            if (!(ui is WindowsFormsSynchronizationContext) || ui == System.Threading.SynchronizationContext.Current)
+                return Show(control, owner);
+            DialogResult result = DialogResult.None;
+            ui.Send(state => result = Show(control, owner), null);
+            return result;
+        }
+
+        private static DialogResult Show(Control control, IWin32Window owner)
         {
             Form form = control as Form;
             if (form != null)

@@ -129,38 +129,64 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        [Fact]
+        public void MigrationAssistant_AFailedBuildInTheConsole_ShowsItsErrorMessageAndLog()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // The default environment on a device without a release station: its copy under the same name fails.
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ControlledDevice (Name, NetworkAddress) VALUES (@p0, @p1)", "Lone printer", "10.0.0.7");
+                ControlledDevice lone = BindingListCache.Cache.Populate<ControlledDevice>(true).Single(d => d.Name == "Lone printer");
+                var configuration = new ConfigurationAssistantDataObject { PrintingEnvironmentType = PrintingEnvironment.IntegratedMultiFunctionPeripheral };
+                configuration.SelectedDevices = new List<DeviceObject> { new DeviceObject { Device = Device.Of(lone) } };
+
+                // Its error message and the log with the error are shown.
+                Assert.Contains("PSComServerException", string.Join("|", Build(configuration)));
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
         }
 
-        // Runs what the preview page's OK runs, answering OK to the messages and log it shows from its worker thread;
-        // returns their titles and texts. The lists the build reads again are updated in turn on its thread (no UI
-        // thread here waits in a message loop, as the console's does behind the build's wait dialog).
+        // Runs what the preview page's OK runs, from a window whose UI thread waits in the wait dialog's loop meanwhile,
+        // as the console's does, answering OK to the messages and log it shows; returns their titles and texts.
         private static List<string> Build(ConfigurationAssistantDataObject configuration)
         {
             System.Threading.SynchronizationContext before = AdminGlobal.SynchronizationContext;
-            AdminGlobal.SynchronizationContext = new System.Threading.SynchronizationContext();
             var answered = new List<string>();
             var seen = new HashSet<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>());
             System.Threading.TimerCallback answer = state =>
             {
                 foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-                    if (dialog.Modal && dialog.Visible && dialog.IsHandleCreated && seen.Add(dialog))
+                    if (dialog.Modal && dialog.Visible && dialog.IsHandleCreated && !(dialog is Microsoft.ManagementConsole.Advanced.WaitDialog) && seen.Add(dialog))
                     {
                         lock (answered) answered.Add(dialog.Text + ": " + Texts(dialog));
                         dialog.BeginInvoke((System.Action)(() => dialog.DialogResult = System.Windows.Forms.DialogResult.OK));
                     }
             };
-            try
+            var console = new System.Windows.Forms.Form();
+            console.Shown += (sender, e) => console.BeginInvoke((System.Action)(() =>
             {
-                using (new System.Threading.Timer(answer, null, 100, 100))
-                    MigrationAssistant.BuildConfiguration(configuration, null);
-            }
-            finally
-            {
-                AdminGlobal.SynchronizationContext = before;
-            }
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                try
+                {
+                    using (new System.Threading.Timer(answer, null, 100, 100))
+                        MigrationAssistant.BuildConfiguration(configuration, null);
+                }
+                finally
+                {
+                    AdminGlobal.SynchronizationContext = before;
+                    console.Close();
+                }
+            }));
+            System.Windows.Forms.Application.Run(console);
             return answered;
         }
 

@@ -102,6 +102,26 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Weekly usage"));
         }
 
+        /// <summary>A profile stored with Comma reads it back before it has a view, and again with a view picked from the view list.</summary>
+        [Fact]
+        public void DataExport_WithCommaAndAPickedView_ReadsBothBack()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new DataExportCreate { Name = "Comma export", TextSeparator = Delimiter.Comma });
+            var listed = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Comma export"));
+            Act(list, DatabaseAction.Refresh, listed);
+            Assert.Equal(Delimiter.Comma, listed.TextSeparator);
+
+            // the view list's items, as its drop-down makes them
+            listed.ViewName = new ExportViewName(ExportViewName.Populate(AdminGlobal.DBClient).Rows[0]);
+            Act(list, DatabaseAction.Update, listed);
+            var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Comma export"));
+            Act(list, DatabaseAction.Refresh, read);
+            Assert.Equal(new object[] { Delimiter.Comma, "RemoteQueuePrintLog" }, new object[] { read.TextSeparator, read.ViewName.Name });
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, read);
+        }
+
         [Fact]
         public void ImportProfile_IsCreatedListedUpdatedAndDeleted()
         {

@@ -23,8 +23,9 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         /// </summary>
         public void Populate(IExportProfile exportProfile)
         {
-            if (exportProfile == null || string.IsNullOrEmpty(exportProfile.ViewName)) return;
-            this.ViewName = new ExportViewName { Name = exportProfile.ViewName };
+            if (exportProfile == null) return;
+            if (!string.IsNullOrEmpty(exportProfile.ViewName))
+                this.ViewName = new ExportViewName { Name = exportProfile.ViewName };
             this.DateFormat = exportProfile.DateFormat;
             this.TimeFormat = exportProfile.TimeFormat;
             this.TextSeparator = exportProfile.TextSeparator;

@@ -554,6 +554,11 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         public override void Populate(System.Data.DataRow dataRow)
         {
            reportFunctionProvider.Populate(dataRow);
+           // The item is the row's view: its id, name (which the profile stores), display name and description.
+           this.Id = Convert.ToInt32(dataRow["Id"]);
+           this.Name = (string)dataRow["Name"];
+           this.DisplayName = dataRow["DisplayName"] as string;
+           this.Description = dataRow["Description"] as string;
         }
 
         /// <summary>

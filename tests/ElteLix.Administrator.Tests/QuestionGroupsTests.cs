@@ -32,6 +32,17 @@ namespace ElteLix.Administrator.Tests
             TypeDescriptor.GetProperties(component)[property].SetValue(component, value);
         }
 
+        /// <summary>A question's QuestionGroup shows the group's name (drop-down, pane and grid use the property's converter).</summary>
+        [Fact]
+        public void QuestionsGroupConverter_ShowsTheGroupsName()
+        {
+            ConsoleTestFixture.LogOn();
+            var question = System.Activator.CreateInstance(QuestionType);
+            var group = new QuestionGroup { Name = "Project codes" };
+            Set(question, "QuestionGroup", group);
+            Assert.Equal("Project codes", TypeDescriptor.GetProperties(question)["QuestionGroup"].Converter.ConvertToString(group));
+        }
+
         [Fact]
         public void QuestionGroupAndQuestion_AreCreatedListedUpdatedAndDeletedThroughTheGridsActions()
         {

@@ -224,6 +224,12 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
             }
         }
 
+        /// <summary>The group's name: the list converter's text for a question's group.</summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
         /// <summary>What makes a QuestionGroup unique.</summary>
         [Browsable(false)]
         public override string DuplicatePropertyValue

@@ -104,6 +104,38 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A node's Refresh verb reaches its view, as the host opens it: Alerts lists an alert raised since, the dashboard counts it.</summary>
+        [Fact]
+        public void Refresh_OfTheAlertsAndDashboardNodes_ReachesTheirViews()
+        {
+            LogOn();
+            AdminSnapIn snapIn = WindowlessSnapIn();
+            var nodes = new AdminScopeNode[] { new AlertsNode(), new DashboardNode() };
+            var views = nodes.Select(node => (Microsoft.ManagementConsole.FormView)typeof(Microsoft.ManagementConsole.FormViewDescription)
+                .GetMethod("CreateView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(node.ViewDescriptions[0], new object[] { node })).ToList();
+            try
+            {
+                using (var print = new ElteLix.Uniprint.BaseComClient.PSComPClient("tests"))
+                    print.RaiseAlert(2, 1042, "Toner low", "raised since", "print", "Tray 1");
+                foreach (AdminScopeNode node in nodes)
+                {
+                    snapIn.CurrentScopeNode = node;
+                    typeof(Microsoft.ManagementConsole.ScopeNode).GetMethod("Refresh", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(node, new object[] { new Microsoft.ManagementConsole.AsyncStatus() });
+                }
+
+                Assert.Contains(((DataObjectViewBase)views[0].Control).Grid.List.Cast<ContextViews.Alerts.Alert>(), a => a.User == "raised since");
+                int count = ContextViews.Alerts.Alert.Populate(AdminGlobal.DBClient, string.Empty).Rows.Count;
+                Assert.EndsWith(count.ToString(), views[1].Control.Controls.Find("AlertStatusLabel", true).Single().Text);
+            }
+            finally
+            {
+                foreach (var view in views)
+                    typeof(Microsoft.ManagementConsole.View).GetMethod("Shutdown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         [Fact]
         public void AccessPolicy_AddsANodeOnlyForAUserHoldingAccessContextOnItsContext()
         {

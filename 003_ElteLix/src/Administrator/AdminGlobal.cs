@@ -1394,6 +1394,9 @@ namespace ElteLix.Administrator
                 } else {
                     AdminGlobal.adminSnapIn.CurrentScopeNode.ImageIndex = imageIndex;
                 }
+
+            // the console hands the node's Refresh verb on to the node's views
+            ContextViewRefresh.OnRefresh(this, status);
         }
 
         /// <summary>Adds a view to an MMC snap-in.

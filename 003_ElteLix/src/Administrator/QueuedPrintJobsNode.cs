@@ -14,12 +14,5 @@ namespace ElteLix.Administrator
             base.Children.Add(new SelectionNode(((AdminSnapIn) base.Scope).SingleSelectionState, Application.LocalizedString.GetString("K014537951Z")));
             FormViewDescription item = base.AddFormViewDescription(base.DisplayName, typeof(DataObjectFormView), typeof(QueuedPrintJobDataView), true);
         }
-
-        /// <summary>The Refresh verb: the node's own checks, then the console hands the refresh to the node's view, which reads the jobs again.</summary>
-        protected override void OnRefresh(AsyncStatus status)
-        {
-            base.OnRefresh(status);
-            ContextViewRefresh.OnRefresh(this, status);
-        }
     }
 }

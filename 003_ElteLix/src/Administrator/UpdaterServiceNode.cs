@@ -22,12 +22,5 @@ namespace ElteLix.Administrator
             base.Children.Add(new SelectionNode(((AdminSnapIn) base.Scope).SingleSelectionState, Application.LocalizedString.GetString("K015038914")));
             FormViewDescription description = base.AddFormViewDescription(base.DisplayName, typeof(UpdaterServiceFormView), typeof(UpdaterServiceControl), true);
         }
-
-        /// <summary>The Refresh verb: the node's own checks, then the console hands the refresh to the node's views.</summary>
-        protected override void OnRefresh(AsyncStatus status)
-        {
-            base.OnRefresh(status);
-            ContextViewRefresh.OnRefresh(this, status);
-        }
     }
 }

@@ -13,6 +13,20 @@ namespace ElteLix.Administrator.Dashboard
         {
             base.OnInitialize(status);
             dashBoardControl = (DashBoardControl)Control;
+            ContextViewRefresh.Refresh += RefreshActionHandler;
+        }
+
+        protected override void OnShutdown(SyncStatus status)
+        {
+            ContextViewRefresh.Refresh -= RefreshActionHandler;
+            base.OnShutdown(status);
+        }
+
+        /// <summary>The node's Refresh verb, handed on through ContextViewRefresh, runs the checks again.</summary>
+        private void RefreshActionHandler(ScopeNode scopeNode, AsyncStatus status)
+        {
+            if (scopeNode == ScopeNode)
+                dashBoardControl.RefreshStatus();
         }
 
         protected override void OnShow()

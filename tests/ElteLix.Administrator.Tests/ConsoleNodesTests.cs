@@ -136,6 +136,32 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A role made under Roles after the Users view read the roles is offered as a user's access level, picked and stored.</summary>
+        [Fact]
+        public void Roles_ARoleMadeAfterTheRolesWereRead_IsPickedAsAUsersAccessLevelAndStored()
+        {
+            var list = LogOn();
+            WindowlessSnapIn();
+            try
+            {
+                BindingListCache.Cache.Populate<ContextViews.Roles.Role>();
+                using (var roles = new ContextViews.Roles.RolePrivilegeControl())
+                using (new DialogAnswer(System.Windows.Forms.DialogResult.OK))
+                    typeof(ContextViews.Roles.RolePrivilegeControl).GetMethod("Insert", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(roles, new object[] { new ContextViews.Roles.RoleCreate { Name = "Operators" } });
+                var bob = new ContextViews.Users.UserCreate { LogonId = "bob", LastName = "Bob" };
+
+                JobCostEditorsTests.PropertyGridSide.Edit(bob, "AccessLevel", control => JobCostEditorsTests.PropertyGridSide.Click(control, "Operators"));
+                Act(list, DatabaseAction.Create, bob);
+
+                Assert.Equal("Operators", AdminGlobal.DBClient.ExecuteScalar("SELECT r.Name FROM Role r JOIN Users u ON u.DBAccessLevel = r.Id WHERE u.PRI_Username = 'bob'"));
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         [Fact]
         public void AccessPolicy_AddsANodeOnlyForAUserHoldingAccessContextOnItsContext()
         {

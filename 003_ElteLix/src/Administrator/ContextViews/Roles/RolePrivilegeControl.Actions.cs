@@ -43,6 +43,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         private void LoadRoles()
         {
             rolePrivilegesEditor1.SetupRoles(ReadRoles());
+            // The roles' list in the object cache (a user's access level list) takes the roles made or deleted here.
+            ObjectPopulation.Instance.RepopulateList(typeof(Role));
             // The selected role's privileges again: they may name a zone or a role created since.
             if (rolePrivilegesEditor1.SelectedRole != null)
                 rolePrivilegesEditor1.SetupResourcePrivileges(rolePrivilegesEditor1.SelectedRole.RolePrivileges);

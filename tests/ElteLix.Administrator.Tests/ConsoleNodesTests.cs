@@ -158,5 +158,18 @@ namespace ElteLix.Administrator.Tests
 
             Assert.Empty(listed.EvritroModules);
         }
+
+        [Fact]
+        public void PackageDefinitions_MapBuilderPassesItsCheckForTheAdministrator()
+        {
+            LogOn();
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into package (name, description, baseName, supportedArchitectures, lastBuildTime, eulaFilename, packageGroup) " +
+                                                 "values ('Mapped package', '', 'mapped', 0, '2026-01-01 00:00:00', null, '')");
+            var package = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Mapped package");
+            var view = System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.Packages.PackageDataView"), true);
+
+            using (var dbClient = (Uniprint.BaseComClient.PSComDBClient)package.ActiveSession.ComputerDatabase.CreateConnection())
+                Assert.True((bool)view.GetType().GetMethod("ValidatePackage").Invoke(view, new object[] { dbClient, package, false }));
+        }
     }
 }

@@ -435,6 +435,8 @@ INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) 
     ('Apply', 'Context:Print Groups', '', 'Apply'), ('Apply', 'Context:Queues', '', 'Apply'), ('Apply', 'Context:Devices', '', 'Apply'),
     ('Apply', 'Context:Release Stations', '', 'Apply'), ('Read', 'ElteLix.Administrator.Security.Principal', 'admin', 'Read'),
     ('Write', 'ElteLix.Administrator.Security.Principal', 'admin', 'Write');
+-- It may insert package definitions: Build Packages and Map Builder check Insert on their context (SecurityAccessResources).
+INSERT INTO Privilege (Name, resource_type_name, resource_namespace, privilege) VALUES ('Insert', 'Context:Package Definitions', '', 'Insert');
 
 -- The print server a printer driver is installed on (PrinterDriver.Server: the device configuration assistant's direct
 -- print page lists the drivers of the chosen server).

@@ -791,7 +791,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             sr.AddResource<Package>();
             var pageSize = 0;
 
-            if (PackageAccess.FindByName(dbClient, package.Name) != null)
+            if (PackageAccess.FindByName(dbClient, package.Name, package.Id) != null)
             {
                 // error upon finding a package
                 if (displayError)

@@ -11,10 +11,10 @@ namespace ElteLix.Administrator.ContextViews.Packages
     /// </summary>
     internal static class PackageAccess
     {
-        /// <summary>The row of the package of this name, else null.</summary>
-        public static DataRow FindByName(PSComDBClient dbClient, string name)
+        /// <summary>The row of the package of this name, other than the package of the id given, else null.</summary>
+        public static DataRow FindByName(PSComDBClient dbClient, string name, int otherThanId = -1)
         {
-            DataTable package = dbClient.ExecuteDataTable("select * from package where name = @p0", name);
+            DataTable package = dbClient.ExecuteDataTable("select * from package where name = @p0 and id <> @p1", name, otherThanId);
             return package == null || package.Rows.Count == 0 ? null : package.Rows[0];
         }
 

@@ -55,6 +55,34 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>
+        /// A device's direct queue made with its Windows printer, as the assistant's CreateQueue makes it, has its printer
+        /// on the print server: a test page on the device is listed among the queued jobs.
+        /// </summary>
+        [Fact]
+        public void MigrationAssistant_DirectQueueWithItsWindowsPrinter_TakesTheDevicesTestPage()
+        {
+            LogOnWithWindowlessSnapIn();
+            Queue queue = AdminGlobal.PServer.CreateQueue("Test page printer", string.Empty, null, null);
+            queue.MakeWindowsPrinter = true;
+            queue.Save();
+            try
+            {
+                new ControlledDevice(AdminGlobal.DBClient) { Name = "Test page printer" }.SendTestPage();
+
+                var queued = typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.PrintJobs.QueuedPrintJob").GetMethod("Populate", new[] { typeof(Uniprint.BaseComClient.PSComDBClient), typeof(string) });
+                var jobs = ((DataTable)queued.Invoke(null, new object[] { AdminGlobal.DBClient, "Queue = 'Test page printer'" })).Rows.Cast<DataRow>();
+                Assert.Equal(new[] { "Test page" }, jobs.Select(r => new ContextViews.PrintJobs.PrintJob(r).JobName));
+            }
+            finally
+            {
+                using (var print = new Uniprint.BaseComClient.PSComPClient("tests"))
+                    print.DeletePrinter("Test page printer");
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM Queue WHERE name = 'Test page printer'");
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         [Fact]
         public void MigrationAssistant_SecureReleaseHere_StoresAPrintGroupADeviceAndAReleaseStationJoined()
         {

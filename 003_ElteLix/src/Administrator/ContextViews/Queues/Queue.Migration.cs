@@ -47,9 +47,15 @@ namespace ElteLix.Administrator.ContextViews.Queues
             get { return PrintServer == null ? Name : PrintServer.Name + "\\" + Name; }
         }
 
-        /// <summary>Adds the queue's row when it has none yet, else writes its values.</summary>
+        /// <summary>
+        /// Adds the queue's row when it has none yet, else writes its values. A new queue that makes a Windows printer
+        /// has the print server make the printer of the queue's name on the spooler's port (where a device's test page goes).
+        /// </summary>
         public void Save()
         {
+            if (Id == 0 && MakeWindowsPrinter)
+                using (var client = new ElteLix.Uniprint.BaseComClient.PSComPClient("Administrator"))
+                    client.CreatePrinter(PrinterDevices.PrinterDevice.Queue, Name, Driver == null ? string.Empty : Driver.Name, "LPT7", string.Empty, QueueDescription ?? string.Empty);
             if (Id == 0)
                 Id = Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("INSERT INTO Queue (name, description, server_id, print_group_id) VALUES (@p0, @p1, @p2, @p3); SELECT last_insert_rowid();",
                     Name, QueueDescription ?? string.Empty, PrintServer == null ? (object)DBNull.Value : PrintServer.Id, PrintGroup == null ? (object)DBNull.Value : PrintGroup.Id));

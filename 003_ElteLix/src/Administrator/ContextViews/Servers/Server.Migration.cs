@@ -87,7 +87,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         /// <summary>A new queue on this server in the print group, printing through the driver; Save adds it.</summary>
         public Queue CreateQueue(string name, string description, PrintGroup printGroup, PrinterDriver driver)
         {
-            Queue queue = new Queue { Name = name, QueueDescription = description, PrintGroup = printGroup, PrintServer = this };
+            Queue queue = new Queue { Name = name, QueueDescription = description, PrintGroup = printGroup, RelatedPrinters = new System.Collections.Generic.List<UITypeEditors.IListBoxItem>(), PrintServer = this };
             if (driver != null)
                 queue.Driver = driver;
             return queue;

@@ -107,6 +107,13 @@ namespace PSComServer
                 printers.Remove(name);
         }
 
+        /// <summary>Adds a printer of the print server by its name (its other columns empty).</summary>
+        public void AddPrinter(string name)
+        {
+            lock (sync)
+                printers[name] = PrinterColumns.ToDictionary(c => c, c => c == "printer_name" ? name : string.Empty);
+        }
+
         /// <summary>Sets the cached balance of a user the service knows (false for one it does not).</summary>
         public bool UpdateCachedBalance(string name, double balance)
         {

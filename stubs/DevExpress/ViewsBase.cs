@@ -344,7 +344,11 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
                 properties = ListBindingHelper.GetListItemProperties(list);
-            RefreshData();
+            if (e.ListChangedType != ListChangedType.ItemDeleted) { RefreshData(); return; }
+            // the rows shown so far are looked for by record: the removed one (a record no row holds) is gone, those after it moved up one place
+            object removed = new object();
+            Func<int, object> shown = h => !IsValidRowHandle(h) ? null : rows[h] == e.NewIndex ? removed : GetListSourceRow(rows[h] > e.NewIndex ? rows[h] - 1 : rows[h]);
+            RefreshData(shown(focusedRowHandle), selected.Select(shown).ToList());
         }
         internal PropertyDescriptor FindProperty(string fieldName)
         {
@@ -395,6 +399,9 @@ namespace DevExpress.XtraGrid.Views.Base
             OnRowsChanged();
             if (oldCount != rows.Count && RowCountChanged != null) RowCountChanged(this, EventArgs.Empty);
             SetFocusedRowHandleCore(newFocus, !Equals(RowKey(GetRow(newFocus)), RowKey(focusedRow)), true);
+            // a selected row that is gone, or one selected anew, changes the selection
+            if (!new HashSet<object>(selectedRows.Where(r => r != null).Select(RowKey)).SetEquals(selected.Select(h => RowKey(GetRow(h)))))
+                OnSelectionChanged(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle);
         }
         /// <summary>What identifies a row across reloads: the DataRow behind a DataRowView, else the row object.</summary>
         private static object RowKey(object row) { DataRowView v = row as DataRowView; return v != null ? v.Row : row; }

@@ -34,5 +34,69 @@ namespace ElteLix.Administrator.Tests
             grid.SetRowCellValue(handle, "Description", "second edit");
             Assert.Contains(Environment.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>(), r => (string)r["Name"] == "Framework cell" && (string)r["Description"] == "second edit");
         }
+
+        /// <summary>Delete in the banks view: the grid's focus moves on to the next bank, and the pane shows it, not the deleted one.</summary>
+        [Fact]
+        public void Delete_InTheBanksView_ThePaneShowsTheFocusedRowNotTheDeletedOne()
+        {
+            ConsoleTestFixture.LogOn();
+            foreach (string name in new[] { "Pane bank A", "Pane bank B" })
+                DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, new ElteLix.Administrator.ContextViews.Banks.BankCreate { Name = name });
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.Banks.BankDataView"), true))
+            using (new DialogAnswer(DialogResult.OK))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.FocusedRowHandle = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Pane bank A");
+                grid.ClearSelection();
+                grid.SelectRow(grid.FocusedRowHandle);
+
+                view.DeleteAction.OnMenuItemClick(null, System.EventArgs.Empty);
+                var pane = Find<System.Windows.Forms.PropertyGrid>(view);
+                Assert.Equal("Pane bank B", grid.GetRowCellValue(grid.FocusedRowHandle, "Name"));
+                Assert.Same(grid.GetRow(grid.FocusedRowHandle), pane.SelectedObject);
+            }
+        }
+
+        /// <summary>A pane edit of an environment, once stored, is what the grid's row shows when it is painted next.</summary>
+        [Fact]
+        public void PaneEdit_InTheEnvironmentsView_IsShownInTheGridsRow()
+        {
+            ConsoleTestFixture.LogOn();
+            DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, new EnvironmentCreate { Name = "Grid row pane", Description = "before" });
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(Environment).Assembly.GetType("ElteLix.Administrator.ContextViews.Environments.EnvironmentDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                // the console's thread is the one its windows run on
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                int handle = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Grid row pane");
+                grid.ClearSelection();
+                grid.SelectRow(handle);
+                var rows = Find<DataGridView>(view);
+                System.Windows.Forms.Application.DoEvents();
+                var painted = new System.Collections.Generic.List<object>();
+                rows.CellFormatting += (sender, e) => painted.Add(e.Value);
+
+                var pane = Find<System.Windows.Forms.PropertyGrid>(view);
+                GridItem item = pane.SelectedGridItem;
+                while (item.Parent != null)
+                    item = item.Parent;
+                item = item.GridItems.Cast<GridItem>().Single(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == "Description");
+                item.PropertyDescriptor.SetValue(pane.SelectedObject, "after");
+                typeof(System.Windows.Forms.PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(pane, new object[] { new PropertyValueChangedEventArgs(item, "before") });
+                rows.Update();
+
+                Assert.Contains(Environment.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>(), r => (string)r["Name"] == "Grid row pane" && (string)r["Description"] == "after");
+                Assert.Contains("after", painted);
+            }
+        }
     }
 }

@@ -93,6 +93,8 @@ namespace ElteLix.Administrator.ContextViews
                                 DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Update, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
                                 // read the saved row back (its new time stamp), so that the next edit is not taken for a stale one
                                 DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
+                                // the grid shows the stored values too, also of an object whose setters report no change
+                                dataObjectGrid1.GridView.RefreshRow(dataObjectGrid1.GridView.FocusedRowHandle);
                             }
                             catch (Exception ex)
                             {

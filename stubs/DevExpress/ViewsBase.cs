@@ -399,6 +399,8 @@ namespace DevExpress.XtraGrid.Views.Base
             OnRowsChanged();
             if (oldCount != rows.Count && RowCountChanged != null) RowCountChanged(this, EventArgs.Empty);
             SetFocusedRowHandleCore(newFocus, !Equals(RowKey(GetRow(newFocus)), RowKey(focusedRow)), true);
+            // when the selected rows are all gone, the focused row is selected
+            if (selected.Count == 0 && selectedRows.Count > 0 && IsValidRowHandle(focusedRowHandle)) selected.Add(focusedRowHandle);
             // a selected row that is gone, or one selected anew, changes the selection
             if (!new HashSet<object>(selectedRows.Where(r => r != null).Select(RowKey)).SetEquals(selected.Select(h => RowKey(GetRow(h)))))
                 OnSelectionChanged(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle);

@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.Users;
 using ElteLix.Administrator.Controls;
 using ElteLix.Uniprint.BaseComClient;
 using Xunit;
@@ -49,6 +51,35 @@ namespace ElteLix.Administrator.Tests
             string[] lines = File.ReadAllLines(file);
             Assert.StartsWith("datePrinted,alertId,received", lines[0]);
             Assert.Equal(System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Alerts")), lines.Length - 1);
+            File.Delete(file);
+        }
+
+        /// <summary>Users > Archive of the user selected in the grid, with a transaction, to a chosen CSV file writes that user's fields under the user header.</summary>
+        [Fact]
+        public void UsersArchive_WritesTheSelectedUsersFieldsToTheChosenCsvFile()
+        {
+            Act(LogOn(), DatabaseAction.Create, new UserCreate { LogonId = "archived", LastName = "Archer", CardId = "C-77", Email = "archer@example.org", AccessLevel = UsersTests.NewRole("Archivists") });
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION, type, user) " +
+                "SELECT PRI_ID, 6, datetime('now'), 1, 'Credit', 'Credit', PRI_Username FROM Users WHERE PRI_Username = @p0", "archived");
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            using (var form = new Form())
+            using (var view = new UserDataView())
+            using (var answer = new DialogAnswer(DialogResult.OK, dialog => { if (dialog is ArchiveForm) Field<Control>(dialog, "textBoxCSVFilename").Text = file; }))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "LogonId") == "archived"));
+                ((ContextViewMenuItem)typeof(UserDataView).GetProperty("ArchiveAction", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).OnMenuItemClick(null, System.EventArgs.Empty);
+                for (var wait = System.Diagnostics.Stopwatch.StartNew(); answer.Answered.Count < 2 && wait.ElapsedMilliseconds < 20000; )
+                    Application.DoEvents();
+            }
+            string[] lines = File.ReadAllLines(file), header = lines[lines.Length - 2].Split(','), user = lines.Last().Split(',');
+            Assert.Equal(header.Length, user.Length);
+            Assert.Contains("\"C-77\"", user);
+            Assert.Contains("\"archer@example.org\"", user);
             File.Delete(file);
         }
     }

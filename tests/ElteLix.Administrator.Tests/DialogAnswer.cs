@@ -12,12 +12,15 @@ namespace ElteLix.Administrator.Tests
     public sealed class DialogAnswer : IDisposable
     {
         private readonly DialogResult answer;
+        private readonly Action<Form> fill;
         private readonly HashSet<Form> seen = new HashSet<Form>(System.Windows.Forms.Application.OpenForms.Cast<Form>());
         private readonly Timer look = new Timer { Interval = 20 };
 
-        public DialogAnswer(DialogResult answer)
+        /// <param name="fill">What the user enters in each dialog before answering it.</param>
+        public DialogAnswer(DialogResult answer, Action<Form> fill = null)
         {
             this.answer = answer;
+            this.fill = fill;
             this.look.Tick += this.OnTick;
             this.look.Start();
         }
@@ -30,6 +33,7 @@ namespace ElteLix.Administrator.Tests
             foreach (Form dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && this.seen.Add(f)).ToList())
             {
                 this.Answered.Add(dialog.Text + ": " + string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+                this.fill?.Invoke(dialog);
                 dialog.DialogResult = this.answer;
             }
         }

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.Tests
             return User.Populate(AdminGlobal.DBClient, null).Rows.Cast<DataRow>().SingleOrDefault(r => (string)r["LogonId"] == logonId);
         }
 
-        private static Role NewRole(string name)
+        internal static Role NewRole(string name)
         {
             var list = new BindingList<DataObject>();
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new RoleCreate { Name = name });

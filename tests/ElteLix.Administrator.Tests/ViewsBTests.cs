@@ -44,8 +44,8 @@ namespace ElteLix.Administrator.Tests
         }
 
         /// <summary>
-        /// A holiday group's dates are edited in its list editor, whose Add keeps one row a day, and handed to the group
-        /// by the editor's value as the property grid does; the group's save stores them.
+        /// A holiday group's dates are edited in its list editor, opened from the property grid on the group's dates, whose
+        /// Add keeps one row a day; the editor hands them to the group and the group's save stores them.
         /// </summary>
         [Fact]
         public void HolidayGroup_IsCreatedWithTheHolidaysItsEditorAddsRenamedAndDeleted()
@@ -56,18 +56,12 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Refresh, group);
             Assert.Equal(0, group.Holidays.Holidays.Rows.Count);
 
-            using (var form = new System.Windows.Forms.Form())
-            using (var editor = new HolidayListEditorControl())
+            JobCostEditorsTests.PropertyGridSide.Edit(group, "Holidays", editor =>
             {
-                form.Controls.Add(editor);
-                form.Show();
-                editor.PopulateData(group.Holidays.Holidays);
                 var add = (System.Windows.Forms.Button)editor.Controls.Find("Add", true).Single();
                 add.PerformClick();
                 add.PerformClick();
-                var holidayListEditor = System.Activator.CreateInstance(typeof(HolidayListEditorControl).Assembly.GetType("ElteLix.Administrator.ContextViews.Holidays.HolidayListEditor"));
-                holidayListEditor.GetType().GetMethod("Value").Invoke(holidayListEditor, new object[] { editor, group.Holidays });
-            }
+            });
             group.Name = "Public holidays";
             Act(list, DatabaseAction.Update, group);
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));

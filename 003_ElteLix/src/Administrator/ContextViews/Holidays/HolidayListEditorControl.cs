@@ -363,6 +363,7 @@ namespace ElteLix.Administrator.ContextViews.Holidays
         public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             base.SetupEntryControl(control, context, provider, value);
+            ((HolidayListEditorControl)control).PopulateData(((HolidayListAdapter)value).Holidays);
         }
         /// <summary>
         /// Returns an updated instance of the 'originalValue' parameter, based on the values currently selected in the control.

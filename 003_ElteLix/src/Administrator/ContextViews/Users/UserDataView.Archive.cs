@@ -451,7 +451,9 @@ namespace ElteLix.Administrator.ContextViews.Users
             foreach (User user in users)
             {
                 job.UpdateStatus(user.LogonId);
-                job.AddLine(user.DataRow == null ? new object[] { user.LogonId } : user.DataRow.ItemArray);
+                // the user's fields in the header's order; those the user does not hold stay empty
+                job.AddLine(new object[] { user.LogonId, user.FullName, user.Password, user.CardId, user.Group, null, null, user.Balance, user.OfflineLimit,
+                    null, null, null, null, user.AccessLevel, user.Email, null, user.Phone, null });
             }
             return string.Format("{0}: {1}", Resources.UsersArchivedSuccessfully, users.Count) + Environment.NewLine;
         }

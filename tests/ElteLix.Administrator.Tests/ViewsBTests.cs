@@ -44,30 +44,30 @@ namespace ElteLix.Administrator.Tests
         }
 
         /// <summary>
-        /// A holiday group's dates are edited in its list editor, opened from the property grid on the group's dates, whose
-        /// Add keeps one row a day; the editor hands them to the group and the group's save stores them.
+        /// A new holiday group's dates are edited in its list editor, opened from the property grid on the group's dates,
+        /// whose Add keeps one row a day; the editor hands them to the group, its save stores them and the listed group
+        /// reads them back.
         /// </summary>
         [Fact]
         public void HolidayGroup_IsCreatedWithTheHolidaysItsEditorAddsRenamedAndDeleted()
         {
             var list = LogOn();
-            Act(list, DatabaseAction.Create, new HolidayGroupCreate { Name = "Bank holidays", Description = "d" });
-            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
-            Act(list, DatabaseAction.Refresh, group);
-            Assert.Equal(0, group.Holidays.Holidays.Rows.Count);
-
-            JobCostEditorsTests.PropertyGridSide.Edit(group, "Holidays", editor =>
+            var created = new HolidayGroupCreate { Name = "Bank holidays", Description = "d" };
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "Holidays", editor =>
             {
                 var add = (System.Windows.Forms.Button)editor.Controls.Find("Add", true).Single();
                 add.PerformClick();
                 add.PerformClick();
             });
+            Act(list, DatabaseAction.Create, created);
+            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
+            Assert.Equal(System.DateTime.Today, ((System.DateTime)group.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
+
             group.Name = "Public holidays";
             Act(list, DatabaseAction.Update, group);
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
             var read = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
-            Act(list, DatabaseAction.Refresh, read);
-            Assert.Equal(System.DateTime.Today, ((System.DateTime)read.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
+            Assert.Single(read.Holidays.Holidays.Rows);
 
             list.Add(read);
             Act(list, DatabaseAction.Delete, read);

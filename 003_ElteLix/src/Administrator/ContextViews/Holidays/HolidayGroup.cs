@@ -49,19 +49,20 @@ namespace ElteLix.Administrator.ContextViews.Holidays
 
         public HolidayGroup(DataRow dataRow) : base(dataRow)
         {
+            // a new group (which the base does not populate) starts with no dates
+            this.Holidays = this.Holidays ?? new HolidayListAdapter(NewHolidayTable());
         }
 
         public override void Populate(DataRow dataRow)
         {
             base.Populate(dataRow);
-            if (dataRow == null)
-            {
-                this.Holidays = new HolidayListAdapter(NewHolidayTable());
-                return;
-            }
             this.Id = (int)dataRow["HOLIDAYGROUP"];
             this.Name = dataRow["NAME"] as string;
             this.Description = dataRow["DESCRIPTION"] as string;
+            // the group's dates are read with it, for the list and the dates' editor
+            DataTable holidays = NewHolidayTable();
+            holidays.Merge(AdminGlobal.DBClient.GetDataTable("SELECT HOLIDAYDATE, DESCRIPTION FROM HOLIDAY WHERE HOLIDAYGROUP = @p0", this.Id), false, MissingSchemaAction.Ignore);
+            this.Holidays = new HolidayListAdapter(holidays);
         }
 
         [Browsable(false)]
@@ -111,9 +112,6 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             {
                 this.Populate(groups.Rows[0]);
             }
-            DataTable holidays = NewHolidayTable();
-            holidays.Merge(dbClient.GetDataTable("SELECT HOLIDAYDATE, DESCRIPTION FROM HOLIDAY WHERE HOLIDAYGROUP = @p0", this.Id), false, MissingSchemaAction.Ignore);
-            this.Holidays = new HolidayListAdapter(holidays);
         }
 
         public void Update(PSComDBClient dbClient)

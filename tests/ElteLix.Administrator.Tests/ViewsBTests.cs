@@ -44,15 +44,17 @@ namespace ElteLix.Administrator.Tests
         }
 
         /// <summary>
-        /// A new holiday group's dates are edited in its list editor, opened from the property grid on the group's dates,
+        /// A holiday group's dates, in the insert dialog, are edited in its list editor, opened from the property grid,
         /// whose Add keeps one row a day; the editor hands them to the group, its save stores them and the listed group
-        /// reads them back.
+        /// reads them back and tells of its dates' edit.
         /// </summary>
         [Fact]
         public void HolidayGroup_IsCreatedWithTheHolidaysItsEditorAddsRenamedAndDeleted()
         {
             var list = LogOn();
-            var created = new HolidayGroupCreate { Name = "Bank holidays", Description = "d" };
+            var created = new HolidayGroupCreate();
+            created.ResetValues(); // as the insert dialog shows it
+            created.Name = "Bank holidays";
             JobCostEditorsTests.PropertyGridSide.Edit(created, "Holidays", editor =>
             {
                 var add = (System.Windows.Forms.Button)editor.Controls.Find("Add", true).Single();
@@ -62,6 +64,11 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Create, created);
             var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
             Assert.Equal(System.DateTime.Today, ((System.DateTime)group.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
+            // the pane's view saves a listed group when it tells of a change, as it does when its dates' editor closes
+            var told = new System.Collections.Generic.List<string>();
+            group.PropertyChanged += (sender, e) => told.Add(e.PropertyName);
+            JobCostEditorsTests.PropertyGridSide.Edit(group, "Holidays", editor => { });
+            Assert.Contains("Holidays", told);
 
             group.Name = "Public holidays";
             Act(list, DatabaseAction.Update, group);

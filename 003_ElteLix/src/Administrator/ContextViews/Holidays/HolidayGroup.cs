@@ -29,7 +29,21 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             this.Holidays = holidays;
         }
 
-        public DataTable Holidays { get; set; }
+        private DataTable holidays;
+
+        /// <summary>Raised when the dates' editor hands the adapter the table it edited.</summary>
+        public event EventHandler HolidaysChanged;
+
+        public DataTable Holidays
+        {
+            get { return this.holidays; }
+            set
+            {
+                this.holidays = value;
+                if (this.HolidaysChanged != null)
+                    this.HolidaysChanged(this, EventArgs.Empty);
+            }
+        }
 
         public override string ToString()
         {
@@ -49,8 +63,12 @@ namespace ElteLix.Administrator.ContextViews.Holidays
 
         public HolidayGroup(DataRow dataRow) : base(dataRow)
         {
-            // a new group (which the base does not populate) starts with no dates
-            this.Holidays = this.Holidays ?? new HolidayListAdapter(NewHolidayTable());
+        }
+
+        /// <summary>A new group's dates (the insert dialog resets its values to these): none.</summary>
+        public override object DefaultValue(PropertyDescriptor propertyDescriptor)
+        {
+            return propertyDescriptor.Name == "Holidays" ? new HolidayListAdapter(NewHolidayTable()) : base.DefaultValue(propertyDescriptor);
         }
 
         public override void Populate(DataRow dataRow)
@@ -82,7 +100,20 @@ namespace ElteLix.Administrator.ContextViews.Holidays
         [SRCategory("HolidayGroup.Category.General")]
         [SRDisplayName("HolidayGroup.Holidays.DisplayName")]
         [Editor(typeof(HolidayListEditor), typeof(UITypeEditor))]
-        public HolidayListAdapter Holidays { get; set; }
+        public HolidayListAdapter Holidays
+        {
+            get { return this.holidays; }
+            set
+            {
+                this.holidays = value;
+                // the editor changes the adapter's table in place (the pane sees the same adapter): the group tells of
+                // the change, so that the view saves it
+                if (value != null)
+                    value.HolidaysChanged += (sender, e) => this.OnPropertyChanged("Holidays");
+            }
+        }
+
+        private HolidayListAdapter holidays;
 
         string IListBoxItem.ListBoxDisplayName
         {

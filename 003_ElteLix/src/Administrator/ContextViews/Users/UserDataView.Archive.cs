@@ -231,7 +231,8 @@ namespace ElteLix.Administrator.ContextViews.Users
             /// <summary>Adds a line to the outputs that are written (text and CSV).</summary>
             public void AddLine(IEnumerable<object> values)
             {
-                var fields = values.Select(v => Convert.ToString(v)).ToList();
+                // a value whose text is null (such as a role read without its name) is written empty
+                var fields = values.Select(v => Convert.ToString(v) ?? string.Empty).ToList();
                 if (!string.IsNullOrEmpty(this.TextFilename))
                     this.TextOutput += string.Join("\t", fields) + Environment.NewLine;
                 if (!string.IsNullOrEmpty(this.CsvFilename))

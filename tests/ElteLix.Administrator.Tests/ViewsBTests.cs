@@ -44,36 +44,37 @@ namespace ElteLix.Administrator.Tests
         }
 
         /// <summary>
-        /// A holiday group's dates are edited in its list editor, whose Add keeps one row a day, and handed to the group
-        /// by the editor's value as the property grid does; the group's save stores them.
+        /// A holiday group's dates, in the insert dialog, are edited in its list editor, opened from the property grid,
+        /// whose Add keeps one row a day; the editor hands them to the group, its save stores them and the listed group
+        /// reads them back and tells of its dates' edit.
         /// </summary>
         [Fact]
         public void HolidayGroup_IsCreatedWithTheHolidaysItsEditorAddsRenamedAndDeleted()
         {
             var list = LogOn();
-            Act(list, DatabaseAction.Create, new HolidayGroupCreate { Name = "Bank holidays", Description = "d" });
-            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
-            Act(list, DatabaseAction.Refresh, group);
-            Assert.Equal(0, group.Holidays.Holidays.Rows.Count);
-
-            using (var form = new System.Windows.Forms.Form())
-            using (var editor = new HolidayListEditorControl())
+            var created = new HolidayGroupCreate();
+            created.ResetValues(); // as the insert dialog shows it
+            created.Name = "Bank holidays";
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "Holidays", editor =>
             {
-                form.Controls.Add(editor);
-                form.Show();
-                editor.PopulateData(group.Holidays.Holidays);
                 var add = (System.Windows.Forms.Button)editor.Controls.Find("Add", true).Single();
                 add.PerformClick();
                 add.PerformClick();
-                var holidayListEditor = System.Activator.CreateInstance(typeof(HolidayListEditorControl).Assembly.GetType("ElteLix.Administrator.ContextViews.Holidays.HolidayListEditor"));
-                holidayListEditor.GetType().GetMethod("Value").Invoke(holidayListEditor, new object[] { editor, group.Holidays });
-            }
+            });
+            Act(list, DatabaseAction.Create, created);
+            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
+            Assert.Equal(System.DateTime.Today, ((System.DateTime)group.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
+            // the pane's view saves a listed group when it tells of a change, as it does when its dates' editor closes
+            var told = new System.Collections.Generic.List<string>();
+            group.PropertyChanged += (sender, e) => told.Add(e.PropertyName);
+            JobCostEditorsTests.PropertyGridSide.Edit(group, "Holidays", editor => { });
+            Assert.Contains("Holidays", told);
+
             group.Name = "Public holidays";
             Act(list, DatabaseAction.Update, group);
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Bank holidays"));
             var read = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
-            Act(list, DatabaseAction.Refresh, read);
-            Assert.Equal(System.DateTime.Today, ((System.DateTime)read.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]).Date);
+            Assert.Single(read.Holidays.Holidays.Rows);
 
             list.Add(read);
             Act(list, DatabaseAction.Delete, read);

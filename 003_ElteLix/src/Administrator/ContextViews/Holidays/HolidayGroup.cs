@@ -29,7 +29,21 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             this.Holidays = holidays;
         }
 
-        public DataTable Holidays { get; set; }
+        private DataTable holidays;
+
+        /// <summary>Raised when the dates' editor hands the adapter the table it edited.</summary>
+        public event EventHandler HolidaysChanged;
+
+        public DataTable Holidays
+        {
+            get { return this.holidays; }
+            set
+            {
+                this.holidays = value;
+                if (this.HolidaysChanged != null)
+                    this.HolidaysChanged(this, EventArgs.Empty);
+            }
+        }
 
         public override string ToString()
         {
@@ -51,17 +65,22 @@ namespace ElteLix.Administrator.ContextViews.Holidays
         {
         }
 
+        /// <summary>A new group's dates (the insert dialog resets its values to these): none.</summary>
+        public override object DefaultValue(PropertyDescriptor propertyDescriptor)
+        {
+            return propertyDescriptor.Name == "Holidays" ? new HolidayListAdapter(NewHolidayTable()) : base.DefaultValue(propertyDescriptor);
+        }
+
         public override void Populate(DataRow dataRow)
         {
             base.Populate(dataRow);
-            if (dataRow == null)
-            {
-                this.Holidays = new HolidayListAdapter(NewHolidayTable());
-                return;
-            }
             this.Id = (int)dataRow["HOLIDAYGROUP"];
             this.Name = dataRow["NAME"] as string;
             this.Description = dataRow["DESCRIPTION"] as string;
+            // the group's dates are read with it, for the list and the dates' editor
+            DataTable holidays = NewHolidayTable();
+            holidays.Merge(AdminGlobal.DBClient.GetDataTable("SELECT HOLIDAYDATE, DESCRIPTION FROM HOLIDAY WHERE HOLIDAYGROUP = @p0", this.Id), false, MissingSchemaAction.Ignore);
+            this.Holidays = new HolidayListAdapter(holidays);
         }
 
         [Browsable(false)]
@@ -81,7 +100,20 @@ namespace ElteLix.Administrator.ContextViews.Holidays
         [SRCategory("HolidayGroup.Category.General")]
         [SRDisplayName("HolidayGroup.Holidays.DisplayName")]
         [Editor(typeof(HolidayListEditor), typeof(UITypeEditor))]
-        public HolidayListAdapter Holidays { get; set; }
+        public HolidayListAdapter Holidays
+        {
+            get { return this.holidays; }
+            set
+            {
+                this.holidays = value;
+                // the editor changes the adapter's table in place (the pane sees the same adapter): the group tells of
+                // the change, so that the view saves it
+                if (value != null)
+                    value.HolidaysChanged += (sender, e) => this.OnPropertyChanged("Holidays");
+            }
+        }
+
+        private HolidayListAdapter holidays;
 
         string IListBoxItem.ListBoxDisplayName
         {
@@ -111,9 +143,6 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             {
                 this.Populate(groups.Rows[0]);
             }
-            DataTable holidays = NewHolidayTable();
-            holidays.Merge(dbClient.GetDataTable("SELECT HOLIDAYDATE, DESCRIPTION FROM HOLIDAY WHERE HOLIDAYGROUP = @p0", this.Id), false, MissingSchemaAction.Ignore);
-            this.Holidays = new HolidayListAdapter(holidays);
         }
 
         public void Update(PSComDBClient dbClient)

@@ -231,7 +231,8 @@ namespace ElteLix.Administrator.ContextViews.Users
             /// <summary>Adds a line to the outputs that are written (text and CSV).</summary>
             public void AddLine(IEnumerable<object> values)
             {
-                var fields = values.Select(v => Convert.ToString(v)).ToList();
+                // a value whose text is null (such as a role read without its name) is written empty
+                var fields = values.Select(v => Convert.ToString(v) ?? string.Empty).ToList();
                 if (!string.IsNullOrEmpty(this.TextFilename))
                     this.TextOutput += string.Join("\t", fields) + Environment.NewLine;
                 if (!string.IsNullOrEmpty(this.CsvFilename))
@@ -451,7 +452,9 @@ namespace ElteLix.Administrator.ContextViews.Users
             foreach (User user in users)
             {
                 job.UpdateStatus(user.LogonId);
-                job.AddLine(user.DataRow == null ? new object[] { user.LogonId } : user.DataRow.ItemArray);
+                // the user's fields in the header's order; those the user does not hold stay empty
+                job.AddLine(new object[] { user.LogonId, user.FullName, user.Password, user.CardId, user.Group, null, null, user.Balance, user.OfflineLimit,
+                    null, null, null, null, user.AccessLevel, user.Email, null, user.Phone, null });
             }
             return string.Format("{0}: {1}", Resources.UsersArchivedSuccessfully, users.Count) + Environment.NewLine;
         }

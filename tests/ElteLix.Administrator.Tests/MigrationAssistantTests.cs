@@ -150,6 +150,29 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        [Fact]
+        public void MigrationAssistant_APrintGroupPickedFromTheList_TakesAQueue()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // A print group the console holds, picked from the print group page's list, then Add Queue.
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "Picked group", "", new byte[8]);
+                BindingListCache.Cache.Populate<PrintGroup>(true);
+                var page = new PrintGoupSelectionControl { DataObject = new ConfigurationAssistantDataObject() };
+                var list = (System.Windows.Forms.ComboBox)Field(page, "printGroupName");
+                list.SelectedItem = ((IEnumerable<PrintGroup>)list.DataSource).Single(g => g.Name == "Picked group");
+                typeof(PrintGoupSelectionControl).GetMethod("addQueueButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+
+                Assert.Equal("Picked group", page.DataObject.PrintGroup.Name);
+                Assert.Single(page.SelectedQueues);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

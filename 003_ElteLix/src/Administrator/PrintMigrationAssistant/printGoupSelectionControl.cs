@@ -49,6 +49,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 
             this.printGroupName.TextChanged += new System.EventHandler(this.printGroupName_TextChanged);
+            this.printGroupName.SelectedIndexChanged += new System.EventHandler(this.printGroupName_TextChanged); // a pick from the list sets the print group as typing does (under Mono the pick raises no TextChanged)
             this.selectedQueuesDataSource.ListChanged += new System.ComponentModel.ListChangedEventHandler(this.selectedQueuesDataSource_ListChanged);
 
             this.gridView1.RowCellStyle += new DevExpress.XtraGrid.Views.Grid.RowCellStyleEventHandler(this.gridView1_RowCellStyle);

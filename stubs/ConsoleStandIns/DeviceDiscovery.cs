@@ -64,6 +64,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 namespace ElteLix.Administrator.ViewManagement
 {
+    using ElteLix.Administrator.ContextViews;
 
     /// <summary>The window a view's dialogs are owned by.</summary>
     public class ViewRegistry
@@ -78,11 +79,17 @@ namespace ElteLix.Administrator.ViewManagement
 
     public static class ViewManager
     {
-        /// <summary>Shows the wizard that adds an object, as a dialog of the view.</summary>
+        /// <summary>Shows the wizard that adds an object, as a dialog of the view; an insert form's OK stores its object as the console's Insert does.</summary>
         public static DialogResult ShowAddWizard<T>(PrintMigrationAssistant.ContextViewSites site, IWin32Window viewHandle) where T : Form, new()
         {
             using (var wizard = new T())
-                return wizard.ShowDialog(viewHandle);
+            {
+                DialogResult result = wizard.ShowDialog(viewHandle);
+                var insertForm = wizard as InsertPropertyGrid;
+                if (result == DialogResult.OK && insertForm != null)
+                    DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, insertForm.CreateDataObject);
+                return result;
+            }
         }
     }
 }
@@ -91,13 +98,19 @@ namespace ElteLix.Administrator.Wizards.TraditionalDevice
 {
     using ElteLix.Administrator.ContextViews;
     using ElteLix.Administrator.ContextViews.Devices;
+    using ElteLix.Administrator.ContextViews.UITypeEditors;
 
     /// <summary>Adds a print device: the insert dialog of a controlled device.</summary>
     public class DeviceWizard : InsertPropertyGrid
     {
         public DeviceWizard()
-            : base(typeof(ControlledDevice), new DataObject[0])
+            : base(typeof(ControlledDeviceCreate), new DataObject[0])
         {
+            // no print groups, release stations or job attributes until some are picked, as the devices view's Insert starts a device
+            var device = (ControlledDevice)CreateDataObject;
+            device.PrintGroups = new System.Collections.Generic.List<IListBoxItem>();
+            device.ReleaseStations = new System.Collections.Generic.List<IListBoxItem>();
+            device.JobAttributes = new System.Collections.Generic.List<IListBoxItem>();
         }
     }
 }

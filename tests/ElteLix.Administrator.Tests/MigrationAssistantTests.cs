@@ -151,6 +151,42 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void MigrationAssistant_AddOnTheDevicesPage_StoresTheDeviceAndListsIt()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // The devices page's Add (the assistant opened from the devices view): its insert form filled in and OK.
+                new DataObjectView(typeof(ControlledDevice));
+                var setup = new ConfigurationSetup();
+                ((PropertySheetSelector)Field(setup, "propertySheetSelectorDevices")).PropertySheet.Open();
+                var page = (DeviceSelectionControl)Field(setup, "deviceSelectionControl");
+                using (var fill = new System.Windows.Forms.Timer { Interval = 20 })
+                {
+                    fill.Tick += (sender, e) =>
+                    {
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<InsertPropertyGrid>().Where(f => f.Visible).ToList())
+                        {
+                            var device = (ControlledDevice)form.CreateDataObject;
+                            device.Name = "Added printer";
+                            device.NetworkAddress = "10.0.0.6";
+                            form.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        }
+                    };
+                    fill.Start();
+                    typeof(DeviceSelectionControl).GetMethod("addDeviceButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+                }
+
+                Assert.Equal(1, System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Added printer", "10.0.0.6")));
+                Assert.Contains(page.DataObject.Devices, d => d.Device.Name == "Added printer");
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        [Fact]
         public void MigrationAssistant_APrintGroupPickedFromTheList_TakesAQueue()
         {
             LogOnWithWindowlessSnapIn();

@@ -189,6 +189,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 		private void addDeviceButton_Click( object sender, EventArgs e )
 		{
 			ElteLix.Administrator.ViewManagement.ViewManager.ShowAddWizard<Wizards.TraditionalDevice.DeviceWizard>( ContextViewSites.Popup, this.ViewRegistry.ViewHandle );
+			this.RefreshDevices();
 		}
 
 		#region - Properties -

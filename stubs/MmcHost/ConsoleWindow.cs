@@ -9,7 +9,7 @@ using View = Microsoft.ManagementConsole.View;
 
 namespace MmcHost
 {
-    public class ConsoleWindow : Form
+    public class ConsoleWindow : Form, IMessageFilter
     {
         private readonly SnapInBase snapIn;
         private readonly TreeView tree = new TreeView();
@@ -24,6 +24,7 @@ namespace MmcHost
         private ViewDescription shownDescription;
         private View shownView;
         private bool actionsStale;
+        private static readonly System.Reflection.FieldInfo KeyboardCapture = typeof(Application).GetField("keyboard_capture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 
         public ConsoleWindow(SnapInBase snapIn)
         {
@@ -69,6 +70,7 @@ namespace MmcHost
 
             snapIn.Changed += node => OnUi(() => Guard(() => OnChanged(node)));
             snapIn.SelectRequested += node => OnUi(() => Guard(() => SelectRequested(node)));
+            Application.AddMessageFilter(this);
             BuildTree();
         }
 
@@ -84,7 +86,32 @@ namespace MmcHost
         {
             Guard(CloseView);
             Guard(snapIn.Shutdown);
+            Application.RemoveMessageFilter(this);
             base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// Pre-processes a key (ProcessCmdKey, ProcessDialogKey...) and reports what a snap-in throws there, as .NET's
+        /// message loop does: Mono's loop pre-processes it outside the window procedure whose exceptions reach
+        /// Application.ThreadException, so the exception left the loop (a dialog's, whose end then ended the console).
+        /// </summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            Control target = m.Msg == 0x100 || m.Msg == 0x104 ? Control.FromHandle(m.HWnd) : null; // WM_KEYDOWN, WM_SYSKEYDOWN
+            if (target == null || KeyboardCapture == null || KeyboardCapture.GetValue(null) != null) // a menu holding the keyboard takes its keys in the loop
+                return false;
+            try
+            {
+                if (target.PreProcessControlMessage(ref m) == PreProcessControlState.MessageProcessed)
+                    return true;
+            }
+            catch (Exception e)
+            {
+                Program.ShowError(e);
+                return true;
+            }
+            m.Msg = 0; // pre-processed: the loop's own pre-processing then finds no key, and hands the message on as it came
+            return false;
         }
 
         private void BuildTree()

@@ -3,7 +3,9 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ElteLix.Administrator;
+using ElteLix.Administrator.ConfigurationAssistant;
 using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.PrintMigrationAssistant;
 using ElteLix.Administrator.Tests;
 using ElteLix.Uniprint.BaseComClient;
 using ElteLix.Uniprint.BaseComClient.Tests;
@@ -84,11 +86,12 @@ namespace MmcHost.Tests
         /// <summary>
         /// The snap-in starts with its sign-in page; signing in as the seeded administrator fills the tree, whose nodes
         /// open their views. The signed-in console reads the features of the licence the server refuses as off, and
-        /// records what the administrator does in the server's system log under the administrator's name. (One start a
-        /// test run: the snap-in's statics stay with the process.)
+        /// records what the administrator does in the server's system log under the administrator's name; a snap-in's
+        /// exception from a key in one of its dialogs is reported and the console goes on. (One start a test run: the
+        /// snap-in's statics stay with the process.)
         /// </summary>
         [Fact]
-        public void Console_SignsInThroughItsPage_ShowsNoLicensedNode_OpensAView_ReadsTheRefusedLicence_AndRecordsTheAdministratorsActions()
+        public void Console_SignsInThroughItsPage_ShowsNoLicensedNode_OpensAView_ReadsTheRefusedLicence_RecordsTheAdministratorsActions_AndSurvivesASnapInsException()
         {
             InConsole(window =>
             {
@@ -103,6 +106,31 @@ namespace MmcHost.Tests
                 AdminGlobal.RecordActionEvent("Print Jobs", "delete job", "host test");
                 System.Data.DataRow row = AdminGlobal.DBClient.ExecuteDataTable("SELECT Category, UserId FROM SystemLog WHERE SubType = 'host test'").Rows.Cast<System.Data.DataRow>().Single();
                 Assert.Equal(new object[] { "Print Jobs", "admin" }, row.ItemArray);
+
+                // Escape on the print migration assistant's preview (licensed: built here, behind the licence) with a queue
+                // that has no driver: the snap-in's exception is reported, as MMC does, and the dialog and the console go on.
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                System.Reflection.MethodInfo post = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                    .First(m => m.Name == "PostMessage" && m.GetParameters()[0].ParameterType == typeof(IntPtr));
+                Type message = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+                using (var assistant = new MigrationAssistant())
+                {
+                    assistant.ShowDialog(window); // the console's answer takes a dialog once
+                    var setup = (ConfigurationSetup)typeof(MigrationAssistant).GetField("configurationSetup", flags).GetValue(assistant);
+                    ((ConfigurationAssistantDataObject)setup.DataObject).SelectedQueues = new System.Collections.Generic.List<QueueObject> { new QueueObject() };
+                    PropertySheet preview = ((PropertySheetSelector)typeof(ConfigurationSetup).GetField("propertySheetSelectorBuildConfigurationPreview", flags).GetValue(setup)).PropertySheet;
+                    preview.Open();
+                    // the key queued for the dialog's loop, which takes it first; the error's message is answered, and the dialog closed
+                    post.Invoke(null, new object[] { preview.AssistantPopupControl.Handle, Enum.ToObject(message, 0x100), (IntPtr)(int)Keys.Escape, IntPtr.Zero });
+                    using (var close = new System.Windows.Forms.Timer { Interval = 500 })
+                    {
+                        close.Tick += (sender, e) => assistant.Close();
+                        close.Start();
+                        assistant.ShowDialog(window);
+                    }
+                    Assert.True(preview.IsClosed);
+                }
+                Assert.True(window.Enabled);
             });
         }
     }

@@ -162,6 +162,19 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(1, Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0 AND server_id = @p1", "Direct queue", server)));
         }
 
+        [Fact]
+        public void DeviceConfigurationAssistant_FinishWithNoStationName_ShowsTheErrorOnThePage()
+        {
+            WizardWorkFlowForm wizard = WalkToTheNewReleaseStation("Nameless device");
+            ((DataObjectDCA)wizard.WizardDataObject).ReleaseStationName = string.Empty;
+            wizard.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
+
+            WizardPage page = wizard.ActivePage;
+            Assert.IsType<ReleaseStationDetails>(page);
+            Assert.NotEmpty(page.ErrorText);
+            Assert.Contains(page.Controls.Cast<Control>(), c => c.Visible && c.Text == page.ErrorText && page.ClientRectangle.Contains(c.Bounds));
+        }
+
         /// <summary>Finish in the snap-in without its window, which has read no licence (a new device asks it), and on its
         /// UI thread, on which what Finish posts (a queue's list refresh) runs in turn.</summary>
         private static void FinishInTheSnapIn(WizardWorkFlowForm wizard)

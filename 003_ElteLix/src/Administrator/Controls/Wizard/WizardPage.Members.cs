@@ -41,13 +41,14 @@ namespace ElteLix.Administrator.Controls.Wizard
         /// <summary>Whether the wizard may finish on this page.</summary>
         public bool IsFinishPage { get; set; }
 
-        /// <summary>The page's error, shown beside the page (empty when none).</summary>
+        /// <summary>The page's error (empty when none), shown in the page's note once it changes.</summary>
         public string ErrorText
         {
             get { return errorText; }
             set {
+                if (errorText != (value ?? string.Empty))
+                    LabelText = value ?? string.Empty;
                 errorText = value ?? string.Empty;
-                errorProvider.SetError(this, errorText);
             }
         }
 

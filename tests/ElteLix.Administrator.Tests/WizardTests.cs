@@ -154,12 +154,13 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
-        public void DeviceConfigurationAssistant_DirectPrint_StoresTheQueueTypedOnItsPage()
+        public void DeviceConfigurationAssistant_DirectPrint_StoresTheQueueTypedOnItsPageWithTheDriverPicked()
         {
             FinishInTheSnapIn(WalkToTheNewReleaseStation("Direct device", true));
 
             object server = AdminGlobal.DBClient.ExecuteScalar("SELECT Id FROM Server WHERE Name = @p0", AdminGlobal.ServerName);
             Assert.Equal(1, Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0 AND server_id = @p1", "Direct queue", server)));
+            Assert.Equal("Assistant driver", BindingListCache.Cache.Populate<ContextViews.Queues.Queue>(true).Single(q => q.Name == "Direct queue").Driver.Name);
         }
 
         [Fact]

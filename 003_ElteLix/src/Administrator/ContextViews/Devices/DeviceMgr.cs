@@ -124,7 +124,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             using (PSComDBClient dbClient = DB.GetClient())
             {
                 DataTable table = dbClient.QueueLoadAll().Tables[0];
-                foreach (DataRow row in table.Select(string.Format("{0} IS NULL OR {1} <> '{2}'", PrinterMapping.ColumnName.device, Queue.ColumnName.queue_datatype, queueDataType)))
+                foreach (DataRow row in table.Select(string.Format("{0} IS NULL OR {1} IS NULL OR {1} <> '{2}'", PrinterMapping.ColumnName.device, Queue.ColumnName.queue_datatype, queueDataType)))
                 {
                     table.Rows.Remove(row);
                 }

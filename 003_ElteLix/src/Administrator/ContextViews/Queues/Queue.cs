@@ -78,6 +78,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
             _printGroup = null;
             DBQuestionGroupName = ((string)dataRow["QuestionGroupName"]).Trim();
             DBCustomDriver = ifZeroThenNull((int)dataRow["CustomDriver"]);
+            _printDevice = dataRow["PrinterDeviceId"] is DBNull ? null : BindingListCache.Cache.Populate<PrinterDevice>().FirstOrDefault(p => p.Id == Convert.ToInt32(dataRow["PrinterDeviceId"]));
         }
 
         private string DBPrintServerName { get; set; }

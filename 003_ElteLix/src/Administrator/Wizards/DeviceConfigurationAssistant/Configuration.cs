@@ -11,6 +11,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     using ElteLix.Administrator.ContextViews.JobCostMethods;
     using ElteLix.Administrator.ContextViews.Queues;
     using ElteLix.Administrator.ContextViews.PrintGroups;
+    using ElteLix.Administrator.ContextViews.PrinterDevices;
     using ElteLix.Administrator.ContextViews.PrinterDrivers;
     using ElteLix.Administrator.ContextViews.Servers;
     using ElteLix.Administrator.ContextViews.UITypeEditors;
@@ -43,12 +44,17 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             List<IListBoxItem> queues = new List<IListBoxItem>();
             foreach (QueueObject queueObject in queueObjects)
             {
-                Queue queue = new Queue { Name = queueObject.Name, QueueDescription = queueObject.Description, PrintGroup = this.dataObject.ExistingPrintGroup, RelatedPrinters = new List<IListBoxItem>(), PrintServer = queueObject.Server, Driver = queueObject.Driver };
+                Queue queue = new Queue { Name = queueObject.Name, QueueDescription = queueObject.Description, PrintGroup = this.dataObject.ExistingPrintGroup, RelatedPrinters = new List<IListBoxItem>(), PrintServer = queueObject.Server, PrintDevice = new WindowsQueueDevice(), Driver = queueObject.Driver };
                 dbClient.ExecuteNonQuery("INSERT INTO Queue (name, description, server_id, print_group_id) VALUES (@p0, @p1, @p2, @p3)",
                     queue.Name, queue.QueueDescription ?? string.Empty, queue.PrintServer.Id, queue.PrintGroup == null ? 0 : queue.PrintGroup.Id);
                 queue.Id = Convert.ToInt32(dbClient.ExecuteScalar("SELECT MAX(id) FROM Queue WHERE name = @p0", queue.Name));
+                // The queue keeps its driver on its Windows printer (a queue device) on its print server, which its row names.
+                ContextViews.PrintJobs.Utilities.GetPrintServerConnection(queue.PrintServer).CreatePrinter(PrinterDevice.Queue, queue.Name,
+                    queue.Driver == null ? null : queue.Driver.Name, "LPT7", string.Empty, queue.QueueDescription);
+                dbClient.ExecuteNonQuery("UPDATE Queue SET printer_device_id = (SELECT Id FROM PrinterDevice WHERE Name = @p0) WHERE id = @p1", queue.Name, queue.Id);
                 queues.Add(queue);
             }
+            BindingListCache.Cache.Populate<PrinterDevice>(true);
 
             if (!this.dataObject.isDirectPrint && this.dataObject.useNewPrintGroup)
             {

@@ -114,7 +114,7 @@ namespace ElteLix.Administrator.Tests
                 Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
                 Next(wizard);
                 Assert.IsType<QueueDetails>(wizard.ActivePage);
-                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
             }
             Next(wizard);
             Assert.IsType<ReleaseStationOption>(wizard.ActivePage);

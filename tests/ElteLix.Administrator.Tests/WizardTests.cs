@@ -114,7 +114,7 @@ namespace ElteLix.Administrator.Tests
                 Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
                 Next(wizard);
                 Assert.IsType<QueueDetails>(wizard.ActivePage);
-                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
             }
             Next(wizard);
             Assert.IsType<ReleaseStationOption>(wizard.ActivePage);
@@ -154,12 +154,26 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
-        public void DeviceConfigurationAssistant_DirectPrint_StoresTheQueueTypedOnItsPage()
+        public void DeviceConfigurationAssistant_DirectPrint_StoresTheQueueTypedOnItsPageWithTheDriverPicked()
         {
             FinishInTheSnapIn(WalkToTheNewReleaseStation("Direct device", true));
 
             object server = AdminGlobal.DBClient.ExecuteScalar("SELECT Id FROM Server WHERE Name = @p0", AdminGlobal.ServerName);
             Assert.Equal(1, Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0 AND server_id = @p1", "Direct queue", server)));
+            Assert.Equal("Assistant driver", BindingListCache.Cache.Populate<ContextViews.Queues.Queue>(true).Single(q => q.Name == "Direct queue").Driver.Name);
+        }
+
+        [Fact]
+        public void DeviceConfigurationAssistant_FinishWithNoStationName_ShowsTheErrorOnThePage()
+        {
+            WizardWorkFlowForm wizard = WalkToTheNewReleaseStation("Nameless device");
+            ((DataObjectDCA)wizard.WizardDataObject).ReleaseStationName = string.Empty;
+            wizard.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
+
+            WizardPage page = wizard.ActivePage;
+            Assert.IsType<ReleaseStationDetails>(page);
+            Assert.NotEmpty(page.ErrorText);
+            Assert.Contains(page.Controls.Cast<Control>(), c => c.Visible && c.Text == page.ErrorText && page.ClientRectangle.Contains(c.Bounds));
         }
 
         /// <summary>Finish in the snap-in without its window, which has read no licence (a new device asks it), and on its

@@ -631,9 +631,12 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             int prev = focusedRowHandle;
             focusedRowHandle = newRowHandle;
+            int[] before = selected.ToArray();
             if (!IsMultiSelect || (!keepSelection && prev != newRowHandle)) { selected.Clear(); if (IsValidRowHandle(newRowHandle)) selected.Add(newRowHandle); }
             OnFocusedCellChanged();
             if (prev != newRowHandle || force) RaiseFocusedRowChanged(prev, newRowHandle);
+            // focus moved by code selects the focused row, which changes the selection
+            if (!keepSelection && !FocusFromUser && !selected.SetEquals(before)) OnSelectionChanged(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle);
         }
         protected virtual void RaiseFocusedRowChanged(int prevFocused, int focusedRowHandle)
         {

@@ -61,6 +61,25 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Focus moved by code (as Insert moves it to the new row) takes the pane with it.</summary>
+        [Fact]
+        public void FocusMovedByCode_InTheBanksView_IsWhatThePaneShows()
+        {
+            ConsoleTestFixture.LogOn();
+            foreach (string name in new[] { "Focus bank A", "Focus bank B" })
+                DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, new ElteLix.Administrator.ContextViews.Banks.BankCreate { Name = name });
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.Banks.BankDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.FocusedRowHandle = Enumerable.Range(0, grid.RowCount).First(h => h != grid.FocusedRowHandle && ((string)grid.GetRowCellValue(h, "Name")).StartsWith("Focus bank"));
+                Assert.Same(grid.GetRow(grid.FocusedRowHandle), Find<System.Windows.Forms.PropertyGrid>(view).SelectedObject);
+            }
+        }
+
         /// <summary>A pane edit of an environment, once stored, is what the grid's row shows when it is painted next.</summary>
         [Fact]
         public void PaneEdit_InTheEnvironmentsView_IsShownInTheGridsRow()

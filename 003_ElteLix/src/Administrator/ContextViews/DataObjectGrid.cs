@@ -554,6 +554,17 @@ namespace ElteLix.Administrator.ContextViews
 
         public void SelectObject(DataObject selectedObject)
         {
+            // the list holds the object as it was read back: its row is the one of its kind with its id
+            for (int rowHandle = 0; selectedObject != null && rowHandle < gridView1.RowCount; rowHandle++)
+            {
+                DataObject row = gridView1.GetRow(rowHandle) as DataObject;
+                if (row == null || !(ReferenceEquals(row, selectedObject) || (selectedObject.Id != 0 && row.Id == selectedObject.Id
+                    && (row.GetType().IsInstanceOfType(selectedObject) || selectedObject.GetType().IsInstanceOfType(row)))))
+                    continue;
+                gridView1.FocusedRowHandle = rowHandle;
+                gridView1.SelectRow(rowHandle);
+                return;
+            }
         }
 
         #region Data Manipulation

@@ -80,6 +80,28 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Insert in the banks view: the new bank, as read back, takes the focus and the pane, also from a bank selected before.</summary>
+        [Fact]
+        public void Insert_InTheBanksView_ThePaneShowsTheNewBank()
+        {
+            ConsoleTestFixture.LogOn();
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.Banks.BankDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                foreach (string name in new[] { "Insert bank A", "Insert bank B" })
+                {
+                    using (new DialogAnswer(DialogResult.OK, dialog => ((ElteLix.Administrator.ContextViews.Banks.Bank)((InsertPropertyGrid)dialog).CreateDataObject).Name = name))
+                        view.InsertAction.OnMenuItemClick(null, System.EventArgs.Empty);
+                    Assert.Equal(name, grid.GetRowCellValue(grid.FocusedRowHandle, "Name"));
+                    Assert.Same(grid.GetRow(grid.FocusedRowHandle), Find<System.Windows.Forms.PropertyGrid>(view).SelectedObject);
+                }
+            }
+        }
+
         /// <summary>A pane edit of an environment, once stored, is what the grid's row shows when it is painted next.</summary>
         [Fact]
         public void PaneEdit_InTheEnvironmentsView_IsShownInTheGridsRow()

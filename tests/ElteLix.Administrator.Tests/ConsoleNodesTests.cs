@@ -136,6 +136,35 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>The dashboard's transaction line, after three Refreshes of its node, reads as after one.</summary>
+        [Fact]
+        public void Refresh_OfTheDashboardNodeThreeTimes_LeavesTheTransactionLineAsAfterOne()
+        {
+            LogOn();
+            AdminSnapIn snapIn = WindowlessSnapIn();
+            var node = new DashboardNode();
+            var view = (Microsoft.ManagementConsole.FormView)typeof(Microsoft.ManagementConsole.FormViewDescription)
+                .GetMethod("CreateView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(node.ViewDescriptions[0], new object[] { node });
+            try
+            {
+                snapIn.CurrentScopeNode = node;
+                var line = view.Control.Controls.Find("SystemStatusLabel", true).Single();
+                var texts = Enumerable.Range(0, 3).Select(refresh =>
+                {
+                    typeof(Microsoft.ManagementConsole.ScopeNode).GetMethod("Refresh", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(node, new object[] { new Microsoft.ManagementConsole.AsyncStatus() });
+                    return line.Text;
+                }).ToList();
+
+                Assert.Equal(texts[0], texts[2]);
+            }
+            finally
+            {
+                typeof(Microsoft.ManagementConsole.View).GetMethod("Shutdown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         /// <summary>A role made under Roles after the Users view read the roles is offered as a user's access level, picked and stored.</summary>
         [Fact]
         public void Roles_ARoleMadeAfterTheRolesWereRead_IsPickedAsAUsersAccessLevelAndStored()

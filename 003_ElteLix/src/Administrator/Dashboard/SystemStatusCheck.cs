@@ -58,9 +58,15 @@ namespace ElteLix.Administrator.Dashboard
             Framework.ShowHelp(Name);
         }
 
+        // The check's own text, which a check's Status() may start from; the shown status line takes its place in Text.
+        private string ownText;
+
         /// <summary>Shows the current status and tool tip and tells the listeners.</summary>
         protected void UpdateStatus()
         {
+            if (ownText == null)
+                ownText = Text;
+            Text = ownText;
             Text = Status();
             toolTip.SetToolTip(this, TooltipText());
             if (StatusChanged != null)

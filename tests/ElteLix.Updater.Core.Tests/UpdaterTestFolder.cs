@@ -78,11 +78,13 @@ namespace ElteLix.Updater.Core.Tests
         }
 
         /// <summary>Runs the command and returns what it wrote to the console.</summary>
+        /// <remarks>The settings' file watcher thread may still write to the console: the writer is synchronized and read under its lock.</remarks>
         public string RunAndCapture(params string[] args)
         {
             var output = new StringWriter();
+            var writer = TextWriter.Synchronized(output);
             var console = Console.Out;
-            Console.SetOut(output);
+            Console.SetOut(writer);
             try
             {
                 Run(args);
@@ -91,7 +93,10 @@ namespace ElteLix.Updater.Core.Tests
             {
                 Console.SetOut(console);
             }
-            return output.ToString();
+            lock (writer)
+            {
+                return output.ToString();
+            }
         }
 
         /// <summary>The states of the task file's entries, as "id version state".</summary>

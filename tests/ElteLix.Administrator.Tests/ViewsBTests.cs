@@ -81,6 +81,50 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "Public holidays"));
         }
 
+        /// <summary>
+        /// The dates' drop-down lists each date of a group in its grid, beside the calendar; a date picked in that
+        /// list and removed leaves the other, in the list and stored.
+        /// </summary>
+        [Fact]
+        public void HolidayGroup_DatesListShowsEachDateAndRemovesThePickedOne()
+        {
+            var list = LogOn();
+            var created = new HolidayGroupCreate();
+            created.ResetValues();
+            created.Name = "H1";
+            var days = new[] { new System.DateTime(2027, 1, 1), new System.DateTime(2027, 12, 25) };
+            JobCostEditorsTests.PropertyGridSide.Edit(created, "Holidays", editor =>
+            {
+                var calendar = (DevExpress.XtraScheduler.DateNavigator)editor.Controls.Find("dateNavigator1", true).Single();
+                foreach (var day in days)
+                {
+                    calendar.SelectionStart = day;
+                    typeof(System.Windows.Forms.Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(calendar, new object[] { System.EventArgs.Empty });
+                }
+            });
+            Act(list, DatabaseAction.Create, created);
+            var group = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "H1"));
+
+            System.Func<System.Windows.Forms.DataGridView, System.DateTime[]> shown = rows => rows.Rows.Cast<System.Windows.Forms.DataGridViewRow>()
+                .Select(r => System.DateTime.Parse((string)r.Cells[0].FormattedValue)).ToArray();
+            System.DateTime[] before = null, after = null;
+            JobCostEditorsTests.PropertyGridSide.Edit(group, "Holidays", editor =>
+            {
+                var rows = editor.Controls.Find("gridControl1", true).Single().Controls.OfType<System.Windows.Forms.DataGridView>().Single();
+                before = shown(rows);
+                // the user clicks New Year's row and Remove, and confirms
+                rows.CurrentCell = rows.Rows[System.Array.IndexOf(before, days[0])].Cells[0];
+                using (new DialogAnswer(System.Windows.Forms.DialogResult.OK))
+                    ((System.Windows.Forms.Button)editor.Controls.Find("Remove", true).Single()).PerformClick();
+                after = shown(rows);
+            });
+            Assert.Equal(days, before.OrderBy(d => d));
+            Assert.Equal(new[] { days[1] }, after);
+            Act(list, DatabaseAction.Update, group);
+            var read = new HolidayGroup(Row(HolidayGroup.Populate(AdminGlobal.DBClient), "NAME", "H1"));
+            Assert.Equal(days[1], (System.DateTime)read.Holidays.Holidays.Rows.Cast<DataRow>().Single()[ElteLix.Administrator.ContextViews.Holidays.Constants.HolidayDateColumn]);
+        }
+
         [Fact]
         public void DataExport_NewProfileHasNoColumnsAndIsCreatedUpdatedAndDeleted()
         {

@@ -59,6 +59,10 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             gridControl1.BindingContext = this.BindingContext;
             gridControl1.DataSource = Holidays;
             gridControl1.DataMember = null;
+            // The view declares no columns and, like the console's other list views, creates none on
+            // binding (AutoPopulateColumns is off), so the date and description columns are made from
+            // the bound table here, as the filter list editors do after binding theirs.
+            gridView1.PopulateColumns();
             gridControl1.Refresh();
         }
 

@@ -43,6 +43,33 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("Project codes", TypeDescriptor.GetProperties(question)["QuestionGroup"].Converter.ConvertToString(group));
         }
 
+        /// <summary>A question made with Insert in the questions view (Context Popups) is listed in its grid at once.</summary>
+        [Fact]
+        public void Insert_InTheQuestionsView_ListsTheQuestionAtOnce()
+        {
+            ConsoleTestFixture.LogOn();
+            var group = (QuestionGroup)System.Activator.CreateInstance(new QuestionGroup().CreateDataObjectType);
+            group.Name = "Listed codes";
+            DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, group);
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(QuestionType.Assembly.GetType("ElteLix.Administrator.ContextViews.QuestionGroups.QuestionDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                // the console's thread is the one its windows run on
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                view.Grid.RefreshRecords(null);
+                var question = (DataObject)System.Activator.CreateInstance(((ICreateDataObject)System.Activator.CreateInstance(QuestionType)).CreateDataObjectType);
+                Set(question, "Name", "Q-code");
+                Set(question, "QuestionGroup", new QuestionGroup(GroupRow("Listed codes")));
+                using (new DialogAnswer(System.Windows.Forms.DialogResult.OK))
+                    view.InsertRecord(question, System.EventArgs.Empty);
+
+                var grid = view.Grid.GridView;
+                Assert.Contains(Enumerable.Range(0, grid.RowCount).Select(grid.GetRow).OfType<DataObject>(), o => o.Id == System.Convert.ToInt32(QuestionRow("Q-code")["Id"]));
+            }
+        }
+
         [Fact]
         public void QuestionGroupAndQuestion_AreCreatedListedUpdatedAndDeletedThroughTheGridsActions()
         {

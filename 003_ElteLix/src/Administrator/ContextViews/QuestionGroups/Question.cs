@@ -442,7 +442,8 @@ namespace ElteLix.Administrator.ContextViews.QuestionGroups
 		
 		public bool CanInsertDataObject(IBindingList bindingList, DataObject item)
 		{
-			return default(bool);
+			// a question made in the view joins its grid at once (a group goes to the cached group list: QuestionGroupCreate)
+			return item is Question;
 		}
 		
 		public override DataObjectPropertyBehaviour GetPropertyBehaviour(string propertyName)

@@ -94,6 +94,38 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A name typed into a script's grid cell is saved and shown in the property pane too.</summary>
+        [Fact]
+        public void CellEdit_InTheScriptsView_IsShownInThePane()
+        {
+            ConsoleTestFixture.LogOn();
+            DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, new ScriptCreate { Name = "S1", Source = "a" });
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(ScriptCreate).Assembly.GetType("ElteLix.Administrator.ContextViews.Scripts.ScriptDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                // the console's thread is the one its windows run on
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                int row = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "S1");
+                grid.ClearSelection();
+                grid.SelectRow(row);
+                var pane = (System.Windows.Forms.PropertyGrid)view.Controls.Find("propertyGrid1", true).Single();
+                System.Windows.Forms.Application.DoEvents();
+                // the pane draws each row's value as it paints
+                var painted = new System.Collections.Generic.List<object>();
+                pane.Paint += (sender, e) => painted.Add(TypeDescriptor.GetProperties(pane.SelectedObject)["Name"].GetValue(pane.SelectedObject));
+
+                grid.SetRowCellValue(row, "Name", "S2");
+                pane.Update();
+
+                Assert.NotNull(Row("S2"));
+                Assert.Contains("S2", painted);
+            }
+        }
+
         [Fact]
         public void ScriptCreate_ANameThatIsTaken_IsRefused()
         {

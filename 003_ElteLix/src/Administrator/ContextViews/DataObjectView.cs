@@ -37,7 +37,12 @@ namespace ElteLix.Administrator.ContextViews
             InitializeComponent();
             GridItemExpansionState = new PropertyGridItemExpansionState();
             objectsChanged = new List<object>();
-            dataObjectGrid1.GridView.CellValueChanged += (sender, e) => PropertyChanged(dataObjectGrid1.GridView.GetRow(e.RowHandle), new PropertyChangedEventArgs(e.Column.FieldName));
+            // a cell edit is saved as a pane edit is, and the pane shows the row's new values too
+            dataObjectGrid1.GridView.CellValueChanged += (sender, e) =>
+            {
+                PropertyChanged(dataObjectGrid1.GridView.GetRow(e.RowHandle), new PropertyChangedEventArgs(e.Column.FieldName));
+                propertyGrid1.Refresh();
+            };
         }
 
         /// <summary>

@@ -92,10 +92,11 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             if (dataRow != null)
             {
-                // The listed row names the profile (Name, Id, Timestamp) as Refresh does.
+                // The listed row names the profile (Name, Id, Timestamp) and holds its stored profile, as Refresh reads them.
                 base.Populate(dataRow);
                 this.Id = Convert.ToInt32(dataRow["Id"]);
                 this.Timestamp = dataRow["Timestamp"] as byte[];
+                this.Populate(ExportProfileRecord.Unmarshal(dataRow[PQueueComDBManager.DataExportProfileIndexes.EXPORT_PROFILE] as byte[]));
                 foreach (var key in (from object k in dataRow.Table.ExtendedProperties.Keys where ((String)k).StartsWith(Column_position_mapping) select (String)k))
                 {
                     if (columnGroups.ContainsKey(key))

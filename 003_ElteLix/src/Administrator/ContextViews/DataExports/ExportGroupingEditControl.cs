@@ -82,14 +82,14 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             // not ExportGroupings.
             get
             {
-                ExportGroupings grouping = this.Value as ExportGroupings;
+                ExportGroupings grouping = this.EditorBoundValue as ExportGroupings;
                 if (grouping == null) return null;
                 dataSource = ((IFieldDatatableConvertible)grouping).GetDataTable();
                 return dataSource;
             }
             set
             {
-                base.Value = value;
+                base.EditorBoundValue = value;
                 this.BindDataSource();
             }
         }

@@ -85,8 +85,8 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             {
                 var evn = new ExportViewName(item);
                 comboBoxViews.Items.Add(evn);
-                if (this.Value != null)
-                  if (evn.Name == ((ExportViewName)this.Value).Name)
+                if (this.EditorBoundValue != null)
+                  if (evn.Name == ((ExportViewName)this.EditorBoundValue).Name)
                     this.SelectedView = evn;
             }
             comboBoxViews.EndUpdate();
@@ -211,7 +211,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             this.MinimumSize = new Size(this.MinimumSize.Width, 400);
             if (this.Bounds.Bottom > this.previewForm.Editor.groupControl.Bottom)
             {
-                this.contentsPanel.Size = new Size(this.Width, this.labelDescription.Bottom + 20);
+                this.baseEditorPanel.Size = new Size(this.Width, this.labelDescription.Bottom + 20);
             }
             else
             {
@@ -230,7 +230,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             // the view changes. The value read back from it becomes the editor's result.
             this.previewForm.DataExport.ViewName = (ExportViewName)this.comboBoxViews.SelectedItem;
             previewForm.LoadViews(this.comboBoxViews.SelectedItem as ExportViewName, previewForm.Text, ci);
-            this.Value = this.previewForm.DataExport.ViewName;
+            this.EditorBoundValue = this.previewForm.DataExport.ViewName;
         }
 
         #endregion

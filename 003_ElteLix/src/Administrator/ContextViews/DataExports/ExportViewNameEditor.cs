@@ -40,7 +40,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         {
             if (panel1 == null)
             {
-                panel1 = new Panel();
+                panel1 = new BaseEditorPanel();
             }
 
             panel1.Dock = DockStyle.Fill;
@@ -48,7 +48,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             var uctrl = (ExportViewNameEditControl)control;
             uctrl.Parent = panel1;
             uctrl.Dock = DockStyle.Fill;
-            return uctrl.Value;
+            return uctrl.EditorBoundValue;
         }
     }
 }

@@ -49,6 +49,14 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
+        /// The panel that holds the editor's contents (contentsPanel).
+        /// </summary>
+        protected Panel baseEditorPanel
+        {
+            get { return contentsPanel; }
+        }
+
+        /// <summary>
         /// The service that shows this editor
         /// </summary>
         public IWindowsFormsEditorService EditorService
@@ -70,6 +78,15 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// The value the user picked in the control.
         /// </summary>
         public object Value { get; set; }
+
+        /// <summary>
+        /// The value the editor is bound to: the one the user picked (Value).
+        /// </summary>
+        public object EditorBoundValue
+        {
+            get { return Value; }
+            set { Value = value; }
+        }
 
         /// <summary>
         /// How the user left the control: OK once he picked a value. Set, it ends the editor as it ends a form: the

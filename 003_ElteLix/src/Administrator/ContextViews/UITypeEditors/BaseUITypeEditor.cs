@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Windows.Forms;
@@ -117,6 +118,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             {
                 EntryForm.Visible = true;
                 editorService.DropDownControl(EntryForm);
+                // Mono's drop-down closes on the mouse press in a combo box's own list (a window of its own), before
+                // the list takes the pick on the release: the pick lands before the value is read.
+                foreach (ComboBox comboBox in EntryForm.Controls.OfType<ComboBox>())
+                    while (comboBox.DroppedDown)
+                        Application.DoEvents();
             }
 
             // Left with Cancel or Escape, the value stays as it was:

@@ -123,6 +123,48 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Delete, read);
         }
 
+        /// <summary>Listed profiles have their stored separators, and one renamed in the pane keeps its separator.</summary>
+        [Fact]
+        public void DataExport_ListedProfilesHaveTheirStoredSeparatorsAndARenameKeepsIt()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new DataExportCreate { Name = "DX1", TextSeparator = Delimiter.Comma });
+            Act(list, DatabaseAction.Create, new DataExportCreate { Name = "DX2", TextSeparator = Delimiter.SemiColon });
+            DataTable listed = DataExport.Populate(AdminGlobal.DBClient);
+            var dx1 = new DataExport(Row(listed, "Name", "DX1"));
+            var dx2 = new DataExport(Row(listed, "Name", "DX2"));
+            Assert.Equal(new[] { Delimiter.Comma, Delimiter.SemiColon }, new[] { dx1.TextSeparator, dx2.TextSeparator });
+
+            dx2.Name = "DX3";
+            Act(list, DatabaseAction.Update, dx2);
+            var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "DX3"));
+            Assert.Equal(Delimiter.SemiColon, read.TextSeparator);
+            list.Add(dx1);
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, dx1);
+            Act(list, DatabaseAction.Delete, read);
+        }
+
+        /// <summary>The view picked in the profile's ViewName drop-down is set on the profile when the drop-down closes, and stored.</summary>
+        [Fact]
+        public void DataExport_ViewPickedInItsDropDownIsSetAndStored()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new DataExportCreate { Name = "Print log export" });
+            var listed = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Print log export"));
+            JobCostEditorsTests.PropertyGridSide.Edit(listed, "ViewName", editor =>
+            {
+                var views = (System.Windows.Forms.ComboBox)editor.Controls.Find("comboBoxViews", true).Single();
+                views.SelectedIndex = views.Items.Cast<ExportViewName>().ToList().FindIndex(v => v.Name == "RemoteQueuePrintLog");
+            });
+            Act(list, DatabaseAction.Update, listed);
+            var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Print log export"));
+            Act(list, DatabaseAction.Refresh, read);
+            Assert.Equal("RemoteQueuePrintLog", read.ViewName.Name);
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, read);
+        }
+
         [Fact]
         public void ImportProfile_IsCreatedListedUpdatedAndDeleted()
         {

@@ -145,7 +145,10 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Delete, read);
         }
 
-        /// <summary>The view picked in the profile's ViewName drop-down is set on the profile when the drop-down closes, and stored.</summary>
+        /// <summary>
+        /// The view picked with the mouse in the profile's ViewName drop-down is set on the profile and stored: Mono's
+        /// drop-down closes on the press in the combo's own list, which takes the pick on the release.
+        /// </summary>
         [Fact]
         public void DataExport_ViewPickedInItsDropDownIsSetAndStored()
         {
@@ -155,7 +158,12 @@ namespace ElteLix.Administrator.Tests
             JobCostEditorsTests.PropertyGridSide.Edit(listed, "ViewName", editor =>
             {
                 var views = (System.Windows.Forms.ComboBox)editor.Controls.Find("comboBoxViews", true).Single();
-                views.SelectedIndex = views.Items.Cast<ExportViewName>().ToList().FindIndex(v => v.Name == "RemoteQueuePrintLog");
+                views.DroppedDown = true;
+                views.BeginInvoke((System.Action)(() =>
+                {
+                    views.SelectedIndex = views.Items.Cast<ExportViewName>().ToList().FindIndex(v => v.Name == "RemoteQueuePrintLog");
+                    views.DroppedDown = false;
+                }));
             });
             Act(list, DatabaseAction.Update, listed);
             var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Print log export"));

@@ -88,12 +88,12 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         public static readonly PrinterDriver LEGACY = null;
     }
 
-    /// <summary>The field names the assistant's grids bind to.</summary>
+    /// <summary>The field names the assistant's grids bind to (a queue's driver and server by their names, as typed in a cell).</summary>
     public static class GlobalConstants
     {
         public const string ASSET_FIELD_NAME = "Asset";
-        public const string PRINT_DRIVER = "Driver";
-        public const string RESC_HOSTNAME = "Server";
+        public const string PRINT_DRIVER = "DriverName";
+        public const string RESC_HOSTNAME = "HostName";
         public const string ASSET_IS_SECURE = "IsSecure";
         public const string ASSET_ID = "Id";
     }

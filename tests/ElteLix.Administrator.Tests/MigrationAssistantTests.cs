@@ -237,6 +237,56 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        [Fact]
+        public void MigrationAssistant_AQueueNamedOnThePrintGroupPageWithItsDriver_IsBuiltInThePrintGroup()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // A print group and a driver the console holds; the print group page picks the group, Add Queue, and the
+                // cells of its row are typed in, in the order the grid shows them: name, driver, server.
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "Queue group", "", new byte[8]);
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, DriverPath) VALUES (@p0, @p1)", "Walk driver", @"\\print01\walk.dll");
+                BindingListCache.Cache.Populate<PrintGroup>(true);
+                BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true);
+                var configuration = new ConfigurationAssistantDataObject { PrintingEnvironmentType = PrintingEnvironment.IntegratedMultiFunctionPeripheral, SelectedDevices = new List<DeviceObject>() };
+                var page = new PrintGoupSelectionControl { DataObject = configuration };
+                using (var form = new System.Windows.Forms.Form())
+                {
+                    form.Controls.Add(page);
+                    form.Show();
+                    var list = (System.Windows.Forms.ComboBox)Field(page, "printGroupName");
+                    list.SelectedItem = ((IEnumerable<PrintGroup>)list.DataSource).Single(g => g.Name == "Queue group");
+                    typeof(PrintGoupSelectionControl).GetMethod("addQueueButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+                    var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field(page, "gridView1");
+                    string[] typed = { "Queue X", "Walk driver", AdminGlobal.ServerName };
+                    for (int cell = 0; cell < typed.Length; cell++)
+                    {
+                        grid.FocusedRowHandle = 0;
+                        grid.FocusedColumn = grid.VisibleColumns[cell];
+                        grid.ShowEditor();
+                        grid.ActiveEditor.Text = typed[cell];
+                        Assert.True(grid.PostEditor());
+                        grid.HideEditor();
+                    }
+                    form.Controls.Remove(page);
+                }
+
+                // The preview's OK builds the queue in the print group, with its driver.
+                Build(configuration);
+                ContextViews.Queues.Queue queue = BindingListCache.Cache.Populate<ContextViews.Queues.Queue>(true).Single(q => q.Name == "Queue X");
+                Assert.Equal("Queue group", AdminGlobal.DBClient.ExecuteScalar("SELECT g.Name FROM Queue q JOIN PrintGroup g ON g.PrintGroupID = q.print_group_id WHERE q.id = @p0", queue.Id));
+                Assert.Equal("Walk driver", queue.Driver.Name);
+            }
+            finally
+            {
+                using (var print = new Uniprint.BaseComClient.PSComPClient("tests"))
+                    print.DeletePrinter("Queue X");
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM Queue WHERE name = 'Queue X'");
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

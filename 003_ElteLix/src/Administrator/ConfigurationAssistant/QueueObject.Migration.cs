@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace ElteLix.Administrator.ConfigurationAssistant
 {
     /// <summary>Whether an asset (a queue, a print group, a driver) may be used.</summary>
@@ -17,6 +19,20 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         }
 
         public string OriginalQueueName { get; set; }
+
+        /// <summary>The name of the queue's driver: the print group page's grid shows and sets the driver by it.</summary>
+        public string DriverName
+        {
+            get { return Driver == null ? null : Driver.Name; }
+            set { Driver = value; }
+        }
+
+        /// <summary>The name of the queue's print server: the print group page's grid shows and sets the server by it.</summary>
+        public string HostName
+        {
+            get { return Server == null ? null : Server.Name; }
+            set { Server = ContextViews.BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).FirstOrDefault(s => string.Equals(s.Name, value, System.StringComparison.OrdinalIgnoreCase)); }
+        }
 
         public int PageCount { get; set; }
 

@@ -635,6 +635,30 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             });
         }
 
+        /// <summary>Makes the print group page's queues in its print group, each on its server (else the one configured) with its driver.</summary>
+        private static void BuildPrintGroupQueues(IConfigurationRequirement configuration, WaitDialog waitDialog, System.IO.StringWriter executionLog, List<Exception> failures)
+        {
+            waitDialog.Begin(delegate(object stateObject)
+            {
+                PSComDBClient dbClient = new PSComDBClient(instance.DatabaseName, instance.EdmDb.DatabaseConnection.SqlConnection as System.Data.SqlClient.SqlConnection);
+                try
+                {
+                    foreach (QueueObject queueObject in configuration.SelectedQueues ?? new QueueObject[0])
+                    {
+                        // a queue keeps its driver on its Windows printer
+                        Queue queue = CreateQueue(dbClient, queueObject.Server ?? configuration.ResourceServer, configuration.ExistingPrintGroup, queueObject.Driver,
+                            queueObject.Name, queueObject.Description, configuration.CreateWindowsPrinters || queueObject.Driver != null);
+                        executionLog.WriteLine("Created Queue {0} in Print Group \"{1}\"", queue.LongName, configuration.ExistingPrintGroup.Name);
+                    }
+                    BindingListCache.Cache.Populate<PrinterDevice>(true); // the queues' printers, which the queues list reads their drivers from
+                }
+                catch (Exception ee)
+                {
+                    failures.Add(ee);
+                }
+            });
+        }
+
         public void BuildConfiguration()
         {
             // get the configuration
@@ -683,6 +707,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                                     default:
                                         break;
                                 }
+                                BuildPrintGroupQueues(configuration, waitDialog, executionLog, failures); // the print group page's queues
 
                                 // Restore the captions
                                 ((MMCMainView)MainView).SelectedListViewItemChanged(nav);
@@ -873,6 +898,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                                     default:
                                         break;
                                 }
+                                BuildPrintGroupQueues(configuration, waitDialog, executionLog, failures); // the print group page's queues
 
                                 // Restore the captions
                                 ((MMCMainView)EvritroRoot.MainView).SelectedListViewItemChanged(nav);

@@ -92,6 +92,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             this.gridView1.OptionsCustomization.AllowFilter = false;
             this.gridView1.OptionsView.ShowGroupPanel = false;
             this.gridView1.OptionsView.ShowIndicator = false;
+            this.gridView1.OptionsBehavior.Editable = true; // the queues are named and given their drivers in the grid
+            this.gridView1.OptionsBehavior.ReadOnly = false;
             this.serverRepositoryItemComboBox.Name = "";
             this.driverRepositoryItemComboBox.Name = "";
             // 

@@ -61,6 +61,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             gridControl1.DataSource = selectedQueuesDataSource;
 
             var queueColumn = gridView1.Columns.Add();
+            queueColumn.Visible = true; // Columns.Add() makes a hidden column: each is shown, in the order added
             queueColumn.FieldName = GlobalConstants.ASSET_FIELD_NAME;
             queueColumn.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintQueueNameFieldColumn);
             RepositoryItemTextEdit rit1 = new RepositoryItemTextEdit();
@@ -70,6 +71,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 
             var driverColumn = gridView1.Columns.Add();
+            driverColumn.Visible = true;
             driverColumn.FieldName = GlobalConstants.PRINT_DRIVER;
             driverColumn.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintDriverFieldColumn);
             RepositoryItemTextEdit rit2 = new RepositoryItemTextEdit();
@@ -79,11 +81,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 
             var serverColumn = gridView1.Columns.Add();
+            serverColumn.Visible = true;
             serverColumn.FieldName = GlobalConstants.RESC_HOSTNAME;
             serverColumn.Caption = GlobalConstants.RESC_HOSTNAME;
             this.serverRepositoryItemComboBox.Items.AddRange(DBConn.Conectro.Enumerate("ListSpoolerNames"));
 
             var isSecureRelease = gridView1.Columns.Add();
+            isSecureRelease.Visible = true;
             isSecureRelease.FieldName = GlobalConstants.ASSET_IS_SECURE;
             isSecureRelease.Caption = Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintIsSecureReleaseColumn);
 
@@ -456,6 +460,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                                 State = AssetState.Enabled,
                                 IsValidState = true
                             });
+                    selectedQueuesDataSource.Add(configurationAssistantDataObject.PrintQueues.Last()); // the grid lists the queue added (and its list hands the queues back)
                     gridView1.RefreshEditor(false);
                     gridView1.ClearSelection();
                     gridControl1.RefreshDataSource();

@@ -57,8 +57,12 @@ namespace ElteLix.Administrator.ContextViews.Queues
                 using (var client = new ElteLix.Uniprint.BaseComClient.PSComPClient("Administrator"))
                     client.CreatePrinter(PrinterDevices.PrinterDevice.Queue, Name, Driver == null ? string.Empty : Driver.Name, "LPT7", string.Empty, QueueDescription ?? string.Empty);
             if (Id == 0)
+            {
                 Id = Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("INSERT INTO Queue (name, description, server_id, print_group_id) VALUES (@p0, @p1, @p2, @p3); SELECT last_insert_rowid();",
                     Name, QueueDescription ?? string.Empty, PrintServer == null ? (object)DBNull.Value : PrintServer.Id, PrintGroup == null ? (object)DBNull.Value : PrintGroup.Id));
+                if (MakeWindowsPrinter) // the printer made is the queue's device, which keeps its driver
+                    AdminGlobal.DBClient.ExecuteNonQuery("UPDATE Queue SET printer_device_id = (SELECT Id FROM PrinterDevice WHERE Name = @p0) WHERE id = @p1", Name, Id);
+            }
             else
                 Update(AdminGlobal.DBClient);
         }

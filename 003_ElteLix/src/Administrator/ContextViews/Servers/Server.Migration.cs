@@ -84,10 +84,11 @@ namespace ElteLix.Administrator.ContextViews.Servers
             get { return ClientPrinterDrivers; }
         }
 
-        /// <summary>A new queue on this server in the print group, printing through the driver; Save adds it.</summary>
+        /// <summary>A new queue on this server in the print group, printing through the driver (which its queue device keeps); Save adds it.</summary>
         public Queue CreateQueue(string name, string description, PrintGroup printGroup, PrinterDriver driver)
         {
-            Queue queue = new Queue { Name = name, QueueDescription = description, PrintGroup = printGroup, RelatedPrinters = new System.Collections.Generic.List<UITypeEditors.IListBoxItem>(), PrintServer = this };
+            Queue queue = new Queue { Name = name, QueueDescription = description, PrintGroup = printGroup, RelatedPrinters = new System.Collections.Generic.List<UITypeEditors.IListBoxItem>(), PrintServer = this,
+                PrintDevice = new PrinterDevices.WindowsQueueDevice() };
             if (driver != null)
                 queue.Driver = driver;
             return queue;

@@ -646,6 +646,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
+            // A click edits the cell before the DataGridView tells of it as current: the view focuses it first, as the library does.
+            if (FocusedRowHandle != e.RowIndex || FocusedColumn != ColumnAt(e.ColumnIndex)) OnCurrentCellChanged(sender, EventArgs.Empty);
             GridColumn c = ColumnAt(e.ColumnIndex);
             if (c == null || !OptionsBehavior.Editable || OptionsBehavior.ReadOnly || !c.OptionsColumn.AllowEdit || !RaiseShowingEditor()) { e.Cancel = true; return; }
             RepositoryItem item = GetEditItem(e.RowIndex, c);

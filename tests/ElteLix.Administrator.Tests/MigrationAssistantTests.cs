@@ -244,7 +244,7 @@ namespace ElteLix.Administrator.Tests
             try
             {
                 // A print group and a driver the console holds; the print group page picks the group, Add Queue, and the
-                // cells of its row are typed in, in the order the grid shows them: name, driver, server.
+                // cells of its row, in the order the grid shows them, are clicked and typed in: name, driver, server.
                 AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "Queue group", "", new byte[8]);
                 AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Drivers (Name, DriverPath) VALUES (@p0, @p1)", "Walk driver", @"\\print01\walk.dll");
                 BindingListCache.Cache.Populate<PrintGroup>(true);
@@ -259,11 +259,13 @@ namespace ElteLix.Administrator.Tests
                     list.SelectedItem = ((IEnumerable<PrintGroup>)list.DataSource).Single(g => g.Name == "Queue group");
                     typeof(PrintGoupSelectionControl).GetMethod("addQueueButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
                     var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field(page, "gridView1");
+                    var cells = ((System.Windows.Forms.Control)Field(page, "gridControl1")).Controls.OfType<System.Windows.Forms.DataGridView>().Single();
                     string[] typed = { "Queue X", "Walk driver", AdminGlobal.ServerName };
                     for (int cell = 0; cell < typed.Length; cell++)
                     {
-                        grid.FocusedRowHandle = 0;
-                        grid.FocusedColumn = grid.VisibleColumns[cell];
+                        System.Drawing.Rectangle bounds = cells.GetCellDisplayRectangle(cell, 0, false);
+                        typeof(System.Windows.Forms.Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cells,
+                            new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, bounds.X + 5, bounds.Y + 5, 0) });
                         grid.ShowEditor();
                         grid.ActiveEditor.Text = typed[cell];
                         Assert.True(grid.PostEditor());

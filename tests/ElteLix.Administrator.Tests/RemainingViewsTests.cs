@@ -46,9 +46,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(method.BaseJobCost);
         }
     
-        /// <summary>Each device row starts from the null device (the null id, the first print server, the null printer type), so the list reads once a device exists.</summary>
-        [Fact]
-        public void DeviceList_IsReadOnceADeviceExists()
+        private static void LogOnWithWindowlessSnapIn()
         {
             LogOn();
             // the snap-in without its window (a controlled device asks it about its licence) and the lists' context
@@ -57,6 +55,63 @@ namespace ElteLix.Administrator.Tests
             typeof(AdminSnapIn).GetField("serverList", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(snapIn, new BindingList<ContextViews.Servers.Server> { AdminGlobal.PServer });
             AdminGlobal.adminSnapIn = snapIn;
+        }
+
+        private static DevExpress.XtraGrid.Views.Grid.GridView ListedIn(DataObjectView view)
+        {
+            view.Grid.RefreshRecords(null);
+            return view.Grid.GridView;
+        }
+
+        /// <summary>The devices view shows a device's stored Active and kind (the pane, as the licence has no managed printing, offers
+        /// neither), and a cell edit keeps them and the device's release station, which the listed device has not read.</summary>
+        [Fact]
+        public void DevicesView_ShowsTheStoredActiveAndKind_AndACellEditKeepsThemAndTheReleaseStation()
+        {
+            LogOnWithWindowlessSnapIn();
+            object device = AdminGlobal.DBClient.ExecuteScalar("INSERT INTO ControlledDevice (Name, Active, ManagedDeviceFunctions) VALUES ('Stored printer', 1, 1); SELECT last_insert_rowid();");
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO Term_to_station (Station_id, Term_id) VALUES (@p0, 901)", device);
+            try
+            {
+                using (var view = (DataObjectView)Activator.CreateInstance(typeof(ControlledDevice).Assembly.GetType("ElteLix.Administrator.ContextViews.Devices.DevicesDataView"), true))
+                {
+                    var grid = ListedIn(view);
+                    int row = Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Stored printer");
+                    Assert.Equal(new object[] { true, ManagedDeviceFunctionType.Printer }, new[] { grid.GetRowCellValue(row, "Active"), grid.GetRowCellValue(row, "ManagedDeviceFunctions") });
+                    Assert.DoesNotContain(TypeDescriptor.GetProperties(grid.GetRow(row), new Attribute[] { BrowsableAttribute.Yes }).Cast<PropertyDescriptor>(), p => p.Name == "Active");
+
+                    grid.SetRowCellValue(row, "Description", "edited");
+                    Assert.Equal("edited 1 1 901", Convert.ToString(AdminGlobal.DBClient.ExecuteScalar("SELECT d.Description || ' ' || d.Active || ' ' || d.ManagedDeviceFunctions || ' ' || t.Term_id FROM ControlledDevice d JOIN Term_to_station t ON t.Station_id = d.Id WHERE d.Id = @p0", device)));
+                }
+            }
+            finally
+            {
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM Term_to_station WHERE Station_id = @p0; DELETE FROM ControlledDevice WHERE Id = @p0", device);
+                BindingListCache.Cache.Populate<ControlledDevice>(true);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        /// <summary>The release stations view shows a station's stored terminal type.</summary>
+        [Fact]
+        public void ReleaseStationsView_ShowsTheStoredTerminalType()
+        {
+            LogOn();
+            object station = AdminGlobal.DBClient.ExecuteScalar("INSERT INTO EvritroStation (Name) VALUES ('Copy station'); SELECT last_insert_rowid();");
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ReleaseStation (StationId) VALUES (@p0); INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, 'Copy')", station);
+            BindingListCache.Cache.Populate<ContextViews.EvritroStations.PCEvritroStation>(true);
+            using (var view = (DataObjectView)Activator.CreateInstance(typeof(ControlledDevice).Assembly.GetType("ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStationDataView"), true))
+            {
+                var grid = ListedIn(view);
+                Assert.Equal("Copy", grid.GetRowCellValue(Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Copy station"), "TerminalType"));
+            }
+        }
+
+        /// <summary>Each device row starts from the null device (the null id, the first print server, the null printer type), so the list reads once a device exists.</summary>
+        [Fact]
+        public void DeviceList_IsReadOnceADeviceExists()
+        {
+            LogOnWithWindowlessSnapIn();
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ControlledDevice (Name) VALUES ('Listed device')");
             try
             {

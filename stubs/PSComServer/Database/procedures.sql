@@ -31,7 +31,8 @@ DELETE FROM ResourceObject WHERE Id = (SELECT ccontextobjectresource_id FROM CUS
 DELETE FROM CUSTOMMODULETABLE WHERE id = @p1;
 
 -- PROCEDURE ReleaseStationSelect
-SELECT Id, StationId AS "Station.Id", BankId AS "Bank.Id", ManagementZoneId AS "ManagementZone.Id" FROM ReleaseStation
+SELECT Id, StationId AS "Station.Id", BankId AS "Bank.Id", ManagementZoneId AS "ManagementZone.Id",
+    (SELECT StationIdentifier FROM StationTerminalType WHERE StationId = ReleaseStation.StationId) AS TerminalType FROM ReleaseStation
     WHERE @Id IS NULL OR Id = @Id;
 
 -- PROCEDURE PSSCMEvritroStationsGet

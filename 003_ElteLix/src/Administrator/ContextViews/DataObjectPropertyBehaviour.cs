@@ -176,7 +176,7 @@ namespace ElteLix.Administrator.ContextViews
         public bool CanAutoSelect { get; set; }
 
         // The setters that the data objects chain on Categorise(…).Find(…) and GetPropertyDescriptor(…).
-        public DataObjectPropertyBehaviour SetBrowseable(bool browsable) { this.IsHidden = !browsable; return this; }
+        public DataObjectPropertyBehaviour SetBrowseable(bool browsable) { this.IsBrowsable = browsable; return this; }
 
         public DataObjectPropertyBehaviour SetReadOnly(bool readOnly) { this.IsReadOnly = readOnly; return this; }
 

@@ -836,8 +836,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
         var two = replacement.ToList();
         bool modified = (one.Count != two.Count) || one.Except(two).Count() > 0;
 
-        // The device's rows of the join table are written again from the items' ids (JobAttribute's also as the Value that Refresh reads).
-        count = dbClient.ExecuteNonQuery("DELETE FROM " + table + "_to_station WHERE Station_id = @p0", Id);
+        // The device's rows of the join table that its Refresh read (none before it is read) or that its items name are written
+        // again from the items' ids (JobAttribute's also as the Value that Refresh reads).
+        one.Union(two).ToList().ForEach(rid => count += dbClient.ExecuteNonQuery("DELETE FROM " + table + "_to_station WHERE Station_id = @p0 AND " + table + "_id = @p1", Id, rid));
         replacement.ForEach(rid => count += dbClient.ExecuteNonQuery("INSERT INTO " + table + "_to_station (Station_id, " + table + "_id"
           + (table == TableType.JobAttribute ? ", Value) VALUES (@p0, @p1, @p1)" : ") VALUES (@p0, @p1)"), Id, rid));
         return modified ? (int?)null : replacement.FirstOrDefault();
@@ -897,10 +898,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
         select string.Format(SR.GetString("ControlledDevice.InactiveNonBlockingErrorFormat"), pg.Name.Quote(), restrictedServers.Select(server => server.Name.Quote()).Concatenate(", "))).Concatenate(Environment.NewLine);
     }
 
-    /// <summary>A new device's value of the property: the one its DefaultValue attribute declares (weight 1, port 9100...).</summary>
+    /// <summary>A new device's value of the property: the one its DefaultValue attribute declares (weight 1, port 9100, active...),
+    /// also of a property the edition hides (whose descriptor carries no attributes).</summary>
     public override object DefaultValue(PropertyDescriptor propertyDescriptor)
     {
-      DefaultValueAttribute attribute = (DefaultValueAttribute)propertyDescriptor.Attributes[typeof(DefaultValueAttribute)];
+      DefaultValueAttribute attribute = (DefaultValueAttribute)(TypeDescriptor.GetProperties(GetType())[propertyDescriptor.Name] ?? propertyDescriptor).Attributes[typeof(DefaultValueAttribute)];
       return attribute != null && attribute.Value != null ? attribute.Value : base.DefaultValue(propertyDescriptor);
     }
 

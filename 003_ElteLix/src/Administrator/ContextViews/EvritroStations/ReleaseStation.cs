@@ -62,7 +62,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             this.StationBank = dataRow["Bank.Id"] is int ? Cache.Populate(typeof(ElteLix.Administrator.ContextViews.Banks.Bank)).OfType<ElteLix.Administrator.ContextViews.Banks.Bank>().FirstOrDefault(b => b.Id == (int)dataRow["Bank.Id"]) : null;
             this.ManagementZone = dataRow["ManagementZone.Id"] is int ? Cache.Populate(typeof(ManagementZone)).OfType<ManagementZone>().FirstOrDefault(z => z.Id == (int)dataRow["ManagementZone.Id"]) : null;
             this.Name = this.Station == null ? null : this.Station.Name;
-            ObjData["TerminalType"] = this.Station == null || this.Station.TerminalType == null ? null : this.Station.TerminalType.ToString();
+            ObjData["TerminalType"] = dataRow["TerminalType"] as string;
             this.OperationType = this.Station == null ? 0 : this.Station.OperationType;
 
             // Note: OperationType is a flag based on the Station type.  IT is nevr set on the client side

@@ -139,5 +139,42 @@ namespace ElteLix.Administrator.Tests
                 Assert.Contains("after", painted);
             }
         }
+
+        /// <summary>
+        /// A view picked in the ViewName drop-down of the data exports view's pane is saved and shown in the pane's cell,
+        /// its row staying selected: the save reads the profile back, which sets another view object of that name.
+        /// </summary>
+        [Fact]
+        public void PaneDropDownPick_InTheDataExportsView_IsShownInThePanesCell()
+        {
+            ConsoleTestFixture.LogOn();
+            DataObjectGrid.dataObjectAction(null, DatabaseAction.Create, AdminGlobal.DBClient, null, new ContextViews.DataExports.DataExportCreate { Name = "Pane pick" });
+            using (var form = new Form())
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObjectView).Assembly.GetType("ElteLix.Administrator.ContextViews.DataExports.DataExportDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ContextViews.DataExports.DataExport)grid.GetRow(h)).Name == "Pane pick"));
+                System.Windows.Forms.Application.DoEvents();
+                var pane = Find<System.Windows.Forms.PropertyGrid>(view);
+                GridItem item = pane.SelectedGridItem.Parent.GridItems.Cast<GridItem>().Single(i => i.PropertyDescriptor.Name == "ViewName");
+                item.Select();
+
+                // the pane sets the value the drop-down gives, as it does when the drop-down closes
+                var picked = new ContextViews.DataExports.ExportViewName(ContextViews.DataExports.ExportViewName.Populate(AdminGlobal.DBClient).Rows[0]);
+                item.GetType().GetMethod("SetValue").Invoke(item, new object[] { picked, null });
+                System.Windows.Forms.Application.DoEvents();
+
+                var stored = new ContextViews.DataExports.DataExport(ContextViews.DataExports.DataExport.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Pane pick"));
+                DataObjectGrid.dataObjectAction(null, DatabaseAction.Refresh, AdminGlobal.DBClient, null, stored);
+                Assert.Equal(picked.Name, stored.ViewName.Name);
+                // the selected row's value is shown in the pane's text box
+                Assert.Equal(new object[] { "ViewName", picked.ToString() }, new object[] { pane.SelectedGridItem.PropertyDescriptor.Name, Find<TextBox>(pane).Text });
+            }
+        }
     }
 }

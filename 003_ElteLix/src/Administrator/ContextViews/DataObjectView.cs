@@ -100,6 +100,8 @@ namespace ElteLix.Administrator.ContextViews
                                 DataObjectGrid.dataObjectAction(dataObjectGrid1.List, DatabaseAction.Refresh, AdminGlobal.DBClient, dataObjectGrid1.GetWhereFilter(), dataObject);
                                 // the grid shows the stored values too, also of an object whose setters report no change
                                 dataObjectGrid1.GridView.RefreshRow(dataObjectGrid1.GridView.FocusedRowHandle);
+                                // and so does the pane's edited cell, which Mono's pane leaves as it was when the value read back is not the one it set
+                                propertyGrid1.RefreshValues();
                             }
                             catch (Exception ex)
                             {

@@ -1171,6 +1171,12 @@ namespace ElteLix.Administrator.ContextViews
         {
             Refresh();
         }
+
+        /// <summary>Shows the shown object's values again, its selected row staying selected.</summary>
+        public void RefreshValues()
+        {
+            OnNotifyPropertyValueUIItemsChanged(this, EventArgs.Empty);
+        }
         #endregion
 
         #region EditControl_Update

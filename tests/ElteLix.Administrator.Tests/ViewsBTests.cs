@@ -217,6 +217,39 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Delete, read);
         }
 
+        /// <summary>
+        /// The Columns drop-down of a profile with a view lists the view's columns; one ticked there is selected,
+        /// stored and read back, and listed again ticked.
+        /// </summary>
+        [Fact]
+        public void DataExport_ColumnTickedInTheColumnsDropDownIsStoredAndReadBack()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new DataExportCreate { Name = "Columns export" });
+            var listed = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Columns export"));
+            listed.ViewName = new ExportViewName(ExportViewName.Populate(AdminGlobal.DBClient).Rows[0]);
+            string ticked = null;
+            JobCostEditorsTests.PropertyGridSide.Edit(listed, "Columns", editor =>
+            {
+                var grid = (DevExpress.XtraGrid.GridControl)editor.Controls.Find("gridControl1", true).Single();
+                var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
+                Assert.True(view.DataRowCount > 1);
+                ticked = (string)view.GetRowCellValue(1, "ColumnName");
+                view.SetRowCellValue(1, view.Columns["Selected"], true);
+            });
+            Assert.Equal("1 selected", listed.Columns.ToString());
+            Act(list, DatabaseAction.Update, listed);
+            var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Columns export"));
+            Assert.Equal(new[] { ticked }, read.ColumnCollection.Where(c => c.Selected).Select(c => c.Name));
+            JobCostEditorsTests.PropertyGridSide.Edit(read, "Columns", editor =>
+            {
+                var view = (DevExpress.XtraGrid.Views.Grid.GridView)((DevExpress.XtraGrid.GridControl)editor.Controls.Find("gridControl1", true).Single()).MainView;
+                Assert.Equal(true, view.GetRowCellValue(1, "Selected"));
+            });
+            list.Add(read);
+            Act(list, DatabaseAction.Delete, read);
+        }
+
         [Fact]
         public void ImportProfile_IsCreatedListedUpdatedAndDeleted()
         {

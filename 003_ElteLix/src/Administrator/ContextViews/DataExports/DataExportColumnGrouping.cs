@@ -147,11 +147,13 @@ namespace ElteLix.Administrator.ContextViews.DataExports
 
         /// <summary>
         /// Replaces the current view's collection with a new one holding every native column name
-        /// from the print log data accessor, all unselected and ungrouped. It returns the table
-        /// from Database.GetSimpleTable as it came.
+        /// from the print log data accessor, each with the choices it had (else unselected and
+        /// ungrouped). It returns the table from Database.GetSimpleTable with one row per column.
         /// </summary>
         DataTable IFieldDatatableConvertible.GetDataTable()
         {
+            // The choices made so far, which the rows show again.
+            var chosen = this.DataExport.ColumnCollection.ToList();
             // Assigning ColumnCollection needs ViewName to be set, because the list is stored
             // under a key built from the view name.
             this.DataExport.ColumnCollection = new System.Collections.ObjectModel.Collection<Column>();
@@ -170,6 +172,9 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             foreach (var col in exportColumns)
             {
                 columns.Add(new Column() { Name = col });
+                var choice = chosen.FirstOrDefault(c => c.Name == col);
+                if (choice.Name != null) columns[columns.Count - 1] = choice;
+                dt.Rows.Add(col, choice.GroupBy, choice.Aggregate.ToString(), choice.Selected);
             }
             return dt;
         }

@@ -14,6 +14,20 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 		public FieldEditor()
 				: base(typeof(FieldEditControl))
 		{}
+
+		/// <summary>The control lists the edited value's table.</summary>
+		public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			((FieldEditControl)control).Value = value;
+		}
+
+		/// <summary>The rows as the user left them become the value's (which is edited in place).</summary>
+		public override object Value(Control control, object originalValue)
+		{
+			var fieldControl = (FieldEditControl)control;
+			if (fieldControl.DataSource != null) ((IFieldDatatableConvertible)originalValue).CreateInstanceFrom(fieldControl.DataSource);
+			return originalValue;
+		}
 	}
 
 	[ToolboxItem(false)]
@@ -26,6 +40,9 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 		private DevExpress.XtraGrid.Columns.GridColumn colOdbcName;
 		private DevExpress.XtraGrid.Columns.GridColumn colAdvPosition;
 		private DevExpress.XtraGrid.Columns.GridColumn colAdvWidth;
+		private DevExpress.XtraGrid.Columns.GridColumn colColumnName;
+		private DevExpress.XtraGrid.Columns.GridColumn colCheck;
+		private bool binding;
 
 		public FieldEditControl() : this(null) {}
 		public FieldEditControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService) : base(editorService)
@@ -36,7 +53,12 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 			colOdbcName = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "OdbcName", Caption = "ODBC Name", Visible = true };
 			colAdvPosition = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "Position", Caption = "Position", Visible = true };
 			colAdvWidth = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "Width", Caption = "Width", Visible = true };
-			gridView1.Columns.AddRange(new[] { colAdvName, colOdbcName, colAdvPosition, colAdvWidth });
+			// an export's columns: their names, and the check (shown by DataSource) that selects them
+			colColumnName = new DevExpress.XtraGrid.Columns.GridColumn { FieldName = "ColumnName", Caption = "Column Name", Visible = true };
+			colColumnName.OptionsColumn.AllowEdit = false;
+			colCheck = new DevExpress.XtraGrid.Columns.GridColumn { Name = "Check", FieldName = "Selected", Caption = "Selected" };
+			gridView1.Columns.AddRange(new[] { colAdvName, colOdbcName, colAdvPosition, colAdvWidth, colColumnName, colCheck });
+			gridView1.OptionsBehavior.ReadOnly = false;
 			gridView1.CustomRowCellEdit += gridView1_CustomRowCellEdit;
 			buttonSortByName = new Button { Text = "Sort By Name", AutoSize = true };
 			buttonSortByName.Click += (sender, e) => colAdvName.SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
@@ -44,11 +66,22 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 		}
 		
 		#region OrderedListEditControl
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			if (Value != null) BindDataSource();
+		}
+
 		protected override void BindDataSource()
 		{
+			// Setting DataSource binds again: that inner call leaves the binding to this one.
+			if (binding) return;
+			binding = true;
 			var converter = (IFieldDatatableConvertible)Value;
 			DataSource = converter.GetDataTable();
+			foreach (DevExpress.XtraGrid.Columns.GridColumn column in gridView1.Columns) column.Visible = DataSource.Columns.Contains(column.FieldName);
 			base.BindDataSource();
+			binding = false;
 		}
 
 

@@ -218,8 +218,8 @@ namespace ElteLix.Administrator.Tests
         }
 
         /// <summary>
-        /// The Columns drop-down of a profile with a view lists the view's columns; one ticked there is selected,
-        /// stored and read back, and listed again ticked.
+        /// The Columns drop-down of a profile with a view lists the view's columns; one ticked there is selected (the
+        /// profile tells of the change), stored and read back, and listed again ticked.
         /// </summary>
         [Fact]
         public void DataExport_ColumnTickedInTheColumnsDropDownIsStoredAndReadBack()
@@ -228,7 +228,8 @@ namespace ElteLix.Administrator.Tests
             Act(list, DatabaseAction.Create, new DataExportCreate { Name = "Columns export" });
             var listed = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Columns export"));
             listed.ViewName = new ExportViewName(ExportViewName.Populate(AdminGlobal.DBClient).Rows[0]);
-            string ticked = null;
+            string ticked = null, changed = null;
+            listed.PropertyChanged += (sender, e) => changed = e.PropertyName; // the pane saves on it
             JobCostEditorsTests.PropertyGridSide.Edit(listed, "Columns", editor =>
             {
                 var grid = (DevExpress.XtraGrid.GridControl)editor.Controls.Find("gridControl1", true).Single();
@@ -237,7 +238,7 @@ namespace ElteLix.Administrator.Tests
                 ticked = (string)view.GetRowCellValue(1, "ColumnName");
                 view.SetRowCellValue(1, view.Columns["Selected"], true);
             });
-            Assert.Equal("1 selected", listed.Columns.ToString());
+            Assert.Equal(new[] { "1 selected", "Columns" }, new[] { listed.Columns.ToString(), changed });
             Act(list, DatabaseAction.Update, listed);
             var read = new DataExport(Row(DataExport.Populate(AdminGlobal.DBClient), "Name", "Columns export"));
             Assert.Equal(new[] { ticked }, read.ColumnCollection.Where(c => c.Selected).Select(c => c.Name));

@@ -18,15 +18,19 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 		/// <summary>The control lists the edited value's table.</summary>
 		public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			((FieldEditControl)control).Value = value;
+			if (value != null) ((FieldEditControl)control).Bind(value);
 		}
 
 		/// <summary>The rows as the user left them become the value's (which is edited in place).</summary>
 		public override object Value(Control control, object originalValue)
 		{
 			var fieldControl = (FieldEditControl)control;
-			if (fieldControl.DataSource != null) ((IFieldDatatableConvertible)originalValue).CreateInstanceFrom(fieldControl.DataSource);
-			return originalValue;
+			if (fieldControl.DataSource == null) return originalValue;
+			fieldControl.PostEdit();
+			((IFieldDatatableConvertible)originalValue).CreateInstanceFrom(fieldControl.DataSource);
+			// an export's columns are kept in its profile: a new wrapper tells the profile of the edit, as a new view does
+			var exportColumns = originalValue as DataExports.ExportColumns;
+			return exportColumns != null ? new DataExports.ExportColumns(exportColumns.DataExport) : originalValue;
 		}
 	}
 
@@ -65,11 +69,19 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 			this.Controls.Add(buttonSortByName);
 		}
 		
-		#region OrderedListEditControl
-		protected override void OnLoad(EventArgs e)
+		/// <summary>Ends the edit in progress (a check just clicked): the table holds what the grid shows.</summary>
+		internal void PostEdit()
 		{
-			base.OnLoad(e);
-			if (Value != null) BindDataSource();
+			gridView1.CloseEditor();
+			DataSource.AcceptChanges();
+		}
+
+		#region OrderedListEditControl
+		/// <summary>Lists the value's table.</summary>
+		internal void Bind(object value)
+		{
+			Value = value;
+			BindDataSource();
 		}
 
 		protected override void BindDataSource()
@@ -81,6 +93,9 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 			DataSource = converter.GetDataTable();
 			foreach (DevExpress.XtraGrid.Columns.GridColumn column in gridView1.Columns) column.Visible = DataSource.Columns.Contains(column.FieldName);
 			base.BindDataSource();
+			// the control takes the rows' height, up to its maximum, and the grid scrolls within it
+			Height = gridControl1.Height;
+			gridControl1.Height = Math.Min(gridControl1.Height, Height);
 			binding = false;
 		}
 

@@ -103,7 +103,7 @@ namespace ElteLix.Administrator.Tests
                 object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Held printer_SECURERELEASEHERE");
                 Assert.Equal(1, System.Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
                 Assert.Equal(1, System.Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station t JOIN ReleaseStation r ON r.Id = t.Term_id "
-                    + "JOIN EvritroStation s ON s.Id = r.StationId WHERE t.Station_id = @p0 AND s.Name = @p1", device, "Held printer")));
+                    + "JOIN EvritroStation s ON s.Id = r.StationId WHERE t.Station_id = @p0 AND s.Name = @p1 AND s.PrintServerId = @p2", device, "Held printer", configuration.ResourceServer.Id)));
             }
             finally
             {

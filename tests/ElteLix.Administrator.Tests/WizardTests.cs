@@ -150,7 +150,11 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
             Assert.Equal("1 1 9100", Convert.ToString(db.ExecuteScalar("SELECT Active || ' ' || Weight || ' ' || TCPPort FROM ControlledDevice WHERE Id = @p0", device)));
-            Assert.Equal("Assistant device station", BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(false).Single(r => r.Id == Convert.ToInt32(station)).Name);
+            // The new station keeps the server picked on its page: stored, and listed as its print server.
+            Assert.Equal(BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName).Id, Convert.ToInt32(db.ExecuteScalar("SELECT s.PrintServerId FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId WHERE r.Id = @p0", station)));
+            var listed = BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(false).Single(r => r.Id == Convert.ToInt32(station));
+            Assert.Equal("Assistant device station", listed.Name);
+            Assert.Equal(AdminGlobal.ServerName, listed.PrintServer.Name);
         }
 
         [Fact]

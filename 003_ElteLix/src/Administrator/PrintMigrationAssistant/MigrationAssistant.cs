@@ -147,7 +147,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             executionLog.WriteLine("Creating {0} Station for device \"{1}\"", xmlTerminalType, controlledDevice.Name);
             ReleaseStation releaseStation = new ReleaseStation(dbClient, controlledDevice);
             releaseStation.Name = MakeUniqueReleaseStationName(stationName);
-            releaseStation.PrintServer = server;
+            releaseStation.Server = server;
             releaseStation.Options.XmlTerminalType = xmlTerminalType;
             releaseStation.SetOperationTypes(opTypes);
             releaseStation.Save();
@@ -421,7 +421,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     releaseStation.Options.XmlTerminalType = XmlTerminalType.LOCK_DOC;
                     releaseStation.SetOperationTypes(EvritroStationOperationTypes.AUDIT);
                     // We will also need to set secure release timeouts on the queue
-                    releaseStation.PrintServer.Options.JobTimeout = 60;
+                    releaseStation.Server.Options.JobTimeout = 60;
                     break;
 
 

@@ -1,25 +1,12 @@
 /*
- * What a station reads of its context beside the lists: the roles of a server (print, sign-up, by the services it
- * runs), whether the PPMT operation is offered, and the PS station's order of a PC gateway's menus.
+ * What a station reads of its context beside the lists: whether the PPMT operation is offered, and the PS station's
+ * order of a PC gateway's menus.
  */
 using System.ComponentModel;
 using ElteLix.Administrator.ContextViews.Servers;
 
 namespace ElteLix.Administrator.ContextViews.EvritroStations
 {
-    internal static class ServerRoles
-    {
-        public static bool IsPrintServer(this Server server)
-        {
-            return server.Services != null && server.HasService(Server.PrintServerServiceName);
-        }
-
-        public static bool IsSignupServer(this Server server)
-        {
-            return server.Services != null && server.HasService(Server.SignUpServiceName);
-        }
-    }
-
     public partial class EvritroStation
     {
         /// <summary>Whether the PPMT operation may be chosen (off unless the context turns it on).</summary>

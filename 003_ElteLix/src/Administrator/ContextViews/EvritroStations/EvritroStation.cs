@@ -158,15 +158,15 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
             this.GetBehaviour("ExternalName").IsMergable = true;
             DataObjectPropertyBehaviour b = this.GetBehaviour("PrintServer");
-            b.Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(source => source.IsPrintServer() && !source.IsSignupServer()) > 0);
+            b.Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(source => source.IsPrintServer && !source.IsSignupServer) > 0);
             if (b.Availability)
             {
-                this.GetBehaviour("PrintServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsPrintServer() && !s.IsSignupServer()) < 50 ? true : false);
+                this.GetBehaviour("PrintServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsPrintServer && !s.IsSignupServer) < 50 ? true : false);
             }
-            this.GetBehaviour("SignupServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsSignupServer() && !s.IsPrintServer()) > 0);
+            this.GetBehaviour("SignupServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsSignupServer && !s.IsPrintServer) > 0);
             if (this.GetBehaviour("SignupServer").Availability)
             {
-                this.GetBehaviour("SignupServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsSignupServer() && !s.IsPrintServer()) < 50 ? true : false);
+                this.GetBehaviour("SignupServer").Availability = (Config.Context.SMSAPI.ListOfServers.OfType<Server>().Count(s => s.IsSignupServer && !s.IsPrintServer) < 50 ? true : false);
             }
 
             this.GetBehaviour("InactivityTimeout").FieldLength = 5;
@@ -194,6 +194,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             DBAccessTime = (dataRow[4] as int?).ifZeroThenNull();
             DBPrintServer = (dataRow[5] as int?).ifZeroThenNull();
             DBSignupServer = (dataRow[6] as int?).ifZeroThenNull();
+            // the print server the row names, as its default reads it
+            PrintServer = (Server)DefaultValue(TypeDescriptor.GetProperties(typeof(EvritroStation))["PrintServer"]);
 
             if (this is PCEvritroStation)
             {
@@ -1231,12 +1233,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 throw new ArgumentException(SR.GetString(SR.EvritroStation.ErrorPrintServerIsNull));
             }
 
-            if (!PrintServer.IsPrintServer())
+            if (!PrintServer.IsPrintServer)
             {
                 throw new ArgumentException(SR.GetString(SR.EvritroStation.NotAPrintServer, PrintServer.Name));
             }
 
-            if (this.SignupServer != null && !SignupServer.IsSignupServer())
+            if (this.SignupServer != null && !SignupServer.IsSignupServer)
             {
                 throw new ArgumentException(SR.GetString(SR.EvritroStation.NotASignUpServer, SignupServer.Name));
             }
@@ -1355,9 +1357,9 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             switch(propertyDescriptor.Name)
             {
                 case "SignupServer":
-                    return Config.Context.SMSAPI.ListOfServers.OfType<Server>().FirstOrDefault(source => source.Id == DBSignupServer && source.IsSignupServer());
+                    return Config.Context.SMSAPI.ListOfServers.OfType<Server>().FirstOrDefault(source => source.Id == DBSignupServer && source.IsSignupServer);
                 case "PrintServer":
-                    return Config.Context.SMSAPI.ListOfServers.OfType<Server>().FirstOrDefault(source => source.Id == DBPrintServer && source.IsPrintServer());
+                    return Config.Context.SMSAPI.ListOfServers.OfType<Server>().FirstOrDefault(source => source.Id == DBPrintServer && source.IsPrintServer);
                 case "StationBank":
                     return Config.Context.SMSAPI.ListOfBanks.OfType<Bank>().FirstOrDefault(bank => bank.Id == this.DBBank && Config.Context.AdministratorContext.IsAccessAllowed(ResourceAccessLevels.ReadOnly, bank.RequiredResourceAccess));
                 case "AccessTime":

@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             if (Id != 0)
                 return;
             int stationId = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO EvritroStation (Name, PrintServerId, OperationType) VALUES (@p0, @p1, @p2); SELECT last_insert_rowid();",
-                Name, PrintServer == null ? (object)System.DBNull.Value : PrintServer.Id, ObjData["OperationType"] ?? 0));
+                Name, Server == null ? (object)System.DBNull.Value : Server.Id, ObjData["OperationType"] ?? 0));
             Id = System.Convert.ToInt32(dbClient.ExecuteScalar("INSERT INTO ReleaseStation (StationId) VALUES (@p0); SELECT last_insert_rowid();", stationId));
             dbClient.ExecuteNonQuery("INSERT INTO StationTerminalType (StationId, StationIdentifier) VALUES (@p0, @p1)", stationId, Options.XmlTerminalType.ToString());
             // the device's next save joins it to the station (its release stations)

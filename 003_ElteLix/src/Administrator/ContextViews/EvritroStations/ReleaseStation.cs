@@ -332,11 +332,14 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			get { return PrintServer == null ? string.Empty : PrintServer.Name; }
 		}
 
+		/// <summary>The station's print server: its PC station's, else the one a new station (made by an assistant) was given, which its Save stores.</summary>
 		[Browsable(false)]
-		public string Server
+		public ElteLix.Administrator.ContextViews.Servers.Server Server
 		{
-			get { return ConnectionHost; }
+			get { return PrintServer ?? newStationServer; }
+			set { newStationServer = value; PrintServer = value; }
 		}
+		private ElteLix.Administrator.ContextViews.Servers.Server newStationServer;
 
 		/// <summary>Whether the station releases print jobs.</summary>
 		[Browsable(false)]

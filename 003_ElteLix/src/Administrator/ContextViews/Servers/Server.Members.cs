@@ -56,6 +56,10 @@ namespace ElteLix.Administrator.ContextViews.Servers
             }
         }
 
+        /// <summary>Whether stations may print through the server: it is a print server (Kind).</summary>
+        [Browsable(false)] public bool IsPrintServer { get { return Kind == ServerKind.PrintServer; } }
+        [Browsable(false)] public bool IsSignupServer { get { return HasPrintSignupService; } }
+
         /// <summary>The server as it is named to the user (its ServerName).</summary>
         [Browsable(false)]
         public Server NameAndPort { get { return this; } }

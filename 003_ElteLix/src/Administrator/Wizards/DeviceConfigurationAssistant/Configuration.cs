@@ -55,6 +55,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 queues.Add(queue);
             }
             BindingListCache.Cache.Populate<PrinterDevice>(true);
+            BindingListCache.Cache.Populate<Queue>(true); // the servers' queues, which make them print servers
 
             if (!this.dataObject.isDirectPrint && this.dataObject.useNewPrintGroup)
             {
@@ -73,7 +74,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             {
                 ReleaseStation station = new ReleaseStation(dbClient, null);
                 station.Name = string.IsNullOrEmpty(this.dataObject.ReleaseStationNameNew) ? this.dataObject.ReleaseStationName : this.dataObject.ReleaseStationNameNew;
-                station.PrintServer = BindingListCache.Cache.Populate<Server>(false).FirstOrDefault(s => s.Name == this.dataObject.StationServerName);
+                station.Server = BindingListCache.Cache.Populate<Server>(false).FirstOrDefault(s => s.Name == this.dataObject.StationServerName);
                 station.Options.XmlTerminalType = this.dataObject.XmlTerminalType;
                 station.Save();
                 BindingListCache.Cache.Populate<ReleaseStation>(true);

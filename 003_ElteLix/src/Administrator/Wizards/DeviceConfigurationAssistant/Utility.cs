@@ -7,9 +7,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
     {
         public static readonly Utility Instance = new Utility();
 
-        public bool CaseInsensitiveStringComparison(string first, string second)
+        /// <summary>Whether the name is the server's, in any case.</summary>
+        public bool CaseInsensitiveStringComparison(string first, ContextViews.Servers.Server second)
         {
-            return string.Equals(first, second, StringComparison.OrdinalIgnoreCase);
+            return second != null && string.Equals(first, second.Name, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

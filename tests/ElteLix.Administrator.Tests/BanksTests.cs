@@ -43,6 +43,19 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void Bank_InsertRefusedOnItsEmptyName_ShowsTheDatabasesErrorAndStoresNoRow()
+        {
+            Logon();
+            object banks = AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Bank");
+            var created = (Bank)System.Activator.CreateInstance(new Bank().CreateDataObjectType);
+
+            var refused = Assert.ThrowsAny<System.Exception>(() =>
+                DataObjectGrid.dataObjectAction(new BindingList<DataObject>(), DatabaseAction.Create, AdminGlobal.DBClient, null, created));
+            Assert.Contains("NOT NULL constraint failed: Bank.Name", refused.Message);
+            Assert.Equal(banks, AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Bank"));
+        }
+
+        [Fact]
         public void Bank_SourceOfIdentification_IsStoredByNameAndReadBackAsTheServersLoginPlugin()
         {
             Logon();

@@ -367,9 +367,10 @@ SELECT c.AttributeId AS attrLookupId, a.DisplayName AS attrName, c.GroupId AS gr
     FROM JobCostAttributeCost c JOIN JobAttribute a ON a.JobAttributeId = c.AttributeId WHERE c.JobCostMethodId = @p0 AND c.GroupId IS NOT NULL;
 
 -- PROCEDURE BankExecuteSelect
-INSERT INTO Bank (Status, Timestamp) SELECT @p1, randomblob(8) WHERE @p0 IS NULL;
+-- (no id: the id a new bank gets, its row made by BankStore with its settings, so a refused bank leaves no row)
 UPDATE Bank SET Status = @p1, Timestamp = randomblob(8) WHERE @p0 IS NOT NULL AND Id = @p0;
-SELECT Id, Timestamp FROM Bank WHERE Id = ifnull(@p0, last_insert_rowid());
+SELECT Id, Timestamp FROM Bank WHERE Id = @p0 UNION ALL
+    SELECT Id, randomblob(8) FROM (SELECT ifnull(max(Id), 0) + 1 AS Id FROM Bank) WHERE @p0 IS NULL;
 
 -- PROCEDURE RemovePrintProtect
 UPDATE PrintJob SET PrintProtect = 0 WHERE Id = @p0;
@@ -744,6 +745,7 @@ UPDATE Branch SET Name = @Name, Description = ifnull(@Description, ''), SignupSe
 DELETE FROM Branch WHERE Id = @Id AND (@TimestampOrg IS NULL OR Timestamp = @TimestampOrg);
 
 -- PROCEDURE BankStore
+INSERT INTO Bank (Id, Timestamp) SELECT @Id, randomblob(8) WHERE NOT EXISTS (SELECT 1 FROM Bank WHERE Id = @Id);
 UPDATE Bank SET Name = @Name, SourceOfIdentification = @SourceOfIdentification, SourceOfPayment = @SourceOfPayment,
     CanTransferFunds = @CanTransferFunds, Plugins = @Plugins, LogonIdAndPassword = @LogonIdAndPassword, TryBlankPassword = @TryBlankPassword,
     PasswordRequired = @PasswordRequired, GuestCardTypes = @GuestCardTypes, MaskLogonEntry = @MaskLogonEntry,

@@ -107,6 +107,63 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>
+        /// A release station's pane edit is saved once its zone is picked from the pane's ManagementZone drop-down, which
+        /// lists the zones the roles view granted the administrator's role View and Modify (Read and Update) on; with no
+        /// zone the save stops on the station's message and stores nothing.
+        /// </summary>
+        [Fact]
+        public void ReleaseStationsView_PaneEditWithAZonePickedFromTheDropDown_IsSaved()
+        {
+            LogOn();
+            var zone = new ContextViews.Roles.ManagementZoneCreate { Name = "Station zone" };
+            zone.Create(AdminGlobal.DBClient);
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO [Security].[ResourceGrantedPrivilege]([Role],[ObjectName],[Read],[Alter]) VALUES ('Evritro Administrator','Station zone',1,1)");
+            LogOn();
+            object station = AdminGlobal.DBClient.ExecuteScalar("INSERT INTO EvritroStation (Name) VALUES ('Zoned station'); SELECT last_insert_rowid();");
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ReleaseStation (StationId) VALUES (@p0)", station);
+            BindingListCache.Cache.Populate<ContextViews.EvritroStations.PCEvritroStation>(true);
+            using (var form = new System.Windows.Forms.Form())
+            using (var view = (DataObjectView)Activator.CreateInstance(typeof(ControlledDevice).Assembly.GetType("ElteLix.Administrator.ContextViews.EvritroStations.ReleaseStationDataView"), true))
+            {
+                form.Controls.Add(view);
+                form.Show();
+                AdminGlobal.SynchronizationContext = System.Threading.SynchronizationContext.Current;
+                var grid = ListedIn(view);
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => (string)grid.GetRowCellValue(h, "Name") == "Zoned station"));
+                System.Windows.Forms.Application.DoEvents();
+                Func<System.Windows.Forms.Control, System.Windows.Forms.PropertyGrid> find = null;
+                find = c => c as System.Windows.Forms.PropertyGrid ?? c.Controls.Cast<System.Windows.Forms.Control>().Select(find).FirstOrDefault(p => p != null);
+                var pane = find(view);
+                var listed = (ContextViews.EvritroStations.ReleaseStation)pane.SelectedObject;
+                Action<string, Action> editInPane = (name, edit) =>
+                {
+                    System.Windows.Forms.GridItem item = pane.SelectedGridItem;
+                    while (item.Parent != null)
+                        item = item.Parent;
+                    item = item.GridItems.Cast<System.Windows.Forms.GridItem>().SelectMany(c => c.GridItems.Cast<System.Windows.Forms.GridItem>().Concat(new[] { c })).First(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == name);
+                    object before = item.Value;
+                    edit();
+                    typeof(System.Windows.Forms.PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pane, new object[] { new System.Windows.Forms.PropertyValueChangedEventArgs(item, before) });
+                };
+
+                using (var answer = new DialogAnswer(System.Windows.Forms.DialogResult.OK))
+                {
+                    editInPane("Name", () => listed.Name = "Unzoned rename");
+                    Assert.Single(answer.Answered);
+                }
+                Assert.Equal("Zoned station", AdminGlobal.DBClient.ExecuteScalar("SELECT Name FROM EvritroStation WHERE Id = @p0", station));
+
+                editInPane("ManagementZone", () => JobCostEditorsTests.PropertyGridSide.Edit(listed, "ManagementZone", control => JobCostEditorsTests.PropertyGridSide.Click(control, "Station zone")));
+                editInPane("Name", () => listed.Name = "Zoned renamed");
+                Assert.Equal(zone.Id + " Zoned renamed", Convert.ToString(AdminGlobal.DBClient.ExecuteScalar(
+                    "SELECT r.ManagementZoneId || ' ' || s.Name FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId WHERE s.Id = @p0", station)));
+                BindingListCache.Cache.Populate<ContextViews.EvritroStations.PCEvritroStation>(true);
+                Assert.Contains(BindingListCache.Cache.Populate<ContextViews.EvritroStations.ReleaseStation>(true), r => r.Name == "Zoned renamed" && r.ManagementZone.Name == "Station zone");
+            }
+        }
+
         /// <summary>Each device row starts from the null device (the null id, the first print server, the null printer type), so the list reads once a device exists.</summary>
         [Fact]
         public void DeviceList_IsReadOnceADeviceExists()

@@ -452,3 +452,16 @@ CREATE TABLE DataChange (Id INTEGER PRIMARY KEY, TypeName TEXT NOT NULL, Changed
 -- The id of a job's user, under the names the user view's job lists filter by (queued: QUE_USRID; printed: USJ_USRID).
 ALTER TABLE PrintJob ADD COLUMN QUE_USRID INTEGER;
 ALTER TABLE PrintedJob ADD COLUMN USJ_USRID INTEGER;
+
+-- The account's privileges (Privilege, as the principal reads them) also hold what the roles view grants its roles on a
+-- management zone (ResourceGrantedPrivilege, the zone by name): View as Read, Modify (Alter) as Update, the privileges
+-- a zone list box asks for. They are written again whenever a grant changes.
+CREATE VIEW ZoneGrant AS SELECT p.privilege AS Name, 'Privileges:Management Zone' AS resource_type_name, z.name AS resource_namespace,
+    z.id AS key_id, p.privilege FROM ResourceGrantedPrivilege g JOIN "EVRITRO!PRNTR!MANGD!ZONE" z ON z.name = g.ObjectName
+    JOIN (SELECT 'Read' AS privilege UNION ALL SELECT 'Update') p ON (p.privilege = 'Read' AND g."Read" = 1) OR (p.privilege = 'Update' AND g."Alter" = 1);
+CREATE TRIGGER ZoneGranted AFTER INSERT ON ResourceGrantedPrivilege
+BEGIN DELETE FROM Privilege WHERE resource_type_name = 'Privileges:Management Zone';
+    INSERT INTO Privilege (Name, resource_type_name, resource_namespace, key_id, privilege) SELECT * FROM ZoneGrant; END;
+CREATE TRIGGER ZoneGrantChanged AFTER UPDATE ON ResourceGrantedPrivilege
+BEGIN DELETE FROM Privilege WHERE resource_type_name = 'Privileges:Management Zone';
+    INSERT INTO Privilege (Name, resource_type_name, resource_namespace, key_id, privilege) SELECT * FROM ZoneGrant; END;

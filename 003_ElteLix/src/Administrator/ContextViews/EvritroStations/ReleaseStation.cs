@@ -105,6 +105,10 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                     new PSComDBParameter("@Station.Id", Station.Id),
                     new PSComDBParameter("@Bank.Id", StationBank == null ? null : (object)StationBank.Id),
                     new PSComDBParameter("@ManagementZone.Id", ManagementZone == null ? null : (object)ManagementZone.Id));
+            // The release station's name is its station's (Populate reads it from there): the station takes it, and its row keeps it.
+            Station.Name = Name;
+            dbClient.ExecuteNonQuery(Station is EDIEvritroStation ? "UPDATE TcpipConfig SET TcpipConfigName = @p0 WHERE TcpipConfigID = @p1"
+                : "UPDATE EvritroStation SET Name = @p0 WHERE Id = @p1", Name, Station.Id);
             // Need this to get the id for insert.
             if (Id <= 0)
                 Id = (int) dbClient.GetData("SELECT @@IDENTITY");

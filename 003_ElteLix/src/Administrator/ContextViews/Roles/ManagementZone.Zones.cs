@@ -20,6 +20,12 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         private string displayName;
 
+        /// <summary>The zone's privileges are those held on the zone itself (its ResourceObject), as the roles view grants them.</summary>
+        public override ElteLix.Administrator.Security.ResourceObject GetResourceObject()
+        {
+            return ResourceObject();
+        }
+
         /// <summary>A zone of the zone editor's matrix.</summary>
         public ManagementZone(Guid managementZoneId, string managementZoneName, string displayName) : this(null)
         {

@@ -119,6 +119,8 @@ namespace ElteLix.Administrator.Tests
             var zone = new ContextViews.Roles.ManagementZoneCreate { Name = "Station zone" };
             zone.Create(AdminGlobal.DBClient);
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO [Security].[ResourceGrantedPrivilege]([Role],[ObjectName],[Read],[Alter]) VALUES ('Evritro Administrator','Station zone',1,1)");
+            // the console started again: the zones read again, the administrator logged on again
+            ContextViews.Roles.ManagementZone.LoadAllOfObjects();
             LogOn();
             object station = AdminGlobal.DBClient.ExecuteScalar("INSERT INTO EvritroStation (Name) VALUES ('Zoned station'); SELECT last_insert_rowid();");
             AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ReleaseStation (StationId) VALUES (@p0)", station);

@@ -229,6 +229,7 @@ namespace ElteLix.Administrator.Security
         {
             permissionsByResourceType = new Dictionary<string, Dictionary<ResourceObject, IEnumerable<string>>>();
             tempPermissions = new Dictionary<ResourceObject, IEnumerable<string>>();
+            CanGrantPrivileges = false;
             if (identity.IsAuthenticated && GetPrivileges != null)
             {
                 var table = GetPrivileges();
@@ -262,7 +263,7 @@ namespace ElteLix.Administrator.Security
                                                 Privileges = groupPriv.Select(dr => dr.Field<string>("privilege")).ToList()
                                             };
 
-                        CanGrantPrivileges = this.IsIntegrated() || resourcePrivs.Count(groupPriv => groupPriv.ResourceObject.IncludeOnWildcard) > 0;
+                        CanGrantPrivileges = CanGrantPrivileges || this.IsIntegrated() || resourcePrivs.Count(groupPriv => groupPriv.ResourceObject.IncludeOnWildcard) > 0;
                         permissionsByResourceType.Add(resourceTypeName.Key,
                             resourcePrivs.OrderBy(gp => gp.ResourceObject.IncludeOnWildcard).ToDictionary(key => key.ResourceObject, value => value.Privileges.AsEnumerable()));
                     }

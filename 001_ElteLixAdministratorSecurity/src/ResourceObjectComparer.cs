@@ -11,7 +11,8 @@ namespace ElteLix.Administrator.Security
 
         public int GetHashCode(ResourceObject obj)
         {
-            return obj.ToString().GetHashCode();
+            // Equality ignores letter case and the with-grant flag, so every object shares one hash code.
+            return 0;
         }
     }
 }

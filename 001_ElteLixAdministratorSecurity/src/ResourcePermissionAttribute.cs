@@ -66,8 +66,9 @@ namespace ElteLix.Administrator.Security
                     return false;
                 if (string.Compare(this.Privilege, ((ResourcePermissionAttribute)obj).Privilege) != 0)
                     return false;
+                return true;
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// Determines whether two instances are equal.

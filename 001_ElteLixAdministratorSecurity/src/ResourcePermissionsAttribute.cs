@@ -78,8 +78,9 @@ namespace ElteLix.Administrator.Security
                     return false;
                 if (string.Compare(this.Privileges, ((ResourcePermissionsAttribute)obj).Privileges) != 0)
                     return false;
+                return true;
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// Determines whether two instances are equal.

@@ -104,6 +104,11 @@ namespace ElteLix.Administrator.Activities
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ActivityControlCentre.activityChanged -= new ActivityControlCentre.ActivityChanged(ActivityChanged);
+                ActivityControlCentre.activityActionChanged -= new ActivityControlCentre.ActivityActionChanged(ActivityActionChanged);
+            }
             if (disposing && components != null)
             {
                 components.Dispose();

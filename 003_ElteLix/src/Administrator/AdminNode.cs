@@ -97,8 +97,11 @@ namespace ElteLix.Administrator
                     CreateFormViewDescription("FormViewDescription", typeof(LogonFormView), typeof(LogonControl), false);
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                LogManager.GetLogger("Common").UpdaterLogError("Unable to initialize Administrator Node." + Environment.NewLine +
+                    "Error Message: " + exception.Message + Environment.NewLine +
+                    "Error Stacktrace: " + exception.StackTrace);
                 
             }
       }
@@ -211,8 +214,11 @@ namespace ElteLix.Administrator
 
                         DisplayRSSFeedPopup();
                     }
-                    catch
+                    catch (Exception exception)
                     {
+                        LogManager.GetLogger("Common").UpdaterLogError("Unable to complete login setup." + Environment.NewLine +
+                            "Error Message: " + exception.Message + Environment.NewLine +
+                            "Error Stacktrace: " + exception.StackTrace);
                     }
 
                     string toMemo = null;
@@ -268,7 +274,7 @@ namespace ElteLix.Administrator
                             break;
                     }
 
-                    Microsoft.Win32.RegistryKey pKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subkey, false);
+                    Microsoft.Win32.RegistryKey pKey = subkey == null ? null : Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subkey, false);
                     if (pKey != null)
                     {
                         if (bAllowUIOverride == true)
@@ -281,6 +287,7 @@ namespace ElteLix.Administrator
                                 Microsoft.Win32.RegistryKey testKey = pKey.OpenSubKey(keyName + "\\Memorized - UI", false);
                                 if (testKey != null)
                                 {
+                                    pKey.Close();
                                     pKey = testKey;
                                     break;
                                 }
@@ -289,6 +296,7 @@ namespace ElteLix.Administrator
 
                         ElteLix.CrossPlatform.Components.CloneRegistry(pKey, fromMemo, false);
                         ElteLix.CrossPlatform.Components.CloneRegistry(pKey, dialogueMemo, false);
+                        pKey.Close();
                     }
                     else
                     {

@@ -265,6 +265,7 @@ namespace ElteLix.Administrator
                                 RegistryKey testKey = key.OpenSubKey(keyName + "\\Memorized - UI", false);
                                 if (testKey != null)
                                 {
+                                    key.Close();
                                     key = testKey;
                                     break;
                                 }
@@ -273,6 +274,7 @@ namespace ElteLix.Administrator
                         
                         ElteLix.CrossPlatform.Components.CloneRegistry(key, localMemoKey, false);
                         ElteLix.CrossPlatform.Components.CloneRegistry(key, dialogueMemoKey, false);
+                        key.Close();
                     }
                     else
                     {

@@ -129,7 +129,7 @@ namespace ElteLix.Administrator
 
                         // Only fire the event if the item that was clicked was selected
                         // Get the index of the item that was clicked
-                        int selected_item = (int)SendMessage(this.Handle, LVM_GETNEXTITEM, (IntPtr)(-1), (IntPtr)LVNI_SELECTED);
+                        int selected_item = nmlistview.iItem;
 
                         // Create the event args
                         EventArgs eventArgs2 = new EventArgs();
@@ -138,7 +138,9 @@ namespace ElteLix.Administrator
                         CursorPosition = new System.Drawing.Point(nmlistview.ptAction.x, nmlistview.ptAction.y);
                         bool inChkBoxArea = IsCursorPositionInCheckBoxArea(CursorPosition);
 
-                        if ((selected_item >= 0) && (inChkBoxArea == false))
+                        if ((selected_item >= 0) &&
+                            ((int)SendMessage(this.Handle, LVM_GETITEMSTATE, (IntPtr)selected_item, (IntPtr)LVIS_SELECTED) == LVIS_SELECTED) &&
+                            (inChkBoxArea == false))
                         {
                             EventHandler handler = onClickSelectedItemEventDelegate;
                             if (handler != null)

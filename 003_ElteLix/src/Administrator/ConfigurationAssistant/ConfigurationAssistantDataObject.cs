@@ -340,7 +340,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant {
 								hadNext = enumerator.MoveNext();
 							}
 
-							if (match.TypeAttribute == enumerator.Current.TypeAttribute) {
+							if (hadNext && match.TypeAttribute == enumerator.Current.TypeAttribute) {
 								hadNext = enumerator.MoveNext();
 							}
 						} else {

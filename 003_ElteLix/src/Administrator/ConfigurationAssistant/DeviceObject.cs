@@ -28,6 +28,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         public DeviceObject(Device device)
         {
             SetBaseObject(device);
+            this.device = device;
 
             if (device != null)
             {
@@ -61,6 +62,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
             driver = deviceObject.driver;
             networkAddress = deviceObject.networkAddress;
             SetBaseObject(deviceObject.BaseObject);
+            device = deviceObject.device;
             CriticalErrors = new Dictionary<string, string>(deviceObject.CriticalErrors);
             Warnings = new Dictionary<string, string>(deviceObject.Warnings);
         }

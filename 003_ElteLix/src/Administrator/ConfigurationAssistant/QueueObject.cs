@@ -48,6 +48,7 @@ namespace ElteLix.Administrator.ConfigurationAssistant
         public QueueObject(Queue queue)
         {
             SetBaseObject(queue);
+            this.queue = queue;
             if (queue != null)
             {
                 server = queue.PrintServer;

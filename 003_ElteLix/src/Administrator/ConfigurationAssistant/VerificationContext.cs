@@ -177,8 +177,8 @@ namespace ElteLix.Administrator.ConfigurationAssistant
             if (queue != null && String.Compare(oldName, queue.Name) == 0)
                 queue.ValidateProperty("Name");
 
-            queue = VerificationContext.Queues.FirstOrDefault(q => q == this && q.Name == newName);
-            if (queue != null && String.Compare(oldName, queue.Name) == 0)
+            queue = VerificationContext.Queues.FirstOrDefault(q => q != this && q.Name == newName);
+            if (queue != null && String.Compare(newName, queue.Name) == 0)
                 queue.ValidateProperty("Name");
 
             DeviceObject device = VerificationContext.Devices.FirstOrDefault(q => q != this && q.Name == oldName);

@@ -72,7 +72,10 @@ namespace ElteLix.Administrator.ContentPages
         /// <param name="e">paint event args</param>
         private void SectionTitlePanel_Paint(Object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawString(this.Title, new Font("Segoe UI", 9.75f, FontStyle.Bold), SystemBrushes.ActiveCaptionText, new PointF(9, 7));
+            using (Font titleFont = new Font("Segoe UI", 9.75f, FontStyle.Bold))
+            {
+                e.Graphics.DrawString(this.Title, titleFont, SystemBrushes.ActiveCaptionText, new PointF(9, 7));
+            }
         }
         /// <summary>
         /// This property is String used to represent the description, of the control, and its associated content.  
@@ -95,7 +98,10 @@ namespace ElteLix.Administrator.ContentPages
         /// <param name="e">paint event args</param>
         private void SectionDescriptionPanel_Paint(Object sender, PaintEventArgs e)
         {
-            e.Graphics.DrawString(this.Description, new Font("Segoe UI", 8.25f, FontStyle.Regular), SystemBrushes.WindowText, new PointF(0.0f, 0.0f));
+            using (Font descriptionFont = new Font("Segoe UI", 8.25f, FontStyle.Regular))
+            {
+                e.Graphics.DrawString(this.Description, descriptionFont, SystemBrushes.WindowText, new PointF(0.0f, 0.0f));
+            }
         }
         /// <summary>
         /// Provides a factory method used to create LinkLabels specifically used as actions of the content pages.
@@ -144,7 +150,7 @@ namespace ElteLix.Administrator.ContentPages
                     LinkLabel actionLabel = this.createLinkLabel(action["Title"].ToString(), action["ActionObject"].ToString(), null);
                     actionLabel.Click += new EventHandler(actionLabel_ProcessClick);
 
-                    ToolTip Tooltip = new ToolTip();
+                    ToolTip Tooltip = new ToolTip(this.components);
                     Tooltip.Popup += new PopupEventHandler(Tooltip_Popup);
                     Tooltip.AutoPopDelay = 1000;
                     Tooltip.InitialDelay = 100;
@@ -181,8 +187,9 @@ namespace ElteLix.Administrator.ContentPages
         private void Tooltip_Popup(Object sender, PopupEventArgs e)
         {
             using (Graphics g = this.CreateGraphics())
+            using (Font measureFont = new Font(System.Drawing.FontFamily.GenericSansSerif, 7.0f, FontStyle.Regular))
             {
-                System.Drawing.SizeF size = g.MeasureString(((ToolTip)sender).GetToolTip(e.AssociatedControl), new Font(System.Drawing.FontFamily.GenericSansSerif, 7.0f, FontStyle.Regular));
+                System.Drawing.SizeF size = g.MeasureString(((ToolTip)sender).GetToolTip(e.AssociatedControl), measureFont);
                 e.ToolTipSize = new Size((Int32)size.Width + 50, (Int32)size.Height + 10);
             }
         }

@@ -153,7 +153,8 @@ namespace ElteLix.Administrator.ContextViews.Alerts
             Debug.Assert(alerts.Rows.Count == 1, String.Format(StringResourceContainer.Instance["RefreshSingularAssertMsg"], this.GetType().Name));
 
             // Populate with this data
-            Populate(alerts.Rows[0]);
+            if (alerts.Rows.Count > 0)
+                Populate(alerts.Rows[0]);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
 
         public override bool CanEnableDeleteAction(List<DataObject> selectedObjects)
         {
-            return selectedObjects.TrueForAll(dataObject => dataObject is Branch == true) && selectedObjects.Count() > 0;
+            return selectedObjects.TrueForAll(dataObject => dataObject is ComputerGroup == true) && selectedObjects.Count() > 0;
         }
 
         public override int TotalRecordCount()

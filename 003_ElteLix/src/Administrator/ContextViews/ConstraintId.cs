@@ -46,6 +46,8 @@ namespace ElteLix.Administrator.ContextViews
             this.TempTableId = rhs.TempTableId;
             this.Modified = rhs.Modified;
             this.HasConstraints = rhs.HasConstraints;
+            this.AvailablePropertyName = rhs.AvailablePropertyName;
+            this.SelectedPropertyName = rhs.SelectedPropertyName;
         }
 
         /// <summary>

@@ -48,6 +48,7 @@ namespace ElteLix.Administrator.ContextViews
 
             InitializeComponent();
             lockObject = new object();
+            monitorServiceList = new List<Service>();
             actionPane.Owner = this;
         }
 

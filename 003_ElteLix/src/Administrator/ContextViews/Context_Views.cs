@@ -46,7 +46,7 @@ namespace ElteLix.Administrator.ContextViews
 
         public int GetHashCode(List<TList> obj)
         {
-            return obj.GetHashCode();
+            return obj == null ? 0 : obj.Distinct().Aggregate(0, (h, e) => h ^ EqualityComparer<TList>.Default.GetHashCode(e));
         }
     }
 
@@ -130,7 +130,7 @@ namespace ElteLix.Administrator.ContextViews
 
                 try
                 {
-                    BindingList<TCacheObject> cache = CachePackageCacheSingleton.ObjectInstance.Populate<TCacheObject>(reloadOptions.IsSet(JoinWithDataObjectCacheReloadOptions.None));
+                    BindingList<TCacheObject> cache = CachePackageCacheSingleton.ObjectInstance.Populate<TCacheObject>(false);
                     var result = join(cache, collection);
                     if (reloadOptions.IsSet(JoinWithDataObjectCacheReloadOptions.JoinCollection))
                     {

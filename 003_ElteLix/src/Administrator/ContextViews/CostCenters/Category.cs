@@ -288,6 +288,9 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public void Update( PSComDBClient dbClient, string whereFilter )
         {
+            DBChargingModelID = ( ChargingModel != null ) ? ( int? )ChargingModel.Id : null;
+            DBRateName = ( Rate != null ) ? Rate.Name : null;
+
             if ( IsNewDataObject )
             {
                 // Docs say -1 should be returned when no line is updated, but the new sp's sometimes  return 0.  I'm fixing the sp's, but I don't 

@@ -90,6 +90,12 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
             #endregion Database
 
+            if (resultsTable != null && !string.IsNullOrEmpty(whereFilter))
+            {
+                resultsTable.DefaultView.RowFilter = whereFilter;
+                resultsTable = resultsTable.DefaultView.ToTable();
+            }
+
             return resultsTable;
         }
     }

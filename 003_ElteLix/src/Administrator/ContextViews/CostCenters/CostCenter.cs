@@ -137,7 +137,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       if (this._grantApplied == (short)GrantTypeEnum.no_grant) {
         this._grantAmount = 0;
         this._totalCharged = 0;
-      } else {
+      } else if (this._grantApplied != (short)GrantTypeEnum.user_grant) {
         this._grantApplied = (short) GrantTypeEnum.cost_center_grant;
       }
     }
@@ -166,7 +166,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       if (Id == cc.DBCategoryID)
         return 1;
 
-      if (IsWithinCategoryHierarchy(cc.Category))
+      if (DBCategoryID != cc.DBCategoryID && IsWithinCategoryHierarchy(cc.Category))
         return 1;
 
       /* look up hierachy from cuttried on */
@@ -180,7 +180,9 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       }
 
       /* Compare by UniqueColumn index! */
-      if (UniqueColumnIndex<=cc.UniqueColumnIndex)
+      if (UniqueColumnIndex == cc.UniqueColumnIndex)
+        return 0;
+      if (UniqueColumnIndex < cc.UniqueColumnIndex)
         return 1;
       return -1;
 
@@ -450,6 +452,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
         if (this._rate == value)
           return;
         this._rate = value;
+        this.DBRateName = value == null ? null : value.Name;
         this.OnPropertyChanged();
       }
     }
@@ -560,7 +563,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       var result = dbClient.Execute("CostCenter::Update(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14)",
                                     this._id.DbValue(),
                                     this.DBCategoryID.DbValue(),
-                                    (this._chargingModel == null) ? DbValue.NULL : _chargingModel.Id.DbValue(),
+                                    (this._chargingModel != null) ? _chargingModel.Id.DbValue() : (this.DBChargingModelID.HasValue ? this.DBChargingModelID.Value.DbValue() : DbValue.NULL),
                                     this._name.DbValue(),
                                     this._description.DbValue(),
                                     ((int)this._active).DbValue(),
@@ -570,7 +573,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
                                     this._userGroupConstraintId.GetId(constraintHelper).DbValue(),
                                     this._grantApplied.DbValue(),
                                     this._grantAmount.DbValue(),
-                                    (this._rate != null) ? this._rate.Id.DbValue() : DbValue.NULL,
+                                    (this._rate != null || (this.DBRateName != null && this.Rate != null)) ? this._rate.Id.DbValue() : DbValue.NULL,
                                     whereFilter.DbValue(),
                                     this._timestamp.DbValue()
                                     );

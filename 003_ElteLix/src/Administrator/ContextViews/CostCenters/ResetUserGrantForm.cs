@@ -20,7 +20,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         {
             InitializeComponent();
 
-            textBoxUserQuota.DataBindings.Add("Text", this, "DefaultUserQuota", true, DataSourceUpdateMode.Never); 
+            textBoxUserQuota.DataBindings.Add("Text", this, "DefaultUserQuota", true, DataSourceUpdateMode.OnPropertyChanged); 
             okButton.Click += new EventHandler(okButton_Click);
             checkBoxResetTotalCharged.Text = Localize.ResourceString("CostCenResetTotalCharged");
             checkBoxResetUserGrantUsage.Text = Localize.ResourceString("CostCenResetUserGrantUsage");

@@ -29,12 +29,12 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
 
         /// <summary>
         /// Returns the form's FormValue only when the dialog closes with OK. A cancel, a null
-        /// provider or a host without the editor service all return an empty string rather than the
-        /// incoming value, so the edited property is then set to an empty string.
+        /// provider or a host without the editor service all return the incoming value, so the
+        /// edited property keeps its previous value.
         /// </summary>
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            string strFilename = string.Empty;
+            string strFilename = value as string;
 
             if (provider != null)
             {
@@ -64,7 +64,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         {
             // Path.Combine joins the base folder and packageFolder, so a base of C:\Pkg with
             // Modules gives C:\Pkg\Modules. An absolute packageFolder replaces the base entirely.
-            string filepath = Utils.MakePathToScriptsAndPackagesFolder();
+            string filepath = string.IsNullOrEmpty(sharedDirectory) ? Utils.MakePathToScriptsAndPackagesFolder() : sharedDirectory;
             var file = Path.Combine(filepath, packageFolder);
             if (!File.Exists(file))
             {

@@ -108,7 +108,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
                     foreach (var viewName in (from name in list let evn = new ExportViewName { Name = name } where this.ViewName != null && this.ViewName.Name == evn.Name select evn))
                     {
                         var viewKey = key;
-                        List<string> columns = dataRow.Table.ExtendedProperties[Column_position_mapping + '.' + viewName] as List<string>;
+                        List<string> columns = dataRow.Table.ExtendedProperties[Column_position_mapping + '.' + viewName.Name] as List<string>;
                         if (columns != null)
                         {
                             foreach (string colName in columns)
@@ -116,7 +116,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
                                 // A column is taken only if the row has a field named after it
                                 // with an underscore and the view appended; that field holds
                                 // GroupBy, and the plain column-name field holds Selected.
-                                if (dataRow.Table.Columns.Contains(colName + '_' + viewName))
+                                if (dataRow.Table.Columns.Contains(colName + '_' + viewName.Name))
                                 {
                                     // An existing entry is overwritten in place, so it keeps its
                                     // position in the list. A new name is first appended and then
@@ -131,7 +131,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
                                     {
                                         Name = colName,
                                         Selected = dataRow.Field<bool>(colName),
-                                        GroupBy = dataRow.Field<int>(colName + '_' + viewName),
+                                        GroupBy = dataRow.Field<int>(colName + '_' + viewName.Name),
                                         Aggregate = dataRow.Field<String>(Column_Aggregates + '.' +  colName) == null ? Aggregate.None : (Aggregate)Column.GetAggregateType(dataRow.Field<String>(Column_Aggregates + '.' + colName))
                                     };
                                 }
@@ -207,7 +207,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             System.Collections.ObjectModel.Collection<Column> columns = columnGroups[groupKey];
             string colName = (from c in columns where c.Name != null && c.Name.EndsWith(name, StringComparison.InvariantCultureIgnoreCase) select c.Name).FirstOrDefault();
             if (colName != null)
-                return colName + ' ' + name.Substring(colName.Length + 1);
+                return colName;
             else
                 return name;
         }

@@ -113,9 +113,10 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
-                components.Dispose();
+                if (components != null)
+                    components.Dispose();
                 // previewForm is created in InitializeComponent but is not added to components, so
                 // it is disposed here explicitly.
                 previewForm.Dispose();

@@ -44,7 +44,7 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             }
 
             panel1.Dock = DockStyle.Fill;
-            panel1.BackColor = panel1.Parent.BackColor;
+            panel1.BackColor = panel1.Parent != null ? panel1.Parent.BackColor : panel1.BackColor;
             var uctrl = (ExportViewNameEditControl)control;
             uctrl.Parent = panel1;
             uctrl.Dock = DockStyle.Fill;

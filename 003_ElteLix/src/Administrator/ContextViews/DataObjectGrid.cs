@@ -781,8 +781,7 @@ namespace ElteLix.Administrator.ContextViews
                                 }
                                 catch
                                 {
-                                    if (resourceObject == null)
-                                        return false;
+                                    throw;
                                 }
                             }
                         }

@@ -223,6 +223,7 @@ namespace ElteLix.Administrator.ContextViews
             this.UITypeEditor = dataObjectPropertyBehaviour.UITypeEditor;
             this.IsMergable = dataObjectPropertyBehaviour.IsMergable;
             this.IsAsciiOnly = dataObjectPropertyBehaviour.IsAsciiOnly;
+            this.CanReset = dataObjectPropertyBehaviour.CanReset;
             this.RangeChecker = dataObjectPropertyBehaviour.RangeChecker;
             this.IsSecurable = dataObjectPropertyBehaviour.IsSecurable;
             this.ResourceObject = dataObjectPropertyBehaviour.ResourceObject;

@@ -71,7 +71,7 @@ namespace ElteLix.Administrator.ContextViews
                     // The read only property "Attributes".
                     if (piAttribs != null)
                     {
-                        List<Attribute> atts = new List<Attribute>(((Attribute[])piAttribs.GetValue(this.m_BasePropertyDescriptor, System.Reflection.BindingFlags.InvokeMethod, null, null, null)).AsEnumerable());
+                        List<Attribute> atts = new List<Attribute>(this.AttributeArray.AsEnumerable());
 
                         if (this.PropertyBehaviour.DefaultValue is WrappedNullObject)
                         {
@@ -82,7 +82,7 @@ namespace ElteLix.Administrator.ContextViews
                             atts.Add(new DefaultValueAttribute(this.PropertyBehaviour.DefaultValue));
                         }
 
-                        piAttribs.SetValue(this.m_BasePropertyDescriptor, atts.ToArray(), System.Reflection.BindingFlags.SetProperty, null, null, null);
+                        this.AttributeArray = atts.ToArray();
                     }
                 }
             }

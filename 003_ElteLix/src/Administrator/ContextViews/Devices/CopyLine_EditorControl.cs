@@ -156,7 +156,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 				return;
 			}
 			
-            var cpConfig = context.Instance as CopyLineConfiguration;
+            var cpConfig = value as CopyLineConfiguration;
 			if (cpConfig == null) throw new ArgumentException();
             editorControl.Populate(cpConfig, cpConfig.PerPageAttributeCosts);
 		}

@@ -244,9 +244,22 @@ namespace ElteLix.Administrator.ContextViews.Devices
                     {
                         KeyValuePair<int, int> entry = new KeyValuePair<int, int>(groupID, accessTimeID);
                         // as we update from the grid, cache the list of permissions as well
-                        string groupString = row["Group"].ToString();
+                        string groupString = groupID == 0 ? GroupAccessTimePermissions.NullItemString : row["Group"].ToString();
                         string accessTimeString = row["Access Time"].ToString();
                         KeyValuePair<string, string> pair = new KeyValuePair<string, string>(groupString, accessTimeString);
+
+                        // an edited row replaces its original pair
+                        if (row.RowState == DataRowState.Modified)
+                        {
+                            string oldGroup = row["Group", DataRowVersion.Original].ToString();
+                            string oldAccessTime = row["Access Time", DataRowVersion.Original].ToString();
+                            Group oldG = groupList.Find(delegate(Group g) { return g.Name == oldGroup; });
+                            AccessTime oldA = accessTimeList.Find(delegate(AccessTime at) { return at.Name == oldAccessTime; });
+                            int oldGroupID = string.IsNullOrEmpty(oldGroup) ? 0 : (oldG != null ? oldG.DataObjectID.Value : -1);
+                            if (oldGroupID != -1 && oldA != null && this.permissions.Remove(new KeyValuePair<int, int>(oldGroupID, oldA.DataObjectID.Value)))
+                                updated = true;
+                            this.permissionsCache.Remove(new KeyValuePair<string, string>(string.IsNullOrEmpty(oldGroup) ? GroupAccessTimePermissions.NullItemString : oldGroup, oldAccessTime));
+                        }
 
                         // need null check for device Id on devices that are being created
                         if (!this.permissions.Contains(entry) && DeviceId > 0)
@@ -256,9 +269,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
                             updated = true;
                         }
                     }
-                    // new row, and we have no matches, break
+                    // new row, and we have no matches, skip it
                     else if ( row.RowState == DataRowState.Added )
-                         break;
+                         continue;
                 }
                 else if(row.RowState == DataRowState.Deleted)
                 {
@@ -332,7 +345,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             if (this.Modified)
             {
                 List<string> sqlCommands = new List<string>();
-                sqlCommands.Add(String.Format("delete from SN.DeviceAccessTimePerm where DeviceId = {0}", DeviceId));
+                sqlCommands.Add(String.Format("delete from SN.DeviceAccessTimePerm where DeviceId = {0} and PermissionType = {1}", DeviceId, PermissionType_Computer));
                 foreach (KeyValuePair<int, int> entry in permissions)
                 {
                     string androidSql = String.Format("insert into SN.DeviceAccessTimePerm (DeviceId, PermissionType, PermissionData) values({0}, {1}, {2})", DeviceId, PermissionType_Computer, "0x" + BitConverter.ToString(BitConverter.GetBytes(entry.Key)).Replace("-", "") + BitConverter.ToString(BitConverter.GetBytes(entry.Value)).Replace("-", ""));

@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
         {
-            return (sourceType == typeof(DataTable));
+            return base.CanConvertFrom(context, sourceType);
         }
     }
 }

@@ -95,8 +95,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
                SnmpDataRefreshType snmpDataRefreshType = ExecuteFor(refreshQueue);
                if (snmpDataRefreshType != SnmpDataRefreshType.None)
-                   if (snmpDataRefreshed != null)
-                       snmpDataRefreshed(null, new SnmpDataRefreshEventArgs(snmpDataRefreshType));
+               {
+                   EventHandler<SnmpDataRefreshEventArgs> handler = snmpDataRefreshed;
+                   if (handler != null)
+                       handler(null, new SnmpDataRefreshEventArgs(snmpDataRefreshType));
+               }
            }
 
            Interlocked.Exchange(ref SnmpDataRefresh.processing, 0);
@@ -105,8 +108,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
        /// <summary>Tells the listeners what a refresh changed.</summary>
        internal static void OnSnmpDataRefreshed(SnmpDataRefreshType snmpDataRefreshType)
        {
-           if (snmpDataRefreshed != null)
-               snmpDataRefreshed(null, new SnmpDataRefreshEventArgs(snmpDataRefreshType));
+           EventHandler<SnmpDataRefreshEventArgs> handler = snmpDataRefreshed;
+           if (handler != null)
+               handler(null, new SnmpDataRefreshEventArgs(snmpDataRefreshType));
        }
 
        public static void InitializeAssetManagement()

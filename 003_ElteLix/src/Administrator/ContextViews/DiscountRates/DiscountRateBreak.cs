@@ -24,7 +24,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
             this.HasPrimaryKey(GetPropertyInfoExpression(p => p.RateBreak), true);
             this.IsUnique(GetPropertyInfoExpression(p => p.RateBreak), true);
             this.Add(GetPropertyInfoExpression(p => p.RateBreak), new Int32Range(1, 999999999));
-            this.Add(GetPropertyInfoExpression(p => p.DiscountPerUnit), new SingleRange(1, Single.MaxValue));
+            this.Add(GetPropertyInfoExpression(p => p.DiscountPerUnit), new SingleRange(0.01f, Single.MaxValue));
         }
 
         public DiscountRateBreak()

@@ -84,7 +84,7 @@ namespace ElteLix.Administrator.ContextViews.Environments
 
                 // Create an array with the correct size.
                 pdc = TypeDescriptor.GetProperties(value, attributes).Cast<PropertyDescriptor>();
-                properties = new object[pdc.Count() +
+                properties = new object[1 + pdc.Count() +
                     pdc.Sum(x => x.Attributes.Count)];
                 properties[0] = TypeDescriptor.GetProperties(value, attributes)
                     .GetType();
@@ -104,7 +104,7 @@ namespace ElteLix.Administrator.ContextViews.Environments
                     }
                 }
             }
-            return properties;
+            return properties ?? base.ConvertTo(context, culture, value, destType);
         }
     }
 

@@ -72,8 +72,11 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             // validates ini by schema file, returns validation by validateStatus member variable and validation message error in validateErrorMessage member variable
             public bool ValidateFromFile(string fileName)
             {
-                XmlReader xsdReader = XmlReader.Create(Uniprint.BaseComClient.Utility.File.MapPath("@Resources:Schema/StationTerminalConfig.xsd"));
-                XmlSchema schema = XmlSchema.Read(xsdReader, new ValidationEventHandler(ValidationEventHandler));
+                XmlSchema schema;
+                using (XmlReader xsdReader = XmlReader.Create(Uniprint.BaseComClient.Utility.File.MapPath("@Resources:Schema/StationTerminalConfig.xsd")))
+                {
+                    schema = XmlSchema.Read(xsdReader, new ValidationEventHandler(ValidationEventHandler));
+                }
                 XmlSchemaSet schemaSet = new XmlSchemaSet();
                 schemaSet.Add(schema);
 
@@ -82,10 +85,12 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 settings.ValidationType = ValidationType.Schema;
                 settings.ValidationEventHandler += new ValidationEventHandler(ValidationEventHandler);
 
-                XmlReader xmlReader = XmlReader.Create(fileName, settings);
-                while (!xmlReader.EOF)
+                using (XmlReader xmlReader = XmlReader.Create(fileName, settings))
                 {
-                    xmlReader.Read();
+                    while (!xmlReader.EOF)
+                    {
+                        xmlReader.Read();
+                    }
                 }
                 return validateStatus;
             }
@@ -95,7 +100,11 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             public bool ValidateFromString(string xmlData)
             {
                 string mappedSchema = Uniprint.BaseComClient.Utility.File.MapPath("@Resources:Schema/StationTerminalConfig.xsd");
-                XmlSchema schema = XmlSchema.Read(XmlReader.Create(mappedSchema), new ValidationEventHandler(ValidationEventHandler));
+                XmlSchema schema;
+                using (XmlReader xsdReader = XmlReader.Create(mappedSchema))
+                {
+                    schema = XmlSchema.Read(xsdReader, new ValidationEventHandler(ValidationEventHandler));
+                }
                 XmlSchemaSet schemaSet = new XmlSchemaSet();
                 schemaSet.Add(schema);
 
@@ -327,7 +336,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                         }
                         break;
                     }
-                case "SignUpServer":
+                case "SignupServer":
                     {
                         if (Config.Context.MultiStationsSelected)
                         {
@@ -575,7 +584,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         protected int? RelatedPrintersRelationships(PSComDBClient dbClient, List<IListBoxItem> list, int? temp_id, int relType)
         {
-            if (list.Count == 0)
+            if (list.Count == 0 && (DBRelatedPrinters == null || !DBRelatedPrinters.Any()))
             {
                 return temp_id;
             }
@@ -1311,6 +1320,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             {
                 diagramElement.DrawImage(graphics, copierMachineImage);
             }
+
+            dataFont.Dispose();
         }
 
         public System.Drawing.Size CalculateSize(DiagramElement diagramElement)
@@ -1364,7 +1375,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                     return Config.Context.SMSAPI.ListOfBanks.OfType<Bank>().FirstOrDefault(bank => bank.Id == this.DBBank && Config.Context.AdministratorContext.IsAccessAllowed(ResourceAccessLevels.ReadOnly, bank.RequiredResourceAccess));
                 case "AccessTime":
                     // Dont show access times that are disabled through the Bank.
-                    return Config.Context.SMSAPI.ListOfAccessTimes.OfType<AccessTime>().Where(at => !Config.Context.SMSAPI.ListOfBanks.OfType<Bank>().Any(b => System.Linq.Enumerable.SequenceEqual<int>(b.AccessTimes.Disabled.Select((at2) => at2.Id), new int[] { at.Id }))).Where(source => source.Id == DBAccessTime && Config.Context.AdministratorContext.IsAccessAllowed(ResourceAccessLevels.ReadOnly, source.RequiredResourceAccess)).FirstOrDefault();  
+                    return Config.Context.SMSAPI.ListOfAccessTimes.OfType<AccessTime>().Where(at => !Config.Context.SMSAPI.ListOfBanks.OfType<Bank>().Any(b => b.AccessTimes.Disabled.Select((at2) => at2.Id).Contains(at.Id))).Where(source => source.Id == DBAccessTime && Config.Context.AdministratorContext.IsAccessAllowed(ResourceAccessLevels.ReadOnly, source.RequiredResourceAccess)).FirstOrDefault();  
             }
             return base.DefaultValue(propertyDescriptor);
         }

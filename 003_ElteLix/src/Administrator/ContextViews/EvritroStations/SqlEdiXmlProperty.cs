@@ -105,8 +105,8 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 this.SelectionList();
             }
 
-            // should have at least one
-            defaultValue = this.selectionOptions[0];
+            // first option, if there is one
+            defaultValue = this.selectionOptions.FirstOrDefault();
 
             // see if there is a default
             var xmlElement = xmlNode[Resources.Default];

@@ -15,6 +15,11 @@ namespace ElteLix.Administrator.ContextViews
         {
         }
 
+        protected GridColumnFilterItem(SerializationInfo info, StreamingContext context)
+            : base(info.GetString("Text"), info.GetValue("Value", typeof(object)))
+        {
+        }
+
         public int CompareTo(object obj)
         {
             GridColumnFilterItem other = obj as GridColumnFilterItem;

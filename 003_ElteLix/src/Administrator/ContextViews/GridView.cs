@@ -104,8 +104,8 @@ namespace ElteLix.Administrator.ContextViews
         private bool oneTimeResizeDone;
         private Image gridViewImage;
         /// <summary>
-        /// The focused row saved by BeginDataUpdate and reselected by EndUpdateCore. It is never
-        /// reset after use.
+        /// The focused row saved by BeginDataUpdate and reselected by EndUpdateCore. It is reset
+        /// once EndUpdateCore has used it.
         /// </summary>
         private int nextSelectedRowHandle = DevExpress.XtraGrid.GridControl.InvalidRowHandle;
         /// <summary>
@@ -156,6 +156,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             this.DataSourceChanged += new EventHandler(GridView_DataSourceChanged);
             this.GroupRowCollapsed += new RowEventHandler(GridView_GroupRowCollapsed);
+            this.GroupRowExpanding += new RowAllowEventHandler(GridView_GroupRowExpanding);
             this.FocusedRowChanged += new DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler(GridView_FocusedRowChanged);
             this.DragObjectDrop += new DevExpress.XtraGrid.Views.Base.DragObjectDropEventHandler(GridView_DragObjectDrop);
             this.ShowGridMenu += new DevExpress.XtraGrid.Views.Grid.GridMenuEventHandler(GridView_ShowGridMenu);
@@ -587,6 +588,7 @@ namespace ElteLix.Administrator.ContextViews
                 if (nextSelectedRowHandle != DevExpress.XtraGrid.GridControl.InvalidRowHandle)
                     SelectRow(nextSelectedRowHandle);
             }
+            nextSelectedRowHandle = DevExpress.XtraGrid.GridControl.InvalidRowHandle;
         }
 
         public bool IsUpdatesLocked()

@@ -79,15 +79,15 @@ namespace ElteLix.Administrator.ContextViews.Holidays
                 if (e.Value != null)
                 {
                     DateTime temp1 = DateTime.MaxValue;
-                    // The editor value is cast to string before parsing, so text that doesn't
+                    // The editor value is converted to string before parsing, so text that doesn't
                     // parse as a date under the current culture is rejected with an error shown in
                     // the cell.
-                    if (!DateTime.TryParse((string)e.Value, out temp1))
+                    if (!DateTime.TryParse(Convert.ToString(e.Value), out temp1))
                     {
                         e.ErrorText = "Invalid Date Entry.";
                         e.Valid = false;
                     }
-                    else if (this.Holidays.Rows.Cast<DataRow>().Any(h => temp1.Date.Equals(((DateTime)h[Constants.HolidayDateColumn]).Date)))
+                    else if (this.Holidays.Rows.Cast<DataRow>().Any(h => h[Constants.HolidayDateColumn] is DateTime && temp1.Date.Equals(((DateTime)h[Constants.HolidayDateColumn]).Date)))
                     {
                         // Reached when the parsed day matches an existing row by Date part alone,
                         // so a stored time of day can't produce a second entry for the same day.
@@ -179,6 +179,8 @@ namespace ElteLix.Administrator.ContextViews.Holidays
                 {
                     this.Holidays.Rows.RemoveAt(i);
                 });
+                this.Dirty = true;
+                dateNavigator1.Refresh();
             }
         }
 

@@ -38,7 +38,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
             public override bool CanResetValue(object component)
             {
-                return true;
+                return false;
             }
 
             public override System.Type ComponentType

@@ -108,7 +108,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             
             if (e.Column == colAdvName)
 			{
-				if (!"NA AFN1".Contains (dataRow.Field<string>("Name")) || (!Global.IsDiag && !(Global.IsNBSysAdmin && "NA AFN1".Contains(dataRow.Field<string>("Name")))) )
+				if (!"NA AFN1".Split(' ').Contains (dataRow.Field<string>("Name")) || (!Global.IsDiag && !(Global.IsNBSysAdmin && "NA AFN1".Split(' ').Contains(dataRow.Field<string>("Name")))) )
 				{
 					e.RepositoryItem = readonlyCheckBox;
 				}
@@ -138,11 +138,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 			if (fieldConvertor.GetLinkedName(odbcName, false) == odbcName) return;
 
 			var linkedName = fieldConvertor.GetLinkedName(odbcName, false);
+			foundItem = null;
 			for (var i = 0; i < rowCount; i++)
 			{
-				foundItem = (gridView1.GetRow(i) as DataRowView).Row;
-				if (foundItem.Field<string>("Name") == linkedName) break;
+				var row = (gridView1.GetRow(i) as DataRowView).Row;
+				if (row.Field<string>("Name") == linkedName) { foundItem = row; break; }
 			}
+			if (foundItem == null) return;
 
 			var linkedOdbcName = fieldConvertor.GetLinkedName(name, true);
 			if (linkedOdbcName == name) return;
@@ -175,6 +177,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 				if (blankRow["Name"].ToString() == fieldDataTable.Rows[i]["Name"].ToString())
 				{
 					blankRow["Name"] += ((char)(i+65)).ToString();
+					i = -1;
 				}
 			}
             fieldDataTable.Rows.Add(blankRow);

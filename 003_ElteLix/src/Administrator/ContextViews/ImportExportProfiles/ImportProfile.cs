@@ -35,7 +35,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public ImportProfile() : this((DataRow) null)
         {
             this.Id = 0;
-            this.Units = null;
+            this.Units = new ImportUnitCollection();
             this.Incremental = true;
             this.OverwriteRates = false;
             DataObjectCustomProperty property1 = new DataObjectCustomProperty();

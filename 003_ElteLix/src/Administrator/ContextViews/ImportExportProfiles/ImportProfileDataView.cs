@@ -74,7 +74,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             get
             {
-                return (this._RunProfileAction ?? new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), ContentUtils.GetMenuEditImage(), new EventHandler(this.OnRunProfile), "ProfileImport", new string[] { "Import", "Import Profile" }));
+                return (this._RunProfileAction ?? (this._RunProfileAction = new ContextViewMenuItem(SR.GetString("ImportProfile.RunProfile.DisplayName"), SR.GetString("ImportProfile.RunProfile.Description"), ContentUtils.GetMenuEditImage(), new EventHandler(this.OnRunProfile), "ProfileImport", new string[] { "Import", "Import Profile" })));
             }
             set
             {
@@ -188,10 +188,6 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 string s = "";
                 bool testOnly = (sender == base.Incremental) || (sender == base.OverwriteRates);
-                int toolExitCode = -1;
-                string dumpFilename = "";
-                string profileResult = "";
-                string dumpedData = "";
                 this.ExpandActiveUnits();
                 foreach (ImportUnit unit in base.ImportProfile.Units)
                 {
@@ -288,7 +284,11 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                             }
                         }
                         System.Management.Instrumentation.PropertyCollection propertyCollection = dictionary.ToPropertyCollection();
-                        ProgressToolMessageBox messageBox = new ProgressToolMessageBox(propertyCollection, "UnitProfile", (this.ChargingModels.SelectedItem.TypeChargingModel == TypeChargingModel.Fixed) ? 2 : 1, this.ChargingModels.SelectedItem.Name);
+                        ProgressToolMessageBox messageBox = new ProgressToolMessageBox(propertyCollection, "UnitProfile", ((this.ChargingModels.SelectedItem != null) && (this.ChargingModels.SelectedItem.TypeChargingModel == TypeChargingModel.Fixed)) ? 2 : 1, (this.ChargingModels.SelectedItem == null) ? null : this.ChargingModels.SelectedItem.Name);
+                        int toolExitCode = -1;
+                        string dumpFilename = "";
+                        string profileResult = "";
+                        string dumpedData = "";
                         this.ProfileResult.Text = "";
                         this.DumpedData.Text = "";
                         WaitDialog waitDialog = new WaitDialog(base.ContextView.ContainerHost.FormView, messageBox);

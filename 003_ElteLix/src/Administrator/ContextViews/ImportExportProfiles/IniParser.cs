@@ -42,7 +42,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                             }
                         }
 
-                        dictionary.Add(currentSection + key, value);
+                        dictionary[currentSection + key] = value;
                     }
                 }
             }

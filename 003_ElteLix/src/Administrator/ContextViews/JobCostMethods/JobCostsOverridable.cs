@@ -82,7 +82,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             });
 
             //also add new groups as additional columns in the datatable under the pcGrid
-            groupList.Where(group => !this.dataTable.Columns.Contains(group.Id.ToString())).ToList().ForEach(group =>
+            var newGroups = groupList.Where(group => !this.dataTable.Columns.Contains(group.Id.ToString())).ToList();
+            newGroups.ForEach(group =>
             {
                 // New group columns start empty; the caption shows the group's text while the name
                 // stays the id.
@@ -93,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             //and then update the column values to match
             groupList.ToList().ForEach(group =>
             {
-                if (dataTable.Columns.Count == 2)
+                if (newGroups.Contains(group))
                 {
                     this.dataTable.Rows.Cast<DataRow>().ToList().ForEach(row =>
                     {
@@ -128,12 +129,12 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 {
                     ///Add 3rd party column and default values
                     DataColumn tpcol = new DataColumn("thirdparty", typeof(double));
-                    foreach (DataRow row in this.dataTable.Rows)
-                    {
-                        tpcol.DefaultValue = row["DefaultCost"];
-                    }
                     tpcol.Caption = caption;
                     this.dataTable.Columns.Add(tpcol);
+                    foreach (DataRow row in this.dataTable.Rows)
+                    {
+                        row["thirdparty"] = row["DefaultCost"];
+                    }
                 }
             }
             else ///apply == false - Remove Col

@@ -116,7 +116,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             this.gridBand1});
             this.gridView1.GridControl = this.gridControl1;
             this.gridView1.Name = "gridView1";
-            this.gridView1.OptionsBehavior.ReadOnly = true;
+            this.gridView1.OptionsBehavior.ReadOnly = false;
             this.gridView1.OptionsBehavior.AlignGroupSummaryInGroupRow = DevExpress.Utils.DefaultBoolean.False;
             this.gridView1.OptionsView.ShowAutoFilterRow = false;
             this.gridView1.OptionsView.ShowBands = false;

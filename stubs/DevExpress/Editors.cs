@@ -528,6 +528,7 @@ namespace DevExpress.XtraEditors
         private object dataSource;
         private string displayMember = "", valueMember = "";
         private bool syncing;
+        private int checking = -1;
 
         public CheckedListBoxControl()
         {
@@ -599,11 +600,15 @@ namespace DevExpress.XtraEditors
             if (ce.Cancel) { e.NewValue = e.CurrentValue; return; }
             e.NewValue = ce.NewValue;
             item.CheckState = ce.NewValue;
-            if (ItemCheck != null) ItemCheck(this, new Controls.ItemCheckEventArgs(e.Index, ce.NewValue));
+            // As in DevExpress, ItemCheck tells of a change made: setting the item to that state again in it changes nothing.
+            int outer = checking;
+            checking = e.Index;
+            try { if (ItemCheck != null) ItemCheck(this, new Controls.ItemCheckEventArgs(e.Index, ce.NewValue)); }
+            finally { checking = outer; }
         }
 
         /// <summary>Sets the check state of the item at the index; an index that names no item is ignored.</summary>
-        public void SetItemCheckState(int index, CheckState state) { if (index < 0 || index >= items.Count) return; list.SetItemCheckState(index, state); items[index].CheckState = list.GetItemCheckState(index); }
+        public void SetItemCheckState(int index, CheckState state) { if (index < 0 || index >= items.Count || (index == checking && items[index].CheckState == state)) return; list.SetItemCheckState(index, state); items[index].CheckState = list.GetItemCheckState(index); }
         public void SetItemChecked(int index, bool value) { SetItemCheckState(index, value ? CheckState.Checked : CheckState.Unchecked); }
         public CheckState GetItemCheckState(int index) { return items[index].CheckState; }
         public bool GetItemChecked(int index) { return items[index].CheckState == CheckState.Checked; }

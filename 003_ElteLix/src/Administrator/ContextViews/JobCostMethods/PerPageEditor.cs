@@ -128,7 +128,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                 {
                     ((ElteLix.Administrator.ContextViews.JobCostMethods.JobCostAttributeCombination)row[attribute.ReferenceType.Name + Common.Separator + Column.ID.Name]).CompareTable(priceLines);
                 }
-                AttributeCheckedList.SetItemCheckState(e.Index, CheckState.Checked);
+                ((DevExpress.XtraEditors.CheckedListBoxControl)sender).SetItemCheckState(e.Index, CheckState.Checked);
             }
             PriceLineGridView.BestFitColumns();
         }

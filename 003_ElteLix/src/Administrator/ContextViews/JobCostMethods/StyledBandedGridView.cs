@@ -165,7 +165,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                     if (column.Type == HPSColumnType.Currency)
                     {
                         ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).DisplayFormat.FormatType = FormatType.Numeric;
-                        ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).DisplayFormat.FormatString = "{0:c4}";
+                        ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).DisplayFormat.FormatString = "{0:c2}";
                         ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).Mask.EditMask = "c2";
                         ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.Numeric;
                         ((RepositoryItemSpinEdit)Columns[column.FieldName].ColumnEdit).MinValue = 0M;
@@ -356,6 +356,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
         {
             DXMenuItem mi = (DXMenuItem)sender;
             HPSColumn col = (HPSColumn)mi.Tag;
+            if (col == null && mi.Caption != "Best Column Fit")
+                return;
 
             switch (mi.Caption)
             {
@@ -363,8 +365,10 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
                     BestFitColumns();
                     break;
                 case "Personalise Grid Layout...":
-                    ConfigForm gridcnf = new ConfigForm(this, col.TableInfo);
-                    gridcnf.ShowDialog();
+                    using (ConfigForm gridcnf = new ConfigForm(this, col.TableInfo))
+                    {
+                        gridcnf.ShowDialog();
+                    }
                     break;
                 case "Unbind Field":
                     col.Type = HPSColumnType.Display;

@@ -18,6 +18,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         DiagramElement targetElement;
         ElteLix.Administrator.Controls.Diagram.ElementState targetElementState;
         ElteLix.Administrator.Controls.Diagram.Canvas _view;
+        static Cursor blockCursor;
+        static object blockCursorResource;
+        static Cursor dragAssociationCursor;
+        static object dragAssociationCursorResource;
 
         public DragnDropAssociation() { }
 
@@ -55,6 +59,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                                               SystemInformation.DragSize);
                 sourceObjectType = (element as DiagramElement).type;
                 sourceElement = (element as DiagramElement);
+                targetElement = null;
+            }
+            else
+            {
+                dragRectangle = null;
+                sourceElement = null;
                 targetElement = null;
             }
             return false;
@@ -96,6 +106,28 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             return target.type != source.type;
         }
 
+        private static Cursor GetBlockCursor()
+        {
+            if (blockCursor == null)
+            {
+                var resource = Properties.Resources.BlockCursor;
+                blockCursorResource = resource;
+                blockCursor = new Cursor(resource.Handle);
+            }
+            return blockCursor;
+        }
+
+        private static Cursor GetDragAssociationCursor()
+        {
+            if (dragAssociationCursor == null)
+            {
+                var resource = Properties.Resources.DragAssosiationCursor;
+                dragAssociationCursorResource = resource;
+                dragAssociationCursor = new Cursor(resource.Handle);
+            }
+            return dragAssociationCursor;
+        }
+
         private void UpdateSourceTargetInformation(MouseEventArgs e, ElteLix.Administrator.Controls.Diagram.Element element)
         {
             if (_view == null)
@@ -119,7 +151,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             if (targetElement == null || targetElement == sourceElement)
             {
-                _view.FindForm().Cursor = new Cursor(Properties.Resources.BlockCursor.Handle);
+                _view.FindForm().Cursor = GetBlockCursor();
                 return;
             }
         
@@ -146,11 +178,11 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 targetElement.type != DiagramObjectType.Releasestation && 
                 (!(targetElement.type == DiagramObjectType.Printgroup && sourceElement.type == DiagramObjectType.Queue)))
             {
-                _view.FindForm().Cursor = new Cursor(Properties.Resources.BlockCursor.Handle);
+                _view.FindForm().Cursor = GetBlockCursor();
                 return;
             }
 
-            _view.FindForm().Cursor = new Cursor(Properties.Resources.DragAssosiationCursor.Handle);
+            _view.FindForm().Cursor = GetDragAssociationCursor();
 
             _view.DrawToolTipText(new Point(e.X + 40, e.Y + 35), "Associate Objects", text);
         }

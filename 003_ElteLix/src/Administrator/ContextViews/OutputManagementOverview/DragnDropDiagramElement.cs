@@ -22,7 +22,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             try
             {
-                graphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Transparent), Bounds);
+                using (var transparentBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Transparent))
+                    graphics.FillRectangle(transparentBrush, Bounds);
                 diagramElement.OnDrawDeviceBitmap(graphics);
                 if (selectedObjectCount == 2)
                 {
@@ -38,8 +39,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     var textFont = ElteLix.Administrator.Controls.Diagram.Element.GetAttributesFont();
                     Size textDimension = TextRenderer.MeasureText(text, textFont);
                     var slectedDevicesCountRectangle = new System.Drawing.Rectangle(2, Size.Height - textDimension.Height - 2, textDimension.Width + 8, textDimension.Height + 4);
-                    graphics.FillRectangle(new SolidBrush(ElteLix.Administrator.Controls.Diagram.Element.GetAttributesAlternateBackgroundColor()), slectedDevicesCountRectangle);
-                    graphics.DrawRectangle(new Pen(ElteLix.Administrator.Controls.Diagram.Element.GetAttributeOutlineColor(), 0.7F), slectedDevicesCountRectangle);
+                    using (var countBrush = new SolidBrush(ElteLix.Administrator.Controls.Diagram.Element.GetAttributesAlternateBackgroundColor()))
+                        graphics.FillRectangle(countBrush, slectedDevicesCountRectangle);
+                    using (var countPen = new Pen(ElteLix.Administrator.Controls.Diagram.Element.GetAttributeOutlineColor(), 0.7F))
+                        graphics.DrawRectangle(countPen, slectedDevicesCountRectangle);
                     TextRenderer.DrawText(graphics, text, textFont, slectedDevicesCountRectangle, ElteLix.Administrator.Controls.Diagram.Element.GetAttributeOutlineColor(), ElteLix.Administrator.Controls.Diagram.Element.GetAttributesAlternateBackgroundColor(), TextFormatFlags.VerticalCenter);
                 }
             }

@@ -78,13 +78,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                             || e.Column.FilterInfo == null
                             || e.Column.FilterInfo.Value == null)
                         return;
-                    // Only string cells are compared, using a substring test against the text form
-                    // of the column's filter value. A filter whose text contains Q10 therefore
-                    // also highlights a cell reading Q1, and an empty cell text always matches.
+                    // Only string cells are compared, using a substring test of the cell text for
+                    // the text form of the column's filter value.
                     // Any exception is logged and swallowed so drawing continues.
                     string cellText = e.CellValue as string;
                     if ((cellText != null)
-                            && (e.Column.FilterInfo.Value.ToString().IndexOf(cellText) >= 0))
+                            && (cellText.IndexOf(e.Column.FilterInfo.Value.ToString()) >= 0))
                         e.Appearance.BackColor = Color.Orange;
 
                 }
@@ -103,12 +102,13 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// <param name="e"></param>
         void gridView1_ShowFilterPopupCheckedListBox(object sender, FilterPopupCheckedListBoxEventArgs e)
         {
-            if (gridView1.FilterPopupValues != null)
+            if ((gridView1.FilterPopupValues != null) && (e.Column != null)
+                    && (e.Column.FilterInfo != null) && (e.Column.FilterInfo.Value != null))
             {
-                object[] values = gridView1.FilterPopupValues(gridView1.FocusedColumn);
+                object[] values = gridView1.FilterPopupValues(e.Column);
                 if ((values == null) || (values.Length == 0) || (values[0] == null))
                     return;
-                string firstValue = values[0].ToString();
+                string firstValue = e.Column.FilterInfo.Value.ToString();
                 for (int ii = 0; ii < e.CheckedComboBox.Items.Count; ii++)
                     if ((e.CheckedComboBox.Items[ii].Value != null)
                             && (e.CheckedComboBox.Items[ii].Value.ToString() == firstValue))

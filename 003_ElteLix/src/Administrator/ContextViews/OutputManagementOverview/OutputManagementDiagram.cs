@@ -148,9 +148,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             int toX = fromX - Element.GetAttributesBorderSize().Width;
             int toY = to.LocationParent.Y + (to.Height / 2);
 
-            graphics.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, 1), fromX, fromY, toX, fromY);
-            graphics.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, 1), toX, fromY, toX, toY);
-            graphics.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, 1), toX, toY, fromX, toY);
+            using (var pen = new System.Drawing.Pen(System.Drawing.Color.Black, 1))
+            {
+                graphics.DrawLine(pen, fromX, fromY, toX, fromY);
+                graphics.DrawLine(pen, toX, fromY, toX, toY);
+                graphics.DrawLine(pen, toX, toY, fromX, toY);
+            }
         }
 
         public void AddConnection(DiagramElement from, DiagramElement to)
@@ -210,6 +213,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             // target column
             VisibleColumnWidths[2] += (int)(this.Width * .5);
+
+            base.OnLayout(e);
         }
 
         public int GetColumnWidth(int index)
@@ -302,7 +307,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     break;
             }
 
-            return ColumnSpanWidth(0, fromColumn) - to.Size.Width - Element.GetAttributesBorderSize().Width;
+            return ColumnSpanWidth(0, toColumn) - to.Size.Width - Element.GetAttributesBorderSize().Width;
         }
 
         private Size PositionElements(DiagramElement from, int shiftLeft, int shiftTop, List<DiagramElement> connections)
@@ -331,7 +336,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             if (connections.Contains(from) && from.children.Count > 0)
                 foreach (var child in from.children)
-                    maximumCumulativeDepth = maximumCumulativeDepth + (from.children.Count - 1);
+                    maximumCumulativeDepth = from.children.Count;
 
             foreach (var child in from.children)
             {

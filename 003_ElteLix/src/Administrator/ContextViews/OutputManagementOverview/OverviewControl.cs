@@ -161,7 +161,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         where
           item.GetType() == typeOfCreateDataObject
         select
-          item ).Single();
+          item ).FirstOrDefault();
 
       var dataObjectAction = dataObject as IDataObjectActions;
       {
@@ -210,16 +210,20 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                               where record.IsSecurableOrHasSecurableOwningAncestor
                               select record.Id ).ToList();
 
+      var adminObjects = new List<AdminObject>();
       if( recordsToDelete.Count > 0 )
       {
         var dbClient = DbClient;
         {
-          recordsToDelete = ( from obj in dbClient.AdminGetObjects( recordsToDelete )
+          adminObjects = dbClient.AdminGetObjects( recordsToDelete );
+          recordsToDelete = ( from obj in adminObjects
                               where
                                 !string.Equals( obj.UpdatedBy, PSComServerName, StringComparison.OrdinalIgnoreCase )
                               select obj ).Select( o => o.ObjectID ).ToList();
         }
       }
+
+      recordGroups = recordGroups.Select( g => (IEnumerable<DataObject>)g.Where( r => !r.IsSecurableOrHasSecurableOwningAncestor || recordsToDelete.Contains( r.Id ) || !adminObjects.Any( o => o.ObjectID == r.Id ) ).ToList() ).ToList();
 
       int failureCount = 0;
       string actionText;
@@ -1224,7 +1228,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         var serverEnumerator = ( from server in this.OutputManagementMiscellaneousControlBase.CachedEditorItems where server is Server select server ).GetEnumerator( );
 
         // get the first print server.
-        serverEnumerator.MoveNext();
+        if( serverEnumerator.MoveNext() )
+        {
         var firstPrintServer = serverEnumerator.Current;
 
         // grab all queues and printers for reference.
@@ -1249,6 +1254,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
               }
             }
           }
+        }
         }
 
         foreach( DataObject dataObject in sourceObjects )

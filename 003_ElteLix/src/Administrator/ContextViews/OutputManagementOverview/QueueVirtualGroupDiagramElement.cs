@@ -65,7 +65,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
              */
             if (IsFaded)
             {
-                graphics.DrawImage(new Bitmap(Size.Width, Image.Height), new Point(0, 0));
+                using (Bitmap bitmap = new Bitmap(Size.Width, Image.Height))
+                {
+                    graphics.DrawImage(bitmap, new Point(0, 0));
+                }
             }
         }
 
@@ -76,7 +79,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
              */
             string left = Localization.Load("OutputManagementOverview.NodeType", Utils.nodeTypeList, mapCode: "0D390005"/* STR_SECURE_RELEASE_QUEUES_VIRTUAL_GROUP */);
 
-            graphics.DrawString(left, new Font("Tahoma", 15, FontStyle.Bold), Brushes.Black, new Point(4, 7));
+            using (Font font = new Font("Tahoma", 15, FontStyle.Bold))
+            {
+                graphics.DrawString(left, font, Brushes.Black, new Point(4, 7));
+            }
         }
     }
 }

@@ -70,7 +70,10 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             /*
              * Print the section name.
              */
-            graphics.DrawString(DiagramElementObject.MakeMessage("<" + left + ">", Localization.Load("LookupLists", mapCode: "07FA0057"/* STR_NONE */)), new Font("Tahoma", 15, FontStyle.Bold), Brushes.Black, new Point(18, 7));
+            using (Font font = new Font("Tahoma", 15, FontStyle.Bold))
+            {
+                graphics.DrawString(DiagramElementObject.MakeMessage("<" + left + ">", Localization.Load("LookupLists", mapCode: "07FA0057"/* STR_NONE */)), font, Brushes.Black, new Point(18, 7));
+            }
         }
 
         /// <summary>

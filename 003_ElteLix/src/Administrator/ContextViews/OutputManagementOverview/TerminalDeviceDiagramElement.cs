@@ -149,12 +149,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 // Indicate not-selected state by shading.
                 if (!IsSelected)
                 {
-                    graphics.FillRectangle(new SolidBrush(Color.FromArgb(128, Color.White)), new Rectangle(32, Printer.Location.Y, Printer.Image.Width, Printer.Image.Height));
+                    using (SolidBrush shadeBrush = new SolidBrush(Color.FromArgb(128, Color.White))) graphics.FillRectangle(shadeBrush, new Rectangle(32, Printer.Location.Y, Printer.Image.Width, Printer.Image.Height));
                 }
 
                 if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).LargeMarker)
                 {
-                    graphics.DrawString("36", new Font("Tahoma", 10, FontStyle.Bold), Brushes.Black, new PointF(40, 48));
+                    using (Font markerFont = new Font("Tahoma", 10, FontStyle.Bold)) graphics.DrawString("36", markerFont, Brushes.Black, new PointF(40, 48));
                 }
 
                 if (Printer.DiagramObjectInterface is Devices.Device && ((Devices.Device)Printer.DiagramObjectInterface).IsDirty)

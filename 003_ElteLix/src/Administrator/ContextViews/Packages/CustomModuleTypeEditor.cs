@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                                             where ((((CustomModule)source).Loading & (CustomModuleLoading.OnDemand)) == (CustomModuleLoading.OnDemand))
                                             select ((
                 IListBoxItem)source).DisplayText).ToArray();
-                return System.String.Format("{0}", customModuleNames);
+                return System.String.Join(", ", customModuleNames);
             }
             return null;
 
@@ -59,7 +59,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
         {
-            return true;
+            return base.CanConvertFrom(context, sourceType);
         }
 
         public object GetFormat(Type formatType)

@@ -56,6 +56,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                     modified = true;
                 }
             }
+            dlg.Dispose();
         }
 
         void SaveButton_Click(object sender, EventArgs e)
@@ -71,8 +72,18 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 template = StatusText.Text;
                 if(!Parser.Save(template, dlg.FileName))
                 {
-                    StatusText.Text = "Unable to save banner template file.";
+                    MessageBox.Show("Unable to save banner template file.");
                 }
+            }
+            dlg.Dispose();
+        }
+
+        void StatusText_TextChanged(object sender, EventArgs e)
+        {
+            if(StatusText.Modified)
+            {
+                template = StatusText.Text;
+                modified = true;
             }
         }
         #endregion
@@ -116,6 +127,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             this.StatusText.Name = "StatusText";
             this.StatusText.TabIndex = 0;
             this.StatusText.Size = new System.Drawing.Size(378, 264);
+            this.StatusText.TextChanged += new System.EventHandler(this.StatusText_TextChanged);
 
             // 
             // SaveButton

@@ -22,6 +22,7 @@ namespace PSComServer
         {
             Rule(@"\b\w+\.dbo\.|\[(?:dbo|Security)\]\.|\b(?:dbo|SN|Security)\.", string.Empty),
             Rule(@"\bCREATE\s+TABLE\s+#", "CREATE TEMP TABLE "),
+            Rule(@"\bIF\s+OBJECT_ID\('tempdb\.\.#(\w+)'\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\1\b", "DROP TABLE IF EXISTS $1"),
             Rule(@"(?<=[\s(,])#(?=[A-Za-z_])", string.Empty),
             Rule(@"(?<![\w""])(\w+(?:!\w+)+)", "\"$1\""),
             Rule(@"\bWITH\s+PARAM\s*\((.*?)\)", "SET $1"),

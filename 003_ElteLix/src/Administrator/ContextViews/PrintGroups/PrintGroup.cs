@@ -376,28 +376,35 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
             int count = 0;
             if (newPrinters.Count > 0)
             { // if there are some to be added:
-                DataTable tempTable;
-                try
+                // each queue gets its own table, as the procedure adds its Inserted column to the table
+                foreach (IListBoxItem queue in RelatedQueues)
                 {
-                    dbClient.GetConnection().Execute("CREATE TABLE #PrintGroupUpdatePrinterInsert (PrinterId int, PrinterName nchar(64));", CommandType.Text);
-                    tempTable = dbClient.GetConnection().GetDataTable("SELECT * FROM #PrintGroupUpdatePrinterInsert", CommandType.Text);
-
-                    foreach (IListBoxItem dataObject in newPrinters)
+                    DataTable tempTable;
+                    try
                     {
-                        DataRow dataRow = tempTable.NewRow();
-                        dataRow["PrinterId"] = dataObject.ListBoxId;
-                        dataRow["PrinterName"] = dataObject.ListBoxDisplayName;
-                        tempTable.Rows.Add(dataRow);
-                    }
+                        dbClient.GetConnection().Execute("CREATE TABLE #PrintGroupUpdatePrinterInsert (PrinterId int, PrinterName nchar(64));", CommandType.Text);
+                        tempTable = dbClient.GetConnection().GetDataTable("SELECT * FROM #PrintGroupUpdatePrinterInsert", CommandType.Text);
 
-                    dbClient.GetConnection().BulkCopyDataTable("#PrintGroupUpdatePrinterInsert", new string[] { "PrinterId", "PrinterName" }, tempTable);
-                    dbClient.GetConnection().Execute(string.Format("EXEC proc_PrintGroupUpdatePrinterInsert {0}", RelatedQueues.Sum(q => q.ListBoxId)), CommandType.Text);
-                    count = DataRowExtensions.AsInt32(dbClient.GetConnection().GetDataRow("SELECT ISNULL(SUM(Inserted), 0) FROM #PrintGroupUpdatePrinterInsert", CommandType.Text));
-                    dbClient.GetConnection().Execute("DROP TABLE #PrintGroupUpdatePrinterInsert", CommandType.Text);
-                }
-                catch (Exception e)
-                {
-                    throw new ApplicationException(String.Format("Error inserting printers into Print Group \"{0}\". Please check the SQL log for more details. Message: {1}", Name, e.Message));
+                        foreach (IListBoxItem dataObject in newPrinters)
+                        {
+                            DataRow dataRow = tempTable.NewRow();
+                            dataRow["PrinterId"] = dataObject.ListBoxId;
+                            dataRow["PrinterName"] = dataObject.ListBoxDisplayName;
+                            tempTable.Rows.Add(dataRow);
+                        }
+
+                        dbClient.GetConnection().BulkCopyDataTable("#PrintGroupUpdatePrinterInsert", new string[] { "PrinterId", "PrinterName" }, tempTable);
+                        dbClient.GetConnection().Execute(string.Format("EXEC proc_PrintGroupUpdatePrinterInsert {0}", queue.ListBoxId), CommandType.Text);
+                        count += DataRowExtensions.AsInt32(dbClient.GetConnection().GetDataRow("SELECT ISNULL(SUM(Inserted), 0) FROM #PrintGroupUpdatePrinterInsert", CommandType.Text));
+                    }
+                    catch (Exception e)
+                    {
+                        throw new ApplicationException(String.Format("Error inserting printers into Print Group \"{0}\". Please check the SQL log for more details. Message: {1}", Name, e.Message));
+                    }
+                    finally
+                    {
+                        dbClient.GetConnection().Execute("IF OBJECT_ID('tempdb..#PrintGroupUpdatePrinterInsert') IS NOT NULL DROP TABLE #PrintGroupUpdatePrinterInsert", CommandType.Text);
+                    }
                 }
             }
             return count;
@@ -672,7 +679,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
 
             public override object Value(Control control, object originalValue)
             {
-                return ((SimpleListControl)control).Items.Where(a => a.Checked).Select(a => ((IListBoxItem)a.Value).Queues(true)).Cast<IListBoxItem>().DefaultIfEmpty(new Queue()).Union(((List<IListBoxItem>)originalValue).Where(q => q.GetType() == typeof(Queue))).ToList();
+                return ((SimpleListControl)control).Items.Where(a => a.Checked).Select(a => ((IListBoxItem)a.Value).Queues(true)).Cast<IListBoxItem>().DefaultIfEmpty(new Queue()).Union((((List<IListBoxItem>)originalValue) ?? new List<IListBoxItem>()).Where(q => q.GetType() == typeof(Queue))).ToList();
             }
         }
 
@@ -705,7 +712,8 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                     fontWidth = SizeAndScale.MeasureString(graphics, queue.ListBoxDisplayName, font, lineHeight).Width;
                     graphics.DrawImage(image, new Rectangle(x, y += 2, 16, 16));
                     x += 20;
-                    graphics.DrawString(width < fontWidth ? queue.ListBoxDisplayName.Shortenize(30) : queue.ListBoxDisplayName, font, new SolidBrush(StatusColor.GetStatusColor(queue.ConnectionStatus.ToString())), x, y - 2);
+                    using (var brush = new SolidBrush(StatusColor.GetStatusColor(queue.ConnectionStatus.ToString())))
+                        graphics.DrawString(width < fontWidth ? queue.ListBoxDisplayName.Shortenize(30) : queue.ListBoxDisplayName, font, brush, x, y - 2);
                     break;
                 }
             }
@@ -725,18 +733,20 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
         {
             int width = 220;
             int height = 28;
-            Graphics graphics = diagramElement.CreateGraphics();
-            Font font = diagramElement.GetScaledFont();
-            if (RelatedQueues != null)
-                foreach (Queue queue in RelatedQueues)
-                {
-                    width = Math.Max(width, SizeAndScale.MeasureString(graphics, queue.ListBoxDisplayName, font).Width + 86);
-                    height = Math.Max(height, graphics.MeasureString(queue.ListBoxDisplayName, font, 0).ToSize().Height + 8);
-                    break;
-                }
-            else
-                width = Math.Max(width, SizeAndScale.MeasureString(graphics, ListBoxDisplayName, font).Width + 86);
-            return new Size(width, height);
+            using (Graphics graphics = diagramElement.CreateGraphics())
+            {
+                Font font = diagramElement.GetScaledFont();
+                if (RelatedQueues != null)
+                    foreach (Queue queue in RelatedQueues)
+                    {
+                        width = Math.Max(width, SizeAndScale.MeasureString(graphics, queue.ListBoxDisplayName, font).Width + 86);
+                        height = Math.Max(height, graphics.MeasureString(queue.ListBoxDisplayName, font, 0).ToSize().Height + 8);
+                        break;
+                    }
+                else
+                    width = Math.Max(width, SizeAndScale.MeasureString(graphics, ListBoxDisplayName, font).Width + 86);
+                return new Size(width, height);
+            }
         }
 
         [Browsable(false)]

@@ -550,8 +550,15 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                             PrintedPrintJob.Populate(printServer.DBClient, sqlWhere) :
                             QueuedPrintJob.Populate(printServer.DBClient, sqlWhere));
 
-                        if (dt == null || dt.Rows.Count <= 0)
+                        if (dt == null)
                             continue;
+
+                        if (dt.Rows.Count <= 0)
+                        {
+                            serverOffline = false;
+                            allPrintServersOfflined = false;
+                            continue;
+                        }
 
                         // Append to total
                         dtAllJobs.Merge(dt);

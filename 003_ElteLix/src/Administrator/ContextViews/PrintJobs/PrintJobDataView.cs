@@ -340,13 +340,11 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
 
             this.ReprintAction.Enabled = false;
 
-            this.AddSaveSpoolFileAction("context.printedJobs");
-
             this.ModifyActions.Add(ContextViewMenuItem.Separator);
             this.ModifyActions.Add(ContextViewMenuItem.Separator);
             this.ModifyActions.Add(this.ReprintAction);
             this.ModifyActions.Add(ContextViewMenuItem.Separator);
-            this.ModifyActions.Add(this.SaveSpoolFileAction);
+            this.AddSaveSpoolFileAction("context.printedJobs");
             this.ModifyActions.Add(ContextViewMenuItem.Separator);
             this.MoveUpAction.Enabled = false;
             this.MoveDownAction.Enabled = false;

@@ -90,7 +90,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         void checkedComboBoxEditPG_OnShowPopup(object sender, EventArgs e)
         {
             checkedComboBoxEditPG.Properties.Items[AnyPrintGroupIndex].Description =
-                string.Format("({0} / {1})", checkedComboBoxEditPG.Properties.Items.Cast<CheckedListBoxItem>().Where(ci => ci.CheckState == CheckState.Checked).Count() - 1, (this.PrintGroupList.Count() - 1));
+                string.Format("({0} / {1})", checkedComboBoxEditPG.Properties.Items.Cast<CheckedListBoxItem>().Where(ci => ci.CheckState == CheckState.Checked && ci.Value != AnyPrintGroup).Count(), this.PrintGroupList.Count());
         }
 
         void checkedComboBoxEditPG_CheckStateChanged(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
@@ -101,7 +101,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 PrintGroup printGroup = item.Value as PrintGroup;
                 if (printGroup != null)
                 {
-                    UpdatePrintGroupItem(e.State == CheckState.Checked ? true : false);
+                    UpdatePrintGroupItem(e.State == CheckState.Checked ? true : checkedComboBoxEditPG.CheckedItemCount > 0);
                     UpdateButtonState();
                 }
                 else if (e.State == CheckState.Checked)

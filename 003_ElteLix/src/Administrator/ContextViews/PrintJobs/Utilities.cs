@@ -140,11 +140,14 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                                     ex.MessageKey == "deviceUnavailable")
                                 {
                                     failures.Add(ex);
+
+                                    // An unavailable printer or device stops the remaining jobs
+                                    // of this server group, while later groups still run.
+                                    break;
                                 }
 
-                                // Stops the remaining jobs of this server group, while later
-                                // groups still run.
-                                break;
+                                failures.Add(ex);
+                                continue;
                             }
 
                             // Logged only after a call that did not throw a PSComException.
@@ -180,11 +183,10 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 }
             });
 
-            // Only failures that are AggregateException contribute: each inner exception is cast
-            // to PSComException, and its message, possibly replaced, is shown.
+            // Failures, and the inner exceptions of any AggregateException, are cast to
+            // PSComException, and each message, possibly replaced, is shown.
             var exceptions = from exceptionItem in failures
-                             where exceptionItem is AggregateException
-                             from innerException in ((AggregateException)exceptionItem).InnerExceptions
+                             from innerException in (exceptionItem is AggregateException ? ((AggregateException)exceptionItem).InnerExceptions : (IEnumerable<Exception>)new[] { exceptionItem })
                              select ReplaceExceptionMessage((PSComException)innerException).Message;
             // Distinct drops repeated messages, so two unavailable printers reporting the same
             // text show one line.
@@ -295,8 +297,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             // and keeping server, invalid print group and COM exceptions; the messages are made
             // distinct again when joined.
             var exceptions = from exceptionItem in failures
-                             where exceptionItem is AggregateException
-                             from innerException in ((AggregateException)exceptionItem).InnerExceptions
+                             from innerException in (exceptionItem is AggregateException ? ((AggregateException)exceptionItem).InnerExceptions : (IEnumerable<Exception>)new[] { exceptionItem })
                              where !(innerException is FaultException<FileNotFoundSfcException>)
                              where (innerException is PSServerException) || 
                                    (innerException is PrintGroupInvalidSfcException) ||

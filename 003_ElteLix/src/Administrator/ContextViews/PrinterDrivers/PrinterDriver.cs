@@ -109,8 +109,9 @@ namespace ElteLix.Administrator.ContextViews.PrinterDrivers
             catch ( PSComException ex )
             {
                 PSComDBClient.ExceptionHandler(ex);
-            } catch
+            } catch (Exception ex)
             {
+                PSComDBClient.ExceptionHandler(ex);
             }
 
             return unqiueDrivers;

@@ -16,6 +16,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public LocalizedPrompt(LocalizedPrompt localizedPrompt) : base(localizedPrompt)
         {
             _id = localizedPrompt.Id;
+            _placeholderCount = localizedPrompt.PlaceholderCount;
         }
 
         public LocalizedPrompt(DataRow dataRow, string category)

@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public override object Value(Control control, object originalValue)
         {
             string result = null; 
-            if (this.baseLocalizedPrompt != null && this.baseLocalizedPrompt.Id == -1)
+            if (this.baseLocalizedPrompt != null && this.baseLocalizedPrompt.Id != -1)
             {
                 result = base.Value(control, originalValue) as string;
                 if (null == result || true == string.IsNullOrEmpty(result))

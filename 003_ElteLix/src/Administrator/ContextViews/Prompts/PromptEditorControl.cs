@@ -38,7 +38,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
             this.placeHolders.DoubleClick += new System.EventHandler(this.placeHolders_DoubleClick);
             this.promptText.TextChanged += (_, __) =>
             {
-                this.revertButton.Enabled = false;
+                this.revertButton.Enabled = true;
             };
         }
         public PromptEditorControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService)

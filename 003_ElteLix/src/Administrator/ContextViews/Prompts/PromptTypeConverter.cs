@@ -21,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
             {
                 if (value is string)
                 {
-                    return ((string)value).Split(new char[] { '\n' });
+                    return ((string)value).Replace("\n", "\\n");
                 }
             }
             return base.ConvertTo(context, culture, value, destinationType);

@@ -260,7 +260,7 @@ namespace ElteLix.Administrator.ContextViews
                                          {
                                              MaxLength = 32,
                                              KeySetPattern = string.Concat(@"(?=[", decimalSeparator, @"0-9]+$)^[.,]?-?[0-9]+$"),
-                                             ValidInputPattern = string.Concat(@"^((-[1-9]{1,5})|~[", decimalSeparator, @"]?0|([.,][0-9]{1,5})|([1-9]{1,1}[0-9]{0,5}[.,][0-9]{1,5}))$"),
+                                             ValidInputPattern = string.Concat(@"^((-[1-9]{1,5})|[", decimalSeparator, @"]?0|([.,][0-9]{1,5})|([1-9]{1,1}[0-9]{0,5}[.,][0-9]{1,5}))$"),
                                              Range     = new SingleRange { }
                                          });
             numericalTypeValidations.Add(typeof(Single?), 
@@ -1159,7 +1159,7 @@ namespace ElteLix.Administrator.ContextViews
                     e.Handled = true;
                     return;
                 }
-                if (Regex.IsMatch(e.KeyChar.ToString(), keySetPattern, patternOptions))
+                if (e.KeyChar == (char)Keys.Back || e.KeyChar == (char)Keys.Escape || Regex.IsMatch(e.KeyChar.ToString(), keySetPattern, patternOptions))
                 {
                     return;
                 }
@@ -1196,8 +1196,9 @@ namespace ElteLix.Administrator.ContextViews
                     }
                     else
                     {
-                        // Value is invalid, so it is not validated.
+                        // Value is invalid, make sure it is rejected when the editor loses focus.
                         editControl.Validating -= EditControl_Validating;
+                        editControl.Validating += EditControl_Validating;
                     }
                 }
             }

@@ -68,10 +68,18 @@ namespace ElteLix.Administrator.ContextViews.Roles
             createCollapsablePanel("ApplicationAccess", applicationAccessPanel);
             createCollapsablePanel("MoveDelete", printJobsPanel);
             ContentPanel.IsTitleVisible = true;
-            Bitmap b = new Bitmap(Properties.Resources.Warning24, new System.Drawing.Size(12, 12));
-            IntPtr Hicon = b.GetHicon();
-            warningProvider.Icon = Icon.FromHandle(Hicon);
+            using (Bitmap b = new Bitmap(Properties.Resources.Warning24, new System.Drawing.Size(12, 12)))
+            {
+                IntPtr Hicon = b.GetHicon();
+                using (Icon tempIcon = Icon.FromHandle(Hicon))
+                    warningProvider.Icon = (Icon)tempIcon.Clone();
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(Hicon);
+            }
         }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr handle);
 
 
         Role currentRole;
@@ -467,6 +475,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 {
                     if (ResourcePrivilege.ShowExtendedPrivilegeNotice("MoveQueuedJobs") != DialogResult.OK)
                         movePrintJobCheckBox.Checked = false;
+                    return;
                 }
                 else
                     return;

@@ -180,6 +180,7 @@ namespace DevExpress.XtraTreeList
         public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
         public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
+        public StyleFormatConditions.StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditions.StyleFormatConditionCollection();
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
@@ -508,5 +509,13 @@ namespace DevExpress.XtraTreeList.StyleFormatConditions
         public object Value2 { get; set; }
         public AppearanceObject Appearance { get; private set; }
         public bool Enabled { get; set; } = true;
+    }
+
+    /// <summary>The format conditions of a tree (kept; the stand-in draws no images from them).</summary>
+    public class StyleFormatConditionCollection : CollectionBase
+    {
+        public StyleFormatCondition this[int index] { get { return (StyleFormatCondition)List[index]; } }
+        public int Add(StyleFormatCondition condition) { return List.Add(condition); }
+        public void AddRange(StyleFormatCondition[] conditions) { foreach (StyleFormatCondition c in conditions) Add(c); }
     }
 }

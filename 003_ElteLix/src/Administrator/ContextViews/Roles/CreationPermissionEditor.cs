@@ -84,6 +84,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
             sfcStations = new StyleFormatCondition(DevExpress.XtraGrid.FormatConditionEnum.Equal,
                 ObjectColumn, null, SR.ObjectTypeStation, null);
             sfcStations.Appearance.Image = Properties.Resources.StationGray;
+            this.objectTreeList.FormatConditions.Add(sfcQueues);
+            this.objectTreeList.FormatConditions.Add(sfcStations);
         }
 
         /// <summary>
@@ -131,6 +133,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             // Replaces the whole entry list; ids keep counting up from any earlier build because
             // the counter is static.
             this.permissionData = CreationPermission.BuildTreeList(node);
+            this.objectTreeList.DataSource = this.permissionData;
             this.RefreshTreeData();
         }
 
@@ -171,7 +174,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
         private void PropagateChecksDownward(DevExpress.XtraTreeList.Nodes.TreeListNode node)
         {
-            if (!((node.CheckState != CheckState.Indeterminate) && (node.Nodes.Count > 0)))
+            if ((node.CheckState != CheckState.Indeterminate) && (node.Nodes.Count > 0))
             {
                 CheckState checkState = node.CheckState;
                 foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node2 in node.Nodes)
@@ -498,7 +501,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 }
                 foreach (AdminScopeNode node2 in node.ChildNodes)
                 {
-                    if (AddNodeToList(node2, creationPermissions, flag ? parent : null))
+                    if (!AddNodeToList(node2, creationPermissions, flag ? parent : null))
                     {
                         flag = false;
                     }

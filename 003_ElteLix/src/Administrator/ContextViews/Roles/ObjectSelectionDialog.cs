@@ -114,7 +114,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             this.panelContainer.TabIndex = 0;
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            base.ClientSize = new System.Drawing.Size(460, 0xc4);
+            base.ClientSize = new System.Drawing.Size(0x26d, 0xc4);
             base.Controls.Add(this.panelContainer);
             base.Controls.Add(this.cancelButton);
             base.Controls.Add(this.okButton);

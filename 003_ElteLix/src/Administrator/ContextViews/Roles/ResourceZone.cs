@@ -241,7 +241,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 foreach (ResourceZone rz in selectedResources.Where(r => r.ZoneModified))
                 {
                     client.Parameters["rzId"].Value = rz.Id;
-                    client.Parameters["zoneId"].Value = rz.Zone.Id;
+                    client.Parameters["zoneId"].Value = rz.Zone != null ? (object)rz.Zone.Id : DBNull.Value;
                     client.ExecuteNonQueryEx(PQ.U("ResourceZone").S("ZoneId", PQ.P("zoneId")).W(PQ.F("Id").EQ(PQ.P("rzId"))).U());
 
                 }
@@ -278,7 +278,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 rz.Owner = resourceZones.FirstOrDefault(p => p.Id == rz.ParentId);
              
             // step 3. construct an ordered collection.
-            return ResourceZone.GetResourceZone();
+            return resourceZones;
         }
 
         #endregion Public Methods

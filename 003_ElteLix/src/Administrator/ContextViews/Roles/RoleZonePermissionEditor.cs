@@ -96,7 +96,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
-                string sql = "DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId;";
+                string sql = "DELETE ManagementZonePrivileges WHERE ManagementZoneId = @ManagementZoneId; DELETE ManagementZones WHERE ManagementZoneId = @ManagementZoneId;";
                 PSComDBParameter parameter = new PSComDBParameter("@ManagementZoneId", zone.ManagementZoneId, ElteLix.Uniprint.BaseCom.PSComDataType.psAdInteger, 0);
                 dbClient.Execute(sql, parameter);
             }
@@ -182,7 +182,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             using (var dbClient = TransactionManager.MasterFactory.NewPSComDBClient())
             {
                 string sql1 = "SELECT r.RoleId, Name as RoleName FROM Roles as r WHERE r.RoleId <> "+Role.SystemAdminRoleID+" ORDER BY r.Name;";
-                string sql2 = "SELECT ManagementZoneName, ManagementZoneId, DisplayName, zp.RoleId FROM ManagementZones z LEFT JOIN ManagementZonePrivileges zp ON z.ManagementZoneId = zp.ManagementZoneId ORDER BY z.ZoneType ASC, z.DisplayName ASC, zp.RoleId DESC;";
+                string sql2 = "SELECT ManagementZoneName, z.ManagementZoneId, DisplayName, zp.RoleId FROM ManagementZones z LEFT JOIN ManagementZonePrivileges zp ON z.ManagementZoneId = zp.ManagementZoneId ORDER BY z.ZoneType ASC, z.DisplayName ASC, zp.RoleId DESC;";
 
                 var queryResult1 = dbClient.GetDataTable(sql1);
                 var queryResult2 = dbClient.GetDataTable(sql2);
@@ -225,8 +225,14 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                         string zoneName = zone.Field<object>("ManagementZoneName") as string;
                         Guid zoneId = zone.Field<Guid>("ManagementZoneId");
-                        int roleId = zone.Field<int>("RoleId");
                         string displayName = zone.Field<string>("DisplayName");
+                        if (zone.IsNull("RoleId"))
+                        {
+                            AddRow(roleZoneMatrix, new ManagementZone(zoneId, zoneName, displayName), queryResult2);
+                            continue;
+                        }
+
+                        int roleId = zone.Field<int>("RoleId");
 
                         DataRow row = null;
                         var existingRow = roleZoneMatrix.Select("RoleId = '"+roleId+"'");
@@ -234,7 +240,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         {
                             row = roleZoneMatrix.NewRow();
                             row["RoleId"] = roleId;
-                            row["RoleName"] = queryResult1.Rows[roleId-1].Field<string>("RoleName");
+                            row["RoleName"] = Role.All().Where(r => r.RoleId == roleId).Select(r => r.Name).FirstOrDefault();
 
                             roleZoneMatrix.Rows.Add(row);
                         }
@@ -258,8 +264,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 row[ZONEOBJECT + zone.DisplayName] = zone;
                 row[ZONE + zone.DisplayName] = LevelNone;
 
-                if ((bool)(from p in queryResult.AsEnumerable()
-                           where p.Field<int>("RoleId") == (int)EvritroRole.EvritroAdmin &&
+                if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR) && (bool)(from p in queryResult.AsEnumerable()
+                           where p.Field<int?>("RoleId") == (int)EvritroRole.EvritroAdmin &&
                                  p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                            select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
@@ -271,8 +277,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
-                else if ((bool)(from p in queryResult.AsEnumerable()
-                                where p.Field<int>("RoleId") == (int)EvritroRole.EvritroTech &&
+                else if (row["RoleName"].Equals(BaseConstants.TECH_ADMIN) && (bool)(from p in queryResult.AsEnumerable()
+                                where p.Field<int?>("RoleId") == (int)EvritroRole.EvritroTech &&
                                       p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                 select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
@@ -284,8 +290,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
-                else if ((bool)(from p in queryResult.AsEnumerable()
-                                where p.Field<int>("RoleId") == (int)EvritroRole.DBAdmin &&
+                else if (row["RoleName"].Equals(BaseConstants.DB_ADMIN) && (bool)(from p in queryResult.AsEnumerable()
+                                where p.Field<int?>("RoleId") == (int)EvritroRole.DBAdmin &&
                                       p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                 select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
                 {
@@ -300,7 +306,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 else
                 {
                     foreach (var item in from p in queryResult.AsEnumerable()
-                                         where p.Field<int>("RoleId") == (int)row["RoleId"] &&
+                                         where p.Field<int?>("RoleId") == (int)row["RoleId"] &&
                                                p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                          select p)
                     {
@@ -341,7 +347,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 this.gridView1.Columns[3].Visible = this.Height >= 130;
                 this.gridView1.Columns[2].Visible = this.Height >= 110;
                 this.gridView1.Columns[1].Visible = this.Height >= 90;
-                this.gridView1.Columns[0].Visible = this.Height >= 0;
+                this.gridView1.Columns[0].Visible = false;
             }
         }
 

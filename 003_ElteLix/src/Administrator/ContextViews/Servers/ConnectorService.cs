@@ -13,8 +13,11 @@ namespace ElteLix.Administrator.ContextViews.Servers
 
         protected override ServerStatusEnum CheckStatus()
         {
-            var ping = new Ping();
-            var reply = ping.Send(this.Server.Name);
+            PingReply reply;
+            using (var ping = new Ping())
+            {
+                reply = ping.Send(this.Server.Name);
+            }
 
             if (reply.Status != IPStatus.Success)
             {

@@ -58,6 +58,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
             finally
             {

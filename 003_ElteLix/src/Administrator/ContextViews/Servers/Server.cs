@@ -189,9 +189,9 @@ namespace ElteLix.Administrator.ContextViews.Servers {
     }
 
     Func<System.Data.DataRow, bool> IFindObjectWithDataRow.GetObjectMatchFunction() {
-      // A row matches when the first byte of its timestamp column equals the first byte of
-      // Timestamp; Timestamp must be set and non-empty before this is called, or indexing throws.
-      return r => Timestamp[0] == ((byte[])r["timestamp"])[0];
+      // A row matches when every byte of its timestamp column equals Timestamp; Timestamp must be
+      // set before this is called.
+      return r => Timestamp.SequenceEqual((byte[])r["timestamp"]);
     }
     #endregion
 
@@ -471,13 +471,15 @@ namespace ElteLix.Administrator.ContextViews.Servers {
         return allServerStatus;
       }
       protected set { 
-        // The event fires before the new value is stored, so a handler that reads AllServerStatus
-        // during the event sees the previous value; sender is null because the event is static.
-        if((allServerStatus != value) && (AllServerStatusChanged != null)) {
-          AllServerStatusChanged(null, EventArgs.Empty);
-        }
+        // The new value is stored before the event fires, so a handler that reads AllServerStatus
+        // during the event sees the new value; sender is null because the event is static.
+        bool changed = allServerStatus != value;
 
         allServerStatus = value; 
+
+        if(changed && (AllServerStatusChanged != null)) {
+          AllServerStatusChanged(null, EventArgs.Empty);
+        }
       }
     }
 

@@ -152,7 +152,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
         public override bool Equals(object obj)
         {
             if (obj == null || !(obj is Service))
-                throw new ArgumentException("object is not a Service");
+                return false;
 
             Service other = (Service)obj;
             return (this.Name == other.Name

@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
                 {
                     if (updateSettingsRegistryKey != null)
                     {
-                        var registrySetting = updateSettingsRegistryKey.OpenSubKey("Evritro Updater Service", false);
+                        using (var registrySetting = updateSettingsRegistryKey.OpenSubKey("Evritro Updater Service", false))
                         if (registrySetting != null)
                         {
                             return RegistrySettings.GetSettingsValue("UpdateServicePort", registrySetting, 0);

@@ -129,7 +129,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
                 ProgressSynchronized((dbClient2) =>
                 {
                     int orderBy = OrderBy;
-                    OrderBy = other.OrderBy;
+                    OrderBy = other.OrderBy + 100000;
                     Update(dbClient2);
 
                     other.ProgressSynchronized((dbClient3) =>

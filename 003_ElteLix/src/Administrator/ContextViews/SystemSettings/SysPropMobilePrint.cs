@@ -227,6 +227,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			if (Connection != null && Connection.SystemProperties != null)
 			{
 				ElteLix.Administrator.ContextViews.Banks.Bank bank = (ElteLix.Administrator.ContextViews.Banks.Bank)MobilePrintBank.SelectedItem;
+				var previousBankId = Connection.SysProperty("MobilePrintBankId");
 				if (bank.Id == null)
 				{
 					SetProperty("MobilePrintBankId", 0);
@@ -244,7 +245,8 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Warning
 					);
-					MobilePrintBank.SelectedValue = Connection.SysProperty("MobilePrintBankId");
+					SetProperty("MobilePrintBankId", previousBankId);
+					MobilePrintBank.SelectedValue = previousBankId;
 				}
 				else
 				{
@@ -264,7 +266,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 		private void AllowDocumentUpload_CheckedChanged(object sender, EventArgs e)
 		{
 			DefaultFinishingOptionsBox.Enabled = AllowDocumentUpload.Checked;
-			SetProperty("MobilePrintAllowUserFinishingOptions", UserFinishingOptions.Checked);
+			SetProperty("MobilePrintEnableDocumentUpload", AllowDocumentUpload.Checked);
 		}
 
 		void CustomLinksGridView_FocusedRowChanged(object sender, DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventArgs e)
@@ -283,6 +285,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 		{
 			var link = CustomLinksGridView.GetFocusedRow() as CustomLink;
 			var index = (customLinkSource.DataSource as CustomLinkList).IndexOf(link);
+			if (index < 0 || index >= (customLinkSource.DataSource as CustomLinkList).Count - 1) return;
 			(customLinkSource.DataSource as CustomLinkList).Move(index, index + 1);
 		}
 
@@ -305,6 +308,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 		private void CustomLinksGridView_RowCountChanged(object sender, EventArgs e)
 		{
 			UpButton.Enabled = DownButton.Enabled = DeleteButton.Enabled = CustomLinksGridView.RowCount > 0;
+			UpdateButtons();
 		}
 
 		private void customLinkSource_ListChanged(object sender, ListChangedEventArgs e)

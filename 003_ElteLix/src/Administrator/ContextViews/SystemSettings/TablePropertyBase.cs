@@ -39,10 +39,15 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
         protected static Func<uint, string> MBString = i =>
         {
-            uint x = i * 1024 * 1024;
+            ulong x = (ulong)i * 1024 * 1024;
             return x.ToString();
         };
-        protected static Func<string, uint> MBInt = s => (uint)(StringInt(s) / 1024 / 1024);
+        protected static Func<string, uint> MBInt = s =>
+        {
+            long num;
+            Int64.TryParse(s, out num);
+            return (uint)(num / 1024 / 1024);
+        };
 
         protected static Func<decimal, string> DecimalString = d => d.ToString();
         protected static Func<string, decimal> StringDecimal = s =>

@@ -29,7 +29,7 @@ namespace ElteLix.Administrator.Tests
             public void OnComponentChanged() { }
         }
 
-        /// <summary>A cost typed in the pane (the converter's masked text) is taken by the method's float? cost; other text clears it.</summary>
+        /// <summary>A cost typed in the pane (the converter's masked text, or an ordinary amount) is taken by the method's float? cost.</summary>
         [Fact]
         public void JobCostMethod_TakesACostTypedInThePane()
         {
@@ -43,7 +43,7 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("2.25", cost.Converter.ConvertToString(context, CultureInfo.InvariantCulture, method.BaseJobCost));
 
             cost.SetValue(method, cost.Converter.ConvertFromString(context, CultureInfo.InvariantCulture, "2.25"));
-            Assert.Null(method.BaseJobCost);
+            Assert.Equal(2.25f, method.BaseJobCost);
         }
     
         private static void LogOnWithWindowlessSnapIn()

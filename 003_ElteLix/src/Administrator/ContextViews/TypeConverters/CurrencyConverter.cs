@@ -29,7 +29,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 
             PositiveMask = String.Format(CultureInfo.CurrentCulture, "{0}.{1}", regexDigits, regexDecimalDigits);
 
-            PositivePattern = String.Format(CultureInfo.CurrentCulture, "^{0}$", PositiveMask);
+            PositivePattern = String.Format(CultureInfo.CurrentCulture, @"^\d{{1,{0}}}(.\d{{0,{1}}})?$", MaxDigits, MaxDecimalDigits);
         }
 
         public static readonly string PositiveMask;
@@ -77,7 +77,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
                             : this.FormatAsNumber(result, culture);
                     }
 
-                    return result;
+                    return (destinationType == typeof(decimal)) ? Convert.ToDecimal(result, culture) : result;
                 }
             }
             else

@@ -29,13 +29,13 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 				positionSplit = argString.IndexOf(",");
 				if (positionSplit > 0) {
 					befCommaString = argString.Substring(0, positionSplit);
-					aftCommaString = argString.Substring(positionSplit + 1, argString.Length - positionSplit - 2);
+					aftCommaString = argString.Substring(positionSplit + 1, argString.Length - positionSplit - 1);
 				}
 				else {
 					befCommaString = argString;
 					aftCommaString = new string('0', Convert.ToInt32(format.Substring(1)));
 				}
-				return Convert.ToDouble(befCommaString).ToString(".###,####0,000");
+				return Convert.ToDouble(befCommaString).ToString("0") + "," + aftCommaString;
 			}
 		}
 

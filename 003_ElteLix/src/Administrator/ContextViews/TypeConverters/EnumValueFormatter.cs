@@ -19,7 +19,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
 				throw new ArgumentNullException("value");
 
 			if ((value is byte) || (value is sbyte) || (value is short) || (value is ushort) || (value is int) || (value is uint) || (value is long) || (value is ulong))
-				return value.GetType().GetEnumName(value);
+				return ((IFormattable)value).ToString(format, null);
 
 			return null;
 		}

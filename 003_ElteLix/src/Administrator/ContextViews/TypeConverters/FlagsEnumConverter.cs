@@ -34,6 +34,8 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
         {
             Type enumType = e.GetType();
             FieldInfo fieldInfo = enumType.GetField(e.ToString());
+            if (fieldInfo == null)
+                return e.ToString();
             Attribute[] attributes = (Attribute[])fieldInfo.GetCustomAttributes(typeof(EnumDescriptionAttribute), false);
             foreach (EnumDescriptionAttribute attribute in attributes)
             {
@@ -72,11 +74,11 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
             if (destinationType == null)
                 throw new ArgumentNullException("destinationType");
 
-            if (!(value is int) || destinationType != typeof(string))
+            if (!(value is int || value is Enum) || destinationType != typeof(string))
                 throw new ArgumentException("Cannot convert the supplied value.");
 
             List<string> descripts = new List<String>();
-            int valueI = (int)value;
+            int valueI = Convert.ToInt32(value, CultureInfo.InvariantCulture);
 
             foreach (int n in Enum.GetValues(this.EnumType))
             {

@@ -335,7 +335,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             Int32 idx = 0;
             // The array is sized to the table's full row count, but only distinct non-null values
             // are written. For example, five rows holding A, A, B, null, B give items[0] = A,
-            // items[1] = B and three null slots at the end, all of which are returned.
+            // items[1] = B and three null slots at the end, which are left out of the result.
             DataObjectEqualsFilterItem[] items = new DataObjectEqualsFilterItem[dataTable.Rows.Count];
 
             // The lazy pattern removes each tag on its own, so the text between tags survives.
@@ -368,7 +368,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     idx++;
                 }
             }
-            return items;
+            return items.Take(idx).ToArray();
         }
 
         protected object[] DatabaseEqualsFilterItems( string fieldName, DataTable dataTable, string column )
@@ -665,12 +665,12 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         private void OnButtonClick( DataObjectGrid activeGrid, DataObjectGrid otherGrid, DatabaseAction databaseAction )
         {
-            // The row handles are captured once, and each row is cloned from the view when the
-            // loop reaches it.
+            // The row handles are captured once, and every row is cloned from the view before any
+            // row moves.
             var selectedRows = activeGrid.GridView.GetSelectedRows();
 
-            IEnumerable<DataObject> selectedItems = from selectedItem in selectedRows
-                                                    select DataObject.Clone(activeGrid.GridView.GetRow(selectedItem) as DataObject);
+            IEnumerable<DataObject> selectedItems = (from selectedItem in selectedRows
+                                                     select DataObject.Clone(activeGrid.GridView.GetRow(selectedItem) as DataObject)).ToList();
 
             // Ids must be unique within each list, because SingleOrDefault throws when two entries
             // share one.
@@ -696,14 +696,19 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     DataObject otherItem = otherGrid.AsBindingList.SingleOrDefault(item => item.Id == selectedItem.Id);
 
                     activeGrid.AsBindingList.Remove(activeItem);
-                    otherGrid.AddItem(selectedItem);
 
-
-                    // The index is read after AddItem. The older entry is then removed and the
-                    // clone inserted at that index, so the clone takes the older entry's place.
+                    // When the target holds an entry with the same Id, it is removed and the clone
+                    // inserted at its index, taking its place; otherwise the clone is added.
                     int index = otherGrid.AsBindingList.IndexOf(otherItem);
-                    otherGrid.AsBindingList.Remove(otherItem);
-                    otherGrid.AsBindingList.Insert(index, selectedItem);
+                    if (index < 0)
+                    {
+                        otherGrid.AddItem(selectedItem);
+                    }
+                    else
+                    {
+                        otherGrid.AsBindingList.Remove(otherItem);
+                        otherGrid.AsBindingList.Insert(index, selectedItem);
+                    }
                 }
             }
 
@@ -799,8 +804,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         }
 
         /// <summary>
-        /// Draws a DataObject cell's text only on the first row, or where the grouped field's value
-        /// differs from the row above; other rows are marked handled so no text is drawn. For
+        /// Draws a DataObject cell's text only on the first row, in an ungrouped column, or where the
+        /// grouped field's value differs from the row above; other rows are marked handled so no
+        /// text is drawn. For
         /// example, grouped values X, X, Y show text on rows 0 and 2 and leave row 1 blank.
         /// </summary>
         private void OnCustomDrawCell(object sender, DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventArgs e)
@@ -811,8 +817,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 if (dataObject != null)
                 {
                     GridView gridView = sender as GridView;
-                    // The grouped column is looked up by the cell column's GroupIndex.
-                    GridColumn groupedColumn = gridView.Columns[e.Column.GroupIndex];
+                    // The grouped column is looked up by the cell column's GroupIndex; an ungrouped
+                    // column has none.
+                    GridColumn groupedColumn = e.Column.GroupIndex >= 0 ? gridView.Columns[e.Column.GroupIndex] : null;
                     DataObject previousDataObject;
                     if (e.RowHandle == 0)
                     {
@@ -823,7 +830,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                         previousDataObject = gridView.GetRow(e.RowHandle - 1) as DataObject;
                     }
 
-                    bool groupChange = (previousDataObject == null) || (dataObject[groupedColumn.FieldName] != previousDataObject[groupedColumn.FieldName]);
+                    bool groupChange = (groupedColumn == null) || (previousDataObject == null) || (dataObject[groupedColumn.FieldName] != previousDataObject[groupedColumn.FieldName]);
 
                     if (groupChange)
                     {
@@ -839,7 +846,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         /// <summary>
         /// Runs when either view gains focus. Focus on the Available grid hides an existing
-        /// customization form; otherwise, while no form is held, the Available view's customization
+        /// customization form; otherwise, while no form is shown, the Available view's customization
         /// window is shown.
         /// </summary>
         private void OnShowCustomizationForm(object sender, EventArgs e)
@@ -853,9 +860,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             }
             else
             {
-                if (customizationForm == null)
+                if (customizationForm == null || !customizationForm.Visible)
                 {
                     availableGridControl.GridView.ShowCustomization();
+                    customizationForm = availableGridControl.GridView.CustomizationForm;
                 }
             }
         }

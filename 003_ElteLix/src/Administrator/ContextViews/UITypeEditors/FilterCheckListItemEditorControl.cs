@@ -178,7 +178,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 gridView1.OptionsBehavior.Editable = false;
                 FilterCheckListItemEditorControl control = sender as FilterCheckListItemEditorControl;
                 if (control == null)
-                    control = sender as FilterCheckListItemEditorControl;
+                    control = this;
 
                 if (control != null)
                 {
@@ -399,6 +399,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (filterImage != null && filterImage.Image != null)
+                {
+                    filterImage.Image.Dispose();
+                    filterImage.Image = null;
                 }
             }
             base.Dispose(disposing);

@@ -178,7 +178,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             var obj = gridView1.GetRow(row) as ListBoxItem;
 
             if (obj != null)
-                this.selectedItem = obj;
+                this.SelectedItem = obj;
         }
 
         void gridView1_OnKeyDown(object sender, KeyEventArgs e)

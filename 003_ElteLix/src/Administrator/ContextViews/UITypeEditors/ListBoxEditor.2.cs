@@ -16,11 +16,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     public class ListBoxItemComparer : IEqualityComparer<IListBoxItem>
     {
         public System.Collections.CaseInsensitiveComparer myComparer = new System.Collections.CaseInsensitiveComparer();
+        private System.Globalization.CompareInfo myCompareInfo = System.Globalization.CultureInfo.CurrentCulture.CompareInfo;
 
         public ListBoxItemComparer() { }
         public ListBoxItemComparer(System.Globalization.CultureInfo myCulture)
         {
             myComparer = new System.Collections.CaseInsensitiveComparer(myCulture);
+            myCompareInfo = myCulture.CompareInfo;
         }
 
         #region IEqualityComparer<IListBoxItem> Members
@@ -31,7 +33,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public int GetHashCode(IListBoxItem obj)
         {
-            return obj.ToString().GetHashCode();
+            return myCompareInfo.GetSortKey(obj.ToString(), System.Globalization.CompareOptions.IgnoreCase).GetHashCode();
         }
         #endregion
 

@@ -90,7 +90,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 }
 
                 var found = false;
-                foreach (var o in objs)
+                foreach (var o in objs ?? new object[0])
                 {
                     Func<object, bool> f = null;//Default
                     var s = string.Empty;
@@ -223,7 +223,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public virtual object First(ITypeDescriptorContext typeDescriptorContext)
         {
             var list = Values(typeDescriptorContext);
-            return list.First();
+            return list.FirstOrDefault();
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         public virtual object Last(ITypeDescriptorContext typeDescriptorContext)
         {
             var list = Values(typeDescriptorContext);
-            return list.Last();
+            return list.LastOrDefault();
         }
 
         /// <summary>

@@ -33,7 +33,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             this.listBox1.Click += new EventHandler(this.ListBox_Click);
             // Replaces the image the designer assigned with the FilterIcon scaled to 16 by 16
             // pixels.
-            this.filterImage.Image = new Bitmap(FilterIcon.Icon.ToBitmap(), new System.Drawing.Size(16,16));
+            Image designerImage = this.filterImage.Image;
+            using (Bitmap iconBitmap = FilterIcon.Icon.ToBitmap())
+            {
+                this.filterImage.Image = new Bitmap(iconBitmap, new System.Drawing.Size(16,16));
+            }
+            if (designerImage != null)
+                designerImage.Dispose();
         }
 
         public ListBoxEditorControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService)
@@ -174,7 +180,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             e.DrawFocusRectangle();
 
             // manage border of items so they don't overlap
-            e.Graphics.DrawLine(new Pen(System.Drawing.Brushes.White), new System.Drawing.Point(1, e.Bounds.Bottom), new System.Drawing.Point(e.Bounds.Width, e.Bounds.Bottom));
+            using (Pen borderPen = new Pen(System.Drawing.Brushes.White))
+            {
+                e.Graphics.DrawLine(borderPen, new System.Drawing.Point(1, e.Bounds.Bottom), new System.Drawing.Point(e.Bounds.Width, e.Bounds.Bottom));
+            }
         }
 
         private void filterPanel_Paint(object sender, PaintEventArgs e)

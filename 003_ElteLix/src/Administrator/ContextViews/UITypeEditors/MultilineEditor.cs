@@ -79,8 +79,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     // The line break is inserted at SelectionStart, and SelectionStart is then
                     // moved forward by its length, 2 characters for the Windows CR LF pair, with
                     // nothing left selected.
-                    Text = base.Text.Insert(SelectionStart, Environment.NewLine);
-                    SelectionStart += Environment.NewLine.Length;
+                    int caret = SelectionStart;
+                    Text = base.Text.Insert(caret, Environment.NewLine);
+                    SelectionStart = caret + Environment.NewLine.Length;
                     SelectionLength = 0;
                 }
                 else

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ElteLix.Administrator.Controls;
 using ElteLix.Administrator.Properties;
@@ -9,13 +10,19 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     public class ObscureStringForm : Form
     {
         bool allowEmptyValue;
+        IntPtr iconHandle;
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         public ObscureStringForm()
         {
             InitializeComponent();
             errorProviderFixed.SetIconPadding(obscureStringConfirm, 2);
-            Bitmap bitmap = new Bitmap(Resources.AMApplicationIcon, new Size(16, 16));
-            IntPtr iconHandle = bitmap.GetHicon();
+            using (Bitmap bitmap = new Bitmap(Resources.AMApplicationIcon, new Size(16, 16)))
+            {
+                iconHandle = bitmap.GetHicon();
+            }
             errorProviderFixed.Icon = Icon.FromHandle(iconHandle);
             HelpRequested += new HelpEventHandler(obscureStringForm_HelpRequested);
         }
@@ -130,6 +137,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 }
             }
             base.Dispose(disposing);
+            if (iconHandle != IntPtr.Zero)
+            {
+                DestroyIcon(iconHandle);
+                iconHandle = IntPtr.Zero;
+            }
         }
 
         #region Windows Form Designer generated code

@@ -177,6 +177,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     int position = this.GridViewGetInsertionIndex(new Point(e.X, e.Y));
                     if (position != -1)
                     {
+                        rect = this.GridViewGetRowBounds(position);
                         this.GridViewDrawInsertionMark(rect);
                         lastRect = rect;
                     }
@@ -195,12 +196,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 {
                     MoveRow(dragSourceHandle, info.RowHandle);
                 }
-                else if (info.InRowCell && info.RowHandle == GridControl.InvalidRowHandle)
+                else if (info.HitTest == GridHitTest.EmptyRow)
                 {
-                    MoveRow(dragSourceHandle, gridView1.RowCount);
+                    MoveRow(dragSourceHandle, gridView1.RowCount - 1);
                 }
             }
             lastMouseDown = new Point(0, 0);
+            lastRect = Rectangle.Empty;
             this.dragSourceHandle = GridControl.InvalidRowHandle;
         }
 

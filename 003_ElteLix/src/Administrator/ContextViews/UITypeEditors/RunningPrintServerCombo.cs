@@ -36,6 +36,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             PrintServerSelectionControl.SelectedValueChanged -= PrintServerSelectionControl_SelectedValueChanged;
             Properties.Popup -= Editor_Popup;
             base.Dispose(disposing);
+            if (disposing)
+                PopupContainerControl.Dispose();
         }
 
 

@@ -222,17 +222,19 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             return nextServer;
           }
         } else {
-          // When the current server matches and the first selectable match is a different item,
-          // that first match is returned.
-          if(nextServer != startServer) {
-            return nextServer;
+          // When the current server matches, the next selectable match after it in list order is
+          // returned.
+          int startIndex = items.FindIndex(i => i.Equals(startServer));
+          int matchIndex = items.FindIndex(startIndex + 1, source => source is Server && CanSelectServer(source) && ((Server)source).DisplayName.ToLower().StartsWith(text2));
+          if(matchIndex >= 0) {
+            return items[matchIndex];
           }
 
-          // if the first value is the one with the matching text that we started with cycle around to the start
+          // if no later value has the matching text cycle around to the start
           if(items.FindLastIndex(source2 =>
             source2 is Server &&
             CanSelectServer(source2) &&
-            ((Server)source2).DisplayName.ToLower().StartsWith(text2)) < 0)
+            ((Server)source2).DisplayName.ToLower().StartsWith(text2)) <= startIndex)
 
             return items.FirstOrDefault(source2 =>
               source2 is Server &&

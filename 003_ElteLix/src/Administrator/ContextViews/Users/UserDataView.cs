@@ -200,7 +200,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                     this.CreateSubActions(this.SetBalanceAction, this.BatchSetBalance);
                     this.CreateSubActions(this.SetBalanceAction, this.BatchSetOfflineLimit);
 
-                    this.ArchiveAction.Visible = true;
+                    this.ArchiveAction.Visible = this.AllowAction(Action.Delete, selectedObjects);
                     this.ArchiveAction.Caption = Resources.UsersArchiveSelected;
                     this.CreateSubActions(this.ArchiveAction, this.BatchUserArchive);
 
@@ -559,6 +559,8 @@ namespace ElteLix.Administrator.ContextViews.Users
                         // combining negative and positive
                         ThreadPool.QueueUserWorkItem(delegate (object stateObject)
                         {
+                            try
+                            {
                             using (PSComDBClient dbClient = this.CreateNewDbConnection())
                             {
                                 List<Exception> failures = null;
@@ -598,6 +600,12 @@ namespace ElteLix.Administrator.ContextViews.Users
                                     }
                                 }
 
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                Trace.WriteLine(ex.ToString());
+                                waitDialog.OKToCloseDialog();
                             }
 
                         });

@@ -142,7 +142,8 @@ namespace ElteLix.Administrator.Controls
         #region Validation controls
         protected void ValidateAll(object sender, System.EventArgs e)
         {
-            if ((!this.DumpToFile || this.ValidateFilename(this.textBoxTextFilename) || this.ValidateFilename(this.textBoxCSVFilename)) &&
+            if ((!this.checkBoxText.Checked || this.ValidateFilename(this.textBoxTextFilename)) &&
+                (!this.checkBoxCSV.Checked || this.ValidateFilename(this.textBoxCSVFilename)) &&
                 this.ValidateSelection(this.errorProvider1))
             {
                 this.buttonOk.Enabled = true;
@@ -176,7 +177,7 @@ namespace ElteLix.Administrator.Controls
         private bool ValidateFilename(Control textbox)
         {
             String fname = textbox.Text.Trim();
-            if (fname.Length == 0 || System.IO.Path.GetFileName(fname).Length == 0)
+            if (fname.Length == 0 || fname.IndexOfAny(System.IO.Path.GetInvalidPathChars()) >= 0 || System.IO.Path.GetFileName(fname).Length == 0)
             {
                 this.errorProvider1.SetError(textbox, Resources.SpecifyValidArchiveFile);
                 return false;

@@ -146,7 +146,10 @@ namespace ElteLix.Administrator.Controls
         {
             get
             {
-                return (DateTime)(this.timeUpDown == null ? DateTime.MinValue : this.timeUpDown.Value);
+                DateTime time = (DateTime)(this.timeUpDown == null ? DateTime.MinValue : this.timeUpDown.Value);
+                if (this.datePicker != null && this.datePicker.EditValue is DateTime)
+                    return ((DateTime)this.datePicker.EditValue).Date + time.TimeOfDay;
+                return time;
             }
             set
             {

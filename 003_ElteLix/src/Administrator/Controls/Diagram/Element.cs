@@ -148,10 +148,11 @@ namespace ElteLix.Administrator.Controls.Diagram
         {
             using (SolidBrush brush = new SolidBrush(Color.FromArgb(160, BaseColor))) {
                 using (Pen pen = new Pen(Color.FromArgb(160, BaseColor))) {
-                    GraphicsPath path = RoundedRect(Width, Height, 3, 1);
-                    graphics.SmoothingMode = SmoothingMode.AntiAlias;
-                    graphics.FillPath(brush, path);
-                    graphics.DrawPath(pen, path);
+                    using (GraphicsPath path = RoundedRect(Width, Height, 3, 1)) {
+                        graphics.SmoothingMode = SmoothingMode.AntiAlias;
+                        graphics.FillPath(brush, path);
+                        graphics.DrawPath(pen, path);
+                    }
                 }
             }
         }
@@ -160,18 +161,19 @@ namespace ElteLix.Administrator.Controls.Diagram
         internal void OnDrawDiagramElementBorder(Graphics graphics)
         {
             using (Pen pen = new Pen(Color.FromArgb(255, BaseColor))) {
-                GraphicsPath path = RoundedRect(Width, Height, 3, 0);
-                graphics.SmoothingMode = SmoothingMode.AntiAlias;
-                graphics.DrawPath(pen, path);
+                using (GraphicsPath path = RoundedRect(Width, Height, 3, 0)) {
+                    graphics.SmoothingMode = SmoothingMode.AntiAlias;
+                    graphics.DrawPath(pen, path);
+                }
                 using (LinearGradientBrush brush7 = new LinearGradientBrush(this.BottomHighLight, Color.FromArgb(50, 0, 0, 0xff), Color.FromArgb(100, 0, 0, 0xff), LinearGradientMode.Vertical)) {
                     graphics.FillRectangle(brush7, this.BottomHighLight);
                 }
             }
             using (Pen pen3 = new Pen(Color.FromArgb(255, BaseColor))) {
-                graphics.DrawLine(pen3, DisplayRectangle.Left + 1, DisplayRectangle.Top + 1, DisplayRectangle.Left + ((DisplayRectangle.Width - 1) / 2), DisplayRectangle.Top + 1);
-                graphics.DrawLine(pen3, DisplayRectangle.Left, DisplayRectangle.Top + 1, DisplayRectangle.Left, DisplayRectangle.Bottom - 1);
-                graphics.DrawLine(pen3, DisplayRectangle.Left + 1, DisplayRectangle.Bottom - 2, (DisplayRectangle.Left + (DisplayRectangle.Width - 1)) - 1, DisplayRectangle.Bottom - 2);
-                graphics.DrawLine(pen3, (DisplayRectangle.Right - 1) - 1, DisplayRectangle.Top - 1, (DisplayRectangle.Right - 1) - 1, DisplayRectangle.Bottom - 1);
+                graphics.DrawLine(pen3, ClientRectangle.Left + 1, ClientRectangle.Top + 1, ClientRectangle.Left + ((ClientRectangle.Width - 1) / 2), ClientRectangle.Top + 1);
+                graphics.DrawLine(pen3, ClientRectangle.Left, ClientRectangle.Top + 1, ClientRectangle.Left, ClientRectangle.Bottom - 1);
+                graphics.DrawLine(pen3, ClientRectangle.Left + 1, ClientRectangle.Bottom - 2, (ClientRectangle.Left + (ClientRectangle.Width - 1)) - 1, ClientRectangle.Bottom - 2);
+                graphics.DrawLine(pen3, (ClientRectangle.Right - 1) - 1, ClientRectangle.Top - 1, (ClientRectangle.Right - 1) - 1, ClientRectangle.Bottom - 1);
             }
         }
         /// <summary>Draws an overlay for the corresponding state.</summary>

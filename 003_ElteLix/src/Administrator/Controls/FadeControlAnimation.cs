@@ -38,13 +38,17 @@ namespace ElteLix.Administrator.Controls
 
 		public void Refresh()
 		{
+			Image previous = this.Image;
 			this.Image = this.ControlToImage( this.Control );
+			if ( previous != null && previous != this.Image ) previous.Dispose();
 		}
 
 		public void SetControl(Control control, Point location)
 		{
 			this.Control = control;
+			Image previous = this.Image;
 			this.Image = this.ControlToImage(control);
+			if ( previous != null && previous != this.Image ) previous.Dispose();
 			this.Location = location;
 		}
 	}

@@ -39,6 +39,7 @@ namespace ElteLix.Administrator.Controls
                 }
 
                 AppearanceReadOnly.Assign(source.AppearanceReadOnly);
+                this.isSqlDate = source.IsSqlDate;
             }
             finally
             {

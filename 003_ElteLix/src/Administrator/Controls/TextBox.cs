@@ -46,6 +46,7 @@ namespace ElteLix.Administrator.Controls
             {
                 e.Handled = true; // Avoid the audible error (thanks to http://stackoverflow.com/questions/232047/how-to-disable-the-escape-key-typing-on-a-wpf-textbox)
             }
+            base.OnKeyDown(e);
         }
 
         protected override bool IsInputKey( Keys keyData )
@@ -76,7 +77,10 @@ namespace ElteLix.Administrator.Controls
                 // ellipsis format and the gray brush that WatermarkBrush and DrawString depend on.
                 if (_watermarkSize == Size.Empty)
                 {
-                    _watermarkSize = Size.Ceiling(CreateGraphics().MeasureString(_waterMarkText, Font));
+                    using (Graphics measureGraphics = CreateGraphics())
+                    {
+                        _watermarkSize = Size.Ceiling(measureGraphics.MeasureString(_waterMarkText, Font));
+                    }
 
                     _watermarkFormat = new System.Drawing.StringFormat();
                     _watermarkFormat.FormatFlags = StringFormatFlags.NoWrap;
@@ -141,7 +145,10 @@ namespace ElteLix.Administrator.Controls
                     Int32 single = (Int32)solidBrush.Color.R + (Int32)solidBrush.Color.G;
                     if (reduced == 96 || single == 32)
                     {
-                        _watermarkSize = Size.Ceiling(CreateGraphics().MeasureString(WaterMarkText, Font));
+                        using (Graphics measureGraphics = CreateGraphics())
+                        {
+                            _watermarkSize = Size.Ceiling(measureGraphics.MeasureString(WaterMarkText, Font));
+                        }
 
                         _watermarkFormat = new System.Drawing.StringFormat();
                         _watermarkFormat.FormatFlags = StringFormatFlags.NoWrap;
@@ -167,7 +174,8 @@ namespace ElteLix.Administrator.Controls
             set
             {
                 _waterMarkText = value;
-                // Invalidate repaints so the new hint shows; a size measured earlier stays cached.
+                _watermarkSize = Size.Empty;
+                // Invalidate repaints so the new hint shows; the cached size is cleared so it is measured again.
                 Invalidate();
             }
         }

@@ -49,7 +49,7 @@ namespace ElteLix.Administrator.Controls
             CheckOptions_Clicked(this, EventArgs.Empty);
 
             //Set the dates to default date and ranges
-            dateEditEnd.DateTime = DateTime.UtcNow.Date;
+            dateEditEnd.DateTime = DateTime.Today;
             this.dateEditStart.TextChanged += new EventHandler(FireRangeChangedEvent);            
             this.dateEditEnd.TextChanged +=  new EventHandler(FireRangeChangedEvent);            
             this.timeEditStart.TextChanged +=  new EventHandler(FireRangeChangedEvent);            
@@ -272,10 +272,9 @@ namespace ElteLix.Administrator.Controls
 
         public string SelectAllRecordsText
         {
-            // Reads and writes this control's own Text, which the constructor sets from
-            // OptionsRange, not the text of either radio button.
-            get { return Text; }
-            set { Text = value; }
+            // Reads and writes the text of the All records radio button.
+            get { return radioButtonAllRecords.Text; }
+            set { radioButtonAllRecords.Text = value; }
         }
 
         /// <summary>

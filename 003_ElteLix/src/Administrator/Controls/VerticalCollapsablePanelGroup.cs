@@ -62,10 +62,15 @@ namespace ElteLix.Administrator.Controls
                 return;
             }
 
-            // The loop casts every child, so the group must hold only VerticalCollapsablePanel
-            // controls when a caption is clicked.
-            foreach (VerticalCollapsablePanel panel in Controls)
+            // The loop skips children that are not VerticalCollapsablePanel controls.
+            foreach (Control control in Controls)
             {
+                VerticalCollapsablePanel panel = control as VerticalCollapsablePanel;
+                if (panel == null)
+                {
+                    continue;
+                }
+
                 //Exclude the one selected, because we'll change its state later, depend
                 //on current status.
                 if (panel != clickedPanel)

@@ -38,6 +38,8 @@ namespace ElteLix.Administrator.Controls
             gpb.FocusScales = new PointF((width + (2 * shadowSize)) / (float)width * 0.5f, (height + (2 * shadowSize)) / (float)height * 0.5f);
             graphics.SmoothingMode = SmoothingMode.HighSpeed;
             graphics.FillRectangle(gpb, new Rectangle(0, 0, width + (2 * shadowSize), height + (2 * shadowSize)));
+            gpb.Dispose();
+            gp.Dispose();
         }
     }
 }

@@ -88,7 +88,7 @@ namespace ElteLix.Administrator.Dashboard
                 return;
             }
 
-            graphSelected(this.graphComboBox.SelectedText);
+            graphSelected(this.graphComboBox.Text);
         }
 
 		private void SetComboScrollWidth(object sender)
@@ -112,12 +112,12 @@ namespace ElteLix.Administrator.Dashboard
 			this.updategraphButtonWidth();
 
             // Set the tooltip to the selected item name only
-            this.graphButton.ToolTipText = ((Controls.ComboBox)(sender)).SelectedText;
+            this.graphButton.ToolTipText = ((Controls.ComboBox)(sender)).Text;
         }
 
         private void graphButton_Click(object sender, System.EventArgs e)
         {
-			graphSelected(this.graphComboBox.SelectedText);
+			graphSelected(this.graphComboBox.Text);
         }
         #region painting
 

@@ -75,7 +75,6 @@ namespace ElteLix.Administrator.Dashboard
                 using (PSComDBClient dbClient = new PSComDBClient())
                 {
                     transactionSummaryCollector = new GraphDataCollector(dbClient.GetTransactionReportData, RefreshGraphData);
-                }
 
                 // Wait for the transaction data to be collected
                 int waitCounter = 0;
@@ -99,6 +98,7 @@ namespace ElteLix.Administrator.Dashboard
                 }
 
                 transactionSummaryData = transactionSummaryCollector.DataRecords;
+                }
             }
 
             // Pass this data to the graph
@@ -165,8 +165,17 @@ namespace ElteLix.Administrator.Dashboard
 
         private void RefreshGraphData(PSComDBClient dbClient)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<PSComDBClient>(RefreshGraphData), dbClient);
+                return;
+            }
+
             // Refresh the data in the graph
-            UpdateGraph("Documents", this.PrintDataTable());
+            if (this.transactionSummaryData != null)
+            {
+                UpdateGraph("Documents", this.PrintDataTable());
+            }
         }
     }
 }

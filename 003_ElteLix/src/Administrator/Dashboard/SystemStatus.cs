@@ -162,7 +162,7 @@ namespace ElteLix.Administrator.Dashboard
         {
             SortedSet<bool> errorResult = SystemStatusReport.checkStatusSeverity(sender);
 
-            if (errorResult.All(value => value == true))
+            if (errorResult.Count > 0 && errorResult.All(value => value == true))
             {
                 this.UpdateOverAllStatusImage(Properties.Resources.RedError);
                 this.UpdateOverAllStatusText(Localization.GetString("status_information_not.available"));

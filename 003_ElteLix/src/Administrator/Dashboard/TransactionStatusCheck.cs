@@ -42,7 +42,7 @@ namespace ElteLix.Administrator.Dashboard
 
             using (PSComDBClient dbClient = new PSComDBClient())
             {
-                DataTable transactionReport = dbClient.GetTransactionReportData(TodayStartTime, TodayEndTime).result;
+                DataTable transactionReport = dbClient.GetTransactionReportData(System.Data.SqlTypes.SqlDateTime.MinValue.Value, TodayEndTime).result;
 
                 var JobsType = from rec in transactionReport.AsEnumerable()
                                where rec.Field<DateTime>("transactionDate") <= TodayEndTime && rec.Field<DateTime>("transactionDate") >= TodayStartTime && rec.Field<string>("jobType") == type
@@ -121,7 +121,6 @@ namespace ElteLix.Administrator.Dashboard
         /// </summary>
         public override void Refresh()
         {
-            this.CheckTransactionStatus(this.Text);
             if (this.InvokeRequired)
             {
                 this.Invoke(new MethodInvoker(Refresh));
@@ -129,6 +128,7 @@ namespace ElteLix.Administrator.Dashboard
             }
             else
             {
+                this.CheckTransactionStatus(this.Text);
                 // Refresh the status of the control.
                 this.UpdateStatus();
             }

@@ -32,7 +32,9 @@ namespace ElteLix.Administrator {
 
         public static KeyState GetKeyState(Keys key) {
             int state = NativeMethods.GetAsyncKeyState(VKeyToVKeyCode(key));
-            return new KeyState(key, (byte) ((((state & 0x8000) != 0) ? 0x80 : 0) | (state & 1)));
+            byte[] keyboardState = new byte[ExpectedSavedKeyBufferLength];
+            int toggled = NativeMethods.GetKeyboardState(keyboardState) ? (keyboardState[VKeyToVKeyCode(key)] & 1) : 0;
+            return new KeyState(key, (byte) ((((state & 0x8000) != 0) ? 0x80 : 0) | toggled));
         }
 
         public static KeyState[] GetKeyStates(params Keys[] keys) {

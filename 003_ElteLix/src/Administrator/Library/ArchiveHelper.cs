@@ -35,19 +35,24 @@ namespace ElteLix.Administrator.Library
                 file = File.CreateText(filename);
             }
 
-            // Write the header columns to the file
-            string fileLine = GetHeaderLine(dumpAsCSV);
-            file.WriteLine(fileLine);
-
-            // Now write the actual data to the file
-            foreach (DataRow row in table.Rows)
+            try
             {
-                fileLine = GetLine(row, dumpAsCSV);
+                // Write the header columns to the file
+                string fileLine = GetHeaderLine(dumpAsCSV);
                 file.WriteLine(fileLine);
-            }
 
-            // Close the file
-            file.Close();
+                // Now write the actual data to the file
+                foreach (DataRow row in table.Rows)
+                {
+                    fileLine = GetLine(row, dumpAsCSV);
+                    file.WriteLine(fileLine);
+                }
+            }
+            finally
+            {
+                // Close the file
+                file.Close();
+            }
         }
 
         private string GetLine(DataRow row, bool dumpAsCSV)
@@ -90,7 +95,7 @@ namespace ElteLix.Administrator.Library
                 }
             }
 
-            return line.Trim();
+            return line.TrimEnd();
         }
 
         private string GetHeaderLine(bool dumpAsCSV)

@@ -55,6 +55,11 @@ namespace ElteLix.Administrator.Library
 
         public bool DoTask(ArchiveWorkerCallBack callback, object state)
         {
+            waitDialog = new WaitDialog();
+            waitDialog.Text = taskTitle;
+            waitDialog.CancelButtonEnabled = canCancel;
+            waitDialog.CancelClicked += OnCancelClicked;
+
             ThreadPool.QueueUserWorkItem
             (
                 delegate(object stateObject)
@@ -63,9 +68,11 @@ namespace ElteLix.Administrator.Library
                     {
                         callback(this, stateObject);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // We aren't interested in catching exceptions at this level
+                        // Report the exception to the caller through the result
+                        succeeded = false;
+                        resultMessage = ex.Message;
                     }
                     finally
                     {
@@ -74,11 +81,6 @@ namespace ElteLix.Administrator.Library
                 },
                 state
             );
-
-            waitDialog = new WaitDialog();
-            waitDialog.Text = taskTitle;
-            waitDialog.CancelButtonEnabled = canCancel;
-            waitDialog.CancelClicked += OnCancelClicked;
 
             waitDialog.ShowDialog(windowOwner);
             waitDialog.Dispose();

@@ -131,6 +131,7 @@ namespace ElteLix.Administrator
             switch (AdminGlobal.LogonServices.Logon(LogonID.Text, Password.Text, true, AdminGlobal.Debug))
             {
                 case Services.LogonResult.OK:
+                    FailedLogonCount = 0;
                     Password.SelectAll();
                     LogonSuccess();
                     if (Strings.Empty(Environment.GetEnvironmentVariable(Strings.SecureAdminLogonId)))
@@ -146,6 +147,7 @@ namespace ElteLix.Administrator
 
                 case Services.LogonResult.NameResolutionFailure:
                     int retries = Retries;
+                    Services.LogonResult retryResult = Services.LogonResult.NameResolutionFailure;
                     do
                     {
                         try
@@ -155,6 +157,11 @@ namespace ElteLix.Administrator
                                 Cursor = Cursors.WaitCursor;
                                 Thread.Sleep(SleepTime);
                                 retries = retries - 1;
+                                retryResult = AdminGlobal.LogonServices.Logon(LogonID.Text, Password.Text, true, AdminGlobal.Debug);
+                                if (retryResult != Services.LogonResult.NameResolutionFailure)
+                                {
+                                    retries = 0;
+                                }
                             }
                         }
                         finally
@@ -163,6 +170,17 @@ namespace ElteLix.Administrator
                         }
                     }
                     while (retries > 0);
+                    if (retryResult == Services.LogonResult.OK)
+                    {
+                        FailedLogonCount = 0;
+                        Password.SelectAll();
+                        LogonSuccess();
+                    }
+                    else
+                    {
+                        formViewManager.ShowMessage(Strings.LogonFailed, Strings.UnknownLogonFailure);
+                        LogonFailed();
+                    }
                     break;
 
                 case Services.LogonResult.Timeout:
@@ -247,7 +265,14 @@ namespace ElteLix.Administrator
         {
             if (e.KeyCode == Keys.Enter)
             {
-                PerformLogon();
+                try
+                {
+                    PerformLogon();
+                }
+                catch (Exception ex)
+                {
+                    formViewManager.ShowMessage(Strings.NonCriticalApplicationError, ex.Message);
+                }
                 e.Handled = true;
             }
         }

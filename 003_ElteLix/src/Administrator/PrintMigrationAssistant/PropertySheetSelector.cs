@@ -201,8 +201,11 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             base.OnPaint(e);
             if (true)
             {
-                e.Graphics.DrawLine(new Pen(Color.FromArgb(49, 58, 106)), new Point(0, 0), new
+                using (Pen linePen = new Pen(Color.FromArgb(49, 58, 106)))
+                {
+                    e.Graphics.DrawLine(linePen, new Point(0, 0), new
                                                             Point(0, this.Height));
+                }
             }
         }
 

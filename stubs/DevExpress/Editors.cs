@@ -192,6 +192,7 @@ namespace DevExpress.XtraEditors
             BuildButtons();
         }
         public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
+        public event ButtonPressedEventHandler ButtonClick { add { Properties.ButtonClick += value; } remove { Properties.ButtonClick -= value; } }
         private void BuildButtons()
         {
             buttonPanel.Controls.Clear();

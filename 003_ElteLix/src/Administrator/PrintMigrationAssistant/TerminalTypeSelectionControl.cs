@@ -147,8 +147,10 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 catch (Exception exception)
                 {
                     CommonExceptionHandler.ShowException(exception);
+                    this.XmlTerminalTypes = this.XmlTerminalTypes ?? new List<XmlTerminalType>();
                 }
             }
+            this.DeviceReleaseStations = new Dictionary<DeviceObject, XmlTerminalType>();
 
             // Setup the grid
             List<DeviceTerminalObject> dataSource = this.CreateDataSource();
@@ -324,7 +326,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 button.Kind = DevExpress.XtraEditors.Controls.ButtonPredefines.Plus;
                 DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit repositoryItemButtonEdit = new DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit();
                 repositoryItemButtonEdit.Buttons.Add(button);
-                repositoryItemButtonEdit.ButtonClick += (DevExpress.XtraEditors.Controls.ButtonPressedEventHandler)((cardEditorSender, cardEditorValue) =>
+                DevExpress.XtraEditors.Controls.ButtonPressedEventHandler cardButtonClick = (cardEditorSender, cardEditorValue) =>
                 {
                     terminalTypeComboBox.Enabled = true;
                     terminalTypeComboBox.SelectedItem = device.XmlTerminalType;
@@ -346,13 +348,16 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     });
                     DevExpress.XtraGrid.GridControl myGrid = container.Parent as DevExpress.XtraGrid.GridControl;
                     myGrid.Controls.Add(terminalTypeComboBox);
+                    terminalTypeComboBox.Visible = true;
                     terminalTypeComboBox.BringToFront();
                     terminalTypeComboBox.Location = new Point(0, 3);
-                });
+                };
+                repositoryItemButtonEdit.ButtonClick += cardButtonClick;
                 ButtonEdit activeEditor = gridView1.ActiveEditor as ButtonEdit;
                 if (activeEditor != null)
                 {
                     activeEditor.Properties.Buttons.Add(button);
+                    activeEditor.ButtonClick += cardButtonClick;
                 }
             }
         }
@@ -368,7 +373,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 // Create a repository item edit for the action field.
                 DevExpress.XtraEditors.Controls.EditorButton button = new DevExpress.XtraEditors.Controls.EditorButton();
                 button.Kind = DevExpress.XtraEditors.Controls.ButtonPredefines.Plus;
-                DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit realColumnEdit = new DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit();
+                DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit realColumnEdit = new DevExpress.XtraEditors.Repository.RepositoryItemPopupContainerEdit();
                 realColumnEdit.ReadOnly = true;
                 realColumnEdit.Buttons.Add(button);
 

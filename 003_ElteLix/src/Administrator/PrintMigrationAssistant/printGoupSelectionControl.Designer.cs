@@ -131,9 +131,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             // 
             this.addQueueButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.addQueueButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.8f);
-            this.addQueueButton.Location = new System.Drawing.Point(26, 339);
+            this.addQueueButton.Location = new System.Drawing.Point(26, 380);
             this.addQueueButton.Name = "addQueueButton";
-            this.addQueueButton.Size = new System.Drawing.Size(469, 30);
+            this.addQueueButton.Size = new System.Drawing.Size(300, 30);
             this.addQueueButton.TabIndex = 12;
             this.addQueueButton.Text = "Add Queue";
             this.addQueueButton.UseVisualStyleBackColor = true;

@@ -30,6 +30,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
         private readonly VerificationContext VerificationContext;
 
+        private RepositoryItemLookUpEdit driverLookUpEditItem;
+
         public PrintGoupSelectionControl()
             : base()
         {
@@ -124,8 +126,9 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     printGroupName.SelectedItem = null;
                     printGroupName.SelectedItem = configurationAssistantDataObject.PrintGroup;
                 }
+                var queues = configurationAssistantDataObject.PrintQueues.ToList();
                 selectedQueuesDataSource.Clear();
-                foreach (var queue in configurationAssistantDataObject.PrintQueues)
+                foreach (var queue in queues)
                 {
                     selectedQueuesDataSource.Add(queue);
                 }
@@ -247,7 +250,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
         {
             Runner.Run(this, () =>
            {
-               var comboBox = sender as LookUpEdit;
+               var comboBox = sender as ComboBoxEdit;
 
                if (comboBox != null && gridView1.FocusedRowHandle >= 0)
                {
@@ -269,8 +272,13 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     string queueName = qo == null ? string.Empty : qo.Asset;
                     if (e.Column.FieldName == GlobalConstants.PRINT_DRIVER)
                     {
-                        RepositoryItemLookUpEdit rit = new RepositoryItemLookUpEdit();
-                        this.gridControl1.RepositoryItems.Add(rit);
+                        RepositoryItemLookUpEdit rit = driverLookUpEditItem;
+                        if (rit == null)
+                        {
+                            rit = new RepositoryItemLookUpEdit();
+                            this.gridControl1.RepositoryItems.Add(rit);
+                            driverLookUpEditItem = rit;
+                        }
 
                         Driver driver =
                             (Driver)
@@ -319,7 +327,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                         && focusedQueueObject != null &&
                         (focusedQueueObject.OriginalQueueName != focusedQueueObject.Asset))
                     {
-                        e.Appearance.Font = new Font(e.Appearance.Font, FontStyle.Bold);
+                        e.Appearance.FontStyleDelta = FontStyle.Bold;
                     }
                 });
         }
@@ -358,8 +366,8 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                     {
                         GridColumn gc = e.Menu.Items
                                             .Cast<DevExpress.Utils.Menu.DXMenuItem>()
-                                            .Where(mi => mi.Caption == Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintIsSecureReleaseColumn)).First()
-                                            .Tag as
+                                            .Where(mi => mi.Caption == Localizer.GetString(TranslationStringsAssistants.PrintGroupSelectPrintIsSecureReleaseColumn)).Select(mi => mi.Tag).FirstOrDefault()
+                                            as
                                         GridColumn
                                         ;
 

@@ -106,12 +106,15 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                         {
                             setValue = false;
                         }
-                        this.AssistantPopupControl.SizeChanged -= new EventHandler(value_SizeChanged);
-                        this.AssistantPopupControl.Visible = false;
-                        this.Controls.RemoveAt(0);
+                        else
+                        {
+                            this.AssistantPopupControl.SizeChanged -= new EventHandler(value_SizeChanged);
+                            this.AssistantPopupControl.Visible = false;
+                            this.Controls.RemoveAt(0);
+                        }
 
                     }
-                    if (setValue)
+                    if (setValue && value != null)
                     {
                         value.SizeChanged += new EventHandler(value_SizeChanged);
                         this.Controls.Add(value);

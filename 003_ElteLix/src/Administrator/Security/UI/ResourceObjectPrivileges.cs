@@ -196,7 +196,7 @@ namespace ElteLix.Administrator.Security.UI
                         
                 }
 
-                if (null != info)
+                if (null != info && info.Length > 1)
                 {
                     //[2] privilege has been selected... prompt user to select a role to allow inheritance
                     checkBox.Checked = info[0] != null;

@@ -104,8 +104,12 @@ namespace ElteLix.Administrator.Security.UI
         private void applyButton_Click(object sender, EventArgs e)
         {
 			rolePrivilegesEditor1.AddPrivileges(() =>
+			{
 				MessageBox.Show(this, "Couldn't apply changes. Try again or contact your Administrator.", "Sorry",
-				                MessageBoxButtons.OK, MessageBoxIcon.Stop));
+				                MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				this.Text = "Role Privilege Editor*";
+				revertButton.Visible = true;
+			});
 
             this.Text = "Role Privilege Editor";
             revertButton.Visible = false;
@@ -168,7 +172,7 @@ namespace ElteLix.Administrator.Security.UI
             // 
             // revertButton
             // 
-            this.revertButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.revertButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.revertButton.Location = new System.Drawing.Point(623, 697);
             this.revertButton.Name = "revertButton";
             this.revertButton.Size = new System.Drawing.Size(100, 23);

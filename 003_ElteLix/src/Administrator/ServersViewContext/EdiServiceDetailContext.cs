@@ -59,7 +59,7 @@ namespace ElteLix.Administrator.ServersViewContext
             // Redraws each time the control is put into a container or moved between containers,
             // so it is current as soon as it is shown. The handler sits on the control's own
             // event, so nothing outside holds it.
-            this.ParentChanged += (sender, e) => UpdateDisplay();
+            this.ParentChanged += (sender, e) => { if (this.ediService != null) UpdateDisplay(); };
 	}
 
         private void ediService_OnStatusChanged(object sender, EventArgs e)

@@ -53,7 +53,7 @@ namespace ElteLix.Administrator.ServersViewContext
 
         /// <summary>
         /// Saves the editor's current value. The OK button already carries DialogResult.OK, so this
-        /// handler only does the database write.
+        /// handler does the database write and keeps the dialog open when that write fails.
         /// </summary>
         private void okButton_Click(object sender, EventArgs e)
         {
@@ -88,7 +88,11 @@ namespace ElteLix.Administrator.ServersViewContext
                 // 'is' returns false for null, so the first two tests need no null check; only the
                 // third level has to guard the intermediate InnerException. A PSException nested
                 // deeper than that is rethrown.
-                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException)) return;
+                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException))
+                {
+                    this.DialogResult = DialogResult.None;
+                    return;
+                }
                 throw;
             }
         }
@@ -131,7 +135,11 @@ namespace ElteLix.Administrator.ServersViewContext
             catch (Exception ex)
             {
                 Logging.Error(ex);
-                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException)) return;
+                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException))
+                {
+                    okButton.Enabled = false;
+                    return;
+                }
                 throw;
             }
         }

@@ -11,6 +11,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 
 using ElteLix.Administrator.ContextViews.Admins;
@@ -186,7 +187,7 @@ namespace ElteLix.Administrator.ServersViewContext
                 // Each panel built here adds its own handler to this static event. The handler
                 // expands or collapses the EDI test section to follow the global flag, then
                 // redraws and repaints the EDI panel.
-                ServerServicesControl.ShowOptionalTestsChanged += (sender, e) =>
+                EventHandler showOptionalTestsHandler = (sender, e) =>
                 {
                     if (ServerServicesControl.ShowOptionalTests)
                     {
@@ -199,6 +200,8 @@ namespace ElteLix.Administrator.ServersViewContext
                     ediServicePanel.UpdateDisplay();
                     ediServicePanel.Refresh();
                 };
+                ServerServicesControl.ShowOptionalTestsChanged += showOptionalTestsHandler;
+                this.Disposed += (s, args) => ServerServicesControl.ShowOptionalTestsChanged -= showOptionalTestsHandler;
 
                 this.Controls.Add(ediTestsExpandablePanel);
             };
@@ -370,8 +373,8 @@ namespace ElteLix.Administrator.ServersViewContext
                     if ((this.server.HasPrintSignupService) && isSignupExpanded)
                     {
                         // Only when the server still has the sign-up service and its wrapper is
-                        // expanded is the wrapper added again and expanded.
-                        this.Controls.Add(serverDetailPanel);
+                        // expanded is the wrapper expanded again.
+                        if (serverDetailPanel.Parent != this) this.Controls.Add(serverDetailPanel);
                         (serverDetailPanel as ExpandablePanel).Expand();
                     }
                 }
@@ -396,7 +399,7 @@ namespace ElteLix.Administrator.ServersViewContext
             this.SuspendLayout();
             try
             {
-                foreach (Control serverDetailPanel in this.Controls)
+                foreach (Control serverDetailPanel in this.Controls.Cast<Control>().ToList())
                 {
                     EnumEcoControlsDelegate(serverDetailPanel, ecg =>
                     {

@@ -47,6 +47,7 @@ namespace ElteLix.Administrator.ServersViewContext
                 {
                     components.Dispose();
                 }
+                SystemProperties.StateChanged -= new EventHandler<StateChangedEventArgs>(SystemProperties_StateChanged);
                 // The error flag is reset on disposal, so the form view reports no error
                 // afterwards.
                 this.HasErrorCondition = false;
@@ -168,6 +169,7 @@ namespace ElteLix.Administrator.ServersViewContext
                     Control control = ContentPanel.Controls[0];
 
                     ContentPanel.Controls.Remove(control);
+                    control.Dispose();
                 }
 
                 // Refresh the FormView
@@ -288,7 +290,7 @@ namespace ElteLix.Administrator.ServersViewContext
             this.SuspendLayout();
             try
             {
-                foreach (Control control in ContentPanel.Controls)
+                foreach (Control control in ContentPanel.Controls.Cast<Control>().ToArray())
                 {
                     // A return inside the callback leaves only the callback for the current
                     // control; the outer loop carries on.

@@ -135,7 +135,7 @@ namespace ElteLix.Administrator.ServersViewContext
         private void PluginsButton_Click(object sender, EventArgs e)
         {
 
-            PluginSelectionForm pluginForm;
+            PluginSelectionForm pluginForm = null;
 
             try
             {
@@ -160,11 +160,19 @@ namespace ElteLix.Administrator.ServersViewContext
             }
             catch (Exception ex)
             {
-                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException)) return;
+                if (ex is PSException || ex.InnerException is PSException || (ex.InnerException != null && ex.InnerException.InnerException is PSException))
+                {
+                    MessageBox.Show(this.ParentForm, ex.Message);
+                    return;
+                }
                 throw;
             }
             finally
             {
+                if (pluginForm != null)
+                {
+                    pluginForm.Dispose();
+                }
                 if (this.ParentForm != null)
                 {
                     this.ParentForm.Close();

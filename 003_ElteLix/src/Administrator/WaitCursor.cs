@@ -24,10 +24,15 @@ namespace ElteLix.Administrator
         static object waitCursorReferencesLock = new object();
 
         /// <summary>
-        /// Holds the control as passed in. Dispose works out its root again from this field rather
-        /// than keeping the root found at construction.
+        /// Holds the control as passed in. Dispose uses the root found at construction rather
+        /// than working it out again from this field.
         /// </summary>
         Control control;
+
+        /// <summary>
+        /// The root control whose entry this instance counted at construction.
+        /// </summary>
+        Control rootControl;
 
         /// <summary>
         /// Constructs a new WaitCursor which will set the cursor for the specified control
@@ -61,6 +66,7 @@ namespace ElteLix.Administrator
             {
                 rootControl = parentForm;
             }
+            this.rootControl = rootControl;
 
             //Put statements in a try block otherwise the statements after the lock may never be called 
             //if an exception occurs within the lock statement
@@ -98,12 +104,7 @@ namespace ElteLix.Administrator
             try
             {
                 System.Threading.Monitor.Enter(waitCursorReferencesLock, ref lockTaken);
-                Control rootControl = (Control)this.control;
-                Form parentForm = this.control.FindForm();
-                if (parentForm != null)
-                {
-                    rootControl = parentForm;
-                }
+                Control rootControl = this.rootControl;
 
                 //Decrease the reference count regardless
                 waitCursorReferences[rootControl] = (int)waitCursorReferences[rootControl] - 1;

@@ -294,8 +294,14 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             {
                 Dictionary<DeviceObject, XmlTerminalType> releaseStations = new Dictionary<DeviceObject, XmlTerminalType>();
 
-                foreach (ControlledDevice device in this[DataObjectDCA.DataObjectOptions.Existing, "_devices"] as List<object>)
+                foreach (object o in this[DataObjectDCA.DataObjectOptions.Existing, "_devices"] as List<object>)
                 {
+                    var device = o as ControlledDevice;
+                    if (device == null)
+                    {
+                        continue;
+                    }
+
                     var data = new DeviceObject();
                     data.Name = device.Name;
                     data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;

@@ -47,14 +47,14 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private void ValidateName()
         {
-            // Trims the box in place, so surrounding spaces are removed from what the user sees
-            // before the checks run.
-            this.textBoxPrintGroupName.Text = this.textBoxPrintGroupName.Text.Trim();
-            ((DataObjectDCA)this.WizardDataObject).printGroupName = this.textBoxPrintGroupName.Text;
+            // Checks the trimmed text and stores it on the data object; the box keeps what the
+            // user typed.
+            string name = this.textBoxPrintGroupName.Text.Trim();
+            ((DataObjectDCA)this.WizardDataObject).printGroupName = name;
 
             // The blank test comes first, so an empty name never causes the print group list to be
             // loaded.
-            if (string.IsNullOrEmpty(this.textBoxPrintGroupName.Text))
+            if (string.IsNullOrEmpty(name))
             {
                 // no print group name
                 this.ErrorText = Resources.PrintGroupNameRequiredError;
@@ -69,7 +69,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 // The match is exact and case-sensitive; with "Finance" already present, "Finance"
                 // gets the collision error and "finance" clears it. The valid-changed event below
                 // is raised whatever the outcome.
-                if (printGroups.Find(pg => pg.Name == this.textBoxPrintGroupName.Text) != null)
+                if (printGroups.Find(pg => pg.Name == name) != null)
                 {
                     // duplicated print group name
                     this.ErrorText = Resources.PrintGroupIdCollisionError;

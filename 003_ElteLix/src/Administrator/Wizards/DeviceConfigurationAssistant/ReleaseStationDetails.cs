@@ -77,15 +77,13 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         }
 
         /// <summary>
-        /// Trims the name in place, then requires it to be non-blank and unique; the first failure
+        /// Requires the trimmed name to be non-blank and unique; the first failure
         /// sets its message and success clears ErrorText. The valid-changed event is raised every
         /// time.
         /// </summary>
         private void ValidateSettings()
         {
-            this.textBoxName.Text = this.textBoxName.Text.Trim();
-
-            if (string.IsNullOrEmpty(this.textBoxName.Text))
+            if (string.IsNullOrEmpty(this.textBoxName.Text.Trim()))
             {
                 // no station name
                 this.ErrorText = Resources.ReleaseStationNameRequiredError;
@@ -104,7 +102,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         }
 
         /// <summary>
-        /// Reads the name from releaseStationName, which the text box updates through its
+        /// Reads the trimmed name straight from the text box, so it does not wait for the
         /// OnPropertyChanged binding, and compares it exactly and case-sensitively with every
         /// release station, loaded fresh from the program context on each call.
         /// </summary>
@@ -115,7 +113,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
             ReleaseStationCollection releaseStations = ReleaseStationCollection.GetAllReleaseStations(program.Context);
 
-            return releaseStations.Find(rs => rs.Name == dataObjectDCA.releaseStationName) == null;
+            string stationName = this.textBoxName.Text.Trim();
+
+            return releaseStations.Find(rs => rs.Name == stationName) == null;
         }
 
         public override bool IsValid(WizardDataObject wizardDataObject)
@@ -178,6 +178,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private void textBoxName_Validated(object sender, EventArgs e)
         {
+            this.textBoxName.Text = this.textBoxName.Text.Trim();
+
             this.ValidateSettings();
         }
 

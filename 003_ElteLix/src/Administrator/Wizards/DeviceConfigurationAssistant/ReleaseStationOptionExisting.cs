@@ -64,9 +64,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private void gridView1_CustomDrawCell(object sender, DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventArgs e)
         {
-            if (this.gridView1.GetFocusedDataRow() != null)
+            ReleaseStation focusedStation = this.gridView1.GetFocusedRow() as ReleaseStation;
+            if (focusedStation != null)
             {
-                if (string.Compare(this.gridView1.GetFocusedDataRow()["station"].ToString(), e.DisplayText, StringComparison.CurrentCulture) == 0)
+                if (string.Compare(focusedStation.Name, e.DisplayText, StringComparison.CurrentCulture) == 0)
                 {
                     e.Appearance.BackColor = Settings.Default.DefaultTableColor;
                     e.Appearance.ForeColor = Color.White;

@@ -51,6 +51,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 		#region Command Line options
 		public string CommandLineOption()
 		{
+			if (evritroUserGroupSelection.SelectedItem == null)
+				return string.Empty;
 			return "-g" + evritroUserGroupSelection.SelectedItem.ToString();
 		}
 		#endregion

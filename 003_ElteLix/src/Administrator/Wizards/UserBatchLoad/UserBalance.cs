@@ -52,6 +52,10 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 			purse1Option.SelectedIndexChanged += new EventHandler(combobox_SelectedIndexChanged);
 			purse2Option.SelectedIndexChanged += new EventHandler(combobox_SelectedIndexChanged);
 			purse3Option.SelectedIndexChanged += new EventHandler(combobox_SelectedIndexChanged);
+
+			purse1Option.SelectedIndexChanged += new EventHandler(purse1Option_SelectedIndexChanged);
+			purse2Option.SelectedIndexChanged += new EventHandler(purse2Option_SelectedIndexChanged);
+			purse3Option.SelectedIndexChanged += new EventHandler(purse3Option_SelectedIndexChanged);
 		}
 		#endregion
 

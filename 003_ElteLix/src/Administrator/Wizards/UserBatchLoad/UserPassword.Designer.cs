@@ -64,6 +64,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
             this.setPassword.Size = new System.Drawing.Size(600, 20);
             this.setPassword.TabIndex = 6;
             this.setPassword.Text = "To the following for all accounts:";
+            this.setPassword.CheckedChanged += new System.EventHandler(this.setPassword_CheckedChanged);
             // 
             // passwordIsId
             // 

@@ -24,28 +24,33 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad {
         public override void DataBinding(Controls.Wizard.WizardDataObject wizardDataObject) {
             UserBatchLoadDataObject userDataObject = (UserBatchLoadDataObject)wizardDataObject;
 
+            noPassword.DataBindings.Clear();
+            passwordIsId.DataBindings.Clear();
+            password.DataBindings.Clear();
+            setPassword.DataBindings.Clear();
+
             switch (userDataObject.Password) {
                 case PasswordOption.Not_Required:
                 case PasswordOption.Not_Applicable:
                     noPassword.Checked = true;
                     setPassword_CheckedChanged(this, null);
-                    noPassword.DataBindings.Add("checked", userDataObject, "NoPassword");
 
                     break;
                 case PasswordOption.User_ID:
                     passwordIsId.Checked = true;
                     setPassword_CheckedChanged(this, null);
-                    passwordIsId.DataBindings.Add("checked", userDataObject, "UserPasswordIsId");
 
                     break;
                 case PasswordOption.Set_Password:
                     setPassword.Checked = true;
                     setPassword_CheckedChanged(this, null);
-                    password.DataBindings.Add("text", userDataObject, "SetUserPassword");
                     setPassword.DataBindings.Add("checked", userDataObject, "SetUserPassword", false, DataSourceUpdateMode.Never);
 
                     break;
             }
+            noPassword.DataBindings.Add("checked", userDataObject, "NoPassword");
+            passwordIsId.DataBindings.Add("checked", userDataObject, "UserPasswordIsId");
+            password.DataBindings.Add("text", userDataObject, "SetUserPassword");
             userDataObject.SetPageValid(this, true);
         }
         #region IWizardCommandLineOption Members

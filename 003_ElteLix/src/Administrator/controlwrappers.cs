@@ -328,11 +328,13 @@ namespace ElteLix.Administrator
 
 		void InternalPopulate( int data, bool combineWithExisting )
 		{
+			MultiSelectProvider provider = (MultiSelectProvider)((IMultiSelectAggregator)CheckedListBox.Parent).MSM.MultiSelectProvider;
+
 			if ( combineWithExisting )
 			{
 				for ( int i = 0; i < CheckedListBox.Items.Count; i ++ )
 				{
-					if ( (data & GetEnumItemValue( null, (string) CheckedListBox.Items[i] )) == GetEnumItemValue( null, (string) CheckedListBox.Items[i] ) )
+					if ( (data & GetEnumItemValue( provider, (string) CheckedListBox.Items[i] )) == GetEnumItemValue( provider, (string) CheckedListBox.Items[i] ) )
 					{
 						CheckedListBox.SetItemChecked( i, true );
 					}
@@ -347,7 +349,7 @@ namespace ElteLix.Administrator
 
 				for ( int i = 0; i < CheckedListBox.Items.Count; i ++ )
 				{
-					if ( (data & GetEnumItemValue( null, (string) CheckedListBox.Items[i] )) == GetEnumItemValue( null, (string) CheckedListBox.Items[i] ) )
+					if ( (data & GetEnumItemValue( provider, (string) CheckedListBox.Items[i] )) == GetEnumItemValue( provider, (string) CheckedListBox.Items[i] ) )
 					{
 						CheckedListBox.SetItemChecked( i, true );
 					}

@@ -36,7 +36,7 @@ namespace ElteLix.Com
 		int rowsPosition;
 		int currentColumn;
 		private bool _isDisposed;
-		bool dataReaderOpened;
+		bool dataReaderOpened = true;
 
 		public PSComTable()
 		{
@@ -761,7 +761,7 @@ namespace ElteLix.Com
 
 		bool System.Data.IDataReader.IsClosed
 		{
-			get { return dataReaderOpened; }
+			get { return !dataReaderOpened; }
 		}
 
 		int System.Data.IDataReader.RecordsAffected
@@ -810,7 +810,7 @@ namespace ElteLix.Com
 
 		bool System.Data.IDataRecord.GetBoolean( int index )
 		{
-			return this.ColumnByIndex( index ).AsBinary().GetEnumerator().MoveNext();
+			return this.ColumnByIndex( index ).AsBinary()[0] != 0;
 		}
 
 		byte System.Data.IDataRecord.GetByte( int index )
@@ -952,7 +952,7 @@ namespace ElteLix.Com
 
 		object System.Data.IDataRecord.GetValue( int index )
 		{
-			return this.ColumnByIndex( index );
+			return this.ColumnByIndex( index ).Value;
 		}
 
 		int System.Data.IDataRecord.GetValues( object[] values )
@@ -961,7 +961,7 @@ namespace ElteLix.Com
 			{
 				for ( int i = 0; i < values.Length && i < this.NumColumns; i++ )
 				{
-					values[i] = this.ColumnByIndex( i );
+					values[i] = this.ColumnByIndex( i ).Value;
 				}
 				return Math.Min( values.Length, this.NumColumns );
 			}

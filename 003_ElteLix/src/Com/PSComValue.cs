@@ -65,7 +65,7 @@ namespace ElteLix.Com
 		public PSComValue( EType valueType, bool converted )
 		{
 			rawData = null;
-			state = ( int ) valueType;
+			state = ( int ) valueType | ( converted ? ( int ) EConst.kConverted : 0 );
 			valInt = 0;
 			valUInt = 0;
 			valDouble = 0.0;

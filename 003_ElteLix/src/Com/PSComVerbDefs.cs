@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Data;
+using System.Linq;
 using System.Security.Cryptography;
 
 namespace ElteLix.Com
@@ -41,12 +42,12 @@ namespace ElteLix.Com
 			System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider();
 			System.Security.Cryptography.RSAParameters rsaKeyInfo = new System.Security.Cryptography.RSAParameters();
 
-			rsaKeyInfo.Exponent = exponent;
-			rsaKeyInfo.Modulus = modulus;
+			rsaKeyInfo.Exponent = exponent.Take( expSize ).ToArray();
+			rsaKeyInfo.Modulus = modulus.Take( modSize ).ToArray();
 
 			rsa.ImportParameters( rsaKeyInfo );
 
-			byte[] encryptedData = rsa.Encrypt( data, false );
+			byte[] encryptedData = rsa.Encrypt( data.Take( dataSize ).ToArray(), false );
 			data = encryptedData;
 			dataSize = encryptedData.Length;
 		}

@@ -111,6 +111,26 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void CanGrantPrivileges_ComesFromAWildcardGrantOnAnyType_AndEndsWithTheIdentity()
+        {
+            var table = new DataTable();
+            table.Columns.Add("resource_type_name", typeof(string));
+            table.Columns.Add("resource_namespace", typeof(string));
+            table.Columns.Add("key_id", typeof(int));
+            table.Columns.Add("include_on_wildcard", typeof(ushort));
+            table.Columns.Add("privilege", typeof(string));
+            table.Rows.Add("Context:Queues", "*", DBNull.Value, (ushort)1, "Write");
+            table.Rows.Add("Context:Devices", "", DBNull.Value, (ushort)0, "Read");
+            var principal = new Principal(new Identity("alice", true, false)) { GetPrivileges = () => table };
+            principal.ChangeIdentity(principal.Identity);
+
+            Assert.True(principal.CanGrantPrivileges);
+
+            principal.ChangeIdentity(new Identity("guest", false, false));
+            Assert.False(principal.CanGrantPrivileges);
+        }
+
+        [Fact]
         public void UnauthenticatedIdentity_LoadsNoPrivileges()
         {
             var principal = new Principal(new Identity("guest", false, false)) { GetPrivileges = () => { throw new InvalidOperationException("must not be read"); } };

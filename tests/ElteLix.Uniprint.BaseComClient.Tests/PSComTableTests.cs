@@ -40,5 +40,31 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
             Assert.Equal(new object[] { 7, "Ünïcode", (sbyte)-3, created }, result.Rows[0].ItemArray);
             Assert.Equal(new object[] { 8, DBNull.Value, (sbyte)5, DBNull.Value }, result.Rows[1].ItemArray);
         }
+
+        [Fact]
+        public void DecodedTable_ReadAsADataReader_GivesPlainValuesAndClosesOnce()
+        {
+            PSComEncodePacket packet = new PSComEncodePacket("TABLE");
+            PSComTable table = new PSComTable(packet, 3);
+            table.AddColumn("id", PSComValue.EType.kInteger32);
+            table.AddColumn("name", PSComValue.EType.kString);
+            table.AddColumn("enabled", PSComValue.EType.kBoolean);
+            table.Start();
+            table.EncodeInteger32(7, false);
+            table.EncodeString("Queue1", false);
+            packet.EncodeBoolean(false, false);
+            table.AddRow();
+            table.End();
+
+            IDataReader reader = new PSComDecodePacket(packet.GetBytes()).NextTable();
+            Assert.False(reader.IsClosed);
+            Assert.True(reader.Read());
+            object[] values = new object[3];
+            Assert.Equal(3, reader.GetValues(values));
+            Assert.Equal(new object[] { 7, "Queue1", false }, values);
+            Assert.False(reader.GetBoolean(2));
+            reader.Close();
+            Assert.True(reader.IsClosed);
+        }
     }
 }

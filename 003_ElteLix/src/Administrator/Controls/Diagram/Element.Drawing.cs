@@ -11,10 +11,10 @@ namespace ElteLix.Administrator.Controls.Diagram
             get { return new Rectangle(0, 0, Width, Height / 4); }
         }
 
-        /// <summary>The bottom band of the element within the diagram.</summary>
+        /// <summary>The bottom band of the element.</summary>
         protected Rectangle BottomHighLight
         {
-            get { return new Rectangle(Left, Bottom - Height / 4, Width, System.Math.Max(1, Height / 4)); }
+            get { return new Rectangle(0, Height - Height / 4, Width, System.Math.Max(1, Height / 4)); }
         }
 
         /// <summary>True when the point of the diagram lies on the element.</summary>
@@ -28,9 +28,9 @@ namespace ElteLix.Administrator.Controls.Diagram
         {
             if (!Visible || !visibleArea.IntersectsWith(DisplayRectangle))
                 return;
-            OnDrawDiagramElementBorder(graphics);
             System.Drawing.Drawing2D.GraphicsState saved = graphics.Save();
             graphics.TranslateTransform(Location.X, Location.Y);
+            OnDrawDiagramElementBorder(graphics);
             OnDrawBackground(graphics);
             OnDrawNormal(graphics);
             switch (State) {

@@ -36,6 +36,31 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>An EDI service's test results, placed in a form, are disposed while the optional tests are shown without an error.</summary>
+        [Fact]
+        public void EdiServiceDetails_DisposedInAFormWhileOptionalTestsAreShown_LeaveTheForm()
+        {
+            var assembly = typeof(AdminSnapIn).Assembly;
+            object service = System.Activator.CreateInstance(assembly.GetType("ElteLix.Administrator.ServersViewContext.EdiService"), new System.Uri("http://127.0.0.1:1/"));
+            try
+            {
+                using (var form = new System.Windows.Forms.Form())
+                {
+                    var details = (System.Windows.Forms.Control)System.Activator.CreateInstance(assembly.GetType("ElteLix.Administrator.ServersViewContext.EdiServiceDetailContext"), service, null);
+                    form.Controls.Add(details);
+                    ServersViewContext.ServerServicesControl.ShowOptionalTests = true;
+
+                    details.Dispose();
+
+                    Assert.Empty(form.Controls);
+                }
+            }
+            finally
+            {
+                ServersViewContext.ServerServicesControl.ShowOptionalTests = false;
+            }
+        }
+
         /// <summary>The device configuration assistant asks the server whether the administrator may create an object of a create class.</summary>
         [Fact]
         public void HasCreatePermission_ForTheSeededAdministratorOnACreateTypeItHolds_NotForAUserWithoutItsGrant()

@@ -32,6 +32,19 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>With both file outputs checked, a valid text file name and an empty CSV file name leave OK disabled.</summary>
+        [Fact]
+        public void ArchiveForm_BothFilesCheckedAndNoCsvName_KeepsOkDisabled()
+        {
+            using (var form = new RangeArchiveForm("All records"))
+            {
+                form.Show();
+                Field<Control>(form, "textBoxTextFilename").Text = Path.Combine(Path.GetTempPath(), "archive.txt");
+                typeof(ArchiveForm).GetMethod("ValidateAll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, System.EventArgs.Empty });
+                Assert.False(Field<Button>(form, "buttonOk").Enabled);
+            }
+        }
+
         /// <summary>Alerts > Archive of all records to a chosen CSV file writes the header and a line per alert.</summary>
         [Fact]
         public void AlertsArchive_WritesEveryAlertToTheChosenCsvFile()

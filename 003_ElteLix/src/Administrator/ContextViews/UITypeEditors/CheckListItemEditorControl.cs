@@ -29,7 +29,13 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             this.Visible = (checkedListBox1.Items.Count > 0);
             // Replaces the image the designer assigned with the FilterIcon scaled to 16 by 16
             // pixels.
-            this.filterImage.Image = new Bitmap(FilterIcon.Icon.ToBitmap(), new System.Drawing.Size(16, 16));
+            Image designerImage = this.filterImage.Image;
+            using (Bitmap iconBitmap = FilterIcon.Icon.ToBitmap())
+            {
+                this.filterImage.Image = new Bitmap(iconBitmap, new System.Drawing.Size(16, 16));
+            }
+            if (designerImage != null)
+                designerImage.Dispose();
         }
 
         public CheckListItemEditorControl(System.Windows.Forms.Design.IWindowsFormsEditorService editorService)

@@ -35,5 +35,18 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("Desktop"));
         }
+
+        /// <summary>A computer type's security window buttons (a flags value) show in the pane as the buttons' names.</summary>
+        [Fact]
+        public void SecurityWindowButtons_OfAListedComputerType_ShowTheButtonsNames()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new ComputerTypeCreate { Name = "Kiosk buttons", Description = "d" });
+            var listed = new ComputerType(Row("Kiosk buttons"));
+            listed.SecurityWindowButtons = SecurityWindowButtonFlags.LockComputerFlag | SecurityWindowButtonFlags.ShutdownFlag;
+
+            Assert.Equal("LockComputerFlag,ShutdownFlag",
+                         TypeDescriptor.GetProperties(listed)["SecurityWindowButtons"].Converter.ConvertToString(listed.SecurityWindowButtons));
+        }
     }
 }

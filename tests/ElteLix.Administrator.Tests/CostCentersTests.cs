@@ -110,5 +110,37 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("Chemistry"));
         }
+
+        /// <summary>Add in the constraints editor with two rows that are not next to each other selected in its Available list moves those two rows.</summary>
+        [Fact]
+        public void ConstraintsEditor_AddWithTwoAvailableRowsSelected_MovesThoseRows()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            string[] names = { "Add model A", "Add model B", "Add model C", "Add model D" };
+            foreach (string name in names)
+                ConsoleTestFixture.Act(list, DatabaseAction.Create, new ChargingModelCreate { Name = name });
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+
+            using (var form = new Form())
+            using (var editor = new ContextViews.UITypeEditors.ConstraintsEditorControl(null))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                Func<string, object> field = name => typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                var available = (DataObjectGrid)field("availableGridControl");
+                foreach (string name in names)
+                    available.AddItem(DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == name));
+                var grid = available.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ChargingModel)grid.GetRow(h)).Name == "Add model A"));
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ChargingModel)grid.GetRow(h)).Name == "Add model C"));
+
+                typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetMethod("OnAddItemButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(editor, new object[] { null, EventArgs.Empty });
+
+                Assert.Equal(new[] { "Add model A", "Add model C" }, ((DataObjectGrid)field("selectedGridControl")).AsBindingList.Cast<ChargingModel>().Select(m => m.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "Add model B", "Add model D" }, available.AsBindingList.Cast<ChargingModel>().Select(m => m.Name).OrderBy(n => n));
+            }
+        }
     }
 }

@@ -88,6 +88,25 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(new[] { model.Id, category.Id }, new[] { listed.ChargingModel.Id, listed.Category.Id });
         }
 
+        /// <summary>A listed category renamed and stored keeps the charging model it was stored with.</summary>
+        [Fact]
+        public void ListedCategory_Renamed_KeepsItsChargingModel()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new ChargingModelCreate { Name = "ModelK" });
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+            var model = DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == "ModelK");
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CategoryCreate { Name = "CatK1", ChargingModel = model });
+
+            DataObject.Cache.RepopulateList(typeof(Category));
+            var listed = DataObject.Cache.FindObjects<Category>().Single(c => c.Name == "CatK1");
+            listed.Name = "CatK2";
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, listed);
+
+            DataObject.Cache.RepopulateList(typeof(Category));
+            Assert.Equal(model.Id, DataObject.Cache.FindObjects<Category>().Single(c => c.Name == "CatK2").ChargingModel?.Id);
+        }
+
         [Fact]
         public void CostCenter_IsCreatedListedUpdatedAndDeletedThroughTheGridsActions()
         {

@@ -21,6 +21,14 @@ namespace ElteLix.Administrator.Tests
                 .First(item => item.PropertyDescriptor != null && item.PropertyDescriptor.Name == name && !(item.PropertyDescriptor is DataObjectCustomPropertyDescriptor));
         }
 
+        /// <summary>A unit's INI text that gives a key twice in a section is read, the later value winning.</summary>
+        [Fact]
+        public void IniParser_ReadsAKeyGivenTwiceInASection()
+        {
+            var parser = new IniParser("[General]\r\nFileName=first.txt\r\nFileName=second.txt\r\n");
+            Assert.Equal("second.txt", parser.GetString("[General]", "FileName"));
+        }
+
         [Fact]
         public void TestRun_OfAProfileInsertedInTheNodesView_ShowsWhatTheToolReadFromTheActiveUnitsFile()
         {

@@ -107,6 +107,25 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(model.Id, DataObject.Cache.FindObjects<Category>().Single(c => c.Name == "CatK2").ChargingModel?.Id);
         }
 
+        /// <summary>The grant reset form with set-quota checked and a quota typed closes on OK without the zero-quota warning.</summary>
+        [Fact]
+        public void ResetUserGrantForm_WithAUserQuotaTyped_TakesOKWithoutTheZeroQuotaWarning()
+        {
+            using (var form = new ResetUserGrantForm(true))
+            using (var answer = new DialogAnswer(DialogResult.No))
+            {
+                Func<string, Control> field = name => (Control)typeof(ResetUserGrantForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                form.Show();
+                ((CheckBox)field("checkBoxSetUserQuota")).Checked = true;
+                field("textBoxUserQuota").Text = "5";
+                ((Button)field("okButton")).PerformClick();
+
+                Assert.Empty(answer.Answered);
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal(5.0, form.DefaultUserQuota);
+            }
+        }
+
         [Fact]
         public void CostCenter_IsCreatedListedUpdatedAndDeletedThroughTheGridsActions()
         {

@@ -188,6 +188,29 @@ namespace ElteLix.Administrator.Tests
             }
         }
     
+        /// <summary>A device's access time permissions, saved, rewrite their own kind and keep the device's permissions of another kind.</summary>
+        [Fact]
+        public void DevicePermissions_SavedKeepTheDevicesPermissionsOfAnotherKind()
+        {
+            LogOn();
+            const int device = 4711;
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO DeviceAccessTimePerm (DeviceId, PermissionType, PermissionData) VALUES (@p0, 1, X'0300000004000000'), (@p0, 2, X'0100000002000000')", device);
+            try
+            {
+                var permissions = new GroupAccessTimePermissions(device);
+                permissions.Refresh(AdminGlobal.DBClient);
+                Assert.Equal(new[] { new System.Collections.Generic.KeyValuePair<int, int>(1, 2) }, permissions.Permissions);
+                permissions.Modified = true;
+                permissions.Update(AdminGlobal.DBClient);
+                Assert.Equal(1L, Convert.ToInt64(AdminGlobal.DBClient.ExecuteScalar("SELECT COUNT(*) FROM DeviceAccessTimePerm WHERE DeviceId = @p0 AND PermissionType = 1", device)));
+                Assert.Equal(1L, Convert.ToInt64(AdminGlobal.DBClient.ExecuteScalar("SELECT COUNT(*) FROM DeviceAccessTimePerm WHERE DeviceId = @p0 AND PermissionType = 2", device)));
+            }
+            finally
+            {
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM DeviceAccessTimePerm WHERE DeviceId = @p0", device);
+            }
+        }
+    
         /// <summary>A queued job as its view lists it names the server that holds it, where Move to print group and Print send it.</summary>
         [Fact]
         public void QueuedJob_AsListed_NamesTheServerThatHoldsIt()

@@ -53,5 +53,32 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'PayPalBusinessEmail'", stored);
             }
         }
+
+        /// <summary>Ticking document upload on the Mobile Print page stores the upload setting, and only it.</summary>
+        [Fact]
+        public void MobilePrintPage_DocumentUploadTicked_IsStored()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            string upload = Stored("SYSTEM", "MobilePrintEnableDocumentUpload"), finishing = Stored("SYSTEM", "MobilePrintAllowUserFinishingOptions");
+            AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = 'False' WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintEnableDocumentUpload'");
+            try
+            {
+                using (var form = new System.Windows.Forms.Form())
+                using (var page = new SysPropMobilePrint())
+                {
+                    form.Controls.Add(page);
+                    form.Show();
+                    page.Reload();
+                    ((System.Windows.Forms.CheckBox)typeof(SysPropMobilePrint).GetField("AllowDocumentUpload",
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page)).Checked = true;
+                    Assert.Equal(new[] { "True", finishing }, new[] { Stored("SYSTEM", "MobilePrintEnableDocumentUpload"), Stored("SYSTEM", "MobilePrintAllowUserFinishingOptions") });
+                }
+            }
+            finally
+            {
+                AdminGlobal.DBClient.ExecuteDataTable("UPDATE PCSETTINGS SET PSC_VALUE = @p0 WHERE PSC_CATEGORY = 'SYSTEM' AND PSC_NAME = 'MobilePrintEnableDocumentUpload'", upload);
+            }
+        }
     }
 }

@@ -35,5 +35,19 @@ namespace ElteLix.Administrator.Tests
             DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
             Assert.Null(Row("Lab PCs"));
         }
+
+        /// <summary>The computer group view offers Delete for the computer groups selected in it.</summary>
+        [Fact]
+        public void ComputerGroupView_OffersDeleteForSelectedComputerGroups()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            var list = new BindingList<DataObject>();
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Create, AdminGlobal.DBClient, null, new ComputerGroupCreate(new DataObject[0]) { Name = "Office PCs" });
+            var listed = new ComputerGroup(Row("Office PCs"));
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(ComputerGroup).Assembly.GetType("ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroupDataView"), true))
+                Assert.True(view.CanEnableDeleteAction(new System.Collections.Generic.List<DataObject> { listed }));
+            DataObjectGrid.dataObjectAction(list, DatabaseAction.Delete, AdminGlobal.DBClient, null, listed);
+        }
     }
 }

@@ -204,16 +204,13 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
         }
 
         /// <summary>
-        /// Trims the text box in place, so surrounding spaces vanish from the visible text, then
-        /// runs the same ordered checks as IsValid and keeps only the first failure. ErrorText is
-        /// cleared only when every check passes, and the valid-changed event is raised in every
-        /// case.
+        /// Runs the same ordered checks as IsValid, the blank test on the trimmed text, and keeps
+        /// only the first failure. ErrorText is cleared only when every check passes, and the
+        /// valid-changed event is raised in every case.
         /// </summary>
         private void ValidateName()
         {
-            this.textBoxQueueName.Text = this.textBoxQueueName.Text.Trim();
-
-            if (string.IsNullOrEmpty(this.textBoxQueueName.Text))
+            if (string.IsNullOrEmpty(this.textBoxQueueName.Text.Trim()))
             {
                 // no queue name
                 this.ErrorText = Resources.DirectPrintBlankQueueNameError;
@@ -243,6 +240,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private void textBoxQueueName_Validated(object sender, EventArgs e)
         {
+            this.textBoxQueueName.Text = this.textBoxQueueName.Text.Trim();
+
             this.ValidateName();
         }
 

@@ -40,6 +40,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         #region Command Line options
         public string CommandLineOption()
         {
+            if (discountRateSelection.SelectedItem == null)
+                return string.Empty;
             return "-k" + discountRateSelection.SelectedItem.ToString();
         }
         #endregion

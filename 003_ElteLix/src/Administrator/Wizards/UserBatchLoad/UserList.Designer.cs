@@ -28,6 +28,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.userListButtonGroup = new ElteLix.Administrator.Controls.RadioButtonGroup(this.components);
             this.domainControllerDatabase = new System.Windows.Forms.RadioButton();
             this.asciiTextFile = new System.Windows.Forms.RadioButton();

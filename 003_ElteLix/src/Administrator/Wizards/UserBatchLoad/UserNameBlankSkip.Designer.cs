@@ -28,6 +28,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.radioButtonGroup1 = new ElteLix.Administrator.Controls.RadioButtonGroup(this.components);
             this.no = new System.Windows.Forms.RadioButton();
             this.yes = new System.Windows.Forms.RadioButton();

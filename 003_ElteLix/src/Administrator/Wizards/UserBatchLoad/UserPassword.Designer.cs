@@ -28,6 +28,7 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.radioButtonGroup1 = new ElteLix.Administrator.Controls.RadioButtonGroup(this.components);
             this.password = new System.Windows.Forms.TextBox();
             this.setPassword = new System.Windows.Forms.RadioButton();

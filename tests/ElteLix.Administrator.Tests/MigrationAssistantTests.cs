@@ -238,6 +238,33 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void MigrationAssistant_AQueueAddedOnThePrintGroupPage_IsKeptWhenAnotherGroupIsPicked()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // Two print groups the console holds: the first picked from the list, Add Queue, then the second picked.
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "First picked group", "", new byte[8]);
+                AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrintGroup (Name, Description, PurgeTime, JobCostMethodId, LastChange) VALUES (@p0, @p1, 0, 1, @p2)", "Second picked group", "", new byte[8]);
+                BindingListCache.Cache.Populate<PrintGroup>(true);
+                var page = new PrintGoupSelectionControl { DataObject = new ConfigurationAssistantDataObject() };
+                var list = (System.Windows.Forms.ComboBox)Field(page, "printGroupName");
+                list.SelectedItem = ((IEnumerable<PrintGroup>)list.DataSource).Single(g => g.Name == "First picked group");
+                typeof(PrintGoupSelectionControl).GetMethod("addQueueButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
+                list.SelectedItem = ((IEnumerable<PrintGroup>)list.DataSource).Single(g => g.Name == "Second picked group");
+
+                // The queue stays on the page and in the assistant's answers.
+                Assert.Equal("Second picked group", page.DataObject.PrintGroup.Name);
+                Assert.Single(page.SelectedQueues);
+                Assert.Single(page.DataObject.SelectedQueues);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        [Fact]
         public void MigrationAssistant_AQueueNamedOnThePrintGroupPageWithItsDriver_IsBuiltInThePrintGroup()
         {
             LogOnWithWindowlessSnapIn();

@@ -213,6 +213,49 @@ namespace ElteLix.Administrator.Tests
             Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
         }
 
+        /// <summary>The batch load's password page on its own, shown and bound to the answers given.</summary>
+        private static UserPassword ShowPasswordPage(Form form, UserBatchLoadDataObject data)
+        {
+            var page = new UserPassword();
+            form.Controls.Add(page);
+            form.Show();
+            page.DataBinding(data);
+            return page;
+        }
+
+        [Fact]
+        public void UserBatchLoad_PasswordPage_TheUserIdChosenIsTheOptionTaken()
+        {
+            Logon();
+            var data = new UserBatchLoadDataObject();
+            using (var form = new Form())
+            {
+                UserPassword page = ShowPasswordPage(form, data);
+                var button = (RadioButton)page.Controls.Find("passwordIsId", true).Single();
+                button.Checked = true;
+                foreach (Binding binding in button.DataBindings)
+                    binding.WriteValue();
+
+                Assert.Equal(PasswordOption.User_ID, data.Password);
+            }
+        }
+
+        [Fact]
+        public void UserBatchLoad_PasswordPage_SetPasswordOpensTheBoxForThePassword()
+        {
+            Logon();
+            var data = new UserBatchLoadDataObject();
+            using (var form = new Form())
+            {
+                UserPassword page = ShowPasswordPage(form, data);
+                ((RadioButton)page.Controls.Find("setPassword", true).Single()).Checked = true;
+
+                var password = (TextBox)page.Controls.Find("password", true).Single();
+                Assert.True(password.Visible);
+                Assert.False(password.ReadOnly);
+            }
+        }
+
         [Fact]
         public void UserBatchLoad_WalkedFromAnAsciiFile_FinishesWithTheOptionsOfThePagesTaken()
         {

@@ -137,5 +137,27 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(0.0, Convert.ToDouble(line["Cost"]));
             ConsoleTestFixture.Act(list, DatabaseAction.Delete, method);
         }
+            [Fact]
+        public void PerJobEditor_SavesACostTypedInItsGrid()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            var method = new JobCostMethodCreate { Name = "Per-job editor" };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
+
+            PropertyGridSide.Edit(method, "PerJobAttributeCosts", control =>
+            {
+                var grid = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)control.Controls.Find("gridControl1", true).Single()).MainView;
+                grid.FocusedRowHandle = 0;
+                grid.FocusedColumn = grid.Columns[PerJobAttributeCosts.ConfiguredDefaultPriceColumn];
+                grid.ShowEditor();
+                grid.ActiveEditor.Text = "0.75";
+                Assert.True(grid.PostEditor());
+            });
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, method);
+
+            DataRow line = AdminGlobal.DBClient.ExecuteDataTable("SELECT Cost FROM JobCostAttributeCost WHERE JobCostMethodId = @p0", method.Id).Rows.Cast<DataRow>().Single();
+            Assert.Equal(0.75, Convert.ToDouble(line["Cost"]));
+            ConsoleTestFixture.Act(list, DatabaseAction.Delete, method);
+        }
     }
 }

@@ -106,26 +106,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             return target.type != source.type;
         }
 
-        private static Cursor GetBlockCursor()
+        private static Cursor GetCursor(ref Cursor cursor, ref object cursorResource, Func<Cursor> resource)
         {
-            if (blockCursor == null)
+            if (cursor == null)
             {
-                var resource = Properties.Resources.BlockCursor;
-                blockCursorResource = resource;
-                blockCursor = new Cursor(resource.Handle);
+                cursorResource = resource();
+                cursor = new Cursor(((Cursor)cursorResource).Handle);
             }
-            return blockCursor;
-        }
-
-        private static Cursor GetDragAssociationCursor()
-        {
-            if (dragAssociationCursor == null)
-            {
-                var resource = Properties.Resources.DragAssosiationCursor;
-                dragAssociationCursorResource = resource;
-                dragAssociationCursor = new Cursor(resource.Handle);
-            }
-            return dragAssociationCursor;
+            return cursor;
         }
 
         private void UpdateSourceTargetInformation(MouseEventArgs e, ElteLix.Administrator.Controls.Diagram.Element element)
@@ -151,7 +139,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             if (targetElement == null || targetElement == sourceElement)
             {
-                _view.FindForm().Cursor = GetBlockCursor();
+                _view.FindForm().Cursor = GetCursor(ref blockCursor, ref blockCursorResource, () => Properties.Resources.BlockCursor);
                 return;
             }
         
@@ -178,11 +166,11 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 targetElement.type != DiagramObjectType.Releasestation && 
                 (!(targetElement.type == DiagramObjectType.Printgroup && sourceElement.type == DiagramObjectType.Queue)))
             {
-                _view.FindForm().Cursor = GetBlockCursor();
+                _view.FindForm().Cursor = GetCursor(ref blockCursor, ref blockCursorResource, () => Properties.Resources.BlockCursor);
                 return;
             }
 
-            _view.FindForm().Cursor = GetDragAssociationCursor();
+            _view.FindForm().Cursor = GetCursor(ref dragAssociationCursor, ref dragAssociationCursorResource, () => Properties.Resources.DragAssosiationCursor);
 
             _view.DrawToolTipText(new Point(e.X + 40, e.Y + 35), "Associate Objects", text);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace ElteLix.Library
 {
@@ -23,12 +24,14 @@ namespace ElteLix.Library
 			string lines = reader.ReadToEnd();
 			reader.Close();
 
-			string[] commands = lines.Split(new string[] {"\r\ngo\r\n"}, StringSplitOptions.RemoveEmptyEntries);
+			string[] commands = Regex.Split(lines, @"^[ \t]*go[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase);
 
 			if(commands != null)
 			{
 				foreach(string command in commands)
 				{
+					if(command.Trim().Length == 0)
+						continue;
 					SqlCommand cmd = (SqlCommand) connection.CreateCommand();
 					cmd.CommandType = CommandType.Text;
 					cmd.CommandText = command;

@@ -70,7 +70,6 @@ namespace ElteLix.Library
 
 				if(arguments[a].StartsWith("--"))
 				{
-					a++;
 					getName = true;
 				}
 
@@ -85,7 +84,7 @@ namespace ElteLix.Library
 
 				if(getName == true)
 				{
-					key = arguments[a].Substring(1);
+					key = arguments[a].Substring(arguments[a].StartsWith("--") ? 2 : 1);
 				}
 				else
 				{
@@ -154,8 +153,20 @@ namespace ElteLix.Library
 					CommandLineParameterAttribute cp = (CommandLineParameterAttribute) arr[0];
 					if(hashtable.ContainsKey(cp.Name))
 					{
-						arrayList.Add(hashtable[cp.Name]);
+						pi.SetValue(container, Convert.ChangeType(hashtable[cp.Name], pi.PropertyType, CultureInfo.InvariantCulture), null);
 						hashtable.Remove(cp.Name);
+					}
+					else
+					{
+						for(int p = 0; p < arguments.Length; p++)
+						{
+							if(hashtable.ContainsKey(arguments[p]) && (string) hashtable[arguments[p]] == p.ToString(CultureInfo.InvariantCulture))
+							{
+								arrayList.Add(hashtable[arguments[p]]);
+								hashtable.Remove(arguments[p]);
+								break;
+							}
+						}
 					}
 
 					foreach(string position in arrayList)
@@ -173,7 +184,7 @@ namespace ElteLix.Library
 			if(hashtable.Count > 0)
 			{
 				CommandArgs.ShowHelp(container);
-				throw new ArgumentException("Invalid Parameter: '" + (string) hashtable[Enumerable.First(hashtable.Keys.Cast<object>())] + "'");
+				throw new ArgumentException("Invalid Parameter: '" + (string) Enumerable.First(hashtable.Keys.Cast<object>()) + "'");
 			}
 		}
 	}

@@ -16,14 +16,12 @@ namespace ElteLix.Library
 
 		public Crc32()
 		{
+			Initialize();
 		}
 
 		public override void Initialize()
 		{
-			if ( crcValue == 0 )
-			{
-				crcValue = Crc32.DefaultSeed;
-			}
+			crcValue = Crc32.DefaultSeed;
 		}
 
 		protected override void HashCore( byte[] buffer, int start, int length )

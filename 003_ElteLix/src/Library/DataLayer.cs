@@ -90,8 +90,15 @@ namespace ElteLix.Library
         command.CommandTimeout = DataLayer.commandTimeout;
       }
 
-      int ret = command.ExecuteNonQuery();
-      QuietClose(command.Connection, oldState);
+      int ret;
+      try
+      {
+        ret = command.ExecuteNonQuery();
+      }
+      finally
+      {
+        QuietClose(command.Connection, oldState);
+      }
       return ret;
     }
 
@@ -121,8 +128,16 @@ namespace ElteLix.Library
       {
         command.CommandTimeout = DataLayer.commandTimeout;
       }
-      DbDataReader reader = command.ExecuteReader(behavior);
-      QuietClose(command.Connection, oldState);
+      DbDataReader reader;
+      try
+      {
+        reader = command.ExecuteReader(oldState == ConnectionState.Closed ? behavior | CommandBehavior.CloseConnection : behavior);
+      }
+      catch
+      {
+        QuietClose(command.Connection, oldState);
+        throw;
+      }
       return reader;
     }
 
@@ -142,8 +157,15 @@ namespace ElteLix.Library
       {
         command.CommandTimeout = DataLayer.commandTimeout;
       }
-      object ret = command.ExecuteScalar();
-      QuietClose(command.Connection, oldState);
+      object ret;
+      try
+      {
+        ret = command.ExecuteScalar();
+      }
+      finally
+      {
+        QuietClose(command.Connection, oldState);
+      }
       return ret;
     }
 
@@ -252,7 +274,7 @@ namespace ElteLix.Library
       }
 
       int i = dataAdapter.Fill(this.DataSet, dataAdapter.TableMappings[0].DataSetTable);
-      this.DataSet.AcceptChanges();
+      this.DataSet.Tables[dataAdapter.TableMappings[0].DataSetTable].AcceptChanges();
       QuietClose(oldState);
       return i;
     }
@@ -271,7 +293,7 @@ namespace ElteLix.Library
         }
 
         recordCount = recordCount + dataAdapter.Fill(this.DataSet, dataAdapter.TableMappings[0].DataSetTable);
-        this.DataSet.AcceptChanges();
+        this.DataSet.Tables[dataAdapter.TableMappings[0].DataSetTable].AcceptChanges();
       }
 
       QuietClose(oldState);
@@ -292,7 +314,7 @@ namespace ElteLix.Library
         }
 
         recordCount = recordCount + dataAdapter.Fill(this.DataSet, dataAdapter.TableMappings[0].DataSetTable);
-        this.DataSet.AcceptChanges();
+        this.DataSet.Tables[dataAdapter.TableMappings[0].DataSetTable].AcceptChanges();
       }
 
       QuietClose(oldState);
@@ -314,50 +336,46 @@ namespace ElteLix.Library
         transaction = this.Connection.BeginTransaction();
       }
 
-      int recordCount = Update(new DbDataAdapterCollection(new DbDataAdapter[] { dataAdapter }), transaction);
-
-      if (beginTransaction == true)
+      int recordCount;
+      try
       {
-        if (recordCount < 0)
+        recordCount = Update(new DbDataAdapterCollection(new DbDataAdapter[] { dataAdapter }), transaction);
+
+        if (beginTransaction == true)
+        {
+          if (recordCount < 0)
+          {
+            transaction.Rollback();
+          }
+          else
+          {
+            transaction.Commit();
+          }
+        }
+      }
+      catch
+      {
+        if (transaction != null)
         {
           transaction.Rollback();
         }
-        else
+        throw;
+      }
+      finally
+      {
+        if (transaction != null)
         {
-          transaction.Commit();
+          transaction.Dispose();
         }
+        QuietClose(oldState);
       }
 
-      QuietClose(oldState);
       return recordCount;
     }
 
     public int Update(DbDataAdapter[] dataAdapters, bool beginTransaction) 
     {
-      ConnectionState oldState = QuietOpen();
-
-      DbTransaction transaction = null;
-      if (beginTransaction == true)
-      {
-        transaction = this.Connection.BeginTransaction();
-      }
-
-      int recordCount = Update(new DbDataAdapterCollection(dataAdapters), transaction);
-
-      if (beginTransaction == true)
-      {
-        if (recordCount < 0)
-        {
-          transaction.Rollback();
-        }
-        else
-        {
-          transaction.Commit();
-        }
-      }
-
-      QuietClose(oldState);
-      return recordCount;
+      return Update(new DbDataAdapterCollection(dataAdapters), beginTransaction);
     }
 
     public int Update(DbDataAdapterCollection dataAdapters, bool beginTransaction) 
@@ -371,21 +389,40 @@ namespace ElteLix.Library
         transaction = this.Connection.BeginTransaction();
       }
 
-      int recordCount = Update(dataAdapters, transaction);
-
-      if (beginTransaction == true)
+      int recordCount;
+      try
       {
-        if (recordCount < 0)
+        recordCount = Update(dataAdapters, transaction);
+
+        if (beginTransaction == true)
+        {
+          if (recordCount < 0)
+          {
+            transaction.Rollback();
+          }
+          else
+          {
+            transaction.Commit();
+          }
+        }
+      }
+      catch
+      {
+        if (transaction != null)
         {
           transaction.Rollback();
         }
-        else
+        throw;
+      }
+      finally
+      {
+        if (transaction != null)
         {
-          transaction.Commit();
+          transaction.Dispose();
         }
+        QuietClose(oldState);
       }
 
-      QuietClose(oldState);
       return recordCount;
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace ElteLix.Library
 {
@@ -82,6 +83,7 @@ namespace ElteLix.Library
 
         if (hasCalcColumns == false)
         {
+          ArrayList matchedRows = new ArrayList();
           foreach(DataRow row1 in table.Rows) 
           {
             bool foundMatch = false;
@@ -89,8 +91,9 @@ namespace ElteLix.Library
             {
               columns = table.Columns.Count;
 
-              if(CompareRows(row1,row2, columns))
+              if(matchedRows.Contains(row2) == false && CompareRows(row1,row2, columns))
               {
+                matchedRows.Add(row2);
                 foundMatch = true;
                 break;
               }
@@ -142,7 +145,7 @@ namespace ElteLix.Library
 
     public static string EscapeString(string raw)
     {
-      return raw.Replace("]", "]]").Replace("[", "[[").Replace("*", "[*]").Replace("%", "[%]").Replace("'", "''");
+      return Regex.Replace(raw, @"[\[\]\*%]", "[$0]").Replace("'", "''");
     }
 
     /// <summary>
@@ -231,10 +234,10 @@ namespace ElteLix.Library
 
       if (source.Equals(string.Empty) == false) 
       {
-        string thresholdOperator = "=";
+        string thresholdOperator = like;
         if (source.StartsWith("-", StringComparison.OrdinalIgnoreCase)) 
         {
-          thresholdOperator = ">";
+          thresholdOperator = "NOT " + like;
           source = source.Substring(1); //remove the - sign
         }
         if (source.Equals(string.Empty) == true) 

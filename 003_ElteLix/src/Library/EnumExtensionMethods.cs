@@ -140,9 +140,9 @@ namespace ElteLix.Library
         public static IEnumerable<T> GetEnumerator<T>()
             where T : struct
         {
-            foreach (int item in Enum.GetValues(typeof(T)))
+            foreach (T item in Enum.GetValues(typeof(T)))
             {
-                yield return (T)Enum.ToObject(typeof(T), item);
+                yield return item;
             }
         }
     }

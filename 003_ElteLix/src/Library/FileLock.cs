@@ -72,7 +72,11 @@ namespace ElteLix.Library
                   : FileAccess.ReadWrite ),
                   FileShare.None );
             }
-            catch
+            catch( DirectoryNotFoundException )
+            {
+               throw;
+            }
+            catch( IOException )
             {
                lockFile = null;
             }
@@ -95,7 +99,7 @@ namespace ElteLix.Library
          }
          catch
          {
-            locked = false;
+            locked = ( lockFile != null );
          }
          
          return locked;

@@ -75,7 +75,6 @@ namespace ElteLix.Library
       return ((fileInfoA.Attributes==fileInfoB.Attributes)
         && (fileInfoA.CreationTime==fileInfoB.CreationTime)
         && (fileInfoA.Extension==fileInfoB.Extension)
-        && (fileInfoA.FullName==fileInfoB.FullName)
         && (fileInfoA.LastAccessTime==fileInfoB.LastAccessTime)
         && (fileInfoA.LastWriteTime==fileInfoB.LastWriteTime)
         && (fileInfoA.Length==fileInfoB.Length)

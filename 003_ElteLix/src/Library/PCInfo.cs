@@ -203,7 +203,7 @@ namespace ElteLix.Library
                 RefreshInfo();
             }
 
-            return PlatformSubType.IndexOf("64") > -1 || (!IsProcessWow64 && Environment.Is64BitOperatingSystem);
+            return PlatformSubType.IndexOf("64") > -1 || (IsProcessWow64 || Environment.Is64BitOperatingSystem);
         }
 
         /// <summary>

@@ -176,9 +176,15 @@ namespace ElteLix.Library
         {
             SafePrinterHandle safeHandle;
             int lastError;
-            return PrinterInformation.OpenPrinterInternal(
+            bool isValid = PrinterInformation.OpenPrinterInternal(
                 printerName, NativeMethods.OpenPrinterAccessMask.PRINTER_ACCESS_ADMINISTER,
                 out safeHandle, out lastError);
+            if (safeHandle != null)
+            {
+                safeHandle.Dispose();
+            }
+
+            return isValid;
         }
 
         /// <summary>
@@ -241,6 +247,7 @@ namespace ElteLix.Library
                 returnValue.Add(printerInfo);
             }
 
+            pPrinterEnum.Dispose();
             return returnValue;
         }
 
@@ -308,7 +315,11 @@ namespace ElteLix.Library
             }
             finally
             {
-                if (!success)
+                if (success)
+                {
+                    safeHandle.DangerousRelease();
+                }
+                else
                 {
                     safeHandle.Dispose();
                 }

@@ -298,9 +298,13 @@ namespace ElteLix.Shared.Library
                 this.WriteComma();
             }
 
-            // The character is written between quotes without escaping; for example, Write('x')
+            // The character is written between quotes, with a quote doubled; for example, Write('x')
             // produces "x".
             this.streamWriter.Write( StringDelimiterChar );
+            if ( value == StringDelimiterChar )
+            {
+                this.streamWriter.Write( EscapeChar );
+            }
             this.streamWriter.Write( value );
             this.streamWriter.Write( StringDelimiterChar );
 
@@ -364,8 +368,8 @@ namespace ElteLix.Shared.Library
                 this.WriteComma();
             }
 
-            // The decimal is written unquoted, using the writer's number formatting.
-            this.streamWriter.Write( value );
+            // The decimal is written unquoted, using invariant number formatting.
+            this.streamWriter.Write( value.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
             this.firstValueOnLine = false;
         }
 
@@ -380,8 +384,8 @@ namespace ElteLix.Shared.Library
                 this.WriteComma();
             }
 
-            // The double is written unquoted, using the writer's number formatting.
-            this.streamWriter.Write( value );
+            // The double is written unquoted, using invariant number formatting.
+            this.streamWriter.Write( value.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
             this.firstValueOnLine = false;
         }
 
@@ -412,8 +416,8 @@ namespace ElteLix.Shared.Library
                 this.WriteComma();
             }
 
-            // The float is written unquoted, using the writer's number formatting.
-            this.streamWriter.Write( value );
+            // The float is written unquoted, using invariant number formatting.
+            this.streamWriter.Write( value.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
             this.firstValueOnLine = false;
         }
 

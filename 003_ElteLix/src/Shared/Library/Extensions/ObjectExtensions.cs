@@ -108,7 +108,17 @@ namespace ElteLix.Shared.Library.Extensions
 		/// <returns></returns>
 		public static bool? IsTrue(this object objectValue, Delegate delegateMethod)
 		{
-			return objectValue.IsTrue("delegateMethod", delegateMethod.Method.Name);
+			try
+			{
+				return delegateMethod.DynamicInvoke(objectValue) as bool?;
+			}
+			catch (Exception ex)
+			{
+				Logger.Instance.Error(ex);
+				ex.HandleWithoutShowing();
+			}
+
+			return null;
 		}
 
 		/// <summary>
@@ -144,7 +154,7 @@ namespace ElteLix.Shared.Library.Extensions
 
 		public static bool? IsTrue(this object objectValue, string objectName, string objectExpression)
 		{
-			if (objectValue == null || objectExpression.Trim() == "" || (objectValue.GetType().IsValueType == false && objectValue is string == false))
+			if (objectValue == null || objectExpression.Trim() == "")
 				return null;
 
 			try
@@ -237,6 +247,9 @@ namespace ElteLix.Shared.Library.Extensions
 					item.property.SetValue(objectInstance, item.value, null);
 				}
 				catch (InvalidCastException)
+				{
+				}
+				catch (ArgumentException)
 				{
 				}
 			}

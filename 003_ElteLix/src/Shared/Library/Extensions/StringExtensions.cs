@@ -39,7 +39,7 @@ namespace ElteLix.Shared.Library.Extensions
 
 		public static bool IsValidHostname(this string value)
 		{
-			return !string.IsNullOrEmpty(value) && value.Split('.').All(ValidateHostnameLabel);
+			return !string.IsNullOrEmpty(value) && value.Length <= StringExtensions.MAX_HOSTNAME_LENGTH && value.Split('.').All(ValidateHostnameLabel);
 		}
 
 		public static bool IsValidIpv4Address(this string value)
@@ -81,7 +81,7 @@ namespace ElteLix.Shared.Library.Extensions
 		#region testing
 		private static class EmailAddressValidator
 		{
-			private static Regex matchEmailAddress = new Regex(@"[a-zA-Z0-9_\.\-\+]+\@[a-zA-Z0-9_\-]{1}[a-zA-Z0-9_\-\.]*\.[a-zA-Z0-9_\-]{2,}", RegexOptions.Singleline);
+			private static Regex matchEmailAddress = new Regex(@"^[a-zA-Z0-9_\.\-\+]+\@[a-zA-Z0-9_\-]{1}[a-zA-Z0-9_\-\.]*\.[a-zA-Z0-9_\-]{2,}$", RegexOptions.Singleline);
 			private static Regex matchEmailDelimiters = new Regex(@"(\;|\,|" + System.Environment.NewLine + ")");
 
 			public static bool Validate(string email)
@@ -96,7 +96,7 @@ namespace ElteLix.Shared.Library.Extensions
 
 			public static bool ValidateMultiple(string emails)
 			{
-				return Validate(emails) == false ? false : emails.Split(new char[] { ';' }).All(email => Validate(email.Trim()));
+				return string.IsNullOrEmpty(emails) ? false : emails.Split(new char[] { ';' }).All(email => Validate(email.Trim()));
 			}
 
 			[Conditional("DEBUG")]

@@ -38,7 +38,7 @@ namespace ElteLix.Shared.Library
             if (xKey is IEnumerable<object>)
                 return (xKey as IEnumerable<object>).SequenceEqual(keyExtractor(y) as IEnumerable<object>);
 
-            return xKey.Equals(keyExtractor(y));
+            return object.Equals(xKey, keyExtractor(y));
         }
 
         public int GetHashCode(T obj)
@@ -47,8 +47,8 @@ namespace ElteLix.Shared.Library
 
             var key = keyExtractor(obj);
             if (key is IEnumerable<object>)
-                return (key as IEnumerable<object>).Aggregate((x, y) => x.GetHashCode() ^ y.GetHashCode()).GetHashCode();
-            return (key).GetHashCode();
+                return (key as IEnumerable<object>).Aggregate(0, (h, y) => h ^ y.GetHashCode());
+            return key == null ? 0 : (key).GetHashCode();
         }
     }
 }

@@ -77,8 +77,17 @@ namespace ElteLix.Shared.Library
                 throw new ArgumentNullException("info");
             }
 
-            this.originalExceptionType = info.GetString("originalExceptionType");
-            this.originalStackTrace = info.GetString("originalStackTrace");
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == "originalExceptionType")
+                {
+                    this.originalExceptionType = entry.Value as string;
+                }
+                else if (entry.Name == "originalStackTrace")
+                {
+                    this.originalStackTrace = entry.Value as string;
+                }
+            }
         }
 
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]

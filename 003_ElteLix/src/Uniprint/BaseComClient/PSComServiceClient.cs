@@ -89,7 +89,7 @@ namespace ElteLix.Uniprint.BaseComClient
                 return this.GetConnection(server, service);
             }
 
-            return this.GetConnection(PSCUtils.PSLOCAL);
+            return this.GetConnection(server, PSCUtils.PSLOCAL);
         }
 
         public PSComClientConnectionDetails GetConnection(string service)
@@ -104,7 +104,9 @@ namespace ElteLix.Uniprint.BaseComClient
         {
             PSComClientConnectionDetails result = null;
 
-            if (!connectionList.TryGetValue(server, out result))
+            string connectionKey = server + "|" + serviceType;
+
+            if (!connectionList.TryGetValue(connectionKey, out result))
             {
                 {
                     PSComDBClient.GetConnection(
@@ -145,7 +147,7 @@ namespace ElteLix.Uniprint.BaseComClient
                             });
                 }
 
-                connectionList.Add(server, result);
+                connectionList.Add(connectionKey, result);
                 result.ApplicationName = this.ApplicationName;
             }
 

@@ -16,8 +16,10 @@ namespace ElteLix.Updater.Core.Authoring
         /// <returns>A byte[].</returns>
         public static byte[] ComputeHash(this IPackageFile packageFile, HashAlgorithm hashAlgorithm = null)
         {
-            hashAlgorithm = hashAlgorithm ?? new SHA256CryptoServiceProvider();
+            var ownedAlgorithm = hashAlgorithm == null ? new SHA256CryptoServiceProvider() : null;
+            hashAlgorithm = hashAlgorithm ?? ownedAlgorithm;
 
+            using (ownedAlgorithm)
             using (var stream = packageFile.GetStream())
             {
                 return hashAlgorithm.ComputeHash(stream);

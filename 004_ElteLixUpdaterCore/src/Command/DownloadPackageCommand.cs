@@ -290,7 +290,7 @@ namespace ElteLix.Updater.Core.Command
             // Increase the number of outgoing http connections so we can grab packages faster
             if (operations.Count() > connectionLimit)
             {
-                ServicePointManager.DefaultConnectionLimit = Math.Min(10, operations.Count());
+                ServicePointManager.DefaultConnectionLimit = Math.Max(connectionLimit, Math.Min(10, operations.Count()));
             }
 
             // Resolve the packages to download

@@ -19,6 +19,12 @@ namespace ElteLix.Updater.Core.Command
                 throw new ArgumentNullException("options");
             }
 
+            if (options.Sources == null && options.Configuration == null)
+            {
+                Log.Error("No package source specified.");
+                return;
+            }
+
             var sources = options.Sources ?? new[] { options.Configuration.RepositoryPath };
 
             var packageRepository = PackageCommand.GetRepositories(sources);

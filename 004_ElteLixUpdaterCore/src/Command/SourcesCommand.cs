@@ -207,6 +207,12 @@ namespace ElteLix.Updater.Core.Command
         return;
       }
 
+      if (remove.Count > 1)
+      {
+        Console.WriteLine("Name '{0}' matches more than one source in currently registered sources", options.Name);
+        return;
+      }
+
       // Single expects exactly one source with this name.
       var existingSource = remove.Single();
       // The position is found by reference, so the updated entry goes back into the same slot and

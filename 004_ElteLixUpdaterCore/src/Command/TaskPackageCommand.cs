@@ -235,6 +235,8 @@ namespace ElteLix.Updater.Core.Command
                 return;
             }
 
+            options.IgnoreDependencyUpdates = ignoreDependencyUpdates;
+
             // Get the downloaded package so that we have a NuGet.Core.DataServicePackage 
             var localDownloadedPackge = packageManager.LocalRepository.FindPackage(packageId, version);
 

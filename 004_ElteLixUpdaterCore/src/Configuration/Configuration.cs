@@ -89,8 +89,17 @@ namespace ElteLix.Updater.Core.Configuration
         .Subscribe(_ =>
         {
           _settings.Reset();
-          var settings = _settings.Value;
-        });
+          try
+          {
+            var settings = _settings.Value;
+          }
+          catch (IOException ex)
+          {
+            _settings.Reset();
+            Log.Info("Configuration reload deferred for {0}: {1}", FileName, ex.Message);
+          }
+        },
+        ex => Log.Info("Configuration file watcher stopped for {0}: {1}", FileName, ex.Message));
     }
 
     /// <summary>

@@ -57,6 +57,7 @@ namespace ElteLix.Updater.Core
             }
             catch (Exception)
             {
+                _mutex.Dispose();
                 throw;
             }
         }

@@ -91,7 +91,7 @@ namespace ElteLix.Updater.Core.Install
 				catch (Exception x)
 				{
 					var msg = $"Installer failed with following error: '{x.Message}'";
-					installContext.LogFormattedMessage(msg);
+					installContext.LogFormattedMessage("{0}", msg);
 					return PackageInstallResult.Failed(msg);
 				}
 			}

@@ -32,7 +32,7 @@ namespace ElteLix.Updater.Core.Install
 		public static Version GetProductVersion(string path)
 		{
 			IntPtr installDatabaseHandle;
-			var strProperty = new StringBuilder();
+			var strProperty = new StringBuilder(255);
 			int iProperty;
 			iProperty = 255;
 			MsiOpenDatabase(path, IntPtr.Zero, out installDatabaseHandle);
@@ -41,6 +41,7 @@ namespace ElteLix.Updater.Core.Install
 			IntPtr viewHandle;
 			MsiDatabaseOpenViewW(installDatabaseHandle, "SELECT * FROM Property WHERE Property = 'ProductVersion'", out viewHandle);
 			MsiViewExecute(viewHandle, phRecord); // our query does not have params so no param setting needs to happen
+			MsiCloseHandle(phRecord);
 			MsiViewFetch(viewHandle, out phRecord); // get the data out we wanted
 			MsiRecordGetString(phRecord, 2, strProperty, ref iProperty);
 			MsiCloseHandle(installDatabaseHandle);

@@ -21,9 +21,26 @@ namespace ElteLix.Updater.Core
             }
             try
             {
-                using (var process = System.Diagnostics.Process.GetProcessesByName(processName).FirstOrDefault())
+                var processes = System.Diagnostics.Process.GetProcessesByName(processName);
+                try
                 {
-                    return process == null || process.WaitForExit(timeoutInMilliseconds);
+                    var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+                    foreach (var process in processes)
+                    {
+                        var remaining = timeoutInMilliseconds < 0 ? timeoutInMilliseconds : Math.Max(0, timeoutInMilliseconds - (int)stopwatch.ElapsedMilliseconds);
+                        if (!process.WaitForExit(remaining))
+                        {
+                            return false;
+                        }
+                    }
+                    return true;
+                }
+                finally
+                {
+                    foreach (var process in processes)
+                    {
+                        process.Dispose();
+                    }
                 }
             }
             catch

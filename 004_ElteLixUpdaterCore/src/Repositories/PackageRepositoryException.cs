@@ -38,6 +38,8 @@ namespace ElteLix.Updater.Core.Repositories
 
             originalExceptionType = info.GetString("originalExceptionType");
             originalStackTrace = info.GetString("originalStackTrace");
+            Action = info.GetString("Action");
+            Repository = (Uri)info.GetValue("Repository", typeof(Uri));
         }
 
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
@@ -50,6 +52,8 @@ namespace ElteLix.Updater.Core.Repositories
 
             info.AddValue("originalExceptionType", originalExceptionType);
             info.AddValue("originalStackTrace", originalStackTrace);
+            info.AddValue("Action", Action);
+            info.AddValue("Repository", Repository, typeof(Uri));
 
             base.GetObjectData(info, context);
         }

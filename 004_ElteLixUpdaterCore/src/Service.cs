@@ -64,7 +64,14 @@ namespace ElteLix.Updater.Core {
                 if ((key == null)) {
                     throw new InvalidOperationException(string.Format("Failed to locate registry entry for service \'{0}\'", serviceName));
                 }
-                return Environment.ExpandEnvironmentVariables(((string)(key.GetValue("ImagePath"))).Trim(new char[] {
+                var imagePath = ((string)(key.GetValue("ImagePath")));
+                if (imagePath.StartsWith("\"")) {
+                    var closingQuote = imagePath.IndexOf('"', 1);
+                    if ((closingQuote > 0)) {
+                        imagePath = imagePath.Substring(1, (closingQuote - 1));
+                    }
+                }
+                return Environment.ExpandEnvironmentVariables(imagePath.Trim(new char[] {
                                 '"'}));
             }
         }

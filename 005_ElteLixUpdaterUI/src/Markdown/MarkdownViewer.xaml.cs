@@ -33,6 +33,7 @@ namespace ElteLix.Updater.UI.Markdown
             var MouseEventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             MouseEventArg.RoutedEvent = MouseWheelEvent;
             RaiseEvent(MouseEventArg);
+            e.Handled = MouseEventArg.Handled;
         }
     }
 }

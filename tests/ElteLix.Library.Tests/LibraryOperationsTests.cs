@@ -22,6 +22,49 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void Crc32_InstanceHashesTheCheckStringTheSameEachTime()
+        {
+            var crc = new Crc32();
+            var check = Encoding.ASCII.GetBytes("123456789");
+
+            Assert.Equal(new byte[] { 0xCB, 0xF4, 0x39, 0x26 }, crc.ComputeHash(check));
+            Assert.Equal(new byte[] { 0xCB, 0xF4, 0x39, 0x26 }, crc.ComputeHash(check));
+        }
+
+        private sealed class ToolOptions
+        {
+            [CommandLineParameter("file", "the file to read")]
+            public string File { get; set; }
+
+            [CommandLineSwitch("verbose", "talk more")]
+            public bool Verbose { get; set; }
+        }
+
+        [Fact]
+        public void CommandArgs_ReadsAPositionalParameterAndADoubleDashSwitch()
+        {
+            var options = new ToolOptions();
+
+            CommandArgs.Parse(new[] { "input.txt", "--verbose" }, options);
+
+            Assert.Equal("input.txt", options.File);
+            Assert.True(options.Verbose);
+        }
+
+        [Fact]
+        public void WildcardFilter_FindsTheRowsThatStartWithThePrefix()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            foreach (var name in new[] { "abc", "abcd", "xabc" })
+                table.Rows.Add(name);
+
+            var rows = table.Select(DataSetOperations.PrepareWildcardForDataTableSelect("abc*", "Name"));
+
+            Assert.Equal(2, rows.Length);
+        }
+
+        [Fact]
         public void SignedXml_VerifiesWithItsKey_AndFailsOnceChanged()
         {
             using (var key = new RSACryptoServiceProvider(1024))

@@ -111,6 +111,47 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void FileOperations_CopiesOfAFileInTwoFoldersMatch()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "ElteLixTest" + Guid.NewGuid().ToString("N"));
+            var a = Path.Combine(root, "x", "f.txt");
+            var b = Path.Combine(root, "y", "f.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(a));
+            Directory.CreateDirectory(Path.GetDirectoryName(b));
+            File.WriteAllText(a, "same");
+            File.WriteAllText(b, "same");
+            var time = new DateTime(2020, 1, 2, 3, 4, 5);
+            foreach (var file in new[] { a, b })
+            {
+                File.SetCreationTime(file, time);
+                File.SetLastWriteTime(file, time);
+                File.SetLastAccessTime(file, time);
+            }
+
+            Assert.True(FileOperations.CompareFiles(a, b));
+            FileOperations.RecursiveDeleteDirectory(root);
+        }
+
+        [Fact]
+        public void FileLock_InAMissingFolderFailsInsteadOfWaitingForever()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "ElteLixTest" + Guid.NewGuid().ToString("N"), "lock");
+            var lockTask = System.Threading.Tasks.Task.Run(() => new FileLock(path).Lock(0));
+
+            Assert.True(lockTask.Wait(10000));
+            Assert.False(lockTask.Result);
+        }
+
+        [Flags]
+        private enum ByteFlags : byte { A = 1, B = 2, C = 4 }
+
+        [Fact]
+        public void CountSet_CountsTheFlagsOfAByteEnum()
+        {
+            Assert.Equal(2, (ByteFlags.A | ByteFlags.C).CountSet());
+        }
+
+        [Fact]
         public void InsertionSortList_KeepsItemsOrdered()
         {
             var list = new InsertionSortList<int>();

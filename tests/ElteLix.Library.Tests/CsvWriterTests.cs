@@ -67,6 +67,30 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void SharedWriter_KeepsAQuoteCharAndAGermanDecimalInOneFieldEach()
+        {
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var text = Written(stream =>
+                {
+                    using (var writer = new ElteLix.Shared.Library.CsvWriter(stream, new UTF8Encoding(false)))
+                    {
+                        writer.Write('"');
+                        writer.Write(1.5m);
+                    }
+                });
+
+                Assert.Equal("\"\"\"\",1.5", text);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
         public void SharedWriter_RejectsANullString()
         {
             using (var writer = new ElteLix.Shared.Library.CsvWriter(new MemoryStream()))

@@ -39,6 +39,12 @@ namespace ElteLix.Library.Tests
             Assert.Null(5.IsTrue("pages", "it >>> 3"));
         }
 
+        [Fact]
+        public void DynamicExpression_IsTrueOverAnObject()
+        {
+            Assert.Equal(true, new Job { Owner = "alice" }.IsTrue("Owner == \"alice\""));
+        }
+
         private sealed class Device : IMergeable<Device>
         {
             public int Id;

@@ -102,7 +102,8 @@ namespace ElteLix.Updater.Core.Authoring
         /// </summary>
         public static XmlDocument CreateManifest(this IEnumerable<IPackageFile> files, HashAlgorithm hashAlgorithm = null, Func<byte[], string> hashToString = null)
         {
-            hashAlgorithm = hashAlgorithm ?? new SHA256CryptoServiceProvider();
+            var ownedAlgorithm = hashAlgorithm == null ? new SHA256CryptoServiceProvider() : null;
+            hashAlgorithm = hashAlgorithm ?? ownedAlgorithm;
             hashToString = hashToString ?? Convert.ToBase64String;
 
             var document = new XmlDocument();
@@ -120,6 +121,7 @@ namespace ElteLix.Updater.Core.Authoring
             // Each file becomes a file element carrying a hash attribute, with its path in a CDATA
             // section so characters such as & need no escaping; an empty sequence gives a files
             // root with no children.
+            using (ownedAlgorithm)
             foreach (var file in files)
             {
                 var fileList = document.CreateElement(File);
@@ -234,11 +236,12 @@ namespace ElteLix.Updater.Core.Authoring
             if (ReferenceEquals(null, packageFiles))
                 return new PackageFileHash[0];
 
-            var hashAlgorithm = new SHA256CryptoServiceProvider();
+            using (var hashAlgorithm = new SHA256CryptoServiceProvider())
+            {
+                var packageFileHashs = packageFiles.Select(file => new PackageFileHash(file.Path, Convert.ToBase64String(file.ComputeHash(hashAlgorithm)))).ToArray();
 
-            var packageFileHashs = packageFiles.Select(file => new PackageFileHash(file.Path, Convert.ToBase64String(file.ComputeHash(hashAlgorithm)))).ToArray();
-
-            return packageFileHashs;
+                return packageFileHashs;
+            }
         }
     }
 }

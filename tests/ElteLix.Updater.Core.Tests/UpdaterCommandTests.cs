@@ -89,6 +89,23 @@ namespace ElteLix.Updater.Core.Tests
         }
 
         [Fact]
+        public void TaskInstallOfATaskFileSchedulesEachEntryAsItsOwnRunDoes()
+        {
+            _folder.Run("download", "Demo.App", "--version", "1.0.0");
+            var tasks = "<packages><package id=\"Demo.Lib\" version=\"1.0.0\" state=\"Downloaded\" />" +
+                "<package id=\"Demo.App\" version=\"1.1.0\" state=\"DownloadPending\" /></packages>";
+            File.WriteAllText(_folder.TaskFile, tasks);
+            _folder.Run("task", _folder.TaskFile, "--install");
+            var batch = _folder.Tasks();
+
+            File.WriteAllText(_folder.TaskFile, tasks);
+            _folder.Run("task", "Demo.Lib", "--version", "1.0.0", "--install");
+            _folder.Run("task", "Demo.App", "--version", "1.1.0", "--install");
+
+            Assert.Equal(_folder.Tasks(), batch);
+        }
+
+        [Fact]
         public void TaskForAnUnknownPackageWritesNoEntry()
         {
             _folder.Run("task", "No.Such.Package", "--version", "1.0.0", "--download");

@@ -55,7 +55,7 @@ namespace ElteLix.Updater.Core.Install
             catch (Exception exception)
             {
                 var message = string.Format("ExecuteInstallerAction: '{0}' failed, with error '{1}'", operation, exception.Message);
-                Context.LogFormattedMessage(message);
+                Context.LogFormattedMessage("{0}", message);
                 throw new InvalidOperationException(message, exception);
             }
         }

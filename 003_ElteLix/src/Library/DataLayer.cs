@@ -328,49 +328,7 @@ namespace ElteLix.Library
 
     public int Update(DbDataAdapter dataAdapter, bool beginTransaction) 
     {
-      ConnectionState oldState = QuietOpen();
-
-      DbTransaction transaction = null;
-      if (beginTransaction == true)
-      {
-        transaction = this.Connection.BeginTransaction();
-      }
-
-      int recordCount;
-      try
-      {
-        recordCount = Update(new DbDataAdapterCollection(new DbDataAdapter[] { dataAdapter }), transaction);
-
-        if (beginTransaction == true)
-        {
-          if (recordCount < 0)
-          {
-            transaction.Rollback();
-          }
-          else
-          {
-            transaction.Commit();
-          }
-        }
-      }
-      catch
-      {
-        if (transaction != null)
-        {
-          transaction.Rollback();
-        }
-        throw;
-      }
-      finally
-      {
-        if (transaction != null)
-        {
-          transaction.Dispose();
-        }
-        QuietClose(oldState);
-      }
-
-      return recordCount;
+      return Update(new DbDataAdapter[] { dataAdapter }, beginTransaction);
     }
 
     public int Update(DbDataAdapter[] dataAdapters, bool beginTransaction) 

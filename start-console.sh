@@ -7,7 +7,7 @@ set -e
 cd "$(dirname "$0")"
 dotnet build stubs/PSComServer/PSComServer.csproj -nologo -v q -clp:ErrorsOnly
 dotnet build stubs/MmcHost/MmcHost.csproj -nologo -v q -clp:ErrorsOnly
-dotnet build 003_ElteLix/ElteLix.Administrator.csproj -nologo -v q -clp:ErrorsOnly
+dotnet build ElteLix/ElteLix.Administrator.csproj -nologo -v q -clp:ErrorsOnly
 port=${PSCOM_PORT:-5010}
 db=${PSCOM_DB:-$PWD/bin/PSComServer.db}
 log=$(mktemp)

@@ -1,5 +1,5 @@
 // Stand-in for the PSCom print server, which is not part of this project: a console program that listens on loopback
-// and answers the PSCom clients (003_ElteLix/src/Uniprint/BaseComClient) from its own store. Its licence service refuses.
+// and answers the PSCom clients (ElteLix/src/Uniprint/BaseComClient) from its own store. Its licence service refuses.
 //   mono PSComServer.exe [--port N] [--database FILE] [--register] [--printer NAME ...]
 //   --register writes 127.0.0.1, the port and a timeout into that key (Mono's registry) for the clients to find it.
 //   port: default the Port value of HKLM\SOFTWARE\Evritro\Uniprint\Comms, else 5010; database: an SQLite file,

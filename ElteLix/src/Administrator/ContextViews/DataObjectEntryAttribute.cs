@@ -1,5 +1,5 @@
 /*
- * The accessor half of DataObjectEntryAttribute (its properties stand in DataObject.2.cs).
+ * The accessor half of DataObjectEntryAttribute (its properties stand in DataObjectEntry.cs).
  */
 namespace ElteLix.Administrator.ContextViews
 {

@@ -34,7 +34,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
         #endregion
 
         #region Object Constructors
-        public AccessTime() : this((DataRow)null)
+        public AccessTime() : this(null)
         {
             this.UniqueObjectPropertyDisplayName = SRLocaliser.Instance.SRmr.GetString("AccessTime.UniqueObjectPropertyDisplayName");
         }
@@ -232,8 +232,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            var result = dbClient.GetTable(AdminSrv.ViewForTable("PSACCESSTIME"), AccessTime.SqlColumns, null);
-            return result;
+            return dbClient.GetTable(AdminSrv.ViewForTable("PSACCESSTIME"), AccessTime.SqlColumns, null);
         }
 
         public Func<DataRow, Boolean> GetObjectMatchFunction() {
@@ -316,9 +315,9 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes {
             int? timetableend = null;
             if (this.TimeTable != null && this.TimeTable.Count > 0) {
                 timetable = 0;
-                timetableday = (int?)this.TimeTable[0].Day;
-                timetablestart = (int?)this.TimeTable[0].StartMinute;
-                timetableend = (int?)this.TimeTable[0].EndMinute;
+                timetableday = this.TimeTable[0].Day;
+                timetablestart = this.TimeTable[0].StartMinute;
+                timetableend = this.TimeTable[0].EndMinute;
                 if (this.TimeTable.Count > 1) {
                     timetable = 1;
                 }

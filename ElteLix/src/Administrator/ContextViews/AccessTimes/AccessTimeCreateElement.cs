@@ -13,7 +13,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         /// <summary>Creates a new instance of the AccessTimeCreateElement class.</summary>
         /// <param name="accessTimeCreateElement">A ElteLix.Administrator.ContextViews.AccessTimes.AccessTimeCreateElement This is used to clone.</param>
         public AccessTimeCreateElement(AccessTimeCreateElement accessTimeCreateElement)
-            : base((AccessTimeElement)accessTimeCreateElement)
+            : base(accessTimeCreateElement)
         {
         }
         /// <summary>Creates a new instance of the AccessTimeCreateElement class.</summary>

@@ -245,10 +245,10 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
                 using (StringFormat textformat = new StringFormat())
                 {
-                    graphics.DrawString("00", hourFont, Brushes.White, new Rectangle((int)-HorizontalScrollbar.Value, (int)(ysize * hour), HourLabelWidth, ysize * 3 / 4), textformat);
+                    graphics.DrawString("00", hourFont, Brushes.White, new Rectangle(-HorizontalScrollbar.Value, ysize * hour, HourLabelWidth, ysize * 3 / 4), textformat);
                     textformat.Alignment = StringAlignment.Center;
-                    graphics.DrawString("30", minuteFont, Brushes.Black, new Rectangle((int)35 - HorizontalScrollbar.Value, (int)(halfHourYStart), 15, halfHourYIncrease), textformat);
-                    graphics.DrawString("00", minuteFont, Brushes.Black, new Rectangle((int)35 - HorizontalScrollbar.Value, (int)(halfHourYStart + halfHourYIncrease), 15, halfHourYIncrease), textformat);
+                    graphics.DrawString("30", minuteFont, Brushes.Black, new Rectangle(35 - HorizontalScrollbar.Value, halfHourYStart, 15, halfHourYIncrease), textformat);
+                    graphics.DrawString("00", minuteFont, Brushes.Black, new Rectangle(35 - HorizontalScrollbar.Value, halfHourYStart + halfHourYIncrease, 15, halfHourYIncrease), textformat);
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
             foreach (DayOfWeek dayOfWeek in new DayOfWeek[] 
             { DayOfWeek.Sunday, DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday })
-            OnDrawHeaderText(graphics, new Rectangle(50 + GetWeekDay(dayOfWeek) * DayHeaderWidth - (int)HorizontalScrollbar.Value,
+            OnDrawHeaderText(graphics, new Rectangle(50 + GetWeekDay(dayOfWeek) * DayHeaderWidth - HorizontalScrollbar.Value,
                                                        0, DayHeaderWidth, HeaderHeight - 2), dayOfWeek.ToString());
             graphics.DrawLine(Pens.LightGray, 50 - HorizontalScrollbar.Value - 1, 0, 50 - HorizontalScrollbar.Value - 1,
                                       HeaderHeight - 2);

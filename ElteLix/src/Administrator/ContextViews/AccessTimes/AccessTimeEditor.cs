@@ -38,9 +38,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
         {
             AccessTimeEditorControl editorControl = (AccessTimeEditorControl)control;
 
-            AccessTimeBlockList accessTimeBlockList = new AccessTimeBlockList(editorControl.GetAccessTimeBlockList());
-
-            return accessTimeBlockList;
+            return new AccessTimeBlockList(editorControl.GetAccessTimeBlockList());
         }
 
 

@@ -225,7 +225,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
         {
             // this is DataObjectView.RefreshRecords. We need to refresh the Payment method and the identification method which may differ on the evritroServer and
             // here.
-        Bank bank = (Bank)(dbClient.RefreshObject(this));
+        Bank bank = dbClient.RefreshObject(this);
         DBSourceOfIdentificationName = bank._sourceOfIdentification == null ? String.Empty : bank._sourceOfIdentification.Name;
         DBSourceOfPaymentName = bank._sourceOfPayment == null ? String.Empty : bank._sourceOfPayment.Name;
         Timestamp = bank.Timestamp;

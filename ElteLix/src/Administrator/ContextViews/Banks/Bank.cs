@@ -73,7 +73,7 @@ namespace ElteLix.Administrator.ContextViews.Banks
                 Timestamp = ( byte[] )dataRow["Timestamp"];
 
                 CanTransferFunds = ( bool )( dataRow["CanTransferFunds"] );
-                Plugins = ( object )dataRow["Plugins"];
+                Plugins = dataRow["Plugins"];
                 LogonIdAndPassword = ( bool )dataRow["LogonIdAndPassword" ];
                 TryBlankPassword = ( bool )dataRow["TryBlankPassword" ];
                 PasswordRequired = ( bool )dataRow["PasswordRequired" ];

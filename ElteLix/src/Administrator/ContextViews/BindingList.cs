@@ -144,9 +144,7 @@ namespace ElteLix.Administrator.ContextViews
                                 {
                                     DataObjectCache dataObjectCache = null;
                                     dataObjectCache = DataObjectCache.Singleton;
-                                    var bindingObj = dataObjectCache.EnumerableDataRecords<IDataObject>((o) => o.GetType() == typeOfDataObject);
-
-                                    foreach (object obj in bindingObj)
+                                    foreach (object obj in dataObjectCache.EnumerableDataRecords<IDataObject>((o) => o.GetType() == typeOfDataObject))
                                     {
                                         (obj as ElteLix.Administrator.DatabaseCache.IDatabaseEvent).Changed(dbClientRef);
                                     }

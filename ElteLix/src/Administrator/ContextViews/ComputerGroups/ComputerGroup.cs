@@ -470,7 +470,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(new SqlParameter("@ID", Id));
             parameters.Add(new SqlParameter("@COMPUTERGROUP", Name));
-            parameters.Add(new SqlParameter("@BRANCH", Branch != null ? Branch.BranchValue : (int?)null));
+            parameters.Add(new SqlParameter("@BRANCH", Branch != null ? Branch.BranchValue : null));
             parameters.Add(new SqlParameter("@ACCESSTIME", AccessTime != null ? AccessTime.Id : (int?)null));
             parameters.Add(new SqlParameter("@HOLIDAYGROUP", Holiday != null ? Holiday.Id : (int?)null));
             parameters.Add(new SqlParameter("@ALLOWSTANDALONE", AllowStandAlone));
@@ -481,7 +481,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             parameters.Add(new SqlParameter("@RESERVATIONTYPE", (int)ReservationType));
             parameters.Add(new SqlParameter("@EXPRESSRESERVATION", ExpressReservation));
             parameters.Add(new SqlParameter("@SHOWEXPRESSINFO", ShowExpressInfo));
-            parameters.Add(new SqlParameter("@POWEROFF", PowerOff != null ? PowerOff.Minutes : (Int32?)null));
+            parameters.Add(new SqlParameter("@POWEROFF", PowerOff != null ? PowerOff.Minutes : null));
             parameters.Add(new SqlParameter("@SHOWLIBRARIANLOGON", ShowLibrarianLogon));
             parameters.Add(new SqlParameter("@TIMESTAMP", Timestamp));
             parameters.Add(new SqlParameter("@LIMITPROMPT_TEMP_ID", limitTempID));

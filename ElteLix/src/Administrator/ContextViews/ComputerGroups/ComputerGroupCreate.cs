@@ -67,7 +67,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(new SqlParameter("@OUTPUT_ID", System.Data.SqlDbType.Int) { Direction = System.Data.ParameterDirection.Output });
             parameters.Add(new SqlParameter("@COMPUTERGROUP", Name));
-            parameters.Add(new SqlParameter("@BRANCH", Branch != null ? Branch.BranchValue : (int?) null));
+            parameters.Add(new SqlParameter("@BRANCH", Branch != null ? Branch.BranchValue : null));
             parameters.Add(new SqlParameter("@ACCESSTIME", AccessTime != null ? AccessTime.Id : (int?)null));
             parameters.Add(new SqlParameter("@HOLIDAYGROUP", Holiday != null ? Holiday.Id : (int?)null));
             parameters.Add(new SqlParameter("@ALLOWSTANDALONE", AllowStandAlone));
@@ -79,7 +79,7 @@ namespace ElteLix.Administrator.ContextViews.ComputerGroups
             parameters.Add(new SqlParameter("@EXPRESSRESERVATION", ExpressReservation));
             parameters.Add(new SqlParameter("@SHOWEXPRESSINFO", ShowExpressInfo));
             parameters.Add(new SqlParameter("@SHOWLIBRARIANLOGON", ShowLibrarianLogon));
-            parameters.Add(new SqlParameter("@POWEROFF", PowerOff != null ? PowerOff.Minutes : (Int32?)null));
+            parameters.Add(new SqlParameter("@POWEROFF", PowerOff != null ? PowerOff.Minutes : null));
             parameters.Add(new SqlParameter("@LIMITPROMPT_TEMP_ID", limitTempID));
             parameters.Add(new SqlParameter("@ADDINFOPROMPT_TEMP_ID", additionTempID));
             parameters.Add(new SqlParameter("@BRANCH_TEMP_ID", branchTempID));

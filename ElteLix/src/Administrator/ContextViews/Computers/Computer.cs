@@ -141,8 +141,8 @@ namespace ElteLix.Administrator.ContextViews.Computers
         {
             this.Active = false;
             this.Branch = ElteLix.Administrator.ContextViews.Branches.Branch.ActiveBranch;
-            this.ComputerGroup = ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.DefaultGroup as ComputerGroups.ComputerGroup;
-            this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
+            this.ComputerGroup = ElteLix.Administrator.ContextViews.ComputerGroups.ComputerGroup.DefaultGroup;
+            this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric;
             this.Name = "***DUMMY***";
             this.Description = "***Description***";
         }
@@ -291,7 +291,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         public void Update(PSComDBClient dbClient)
         {
             int computerGroupId = ComputerGroup.Id;
-            dbClient.ComputerUpdate(Id, Timestamp, Name, DisplayName, Description, Branch.Id, computerGroupId, ComputerType.Id, Active, OsType, VersionNumber, (DBNull)null);
+            dbClient.ComputerUpdate(Id, Timestamp, Name, DisplayName, Description, Branch.Id, computerGroupId, ComputerType.Id, Active, OsType, VersionNumber, null);
         }
 
         /// <summary>

@@ -67,14 +67,14 @@ namespace ElteLix.Administrator.ContextViews.Computers
             ComputerTypes.ComputerType highestLevelBranchType = new Func<ComputerTypes.ComputerType>(delegate()
             {
                 DataRow row = branch.DataRow;
-                return ComputerTypes.ComputerType.ComputerTypeByNameQuiet(row[BranchType.BranchTypes.DataHelper.StringFieldName].ToString()) as ComputerTypes.ComputerType;
+                return ComputerTypes.ComputerType.ComputerTypeByNameQuiet(row[BranchType.BranchTypes.DataHelper.StringFieldName].ToString());
             })();
 
-            this.ComputerGroup = ComputerGroups.ComputerGroup.Groups.Where(cg => cg.Branch == branch).FirstOrDefault() as ComputerGroups.ComputerGroup;
-            this.ComputerType = ComputerTypes.ComputerType.ComputerTypes.Cast<ComputerTypes.ComputerType>().Where(ct => ct == highestLevelBranchType).FirstOrDefault() as ComputerTypes.ComputerType;
+            this.ComputerGroup = ComputerGroups.ComputerGroup.Groups.Where(cg => cg.Branch == branch).FirstOrDefault();
+            this.ComputerType = ComputerTypes.ComputerType.ComputerTypes.Cast<ComputerTypes.ComputerType>().Where(ct => ct == highestLevelBranchType).FirstOrDefault();
             if (this.ComputerType == null)
             {
-                this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric as ComputerTypes.ComputerType;
+                this.ComputerType = ComputerTypes.ComputerType.ComputerGeneric;
             }
         }
 
@@ -85,7 +85,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         {
             int computerGroupId = ComputerGroup.Id;
 
-            DataTable result = dbClient.ComputerCreate(Branch.Id, computerGroupId, Name, DisplayName, Description, ComputerType.Id, Active, OsType, VersionNumber, (DBNull)null);
+            DataTable result = dbClient.ComputerCreate(Branch.Id, computerGroupId, Name, DisplayName, Description, ComputerType.Id, Active, OsType, VersionNumber, null);
             if (result.Rows.Count > 0)
             {
                 DataRow row = result.Rows[0];

@@ -358,7 +358,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
         private void ArchiveWorkerCallback(ArchiveWorker worker,
             object state)
         {
-            Form host = (this.MainForm as Form);
+            Form host = this.MainForm;
             if (host != null)
             {
                 host.Text = this.Title + " (" + GlobalClientApplicationServicesProvider.Get().Host + ")";
@@ -421,7 +421,7 @@ namespace ElteLix.Administrator.ContextViews.Computers
 
         private static ArchiveColumnFormat[] GetComputerColumnInfo()
         {
-            ArchiveColumnFormat[] columnInfo = new ArchiveColumnFormat[]
+            return new ArchiveColumnFormat[]
             {
                 new ArchiveColumnFormat(Computer.DB_Table_ComputerID, FormatTypeCode.Int),
                 new ArchiveColumnFormat(Computer.DB_Table_BranchID, FormatTypeCode.Int),
@@ -454,12 +454,11 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 new ArchiveColumnFormat(Computer.DB_Table_MuleConsoleUploadIntervalUnits, FormatTypeCode.AsciiString),
                 new ArchiveColumnFormat(Computer.DB_Table_MuleConsoleLastUpload, FormatTypeCode.DateTime)
             };
-            return columnInfo;
         }
 
         private static ArchiveColumnFormat[] GetComputerTransactionColumnInfo()
         {
-            ArchiveColumnFormat[] columnInfo = new ArchiveColumnFormat[]
+            return new ArchiveColumnFormat[]
             {
                 new ArchiveColumnFormat(ElteLix.Administrator.ContextViews.BillingQueues.BillingQueueJob.DB_Table_BillingJobID, FormatTypeCode.Int),
                 new ArchiveColumnFormat(ElteLix.Administrator.ContextViews.BillingQueues.BillingQueueJob.DB_Table_BranchID, FormatTypeCode.Int),
@@ -484,8 +483,6 @@ namespace ElteLix.Administrator.ContextViews.Computers
                 new ArchiveColumnFormat(ElteLix.Administrator.ContextViews.BillingQueues.BillingQueueJob.DB_Table_AfterhourTaxRateUsed, FormatTypeCode.Money),
                 new ArchiveColumnFormat(ElteLix.Administrator.ContextViews.BillingQueues.BillingQueueJob.DB_Table_IsManualRated, FormatTypeCode.Bool)
             };
-
-            return columnInfo;
         }
 
         #region ArchiveJobList

@@ -62,7 +62,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
                 // We need to grab a dummy child database dbo for all the children (costcenter) that we create
 
-                BindingSource bindingSource = AdminFolderObject.Children[ "CostCenterNode" ].FormManager.DataSource as BindingSource;
+                BindingSource bindingSource = AdminFolderObject.Children[ "CostCenterNode" ].FormManager.DataSource;
 
                 if ( bindingSource == null )
                     throw new InvalidOperationException( "bindingSource is null" );

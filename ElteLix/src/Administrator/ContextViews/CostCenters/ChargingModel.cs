@@ -369,7 +369,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             this.RefreshEDIStationThirdPartyCharging(dbClient, SetEDIThirdPartyChargingStatusNoChargingModel);
 
             // Check if last charging model has been removed and if so, self-populate the temp queue config with '1'
-            DataTable displayTable = (DataTable)AdministratorFolderObject.FormManager.DataSource.DataDisplayTable;
+            DataTable displayTable = AdministratorFolderObject.FormManager.DataSource.DataDisplayTable;
             if (displayTable.Rows.Count == 0 || (displayTable.Rows.Count == 1 && this.GetObjectMatchFunction()(displayTable.Rows[0])))
             {
                 // Need to retrieve the EDI clients again as the charging model may have been updated

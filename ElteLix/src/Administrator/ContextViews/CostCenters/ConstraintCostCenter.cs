@@ -46,8 +46,8 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 if (_category == null && (DBCategoryChargingModelName.IsSet() && DBCategoryName.IsSet()))
                 {
                     Category categoryTemp =
-                        Category.Categories.FirstOrDefault(category => ((Category)category).Name == DBCategoryName &&
-                            ((Category)category).ChargingModel.Name == DBCategoryChargingModelName) as Category;
+                        Category.Categories.FirstOrDefault(category => category.Name == DBCategoryName &&
+                            category.ChargingModel.Name == DBCategoryChargingModelName);
                     this.ApplyBulkChanges(obj => obj.Category = categoryTemp);
 
                 }

@@ -221,7 +221,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
         {
             Constraint<T>.EnsureTempTableIsPopulated(dbClient, key);
 
-            var dataTable = PopulateStoredProc.Populate(dbClient,
+            return PopulateStoredProc.Populate(dbClient,
                 key.ResourceObjectXml,
                 FilterTypes.List, new ViewTraits<T>().ListViewId, (int)Constraint<T>.Traits.ResourceIdGetFlags | (int)ResourceIdGetFlags.ContextObjectResource,
                 key.ContextObjectId, key.ResourceType,
@@ -230,8 +230,6 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 whereFilter,
                 -1,
                 true);
-
-            return dataTable;
         }
 
         #endregion

@@ -138,11 +138,11 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                 dbClient.SetSpParam(13, this.FirstNames);
                 dbClient.SetSpParam(14, this.LastName);
                 dbClient.SetSpParam(15, this.Password);
-                dbClient.SetSpParam(16, (System.Nullable<int>)this.Parent);
+                dbClient.SetSpParam(16, this.Parent);
                 dbClient.SetSpParam(17, this.Rate);
                 dbClient.SetSpParam(18, (System.Nullable<int>)this.Metadata[Resources.mdTimestampKey]);
                 dbClient.SetSpParam(19, "User");
-                dbClient.SetSpParam(20, (System.Nullable<int>)this.TempTableId);
+                dbClient.SetSpParam(20, this.TempTableId);
                 dbClient.SetSpParam(21, this.CardId);
                 dbClient.SetSpParam(22, (System.Nullable<int>)Enum.Parse(typeof(CardTypes), this.CardType));
                 dbClient.SetSpParam(23, this.Alias);

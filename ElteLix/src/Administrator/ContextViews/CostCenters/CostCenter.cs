@@ -59,11 +59,11 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       DataObjectExtensions.EnableDynamicConstraintsUpdate(this, true);
       DataObjectExtensions.EnableAccessRightConstraintsUpdate(this, true);
       if (!IsInDesignMode()) { 
-        DataObjectExtensions.AddPropertyConstraint(this, () => UserConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
-        DataObjectExtensions.AddPropertyConstraint(this, () => UserGrantConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
-        DataObjectExtensions.AddPropertyConstraint(this, () => UserGroupConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
-        DataObjectExtensions.AddPropertyConstraint(this, () => ChildCategoryConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
-        DataObjectExtensions.AddPropertyConstraint(this, () => ParentCategoryConstraintId, (ConstraintSQLGenerator.SQLTransformDelegate)null);
+        DataObjectExtensions.AddPropertyConstraint(this, () => UserConstraintId, null);
+        DataObjectExtensions.AddPropertyConstraint(this, () => UserGrantConstraintId, null);
+        DataObjectExtensions.AddPropertyConstraint(this, () => UserGroupConstraintId, null);
+        DataObjectExtensions.AddPropertyConstraint(this, () => ChildCategoryConstraintId, null);
+        DataObjectExtensions.AddPropertyConstraint(this, () => ParentCategoryConstraintId, null);
       }
     }
 
@@ -94,7 +94,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
       this._id = dataRow["cost_centers.id"].GetDataRowValue<int>();
       this._timestamp = dataRow["cost_centers.time_stamp"].GetDataRowValue<byte[]>();
 
-      this.DBChargingModelID = (int?)dataRow["cost_centers.charging_model_id"].GetDataRowValue<int>();
+      this.DBChargingModelID = dataRow["cost_centers.charging_model_id"].GetDataRowValue<int>();
       
       this.DBCategoryID = dataRow["cost_centers.category_id"].GetDataRowValue<int>();
       this._name = dataRow["cost_centers.name"].GetDataRowValue<string>();
@@ -800,7 +800,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters {
 
     private bool IsEmptyChargingModel(object chargingModel)
     {
-      return chargingModel == null || chargingModel == (object)ChargingModel.DummyItem;
+      return chargingModel == null || chargingModel == ChargingModel.DummyItem;
     }
 
     private bool HasSameHeaderValue(CostCenter cc)

@@ -56,27 +56,27 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
 
         public override void AddActions()
         {
-            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription, (EventHandler)null);
+            createChargingModelAction = new ContextViewMenuItem(Resources.CreateChargingModelMenuItem, Resources.CreateChargingModelMenuItemDescription, null);
             createChargingModelAction.Click += OnCreateChargingModelMenuItemClick;
             TaskPadMenuItems.Add(createChargingModelAction);
 
-            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription, (EventHandler)null);
+            createCategoryAction = new ContextViewMenuItem(Resources.CreateCategoryMenuItem, Resources.CreateCategoryMenuItemDescription, null);
             createCategoryAction.Click += OnCreateCategoryMenuItemClick;
             TaskPadMenuItems.Add(createCategoryAction);
 
-            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription, (EventHandler)null);
+            createCostCenterAction = new ContextViewMenuItem(Resources.CreateCostCenterMenuItem, Resources.CreateCostCenterMenuItemDescription, null);
             createCostCenterAction.Click += OnCreateCostCenterMenuItemClick;
             TaskPadMenuItems.Add(createCostCenterAction);
 
-            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription, (EventHandler)null);
+            createGrantAction = new ContextViewMenuItem(Resources.CreateGrantMenuItem, Resources.CreateGrantMenuItemDescription, null);
             createGrantAction.Click += OnCreateGrantActionClick;
             TaskPadMenuItems.Add(createGrantAction);
 
-            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription, (EventHandler)null);
+            resetUserGrantAction = new ContextViewMenuItem(Resources.ResetUserGrantMenuItem, Resources.ResetUserGrantMenuItemDescription, null);
             resetUserGrantAction.Click += OnResetUserGrantActionClick;
             TaskPadMenuItems.Add(resetUserGrantAction);
 
-            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription, (EventHandler)null);
+            showOfflineAction = new ContextViewMenuItem(Resources.ShowHideOfflineMenuItem, Resources.ShowHideOfflineMenuItemDescription, null);
             showOfflineAction.Click += OnShowHideOfflineMenuItemClick;
             TaskPadMenuItems.Add(showOfflineAction);
         }
@@ -131,7 +131,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                                     dbClient.SetSpParam(6, form.ResetTechnologyQuota);
                                     dbClient.SetSpParam(7, form.ResetUserQuota ? form.UserNewGrantAmount : 0.0);
                                     dbClient.SetSpParam(8, form.ResetUserQuota);
-                                    dbClient.SetSpParam(9, cc != null ? (int?)cc.Id : (int?)null);
+                                    dbClient.SetSpParam(9, cc != null ? cc.Id : (int?)null);
                                     dbClient.SetSpParam(10, form.OverrideQuotaRenewDate);
                                     dbClient.SetSpParam(11, (int)(form.QuotaRenewDate.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
 
@@ -402,16 +402,13 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
                     if ((chargingModel == null) || (FindChargingModel(chargingModel) == null)) continue;
 
                     string filterString = (chargingModel == "(Show All)") ? "" : AddGlyphFilter(destination.FilterInfo.FilterString, String.Format("[List glyph text ChargingModel] = '{0}'", chargingModel));
-                    var newFilterInfo = new ColumnFilterInfo(filterString, destination.FilterInfo.DisplayText.Replace("(Show All)", chargingModel.Replace("1, 0", "Roll By Count")), destination.FilterInfo.MRUValues);
-                    destination.FilterInfo = newFilterInfo;
+                    destination.FilterInfo = new ColumnFilterInfo(filterString, destination.FilterInfo.DisplayText.Replace("(Show All)", chargingModel.Replace("1, 0", "Roll By Count")), destination.FilterInfo.MRUValues);
                 }
 
                 // Apply a filter on the charging model for the currently visible categories (mode switch to categories).
                 if (gridView.GetVisibleValues(column, false, ResolveBeforeUnbound.Raw, true, true) != null)
                 {
-                    object[] categories = gridView.GetVisibleValues(column, false, ResolveBeforeUnbound.Raw, true, true);
-
-                    foreach (string category in categories)
+                    foreach (string category in gridView.GetVisibleValues(column, false, ResolveBeforeUnbound.Raw, true, true))
                     {
                         if (category == null || (FindCategory(category) == null)) continue;
                         string chargingModel = Convert.ToString(FindCategory(category).ChargingModel == null ? null : FindCategory(category).ChargingModel.Name);

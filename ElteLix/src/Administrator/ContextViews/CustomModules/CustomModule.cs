@@ -232,14 +232,12 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
             string[] spoolqFields = null;
 
             var rt = new int?[1] { (int)ResourceType.CustomModule };
-            var dataTable = PopulateStoredProc.Populate(dbClient,
+            return PopulateStoredProc.Populate(dbClient,
                 null, FilterTypes.List, 696764899, 0, 0,
                 (int)ResourceType.CustomModule, 0, 0, 
                 spoolqFields, 
                 rt, 
                 0, null);
-
-            return dataTable;
         }
 
         public Type CreateDataObjectType
@@ -354,14 +352,12 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
             string[] spoolqFields = null;
 
             var rt = new int?[1] { (int)ResourceType.CustomModule };
-            var dataTable = PopulateStoredProc.Populate(dbClient,
+            return PopulateStoredProc.Populate(dbClient,
                 null, FilterTypes.List, 696764899, 0, 0,
                 (int)ResourceType.CustomModule, 0, 0,
                 spoolqFields,
                 rt,
                 -1, "(t.spoolq_id = 0 or t.spoolq_id is null) and (t.module_type = 31 or t.module_type = 32 or t.module_type = 10 or t.module_type = 11)");
-
-            return dataTable;
         }
     }
 
@@ -444,7 +440,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
                     obj.ResourceObject = ResourceObject.Create(dbClient, parentId.Value,
                         this.Id, Const.mdIdKey,
                         this.Timestamp, Const.mdTimestampKey,
-                        Resources.QueueReferenceType((int)this.ModuleType));
+                        Resources.QueueReferenceType(this.ModuleType));
 
                     obj.ResourceObjectId = this.ResourceObject.ReferenceId;
                     if (this.ResourceObject != null)

@@ -652,11 +652,11 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         int opts_43 = DataResult.DataOk == drResult && data_table != null && data_table.Rows.Count > 0 ? Convert.ToInt32(data_table.Rows[0]["opts_43"]) : 0;
 
-        CopyLines = CopyLineConfiguration.Create(dbClient, Id, opts_43 == 0, (Action<DataRow>)(row =>
+        CopyLines = CopyLineConfiguration.Create(dbClient, Id, opts_43 == 0, row =>
         {
           CopyStation = new EDIEvritroStation();
           CopyStation.Populate(row);
-        }));
+        });
       }
 
       DBJobCostMethodName = dbClient.GetAssociatedDataFromDB(TickType.Operator, typeof(JobCostMethod), Id);

@@ -8,7 +8,6 @@ namespace ElteLix.Administrator.ContextViews.Devices
     using System.ComponentModel;
     using System.Linq;
     using System.Security.Permissions;
-    using DataObjectBindingList = System.ComponentModel.IBindingList;
 
     [AdministratorHelpTopic(13060), CreateResourcePermission(SecurityAction.Demand, ReferenceType="Context:Devices"), SRDisplayName("ControlledDevice.Insert.DisplayName")]
     public class ControlledDeviceCreate : ControlledDevice, IDatabaseCreateAction, IInsertionValidation, IBindingListInsertionCheck
@@ -74,7 +73,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         public bool CanInsertDataObject(IBindingList bindingList, DataObject item)
         {
-            if ((bindingList as DataObjectBindingList).Count == 0)
+            if (bindingList.Count == 0)
             {
                 return true;
             }

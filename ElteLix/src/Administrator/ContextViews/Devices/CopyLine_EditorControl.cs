@@ -73,7 +73,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             gridColumn4.SummaryItem.SummaryType = DevExpress.Data.SummaryItemType.Sum;
             if (DataSource == null) return;
             // Order by LineID
-            var copyLineDARow = (DataSource as DataTable).DefaultView;
+            var copyLineDARow = DataSource.DefaultView;
             copyLineDARow.Sort = "LineID";
             DataSource = copyLineDARow.ToTable();
 
@@ -173,7 +173,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 		    DataTable dt = null;
 			List<CopyLine> copyLines = null;
 			if(editorControl.DataSource != null)
-			dt = (editorControl.DataSource as DataTable);
+			dt = editorControl.DataSource;
 
             CopyLineConfiguration cpConfig = originalValue as CopyLineConfiguration;
 		    

@@ -31,13 +31,13 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public static Device WindowsPrinterObject = new Device((DeviceControlType)99); // doesn't exist.
 
         public Device(DeviceControlType deviceControl)
-            : this((DataRow)null)
+            : this(null)
         {
             this.deviceControl = deviceControl;
         }
 
         public Device()
-            : this((DataRow)null)
+            : this(null)
         {
         }
 
@@ -134,7 +134,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
 		#endregion
 
-		public Type CreateDataObjectType { get { return (DeviceObject == null) ? (Type)GetType() : (Type)DeviceObject.GetType(); } }
+		public Type CreateDataObjectType { get { return (DeviceObject == null) ? GetType() : DeviceObject.GetType(); } }
 
         public override ManagementZone ManagementZone
         {

@@ -353,7 +353,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
             DataSet dataset = dbClient.LoadQueueList(Queue.ColumnName.id,                                                      // Table name
                                                      job.SelectBy == ArchiveJobList.SelectOne ? job.DevicesToArchive[0].Id : 0,      // EntryId
                                                      0,                                                                        // MaxEntries
-                                                     (uint)0,                                                                         // Offset
+                                                     0,                                                                        // Offset
                                                      null,                                                                     // EntryList
                                                      job.ArchiveMinimumId);                                                    // Minimum Device ID
 
@@ -376,7 +376,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 {
                     DataTable table = dbClient.GetQueueDataLogList(0,
                                                                    0,
-                                                                   (uint)0,
+                                                                   0,
                                                                    null,
                                                                    minimumId).Tables[0];
                     if (table.Rows.Count == 0)
@@ -398,7 +398,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 {
                     DataTable table = dbClient.GetQueueDataLogList(0,
                                                                    null,
-                                                                   (uint)0,
+                                                                   0,
                                                                    device.Name,
                                                                    deviceMinimumId).Tables[0];
                     if (table.Rows.Count == 0)
@@ -457,9 +457,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         /// <returns>The column information (description, data format).</returns>
         private static ArchiveColumnFormat[] GetDeviceTransactionColumnInfo()
         {
-            ArchiveColumnFormat[] columns = DeviceLog.GetArchiveColumns();
-
-            return columns;
+            return DeviceLog.GetArchiveColumns();
         }
 
         #endregion Protected Methods

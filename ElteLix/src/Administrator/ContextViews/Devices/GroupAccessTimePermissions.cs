@@ -66,8 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         public GroupAccessTimePermissions Clone()
         {
-            GroupAccessTimePermissions clone = new GroupAccessTimePermissions(this);
-            return clone;
+            return new GroupAccessTimePermissions(this);
         }
 
         object ICloneable.Clone()
@@ -165,8 +164,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         public DataTable GetDataTable()
         {
-            List<Group> groupList = (List<Group>)DataObjectManager<Group>.Instance.DataObjects;
-            List<AccessTime> accessTimeList = (List<AccessTime>)DataObjectManager<AccessTime>.Instance.DataObjects;
+            List<Group> groupList = DataObjectManager<Group>.Instance.DataObjects;
+            List<AccessTime> accessTimeList = DataObjectManager<AccessTime>.Instance.DataObjects;
             DataTable tmpTable = new DataTable();
             tmpTable.Columns.Add("Group", typeof(string));
             tmpTable.Columns.Add("Access Time", typeof(string));
@@ -204,8 +203,8 @@ namespace ElteLix.Administrator.ContextViews.Devices
         public bool UpdateFrom(DataTable table)
         {
             bool updated = false;
-            List<Group> groupList = (List<Group>)DataObjectManager<Group>.Instance.DataObjects;
-            List<AccessTime> accessTimeList = (List<AccessTime>)DataObjectManager<AccessTime>.Instance.DataObjects;
+            List<Group> groupList = DataObjectManager<Group>.Instance.DataObjects;
+            List<AccessTime> accessTimeList = DataObjectManager<AccessTime>.Instance.DataObjects;
             foreach (DataRow row in table.Rows)
             {
                 // if the row is new and has data in it
@@ -387,7 +386,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             if (index == 0)
                 return GroupAccessTimePermissions.NullItemString;
-            Group g =  (Group)DataObjectManager<Group>.Instance.DataObjects.Find(delegate(Group x) {  return x.DataObjectID == index;});
+            Group g =  DataObjectManager<Group>.Instance.DataObjects.Find(delegate(Group x) {  return x.DataObjectID == index;});
             if (g == null)
                 return "<Null item>";
             return g.Name;
@@ -395,7 +394,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         private string GetAccessTime(int index)
         {
-            AccessTime a =  (AccessTime)DataObjectManager<AccessTime>.Instance.DataObjects.Find(delegate(AccessTime x) {  return x.DataObjectID == index;});
+            AccessTime a =  DataObjectManager<AccessTime>.Instance.DataObjects.Find(delegate(AccessTime x) {  return x.DataObjectID == index;});
             if (a == null)
                 return "<Null item>";
             return a.Name;

@@ -123,8 +123,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         {
             get
             {
-                string display = SR.GetString(this.JobAttributeFlags.ToDescriptionString());
-                return display;
+                return SR.GetString(this.JobAttributeFlags.ToDescriptionString());
             }
         }
     }

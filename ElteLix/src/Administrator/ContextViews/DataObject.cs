@@ -212,9 +212,7 @@ namespace ElteLix.Administrator.ContextViews
 
         public void SetupManagementZone()
         {
-            var mzpd = TypeDescriptor.GetProperties(typeof(DataObject)).Find("ManagementZone", true);
-
-            this.ManagementZoneProperty = mzpd;
+            this.ManagementZoneProperty = TypeDescriptor.GetProperties(typeof(DataObject)).Find("ManagementZone", true);
             this.DBManagementZone = null;
             if (this.ManagementZone != null)
             {
@@ -237,7 +235,7 @@ namespace ElteLix.Administrator.ContextViews
                     return false;
                 }
 
-                bool zonePrivilege = PrincipalHasZonePrivilege(ApartmentState.MTA, Thread.CurrentPrincipal, p =>
+                return PrincipalHasZonePrivilege(ApartmentState.MTA, Thread.CurrentPrincipal, p =>
                 {
                     if (p.Roles == null)
                         return false;
@@ -246,8 +244,6 @@ namespace ElteLix.Administrator.ContextViews
                         return true;                   
                     return false;
                 });
-
-                return zonePrivilege;
             }
         }
 
@@ -346,9 +342,7 @@ namespace ElteLix.Administrator.ContextViews
 
             var value = (propertyDescriptor != null) ? propertyDescriptor.GetValue(this.PropertyObject(), null) : null;
 
-            var result = value != null;
-
-            return result;
+            return value != null;
         }
 
         public override void customProperty_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -984,8 +978,7 @@ namespace ElteLix.Administrator.ContextViews
             get
             {
                 bool descendentHasError = false;
-                var properties = this.GetProperties();
-                foreach (PropertyDescriptor propertyDescriptor in properties)
+                foreach (PropertyDescriptor propertyDescriptor in this.GetProperties())
                 {
                     var errorInfo = propertyDescriptor.GetValue(this) as IErrorInfo;
                     if (errorInfo != null && errorInfo.ObjectOrParentHasErrorCondition())
@@ -1255,8 +1248,7 @@ namespace ElteLix.Administrator.ContextViews
             bool wasValidated = false;
 
             var validationCollection = ObjectPopulation.Instance.GetList(typeof (T));
-            var modifiedList = new List<IListBoxItem>(list);
-            foreach (var item in modifiedList)
+            foreach (var item in new List<IListBoxItem>(list))
             {
                 if (!validationCollection.Contains(item))
                 {

@@ -52,7 +52,7 @@ namespace ElteLix.Administrator.ContextViews
 
             if (this.PropertyBehaviour != null)
             {
-                if (!((IEnumerable<Attribute>)attributes).Any<Attribute>(a => a is MergablePropertyAttribute))
+                if (!attributes.Any<Attribute>(a => a is MergablePropertyAttribute))
                 {
                     List<Attribute> atts = new List<Attribute>(this.AttributeArray.AsEnumerable());
                     atts.Add(new MergablePropertyAttribute(this.PropertyBehaviour.IsMergable));

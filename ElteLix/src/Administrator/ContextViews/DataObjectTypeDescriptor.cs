@@ -100,9 +100,7 @@ namespace ElteLix.Administrator.ContextViews {
             }
 
             // Get the collection of properties
-            var props= TypeDescriptor.GetProperties(this, attributes, true);
-
-            foreach (PropertyDescriptor p in props) {
+            foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(this, attributes, true)) {
                 // Iterate through the list, check the property behaviour and
                 // - ignore the property if IsHidden == true
                 // - add the property to the result otherwise
@@ -156,10 +154,7 @@ namespace ElteLix.Administrator.ContextViews {
 
             result.AddRange(userAccessablePdc.Cast<PropertyDescriptor>());
             
-            var resultCollection = new PropertyDescriptorCollection(result.ToArray()) ;
-
-
-            return resultCollection;
+            return new PropertyDescriptorCollection(result.ToArray());
         }
 
         public virtual PropertyDescriptorCollection GetProperties(Attribute[] attributes) {
@@ -335,8 +330,7 @@ namespace ElteLix.Administrator.ContextViews {
                 return null;
             }
 
-            DataObjectCustomProperty result = CustomProperties.SingleOrDefault(cp => cp.Name == propertyName);
-            return result;
+            return CustomProperties.SingleOrDefault(cp => cp.Name == propertyName);
         }
         #endregion
 

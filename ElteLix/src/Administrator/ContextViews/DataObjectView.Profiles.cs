@@ -77,7 +77,7 @@ namespace ElteLix.Administrator.ContextViews
             get
             {
                 ImportProfile profile = this.SelectedDataObject as ImportProfile
-                    ?? (this.blankImportProfile ?? (this.blankImportProfile = new ImportProfile((System.Data.DataRow)null)));
+                    ?? (this.blankImportProfile ?? (this.blankImportProfile = new ImportProfile(null)));
                 profile.AdoptUnits();
                 return profile;
             }

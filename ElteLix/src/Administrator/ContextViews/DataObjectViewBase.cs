@@ -172,9 +172,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             List<ResourceObject> resourceObjects = new List<ResourceObject>();
 
-            List<object> selected = dataObjectGrid1.GridView.GetSelectedRecords();
-
-            foreach (DataObject data in selected)
+            foreach (DataObject data in dataObjectGrid1.GridView.GetSelectedRecords())
             {
                 ResourceObject resourceObject = data.GetResourceObject();
                 resourceObjects.Add(resourceObject);

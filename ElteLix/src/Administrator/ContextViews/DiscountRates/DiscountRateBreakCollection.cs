@@ -122,7 +122,7 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
 
         public DataObject dataObject(object instance, System.ComponentModel.PropertyDescriptor propertyDescriptor)
         {
-            return (DataObject)null;
+            return null;
         }
     }
 

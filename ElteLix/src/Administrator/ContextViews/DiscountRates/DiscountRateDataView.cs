@@ -109,20 +109,20 @@ namespace ElteLix.Administrator.ContextViews.DiscountRates
         // We have to label the cells in my custom dataGrid amd choose when to kick off
         // the editor to get updated values that I populate after I delete the "hole"
         // in the collection (if it exists).
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 0;
+        dataGrid.SelectedRow = 0;
+        dataGrid.SelectedColumn = 0;
       }
 
       if (e.NewSelection.Label == SR.DiscountRateBreakLastUnit)
       {
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 1;
+        dataGrid.SelectedRow = 0;
+        dataGrid.SelectedColumn = 1;
       }
 
       if (e.NewSelection.Label == SR.DiscountRateBreakCostPerUnit)
       {
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedRow = 0;
-        ((DiscountRateBreakDataGrid)dataGrid).SelectedColumn = 2;
+        dataGrid.SelectedRow = 0;
+        dataGrid.SelectedColumn = 2;
       }
     }
 

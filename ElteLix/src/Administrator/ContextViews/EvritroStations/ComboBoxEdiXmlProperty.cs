@@ -50,8 +50,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 			var xmlElement = xmlNode["Options"];
 			if (xmlElement != null)
 			{
-				var optionNodes = xmlElement.SelectNodes("Option");
-				foreach (XmlNode optionNode in optionNodes)
+				foreach (XmlNode optionNode in xmlElement.SelectNodes("Option"))
 				{
 	                this.selectionOptions.Add(new SelectionOption(
 						optionNode.Attributes["Value"].Value,

@@ -227,7 +227,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
         public override void Clone(EvritroStation evritroStation)
         {
             EDIEvritroStation edistation = evritroStation as EDIEvritroStation;
-            EDIEvritroStation thisstation = this as EDIEvritroStation;
+            EDIEvritroStation thisstation = this;
 
             if (edistation != null && thisstation != null)
             {
@@ -281,7 +281,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         public void Refresh(PSComDBClient dbClient)
         {
-            DataRow row = EvritroStationOpClass.GetDataRow(dbClient, (int)Id);
+            DataRow row = EvritroStationOpClass.GetDataRow(dbClient, Id);
             this.Populate(row);
         }
 

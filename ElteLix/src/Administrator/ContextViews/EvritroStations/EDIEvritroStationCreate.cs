@@ -114,8 +114,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
             }
 
             // OK, expected structure exists, go ahead *** these lists then get applied to new objects in order added ***
-            XmlNodeList propNodeList = ediElement.SelectNodes("./CustomProperty");
-            foreach (XmlElement propElement in propNodeList)
+            foreach (XmlElement propElement in ediElement.SelectNodes("./CustomProperty"))
             {
                 switch (propElement.GetAttribute("Name"))
                 {
@@ -194,9 +193,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         public override System.Collections.Generic.List<string> PropertyGridOnPropertyChanged(object sender, System.Windows.Forms.PropertyValueChangedEventArgs e)
         {
-            System.Collections.Generic.List<string> returnList = base.PropertyGridOnPropertyChanged(sender, e);
-
-            return returnList;
+            return base.PropertyGridOnPropertyChanged(sender, e);
         }
 
         public override string SRRootName

@@ -106,7 +106,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
         public virtual string IniValue()
         {
-            return ((object)Value).ToString();
+            return Value.ToString();
         }
 
         #endregion Methods

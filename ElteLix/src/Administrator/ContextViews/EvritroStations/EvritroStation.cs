@@ -1107,7 +1107,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 }
                 else if (schemaList.Length == 1)
                 {
-                    XmlTerminalType schema = (XmlTerminalType)((XmlTerminalType[])e.ChangedItem.Value)[0];
+                    XmlTerminalType schema = ((XmlTerminalType[])e.ChangedItem.Value)[0];
 
                     if (((XmlTerminalType[])e.ChangedItem.Value).Any(predicate))
                     {

@@ -60,7 +60,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		private int? _dbComputerType;
 
 		public PCEvritroStation ()
-			: this ((DataRow) null)
+			: this (null)
 		{
 		}
 

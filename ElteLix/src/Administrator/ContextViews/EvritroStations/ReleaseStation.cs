@@ -585,7 +585,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 
 		public Func<DataRow, bool> GetObjectMatchFunction()
 		{
-			EvritroStation station = Station as EvritroStation;
+			EvritroStation station = Station;
 			return new Func<DataRow, bool>(delegate(DataRow dr) { return (int)dr["Station.Id"] == station.Id; });
 		}
 
@@ -624,9 +624,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		/// </returns>
 		public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
 		{
-			PropertyDescriptorCollection pdc = base.GetProperties(attributes);
-
-			return pdc;
+			return base.GetProperties(attributes);
 		}
 
 		public override DataObject.InformationMessage GetInformationMessage(string propertyName, InformationReason reason)

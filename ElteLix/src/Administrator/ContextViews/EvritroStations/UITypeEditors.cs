@@ -104,20 +104,20 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		{
 			// Reset the button width based on the position of the splitter
 			jobNameButton.Width = splitter1.Left - jobNameButton.Left;
-			splitSizes[0] = (int) (100F * (float)jobNameButton.Width / (float) panel1.ClientSize.Width);
+			splitSizes[0] = (int) (100F * jobNameButton.Width / panel1.ClientSize.Width);
 			ownerButton.Width = splitter2.Left - ownerButton.Left;
-			splitSizes[1] = (int)(100F * (float)ownerButton.Width / (float)panel1.ClientSize.Width);
+			splitSizes[1] = (int)(100F * ownerButton.Width / panel1.ClientSize.Width);
 			dateTimeButton.Width = panel1.ClientSize.Width - dateTimeButton.Left;
-			splitSizes[2] = (int)(100F * (float)dateTimeButton.Width / (float)panel1.ClientSize.Width);
+			splitSizes[2] = (int)(100F * dateTimeButton.Width / panel1.ClientSize.Width);
 		}
 
 		private void splitter2_SplitterMoved(object sender, SplitterEventArgs e)
 		{
 			// Reset the button width based on the position of the splitter
 			ownerButton.Width = splitter2.Left - ownerButton.Left;
-			splitSizes[1] = (int)(100F * (float)ownerButton.Width / (float)panel1.ClientSize.Width);
+			splitSizes[1] = (int)(100F * ownerButton.Width / panel1.ClientSize.Width);
 			dateTimeButton.Width = panel1.ClientSize.Width - dateTimeButton.Left;
-			splitSizes[2] = (int)(100F * (float)dateTimeButton.Width / (float)panel1.ClientSize.Width);
+			splitSizes[2] = (int)(100F * dateTimeButton.Width / panel1.ClientSize.Width);
 		}
 
 
@@ -249,9 +249,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
 		public override void SetupEntryControl(Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			EvritroStationColumnsWidths entryControl = (EvritroStationColumnsWidths)control;
-			int[] sizes = (int[])value;
-			
-			entryControl.SplitSizes = sizes;
+			entryControl.SplitSizes = (int[])value;
 			
 		}
 

@@ -42,10 +42,10 @@ namespace ElteLix.Administrator.ContextViews
 
         private bool HasUpdatePermission { get; set; }
 
-        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, PropertyDescriptor propertyDescriptor, DataObjectPropertyBehaviour dataObjectPropertyBehaviour, Attribute[] attributes)
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectTypeDescriptor, PropertyDescriptor propertyDescriptor, DataObjectPropertyBehaviour dataObjectPropertyBehaviour, Attribute[] attributes)
             : base(propertyDescriptor, attributes)
         {
-            this.m_DataObjectTypeDescriptor = dataObjectPropertyDescriptor;
+            this.m_DataObjectTypeDescriptor = dataObjectTypeDescriptor;
             this.m_BasePropertyDescriptor = propertyDescriptor;
 
             this.PropertyBehaviour = dataObjectPropertyBehaviour;
@@ -88,19 +88,19 @@ namespace ElteLix.Administrator.ContextViews
             }
         }
 
-        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour)
-            : this(dataObjectPropertyDescriptor, propertyName, dataObjectPropertyBehaviour, new Attribute[0])
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectTypeDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour)
+            : this(dataObjectTypeDescriptor, propertyName, dataObjectPropertyBehaviour, new Attribute[0])
         {
         }
 
         /// <summary>
         /// A descriptor of the named property of the object's class that carries only the given attributes.
         /// </summary>
-        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour, Attribute[] attributes)
-            : base(ReflectedProperty(dataObjectPropertyDescriptor, propertyName).Name, attributes)
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectTypeDescriptor, string propertyName, DataObjectPropertyBehaviour dataObjectPropertyBehaviour, Attribute[] attributes)
+            : base(ReflectedProperty(dataObjectTypeDescriptor, propertyName).Name, attributes)
         {
-            this.m_DataObjectTypeDescriptor = dataObjectPropertyDescriptor;
-            this.m_BasePropertyDescriptor = ReflectedProperty(dataObjectPropertyDescriptor, propertyName);
+            this.m_DataObjectTypeDescriptor = dataObjectTypeDescriptor;
+            this.m_BasePropertyDescriptor = ReflectedProperty(dataObjectTypeDescriptor, propertyName);
             this.PropertyBehaviour = dataObjectPropertyBehaviour;
         }
 
@@ -115,13 +115,13 @@ namespace ElteLix.Administrator.ContextViews
                 : TypeDescriptor.GetProperties(dataObjectTypeDescriptor.GetType())[propertyName];
         }
 
-        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectPropertyDescriptor, ref DataObjectCustomProperty dataObjectCustomProperty, Attribute[] attributes)
+        public DataObjectPropertyDescriptor(DataObjectTypeDescriptor dataObjectTypeDescriptor, ref DataObjectCustomProperty dataObjectCustomProperty, Attribute[] attributes)
             : base(dataObjectCustomProperty.Name, attributes)
         {
-            this.m_DataObjectTypeDescriptor = dataObjectPropertyDescriptor;
+            this.m_DataObjectTypeDescriptor = dataObjectTypeDescriptor;
             this.SetUpdatePermission((object)this.m_DataObjectTypeDescriptor as DataObject);
             this.dataObjectCustomProperty = dataObjectCustomProperty;
-            this.dataObjectCustomProperty.ObjectType = dataObjectPropertyDescriptor.GetType();
+            this.dataObjectCustomProperty.ObjectType = dataObjectTypeDescriptor.GetType();
 
             this.PropertyBehaviour = dataObjectCustomProperty;
         }

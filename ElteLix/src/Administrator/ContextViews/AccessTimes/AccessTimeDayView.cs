@@ -132,7 +132,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
         protected override void OnLayout(LayoutEventArgs e)
         {
-            int totalWidth = 50 + (DayHeaderWidth * 7);
+            int totalWidth = HourLabelWidth + (DayHeaderWidth * 7);
 
             SuspendLayout();
             Size = new Size(totalWidth, Height);
@@ -220,7 +220,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
             for (int hour = startHour; hour <= endHour; hour++)
                 DrawHour(graphics, hour);
 
-            graphics.DrawLine(Pens.Black, 50, 0, 50, endHour*ysize);
+            graphics.DrawLine(Pens.Black, HourLabelWidth, 0, HourLabelWidth, endHour*ysize);
         }
         
         private void DrawHour(Graphics graphics, int hour)
@@ -264,7 +264,7 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
             for (int hour = startHour; hour <= endHour; hour++)
             {
-                Rectangle hourArea = new Rectangle(50, hourSize * hour, Width, hourSize);
+                Rectangle hourArea = new Rectangle(HourLabelWidth, hourSize * hour, Width, hourSize);
                 graphics.DrawLine(Pens.Black, fullWeekStartX, hourSize * hour, fullWeekEndX, hourSize * hour);
                 DrawDayHour(graphics, hourArea, hour, DayOfWeek.Sunday);
                 DrawDayHour(graphics, hourArea, hour, DayOfWeek.Monday);
@@ -317,9 +317,9 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
 
             foreach (DayOfWeek dayOfWeek in new DayOfWeek[] 
             { DayOfWeek.Sunday, DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday })
-            OnDrawHeaderText(graphics, new Rectangle(50 + GetWeekDay(dayOfWeek) * DayHeaderWidth - HorizontalScrollbar.Value,
+            OnDrawHeaderText(graphics, new Rectangle(HourLabelWidth + GetWeekDay(dayOfWeek) * DayHeaderWidth - HorizontalScrollbar.Value,
                                                        0, DayHeaderWidth, HeaderHeight - 2), dayOfWeek.ToString());
-            graphics.DrawLine(Pens.LightGray, 50 - HorizontalScrollbar.Value - 1, 0, 50 - HorizontalScrollbar.Value - 1,
+            graphics.DrawLine(Pens.LightGray, HourLabelWidth - HorizontalScrollbar.Value - 1, 0, HourLabelWidth - HorizontalScrollbar.Value - 1,
                                       HeaderHeight - 2);
         }
     }

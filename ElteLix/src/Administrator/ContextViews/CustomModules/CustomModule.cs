@@ -86,7 +86,7 @@ namespace ElteLix.Administrator.ContextViews.CustomModules
         }
 
         private int? _installOrder;
-        [DefaultValue(2000)]
+        [DefaultValue(CustomModuleContext.InstallOrderDefault)]
         [DataObjectGridColumn]
         [SRCategory("CustomModule.Category.General")]
         [PropertySortOrder(2)]

@@ -244,9 +244,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                     infoMsg = new DataObject.InformationMessage
                     {
                         Message =
-                            (string)SR.GetString("Text.Change.ChargingModel"),
+                            SR.GetString("Text.Change.ChargingModel"),
                         Title =
-                            (string)
                             SR.GetString("Caption.Change.ChargingModel"),
                         Buttons = MessageBoxButtons.OK,
                         Icon = MessageBoxIcon.Information,
@@ -265,8 +264,8 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 {
                     infoMsg = new DataObject.InformationMessage
                     {
-                        Message = (string)SR.GetString("Text.Change.Name"),
-                        Title = (string)SR.GetString("Caption.Change.Name"),
+                        Message = SR.GetString("Text.Change.Name"),
+                        Title = SR.GetString("Caption.Change.Name"),
                         Buttons = MessageBoxButtons.OK,
                         Icon = MessageBoxIcon.Information,
                         DefaultButton = MessageBoxDefaultButton.Button1,

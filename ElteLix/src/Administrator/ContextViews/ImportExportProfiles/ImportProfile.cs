@@ -32,7 +32,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         private bool incremental;
         private ProfileDetail generalDetailTemplate;
 
-        public ImportProfile() : this((DataRow) null)
+        public ImportProfile() : this(null)
         {
             this.Id = 0;
             this.Units = new ImportUnitCollection();
@@ -273,7 +273,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
                 }
             }
 
-            dbClient.PerformAction("import profile update", parametersString, this.Id, 0, 0, this.Timestamp, this.Name, null, string.Concat(new object[] { "", this.ChargingModel == null ? (int?)null : ((int?)this.ChargingModel.Id), "", this.Incremental, "", this.OverwriteRates, "", 2, dataString, "", 0, true }), bulkTableData);
+            dbClient.PerformAction("import profile update", parametersString, this.Id, 0, 0, this.Timestamp, this.Name, null, string.Concat(new object[] { "", this.ChargingModel == null ? (int?)null : this.ChargingModel.Id, "", this.Incremental, "", this.OverwriteRates, "", 2, dataString, "", 0, true }), bulkTableData);
             this.Timestamp = (byte[]) dbClient.FetchTableResource("import profile data", this.Id, this.Id).Rows[0]["Timestamp"].Value;
         }
 

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             PSComTable table = null;
             table = dbClient.FetchTableResource("import profile insert", 0, 0);
-            PSComTable result = dbClient.PerformAction("import profile insert", "", 0, 0, 0, table.Rows[0]["Timestamp"].Value, this.Name, null, string.Concat(new object[] { "", base.ChargingModel == null ? (int?)null : ((int?)base.ChargingModel.Id), "", base.Incremental, "", base.OverwriteRates, "", 1, 1, "", 0, true }), "");
+            PSComTable result = dbClient.PerformAction("import profile insert", "", 0, 0, 0, table.Rows[0]["Timestamp"].Value, this.Name, null, string.Concat(new object[] { "", base.ChargingModel == null ? (int?)null : base.ChargingModel.Id, "", base.Incremental, "", base.OverwriteRates, "", 1, 1, "", 0, true }), "");
             base.Id = Convert.ToInt32(result.Rows[0]["Id"].Value);
             base.Timestamp = (byte[]) table.Rows[0]["Timestamp"].Value;
             base.WriteUnits(dbClient);

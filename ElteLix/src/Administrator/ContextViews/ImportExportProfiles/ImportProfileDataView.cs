@@ -85,7 +85,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public override void AddActions()
         {
             base.AddActions();
-            if (!((DBContextView) base.ContextView).IsRememberMe)
+            if (!base.ContextView.IsRememberMe)
             {
                 base.AddAction(this.RunProfileAction, StringResourceManager.GetStringResourceType(typeof(ImportProfileCreate), false, false), false, false);
             }

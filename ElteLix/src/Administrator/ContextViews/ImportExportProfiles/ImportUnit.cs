@@ -242,7 +242,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public override bool HasPermission(string privilege)
         {
             string resourceName = (this.Unit == Unit.Default) ? "DEFAULT" : this.Unit.ToString();
-            return (this.GetContext() as ImportProfileContext).HasPrivilege(resourceName, privilege);
+            return this.GetContext().HasPrivilege(resourceName, privilege);
         }
 
         public override ResourceObject GetResourceObject()

@@ -52,7 +52,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         public string GetString(string section, string name)
         {
             string key = section + name;
-            return dictionary.ContainsKey(key) ? (string)(dictionary[key]) : null;
+            return dictionary.ContainsKey(key) ? dictionary[key] : null;
         }
 
         public int? GetInteger(string section, string name)
@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             int? result = null;
             if (dictionary.ContainsKey(key))
             {
-                var value = (string)(dictionary[key]) ?? string.Empty;
+                var value = dictionary[key] ?? string.Empty;
                 int i;
                 if (int.TryParse(value, out i))
                 {
@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             string key = section + name;
             if (dictionary.ContainsKey(key))
             {
-                var value = (string)(dictionary[key]) ?? string.Empty;
+                var value = dictionary[key] ?? string.Empty;
                 bool b;
                 if (bool.TryParse(value, out b))
                 {

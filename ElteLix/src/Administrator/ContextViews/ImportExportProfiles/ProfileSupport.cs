@@ -316,7 +316,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
     {
         /// <summary>A category's row of an import or export profile (the same for either kind): inactive, its detail written under the category's section.</summary>
         public ProfilePerCategory(Category category, BaseProfile.BaseProfileType profileType)
-            : this((IUnitProfile)null, category.Name)
+            : this(null, category.Name)
         {
         }
 

@@ -568,8 +568,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             uint pptId, pattId;
 
             PerPageCostAttributeLineDB.GetPerPageCostAttributeLineTemp(dbClient, this.PerPageAttributeCosts.ClonedDataTable, this.Id, out pptId, out pattId);
-            PerPageCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerPageAttributeCosts).ClonedDataTable, this.Id);
-            PerJobCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, ((JobCostsOverridable)this.PerJobAttributeCosts).ClonedDataTable, this.Id);
+            PerPageCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, this.PerPageAttributeCosts.ClonedDataTable, this.Id);
+            PerJobCostAttributeDB.GetPerJobCostAttributeOverridableTemp(dbClient, this.PerJobAttributeCosts.ClonedDataTable, this.Id);
 
             int? groupOverridesTempId;
             this.GroupOverridesTempInsert(dbClient, out groupOverridesTempId);

@@ -55,11 +55,11 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
 
             DataRow[] PaperSizeRows = priceLine.Select(DataCostElement.JobCostAttributeUsage + MultiPurposeConstants.EqualsSign + JobCostAttributeUsage.PaperSize.Value);
             IEnumerable<JobCostAttribute> paperSizes =
-                                (from DataRow row in PaperSizeRows select new JobCostAttribute((DataRow)row));
+                                (from DataRow row in PaperSizeRows select new JobCostAttribute(row));
 
             DataRow[] priceRows = priceLine.Select(DataCostElement.JobCostAttributeConfigurationUsage + MultiPurposeConstants.EqualsSign + JobCostAttributeConfigurationUsage.Overridable.Value);
             IEnumerable<JobCostAttribute> jobCostAttributes =
-                                (from DataRow row in priceRows select new JobCostAttribute((DataRow)row));
+                                (from DataRow row in priceRows select new JobCostAttribute(row));
 
             foreach (JobCostAttribute attribute in paperSizes)
             {

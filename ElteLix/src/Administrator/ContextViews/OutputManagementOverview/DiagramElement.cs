@@ -566,7 +566,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     break;
                 case 2:
                     fonts_h = ((float)textHeight) / StockFonts[1].Height;
-                    graphics.DrawString((string)lines[0] + " " + (string)lines[1], ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[1], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 4, imageSize.Width, textHeight), stringFormat);
+                    graphics.DrawString(lines[0] + " " + lines[1], ElteLix.Library.Utility.FontUtility.GetFont(StockFonts[1], fonts_h, GraphicsUnit.Pixel), new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 4, imageSize.Width, textHeight), stringFormat);
                     break;
                 default:
                     {
@@ -600,7 +600,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// <returns></returns>
         public static int CalculateTextHeight(int textLines)
         {
-            return (int)(fontHeight * textLines);
+            return fontHeight * textLines;
         }
 
         /// <summary>

@@ -143,8 +143,8 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 return;
             }
         
-            string text = "<b>" + (targetElement as DiagramElement).name + "</b>";
-            string source = "<b>" + (sourceElement as DiagramElement).name + "</b>";
+            string text = "<b>" + targetElement.name + "</b>";
+            string source = "<b>" + sourceElement.name + "</b>";
 
 
             if (targetElement.type == DiagramObjectType.Device)
@@ -205,7 +205,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             if (targetElement.type == DiagramObjectType.Device && sourceElement.type == DiagramObjectType.Queue)
             {
-                if (MessageBox.Show(string.Format("Do you want to associate {0} with {1}?", (sourceElement as DiagramElement).description, targetElement.name), "Associate Objects", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                if (MessageBox.Show(string.Format("Do you want to associate {0} with {1}?", sourceElement.description, targetElement.name), "Associate Objects", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 {
                     _view.FindForm().Cursor = System.Windows.Forms.Cursors.Default;
                     _view.CleanToolTip();
@@ -215,7 +215,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
             if (targetElement.type == DiagramObjectType.Printgroup && sourceElement.type == DiagramObjectType.Queue)
             {
-                if (MessageBox.Show(string.Format("Do you want to associate {0} with {1}?", (sourceElement as DiagramElement).description, targetElement.name), "Associate Objects", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                if (MessageBox.Show(string.Format("Do you want to associate {0} with {1}?", sourceElement.description, targetElement.name), "Associate Objects", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 {
                     _view.FindForm().Cursor = System.Windows.Forms.Cursors.Default;
                     _view.CleanToolTip();

@@ -32,7 +32,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                 else
                 {
                     var deviceImage = diagramElement.DeviceImage;
-                    var deviceImageLocation = new System.Drawing.Point((int)(Size.Width / 2) - (int)(deviceImage.Width / 2), (int)(Size.Height / 2) - (int)(deviceImage.Height / 2));
+                    var deviceImageLocation = new System.Drawing.Point(Size.Width / 2 - deviceImage.Width / 2, Size.Height / 2 - deviceImage.Height / 2);
                     graphics.DrawImage(deviceImage, deviceImageLocation.X, deviceImageLocation.Y, deviceImage.Width, deviceImage.Height);
 
                     string text = selectedObjectCount.ToString();

@@ -54,14 +54,14 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         protected override void SetupVerticalScrollBar(System.Windows.Forms.VScrollBar verticalScrollBar)
         {
             verticalScrollBar.Minimum = 0;
-            verticalScrollBar.Maximum = (int)Root.Height + Padding.Bottom;
+            verticalScrollBar.Maximum = Root.Height + Padding.Bottom;
             verticalScrollBar.SmallChange = Padding.Bottom;
-            verticalScrollBar.LargeChange = (int)(((float)ClientSize.Height / (float)36));
+            verticalScrollBar.LargeChange = (int)(((float)ClientSize.Height / 36));
         }
 
         protected override void AdjustVerticalScrollBar(System.Windows.Forms.VScrollBar verticalScrollBar)
         {
-            verticalScrollBar.Maximum = Padding.Bottom + (int)Root.Height;
+            verticalScrollBar.Maximum = Padding.Bottom + Root.Height;
         }
 
         protected override void SetupHorizontalScrollBar(System.Windows.Forms.HScrollBar horizontalScrollBar)
@@ -172,7 +172,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             Padding = new Padding(40, 6, 0, 6);
 
             for (int x = 0; x < 3; x++)
-                SetColumnWidth(x, (int)(this.Width - HeaderWidth) / 3);
+                SetColumnWidth(x, (this.Width - HeaderWidth) / 3);
 
 
             Root.State = ElteLix.Administrator.Controls.Diagram.ElementState.Unselected;
@@ -200,7 +200,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         {
             // Redefine width to include three columns 
             for (int x = 0; x < 3; x++)
-                SetColumnWidth(x, (int)(this.Width - HeaderWidth) / 3);
+                SetColumnWidth(x, (this.Width - HeaderWidth) / 3);
 
 
             columnWidths.CopyTo(VisibleColumnWidths, 0);

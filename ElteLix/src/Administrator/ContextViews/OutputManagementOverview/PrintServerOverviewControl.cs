@@ -359,7 +359,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 		{
 			var diagramElements = new Dictionary<CopyStationDiagramElement, IEnumerable<DiagramElement>>();
 			DataCache<CopyStation>.Instance.Each(cs =>
-				AddElementToElementCollection(Diagram.AddElement(new CopyStationDiagramElement((CopyStation)cs, DiagramElementSize, parentElement, ElementSize.Width * 2 * cs.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
+				AddElementToElementCollection(Diagram.AddElement(new CopyStationDiagramElement(cs, DiagramElementSize, parentElement, ElementSize.Width * 2 * cs.PrintGroup.Devices().Length - parentElement.Location.X)), diagramElements));
 		}
 		private void AddInCompletePrintStationsToDiagram(DiagramElement parentElement)
 		{

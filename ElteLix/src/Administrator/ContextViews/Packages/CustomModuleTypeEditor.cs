@@ -25,8 +25,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             {
                 string[] customModuleNames = (from IListBoxItem source in list
                                             where ((((CustomModule)source).Loading & (CustomModuleLoading.OnDemand)) == (CustomModuleLoading.OnDemand))
-                                            select ((
-                IListBoxItem)source).DisplayText).ToArray();
+                                            select source.DisplayText).ToArray();
                 return System.String.Join(", ", customModuleNames);
             }
             return null;
@@ -107,8 +106,8 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             var checkListItemEditorControl = (control as CheckListItemEditorControl);
 
-            this.SetupCellValue(context, (checkListItemEditorControl.CheckedListBox1 as CheckedListBox));
-            (checkListItemEditorControl.CheckedListBox1 as CheckedListBox).ClearSelected();
+            this.SetupCellValue(context, checkListItemEditorControl.CheckedListBox1);
+            checkListItemEditorControl.CheckedListBox1.ClearSelected();
 
             if (value != null)
             {
@@ -117,16 +116,16 @@ namespace ElteLix.Administrator.ContextViews.Packages
                     var enumerableValues = (value as System.Collections.IEnumerable).Cast<IListBoxItem>().ToArray();
                     foreach (var selectedItem in enumerableValues)
                     {
-                        int index = (checkListItemEditorControl.CheckedListBox1 as CheckedListBox).Items.IndexOf(selectedItem);
+                        int index = checkListItemEditorControl.CheckedListBox1.Items.IndexOf(selectedItem);
                         if (index != -1) //-1 not fount
-                            (checkListItemEditorControl.CheckedListBox1 as CheckedListBox).SetItemChecked(index, true);
+                            checkListItemEditorControl.CheckedListBox1.SetItemChecked(index, true);
                     }
                 }
             }
 
             checkListItemEditorControl.EanbleOkButton = checkListItemEditorControl.CheckedListBox1.CheckedItems.Count > 0;
 
-            CheckedListBox checkedListBox = checkListItemEditorControl.CheckedListBox1 as CheckedListBox;
+            CheckedListBox checkedListBox = checkListItemEditorControl.CheckedListBox1;
             if (checkedListBox != null)
             {
                 checkedListBox.ItemCheck += (sender, e) =>
@@ -143,7 +142,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         public override void ResetEntryControl(Control control)
         {
             var checkListItemEditorControl = (control as CheckListItemEditorControl);
-            this.ResetCellValue((checkListItemEditorControl.CheckedListBox1 as CheckedListBox), true);
+            this.ResetCellValue(checkListItemEditorControl.CheckedListBox1, true);
 
         }
 

@@ -75,7 +75,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             this.LastBuildTime = (DateTime)dataRow["lastBuildTime"];
             this.EulaFilename = (String)dataRow["eulaFilename"];
             this.PackageGroup = (String)dataRow["packageGroup"];
-            object value = dataRow["supportedArchitectures"] == DBNull.Value ? (object)SupportedArchitectures : dataRow["supportedArchitectures"];
+            object value = dataRow["supportedArchitectures"] == DBNull.Value ? SupportedArchitectures : dataRow["supportedArchitectures"];
             this.SupportedArchitectures = (Architectures)value;
             this.EvritroModules = new List<IListBoxItem>(from Int32 pm in (int[])dataRow["evritroModules"] select new EvritroCustomModule { Id = pm });
             this.SpoolQueues = new List<IListBoxItem>(from Int32 cm in (int[])dataRow["spoolqs"] select new SpoolqCustomModule { Id = cm });
@@ -699,7 +699,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
 
             if (selectedPackages == null)
             {
-                Package package = SelectedRow as Package;
+                Package package = SelectedRow;
                 if (package == null)
                 {
                     MessageBox.Show("Select a package to build.");
@@ -822,7 +822,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         {
             PSComDBClient dbClient = SelectedRow.ActiveSession.ComputerDatabase.CreateConnection() as PSComDBClient;
 
-            if (ValidatePackage(dbClient, SelectedRow as Package, true))
+            if (ValidatePackage(dbClient, SelectedRow, true))
             {
                 var executable = String.Empty;
                 var executingAssemblyLocation = Assembly.GetExecutingAssembly().Location;

@@ -426,7 +426,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 case 1:
                     relatedPrinterIds = null;
                     if (this.RelatedPrinters != null)
-                        relatedPrinterIds = RelatedPrinters.Select((Func<IListBoxItem, int>)(d => d.ListBoxId)).HashSeparate();
+                        relatedPrinterIds = RelatedPrinters.Select(d => d.ListBoxId).HashSeparate();
                     option = 0;
                     if (relatedPrinterIds != null)
                     {
@@ -463,7 +463,7 @@ namespace ElteLix.Administrator.ContextViews.PrintGroups
                 default:
                     relatedPrinterIds = null;
                     if (this.RelatedPrinters != null)
-                        relatedPrinterIds = RelatedPrinters.Select((Func<IListBoxItem, int>)(d => d.ListBoxId)).HashSeparate();
+                        relatedPrinterIds = RelatedPrinters.Select(d => d.ListBoxId).HashSeparate();
                     relatedQueueIds = null;
 
                     if (RelatedQueues != null && RelatedQueues.Count > 0)

@@ -171,7 +171,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                         
             if (selectedPrintGroup != null && selectedPrintGroup is PrintGroup)
             {
-                this.dataFilter.IntegerValues["#IdentityColumn#"] = ((PrintGroup)selectedPrintGroup).Jobs().Select(pj => pj.Id.Value);
+                this.dataFilter.IntegerValues["#IdentityColumn#"] = selectedPrintGroup.Jobs().Select(pj => pj.Id.Value);
 
                 this.dataSortDescriptionColle.Clear();
 

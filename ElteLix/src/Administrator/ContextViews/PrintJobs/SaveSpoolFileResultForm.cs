@@ -41,12 +41,12 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
             gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.BillUNC].AppearanceCell.TextOptions.HAlignment = HorzAlignment.Default;
             // Each of these columns is shown only when its matching ScreenElementOptions value is
             // non-zero.
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.CardTypeLabel].Visible = (int)ScreenElementOptions.CardTypeLabel != 0;
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.DatespoolName].Visible = (int)ScreenElementOptions.DatespoolName != 0;
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.LocalSiteName].Visible = (int)ScreenElementOptions.LocalSiteName != 0;
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.ManagerSubject].Visible = (int)ScreenElementOptions.ManagerSubject != 0;
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.ManagerMessage].Visible = (int)ScreenElementOptions.ManagerMessage != 0;
-            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.Status].Visible = (int)ScreenElementOptions.Status != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.CardTypeLabel].Visible = ScreenElementOptions.CardTypeLabel != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.DatespoolName].Visible = ScreenElementOptions.DatespoolName != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.LocalSiteName].Visible = ScreenElementOptions.LocalSiteName != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.ManagerSubject].Visible = ScreenElementOptions.ManagerSubject != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.ManagerMessage].Visible = ScreenElementOptions.ManagerMessage != 0;
+            gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.Status].Visible = ScreenElementOptions.Status != 0;
             // Sort positions come straight from the option values; in the DevExpress grid a
             // negative SortIndex leaves a column unsorted.
             gridView1.Columns[(int)SaveSpoolFileReportTableColumnIndexes.SendStatus].SortIndex = (int)ScreenElementOptions.SendStatus;

@@ -180,7 +180,7 @@ namespace ElteLix.Administrator.ContextViews.PrinterDevices
             Server = dataRow["Server"].ToString();
 
             if(dataRow["Description"] != DBNull.Value)
-            Description = (string)dataRow["Description"].ToString();
+            Description = dataRow["Description"].ToString();
 
             if(dataRow["driver.Name"] != DBNull.Value)
                 Driver = new PrinterDriver(PrinterDriver.Populate(AdminGlobal.DBClient).AsEnumerable().Single(row => Equals(row["Name"], dataRow["driver.Name"].ToString())));

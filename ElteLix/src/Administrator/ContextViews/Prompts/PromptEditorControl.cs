@@ -134,7 +134,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
                 dbClient.SQLBuilderAddFilter(PSComDBClient.Enum.Context.PromptId, promptId);
                 dbClient.RequestContext.contextType = PSComDBClient.Enum.ContextType.Preview;
                 Prompt[] result = { new Prompt(ElteLix.Administrator.ContextViews.Prompts.Prompt.GetData(dbClient).Tables[0].Rows[0]) };
-                Prompt[] data = (Prompt[])result;
+                Prompt[] data = result;
                 this.promptText.ReadOnly = true;
                 foreach (Prompt item in data)
                 {

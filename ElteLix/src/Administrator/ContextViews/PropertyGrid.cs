@@ -537,7 +537,7 @@ namespace ElteLix.Administrator.ContextViews
         // Selects next/previous GridItem from the propertygrid.
         public bool SelectGridItem(bool upDirection)
         {
-            PropertyGrid pg = this as PropertyGrid;
+            PropertyGrid pg = this;
             GridItem selGridItem = null;
             if (upDirection == false)
             {

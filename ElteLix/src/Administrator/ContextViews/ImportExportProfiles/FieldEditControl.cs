@@ -169,8 +169,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
 		    DataRow blankRow = fieldDataTable.NewRow();
             var lastRow = fieldDataTable.Rows.Count == 0 ? null : fieldDataTable.Rows[fieldDataTable.Rows.Count - 1];
-		    double newPosition = lastRow == null ? 30000 : Convert.ToDouble(lastRow["Position"]) + 10.0;
-			blankRow["Position"] = newPosition;
+			blankRow["Position"] = lastRow == null ? 30000 : Convert.ToDouble(lastRow["Position"]) + 10.0;
 			blankRow["Width"] = 0;
 			for (var i=0;i<fieldDataTable.Rows.Count;i++)
 			{

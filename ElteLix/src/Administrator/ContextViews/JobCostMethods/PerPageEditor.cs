@@ -402,8 +402,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             }
             else
             {
-                PerPageAttributeCosts newPerPage = new PerPageAttributeCosts(editorControl.PriceLines);
-                return newPerPage;
+                return new PerPageAttributeCosts(editorControl.PriceLines);
             }
         }
         #endregion 

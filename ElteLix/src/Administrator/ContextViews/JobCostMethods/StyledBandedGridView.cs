@@ -40,8 +40,7 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             OptionsView.EnableAppearanceOddRow = true;
             OptionsView.ColumnHeaderAutoHeight = DevExpress.Utils.DefaultBoolean.False;
             OptionsView.ShowPreviewLines = true;
-            Color rowBackColor = Appearance.Row.BackColor;
-            Appearance.FocusedRow.BackColor = rowBackColor;
+            Appearance.FocusedRow.BackColor = Appearance.Row.BackColor;
             Appearance.FocusedRow.Options.UseBackColor = true;
             this.FocusRectStyle = DrawFocusRectStyle.None;
             this.BestFitMaxRowCount = 1;

@@ -794,9 +794,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
     /// <param name="args">The arguments.</param>
     public virtual void RetrieveMakeModel( object item, System.EventArgs args )
     {
-      var printerDevices = this.SelectedObjects().OfType<ControlledDevice>();
-
-      foreach( var printerDevice in printerDevices )
+      foreach( var printerDevice in this.SelectedObjects().OfType<ControlledDevice>() )
       {
         printerDevice.UpdateMakeModelFromSNMPMIB();
       }
@@ -1233,9 +1231,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         var firstPrintServer = serverEnumerator.Current;
 
         // grab all queues and printers for reference.
-        var objects = dbClient.GetAllChildren( firstPrintServer.Id );
-
-        foreach( var obj in objects )
+        foreach( var obj in dbClient.GetAllChildren( firstPrintServer.Id ) )
         {
           Type type = Types.StringType( obj.DescriptiveType );
 

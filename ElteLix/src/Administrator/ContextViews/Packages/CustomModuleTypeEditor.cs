@@ -113,8 +113,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             {
                 if (value is System.Collections.IEnumerable)
                 {
-                    var enumerableValues = (value as System.Collections.IEnumerable).Cast<IListBoxItem>().ToArray();
-                    foreach (var selectedItem in enumerableValues)
+                    foreach (var selectedItem in (value as System.Collections.IEnumerable).Cast<IListBoxItem>().ToArray())
                     {
                         int index = checkListItemEditorControl.CheckedListBox1.Items.IndexOf(selectedItem);
                         if (index != -1) //-1 not fount

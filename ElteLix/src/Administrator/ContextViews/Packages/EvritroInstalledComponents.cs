@@ -416,9 +416,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
         /// </summary>
         public void IsDuplicateDataObjectXXX()
         {
-            var items = (from p in Cache.FindObjects<Package>() where p != null select p);
-
-            foreach (var item in items)
+            foreach (var item in (from p in Cache.FindObjects<Package>() where p != null select p))
             {
                 if (item.Id != this.Id)
                 {

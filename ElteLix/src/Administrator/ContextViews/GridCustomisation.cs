@@ -278,8 +278,7 @@ namespace ElteLix.Administrator.ContextViews
                     }
                     else
                     {
-                        DXMenuItem item = this.AddMenuItem(StringResourceManager.Instance["GridStringId.SelectColumnsCustomisationText"], new EventHandler(this.OnMenuItemClick), null, this.GetColumnCustomisationImage());
-                        this.selectColumnsMenuItem = item;
+                        this.selectColumnsMenuItem = this.AddMenuItem(StringResourceManager.Instance["GridStringId.SelectColumnsCustomisationText"], new EventHandler(this.OnMenuItemClick), null, this.GetColumnCustomisationImage());
                     }
                 }
                 if (Environment.GetEnvironmentVariable("EVRITRO_SHOW_DEVELOPER_OPTION") == Boolean.TrueString)

@@ -773,9 +773,8 @@ namespace ElteLix.Administrator.ContextViews
                 {
                     object obExp = GetType().InvokeMember("SelectedGridEntry", BindingFlags.IgnoreCase | BindingFlags.NonPublic |
                                         BindingFlags.GetProperty | BindingFlags.Instance, null, this, null);
-                    ITypeDescriptorContext descriptorContext = obExp.GetType().InvokeMember("Context", BindingFlags.IgnoreCase | BindingFlags.NonPublic |
+                    return obExp.GetType().InvokeMember("Context", BindingFlags.IgnoreCase | BindingFlags.NonPublic |
                                         BindingFlags.GetProperty | BindingFlags.Instance, null, obExp, null) as ITypeDescriptorContext;
-                    return descriptorContext;
                 }
 
                 return null;

@@ -23,8 +23,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
         public override void SetupEntryControl(System.Windows.Forms.Control control, ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             PromptEditorControl pec = control as PromptEditorControl;
-            IWindowsFormsEditorService editorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-            pec.EditorService = editorService;
+            pec.EditorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
             pec.Prompt = GetPromptFrom(context).PromptText.Split(new char[] { '\n' });
         }
 

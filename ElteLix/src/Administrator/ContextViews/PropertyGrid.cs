@@ -584,10 +584,10 @@ namespace ElteLix.Administrator.ContextViews
             }
             else
             {
-                GridItem item2 = isUpDirection ? PreviousGridItem(SelectedGridItem) : NextGridItem(SelectedGridItem, true);
-                if (item2 != null)
+                GridItem adjacentItem = isUpDirection ? PreviousGridItem(SelectedGridItem) : NextGridItem(SelectedGridItem, true);
+                if (adjacentItem != null)
                 {
-                    SelectedGridItem = item2;
+                    SelectedGridItem = adjacentItem;
                     Refresh();
                 }
             }

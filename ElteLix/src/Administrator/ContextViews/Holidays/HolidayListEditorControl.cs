@@ -78,16 +78,16 @@ namespace ElteLix.Administrator.ContextViews.Holidays
             {
                 if (e.Value != null)
                 {
-                    DateTime temp1 = DateTime.MaxValue;
+                    DateTime enteredDate = DateTime.MaxValue;
                     // The editor value is converted to string before parsing, so text that doesn't
                     // parse as a date under the current culture is rejected with an error shown in
                     // the cell.
-                    if (!DateTime.TryParse(Convert.ToString(e.Value), out temp1))
+                    if (!DateTime.TryParse(Convert.ToString(e.Value), out enteredDate))
                     {
                         e.ErrorText = "Invalid Date Entry.";
                         e.Valid = false;
                     }
-                    else if (this.Holidays.Rows.Cast<DataRow>().Any(h => h[Constants.HolidayDateColumn] is DateTime && temp1.Date.Equals(((DateTime)h[Constants.HolidayDateColumn]).Date)))
+                    else if (this.Holidays.Rows.Cast<DataRow>().Any(h => h[Constants.HolidayDateColumn] is DateTime && enteredDate.Date.Equals(((DateTime)h[Constants.HolidayDateColumn]).Date)))
                     {
                         // Reached when the parsed day matches an existing row by Date part alone,
                         // so a stored time of day can't produce a second entry for the same day.

@@ -587,40 +587,40 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             Func<DataRow, bool> func;
             func = (DataRow dr) =>
             {
-                bool flag;
-                bool flag1;
-                bool flag2;
+                bool perPageCostMatches;
+                bool perJobCostMatches;
+                bool thirdPartyChargingMatches;
                 if (dr != null && (int)dr[Columns.JobCostMethod.JobCostMethodId] == this.Id)
                 {
                     if (this.PerPageAttributeCosts != null)
                     {
-                        flag = false;
+                        perPageCostMatches = false;
                     }
                     else
                     {
-                        flag = dr[Columns.JobCostMethod.PerPageCost] == DBNull.Value;
+                        perPageCostMatches = dr[Columns.JobCostMethod.PerPageCost] == DBNull.Value;
                     }
-                    if (flag)
+                    if (perPageCostMatches)
                     {
                         if (this.PerJobAttributeCosts != null)
                         {
-                            flag1 = false;
+                            perJobCostMatches = false;
                         }
                         else
                         {
-                            flag1 = dr[Columns.JobCostMethod.PerJobCost] == DBNull.Value;
+                            perJobCostMatches = dr[Columns.JobCostMethod.PerJobCost] == DBNull.Value;
                         }
-                        if (flag1)
+                        if (perJobCostMatches)
                         {
                             if (dr[Columns.JobCostMethod.JobCostMethodThirdPartyChargingRow] != null)
                             {
-                                flag2 = dr[Columns.JobCostMethod.JobCostMethodThirdPartyChargingRow].Equals(this.ThirdPartyChargingOverrides);
+                                thirdPartyChargingMatches = dr[Columns.JobCostMethod.JobCostMethodThirdPartyChargingRow].Equals(this.ThirdPartyChargingOverrides);
                             }
                             else
                             {
-                                flag2 = false;
+                                thirdPartyChargingMatches = false;
                             }
-                            if (flag2)
+                            if (thirdPartyChargingMatches)
                             {
                                 return true;
                             }

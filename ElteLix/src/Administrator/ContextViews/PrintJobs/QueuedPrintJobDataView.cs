@@ -139,15 +139,15 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
                 queuedJobIds.AddRange(((ControlledDevice)Controller.DataObject).CancelPrintJob(cancelJobIds));
                 // Views are refreshed only when the service reports success, and that result is
                 // also the method's return value.
-                bool flag = Controller.PrintJobService.SetPrintJobsAsDeleted(queuedJobIds.ToArray());
-                if (flag)
+                bool jobsMarkedDeleted = Controller.PrintJobService.SetPrintJobsAsDeleted(queuedJobIds.ToArray());
+                if (jobsMarkedDeleted)
                 {
                     EventLogService.Write(EventLogFileCategory.ADMINISTRATOR, EventLogLevel.NORMAL, "0014 Query Queued PrintJobs and Delete");
                     Controller.RefreshContextView();
                     RefreshRelatedObjects();
                 }
 
-                return flag;
+                return jobsMarkedDeleted;
             }
 
             // Reached with no service call when nothing was selected or every selected job was

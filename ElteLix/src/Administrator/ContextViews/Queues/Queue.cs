@@ -180,7 +180,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "ElteLix.Administrator.ContextViews.ConfirmationDialogs.FacilitatedException.ShowInformation(System.String,System.String)")]
         [PropertySortOrder(3), SRCategory("Queue.Category.General")]
         [Editor(typeof(ListBoxEditor<PrintGroup>), typeof(UITypeEditor)), TypeConverter(typeof(ListBoxItemTypeConverter<PrintGroup>))]
-        [DataObjectGridColumn(FormatProvider = typeof(ListBoxItemTypeConverter<PrintGroup>)), DefaultValue((string)null)]
+        [DataObjectGridColumn(FormatProvider = typeof(ListBoxItemTypeConverter<PrintGroup>)), DefaultValue(null)]
         public PrintGroup PrintGroup {
             // the group of the row's id, read when first asked (the print groups read their queues)
             get { return ConvertPropertyValue<PrintGroup>(_printGroup ?? (_printGroup = DBPrintGroup == null ? null : BindingListCache.Cache.FindObjects<PrintGroup>().FirstOrDefault(g => g.Id == DBPrintGroup))); }
@@ -580,7 +580,7 @@ namespace ElteLix.Administrator.ContextViews.Queues {
         public virtual List<string> PropertyGridOnPropertyChanged(object sender, PropertyValueChangedEventArgs e) {
             List<string> returnedValue = null;
 
-            var gridItem = e.ChangedItem as System.Windows.Forms.GridItem;
+            var gridItem = e.ChangedItem;
             switch (gridItem.Label) {
                 case "Related Printers":
                     //Method was only called when the user changed the item and closed the dialog.

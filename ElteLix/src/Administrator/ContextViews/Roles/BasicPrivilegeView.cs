@@ -206,8 +206,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 applicationRoleComboBoxEdit.Properties.Items.AddRange(applicationRoles.Skip(1).Select(r => r.Name).ToList());
             }
 
-            List<ResourceObject> resourceObjectsLocal = usersList.GetAllUserAccounts(returnFullPath: true);
-            foreach(ResourceObject r in resourceObjectsLocal)
+            foreach(ResourceObject r in usersList.GetAllUserAccounts(returnFullPath: true))
                 if(!resourceObjects.Contains(r))
                     resourceObjects.Add(r);
 
@@ -218,8 +217,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
         bool CanEditPrivileges(Role role)
         {
             return (StaticHelper.IAvailableManagementZones.ManagementZones.Where(m => m.Zone.IsCurrent && m.Zone.RootKey == role.ManagementZoneReference && m.Permission == (int)AccessPermissions.FullAccess).Count() == 1 &&
-                         managementZonePrivilegeEditor.ManagementZones.Where(m => m.Zone.IsCurrent && m.Zone.RootKey == (GetFocusedManagementZone() == null ? (int?)null : GetFocusedManagementZone().Zone.RootKey) && 
-                             (m.Permission == (int)AccessPermissions.FullAccess || m.Permission == (int)AccessPermissions.ModifyRoles || (int)m.Permission == (int)AccessPermissions.ReadOnly || m.Permission == (int)AccessPermissions.ReadWrite)).Count() == 1);
+                         managementZonePrivilegeEditor.ManagementZones.Where(m => m.Zone.IsCurrent && m.Zone.RootKey == (GetFocusedManagementZone() == null ? null : GetFocusedManagementZone().Zone.RootKey) && 
+                             (m.Permission == (int)AccessPermissions.FullAccess || m.Permission == (int)AccessPermissions.ModifyRoles || m.Permission == (int)AccessPermissions.ReadOnly || m.Permission == (int)AccessPermissions.ReadWrite)).Count() == 1);
         }
 
         void UpdateErrors()

@@ -35,8 +35,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             ListBox objectList = this.checkedListBoxObjects;
             // Copies the sequence into a new list, so later changes to the caller's collection do
             // not reach the list box.
-            var sortedList = new List<T>(list);
-            objectList.DataSource = sortedList;
+            objectList.DataSource = new List<T>(list);
             objectList.DisplayMember = displayField;
         }
 

@@ -198,8 +198,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
             public bool HasError()
             {
-                bool hasError = ErrorInfo.Any(ei => ei.Value != null);
-                return hasError;
+                return ErrorInfo.Any(ei => ei.Value != null);
             }
 
             void DevExpress.XtraEditors.DXErrorProvider.IDXDataErrorInfo.GetPropertyError(string propertyName, DevExpress.XtraEditors.DXErrorProvider.ErrorInfo info)
@@ -303,8 +302,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 this.editingOn = true;
                 var rop = this.resourceObjectPrivileges.FirstOrDefault(r => r.Object == Object);
                 
-                var row = resourceObjectGridView.GetRowHandle(resourceObjectPrivileges.IndexOf(rop));
-                resourceObjectGridView.FocusedRowHandle = row;
+                resourceObjectGridView.FocusedRowHandle = resourceObjectGridView.GetRowHandle(resourceObjectPrivileges.IndexOf(rop));
                 resourceObjectGridView.FocusedColumn = objectColumn;
                 resourceObjectGridView.ShowEditor();
             }

@@ -32,7 +32,7 @@ namespace ElteLix.Administrator.ContextViews.Roles {
         private Microsoft.ManagementConsole.Action reassignZoneAction;
 
         public RolePrivilegeControl()
-            : base((Type)null)
+            : base(null)
         {
             this.InitializeComponent();
             this.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -66,8 +66,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 //Enable the controls so the user will be able to interact with them
                 this.gridView1.OptionsBehavior.Editable = true;
 
-                DataTable newSource = GetRoleZonePrivilegeLevels();
-                gridControl1.DataSource = newSource;
+                gridControl1.DataSource = GetRoleZonePrivilegeLevels();
 
                 gridView1.Columns["RoleId"].Visible = false;
                 gridView1.Columns["RoleName"].OptionsColumn.AllowEdit = false;
@@ -117,9 +116,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                     this.gridView1.OptionsBehavior.Editable = false;
                 }
 
-                DataTable newSource = GetRoleZonePrivilegeLevels();
-
-                gridControl1.DataSource = newSource;
+                gridControl1.DataSource = GetRoleZonePrivilegeLevels();
             }
             gridView1.EndUpdate();
             this.gridControl1.Refresh();
@@ -186,7 +183,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                 var queryResult1 = dbClient.GetDataTable(sql1);
                 var queryResult2 = dbClient.GetDataTable(sql2);
-                roleZoneMatrix = queryResult1 as DataTable;
+                roleZoneMatrix = queryResult1;
                 if (queryResult1 != null && queryResult2 != null)
                 {
                     foreach (DataRow zone in queryResult2.Rows)
@@ -198,8 +195,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         }
                         if (!roleZoneMatrix.Columns.Contains(ZONE + zone.Field<object>("DisplayName")))
                         {
-                            roleZoneMatrix.Columns.Add(ZONE + zone.Field<object>("DisplayName") as string);
-                            roleZoneMatrix.Columns.Add(ZONEOBJECT + zone.Field<object>("DisplayName") as string, typeof(ManagementZone));
+                            roleZoneMatrix.Columns.Add(ZONE + zone.Field<object>("DisplayName"));
+                            roleZoneMatrix.Columns.Add(ZONEOBJECT + zone.Field<object>("DisplayName"), typeof(ManagementZone));
                         }
 
                         if (roleZoneMatrix.Columns.IndexOf(Constants.ZONE_SORTING_COLUMN_NAME) == -1)
@@ -264,7 +261,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 row[ZONEOBJECT + zone.DisplayName] = zone;
                 row[ZONE + zone.DisplayName] = LevelNone;
 
-                if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR) && (bool)(from p in queryResult.AsEnumerable()
+                if (row["RoleName"].Equals(BaseConstants.ADMINISTRATOR) && (from p in queryResult.AsEnumerable()
                            where p.Field<int?>("RoleId") == (int)EvritroRole.EvritroAdmin &&
                                  p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                            select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
@@ -277,7 +274,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
-                else if (row["RoleName"].Equals(BaseConstants.TECH_ADMIN) && (bool)(from p in queryResult.AsEnumerable()
+                else if (row["RoleName"].Equals(BaseConstants.TECH_ADMIN) && (from p in queryResult.AsEnumerable()
                                 where p.Field<int?>("RoleId") == (int)EvritroRole.EvritroTech &&
                                       p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                 select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())
@@ -290,7 +287,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         row[ZONE + zone.DisplayName] = LevelFullControl;
                     }
                 }
-                else if (row["RoleName"].Equals(BaseConstants.DB_ADMIN) && (bool)(from p in queryResult.AsEnumerable()
+                else if (row["RoleName"].Equals(BaseConstants.DB_ADMIN) && (from p in queryResult.AsEnumerable()
                                 where p.Field<int?>("RoleId") == (int)EvritroRole.DBAdmin &&
                                       p.Field<string>("ManagementZoneName") == zone.ManagementZoneName
                                 select p.Field<string>("ManagementZoneName") == zone.ManagementZoneName).FirstOrDefault())

@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.ContextViews.Scripts
         private String _source;
         private byte[] _objectCode;
 
-        public Script() : this((DataRow)null) { }
+        public Script() : this(null) { }
 
         [Browsable(false)]
         public bool IsCreateDataObject { get; set; }

@@ -495,9 +495,7 @@ namespace ElteLix.Administrator.ContextViews.Servers {
         // The text is rebuilt from scratch under the lock on every call.
         allServerTooltipText = string.Empty;
         bool allRunning = true;
-        List<Server> serverList0 = ServerHelper.ServerList().ToList();
-
-        foreach(Server server in serverList0) {
+        foreach(Server server in ServerHelper.ServerList().ToList()) {
           //if the server is null (which is a state that can happen), do not
           //crash the application when the server is null.
           if(server == null) {

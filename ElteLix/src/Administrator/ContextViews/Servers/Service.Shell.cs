@@ -11,7 +11,7 @@ namespace ElteLix.Administrator.ContextViews.Servers
 
         /// <summary>The nodes under the service in the console: the server's services.</summary>
         [Browsable(false)]
-        public System.Collections.IEnumerable ChildNodes { get { return Server == null ? new[] { this } : (System.Collections.IEnumerable)Server.ChildNodes; } }
+        public System.Collections.IEnumerable ChildNodes { get { return Server == null ? new[] { this } : Server.ChildNodes; } }
 
         /// <summary>True when the service runs on another machine than the console's.</summary>
         [Browsable(false)]

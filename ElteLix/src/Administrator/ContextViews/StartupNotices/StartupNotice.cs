@@ -133,8 +133,7 @@ namespace ElteLix.Administrator.ContextViews.StartupNotices
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            DataTable result = dbClient.StartupNoticeGetAll();
-            return result;
+            return dbClient.StartupNoticeGetAll();
         }
 
         public Type CreateDataObjectType => typeof(StartupNoticeCreate);

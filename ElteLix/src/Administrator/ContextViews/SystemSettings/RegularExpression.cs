@@ -83,8 +83,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            DataTable result = dbClient.RegularExpressionGetAll();
-            return result;
+            return dbClient.RegularExpressionGetAll();
         }
 
         public override void Populate(DataRow dataRow)

@@ -79,8 +79,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 
         public static DataTable Populate(PSComDBClient dbClient)
         {
-            DataTable result = dbClient.ServiceTypeGetAll();
-            return result;
+            return dbClient.ServiceTypeGetAll();
         }
 
         public override void Populate(DataRow dataRow)

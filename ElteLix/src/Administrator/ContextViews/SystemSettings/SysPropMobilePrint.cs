@@ -295,8 +295,7 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			(customLinkSource.DataSource as CustomLinkList).Add(link);
 
 			int listIndex = (customLinkSource.DataSource as CustomLinkList).IndexOf(link);
-			int handle = CustomLinksGridView.GetRowHandle(listIndex);
-			CustomLinksGridView.FocusedRowHandle = handle;
+			CustomLinksGridView.FocusedRowHandle = CustomLinksGridView.GetRowHandle(listIndex);
 		}
 
 		private void DeleteButton_Click(object sender, EventArgs e)
@@ -359,20 +358,17 @@ namespace ElteLix.Administrator.ContextViews.SystemSettings
 			PrintCenterChargingModelLabel.Bind(c => c.Visible, jobAttrSource,
 												delegate(object value)
 												{
-													var b = bool.Parse(value.ToString());
-													return b;
+													return bool.Parse(value.ToString());
 												});
 			PrintCenterChargingModel.Bind(c => c.Visible, jobAttrSource,
 												delegate(object value)
 												{
-													var b = bool.Parse(value.ToString());
-													return b;
+													return bool.Parse(value.ToString());
 												});
 			ShowCostConfirmation.Bind(c => c.Visible, jobAttrSource,
 												delegate(object value)
 												{
-													var b = bool.Parse(value.ToString());
-													return b;
+													return bool.Parse(value.ToString());
 												});
 		}
 

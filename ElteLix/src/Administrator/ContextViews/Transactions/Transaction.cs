@@ -170,7 +170,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
             switch (e.PropertyName)
             {
                 case "Amount":
-                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
+                    p = ((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";
@@ -181,7 +181,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                     }
                     break;
                 case "CostCenters":
-                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
+                    p = ((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";
@@ -192,7 +192,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                     }
                     break;
                 case "IsOffline":
-                    p = (DataObjectCustomProperty)((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
+                    p = ((DataObject)sender).GetCustomProperties().FirstOrDefault(x => x.Name == e.PropertyName);
                     if (p != null)
                     {
                         p.Category = "Transaction.Category.Billing";

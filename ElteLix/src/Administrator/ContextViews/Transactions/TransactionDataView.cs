@@ -373,11 +373,11 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                 {
                     if (outputCSV)
                     {
-                        lineToWrite = lineToWrite + "\"" + FormatString(Convert.ToString(table.GetValue((int)archiveColumnFormat.Index)), archiveColumnFormat.Format) + "\"" + CSVArchiver.FieldSeparator;
+                        lineToWrite = lineToWrite + "\"" + FormatString(Convert.ToString(table.GetValue(archiveColumnFormat.Index)), archiveColumnFormat.Format) + "\"" + CSVArchiver.FieldSeparator;
                     }
                     else
                     {
-                        string val = FormatString(Convert.ToString(table.GetValue((int)archiveColumnFormat.Index)), archiveColumnFormat.Format);
+                        string val = FormatString(Convert.ToString(table.GetValue(archiveColumnFormat.Index)), archiveColumnFormat.Format);
                         int width = archiveColumnFormat.Width;
                         lineToWrite = lineToWrite + String.Format("{0," + width + "}", val != null && val.Length <= width ? val : val != null ? val.Substring(0, width) : val);
                     }

@@ -93,7 +93,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
             {
                 var num = value.ToString();
                 num = num.Replace(".", culture.NumberFormat.NumberDecimalSeparator).Replace(",", culture.NumberFormat.NumberDecimalSeparator);
-                var amount = CurrencyConverter.Instance.ValidateInput((string)num) ? (object)Double.Parse((string)num, culture) : null;
+                var amount = CurrencyConverter.Instance.ValidateInput(num) ? (object)Double.Parse(num, culture) : null;
                 // The amount in the type of the property it is for (a float? cost takes no double).
                 Type type = (amount == null || context == null || context.PropertyDescriptor == null) ? null : context.PropertyDescriptor.PropertyType;
                 return type == null ? amount : Convert.ChangeType(amount, Nullable.GetUnderlyingType(type) ?? type, culture);
@@ -154,9 +154,7 @@ namespace ElteLix.Administrator.ContextViews.TypeConverters
                 Decimal dec = (Decimal)value;
 
                 int exp = (Decimal.GetBits(dec)[3] >> 16) & 0x00ff;
-                int digits = exp - (int)Decimal.Floor(Decimal.Divide(Decimal.Remainder(dec, 1), new Decimal(1.0e-28)));
-
-                return digits;
+                return exp - (int)Decimal.Floor(Decimal.Divide(Decimal.Remainder(dec, 1), new Decimal(1.0e-28)));
             }
 
             throw new ArgumentException("GetEffectiveDecimalDigits expected a Decimal value", "value");

@@ -26,7 +26,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 			List<IListBoxItem> combinedFilterItems;
 			try
 			{
-				IEnumerable<IListBoxItem> source = ((IEnumerable)ObjectPopulation.Instance.GetList(typeof(T))).Cast<IListBoxItem>();
+				IEnumerable<IListBoxItem> source = ObjectPopulation.Instance.GetList(typeof(T)).Cast<IListBoxItem>();
 				if (source == null || source.Count<IListBoxItem>() < 1)
 				{
 					combinedFilterItems = Enumerable.Empty<IListBoxItem>().ToList();

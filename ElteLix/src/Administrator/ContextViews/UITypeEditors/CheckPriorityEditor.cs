@@ -49,7 +49,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             IList<IListBoxItem> result;
             try
             {
-                IEnumerable<IListBoxItem> items = ((IEnumerable)ObjectPopulation.Instance.GetList(typeof(T))).Cast<IListBoxItem>();
+                IEnumerable<IListBoxItem> items = ObjectPopulation.Instance.GetList(typeof(T)).Cast<IListBoxItem>();
 
                 if ((items != null) && (items.Count() >= 1))
                 {

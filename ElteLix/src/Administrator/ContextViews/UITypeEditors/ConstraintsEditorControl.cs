@@ -343,7 +343,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
             // ToTable(true, column) keeps one row per distinct value of that column, DBNull
             // included, and the second ToTable copies that table through its default view.
-            foreach (DataRow dataRow in ((DataView)dataTable.DefaultView).ToTable( true, column ).DefaultView.ToTable().Rows)
+            foreach (DataRow dataRow in dataTable.DefaultView.ToTable( true, column ).DefaultView.ToTable().Rows)
             {
                 // The distinct DBNull row is skipped and adds no item.
                 if (dataRow[column] != DBNull.Value)
@@ -447,7 +447,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         protected object[] DataObjectEqualsFilterItems( GridColumn column )
         {
             // A limit of 0, so every object contributes.
-            return DataObjectEqualsFilterItems(column, (Int32)0);
+            return DataObjectEqualsFilterItems(column, 0);
         }
         #endregion
 
@@ -760,8 +760,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         private void OnGridViewSelectionChanged(object sender, DevExpress.Data.SelectionChangedEventArgs e)
         {
             // These are changed here to prevent update loops
-            UnSelectGroupRows(availableGridControl.GridView as GridView);
-            UnSelectGroupRows(selectedGridControl.GridView as GridView);
+            UnSelectGroupRows(availableGridControl.GridView);
+            UnSelectGroupRows(selectedGridControl.GridView);
             UpdatingSelection = true;
 
             UpdateButtons();

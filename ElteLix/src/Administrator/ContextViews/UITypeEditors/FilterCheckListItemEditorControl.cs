@@ -76,9 +76,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                                                       (objType == typeof(Devices.ControlledDevice)) || 
                                                       (objType == typeof(Computers.Computer)));
 
-            DataTable dataSource = CreateDataTable(context, values);
-
-            this.DataSource = dataSource;
+            this.DataSource = CreateDataTable(context, values);
             this.BindDataSource();
 
             filterLabel.Text = Resources.DeviceFilterName_All;

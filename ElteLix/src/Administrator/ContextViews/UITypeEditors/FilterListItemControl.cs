@@ -84,7 +84,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             {
                 selectedItem = value;
                 if (selectedItem is ListBoxItem)
-                    RaiseOnSelectionChanged((int)(((ListBoxItem)selectedItem).Id));
+                    RaiseOnSelectionChanged(((ListBoxItem)selectedItem).Id);
             }
         }
 

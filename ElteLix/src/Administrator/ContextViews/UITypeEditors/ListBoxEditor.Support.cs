@@ -195,8 +195,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             , object value)
         {
             FilterListItemControl c = control as FilterListItemControl;
-            List<IListBoxItem> current = this.MergeCurrentValue(context);
-            c.DataSource = current;
+            c.DataSource = this.MergeCurrentValue(context);
 
             ListBoxAttribute lba = ((ListBoxAttribute)context
                 .PropertyDescriptor.Attributes[typeof(ListBoxAttribute)]);

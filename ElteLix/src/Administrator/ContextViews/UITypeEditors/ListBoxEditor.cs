@@ -109,13 +109,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     l = OnFilteringLValue(l, selectedValues);
                 }
 
-                var n = OnFilteredLValue(
+                return OnFilteredLValue(
                         Convert(
                             OnConverting(
                                 l.Distinct()))
                             );
-
-                return n;
             }
             catch (Exception e)
             {

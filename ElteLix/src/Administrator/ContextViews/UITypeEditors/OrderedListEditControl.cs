@@ -54,8 +54,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// <returns></returns>
         public int GetBestFitHeight()
         {
-            int gridHeight = gridView1.RowHeight * (gridView1.RowCount + 1);
-            return gridHeight;
+            return gridView1.RowHeight * (gridView1.RowCount + 1);
         }
 
         /// <summary>

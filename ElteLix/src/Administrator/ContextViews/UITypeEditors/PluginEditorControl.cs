@@ -163,7 +163,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     scriptIdMapping = new Dictionary<string, int>();
                     foreach (Script s in scripts)
                     {
-                        scriptIdMapping.Add(s.Name, (int)s.RecId);
+                        scriptIdMapping.Add(s.Name, s.RecId);
                     }
                 });
             }
@@ -195,8 +195,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     scriptId = mappedId;
                 }
 
-                Script script = scripts.FirstOrDefault(s => scriptId.HasValue && s.RecId == scriptId);
-                dataRow["ScriptAttribute"] = script;
+                dataRow["ScriptAttribute"] = scripts.FirstOrDefault(s => scriptId.HasValue && s.RecId == scriptId);
             }
 
             return pluginEventsDataTable.Rows.Count > 0;

@@ -206,7 +206,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
                     if ((server != null) && (value == server))
                     {
-                        ServerSelectionControl control = this as ServerSelectionControl;
+                        ServerSelectionControl control = this;
 
                         if (control != null)
                             control.gridView1.FocusedRowHandle = rowHandle;

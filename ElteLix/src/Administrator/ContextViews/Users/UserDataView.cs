@@ -168,8 +168,8 @@ namespace ElteLix.Administrator.ContextViews.Users
                     using (PSComDBClient dbClient = this.CreateNewDbConnection())
                     {
                         string filter = string.Format("PRI_ID={0}", ((User)selectedObjects[0]).Id);
-                        User user = (User)dbClient.User_Fetch(filter)[0];
-                        Purse purse = (Purse)dbClient.Purse_Fetch(user.PRI_PurID);
+                        User user = dbClient.User_Fetch(filter)[0];
+                        Purse purse = dbClient.Purse_Fetch(user.PRI_PurID);
 
                         this.SampleData.ViewCaption.Caption = String.Format(Resources.UserDataView_ViewCaptionUserPurse, user.LogonId, purse.ID);
                         this.SampleData.ViewCaption.LargeImage = this.SampleData.EnabledImage;
@@ -497,9 +497,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                             {
                                 if (e is TransactionFailedException)
                                 {
-                                    TransactionReasonCode trc = ((TransactionFailedException)e).Code;
-
-                                    switch (trc)
+                                    switch (((TransactionFailedException)e).Code)
                                     {
                                         case TransactionReasonCode.LimitExceeded:
                                             {

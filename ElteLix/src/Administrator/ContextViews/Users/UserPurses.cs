@@ -37,7 +37,7 @@ namespace ElteLix.Administrator.ContextViews.Users {
         private double _purse3;
         
         public UserPurses()
-            : base((DataRow)null) {
+            : base(null) {
         }
         public UserPurses(DataRow dataRow)
             : base(dataRow) {

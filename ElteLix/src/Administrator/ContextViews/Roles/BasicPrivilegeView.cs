@@ -627,7 +627,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             if(managementZone != null && !managementZone.inList)
             {
                 string affectedZoneName = managementZone.Name;
-                string strValZZZ = (string)newValue;
+                string newValueText = (string)newValue;
                 HashSet<string> affectedZoneNames = new HashSet<string>();
                 managementZone.ZoneReferenceList.ForEach(z => affectedZoneNames.Add(z.Name));
 
@@ -637,7 +637,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         if (ResourcePrivilege.ShowExtendedPrivilegeNotice("Create") != DialogResult.OK)
                         {
                             string s = managementZone.Name;
-                            managementZone.Name = managementZone.Name.Replace(strValZZZ, "");
+                            managementZone.Name = managementZone.Name.Replace(newValueText, "");
                             s = managementZone.Name;
 
                             IDBClientManager manager1 = BaseClientFactory.NewClient();
@@ -653,7 +653,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                     {
                                 string s = managementZone.Name;
                                 s = managementZone.Name;
-                                managementZone.Name = managementZone.Name.Replace(strValZZZ, "");
+                                managementZone.Name = managementZone.Name.Replace(newValueText, "");
                                 s = managementZone.Name;
 
                                 IDBClientManager manager1 = BaseClientFactory.NewClient();
@@ -670,20 +670,20 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                 #region Aktualisiere DB und Zone Updates
                 string newName = managementZone.Name;
-                string jobString = managementZone.Name;
+                string zoneName = managementZone.Name;
                 ManagementZone focusedMz = null;
 
                 IDBClientManager manager = BaseClientFactory.NewClient();
                 manager.DoCommand(dbClient =>
                 {
-                    focusedMz = dbClient.GetManagementZoneInfo(jobString == "" ? "zonce" : jobString);
+                    focusedMz = dbClient.GetManagementZoneInfo(zoneName == "" ? "zonce" : zoneName);
 
                     if (focusedMz == null)
                     {
                         managementZone.RootKey = managementZone.ParentKey = managementZone.ThreadKey = null;
                         int r = dbClient.UpdateManagementZoneInfo(managementZone);
                     }
-                    managementZone.Name = managementZone.Name.Replace(strValZZZ, "");
+                    managementZone.Name = managementZone.Name.Replace(newValueText, "");
                     focusedMz = dbClient.GetManagementZoneInfo(focusedMz == null ? "zonce" : focusedMz.Name);
 
                     managementZonePrivilegeEditor.focusedManagementZone = focusedMz;

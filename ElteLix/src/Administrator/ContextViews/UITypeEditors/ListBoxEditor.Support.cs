@@ -114,7 +114,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
     {
         #region Private Data Members
         private string showAll;
-        private string emanager;
+        private string checked_;
         private string unchecked_;
         #endregion
 
@@ -134,8 +134,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 
         public string Checked
         {
-            get { return emanager; }
-            set { emanager = value; }
+            get { return checked_; }
+            set { checked_ = value; }
         }
 
         public string UnChecked

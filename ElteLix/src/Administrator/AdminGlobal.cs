@@ -592,7 +592,7 @@ namespace ElteLix.Administrator
             object obj;
 
             if(dataObjectType.IsEnum) {
-                obj = new BindingList<string>((string[])Enum.GetNames(dataObjectType));
+                obj = new BindingList<string>(Enum.GetNames(dataObjectType));
             } else {
                 obj = Activator.CreateInstance(dataObjectType);
             }
@@ -756,7 +756,7 @@ namespace ElteLix.Administrator
         AdminGlobal.SynchronizationContext.Send((
                     __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
-                                (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
+                                DBClient.GetIndividualEntity("SystemLog");
 
                             record.SetValue("Category", Category);
                             record.SetValue("Type", Type);
@@ -775,7 +775,7 @@ namespace ElteLix.Administrator
         AdminGlobal.SynchronizationContext.Send((
                     __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
-                                (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
+                                DBClient.GetIndividualEntity("SystemLog");
 
                             // Category is null
 
@@ -795,7 +795,7 @@ namespace ElteLix.Administrator
         AdminGlobal.SynchronizationContext.Send((
                     __skipThreadChecks => PSComDBClient.DoDBCall((PSComDBClient DBClient) => {
                             ElteLix.Com.PSComTable record =
-                                (ElteLix.Com.PSComTable)DBClient.GetIndividualEntity("SystemLog");
+                                DBClient.GetIndividualEntity("SystemLog");
 
                             // Category is null
 
@@ -826,8 +826,7 @@ namespace ElteLix.Administrator
             HashSet<ElteLix.Administrator.ContextViews.Servers.Service> services = 
                 new HashSet<ElteLix.Administrator.ContextViews.Servers.Service>();
 
-            IBindingList bindingList = (IBindingList)sender;
-            foreach(ElteLix.Administrator.ContextViews.Servers.Server server in bindingList) {
+            foreach(ElteLix.Administrator.ContextViews.Servers.Server server in (IBindingList)sender) {
 
                 foreach(ElteLix.Administrator.ContextViews.Servers.Service service
                         in GetAllServices(server)) {
@@ -895,8 +894,7 @@ namespace ElteLix.Administrator
                 continue;
             }
 
-            ElteLix.Administrator.ContextViews.Servers.Service service = (ElteLix.Administrator.ContextViews.Servers.Service)context;
-            yield return service;
+            yield return (ElteLix.Administrator.ContextViews.Servers.Service)context;
         }
     }
 
@@ -1232,8 +1230,8 @@ namespace ElteLix.Administrator
         /// <param name="args">Action identifier.</param>
         public static void OnChangeControl(object item, ActionEventArgs args)
         {
-            ActionsPaneItem newItem = ((ActionsPaneItem)Array.Find(((Form)args.TargetControl).Tag
-                as ActionsPaneItem[], (IdFound => IdFound.Identifier.CompareTo(args.Action.Identifier) == 0)));
+            ActionsPaneItem newItem = Array.Find(((Form)args.TargetControl).Tag
+                as ActionsPaneItem[], (IdFound => IdFound.Identifier.CompareTo(args.Action.Identifier) == 0));
             BaseUserControl targetControl = (BaseUserControl)newItem.Tag;
             SearchCriteriaCollection criteria = null;
             DataView dataView;
@@ -1291,9 +1289,9 @@ namespace ElteLix.Administrator
                         // update database & client info
                         string nodePath = (item as DataRow)["Server_Name"].ToString()
                             + AdminSnapIn.Delimiter
-                            + ((ActionsPaneItem)Array.Find((((BaseUserControl)targetControl.Tag).TargetControl.Tag)
+                            + Array.Find((((BaseUserControl)targetControl.Tag).TargetControl.Tag)
                             as ActionsPaneItem[], IdFound => IdFound.Identifier.CompareTo(
-                            "newItem_" + increment.ToString()) == 0)).Description;
+                            "newItem_" + increment.ToString()) == 0).Description;
                         int viewIndex = AdminGlobal.adminSnapIn.RootNode.Children[0].Children[0].SearchChildrenForNode(
                             nodePath);
                         AdminGlobal.adminSnapIn.RootNode.Children[0].Children[0].Children[viewIndex].MTAServerChanged2(

@@ -37,7 +37,7 @@ namespace ElteLix.Administrator
                         }
 
                         //If admin node is not showing return as we don't need to launch this dialog
-                        if (((AdminSnapIn)AdminGlobal.adminSnapIn).RootNode != this)
+                        if (AdminGlobal.adminSnapIn.RootNode != this)
                         {
                             return;
                         }

@@ -191,8 +191,7 @@ namespace ElteLix.Administrator
 
             // Create the super scope node
             this.AddImages();
-            AdminNode node = new AdminNode();
-            this.RootNode = node;
+            this.RootNode = new AdminNode();
             if (ActivityControlCentre.showHelpTopic == null)
             {
                 ActivityControlCentre.showHelpTopic = new ActivityControlCentre.ShowHelpTopic(ShowHelp);
@@ -418,7 +417,7 @@ namespace ElteLix.Administrator
         public static void SetSharedData(string nodePath, string clipboardFormatId, string data)
         {
             bool bResult = false;
-            AdminSnapIn tempAdminSnapIn = (AdminSnapIn)AdminGlobal.adminSnapIn;
+            AdminSnapIn tempAdminSnapIn = AdminGlobal.adminSnapIn;
             if (tempAdminSnapIn != null)
             {
                 if (tempAdminSnapIn.RootNode != null)

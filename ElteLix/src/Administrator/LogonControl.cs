@@ -244,7 +244,7 @@ namespace ElteLix.Administrator
             {
                 Cursor = Cursors.WaitCursor;
 
-                SvrCfg.ReloadServices((logonFormView as ITreeHierarchy));
+                SvrCfg.ReloadServices(logonFormView);
 
                 AdminNode adminNode = (AdminNode)AdminGlobal.adminSnapIn.RootNode;
                 adminNode.CreateAdministratorNodes();

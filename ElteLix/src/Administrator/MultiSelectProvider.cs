@@ -135,8 +135,7 @@ namespace ElteLix.Administrator {
             int num = (objects == null) ? 0 : objects.Length;
             object[] objArray = new object[num];
             for (int i = 0; i < num; i++) {
-                object obj2 = callback.DynamicInvoke(new object[] { objects[i] });
-                objArray[i] = obj2;
+                objArray[i] = callback.DynamicInvoke(new object[] { objects[i] });
             }
             return objArray;
         }

@@ -114,7 +114,7 @@ namespace ElteLix.Administrator
         {
 			if (DrawLineOnBottomEdge)
 			{
-				OnPaint_DrawLineOnBottomEdge(this.Height, this.Width, (System.Drawing.Graphics)e.Graphics);
+				OnPaint_DrawLineOnBottomEdge(this.Height, this.Width, e.Graphics);
 			}
             base.OnPaint(e);
         }

@@ -301,7 +301,7 @@ namespace ElteLix.Administrator
 				i ++
 			)
 			{
-				int itemValue = GetEnumItemValue( (MultiSelectProvider)info.Provider, (string)CheckedListBox.Items[i] );
+				int itemValue = GetEnumItemValue( info.Provider, (string)CheckedListBox.Items[i] );
 				
 				switch ( CheckedListBox.GetItemCheckState( i ) )
 				{
@@ -328,7 +328,7 @@ namespace ElteLix.Administrator
 
 		void InternalPopulate( int data, bool combineWithExisting )
 		{
-			MultiSelectProvider provider = (MultiSelectProvider)((IMultiSelectAggregator)CheckedListBox.Parent).MSM.MultiSelectProvider;
+			MultiSelectProvider provider = ((IMultiSelectAggregator)CheckedListBox.Parent).MSM.MultiSelectProvider;
 
 			if ( combineWithExisting )
 			{

@@ -56,8 +56,7 @@ namespace ElteLix.Administrator.ContentPages
             this.ContentPagePanel.SuspendLayout();
             // Now we iterate through the panels to be displayed.
             {
-                DataRow[] contentGroupsPanels = contentDataSet.Tables["ContentGroupPanels"].Select();
-                foreach (DataRow contentGroupPanel in contentGroupsPanels)
+                foreach (DataRow contentGroupPanel in contentDataSet.Tables["ContentGroupPanels"].Select())
                 {
                     // Create a new Panel
                     CollapsablePanel panel = this.createContentPanel(contentGroupPanel["ContentCaption"].ToString());
@@ -118,8 +117,7 @@ namespace ElteLix.Administrator.ContentPages
 
         private void AddPanelContent(CollapsablePanel contentPanel, DataSet contentDataSet, Int32 contentGroupID)
         {
-            DataRow[] contentSections = this.SelectContentSections(contentDataSet, contentGroupID);
-            foreach (DataRow sectionRow in contentSections)
+            foreach (DataRow sectionRow in this.SelectContentSections(contentDataSet, contentGroupID))
             {
 
                 ContentSectionControl sectionControl = new ContentSectionControl();

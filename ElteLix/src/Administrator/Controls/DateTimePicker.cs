@@ -43,7 +43,7 @@ namespace ElteLix.Administrator.Controls
 
         protected virtual void OnChange(EventArgs e)
         {
-            EventHandler eh = (EventHandler)this.dgh;
+            EventHandler eh = this.dgh;
 
             if ((eh != null))
                 eh(this, e);
@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.Controls
         {
             get
             {
-                DateTime time = (DateTime)(this.timeUpDown == null ? DateTime.MinValue : this.timeUpDown.Value);
+                DateTime time = this.timeUpDown == null ? DateTime.MinValue : this.timeUpDown.Value;
                 if (this.datePicker != null && this.datePicker.EditValue is DateTime)
                     return ((DateTime)this.datePicker.EditValue).Date + time.TimeOfDay;
                 return time;

@@ -141,8 +141,8 @@ namespace ElteLix.Administrator.Controls
                     SolidBrush solidBrush = (SolidBrush)_watermarkBrush;
 
                     // This check ensures a colour-blind user can see the watermark more clearly.
-                    Int32 reduced = (Int32)solidBrush.Color.R + (Int32)solidBrush.Color.G + (Int32)solidBrush.Color.B;
-                    Int32 single = (Int32)solidBrush.Color.R + (Int32)solidBrush.Color.G;
+                    Int32 reduced = solidBrush.Color.R + solidBrush.Color.G + solidBrush.Color.B;
+                    Int32 single = solidBrush.Color.R + solidBrush.Color.G;
                     if (reduced == 96 || single == 32)
                     {
                         using (Graphics measureGraphics = CreateGraphics())

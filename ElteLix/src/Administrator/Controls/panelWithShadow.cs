@@ -31,8 +31,7 @@ namespace ElteLix.Administrator.Controls
             gpb.CenterPoint = new PointF(width / 2, height / 2);
 
             gpb.CenterColor = Color.FromArgb(40, 100, 100, 100);
-            Color[] colors = { Color.FromArgb(0, 0, 0, 0) };
-            gpb.SurroundColors = colors;
+            gpb.SurroundColors = new Color[] { Color.FromArgb(0, 0, 0, 0) };
 
 
             gpb.FocusScales = new PointF((width + (2 * shadowSize)) / (float)width * 0.5f, (height + (2 * shadowSize)) / (float)height * 0.5f);

@@ -404,9 +404,9 @@ namespace ElteLix.Administrator.Controls.Diagram
             Rectangle rectangle = AdjustToFitInside(new Rectangle(0, 0, image.Width, image.Height),
                                                     new Rectangle(new Point(), size));
             if (image.Width > image.Height)
-                rectangle.Height = (int) (rectangle.Height*((double) image.Height/(double) image.Width));
+                rectangle.Height = (int) (rectangle.Height*((double) image.Height/image.Width));
             else
-                rectangle.Width = (int) (rectangle.Width*((double) image.Width/(double) image.Height));
+                rectangle.Width = (int) (rectangle.Width*((double) image.Width/image.Height));
 
             var resizedImage = new Bitmap(rectangle.Width, rectangle.Height);
             using (Graphics graphics = Graphics.FromImage(resizedImage))
@@ -427,8 +427,8 @@ namespace ElteLix.Administrator.Controls.Diagram
             Point sourceCenter = source.Center();
             Point destinationCenter = destination.Center();
             Point difference = new Point(destinationCenter.X - sourceCenter.X, destinationCenter.Y - sourceCenter.Y);
-            double scale = Math.Min(((float) destination.Width)/((float) source.Width),
-                                    ((float) destination.Height)/((float) source.Height));
+            double scale = Math.Min(((float) destination.Width)/source.Width,
+                                    ((float) destination.Height)/source.Height);
 
             Rectangle newSource = source;
             newSource.Offset(difference);

@@ -777,7 +777,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 			else {
 				deviceElement.Name = device.Name;
 				deviceElement.Id = device.PrinterDevice.GetUniqueId();
-				((DeviceDiagramElement)deviceElement).Setup(null, null);
+				deviceElement.Setup(null, null);
 			}
 
 			return deviceElement;

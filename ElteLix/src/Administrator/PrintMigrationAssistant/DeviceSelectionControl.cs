@@ -68,7 +68,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 			GridColumn column4 = this.gridView1.Columns.ColumnByFieldName( "Server" );
 			column4.Width = 80;
 			column4.Caption = Strings.Server;
-			( ( RepositoryItemComboBox )this.serverRepositoryItemComboBox ).Items.AddRange( ( from s in ServerCache.GetServerList( this.ProductType, true )
+			this.serverRepositoryItemComboBox.Items.AddRange( ( from s in ServerCache.GetServerList( this.ProductType, true )
 																							select s.Name ).ToArray() );
 			GridColumn column5 = this.gridView1.Columns.ColumnByFieldName( "Driver" );
 			column5.Width = 80;

@@ -108,7 +108,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
 
 		public static void CreateOverview( PrintServerOverviewControl overviewControl, PrintingEnvironment printingEnvironment, bool configurationRequired )
 		{
-			var printServerOverviewBusinessHandler = ( PrintServerOverviewBusinessHandler )overviewControl.BusinessHandler;
+			var printServerOverviewBusinessHandler = overviewControl.BusinessHandler;
 			printServerOverviewBusinessHandler.Data = null;
 			printServerOverviewBusinessHandler.Data = new[] { ServerElementObject() };
 			printServerOverviewBusinessHandler.FollowingElementDescriptors.Clear();

@@ -110,7 +110,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
                 }
                 if (this.Device.ReleaseStations.Count() == 1)
                 {
-                    ReleaseStation releaseStation = this.Device.ReleaseStations.ElementAt(0) as ReleaseStation;
+                    ReleaseStation releaseStation = this.Device.ReleaseStations.ElementAt(0);
                     this.XmlTerminalType = releaseStation.TerminalType;
                     return;
                 }
@@ -153,8 +153,7 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             this.DeviceReleaseStations = new Dictionary<DeviceObject, XmlTerminalType>();
 
             // Setup the grid
-            List<DeviceTerminalObject> dataSource = this.CreateDataSource();
-            this.gridControl1.DataSource = dataSource;
+            this.gridControl1.DataSource = this.CreateDataSource();
             this.gridView1.OptionsSelection.MultiSelect = false;
             Int32 columnWidth = this.DisplayRectangle.Width / 4;
             for (Int32 columnIndex = 0; columnIndex < this.gridView1.Columns.Count; columnIndex += 1)

@@ -227,8 +227,7 @@ namespace ElteLix.Administrator.ServersViewContext
                 // Replaces a non-empty selection with a fresh copy of itself.
                 if (!FromView.SelectionData.Empty)
                 {
-                    SelectionData data = new SelectionData(FromView.SelectionData);
-                    FromView.SelectionData = data;
+                    FromView.SelectionData = new SelectionData(FromView.SelectionData);
                 }
                 foreach (Control control in ContentPanel.Controls)
                 {

@@ -125,8 +125,7 @@ namespace ElteLix.Administrator.Security.UI
 
 				// The cast holds because ResourcePrivileges_InitTreeView is the only place that
 				// assigns this tree's DataSource, and it always passes a BindingList or null.
-				var bl = (BindingList<ResourcePrivilege>) objectTreeView.DataSource;
-				return bl;
+				return (BindingList<ResourcePrivilege>) objectTreeView.DataSource;
 			}
 		}
 
@@ -615,8 +614,7 @@ namespace ElteLix.Administrator.Security.UI
             if (focusedNode == null)
                 return null;
 
-			var focusedResourcePrivilege = (ResourcePrivilege) objectTreeView.GetDataRecordByNode(focusedNode);
-			return focusedResourcePrivilege;
+			return (ResourcePrivilege) objectTreeView.GetDataRecordByNode(focusedNode);
 		}
 
 		private void ResourcePrivileges_SetupTreeView()

@@ -240,9 +240,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                         data.DeviceId = device.Id;
                         data.Name = device.Name;
                         data.DeviceType= device.DeviceType.ToString();
-                        data.DeviceFunctionType = (ManagedDeviceFunctionType)device.FunctionType.Value;
+                        data.DeviceFunctionType = device.FunctionType.Value;
                         data.NetworkAddress = device.NetworkAddress.ToString();
-                        data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
+                        data.DeviceKernelType = device.KernelType.Value;
 
                         devices.Add(data);
                     }
@@ -254,7 +254,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                         data.DeviceType = DeviceType.StandardUSB.ToString();
                         data.DeviceFunctionType = ManagedDeviceFunctionType.PrintCopyScan;
                         data.NetworkAddress = device.NetworkAddress.ToString();
-                        data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
+                        data.DeviceKernelType = device.KernelType.Value;
 
                         devices.Add(data);
                     }
@@ -304,7 +304,7 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
                     var data = new DeviceObject();
                     data.Name = device.Name;
-                    data.DeviceKernelType = (DeviceKernelType)device.KernelType.Value;
+                    data.DeviceKernelType = device.KernelType.Value;
 
                     releaseStations.Add(data, (XmlTerminalType)this[DataObjectDCA.DataObjectOptions.Existing, "stationTypeName" + device.Name]);
                 }

@@ -43,7 +43,7 @@ namespace ElteLix.Administrator.Controls
 
         protected virtual void OnChange(EventArgs e)
         {
-            EventHandler eh = this.dgh;
+            EventHandler eh = this.changeHandler;
 
             if ((eh != null))
                 eh(this, e);
@@ -130,11 +130,11 @@ namespace ElteLix.Administrator.Controls
         {
             add
             {
-                this.dgh = (EventHandler)Delegate.Combine(this.dgh, value);
+                this.changeHandler = (EventHandler)Delegate.Combine(this.changeHandler, value);
             }
             remove
             {
-                this.dgh = (EventHandler)Delegate.Remove(this.dgh, value);
+                this.changeHandler = (EventHandler)Delegate.Remove(this.changeHandler, value);
             }
         }
 
@@ -176,7 +176,7 @@ namespace ElteLix.Administrator.Controls
         }
 
         #region Private fields
-        private EventHandler dgh;
+        private EventHandler changeHandler;
 
         // State
         private System.ComponentModel.Container components = null;

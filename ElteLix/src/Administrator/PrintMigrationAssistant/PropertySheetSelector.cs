@@ -130,18 +130,18 @@ namespace ElteLix.Administrator.PrintMigrationAssistant
             }
         }
 
-        AssistantPopupControl agc;
+        AssistantPopupControl assistantPopupControl;
 
         [System.ComponentModel.Browsable(false)]
         public AssistantPopupControl AssistantPopupControl
         {
             get
             {
-                return this.agc;
+                return this.assistantPopupControl;
             }
             set
             {
-                this.agc = value;
+                this.assistantPopupControl = value;
             }
         }
 

@@ -63,8 +63,8 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
         private int _deleteEvritroUsers;
         private string _archiveLogFile;
 
-        List<string> dsx;
-        List<string> dsy;
+        List<string> _domainControllerNames;
+        List<string> _domainControllerGroupNames;
 
         #endregion
 
@@ -111,10 +111,10 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 
         public List<string> DomainControllerNames
         {
-            get { return dsx; }
+            get { return _domainControllerNames; }
             set
             {
-                dsx = value;
+                _domainControllerNames = value;
                 Notify("DomainControllerNames");
             }
         }
@@ -131,10 +131,10 @@ namespace ElteLix.Administrator.Wizards.UserBatchLoad
 
         public List<string> DomainControllerGroupNames
         {
-            get { return dsy; }
+            get { return _domainControllerGroupNames; }
             set
             {
-                dsy = value;
+                _domainControllerGroupNames = value;
                 Notify("DomainControllerGroupNames");
             }
         }

@@ -47,7 +47,7 @@ namespace ElteLix.Administrator
 
     public static int ServiceStatusCheckInterval = 0;
 
-    public static FilterState IgnoreFilterState = 0;
+    public static FilterState IgnoreFilterState = FilterState.Default;
 
     private static int DBPortNumber;
 

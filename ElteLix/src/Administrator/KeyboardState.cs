@@ -52,7 +52,7 @@ namespace ElteLix.Administrator {
         }
 
         public bool SaveKeyState() {
-            this.savedKeyState = new byte[0x100];
+            this.savedKeyState = new byte[ExpectedSavedKeyBufferLength];
             return NativeMethods.GetKeyboardState(this.savedKeyState);
         }
 

@@ -45,7 +45,7 @@ namespace ElteLix.Administrator.Security
                 RequiredOwnershipLevel = 0,
                 Privileges = new string[] { this.Privilege }
             };
-            return new ResourcePrincipalPermission(resourcePrivilege as ResourcePrivilege);
+            return new ResourcePrincipalPermission(resourcePrivilege);
         }
 
         #region Equality Operations

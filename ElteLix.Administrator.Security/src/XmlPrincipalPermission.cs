@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.Security
 
         public void Demand()
         {
-            var principal = Security.Principal as Principal;
+            var principal = Security.Principal;
 
             if (principal == null)
             {

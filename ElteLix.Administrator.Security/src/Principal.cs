@@ -108,9 +108,7 @@ namespace ElteLix.Administrator.Security
 
             var privOnResource = resourcePermission.Value;
 
-            var privs = privOnResource.Union(new[] { privilege }).Distinct().ToArray();
-
-            permissions[resourcePermission.Key] = privs;
+            permissions[resourcePermission.Key] = privOnResource.Union(new[] { privilege }).Distinct().ToArray();
 
             return true;
         }
@@ -370,8 +368,7 @@ namespace ElteLix.Administrator.Security
             IEnumerable<ResourceObject> resourcesForType;
             if (securable.TryGetValue(resourceObject.GetResourceType(), out resourcesForType))
             {
-                var matchedResources = resourcesForType.Count(rp => !rp.ToString().IsWildCard() && rp.ToString() == resourceObject.ToString()) < 1;
-                return matchedResources;
+                return resourcesForType.Count(rp => !rp.ToString().IsWildCard() && rp.ToString() == resourceObject.ToString()) < 1;
             }
 
             return true;

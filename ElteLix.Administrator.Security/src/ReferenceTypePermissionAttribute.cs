@@ -40,8 +40,7 @@ namespace ElteLix.Administrator.Security
             List<ResourcePrivilege> resourcePrivileges = new List<ResourcePrivilege>();
             if (!this.RequiresAllPrivileges)
             {
-                string[] priviliges = this.Privileges.Split(new char[] { ';' });
-                foreach (string privilege in priviliges)
+                foreach (string privilege in this.Privileges.Split(new char[] { ';' }))
                 {
                     resourcePrivileges.Add(new ResourcePrivilege { ReferenceType = this.ReferenceType, Name = null, Privileges = new string[] { privilege } });
                 }

@@ -20,14 +20,12 @@ namespace ElteLix.Administrator.Security
 
         public ResourceObject GetResourceObject()
         {
-            var resourceObject = new ResourceObject()
+            return new ResourceObject()
             {
                 ReferenceType = this.ReferenceType,
 
                 Name = string.Empty
             };
-
-            return resourceObject;
         }
 
         #endregion

@@ -124,9 +124,7 @@ namespace ElteLix.Administrator.Security
         {
             if (target is ResourcePrincipalPermission)
             {
-                var newPermission = new ResourcePrincipalPermission(((ResourcePrincipalPermission) target).resourcePrincipalOperator, this.resourcePrivileges.Intersect(((ResourcePrincipalPermission) target).resourcePrivileges));
-
-                return newPermission;
+                return new ResourcePrincipalPermission(((ResourcePrincipalPermission) target).resourcePrincipalOperator, this.resourcePrivileges.Intersect(((ResourcePrincipalPermission) target).resourcePrivileges));
             }
 
             return null;
@@ -135,9 +133,7 @@ namespace ElteLix.Administrator.Security
         {
             if (target is ResourcePrincipalPermission)
             {
-                var isSubSet = this.resourcePrivileges.Count == this.resourcePrivileges.Intersect(((ResourcePrincipalPermission) target).resourcePrivileges).Count();
-
-                return isSubSet;
+                return this.resourcePrivileges.Count == this.resourcePrivileges.Intersect(((ResourcePrincipalPermission) target).resourcePrivileges).Count();
             }
 
             return false;
@@ -146,9 +142,7 @@ namespace ElteLix.Administrator.Security
         {
             if (target is ResourcePrincipalPermission)
             {
-                var newPermission = new ResourcePrincipalPermission(((ResourcePrincipalPermission) target).resourcePrincipalOperator, this.resourcePrivileges.Union(((ResourcePrincipalPermission) target).resourcePrivileges));
-
-                return newPermission;
+                return new ResourcePrincipalPermission(((ResourcePrincipalPermission) target).resourcePrincipalOperator, this.resourcePrivileges.Union(((ResourcePrincipalPermission) target).resourcePrivileges));
             }
             return new ResourcePrincipalPermission(this.resourcePrivileges);
         }

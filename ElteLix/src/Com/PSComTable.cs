@@ -675,49 +675,49 @@ namespace ElteLix.Com
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( byte ) psValue.AsInteger8();
+								tableRow[columnCount] = psValue.AsInteger8();
 							break;
 
 						case PSComValue.EType.kInteger16: // short
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( short ) psValue.AsInteger16();
+								tableRow[columnCount] = psValue.AsInteger16();
 							break;
 
 						case PSComValue.EType.kUInteger16: // ushort
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( ushort ) psValue.AsUInteger16();
+								tableRow[columnCount] = psValue.AsUInteger16();
 							break;
 
 						case PSComValue.EType.kInteger32: // int
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( int ) psValue.AsInteger32();
+								tableRow[columnCount] = psValue.AsInteger32();
 							break;
 
 						case PSComValue.EType.kUInteger32: // uint
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( uint ) psValue.AsUInteger32();
+								tableRow[columnCount] = psValue.AsUInteger32();
 							break;
 
 						case PSComValue.EType.kFloat: // float
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( float ) psValue.AsFloat();
+								tableRow[columnCount] = psValue.AsFloat();
 							break;
 
 						case PSComValue.EType.kDouble: // double
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( double ) psValue.AsDouble();
+								tableRow[columnCount] = psValue.AsDouble();
 							break;
 
 						case PSComValue.EType.kDateTime: // System.DateTime
@@ -737,7 +737,7 @@ namespace ElteLix.Com
 							if ( psValue.IsNull() )
 								tableRow[columnCount] = System.DBNull.Value;
 							else
-								tableRow[columnCount] = ( string ) psValue.AsString();
+								tableRow[columnCount] = psValue.AsString();
 							break;
 
 						default:

@@ -127,11 +127,11 @@ namespace ElteLix.Com
 		{
 			short year = ( short ) BitConverter.ToUInt16( data, startIndex );
 			startIndex += sizeof( ushort );
-			byte month = ( byte ) data[startIndex++];
-			byte day = ( byte ) data[startIndex++];
-			byte hour = ( byte ) data[startIndex++];
-			byte minute = ( byte ) data[startIndex++];
-			byte second = ( byte ) data[startIndex++];
+			byte month = data[startIndex++];
+			byte day = data[startIndex++];
+			byte hour = data[startIndex++];
+			byte minute = data[startIndex++];
+			byte second = data[startIndex++];
 
 			return new System.DateTime( year, month, day, hour, minute, second );
 		}
@@ -147,12 +147,12 @@ namespace ElteLix.Com
 		}
 		public bool IsConverted()
 		{
-			return ( bool ) ( ( state & ( int ) EConst.kConverted ) != 0 );
+			return ( state & ( int ) EConst.kConverted ) != 0;
 		}
 
 		public bool IsNull()
 		{
-			return ( bool ) ( ( state & ( int ) EConst.kNull ) != 0 );
+			return ( state & ( int ) EConst.kNull ) != 0;
 		}
 
 		public int EncodeLength
@@ -217,7 +217,7 @@ namespace ElteLix.Com
 		{
 			rawData = new byte[1];
 			rawData[0] = ( byte ) val;
-			valInt = ( int )val;
+			valInt = val;
 			valUInt = ( byte ) val;
 		}
 	}
@@ -355,7 +355,7 @@ namespace ElteLix.Com
 			rawData[4] = ( byte ) val.Hour;
 			rawData[5] = ( byte ) val.Minute;
 			rawData[6] = ( byte ) val.Second;
-			rawData[7] = ( byte ) 0;
+			rawData[7] = 0;
 			valDateTime = val;
 		}
 	}

@@ -32,7 +32,7 @@ namespace ElteLix.Library
 				{
 					if(command.Trim().Length == 0)
 						continue;
-					SqlCommand cmd = (SqlCommand) connection.CreateCommand();
+					SqlCommand cmd = connection.CreateCommand();
 					cmd.CommandType = CommandType.Text;
 					cmd.CommandText = command;
 					cmd.CommandText = cmd.CommandText.Trim();

@@ -168,17 +168,17 @@ namespace ElteLix.Library
             reparseBuffer.ReparseDataLength = 0; // Addition
             reparseBuffer.Reserved = 0;
 
-            using (StructSerializer serializer = new StructSerializer((int)(
+            using (StructSerializer serializer = new StructSerializer(
                 NativeJunctionPoint.JUNCTION_POINT_BUFFER_SIZE_HEADER + 
-                reparseBuffer.ReparseDataLength)))
+                reparseBuffer.ReparseDataLength))
             {
                 serializer.Serialize(reparseBuffer);
 
                 using (StructDeserializer deserializer = new StructDeserializer(
                     serializer.Buffer, 
-                    checked((int)(
+                    checked(
                         NativeJunctionPoint.JUNCTION_POINT_BUFFER_SIZE_HEADER + 
-                        reparseBuffer.ReparseDataLength))))
+                        reparseBuffer.ReparseDataLength)))
                 {
                     int bytesReturned = 0;  // Value not used, but is protocol.
                     if (!NativeMethods.DeviceIoControl(
@@ -306,7 +306,7 @@ namespace ElteLix.Library
                     new string(
                         reparseBuffer.PathBuffer, 
                         0, 
-                        (int)reparseBuffer.SubstituteNameLength / sizeof(char)).Substring(4);
+                        reparseBuffer.SubstituteNameLength / sizeof(char)).Substring(4);
             }
 
             return directoryTarget;

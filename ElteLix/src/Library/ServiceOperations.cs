@@ -278,12 +278,12 @@ namespace ElteLix.Library
                     Marshal.StructureToPtr(actions[ArrayCounter], new IntPtr(pArray.ToInt64() +
                         (ArrayCounter * Marshal.SizeOf(typeof(SC_ACTION)))), false);
                 }
-                failureActions.lpsaActions = (IntPtr)pArray;
+                failureActions.lpsaActions = pArray;
 
                 // Marshal the structure to unmanaged code. To do so, allocate the appropriate amount of
                 // memory, copy the structure to the allocated block of memory and update the structure's
                 // reference.
-                IntPtr pMem = Marshal.AllocHGlobal((int)Marshal.SizeOf(failureActions));
+                IntPtr pMem = Marshal.AllocHGlobal(Marshal.SizeOf(failureActions));
                 Marshal.StructureToPtr(failureActions, pMem, false);
 
                 if (!NativeMethods.ChangeServiceConfig2(hService, SERVICE_CONFIG_INFO_LEVEL.SERVICE_CONFIG_FAILURE_ACTIONS, pMem))

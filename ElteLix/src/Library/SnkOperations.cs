@@ -66,7 +66,7 @@ namespace ElteLix.Library
             {
                 return (false);
             }
-            if ((((Int32)keyBytes[15]) << 0x18) != RsaKeySize)
+            if ((keyBytes[15] << 0x18) != RsaKeySize)
             {
                 return (false);
             }

@@ -37,7 +37,7 @@ namespace ElteLix.Library
             {
                 ((IDbConnection)this.command.Connection).Open();
                 var newConnection = (IDbConnection)BaseDataAccess.DbProviderFactory.CreateConnection();
-                var cmdBuilder = (DbCommandBuilder)BaseDataAccess.DbProviderFactory.CreateCommandBuilder();
+                var cmdBuilder = BaseDataAccess.DbProviderFactory.CreateCommandBuilder();
 
                 var connString = (string)((IDbConnection)this.command.Connection).ConnectionString.Clone();
                 if (String.Compare(connString.Substring(0, 15).ToUpperInvariant(), "PASSWORD HACK;;") == 0)
@@ -64,7 +64,7 @@ namespace ElteLix.Library
         /// <returns></returns>
         public int ExecuteNonQuery()
         {
-            return (((DbCommand)command).ExecuteNonQuery());
+            return (command.ExecuteNonQuery());
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace ElteLix.Library
         public int ExecuteNonQuery(int commandTimeout)
         {
             this.command.CommandTimeout = commandTimeout;
-            return (((DbCommand)command).ExecuteNonQuery());
+            return (command.ExecuteNonQuery());
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace ElteLix.Library
         /// <returns></returns>
         public DbDataReader ExecuteReader()
         {
-            return (((DbCommand)command).ExecuteReader());
+            return (command.ExecuteReader());
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace ElteLix.Library
         public DbDataReader ExecuteReader(int commandTimeout)
         {
             this.command.CommandTimeout = commandTimeout;
-            return (((DbCommand)command).ExecuteReader());
+            return (command.ExecuteReader());
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace ElteLix.Library
         /// <returns></returns>
         public DbDataReader ExecuteReader(CommandBehavior behavior)
         {
-            return (((DbCommand)command).ExecuteReader((CommandBehavior)behavior));
+            return (command.ExecuteReader(behavior));
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace ElteLix.Library
         public DbDataReader ExecuteReader(CommandBehavior behavior, int commandTimeout)
         {
             this.command.CommandTimeout = commandTimeout;
-            return (((DbCommand)command).ExecuteReader((CommandBehavior)behavior));
+            return (command.ExecuteReader(behavior));
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace ElteLix.Library
         /// <returns></returns>
         public object ExecuteScalar()
         {
-            return (((DbCommand)command).ExecuteScalar());
+            return (command.ExecuteScalar());
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace ElteLix.Library
         public object ExecuteScalar(int commandTimeout)
         {
             this.command.CommandTimeout = commandTimeout;
-            return (((DbCommand)command).ExecuteScalar());
+            return (command.ExecuteScalar());
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace ElteLix.Library
         /// </summary>
         public void ResetParameters()
         {
-            ((DbParameterCollection)this.command.Parameters).Clear();
+            this.command.Parameters.Clear();
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace ElteLix.Library
         /// <returns></returns>
         protected DbParameter GetParameter(int index)
         {
-            return ((DbParameter)this.command.Parameters[index]);
+            return (this.command.Parameters[index]);
         }
 
         /// <summary>

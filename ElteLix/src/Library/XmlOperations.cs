@@ -182,7 +182,7 @@ namespace ElteLix.Library
             SignedXml signatureXml;
             if (document.FirstChild.NodeType == XmlNodeType.XmlDeclaration)
             {
-                signatureXml = new SignedXml((XmlElement)document.DocumentElement); // xml doc has xml declaration so drop down and sign from there
+                signatureXml = new SignedXml(document.DocumentElement); // xml doc has xml declaration so drop down and sign from there
             }
             else
             {

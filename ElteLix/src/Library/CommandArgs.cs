@@ -13,8 +13,7 @@ namespace ElteLix.Library
 
 		public static void ShowHelp(object container)
 		{
-			PropertyInfo[] pis = container.GetType().GetProperties();
-			foreach (PropertyInfo pi in pis)
+			foreach (PropertyInfo pi in container.GetType().GetProperties())
 			{
 				if(pi.IsDefined(typeof(CommandLineSwitchAttribute), false) == true)
 				{
@@ -131,8 +130,7 @@ namespace ElteLix.Library
 				}
 			}
 
-			PropertyInfo[] pis = container.GetType().GetProperties();
-			foreach (PropertyInfo pi in pis)
+			foreach (PropertyInfo pi in container.GetType().GetProperties())
 			{
 				if(pi.IsDefined(typeof(CommandLineSwitchAttribute), false) == true)
 				{

@@ -18,8 +18,7 @@ namespace ElteLix.Library
     public static void RecursiveDeleteDirectory(string directoryName) 
     {
       DirectoryInfo dirInfo = new DirectoryInfo(directoryName);
-      DirectoryInfo[] subDirInfo = dirInfo.GetDirectories();
-      foreach (DirectoryInfo subDir in subDirInfo) 
+      foreach (DirectoryInfo subDir in dirInfo.GetDirectories()) 
       {
         RecursiveDeleteDirectory(subDir.FullName);
       }
@@ -36,11 +35,9 @@ namespace ElteLix.Library
       fileNames.AddRange(Directory.GetFiles(directoryName, searchPattern));
 
       DirectoryInfo dirInfo = new DirectoryInfo(directoryName);
-      DirectoryInfo[] subDirInfo = dirInfo.GetDirectories();
-      foreach (DirectoryInfo subDir in subDirInfo) 
+      foreach (DirectoryInfo subDir in dirInfo.GetDirectories()) 
       {
-        StringCollection subFiles = RecursiveGetFiles(subDir.FullName, searchPattern);
-        foreach (object file in subFiles)
+        foreach (object file in RecursiveGetFiles(subDir.FullName, searchPattern))
         {
           fileNames.Add((string)file);
         }

@@ -27,7 +27,7 @@ namespace ElteLix.LoggingLibrary.Etw
 
         internal const Int32 ERROR_SUCCESS = 0;
         internal const Int32 ERROR_INVALID_PARAMETER = 87;
-        public static readonly UInt64 InvalidHandle = (Environment.OSVersion.Version >= new Version(6, 1, 7600, 0)) ? (ulong)uint.MaxValue : 0;
+        public static readonly UInt64 InvalidHandle = (Environment.OSVersion.Version >= new Version(6, 1, 7600, 0)) ? uint.MaxValue : 0;
 
         [DllImport("Advapi32.dll", EntryPoint = "StartTraceW", CharSet = CharSet.Unicode, ExactSpelling = true)]
         public static extern UInt32 StartTrace(out UInt32 sessionHandle, string sessionName, ref EventTraceProperties properties);

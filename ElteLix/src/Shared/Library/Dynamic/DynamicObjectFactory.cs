@@ -60,8 +60,7 @@ namespace ElteLix.Shared.Library.Dynamic
 		public DynamicObject GetDynamicObject(DynamicObjectPropertyCollection dynamicObjectPropertyCollection)
 		{
 			Type dynamicObjectType = this.GetDynamicObjectType(dynamicObjectPropertyCollection);
-			DynamicObject dynamicObject = (DynamicObject)Activator.CreateInstance(dynamicObjectType);
-			return dynamicObject;
+			return (DynamicObject)Activator.CreateInstance(dynamicObjectType);
 		}
 
 		private Type BuildDynamicObjectType(DynamicObjectFactory.DynamicObjectSignature dynamicObjectSignature)
@@ -126,7 +125,7 @@ namespace ElteLix.Shared.Library.Dynamic
 			{
 				get
 				{
-					return new ReadOnlyCollection<DynamicObjectProperty>((IList<DynamicObjectProperty>)this.dynamicObjectPropertyCollection);
+					return new ReadOnlyCollection<DynamicObjectProperty>(this.dynamicObjectPropertyCollection);
 				}
 			}
 

@@ -28,7 +28,7 @@ namespace ElteLix.Shared.Library.Dynamic
 		{
 			get
 			{
-				return new ReadOnlyCollection<DynamicObjectProperty>((IList<DynamicObjectProperty>)this);
+				return new ReadOnlyCollection<DynamicObjectProperty>(this);
 			}
 		}
 

@@ -18,8 +18,7 @@ namespace ElteLix.Shared.Library.Extensions
 		{
 			try
 			{
-				T changedValue = (T)System.Convert.ChangeType(value, typeof(T));
-				return changedValue;
+				return (T)System.Convert.ChangeType(value, typeof(T));
 			}
 			catch (Exception)
 			{
@@ -186,9 +185,7 @@ namespace ElteLix.Shared.Library.Extensions
 			{
 				LambdaExpression lambda = System.Linq.Dynamic.DynamicExpression.ParseLambda(objectValue.GetType(), typeof(T), objectExpression, new object[0]);
 				Delegate del = lambda.Compile();
-				T isEqual = (T)del.DynamicInvoke(new[] { objectValue });
-
-				return isEqual;
+				return (T)del.DynamicInvoke(new[] { objectValue });
 			}
 			catch (Exception ex)
 			{
@@ -204,9 +201,7 @@ namespace ElteLix.Shared.Library.Extensions
 
 			LambdaExpression e = System.Linq.Dynamic.DynamicExpression.ParseLambda(objectType, typeof(bool), tableExpression);
 			
-			IQueryable queryable = dataTable.ToDynamicObjects().Where(e);
-			
-			return queryable;
+			return dataTable.ToDynamicObjects().Where(e);
 		}
 
 		public static Type DynamicObjectType(this DataTable dataTable)
@@ -214,9 +209,7 @@ namespace ElteLix.Shared.Library.Extensions
 			DynamicObjectPropertyCollection dynamicObjectPropertyCollection = new DynamicObjectPropertyCollection();
 			dataTable.Columns.Cast<DataColumn>().ToList().ForEach(dataColumn => { dynamicObjectPropertyCollection.Add(dataColumn.ColumnName, dataColumn.DataType); });
 
-			Type dynamicObjectType = DynamicObjectFactory.Instance.GetDynamicObjectType(dynamicObjectPropertyCollection);
-
-			return dynamicObjectType;
+			return DynamicObjectFactory.Instance.GetDynamicObjectType(dynamicObjectPropertyCollection);
 		}
 
 		public static T CreateDynamicObject<T>(this DataRow dataRow) where T : class
@@ -265,9 +258,7 @@ namespace ElteLix.Shared.Library.Extensions
 			DynamicObjectPropertyCollection dynamicObjectPropertyCollection = new DynamicObjectPropertyCollection();
 			dataTable.Columns.Cast<DataColumn>().ToList().ForEach(dataColumn => dynamicObjectPropertyCollection.Add(dataColumn.ColumnName, dataColumn.DataType));
 
-			IQueryable queryable = dataTable.AsEnumerable().Select(dataRow => DynamicObjectFactory.Instance.GetDynamicObject(dynamicObjectPropertyCollection).SetValues(dataRow)).AsQueryable();
-			
-			return queryable;
+			return dataTable.AsEnumerable().Select(dataRow => DynamicObjectFactory.Instance.GetDynamicObject(dynamicObjectPropertyCollection).SetValues(dataRow)).AsQueryable();
 		}
 	}
 }

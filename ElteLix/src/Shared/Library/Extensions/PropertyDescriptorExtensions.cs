@@ -18,7 +18,7 @@ namespace ElteLix.Shared.Library.Extensions
 		/// <returns>Whether the property descriptor has the specified attribute.</returns>
 		public static bool HasAttribute<T>(this PropertyDescriptor propertyDescriptor) where T : Attribute
 		{
-			Attribute attr = propertyDescriptor.Attributes[typeof(T)] as Attribute;
+			Attribute attr = propertyDescriptor.Attributes[typeof(T)];
 			return (attr == null ? false : true);
 		}
 
@@ -30,8 +30,7 @@ namespace ElteLix.Shared.Library.Extensions
 		/// <returns>The attribute (or null, where not defined).</returns>
 		public static T GetAttribute<T>(this PropertyDescriptor propertyDescriptor) where T : Attribute
 		{
-			T attr = propertyDescriptor.Attributes[typeof(T)] as T;
-			return attr;
+			return propertyDescriptor.Attributes[typeof(T)] as T;
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace ElteLix.Uniprint.BaseComClient
 
         public static void Clear<T>(IConnectionDetails connectionDetails) where T : class
         {
-            ((PSComServiceClient)serviceClient).Clear<T>(connectionDetails);
+            serviceClient.Clear<T>(connectionDetails);
         }
 
         public static void ConnectionPooling(bool enablePooling)

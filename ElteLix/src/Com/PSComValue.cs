@@ -348,7 +348,7 @@ namespace ElteLix.Com
 		{
 			short year = (short) val.Year;
 			byte[] yearBytes = BitConverter.GetBytes( year );
-			rawData = new byte[8];
+			rawData = new byte[Constants.NumDateTimeBytes];
 			Buffer.BlockCopy( yearBytes, 0, rawData, 0, yearBytes.Length );
 			rawData[2] = ( byte ) val.Month;
 			rawData[3] = ( byte ) val.Day;

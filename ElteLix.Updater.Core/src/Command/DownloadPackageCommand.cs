@@ -162,7 +162,7 @@ namespace ElteLix.Updater.Core.Command
             options.IgnoreDependencyUpdates = true;
 
             using (IDisposable operation = packageManager.SourceRepository.StartOperation(
-                RepositoryOperationNames.Restore, packageId, (version == null ? (string)null : version.ToString())))
+                RepositoryOperationNames.Restore, packageId, (version == null ? null : version.ToString())))
             {
                 // We know the details of what we we want to restore, now find and restore it/them.
                 var package = packageManager.FindPackage(packageId, version);
@@ -204,7 +204,7 @@ namespace ElteLix.Updater.Core.Command
                 packageTaskFile.AddEntry(packageId, version, state);
             }
             using (IDisposable operation = packageManager.SourceRepository.StartOperation(
-                RepositoryOperationNames.Install, packageId, (version == null ? (string)null : version.ToString())))
+                RepositoryOperationNames.Install, packageId, (version == null ? null : version.ToString())))
             {
                 // We know the details of what we want to install now find and install it/them.
                 var package = packageManager.FindPackage(packageId, version);

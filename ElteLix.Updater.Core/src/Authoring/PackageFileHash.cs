@@ -218,12 +218,10 @@ namespace ElteLix.Updater.Core.Authoring
             // Every file element anywhere is read: its text, which is the path from the CDATA
             // section, becomes File, and its hash attribute becomes Hash, or null when absent;
             // signature elements are not named file and are skipped.
-            var packageFileHashs = document.SelectNodes(String.Format("//{0}", File))
+            return document.SelectNodes(String.Format("//{0}", File))
                 .OfType<XmlElement>()
                 .Select(element => new PackageFileHash(element.InnerText, element.HasAttribute(HashAttribute) ? element.Attributes.GetNamedItem(HashAttribute).Value : null)).
                 ToArray();
-
-            return packageFileHashs;
         }
 
         /// <summary>
@@ -238,9 +236,7 @@ namespace ElteLix.Updater.Core.Authoring
 
             using (var hashAlgorithm = new SHA256CryptoServiceProvider())
             {
-                var packageFileHashs = packageFiles.Select(file => new PackageFileHash(file.Path, Convert.ToBase64String(file.ComputeHash(hashAlgorithm)))).ToArray();
-
-                return packageFileHashs;
+                return packageFiles.Select(file => new PackageFileHash(file.Path, Convert.ToBase64String(file.ComputeHash(hashAlgorithm)))).ToArray();
             }
         }
     }

@@ -49,9 +49,7 @@ namespace ElteLix.Updater.Core.Authoring
                 return;
             }
 
-            string[] wildCards = exclude.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-
-            foreach (var wildCard in wildCards)
+            foreach (var wildCard in exclude.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string normalizedWildCard = PathResolver.NormalizeWildcardForExcludedFiles(basePath, wildCard);
                 PathResolver.FilterPackageFiles(searchFiles, p => p.SourcePath, new[] { normalizedWildCard });

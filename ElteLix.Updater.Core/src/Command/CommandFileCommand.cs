@@ -24,10 +24,9 @@ namespace ElteLix.Updater.Core.Command
             }
 
             var entryAssemblyLocation = Assembly.GetEntryAssembly().Location;
-            var commandLines = File.ReadAllLines( options.CommandFile );
 
             // Execute each of the command entries in the file
-            foreach ( var commandLine in commandLines )
+            foreach ( var commandLine in File.ReadAllLines( options.CommandFile ) )
             {
                 Log.Info( "*****************" );
 

@@ -30,9 +30,7 @@ namespace ElteLix.Updater.Core.Command
             //  Parse the requested properties strings and cache them
             if ( !string.IsNullOrWhiteSpace( options.Properties ) )
             {
-                var properties = options.Properties.Split( new[] { ';' }, StringSplitOptions.RemoveEmptyEntries );
-
-                foreach ( var prop in properties )
+                foreach ( var prop in options.Properties.Split( new[] { ';' }, StringSplitOptions.RemoveEmptyEntries ) )
                 {
                     var splitIndex = prop.IndexOf( "=", StringComparison.OrdinalIgnoreCase );
                     // The split is at the first '='. Example: "http_proxy=host:8080;foo" gives key

@@ -180,13 +180,12 @@ namespace ElteLix.Updater.Core.Command
 
             // Downgrade checking is on unless the caller passes false, and DependencyVersion
             // decides which version within a dependency's allowed range gets picked.
-            var packageManager = new PackageManager(sourcePackageRepository, pathResolver, packagesFolderFileSystem, packagesFolderRepository)
+            return new PackageManager(sourcePackageRepository, pathResolver, packagesFolderFileSystem, packagesFolderRepository)
             {
                 Logger = logger,
                 CheckDowngrade = checkDowngrade,
                 DependencyVersion = dependencyVersion
             };
-            return packageManager;
         }
 
         /// <summary>

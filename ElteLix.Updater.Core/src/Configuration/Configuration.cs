@@ -315,8 +315,7 @@ namespace ElteLix.Updater.Core.Configuration
     {
       var bytes = Encoding.UTF8.GetBytes(value);
       var encryptedBytes = ProtectedData.Protect(bytes, EntropyBytes, DataProtectionScope.LocalMachine);
-      var encryptedString = Convert.ToBase64String(encryptedBytes);
-      return encryptedString;
+      return Convert.ToBase64String(encryptedBytes);
     }
 
     private static string DecryptSetting(string encryptedString)
@@ -330,8 +329,7 @@ namespace ElteLix.Updater.Core.Configuration
       // on this machine, throws here.
       var encryptedBytes = Convert.FromBase64String(encryptedString);
       var rawBytes = ProtectedData.Unprotect(encryptedBytes, EntropyBytes, DataProtectionScope.LocalMachine);
-      var value = Encoding.UTF8.GetString(rawBytes);
-      return value;
+      return Encoding.UTF8.GetString(rawBytes);
     }
 
     /// <summary>

@@ -241,9 +241,7 @@ namespace ElteLix.Updater.Core.Extensions
                 return null;
             }
 
-            var result = new LocalPackage(package) { State = PackageTaskState.Available };
-
-            return result;
+            return new LocalPackage(package) { State = PackageTaskState.Available };
         }
 
         public static LocalPackage WithTaskState(this LocalPackage package, PackageTaskFile packageTaskFile, IFileSystem fileSystem, IPackagePathResolver pathResolver)

@@ -15,8 +15,7 @@ namespace ElteLix.Updater.Core.Extensions
     {
         public static IPackage FindPackage(this IPackageManager packageManager, string packageId, SemanticVersion version)
         {
-            var package = packageManager.LocalRepository.FindPackage(packageId, version) ?? packageManager.SourceRepository.FindPackage(packageId, version);
-            return package;
+            return packageManager.LocalRepository.FindPackage(packageId, version) ?? packageManager.SourceRepository.FindPackage(packageId, version);
         }
 
         public static IPackageManager CreatePackageManager(this IPackageCommandOptions options, ILogger logger = null, IPackageRepository localRepository = null)
@@ -26,7 +25,7 @@ namespace ElteLix.Updater.Core.Extensions
             var packagePathResolver = new DefaultPackagePathResolver(fileSystem, options.AllowMultipleVersions);
 
             localRepository = localRepository ?? new LocalPackageRepository(packagePathResolver, fileSystem);
-            var packageManager = new PackageManager(
+            return new PackageManager(
                 packageSourceRespository,
                 packagePathResolver,
                 fileSystem,
@@ -37,8 +36,6 @@ namespace ElteLix.Updater.Core.Extensions
                 DependencyVersion = options.DependencyVersion,
                 WhatIf = options.WhatIf
             };
-
-            return packageManager;
         }
 
 

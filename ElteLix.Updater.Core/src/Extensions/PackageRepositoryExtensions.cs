@@ -102,8 +102,7 @@ namespace ElteLix.Updater.Core.Extensions
             packageOperationFilter = packageOperationFilter ?? (operation => true);
             logger = logger ?? NuGetLoggingAdaptor.Instance;
             var walker = new UpdateWalker(localRepository, sourceRepository, new DependentsWalker(localRepository, null), NullConstraintProvider.Instance, null, logger, !options.IgnoreDependenices, options.PreRelease) { DependencyVersion = options.DependencyVersion };
-            var operations = walker.ResolveOperations(package).Where(packageOperationFilter).ToArray();
-            return operations;
+            return walker.ResolveOperations(package).Where(packageOperationFilter).ToArray();
         }
     }
 }

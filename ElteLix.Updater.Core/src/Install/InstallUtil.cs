@@ -145,8 +145,7 @@ namespace ElteLix.Updater.Core.Install
 			if (installContext.GetParameter(PackageId) == null)
 			{
 				var dirs = Directory.GetCurrentDirectory().Split(Path.DirectorySeparatorChar);
-				var packageId = dirs.Last();
-				installContext.Parameters[PackageId] = packageId;
+				installContext.Parameters[PackageId] = dirs.Last();
 			}
 			using (var timer = new DisposableStopwatch(
 				() => { installContext.LogFormattedMessage("Installer execution started @ {0}", DateTime.Now); },

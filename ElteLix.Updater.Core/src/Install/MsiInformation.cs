@@ -51,8 +51,7 @@ namespace ElteLix.Updater.Core.Install
 			{
 				throw new Exception(string.Format("Error getting product version number from MSI '{0}'", path));
 			}
-			var result = Version.Parse(strProperty.ToString());
-			return result;
+			return Version.Parse(strProperty.ToString());
 		}
 	}
 }

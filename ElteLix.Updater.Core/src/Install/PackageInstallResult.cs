@@ -20,14 +20,13 @@ namespace ElteLix.Updater.Core.Install
 		public static PackageInstallResult CreateResult(string packageName, PackageInstallResultState result, string format,
 			params object[] args)
 		{
-			var commandMessage = new PackageInstallResult
+			return new PackageInstallResult
 			{
 				PackageName = string.IsNullOrWhiteSpace(packageName) ? null : packageName,
 				Result = result,
 				UtcTime = DateTime.UtcNow,
 				ExtraInfo = string.Format(format, args)
 			};
-			return commandMessage;
 		}
 
 		[Obsolete]

@@ -104,8 +104,7 @@ namespace ElteLix.Updater.Core.Packages
         public static T CreateFromNuGetPackage<T>(IPackageMetadata package) where T : LocalPackage
         {
             var json = JsonConvert.SerializeObject(package, JsonSerializerSettings);
-            var localPackage = JsonConvert.DeserializeObject<T>(json, JsonSerializerSettings);
-            return localPackage;
+            return JsonConvert.DeserializeObject<T>(json, JsonSerializerSettings);
         }
 
 

@@ -109,8 +109,7 @@ namespace ElteLix.Updater.Core.Repositories
                 var localRepository = repository as IUpdaterServiceRepository;
                 Log.Debug("(AggregateRepository.ExecuteActionOnRepositories) repository '{0}'",
                              (localRepository == null) ? "Unable to deterine source" : localRepository.Uri.OriginalString);
-                var task = Task.Factory.StartNew(state => action(state as IUpdaterServiceRepository), repository);
-                return task;
+                return Task.Factory.StartNew(state => action(state as IUpdaterServiceRepository), repository);
             })
             .ToArray();
             try

@@ -208,8 +208,7 @@ namespace ElteLix.Updater.Core.Repositories
                                        where package.Id.ToLower() == packageId.ToLower()
                                        orderby package.Id
                                        select package;
-                IEnumerable<IPackage> packages = selectedPackages.ToList();
-                return packages;
+                return selectedPackages.ToList();
             }
             catch (Exception exception)
             {

@@ -39,21 +39,19 @@ namespace ElteLix.Updater.UI
         public static SingleShotDispatcherTimer Create(DispatcherPriority priority, TimeSpan duration, Action<SingleShotDispatcherTimer> callback)
         {
 
-            var timer = new SingleShotDispatcherTimer(priority, duration)
+            return new SingleShotDispatcherTimer(priority, duration)
             {
                 Callback = callback
             };
-            return timer;
         }
 
         public static SingleShotDispatcherTimer Create(TimeSpan duration, Action<SingleShotDispatcherTimer> callback)
         {
 
-            var timer = new SingleShotDispatcherTimer(duration)
+            return new SingleShotDispatcherTimer(duration)
             {
                 Callback = callback
             };
-            return timer;
         }
 
         public void Start()

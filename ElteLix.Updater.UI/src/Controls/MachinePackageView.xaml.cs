@@ -160,9 +160,7 @@ namespace ElteLix.Updater.UI.Controls
         {
             var isUpdatesRefreshing = Updates != null && Updates.IsRefreshing;
             var isInstalledRefreshing = Installed != null && Installed.IsRefreshing;
-            var visibility = isUpdatesRefreshing || isInstalledRefreshing ? Visibility.Visible : Visibility.Hidden;
-
-            return visibility;
+            return isUpdatesRefreshing || isInstalledRefreshing ? Visibility.Visible : Visibility.Hidden;
         }
 
         private void PackageViewRefreshingVisibility(Visibility? visibility = null)
@@ -186,10 +184,9 @@ namespace ElteLix.Updater.UI.Controls
                 ? _aggregateRepository
                 : (PackageView.UpdatesPackageView.DataContext as PackageViewModel).Repository ?? _aggregateRepository;
             var aggregateRepository = repository as AggregateRepository;
-            var visibility = aggregateRepository != null && aggregateRepository.Exceptions.Any()
+            return aggregateRepository != null && aggregateRepository.Exceptions.Any()
                 ? Visibility.Visible
                 : Visibility.Hidden;
-            return visibility;
         }
 
         private void CommunicationErrorImageVisibility(Visibility? visibility = null)

@@ -95,7 +95,7 @@ namespace ElteLix.Updater.Core
         }
 
         public SinglelApplicationMutexInstance()
-            : base(-1, SinglelApplicationMutexInstance.CreateMutex)
+            : base(Timeout.Infinite, SinglelApplicationMutexInstance.CreateMutex)
         {
         }
     }

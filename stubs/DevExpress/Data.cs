@@ -98,7 +98,7 @@ namespace DevExpress.Data.Filtering
         {
             if (a is DBNull) a = null; if (b is DBNull) b = null;
             if (a == null || b == null) return a == null && b == null ? 0 : (int?)null;
-            if (a is Enum || b is Enum) { a = a is Enum ? (object)Convert.ToInt64(a) : a; b = b is Enum ? (object)Convert.ToInt64(b) : b; }
+            if (a is Enum || b is Enum) { a = a is Enum ? Convert.ToInt64(a) : a; b = b is Enum ? Convert.ToInt64(b) : b; }
             if (a.GetType() == b.GetType() && a is IComparable) return ((IComparable)a).CompareTo(b);
             if (!(a is string) && !(b is string))
             {
@@ -306,7 +306,7 @@ namespace DevExpress.Data.Filtering
             string s1 = v.Length > 1 && v[1] != null ? Convert.ToString(v[1], CultureInfo.InvariantCulture) : null;
             switch (OperatorType)
             {
-                case FunctionOperatorType.IsNull: return v.Length == 1 ? (object)(v[0] == null) : (v[0] ?? v[1]);
+                case FunctionOperatorType.IsNull: return v.Length == 1 ? v[0] == null : (v[0] ?? v[1]);
                 case FunctionOperatorType.IsNullOrEmpty: return string.IsNullOrEmpty(s0);
                 case FunctionOperatorType.Iif: return v.Length >= 3 ? (Fit(operands[0], field) ? v[1] : v[2]) : null;
                 case FunctionOperatorType.ToStr: return s0;
@@ -442,7 +442,7 @@ namespace DevExpress.Data.Filtering
                 int end = s.IndexOf(']', pos);
                 if (end < 0) throw new FormatException("']' expected: " + s);
                 string name = s.Substring(pos + 1, end - pos - 1); pos = end + 1;
-                return name == "This" ? (CriteriaOperator)CriteriaOperator.ThisItemOperator : new OperandProperty(name);
+                return name == "This" ? CriteriaOperator.ThisItemOperator : new OperandProperty(name);
             }
             if (c == '\'')
             {

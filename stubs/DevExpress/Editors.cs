@@ -251,10 +251,8 @@ namespace DevExpress.XtraEditors
                 popupForm.Deactivate += (s, k) => { if (IsPopupOpen && Properties.CloseOnLostFocus) ClosePopup(PopupCloseMode.Immediate); };
             }
             Control content = CreatePopupContent(popupForm);
-            Size size = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, content != null ? content.Width : 0), content != null ? content.Height : 150) : Properties.PopupFormSize;
-            popupForm.ClientSize = size;
-            Point p = Parent != null ? PointToScreen(new Point(0, Height)) : Point.Empty;
-            popupForm.Location = p;
+            popupForm.ClientSize = Properties.PopupFormSize.IsEmpty ? new Size(Math.Max(Width, content != null ? content.Width : 0), content != null ? content.Height : 150) : Properties.PopupFormSize;
+            popupForm.Location = Parent != null ? PointToScreen(new Point(0, Height)) : Point.Empty;
             popupForm.Show(FindForm());
             OnPopup();
         }

@@ -655,8 +655,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (!(surface.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn))
             {
                 object value = GetRowCellValue(e.RowIndex, c);
-                string text = value == null ? "" : value is IFormattable && item is RepositoryItemTextEdit && !string.IsNullOrEmpty(((RepositoryItemTextEdit)item).Mask.EditMask) ? ((IFormattable)value).ToString(((RepositoryItemTextEdit)item).Mask.EditMask, null) : Convert.ToString(value);
-                editText = text;
+                editText = value == null ? "" : value is IFormattable && item is RepositoryItemTextEdit && !string.IsNullOrEmpty(((RepositoryItemTextEdit)item).Mask.EditMask) ? ((IFormattable)value).ToString(((RepositoryItemTextEdit)item).Mask.EditMask, null) : Convert.ToString(value);
             }
         }
         private string editText;
@@ -1066,7 +1065,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         protected virtual void ApplyCheckedColumnFilter(GridColumn column, object stringValues, List<object> checkedValues)
         {
             if (checkedValues == null || checkedValues.Count == 0) { column.FilterInfo = null; return; }
-            List<CriteriaOperator> parts = checkedValues.Select(v => v is ColumnFilterInfo ? ((ColumnFilterInfo)v).FilterCriteria : (CriteriaOperator)new BinaryOperator(column.FieldName, v)).ToList();
+            List<CriteriaOperator> parts = checkedValues.Select(v => v is ColumnFilterInfo ? ((ColumnFilterInfo)v).FilterCriteria : new BinaryOperator(column.FieldName, v)).ToList();
             column.FilterInfo = new ColumnFilterInfo(CriteriaOperator.Or(parts), Convert.ToString(stringValues));
         }
         /// <summary>The criteria the auto-filter row makes from a typed value.</summary>

@@ -134,7 +134,7 @@ namespace DevExpress.XtraBars.Docking
                 c.MouseDown += (s, e) => panel.Visible = !panel.Visible;
                 panel.MouseLeave += (s, e) => { if (panel.Visibility == DockVisibility.AutoHide && !panel.ClientRectangle.Contains(panel.PointToClient(Cursor.Position))) panel.Visible = false; };
                 containers[panel] = c;
-                Control host = Form ?? (Control)panel.Parent;
+                Control host = Form ?? panel.Parent;
                 if (host != null) { host.Controls.Add(c); c.SendToBack(); }
                 if (CreateAutoHideContainer != null) CreateAutoHideContainer(this, new AutoHideContainerEventArgs(c));
             }

@@ -35,7 +35,7 @@ namespace ElteLix.Library.Tests
                         writer.Write("say \"hi\"");
                         writer.Write(true);
                         writer.Write(Date);
-                        writer.Write((string)null);
+                        writer.Write(null);
                         writer.WriteNewLine();
                     }
                 });
@@ -94,7 +94,7 @@ namespace ElteLix.Library.Tests
         public void SharedWriter_RejectsANullString()
         {
             using (var writer = new ElteLix.Shared.Library.CsvWriter(new MemoryStream()))
-                Assert.Throws<ArgumentNullException>(() => writer.Write((string)null));
+                Assert.Throws<ArgumentNullException>(() => writer.Write(null));
         }
     }
 }

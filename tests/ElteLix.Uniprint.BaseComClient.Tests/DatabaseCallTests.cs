@@ -93,7 +93,7 @@ namespace ElteLix.Uniprint.BaseComClient.Tests
                 DataTable models = db.ExecuteDataTable(PSComSO.Constants.PSQLFTABLE[PSComSO.Constants.PSQLFTABLEID.DBFT_ADMIN_CMMODEL_GET], (short)db.ClientID, (int)PSComSO.Foras.ObjectStatus.OS_EXIST);
                 DataRow modelRow = models.Rows.Cast<DataRow>().Single(r => (int)r["ChargingModelID"] == modelId);
                 Assert.True(db.ExecuteNonQueryWErrData(PSComSO.Constants.PSQLSP[PSComSO.Constants.PSQLSPID.DBSP_CHARGINGMODEL_DELETE], (short)db.ClientID, (byte[])modelRow["Timestamp"], modelId) >= 0);
-                Assert.DoesNotContain(((DataTable)db.ExecuteDataTable(PSComSO.Constants.PSQLFTABLE[PSComSO.Constants.PSQLFTABLEID.DBFT_ADMIN_CMMODEL_GET], (short)db.ClientID, 1)).Rows.Cast<DataRow>(),
+                Assert.DoesNotContain(db.ExecuteDataTable(PSComSO.Constants.PSQLFTABLE[PSComSO.Constants.PSQLFTABLEID.DBFT_ADMIN_CMMODEL_GET], (short)db.ClientID, 1).Rows.Cast<DataRow>(),
                                       r => (int)r["ChargingModelID"] == modelId);
             }
         }

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the ElteLix updater service, which is not in the first commit (a Windows service). It serves on
+ * Stand-in for the ElteLix updater service, which is not in this repository (a Windows service). It serves on
  * the host address of the updater settings (updater.config: config/hostAddress, by default
  * https://localhost:2350/ElteLix/Updater/) the paths under packages/installed/ that the clients call, by calling
  * the project's own InstalledPackageRepository over the settings' repository path:

@@ -11,8 +11,7 @@ using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>
-    /// Data objects of the console whose records were tested only through the database client's own calls: here they
-    /// go through the grid's actions, as their views run them.
+    /// Data objects of the console through the grid's actions, as their views run them.
     /// </summary>
     public class RecordViewsTests
     {

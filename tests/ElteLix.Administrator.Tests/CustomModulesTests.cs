@@ -12,7 +12,7 @@ namespace ElteLix.Administrator.Tests
     /// The data objects of the custom module view, created, listed, updated and deleted
     /// through the grid's actions as the views run them.
     /// </summary>
-    public class ViewsB2Tests
+    public class CustomModulesTests
     {
         private static CustomModule ListedModule(string name)
         {

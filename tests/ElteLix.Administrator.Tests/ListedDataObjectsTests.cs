@@ -17,7 +17,7 @@ using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 namespace ElteLix.Administrator.Tests
 {
     /// <summary>Data objects as the console lists them (its cached lists), then acted on through the grid's actions.</summary>
-    public class DefectsTests
+    public class ListedDataObjectsTests
     {
         [Fact]
         public void PrinterDevice_ListedFromThePrintService_IsDeletedThroughTheGridsAction()

@@ -15,8 +15,8 @@ using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
-    /// <summary>Jobs of views that failed in the console until their last gaps were filled.</summary>
-    public class RemainingViewsTests
+    /// <summary>Devices and release stations in their views, a job cost typed in the pane, a queued job as listed.</summary>
+    public class DevicesStationsAndJobsTests
     {
         /// <summary>The property grid's context of the value being typed.</summary>
         private class GridContext : ITypeDescriptorContext

@@ -15,7 +15,7 @@ namespace ElteLix.Administrator.Tests
     /// The data objects of the discount rate, holiday, data export and import/export profile views, created, read
     /// back, updated and deleted through the grid's actions as the views run them.
     /// </summary>
-    public class ViewsBTests
+    public class DiscountRatesHolidaysAndProfilesTests
     {
         private static DataRow Row(DataTable table, string column, string name)
         {

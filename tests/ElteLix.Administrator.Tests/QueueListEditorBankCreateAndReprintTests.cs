@@ -14,8 +14,8 @@ using static ElteLix.Administrator.Tests.ConsoleTestFixture;
 
 namespace ElteLix.Administrator.Tests
 {
-    /// <summary>Jobs of the first commit joined again: the print group's queue editor, the bank's creation policies, reprint.</summary>
-    public class FirstCommitJoinsTests
+    /// <summary>The print group's queue editor, the bank's creation policies, reprint.</summary>
+    public class QueueListEditorBankCreateAndReprintTests
     {
         [Fact]
         public void QueueListEditor_TicksTheServersOfTheGroupsQueues_AndATickedServerAddsItsQueueOnce()
@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.Tests
             PSComServer.PrintService print = ServerTestFixture.Server.Print;
             var job = print.AddJob("ReprintQ", "reprinter", "Slides", "P1", "Group1", 2);
             double before = print.GetUser("reprinter").Balance;
-            var client = new PSComPClient("FirstCommitJoinsTests");
+            var client = new PSComPClient("tests");
 
             client.ReprintJob(null, job.Id, "admin", false, "direct");
             Assert.Equal(before, print.GetUser("reprinter").Balance);

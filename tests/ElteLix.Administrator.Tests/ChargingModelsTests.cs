@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ElteLix.Administrator.Tests
 {
-    public class ViewsA2Tests
+    public class ChargingModelsTests
     {
         [Fact]
         public void ChargingModel_IsCreatedFromTheCostCenterViewsListWithoutJoiningIt()

@@ -363,8 +363,8 @@ namespace ElteLix.Updater.Core.Command
                 Log.Error("Unable to determine download location for package: '{0}'", package.GetFullName());
             }
 
-            var expandFlid = packageManager.GetType().GetMethod("ExpandFiles", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod);
-            expandFlid.Invoke(packageManager, new object[] {eventArgs.Package});
+            var expandFiles = packageManager.GetType().GetMethod("ExpandFiles", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod);
+            expandFiles.Invoke(packageManager, new object[] {eventArgs.Package});
 
             // Add the just downloaded package to the local repository
             packageManager.LocalRepository.AddPackage(package);

@@ -34,5 +34,20 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(1.0, offline.Amount);
             Assert.True(offline.IsOffline);
         }
+
+        /// <summary>The view's count of the transactions, asked without dates, is the count the query reads, not the rows it holds.</summary>
+        [Fact]
+        public void TotalRecordCount_WithoutDates_IsTheNumberOfTransactions()
+        {
+            ConsoleTestFixture.Start();
+            Assert.Equal(Services.LogonResult.OK, AdminGlobal.LogonServices.Logon("admin", "admin", true, false));
+            AdminGlobal.DBClient.ExecuteDataTable("INSERT OR IGNORE INTO TransactionType (TYP_ID, TYP_NAME) VALUES (@p0, @p1)", 1, "Print");
+            AdminGlobal.DBClient.ExecuteDataTable("INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION) " +
+                "VALUES (1, 1, @p0, @p1, @p2)", "2026-12-19 10:00:00", 1.5, "counted");
+
+            var view = System.Activator.CreateInstance(typeof(AdminSnapIn).Assembly.GetType("ElteLix.Administrator.ContextViews.Transactions.TransactionDataView"), true);
+            object count = view.GetType().GetMethod("TotalRecordCount", new[] { typeof(System.DateTime?), typeof(System.DateTime?) }).Invoke(view, new object[] { null, null });
+            Assert.Equal(Transaction.Populate(AdminGlobal.DBClient, null).Rows.Count, count);
+        }
     }
 }

@@ -72,19 +72,20 @@ namespace ElteLix.Administrator.ContextViews.Transactions
 
         public int TotalRecordCount(DateTime? startDate, DateTime? endDate)
         {
+            int recordCount;
             if (startDate == null && endDate == null)
             {
                 this.StatusBarText = SR.DataView_AsynchSelectSQLText;
-                this.ContextView.ExecuteDBQuery(dbClient => { return TotalRecordCount(); });
+                recordCount = this.ContextView.ExecuteDBQuery(dbClient => { return TotalRecordCount(); });
             }
             else
             {
                 string whereFilter = "(time BETWEEN '" + startDate.ToString() + "' AND '" + endDate.ToString() + "')";
                 this.StatusBarText = SR.DataView_AsynchSelectSQLText;
-                this.ContextView.ExecuteDBQuery(dbClient => { return Transaction.Populate(dbClient, whereFilter).Rows.Count; });
+                recordCount = this.ContextView.ExecuteDBQuery(dbClient => { return Transaction.Populate(dbClient, whereFilter).Rows.Count; });
             }
 
-            return this.DataAccessor.DataTable.Rows.Count;
+            return recordCount;
         }
 
         protected override object[] FilterItems(GridColumn column, int limit)

@@ -176,5 +176,25 @@ namespace ElteLix.Administrator.Tests
                 Assert.Equal(new object[] { "ViewName", picked.ToString() }, new object[] { pane.SelectedGridItem.PropertyDescriptor.Name, Find<TextBox>(pane).Text });
             }
         }
+
+        /// <summary>The multi select provider clears its controls, and disables them only when the caller allows it (a populate without selection does).</summary>
+        [Fact]
+        public void MultiSelectProvider_ClearControls_DisablesTheControlsOnlyWhenAllowed()
+        {
+            using (var provider = new MultiSelectProvider())
+            using (var box = new TextBox())
+            {
+                provider.GetMultiSelectProviderInfo(box);
+                provider.ClearControls();
+                Assert.True(box.Enabled);
+                provider.ClearControls(false);
+                Assert.True(box.Enabled);
+                provider.PopulateControls(new DataObjects.IDataObject[0]);
+                Assert.False(box.Enabled);
+                box.Enabled = true;
+                provider.ClearControls(true);
+                Assert.False(box.Enabled);
+            }
+        }
     }
 }

@@ -232,7 +232,9 @@ namespace ElteLix.Administrator {
             }
             if (info.CanEnableControl) {
                 bool parentEnabled = (info.DependsUpon == null) || info.DependsUpon.Enabled;
-                ctrl.Enabled = parentEnabled && (hasSelection || !info.DisableWhenNoSelection);
+                PopulateControlsVisitorInfo populateInfo = visitorInfo as PopulateControlsVisitorInfo;
+                bool canDisable = (populateInfo == null) || populateInfo.CanDisableControls;
+                ctrl.Enabled = (parentEnabled && (hasSelection || !info.DisableWhenNoSelection)) || (!canDisable && ctrl.Enabled);
             }
             info.ControlChanged = false;
             this.changedControls.Remove(ctrl);
@@ -241,11 +243,11 @@ namespace ElteLix.Administrator {
         }
 
         public virtual void PopulateControls(params ElteLix.Administrator.DataObjects.IDataObject[] objects) {
-            this.PopulateControls(false, false, objects);
+            this.PopulateControls(true, false, objects);
         }
 
         public virtual void PopulateControls(ElteLix.Administrator.DataObjects.IDataObject newObject, bool isNewItem) {
-            this.PopulateControls(false, isNewItem, new ElteLix.Administrator.DataObjects.IDataObject[] { newObject });
+            this.PopulateControls(true, isNewItem, new ElteLix.Administrator.DataObjects.IDataObject[] { newObject });
         }
 
         private void PopulateControls(bool canDisableControls, bool isNewItem, params ElteLix.Administrator.DataObjects.IDataObject[] objects) {

@@ -162,8 +162,22 @@ namespace ElteLix.Library
         {
             using (SafePrinterHandle safeHandle = PrinterInformation.OpenPrinter(printerName))
             {
-                return (PrinterInformation)Marshal.PtrToStructure(
-                    safeHandle.DangerousGetHandle(), typeof(PrinterInformation));
+                uint needed;
+                NativeMethods.GetPrinter(safeHandle, PrinterInformationLevel, IntPtr.Zero, 0, out needed);
+                if (needed == 0)
+                {
+                    throw new Win32Exception(Marshal.GetLastWin32Error());
+                }
+
+                SafeLocalAllocHandle buffer = SafeLocalAllocHandle.Allocate((int)needed);
+                if (!NativeMethods.GetPrinter(safeHandle, PrinterInformationLevel, buffer.DangerousGetHandle(), needed, out needed))
+                {
+                    int error = Marshal.GetLastWin32Error();
+                    buffer.Dispose();
+                    throw new Win32Exception(error);
+                }
+
+                return new PrinterInformation(buffer);
             }
         }
 

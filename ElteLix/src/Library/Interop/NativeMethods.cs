@@ -174,6 +174,9 @@ namespace ElteLix.Library
         internal static extern bool EnumPrinters(PrinterListFlags flags, string name, int level, IntPtr pPrinterEnum, uint cbBuf,
             out uint pcbNeeded, out uint pcReturned);
 
+        [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true, EntryPoint = "GetPrinterW")]
+        internal static extern bool GetPrinter(SafePrinterHandle hPrinter, int level, IntPtr pPrinter, uint cbBuf, out uint pcbNeeded);
+
         [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true, EntryPoint = "SetPrinterW")]
         internal static extern bool SetPrinter(IntPtr hPrinter, int level, PrinterInformation pPrinter, SetPrinterCommandValues command);
 

@@ -388,7 +388,7 @@ namespace ElteLix.Library
             using (SafePrinterHandle printer = PrinterInformation.OpenPrinter(printerName))
             {
                 NativeMethods.SetPrinter(printer.DangerousGetHandle(), PrinterInformation.PrinterInformationLevel,
-                    printerInformation, NativeMethods.SetPrinterCommandValues.None).ThrowLastErrorIfFalse(
+                    ref printerInformation.printerInfo, NativeMethods.SetPrinterCommandValues.None).ThrowLastErrorIfFalse(
                         ERRORS.ERROR_ACCESS_DENIED, ERRORS.ERROR_INVALID_HANDLE);
             }
         }

@@ -178,7 +178,7 @@ namespace ElteLix.Library
         internal static extern bool GetPrinter(SafePrinterHandle hPrinter, int level, IntPtr pPrinter, uint cbBuf, out uint pcbNeeded);
 
         [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true, EntryPoint = "SetPrinterW")]
-        internal static extern bool SetPrinter(IntPtr hPrinter, int level, PrinterInformation pPrinter, SetPrinterCommandValues command);
+        internal static extern bool SetPrinter(IntPtr hPrinter, int level, ref PRINTER_INFO_2 pPrinter, SetPrinterCommandValues command);
 
         [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true, EntryPoint = "GetPrinterDriverW")]
         internal static extern bool GetPrinterDriver(SafePrinterHandle hPrinter, string pEnvironment, int level, IntPtr pDriverInfo,

@@ -211,5 +211,17 @@ namespace ElteLix.Updater.Core.Tests
             Assert.Contains("key=\"first\" value=\"1\"", config);
             Assert.DoesNotContain("third", config);
         }
+
+        /// <summary>The _._ entry of an empty package folder has no content, also when read as NuGet's physical file.</summary>
+        [Fact]
+        public void AnEmptyFolderEntryGivesAnEmptyStream()
+        {
+            var file = (PhysicalPackageFile)Activator.CreateInstance(typeof(PackageFiles).Assembly.GetType("ElteLix.Updater.Core.Authoring.EmptyFrameworkFolderFile"), "lib");
+
+            using (var stream = file.GetStream())
+            {
+                Assert.Equal(0, stream.Length);
+            }
+        }
     }
 }

@@ -292,8 +292,8 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
                 DateTime endTime = DateTime.Today.AddMinutes(accessTime.End);
                 if (((startTime.Hour == hour) || (endTime.Hour == hour) || ((startTime.Hour < hour) && (endTime.Hour > hour))))
                 {
-                    int starty = hour == startTime.Hour ? GetLength(startTime.Hour * 60, startTime.Minute) : 0;
-                    int endy = hour == endTime.Hour ? GetLength(hour * 60, endTime.Minute) - starty : ysize;
+                    int starty = hour == startTime.Hour ? startTime.Minute * ysize / 60 : 0;
+                    int endy = hour == endTime.Hour ? endTime.Minute * ysize / 60 - starty : ysize - starty;
 
                     graphics.FillRectangle(Brushes.DarkGray, hourArea.X + startXoffset + 1, hourArea.Y + starty + 1, DayHeaderWidth, endy);
                     graphics.DrawRectangle(Pens.Black, hourArea.X + startXoffset, hourArea.Y + starty, DayHeaderWidth, endy);

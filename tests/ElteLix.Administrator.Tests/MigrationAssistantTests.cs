@@ -316,6 +316,23 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Elements without an image are drawn: a queue still to be created in the assistant's diagram, also selected, and a faded queues' group.</summary>
+        [Fact]
+        public void DiagramElementsWithoutAnImage_AreDrawn()
+        {
+            using (var diagram = new ContextViews.OutputManagementOverview.OutputManagementDiagram { Size = new System.Drawing.Size(800, 400) })
+            using (var bitmap = new System.Drawing.Bitmap(800, 400))
+            {
+                diagram.AddPrintQueue("Queue Y", 1, @"\\print01\Queue Y");
+                diagram.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, 800, 400));
+                diagram.Elements.Last().IsSelected = true;
+                diagram.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, 800, 400));
+                // the queues' group, which has no image either, drawn faded (its configuration required)
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    new ContextViews.OutputManagementOverview.QueueVirtualGroupDiagramElement { ConfigurationRequired = true }.Draw(graphics, new System.Drawing.Rectangle(0, 0, 800, 400));
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

@@ -390,7 +390,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         {
             if (IsSelected)
             {
-                graphics.FillRectangle(SystemBrushes.Highlight, new Rectangle(0, 0, Size.Width, Image.Height));
+                graphics.FillRectangle(SystemBrushes.Highlight, new Rectangle(0, 0, Size.Width, Image == null ? ImageSize(diagramElementSize).Height : Image.Height));
             }
         }
 
@@ -517,7 +517,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             stringFormat.Alignment = StringAlignment.Center;
 
             Size imageSize = ImageSize(requiredSize);
-            if (!enabled)
+            if (!enabled && image != null)
             {
                 Rectangle rectangle = new Rectangle(0, 0, imageSize.Width, imageSize.Height);
 
@@ -532,7 +532,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
                     graphics.DrawImage(newImage, new Rectangle(0, 0, imageSize.Width, imageSize.Height));
                 }
             }
-            else
+            else if (image != null)
             {
                 // Draw the image.
                 graphics.DrawImage(image, new Rectangle(0, 0, imageSize.Width, imageSize.Height));

@@ -65,7 +65,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
              */
             if (IsFaded)
             {
-                using (Bitmap bitmap = new Bitmap(Size.Width, Image.Height))
+                using (Bitmap bitmap = new Bitmap(Size.Width, Image == null ? ImageSize(DiagramElementSize).Height : Image.Height))
                 {
                     graphics.DrawImage(bitmap, new Point(0, 0));
                 }

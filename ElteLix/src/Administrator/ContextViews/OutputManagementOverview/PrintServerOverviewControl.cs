@@ -419,7 +419,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if (DataCache<Queue>.Instance.Count == 0 | DataCache<ReleaseStation>.Instance.Count == 0 | DataCache<Device>.Instance.Count == 0)
 				{
 					unknownPrintStationsDiagramElement = (UnknownPrintStationsDiagramElement)Diagram.AddElement(new UnknownPrintStationsDiagramElement(DiagramElementSize,
-						new Point((Diagram.PrintGroups.First().Bounds.Right), ElementSize.Height)));
+						new Point((Diagram.PrintGroups.Select(g => g.Bounds.Right).FirstOrDefault()), ElementSize.Height)));
 					AddInCompletePrintStationsToDiagram(unknownPrintStationsDiagramElement);
 				}
 
@@ -443,7 +443,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 				if (KioskStation.GetKioskStations().Count() > 0)
 				{
 					kioskStationsDiagramElement = (InvalidObjectsDiagramElement)Diagram.AddElement(new InvalidObjectsDiagramElement(DiagramElementSize,
-						new Point((Diagram.PrintGroups.First().Bounds.Left), ElementSize.Height + (ElementSize.Height * 4))));
+						new Point((Diagram.PrintGroups.Select(g => g.Bounds.Left).FirstOrDefault()), ElementSize.Height + (ElementSize.Height * 4))));
 					AddKioskStationsToDiagram(kioskStationsDiagramElement);
 				}
 				if (DataCache<Copier>.Instance.Count == 0)

@@ -196,5 +196,26 @@ namespace ElteLix.Administrator.Tests
                 Assert.False(box.Enabled);
             }
         }
+
+        /// <summary>A click on an entry of the collapsable panel's animation speed drop-down gives that entry.</summary>
+        [Fact]
+        public void CollapsablePanelDropDowns_AClickedEntryIsGiven()
+        {
+            using (var panel = new Controls.CollapsablePanel())
+            {
+                System.Func<System.Drawing.Design.UITypeEditor, string, object> click = (editor, property) =>
+                {
+                    var side = new JobCostEditorsTests.PropertyGridSide { Instance = panel, PropertyDescriptor = System.ComponentModel.TypeDescriptor.GetProperties(panel)[property] };
+                    side.User = control =>
+                    {
+                        ((ListBox)control).SelectedIndex = 2;
+                        typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                    };
+                    return editor.EditValue(side, side, side.PropertyDescriptor.GetValue(panel));
+                };
+                Assert.Equal(Controls.AnimationSpeed.Medium, click(new Controls.AnimationSpeedEditor(), "ExpandAnimationSpeed"));
+            }
+        }
     }
 }

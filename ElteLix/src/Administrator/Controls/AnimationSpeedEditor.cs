@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.Controls
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 
         {
-            lstValues = new ListBox();
+            ListBox listBox = lstValues = new ListBox();
             lstValues.Items.Add(Resource.AnimationSpeedNone);
             lstValues.Items.Add(Resource.AnimationSpeedSlow);
             lstValues.Items.Add(Resource.AnimationSpeedMedium);
@@ -39,10 +39,10 @@ namespace ElteLix.Administrator.Controls
             {
                 lstValues.MouseUp += new MouseEventHandler(lstValues_MouseUp);
                 wfes.DropDownControl(lstValues);
-                if (lstValues.SelectedIndex == -1)
+                if (listBox.SelectedIndex == -1)
                     return value;
                 else
-                    return (AnimationSpeed)lstValues.SelectedIndex;
+                    return (AnimationSpeed)listBox.SelectedIndex;
             }
             return value;
         }

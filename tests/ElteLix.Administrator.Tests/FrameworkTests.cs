@@ -197,7 +197,7 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
-        /// <summary>A click on an entry of the collapsable panel's animation speed drop-down gives that entry.</summary>
+        /// <summary>A click on an entry of the collapsable panel's animation speed or hot track drop-down gives that entry.</summary>
         [Fact]
         public void CollapsablePanelDropDowns_AClickedEntryIsGiven()
         {
@@ -215,6 +215,7 @@ namespace ElteLix.Administrator.Tests
                     return editor.EditValue(side, side, side.PropertyDescriptor.GetValue(panel));
                 };
                 Assert.Equal(Controls.AnimationSpeed.Medium, click(new Controls.AnimationSpeedEditor(), "ExpandAnimationSpeed"));
+                Assert.Equal(Controls.HotTrackStyle.FillingOnly, click(new Controls.HotTrackStyleEditor(), "HotTrackStyle"));
             }
         }
     }

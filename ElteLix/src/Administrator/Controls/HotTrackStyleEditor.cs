@@ -23,7 +23,7 @@ namespace ElteLix.Administrator.Controls
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 
         {
-            lstValues = new ListBox();
+            ListBox listBox = lstValues = new ListBox();
             lstValues.Items.Add(Resource.HotTrackStyleNone);
             lstValues.Items.Add(Resource.HotTrackStyleBorder);
             lstValues.Items.Add(Resource.HotTrackStyleText);
@@ -38,10 +38,10 @@ namespace ElteLix.Administrator.Controls
             {
                 lstValues.MouseUp += new MouseEventHandler(lstValues_MouseUp);
                 wfes.DropDownControl(lstValues);
-                if (lstValues.SelectedIndex == -1)
+                if (listBox.SelectedIndex == -1)
                     return value;
                 else
-                    return (HotTrackStyle)lstValues.SelectedIndex;
+                    return (HotTrackStyle)listBox.SelectedIndex;
             }
             return value;
         }

@@ -27,7 +27,7 @@ namespace ElteLix.Administrator.Controls.Diagram
 
         protected Canvas()
         {
-            SetStyle(ControlStyles.UserPaint, false);
+            SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             SetStyle(ControlStyles.Selectable, true);
             SetStyle(ControlStyles.DoubleBuffer, true);

@@ -247,6 +247,23 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void PackageDefinitions_APackageSavedWithACustomModuleIsReadBackWithIt()
+        {
+            LogOn();
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into package (name, description, baseName, supportedArchitectures, lastBuildTime, eulaFilename, packageGroup) " +
+                                                 "values ('Module package', '', 'modules', 0, '2026-01-01 00:00:00', null, '')");
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into core_module (name, type) values ('Package module', 1)");
+            int module = System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("select max(id) from core_module"));
+            var package = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Module package");
+
+            package.CustomModules.Add(new ContextViews.CustomModules.CustomModule { Id = module });
+            package.Update(AdminGlobal.DBClient);
+
+            var read = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Module package");
+            Assert.Equal(new[] { module }, read.CustomModules.Select(m => m.Id));
+        }
+
+        [Fact]
         public void PackageDefinitions_MapBuilderPassesItsCheckForTheAdministrator()
         {
             LogOn();

@@ -242,7 +242,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             foreach (var cm in (from item in list where item != null select item.Id).ToArray())
             {
                 var sqlCommand = string.Format(
-                    @"insert into {0}.dbo.packageModules (packageId, prm_id, {5}) values
+                    @"insert into {0}.dbo.packageModules ((int)dbClient.LastIdentity, prm_id, installOrder) values
                         ({1}, {2}, {3}); select @portid = @@IDENTITY", dbClient.DatabaseName, temp_id, cm, relType, temp_id);
                 this.RaiseTraceMessage(TraceTypes.Sql, sqlCommand);
                 if (temp_id <= 0)
@@ -253,7 +253,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                 }
                 else
                 {
-                    dbClient.ExecuteNonQuery(sqlCommand);
+                    dbClient.ExecuteNonQuery(sqlCommand, new PSComDBParameter("@portid", SqlDbType.Int, ParameterDirection.Output));
                 }
             }
 

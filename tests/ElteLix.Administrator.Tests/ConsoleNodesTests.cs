@@ -264,6 +264,28 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void PackageDefinitions_APackageCreatedWithModulesOfTwoListsIsReadBackWithBoth()
+        {
+            LogOn();
+            // a package of a higher id than the module rows' own
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into package (id, name, description, baseName, supportedArchitectures, lastBuildTime, eulaFilename, packageGroup) " +
+                                                 "values (100, 'Numbered package', '', 'numbered', 0, '2026-01-01 00:00:00', null, '')");
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into core_module (name, type) values ('Core module', 2)");
+            int core = System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("select max(id) from core_module"));
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into core_module (name, type) values ('Custom module', 1)");
+            int custom = System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("select max(id) from core_module"));
+            var created = new ContextViews.Packages.PackageCreate { Name = "Two lists package", BaseName = "twolists", Description = "", PackageGroup = "" };
+            created.EvritroModules.Add(new ContextViews.CustomModules.EvritroCustomModule { Id = core });
+            created.CustomModules.Add(new ContextViews.CustomModules.CustomModule { Id = custom });
+
+            created.Create(AdminGlobal.DBClient);
+
+            var read = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Two lists package");
+            Assert.Equal(new[] { core }, read.EvritroModules.Select(m => m.Id));
+            Assert.Equal(new[] { custom }, read.CustomModules.Select(m => m.Id));
+        }
+
+        [Fact]
         public void PackageDefinitions_MapBuilderPassesItsCheckForTheAdministrator()
         {
             LogOn();

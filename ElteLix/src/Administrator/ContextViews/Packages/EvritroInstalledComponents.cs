@@ -242,7 +242,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
             foreach (var cm in (from item in list where item != null select item.Id).ToArray())
             {
                 var sqlCommand = string.Format(
-                    @"insert into {0}.dbo.packageModules ((int)dbClient.LastIdentity, prm_id, installOrder) values
+                    @"insert into {0}.dbo.packageModules (packageId, prm_id, installOrder) values
                         ({1}, {2}, {3}); select @portid = @@IDENTITY", dbClient.DatabaseName, temp_id, cm, relType, temp_id);
                 this.RaiseTraceMessage(TraceTypes.Sql, sqlCommand);
                 if (temp_id <= 0)
@@ -518,6 +518,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                 RaiseTraceMessage(TraceTypes.Sql, sqlCommand);
                 dbClient.ExecuteNonQuery(sqlCommand,
                     new PSComDBParameter("result", SqlDbType.Int, ParameterDirection.Output));
+                int packageId = (int)dbClient.LastIdentity;
 
                 int? id;
 
@@ -530,7 +531,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                                                     where cm.Id != -1
                                                         orderby cm.Id ascending
                                                         select cm))),
-                                            (int)dbClient.LastIdentity, 2);
+                                            packageId, 2);
 
                     var result = dbClient.ExecuteSingleColumnQuery<int?>(
                         string.Format("select postid = @@IDENTITY"));
@@ -562,7 +563,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                                              where cm.Id != -1
                                              orderby cm.Id ascending
                                              select cm)),
-                                        (int)dbClient.LastIdentity, 3);
+                                        packageId, 3);
 
                     var result = dbClient.ExecuteSingleColumnQuery<int?>(
                         string.Format("select postid = @@IDENTITY"));
@@ -579,7 +580,7 @@ namespace ElteLix.Administrator.ContextViews.Packages
                                              where cm.Id != -1
                                              orderby cm.Id ascending
                                              select cm)),
-                                        (int)dbClient.LastIdentity, 1);
+                                        packageId, 1);
 
                     var result = dbClient.ExecuteSingleColumnQuery<int?>(
                         string.Format("select postid = @@IDENTITY"));

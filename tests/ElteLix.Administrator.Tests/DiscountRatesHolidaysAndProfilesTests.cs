@@ -270,6 +270,15 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(Row(ImportProfile.Populate(AdminGlobal.DBClient), "ImportProfileName", "User import"));
         }
 
+        /// <summary>An export profile for any charging model has none, and gives no notice before its charging model is edited.</summary>
+        [Fact]
+        public void ExportProfile_ForAnyChargingModel_GivesNoNoticeBeforeItsChargingModelIsEdited()
+        {
+            LogOn();
+            var profile = new ExportProfileCreate { Name = "Any model export", Target = NumberTarget.AnyChargingModel, ChargingModel = null };
+            Assert.Null(profile.GetInformationMessage("ChargingModel", InformationReason.BeforeChange));
+        }
+
         /// <summary>An export profile is stored with the name given on Insert; Run on it leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
         [Fact]
         public void Run_OfAnExportProfile_LeavesAWaitDialogTheUserCloses()

@@ -238,7 +238,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             if (propertyName != null && propertyName.Equals("ChargingModel"))
             {
                 if (reason == InformationReason.BeforeChange &&
-                    ChargingModel.Id ==
+                    ChargingModel != null && ChargingModel.Id ==
                     (int)ChargingModel.ChargingModelTypes.NoCharging)
                 {
                     infoMsg = new DataObject.InformationMessage

@@ -29,6 +29,20 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("second.txt", parser.GetString("[General]", "FileName"));
         }
 
+        /// <summary>A unit made active stays active when made so again, and is inactive once made inactive.</summary>
+        [Fact]
+        public void ImportUnit_IsActiveAsLastSet()
+        {
+            ConsoleTestFixture.Start();
+            ImportUnit unit = new ImportUnit(Unit.CostCenter);
+            new ImportUnitCollection().Add(unit);
+            unit.IsActive = true;
+            unit.IsActive = true;
+            Assert.True(unit.IsActive);
+            unit.IsActive = false;
+            Assert.False(unit.IsActive);
+        }
+
         [Fact]
         public void TestRun_OfAProfileInsertedInTheNodesView_ShowsWhatTheToolReadFromTheActiveUnitsFile()
         {

@@ -53,7 +53,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             }
             set
             {
-                if (value == this.IsActive)
+                if (!value)
                 {
                     this.PropertyValueDefaults = null;
                 }

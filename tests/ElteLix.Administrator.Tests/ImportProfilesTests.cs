@@ -29,6 +29,18 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("second.txt", parser.GetString("[General]", "FileName"));
         }
 
+        /// <summary>A new profile named as a stored one (in any case) is a duplicate; the stored profile is no duplicate of itself.</summary>
+        [Fact]
+        public void DuplicateCheck_RejectsANewProfileNamedAsAStoredOne()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new ImportProfileCreate { Name = "Rates import" });
+            var stored = new ImportProfile(ImportProfile.Populate(AdminGlobal.DBClient).Rows.Cast<System.Data.DataRow>().Single(r => r["ImportProfileName"] as string == "Rates import"));
+
+            Assert.Throws<DuplicateDataObjectException>(() => ((IDuplicateDataObjectCheck)new ImportProfileCreate { Name = "rates import" }).IsDuplicateDataObject());
+            ((IDuplicateDataObjectCheck)stored).IsDuplicateDataObject();
+        }
+
         /// <summary>A unit made active stays active when made so again, and is inactive once made inactive.</summary>
         [Fact]
         public void ImportUnit_IsActiveAsLastSet()

@@ -298,10 +298,13 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
 
         void IDuplicateDataObjectCheck.IsDuplicateDataObject()
         {
-            ObjectPopulation.Instance.GetList(typeof(ImportProfileCreate)).Cast<DataObject>().Any(delegate (DataObject obj) {
+            if (ObjectPopulation.Instance.GetList(typeof(ImportProfileCreate)).Cast<DataObject>().Any(delegate (DataObject obj) {
                 ImportProfileCreate create = obj as ImportProfileCreate;
-                return (((create != null) && (create != this)) && string.Equals(create.Name, this.Name, StringComparison.OrdinalIgnoreCase));
-            });
+                return (((create != null) && (create.Id != this.Id)) && string.Equals(create.Name, this.Name, StringComparison.OrdinalIgnoreCase));
+            }))
+            {
+                throw new DuplicateDataObjectException();
+            }
         }
 
         IList<string[]> IExpandedStateRetainable.GetExpandedPaths()

@@ -68,10 +68,11 @@ namespace ElteLix.Administrator.ContextViews.Roles
             foreach (var prop in this.GetCustomProperties().Where(cp => Equals(cp.CreatePrivilegeNature, ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.Permit)))
             {
                 // Role and type reference are embedded as quoted literals after escaping, and the
-                // zone Id is passed as the integer parameter.
+                // zone Id is passed as the integer parameter of both placeholders.
                 dbClient.Execute(string.Format(@"INSERT privileges WITH PARAM(role = '{0}', tsref = '{1}', inst = ?) UNIQUE COMPARE " +
                     @"(tsref = '{1}' AND  role = '{0}' AND inst = ?) UNIQUE RETURN (ret_id = id, ret_is_new = is_new)",
-                    EscapeOsqlLiteral(prop.RequiredPrivilegeOwner), EscapeOsqlLiteral("Privileges:Management Zone")), AdmUtilities.CreateOsqlParameter("instance", KnownOsqlTypes.Integer, this.Id));
+                    EscapeOsqlLiteral(prop.RequiredPrivilegeOwner), EscapeOsqlLiteral("Privileges:Management Zone")), AdmUtilities.CreateOsqlParameter("instance", KnownOsqlTypes.Integer, this.Id),
+                    AdmUtilities.CreateOsqlParameter("compareInstance", KnownOsqlTypes.Integer, this.Id));
             }
         }
 

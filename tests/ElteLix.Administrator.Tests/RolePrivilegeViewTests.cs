@@ -66,6 +66,23 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void BasicView_ZoneRowSetToFullControl_ReadsBackAsFullControl()
+        {
+            ConsoleTestFixture.LogOn();
+            new RoleCreate { Name = "Zone controllers" }.Create(AdminGlobal.DBClient);
+            Role role = new Role(Role.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Zone controllers"));
+            BasicPrivilegeView view;
+            Open(role, out view);
+            var editor = (ResourceObjectPrivilegeEditor)view.Controls.Find("managementZonePrivilegeEditor", true).Single();
+            var rows = (System.Collections.IList)typeof(ResourceObjectPrivilegeEditor).GetField("resourceObjectPrivileges", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+            var row = (ResourceObjectPrivilegeEditor.ResourceObjectPrivilege)rows[0];
+
+            row.PermissionLevel = ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.FullControl;
+            Assert.Equal(ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.FullControl, row.PermissionLevel);
+            Assert.Equal(ResourceObjectPrivilegeEditor.ResourceObjectPermissionLevel.FullControl, Zones(view).GetRowCellValue(0, "PermissionLevel"));
+        }
+
+        [Fact]
         public void BasicView_GrantsZoneViewAndPrintJobRights_WhichAreStoredWhereTheDetailedEditorReadsThem()
         {
             ConsoleTestFixture.Start();

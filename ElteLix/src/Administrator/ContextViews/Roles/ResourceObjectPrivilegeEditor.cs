@@ -267,7 +267,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                         return ResourceObjectPermissionLevel.None;
                     if (privileges.SequenceEqual(new string[] { PrivilegeTypes.ReadPrivilege }))
                         return ResourceObjectPermissionLevel.View;
-                    if (privileges.SequenceEqual(new string[] { PrivilegeTypes.DeletePrivilege, PrivilegeTypes.AlterPrivilege }))
+                    if (privileges.SequenceEqual(Privilege.Names(Privilege.ALL)))
                         return ResourceObjectPermissionLevel.FullControl;
                     if (privileges.SequenceEqual(new string[] { PrivilegeTypes.AlterPrivilege }))
                         return ResourceObjectPermissionLevel.Modify;
@@ -449,7 +449,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
             switch (permissionLevel)
             {
                 case ResourceObjectPermissionLevel.FullControl:
-                    return new[] { PrivilegeTypes.AlterPrivilege };
+                    return Privilege.Names(Privilege.ALL).ToArray();
                 case ResourceObjectPermissionLevel.Modify:
                     return new[] { PrivilegeTypes.AlterPrivilege };
                 case ResourceObjectPermissionLevel.View:

@@ -213,6 +213,23 @@ namespace ElteLix.Administrator.Tests
             Assert.IsType<PrintGroupOptionNew>(wizard.ActivePage);
         }
 
+        [Fact]
+        public void DeviceConfigurationAssistant_RefusesAQueueNameInUseOnItsServer()
+        {
+            WizardWorkFlowForm wizard = OpenAssistant("Queue name device", "10.1.2.5");
+            GoToNewPrintGroupName(wizard);
+            Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Queue name group";
+            Next(wizard);
+            Assert.IsType<QueueDetails>(wizard.ActivePage);
+            var db = AdminGlobal.DBClient;
+            db.ExecuteNonQuery("INSERT INTO Drivers (Name, SupportsDirectPrint, SupportsVistaDriver, ModelName, Server) SELECT @p0, 1, 1, @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM Drivers WHERE Name = @p0)", "Assistant driver", AdminGlobal.ServerName);
+            db.ExecuteNonQuery("INSERT INTO Queue (name, server_id) SELECT @p0, Id FROM Server WHERE Name = @p1", "Queue in use", AdminGlobal.ServerName);
+            BindingListCache.Cache.Populate<ContextViews.Queues.Queue>(true);
+            ((DataObjectDCA)wizard.WizardDataObject).SelectedQueues.Add(new QueueObject { Name = "Queue in use", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+            Next(wizard);
+            Assert.IsType<QueueDetails>(wizard.ActivePage);
+        }
+
         /// <summary>The batch load's password page on its own, shown and bound to the answers given.</summary>
         private static UserPassword ShowPasswordPage(Form form, UserBatchLoadDataObject data)
         {

@@ -97,8 +97,8 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 this.VerificationContext.SetError(queueObject.verificationId, null);
 
                 // Row checks stop at the first failure: server or driver blank, then name blank,
-                // then the lookup against existing queues, then any character above 255, for
-                // example "€" (8364).
+                // then the lookup against the existing queues of the row's server, then any
+                // character above 255, for example "€" (8364).
                 if (queueObject.Server == null ||
                    queueObject.Driver == null)
                 {
@@ -110,9 +110,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                     this.VerificationContext.SetError(queueObject.verificationId, VerificationResult.Failed, Resources.ErrorQueueNameMissing);
                     valid = false;
                 }
-                else if ((from q in queues
+                else if ((from q in queues.FindByServer(queueObject.Server.Name)
                           where q.Name == queueObject.Name
-                          select q).Count() > 1)
+                          select q).Count() > 0)
                 {
                     this.VerificationContext.SetError(queueObject.verificationId, VerificationResult.Failed, Resources.ErrorDuplicateName);
                     valid = false;

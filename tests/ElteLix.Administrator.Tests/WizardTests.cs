@@ -114,7 +114,7 @@ namespace ElteLix.Administrator.Tests
                 Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Assistant group";
                 Next(wizard);
                 Assert.IsType<QueueDetails>(wizard.ActivePage);
-                data.SelectedQueues.Add(new QueueObject { Name = "Assistant queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
+                data.SelectedQueues.Add(new QueueObject { Name = deviceName + " queue", Server = BindingListCache.Cache.Populate<ContextViews.Servers.Server>(false).First(s => s.Name == AdminGlobal.ServerName), Driver = BindingListCache.Cache.Populate<ContextViews.PrinterDrivers.PrinterDriver>(true).First() });
             }
             Next(wizard);
             Assert.IsType<ReleaseStationOption>(wizard.ActivePage);
@@ -146,7 +146,7 @@ namespace ElteLix.Administrator.Tests
             object device = db.ExecuteScalar("SELECT Id FROM ControlledDevice WHERE Name = @p0 AND NetworkAddress = @p1", "Assistant device", "10.1.2.3");
             object group = db.ExecuteScalar("SELECT PrintGroupID FROM PrintGroup WHERE Name = @p0", "Assistant group");
             object station = db.ExecuteScalar("SELECT r.Id FROM ReleaseStation r JOIN EvritroStation s ON s.Id = r.StationId JOIN StationTerminalType t ON t.StationId = s.Id WHERE s.Name = @p0 AND t.StationIdentifier = @p1", "Assistant device station", "Payment");
-            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant queue")));
+            Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Queue WHERE name = @p0", "Assistant device queue")));
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Group_to_station WHERE Station_id = @p0 AND Group_id = @p1", device, group)));
             Assert.Equal(1, Convert.ToInt32(db.ExecuteScalar("SELECT count(*) FROM Term_to_station WHERE Station_id = @p0 AND Term_id = @p1", device, station)));
             Assert.Equal("1 1 9100", Convert.ToString(db.ExecuteScalar("SELECT Active || ' ' || Weight || ' ' || TCPPort FROM ControlledDevice WHERE Id = @p0", device)));

@@ -180,5 +180,20 @@ namespace ElteLix.Administrator.Tests
                 Assert.Equal(new[] { "Add model B", "Add model D" }, available.AsBindingList.Cast<ChargingModel>().Select(m => m.Name).OrderBy(n => n));
             }
         }
+
+        /// <summary>A cost centre's child constraint lists: Selected lists the cost centres chosen in its temporary table, Available the others.</summary>
+        [Fact]
+        public void ChildConstraintLists_SelectedListsTheChosenCostCenterAndAvailableTheOthers()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CostCenterCreate { Name = "Child chosen" });
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CostCenterCreate { Name = "Child left" });
+            var key = new ConstraintIdOf<ConstraintCostCenter<AvailableChildTraits>, ConstraintCostCenter<SelectedChildTraits>>(0, false);
+            ConstraintHelper.CreateConstraintStoredProcedure(AdminGlobal.DBClient, key.GetTempTableId(AdminGlobal.DBClient), 0, 0, new CostCenter(Row("Child chosen")).Id);
+
+            Func<DataTable, string[]> names = table => table.Rows.Cast<DataRow>().Select(r => (string)r["cost_centers.name"]).Where(n => n.StartsWith("Child ")).ToArray();
+            Assert.Equal(new[] { "Child chosen" }, names(ConstraintCostCenter<SelectedChildTraits>.Populate(AdminGlobal.DBClient, key, "1 = 1")));
+            Assert.Equal(new[] { "Child left" }, names(ConstraintCostCenter<AvailableChildTraits>.Populate(AdminGlobal.DBClient, key, "1 = 1")));
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
     {
         public AvailableChildTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Parent_To_Child; }
-        public bool IsAvailable() { return false; }
+        public bool IsAvailable() { return true; }
         public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 
@@ -29,7 +29,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
     {
         public SelectedChildTraits() { }
         public ConstraintsRelationshipType RelationshipType() { return ConstraintsRelationshipType.Child_To_Parent; }
-        public bool IsAvailable() { return true; }
+        public bool IsAvailable() { return false; }
         public ResourceIdGetFlags ResourceIdGetFlags { get { return IsAvailable() ? ResourceIdGetFlags.Available : ResourceIdGetFlags.Selected; } }
     }
 

@@ -218,5 +218,18 @@ namespace ElteLix.Administrator.Tests
                 Assert.Equal(Controls.HotTrackStyle.FillingOnly, click(new Controls.HotTrackStyleEditor(), "HotTrackStyle"));
             }
         }
+
+        /// <summary>A data object's descriptor of a custom property gives the property's type and value and takes a new value.</summary>
+        [Fact]
+        public void CustomPropertyDescriptor_GivesAndTakesTheCustomPropertysValue()
+        {
+            var owner = new Environment();
+            var property = new DataObjectCustomProperty("Site", "Lab");
+            var descriptor = new DataObjectPropertyDescriptor(owner, ref property, new System.Attribute[0]);
+
+            Assert.Equal(new object[] { typeof(string), "Lab" }, new[] { descriptor.PropertyType, descriptor.GetValue(owner) });
+            descriptor.SetValue(owner, "Hall");
+            Assert.Equal("Hall", property.Value);
+        }
     }
 }

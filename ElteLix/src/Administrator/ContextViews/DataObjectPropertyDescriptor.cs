@@ -122,6 +122,7 @@ namespace ElteLix.Administrator.ContextViews
             this.SetUpdatePermission((object)this.m_DataObjectTypeDescriptor as DataObject);
             this.dataObjectCustomProperty = dataObjectCustomProperty;
             this.dataObjectCustomProperty.ObjectType = dataObjectTypeDescriptor.GetType();
+            this.m_BasePropertyDescriptor = new DataObjectCustomPropertyDescriptor(dataObjectCustomProperty, false, false, attributes);
 
             this.PropertyBehaviour = dataObjectCustomProperty;
         }

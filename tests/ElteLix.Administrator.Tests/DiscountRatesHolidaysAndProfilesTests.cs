@@ -304,5 +304,18 @@ namespace ElteLix.Administrator.Tests
                 Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Microsoft.ManagementConsole.Advanced.WaitDialog>());
             }
         }
+
+        /// <summary>The grouping editor's grid lists the table assigned to the editor's DataSource.</summary>
+        [Fact]
+        public void ExportGroupingEditControl_ListsTheTableAssignedToIt()
+        {
+            DataTable table = ContextViews.DataExports.Database.GetSimpleTable();
+            table.Rows.Add("Pages", 1, "Sum", true);
+            using (var editor = new ExportGroupingEditControl())
+            {
+                editor.DataSource = table;
+                Assert.Same(table, ((DevExpress.XtraGrid.GridControl)editor.Controls.Find("gridControl1", true).Single()).DataSource);
+            }
+        }
     }
 }

@@ -78,12 +78,12 @@ namespace ElteLix.Administrator.ContextViews.DataExports
         public DataTable DataSource
         {
             // Builds a new table from the bound groupings on every read and keeps it in dataSource
-            // for the label update. Returns null when nothing is bound, or when the bound value is
-            // not ExportGroupings.
+            // for the label update. A table assigned here is bound as it is; returns null when
+            // nothing is bound.
             get
             {
                 ExportGroupings grouping = this.EditorBoundValue as ExportGroupings;
-                if (grouping == null) return null;
+                if (grouping == null) return dataSource = this.EditorBoundValue as DataTable;
                 dataSource = ((IFieldDatatableConvertible)grouping).GetDataTable();
                 return dataSource;
             }

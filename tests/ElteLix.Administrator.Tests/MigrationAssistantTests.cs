@@ -349,10 +349,12 @@ namespace ElteLix.Administrator.Tests
             {
                 foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                     if (dialog.Modal && dialog.Visible && dialog.IsHandleCreated && !(dialog is Microsoft.ManagementConsole.Advanced.WaitDialog) && seen.Add(dialog))
-                    {
-                        lock (answered) answered.Add(dialog.Text + ": " + Texts(dialog));
-                        dialog.BeginInvoke((System.Action)(() => dialog.DialogResult = System.Windows.Forms.DialogResult.OK));
-                    }
+                        // its texts are read on its own thread, where they are made
+                        dialog.BeginInvoke((System.Action)(() =>
+                        {
+                            lock (answered) answered.Add(dialog.Text + ": " + Texts(dialog));
+                            dialog.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        }));
             };
             var console = new System.Windows.Forms.Form();
             console.Shown += (sender, e) => console.BeginInvoke((System.Action)(() =>

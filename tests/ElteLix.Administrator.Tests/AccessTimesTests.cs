@@ -61,7 +61,7 @@ namespace ElteLix.Administrator.Tests
             Assert.NotNull(Listed("Cell evenings"));
         }
 
-        /// <summary>An access time from 8:30 to 9:10 is shaded in its day's column from 8:30 to 9:10 only.</summary>
+        /// <summary>An access time from 8:30 to 9:10 is shaded in its day's column from 8:30 to 9:10 only, and one to midnight to its day's end.</summary>
         [Fact]
         public void DayView_ShadesAnAccessTimeFromItsMinutesPastTheHour()
         {
@@ -70,11 +70,14 @@ namespace ElteLix.Administrator.Tests
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
                 view.Add(new AccessTimeElement(System.DayOfWeek.Sunday, 8 * 60 + 30, 9 * 60 + 10));
+                view.Add(new AccessTimeElement(System.DayOfWeek.Saturday, 22 * 60, 24 * 60));
                 typeof(AccessTimeDayView).GetMethod("OnDrawBackground", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(view, new object[] { graphics, new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height) });
                 System.Func<int, int, bool> shaded = (hour, minute) =>
                     bitmap.GetPixel(AccessTimeDayView.HourLabelWidth + 50, (hour * 60 + minute) * view.FullHourlyHeight / 60).ToArgb() == System.Drawing.Color.DarkGray.ToArgb();
                 Assert.Equal(new[] { false, true, true, false }, new[] { shaded(8, 15), shaded(8, 45), shaded(9, 5), shaded(9, 30) });
+                // one that runs to midnight is shaded to the end of its day
+                Assert.Equal(System.Drawing.Color.DarkGray.ToArgb(), bitmap.GetPixel(AccessTimeDayView.HourLabelWidth + view.DayHeaderWidth + 50, (23 * 60 + 30) * view.FullHourlyHeight / 60).ToArgb());
             }
         }
     }

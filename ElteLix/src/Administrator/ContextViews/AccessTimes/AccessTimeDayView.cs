@@ -289,11 +289,11 @@ namespace ElteLix.Administrator.ContextViews.AccessTimes
                                                          Where(de => de.WeekDay == dayOfWeek))
             {
                 DateTime startTime = DateTime.Today.AddMinutes(accessTime.Start);
-                DateTime endTime = DateTime.Today.AddMinutes(accessTime.End);
-                if (((startTime.Hour == hour) || (endTime.Hour == hour) || ((startTime.Hour < hour) && (endTime.Hour > hour))))
+                TimeSpan endTime = TimeSpan.FromMinutes(accessTime.End);
+                if (((startTime.Hour == hour) || ((int)endTime.TotalHours == hour) || ((startTime.Hour < hour) && (endTime.TotalHours > hour))))
                 {
                     int starty = hour == startTime.Hour ? startTime.Minute * ysize / 60 : 0;
-                    int endy = hour == endTime.Hour ? endTime.Minute * ysize / 60 - starty : ysize - starty;
+                    int endy = hour == (int)endTime.TotalHours ? endTime.Minutes * ysize / 60 - starty : ysize - starty;
 
                     graphics.FillRectangle(Brushes.DarkGray, hourArea.X + startXoffset + 1, hourArea.Y + starty + 1, DayHeaderWidth, endy);
                     graphics.DrawRectangle(Pens.Black, hourArea.X + startXoffset, hourArea.Y + starty, DayHeaderWidth, endy);

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using ElteLix.Administrator.ContextViews;
+using ElteLix.Administrator.ContextViews.DiscountRates;
 using ElteLix.Administrator.ContextViews.Roles;
 using ElteLix.Administrator.ContextViews.Users;
 using Xunit;
@@ -70,6 +71,21 @@ namespace ElteLix.Administrator.Tests
 
             var listed = new User(Row("reader"));
             Assert.Equal("Readers", TypeDescriptor.GetProperties(listed)["AccessLevel"].Converter.ConvertToString(listed.AccessLevel));
+        }
+
+        [Fact]
+        public void Rate_ClearedOnAListedUser_IsClearedInTheDatabase()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new DiscountRateCreate { Name = "Staff rates" });
+            var rate = new DiscountRate(DiscountRate.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Staff rates"));
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new UserCreate { LogonId = "rated", LastName = "Rated", AccessLevel = NewRole("Rated"), Rate = rate });
+            Assert.Equal(rate.Id, System.Convert.ToInt32(Row("rated")["DBDiscountRate"]));
+
+            var listed = new User(Row("rated"));
+            listed.Rate = null;
+            ConsoleTestFixture.Act(list, DatabaseAction.Update, listed);
+            Assert.Equal(0, System.Convert.ToInt32(Row("rated")["DBDiscountRate"]));
         }
 
         [Fact]

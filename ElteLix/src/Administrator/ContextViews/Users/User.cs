@@ -66,9 +66,9 @@ namespace ElteLix.Administrator.ContextViews.Users
         protected UserPurses _purses;
 
         // hidden properties
-        String DBAccessLevel;
+        Int32 DBAccessLevel;
         Int32 DBGroupID;
-        String DBDiscountRate;
+        Int32 DBDiscountRate;
 
         String _resourceUsage;
 
@@ -102,14 +102,16 @@ namespace ElteLix.Administrator.ContextViews.Users
             base.Populate(dataRow);
             Id = Convert.ToInt32(dataRow["PRI_ID"]);
             DBGroupID = Convert.ToInt32(dataRow["DBGroupID"]);
+            DBAccessLevel = Convert.ToInt32(dataRow["DBAccessLevel"]);
+            DBDiscountRate = Convert.ToInt32(dataRow["DBDiscountRate"]);
 
             // this nonsense is because enums have to be of the exact type!
             UInt64 tmp = Convert.ToUInt64(dataRow["billing_option"]);
             _billingOption = (UserBillingOption)tmp;
             _timestamp = (Byte[])dataRow["timestamp"];
 
-            AccessLevel = new Role() { Id = (Int32)dataRow["DBAccessLevel"] };
-            Rate = new DiscountRate() { Id = (Int32)dataRow["DBDiscountRate"] };;
+            AccessLevel = new Role() { Id = DBAccessLevel };
+            Rate = new DiscountRate() { Id = DBDiscountRate };;
 
             Purses = new UserPurses(dataRow);
 
@@ -1124,11 +1126,11 @@ namespace ElteLix.Administrator.ContextViews.Users
 
                 if (accessLevel != null)
                 {
-                    if (this.AccessLevel == null || (this.DBAccessLevel != this.AccessLevel.Name))
+                    if (this.AccessLevel == null || (this.DBAccessLevel != this.AccessLevel.Id))
                                 CallUtility.ExecuteReader(dbc, "sp_update_user_access_level", new Object[] { "@user_id", this.Id, "@role_id", accessLevel.Id, "@override", null, "@actor_id", LoggedOnUser.Instance.Id });
                     
                     // role may of changed type (and database has already applied default roles)
-                    if ((this.DBAccessLevel == this.AccessLevel.Name) || ResetPrivilegesFromRole)
+                    if ((this.DBAccessLevel == this.AccessLevel.Id) || ResetPrivilegesFromRole)
                     { //  if the user id is admin, the rights cannot change
                         if (this.LogonId != "Admin")
                         {
@@ -1181,8 +1183,8 @@ namespace ElteLix.Administrator.ContextViews.Users
                     CallUtility.ExecuteReader(dbc, "sp_update_user_group",
                         new Object[] { "@user_id", this.Id, "@group_id", group.Id });
 
-                if ((this.Rate == null && !String.IsNullOrEmpty(this.DBDiscountRate)) ||
-                    (this.Rate != null && this.DBDiscountRate != this.Rate.Name))
+                if ((this.Rate == null && this.DBDiscountRate != 0) ||
+                    (this.Rate != null && this.DBDiscountRate != this.Rate.Id))
                     if (rate != null)
                         CallUtility.ExecuteReader(dbc, "sp_update_user_discount", 
                             new Object[] { "@user_id", Id, "@discount_id", rate.Id });

@@ -1019,7 +1019,7 @@ namespace ElteLix.Administrator.ContextViews.Users
                     newValue = StringResource.Format("ResourceUsage.Format", Money.ToString(0.0), Money.ToString(0.0), Money.ToString(0.0));
                 }
 
-	            CallUtility.ExecuteReader(command, "sp_get_user_server_outstanding", new Object[] { "@user_id", this.Id });
+	            using (CallUtility.ExecuteReader(command, "sp_get_user_server_outstanding", new Object[] { "@user_id", this.Id })) { }
 
             using(System.Data.IDataReader reader = CallUtility.ExecuteReader(command, "sp_get_user_outstanding", new Object[] { "@user_id", this.Id })) {
 

@@ -103,7 +103,7 @@ namespace ElteLix.Administrator.Security
 
                                     ReferenceType = resourcePrivilege.ReferenceType,
 
-                                    ReferenceId = null,
+                                    ReferenceId = resourcePrivilege.Id,
 
                                     WithGrant = false
                                 };

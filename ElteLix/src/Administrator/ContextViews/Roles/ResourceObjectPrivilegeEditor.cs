@@ -431,7 +431,7 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 this.FocusedResourceObject != null 
                     ?
                         resourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Name) != null
-                        &&
+                        ||
                         createResourcePrivileges.FirstOrDefault(rp => rp.Instance == this.FocusedResourceObject.Name) != null 
                             ? CheckState.Checked 
                             : CheckState.Unchecked

@@ -436,9 +436,12 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 					unknownCopyStationsDiagramElement = (UnknownCopyStationsDiagramElement)Diagram.AddElement(new UnknownCopyStationsDiagramElement(DiagramElementSize,
 					  new Point((Diagram.Servers.First().Bounds.Width * 0) + (Diagram.Servers.First().Bounds.Width * 2) - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (ElementSize.Height * 2))));
 					AddInCompleteCopyStationsToDiagram(unknownCopyStationsDiagramElement);
-					unknownPrintStationsDiagramElement = (UnknownPrintStationsDiagramElement)Diagram.AddElement(new UnknownPrintStationsDiagramElement(DiagramElementSize,
-					  new Point((Diagram.Servers.First().Bounds.Width * 1) + (Diagram.Servers.First().Bounds.Width * 2) - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (ElementSize.Height * 2))));
-					AddInCompletePrintStationsToDiagram(unknownPrintStationsDiagramElement);
+					if (unknownPrintStationsDiagramElement == null)
+					{
+						unknownPrintStationsDiagramElement = (UnknownPrintStationsDiagramElement)Diagram.AddElement(new UnknownPrintStationsDiagramElement(DiagramElementSize,
+						  new Point((Diagram.Servers.First().Bounds.Width * 1) + (Diagram.Servers.First().Bounds.Width * 2) - ElementSize.Width, Diagram.Servers.First().Bounds.Location.Y - (ElementSize.Height * 2))));
+						AddInCompletePrintStationsToDiagram(unknownPrintStationsDiagramElement);
+					}
 				}
 				if (KioskStation.GetKioskStations().Count() > 0)
 				{

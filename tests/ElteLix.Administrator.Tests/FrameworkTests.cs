@@ -231,5 +231,29 @@ namespace ElteLix.Administrator.Tests
             descriptor.SetValue(owner, "Hall");
             Assert.Equal("Hall", property.Value);
         }
+
+        /// <summary>An empty, unfocused text box with a watermark shows the watermark once painted.</summary>
+        [Fact]
+        public void TextBox_EmptyAndUnfocused_ShowsItsWatermark()
+        {
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(10, 10), Size = new System.Drawing.Size(300, 120) })
+            using (var box = new Controls.TextBox { WaterMarkText = "WWWWWWWW", Font = new System.Drawing.Font("Arial", 20), Width = 280 })
+            using (var focus = new Button { Top = 60 })
+            {
+                form.Controls.Add(box);
+                form.Controls.Add(focus);
+                form.Show();
+                focus.Focus();
+                box.Refresh();
+                Application.DoEvents();
+                using (var shot = new System.Drawing.Bitmap(box.Width, box.Height))
+                {
+                    using (var graphics = System.Drawing.Graphics.FromImage(shot))
+                        graphics.CopyFromScreen(box.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
+                    Assert.Contains(Enumerable.Range(0, shot.Width).SelectMany(x => Enumerable.Range(0, shot.Height).Select(y => shot.GetPixel(x, y))),
+                        pixel => pixel.R < 200 && pixel.R == pixel.G && pixel.G == pixel.B);
+                }
+            }
+        }
     }
 }

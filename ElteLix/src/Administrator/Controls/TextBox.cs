@@ -7,7 +7,6 @@
  */
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace ElteLix.Administrator.Controls
@@ -107,19 +106,10 @@ namespace ElteLix.Administrator.Controls
                     {
                         IntPtr hdc = IntPtr.Zero;
 
-                        Type t = g.GetType();
-                        // Reads the Graphics object's non-public _hdc field by reflection. If the
-                        // field is missing, nothing is drawn; a zero handle also skips the
-                        // drawing.
-                        FieldInfo fi = t.GetField("_hdc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic );
-
-                        if ( fi != null ){
-                            hdc = (IntPtr)fi.GetValue(g);
-                        }
-                        else
-                        {
-                            return;
-                        }
+                        // Takes the Graphics object's device context and releases it again at
+                        // once, before drawing; a zero handle skips the drawing.
+                        hdc = g.GetHdc();
+                        g.ReleaseHdc(hdc);
 
                         if ( IntPtr.Zero != hdc ){
                             // WatermarkSize is read before WatermarkBrush in the same call, which

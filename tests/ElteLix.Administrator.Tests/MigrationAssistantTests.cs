@@ -18,7 +18,7 @@ namespace ElteLix.Administrator.Tests
     {
         // Logs on, and puts in place the snap-in without its window (its start asks questions in message boxes): it
         // lists the server logged on to, and has read no licence, so a device it is asked about gets no licensed feature.
-        private static void LogOnWithWindowlessSnapIn()
+        internal static void LogOnWithWindowlessSnapIn()
         {
             ConsoleTestFixture.Start();
             AdminGlobal.SynchronizationContext = AdminGlobal.SynchronizationContext ?? new System.Threading.SynchronizationContext();

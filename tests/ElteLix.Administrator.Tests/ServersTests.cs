@@ -72,5 +72,33 @@ namespace ElteLix.Administrator.Tests
 
             Assert.False(AdminGlobal.PServer.HasCreatePermission(typeof(ContextViews.PrintGroups.PrintGroupCreate)));
         }
+
+        /// <summary>The server picker, its selection given again (as each popup of the print server box gives it), tells of the next focus change once, from the server focused before.</summary>
+        [Fact]
+        public void ServerSelectionControl_SelectionGivenTwice_TellsOfTheNextFocusChangeOnce()
+        {
+            MigrationAssistantTests.LogOnWithWindowlessSnapIn();
+            Server first = AdminGlobal.PServer, second = new Server(Server.Populate(AdminGlobal.DBClient).Rows.Cast<DataRow>().First());
+            AdminGlobal.adminSnapIn.ServerList.Add(second);
+            try
+            {
+                using (var control = new ContextViews.UITypeEditors.ServerSelectionControl())
+                {
+                    control.SetServerList(new[] { first, second });
+                    var told = new System.Collections.Generic.List<object[]>();
+                    control.SelectedValueChanged += (sender, e) => told.Add(new[] { e.OldValue, e.NewValue });
+                    control.SelectedItem = first;
+                    control.SelectedItem = first;
+
+                    control.SelectedServer = second;
+
+                    Assert.Equal(new[] { new object[] { first, second } }, told);
+                }
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
     }
 }

@@ -258,14 +258,16 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             get { return SelectedServer; }
             set
             {
-                object oldValue = SelectedItem;
                 SelectedServer = value as PSServer;
 
-                gridView1.FocusedRowChanged += (sender, args) =>
-                {
-                    OnSelectedValueChanged(oldValue, SelectedItem);
-                };
+                gridView1.FocusedRowChanged -= SelectedItem_OnFocusedRowChanged;
+                gridView1.FocusedRowChanged += SelectedItem_OnFocusedRowChanged;
             }
+        }
+
+        private void SelectedItem_OnFocusedRowChanged(object sender, FocusedRowChangedEventArgs e)
+        {
+            OnSelectedValueChanged(GetServerFromRowHandle(e.PrevFocusedRowHandle), SelectedItem);
         }
 
         protected virtual void Grid_OnCustomDrawCell(object sender, RowCellCustomDrawEventArgs e)

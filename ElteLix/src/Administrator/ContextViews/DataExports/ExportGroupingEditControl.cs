@@ -100,8 +100,9 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             // the new table is attached.
             gridControl1.DataSource = null;
             gridControl1.DataMember = null;
-            gridControl1.DataSource = DataSource;
-            gridControl1.DataMember = DataSource == null ? null : DataSource.TableName;
+            DataTable table = DataSource;
+            gridControl1.DataSource = table;
+            gridControl1.DataMember = table == null ? null : table.TableName;
         }
 
 

@@ -279,6 +279,25 @@ namespace ElteLix.Administrator.Tests
             Assert.Null(profile.GetInformationMessage("ChargingModel", InformationReason.BeforeChange));
         }
 
+        /// <summary>A new export profile has no charging model yet: its duplicate check, over a cost centre of the units and departments category, finds no duplicate.</summary>
+        [Fact]
+        public void ExportProfile_WithoutAChargingModel_DuplicateCheckFindsNone()
+        {
+            var list = LogOn();
+            // the units and departments category is the server's first (id 1)
+            if (!ContextViews.CostCenters.Category.GetCategories(AdminGlobal.DBClient).Any(c => c.Id == 1))
+                Act(list, DatabaseAction.Create, new ContextViews.CostCenters.CategoryCreate { Name = "Units and departments" });
+            DataObject.Cache.RepopulateList(typeof(ContextViews.CostCenters.Category));
+            var category = DataObject.Cache.FindObjects<ContextViews.CostCenters.Category>().Single(c => c.Id == 1);
+            Act(list, DatabaseAction.Create, new ContextViews.CostCenters.CostCenterCreate { Name = "Export duplicate", Category = category });
+            DataObject.Cache.RepopulateList(typeof(ContextViews.CostCenters.CostCenter));
+            var profile = new ExportProfileCreate { Name = "No model export" };
+            profile.PerCategoryDetails.Add(new ProfilePerCategory(profile, category.Name));
+
+            ((IDuplicateDataObjectCheck)profile).IsDuplicateDataObject();
+            Assert.Equal("No model export", profile.Name);
+        }
+
         /// <summary>An export profile is stored with the name given on Insert; Run on it leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
         [Fact]
         public void Run_OfAnExportProfile_LeavesAWaitDialogTheUserCloses()

@@ -284,7 +284,7 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
         {
             if (PerCategoryDetails.Select(each => each.GetObject<Category>()).Where(
                 r => IsUnitTypeCategory(r)).ToList().Any(
-              q => q.CostCenters.Any(r => (r.Target == Target && r.ChargingModel.Id == ChargingModel.Id))))
+              q => q.CostCenters.Any(r => (r.Target == Target && ChargingModel != null && r.ChargingModel.Id == ChargingModel.Id))))
             {
                 string title = SR.GetString("ExportProfile.DuplicateProfile.ReplaceCurrent.Title", Name);
                 string message = SR.GetString("ExportProfile.DuplicateProfile.ReplaceCurrent.Message", Target);

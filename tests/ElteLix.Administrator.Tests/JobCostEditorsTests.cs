@@ -137,6 +137,35 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(0.0, Convert.ToDouble(line["Cost"]));
             ConsoleTestFixture.Act(list, DatabaseAction.Delete, method);
         }
+
+        /// <summary>An overridable copy-line attribute of the editor's table is listed, and disabled while the method has no copy-line configuration.</summary>
+        [Fact]
+        public void PerPageEditor_ListsAnOverridableCopyLineAttribute_DisabledWithoutACopyLineConfiguration()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            var method = new JobCostMethodCreate { Name = "Copy-line attribute" };
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, method);
+            DataTable table = JobCostMethodDB.GetPerPageCostAttributeLineOverride(method.Id);
+            DataRow attribute = table.NewRow();
+            attribute[DataCostElement.JobCostPaperSizeId] = table.Rows[0][DataCostElement.JobCostPaperSizeId];
+            attribute[DataCostElement.JobCostAttributeCombinationId] = new JobCostAttributeCombination { new JobCostAttribute(903, "Copy tray") };
+            attribute[DataCostElement.Cost] = 0f;
+            attribute[DataCostElement.Shared] = false;
+            attribute[DataCostElement.JobCostAttributeUsage] = JobCostAttributeUsage.CopyLine.Value;
+            attribute[DataCostElement.JobCostAttributeConfigurationUsage] = JobCostAttributeConfigurationUsage.Overridable.Value;
+            attribute[DataCostElement.JobCostAttributeId] = 903;
+            attribute[DataCostElement.JobCostAttributeName] = "Copy tray";
+            table.Rows.Add(attribute);
+
+            using (var control = new PerPageEditorControl())
+            {
+                control.PopulateData(table, false);
+                var attributes = (CheckedListBoxControl)control.Controls.Find("AttributeCheckedList", true).Single();
+                Assert.Equal(new[] { "Copy tray" }, Enumerable.Range(0, attributes.Items.Count).Select(attributes.GetItemText));
+                Assert.False(attributes.Items[0].Enabled);
+            }
+            ConsoleTestFixture.Act(list, DatabaseAction.Delete, method);
+        }
             [Fact]
         public void PerJobEditor_SavesACostTypedInItsGrid()
         {

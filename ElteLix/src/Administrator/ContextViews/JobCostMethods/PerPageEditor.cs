@@ -72,8 +72,8 @@ namespace ElteLix.Administrator.ContextViews.JobCostMethods
             {
                 JobCostMethodDB.SetAvailableJobAttributes(priceLines, PriceLineGridView, attribute, paperSizes);
             }
-            AttributeCheckedList.DataSource = jobCostAttributes.ToList();
-            AttributeCheckedList.DisplayMember = "DisplayName";
+            AttributeCheckedList.DataSource = new DataView(priceLine, DataCostElement.JobCostAttributeConfigurationUsage + MultiPurposeConstants.EqualsSign + JobCostAttributeConfigurationUsage.Overridable.Value, null, DataViewRowState.CurrentRows);
+            AttributeCheckedList.DisplayMember = DataCostElement.JobCostAttributeName;
 
             foreach (var acli in this.AttributeCheckedList.Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Where(o => ((DataRowView)o.Value).Row[DataCostElement.JobCostAttributeUsage].Equals(JobCostAttributeUsage.CopyLine.Value)))
             {

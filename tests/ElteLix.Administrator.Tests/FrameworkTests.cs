@@ -219,6 +219,28 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>The job attribute list of two devices whose job attributes differ opens with none checked, not with the last device's.</summary>
+        [Fact]
+        public void CheckListBoxEditor_OfDevicesWhoseValuesDiffer_OpensWithNoneChecked()
+        {
+            MigrationAssistantTests.LogOnWithWindowlessSnapIn();
+            var editor = new ContextViews.UITypeEditors.CheckListBoxEditor<ContextViews.Devices.JobAttribute>();
+            ContextViews.Devices.ControlledDevice first = new ContextViews.Devices.ControlledDevice(AdminGlobal.DBClient), second = new ContextViews.Devices.ControlledDevice(AdminGlobal.DBClient);
+            AdminGlobal.adminSnapIn = null;
+            // the server stamps each job attribute it holds
+            AdminGlobal.DBClient.ExecuteNonQuery("UPDATE JobAttribute SET Timestamp = randomblob(8) WHERE Timestamp IS NULL");
+            var side = new JobCostEditorsTests.PropertyGridSide { Instance = new object[] { first, second }, PropertyDescriptor = System.ComponentModel.TypeDescriptor.GetProperties(first)["JobAttributes"] };
+            var attributes = editor.Values(side);
+            first.JobAttributes = new System.Collections.Generic.List<ContextViews.UITypeEditors.IListBoxItem> { attributes[0] };
+            second.JobAttributes = new System.Collections.Generic.List<ContextViews.UITypeEditors.IListBoxItem> { attributes[1] };
+            int checkedItems = -1;
+            side.User = control => checkedItems = ((ContextViews.UITypeEditors.CheckListItemEditorControl)control).CheckedListBox1.CheckedItems.Count;
+
+            editor.EditValue(side, side, null);
+
+            Assert.Equal(0, checkedItems);
+        }
+
         /// <summary>A data object's descriptor of a custom property gives the property's type and value and takes a new value.</summary>
         [Fact]
         public void CustomPropertyDescriptor_GivesAndTakesTheCustomPropertysValue()

@@ -99,9 +99,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
 					PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(((object[])context.Instance)[i]);
 					PropertyDescriptor propertyDescriptor = properties.Find(context.PropertyDescriptor.Name, true);
 					object arrayValue = propertyDescriptor.GetValue(((object[])context.Instance)[i]);
-					if (value != null && arrayValue != value)
+					if (i > 0 && arrayValue != value)
 					{
 						value = null;
+						break;
 					}
 					value = arrayValue;
 				}

@@ -264,6 +264,24 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void PackageDefinitions_APackageUpdatedKeepsItsCoreModules()
+        {
+            LogOn();
+            AdminGlobal.DBClient.ExecuteNonQuery("insert into core_module (name, type) values ('Kept core module', 2)");
+            int core = System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("select max(id) from core_module"));
+            var created = new ContextViews.Packages.PackageCreate { Name = "Kept package", BaseName = "kept", Description = "", PackageGroup = "" };
+            created.EvritroModules.Add(new ContextViews.CustomModules.EvritroCustomModule { Id = core });
+            created.Create(AdminGlobal.DBClient);
+            var package = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Kept package");
+
+            package.Description = "updated";
+            package.Update(AdminGlobal.DBClient);
+
+            var read = BindingListCache.Cache.Populate<ContextViews.Packages.Package>(true).Single(p => p.Name == "Kept package");
+            Assert.Equal(new[] { core }, read.EvritroModules.Select(m => m.Id));
+        }
+
+        [Fact]
         public void PackageDefinitions_APackageCreatedWithModulesOfTwoListsIsReadBackWithBoth()
         {
             LogOn();

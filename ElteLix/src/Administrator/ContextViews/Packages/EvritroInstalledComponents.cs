@@ -289,6 +289,12 @@ namespace ElteLix.Administrator.ContextViews.Packages
             dbClient.ExecuteNonQuery(sqlCommand);
 
             InsertTemporaryRelationships(dbClient,
+                                         (from item in EvritroModules select item).ToList(),
+                                         Id, 2);
+            InsertTemporaryRelationships(dbClient,
+                                         (from item in SpoolQueues select item).ToList(),
+                                         Id, 3);
+            InsertTemporaryRelationships(dbClient,
                                          (from item in CustomModules select item).ToList(),
                                          Id, 1);
         }

@@ -224,5 +224,18 @@ namespace ElteLix.Administrator.Tests
             listed.Populate(rows.Rows.Cast<DataRow>().Single());
             Assert.Equal(new PSComPClient("tests").ApplicationFactory.HostId, listed.PrintRequest.HostServer.HostId);
         }
+
+        /// <summary>The move to a print group, with no group in the list focused, keeps OK and asks for the job's password, as a print group does.</summary>
+        [Fact]
+        public void PrintJobActionForm_ChangePrintGroupWithNoRowFocused_RequiresThePassword()
+        {
+            LogOnWithWindowlessSnapIn();
+            using (var form = new PrintJobActionForm(new string[0], false))
+            {
+                form.Show();
+                Assert.True(((System.Windows.Forms.Button)form.Controls.Find("okButton", true).Single()).Enabled);
+                Assert.True(form.RequirePassword);
+            }
+        }
     }
 }

@@ -196,7 +196,7 @@ namespace ElteLix.Administrator.ContextViews.PrintJobs
         {
             get
             {
-                return !this.destinationGroup.Visible || this.Destination is PrintGroup || ((ControlledDevice)this.Destination).IsReleaseStation;
+                return !this.destinationGroup.Visible || this.PrintJobActionFormType == PrintJobActionFormType.ChangePrintGroup || ((ControlledDevice)this.Destination).IsReleaseStation;
             }
         }
 

@@ -88,6 +88,28 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(new[] { model.Id, category.Id }, new[] { listed.ChargingModel.Id, listed.Category.Id });
         }
 
+        /// <summary>Delete is offered for some of the listed cost centres, not for every one of them (none of them is offline).</summary>
+        [Fact]
+        public void DeleteAction_IsOfferedForSomeCostCentresButNotForAll()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CostCenterCreate { Name = "CCD1" });
+            ConsoleTestFixture.Act(list, DatabaseAction.Create, new CostCenterCreate { Name = "CCD2" });
+            using (var form = new Form())
+            using (var view = new CostCenterDataView())
+            {
+                form.Controls.Add(view);
+                form.Show();
+                view.Grid.RefreshRecords(null);
+                var grid = view.Grid.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => (grid.GetRow(h) as CostCenter)?.Name == "CCD1"));
+                Assert.True(view.CanEnableDeleteAction(view.Grid.GetSelectedObjects()));
+                grid.SelectAll();
+                Assert.False(view.CanEnableDeleteAction(view.Grid.GetSelectedObjects()));
+            }
+        }
+
         /// <summary>A listed category renamed and stored keeps the charging model it was stored with.</summary>
         [Fact]
         public void ListedCategory_Renamed_KeepsItsChargingModel()

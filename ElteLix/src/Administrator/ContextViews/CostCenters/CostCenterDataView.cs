@@ -214,22 +214,21 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             {
                 // You cannot delete a cost center if it is the only non offline cost center
                 var selectedCostCenters = selectedObjects.Where(g => g.GetType() == typeof (CostCenter)).ToList();
-                if (selectedCostCenters.Count > 0 &&  selectedCostCenters.Count >= this.ObjectCount - OfflineObjectsSelectedCount())
+                if (selectedCostCenters.Count > 0 &&  selectedCostCenters.Count >= this.ObjectCount - OfflineObjectsCount())
                     enable = false;
             }
 
             return enable;
         }
 
-        private int OfflineObjectsSelectedCount()
+        private int OfflineObjectsCount()
         {
             int offlineCount = 0;
 
-            for (int i = 0; i < gridView.SelectedRowsCount; i++)
+            for (int rowHandle = 0; rowHandle < gridView.RowCount; rowHandle++)
             {
-                int rowHandle = gridView.GetSelectedRows()[i];
                 var dataRow = (DataRow)gridView.GetDataRow(rowHandle);
-                if (dataRow.Field<int>("offline") == 1)
+                if (dataRow != null && dataRow.Field<int>("offline") == 1)
                     offlineCount++;
             }
 
@@ -266,7 +265,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             }
 
             if (!hideOffline)
-                showOfflineAction.Enabled = OfflineObjectsSelectedCount() > 0 && OfflineObjectsSelectedCount() < ObjectCount;
+                showOfflineAction.Enabled = OfflineObjectsCount() > 0 && OfflineObjectsCount() < ObjectCount;
 
             showOfflineAction.Checked = hideOffline;
 
@@ -325,7 +324,7 @@ namespace ElteLix.Administrator.ContextViews.CostCenters
             // hiding the 'Show All' text because this num must equal the filtered number. Show all is used to 
             // get all the records as text has been filtered.
             if (hideOffline)
-                totalRecords = totalRecords - OfflineObjectsSelectedCount();
+                totalRecords = totalRecords - OfflineObjectsCount();
 
             return totalRecords;
         }

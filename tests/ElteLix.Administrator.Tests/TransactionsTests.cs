@@ -1,5 +1,10 @@
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ElteLix.Administrator.Controls;
+using Microsoft.ManagementConsole.Advanced;
 using ElteLix.Administrator.ContextViews.Transactions;
 using Xunit;
 
@@ -33,6 +38,40 @@ namespace ElteLix.Administrator.Tests
             var offline = new Transaction(Listed("viewsD off line"));
             Assert.Equal(1.0, offline.Amount);
             Assert.True(offline.IsOffline);
+        }
+
+        /// <summary>An archive of more transactions than one file takes writes each transaction once, across the files.</summary>
+        [Fact]
+        public void Archive_OfMoreTransactionsThanOneFileTakes_WritesEachTransactionOnce()
+        {
+            ConsoleTestFixture.LogOn();
+            AdminGlobal.DBClient.ExecuteDataTable("INSERT OR IGNORE INTO TransactionType (TYP_ID, TYP_NAME) VALUES (@p0, @p1)", 1, "Print");
+            AdminGlobal.DBClient.ExecuteNonQuery("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i <= @p0) " +
+                "INSERT INTO Transactions (TRN_USRID, TRN_TYPID, TRN_DATE, TRN_AMOUNT, TRN_DESCRIPTION) SELECT 1, 1, '2026-12-20 10:00:00', 1, 'split' FROM n", CSVArchiver.ArchiveFairSplit);
+            var view = System.Activator.CreateInstance(typeof(AdminSnapIn).Assembly.GetType("ElteLix.Administrator.ContextViews.Transactions.TransactionDataView"), true);
+            var archiveAction = (ArchiveMenuItem)view.GetType().GetProperty("ArchiveAction", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            string folder = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Archive");
+            var before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            try
+            {
+                using (var form = new RangeArchiveForm("All records"))
+                using (var waitDialog = new WaitDialog())
+                using (var done = new Timer { Interval = 200 })
+                {
+                    done.Tick += (sender, e) => { if (archiveAction.State == TaskState.Hidden) waitDialog.Close(); };
+                    done.Start();
+                    view.GetType().GetMethod("Archive", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { form, waitDialog });
+                }
+                var ids = Directory.GetFiles(folder).Except(before).SelectMany(File.ReadLines).Where(line => line.Contains("split")).ToList();
+                Assert.Equal(System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Transactions WHERE TRN_DESCRIPTION = 'split'")), ids.Count);
+                Assert.Equal(ids.Count, ids.Distinct().Count());
+            }
+            finally
+            {
+                foreach (string file in Directory.GetFiles(folder).Except(before))
+                    File.Delete(file);
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM Transactions WHERE TRN_DESCRIPTION = 'split'");
+            }
         }
 
         /// <summary>The view's count of the transactions, asked without dates, is the count the query reads, not the rows it holds.</summary>

@@ -177,7 +177,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                         {
                             while (archiveFileNr <= CSVArchiver.FairSplitCount(totalRecordCount, archiveFairSplit))
                             {
-                                dataAccessor.Fill(0, CSVArchiver.ArchiverMaximum/archiveFileNr);
+                                dataAccessor.Fill((archiveFileNr - 1) * archiveFairSplit, archiveFairSplit);
 
                                 FileStream fileStream = new FileStream(CSVArchiver.GetUniqueArchiveFileName(ContextView.AppInstance.Path, dataAccessor.DataTable, form.OutputCSV), FileMode.CreateNew);
                                 StreamWriter streamWriter = new StreamWriter(fileStream, new UnicodeEncoding());

@@ -40,7 +40,7 @@ namespace ElteLix.Administrator.Tests
             Assert.True(offline.IsOffline);
         }
 
-        /// <summary>An archive of more transactions than one file takes writes each transaction once, across the files.</summary>
+        /// <summary>An archive of more transactions than one file takes writes each transaction once, across the files, each file under one header.</summary>
         [Fact]
         public void Archive_OfMoreTransactionsThanOneFileTakes_WritesEachTransactionOnce()
         {
@@ -62,9 +62,11 @@ namespace ElteLix.Administrator.Tests
                     done.Start();
                     view.GetType().GetMethod("Archive", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { form, waitDialog });
                 }
-                var ids = Directory.GetFiles(folder).Except(before).SelectMany(File.ReadLines).Where(line => line.Contains("split")).ToList();
+                var files = Directory.GetFiles(folder).Except(before).ToList();
+                var ids = files.SelectMany(File.ReadLines).Where(line => line.Contains("split")).ToList();
                 Assert.Equal(System.Convert.ToInt32(AdminGlobal.DBClient.ExecuteScalar("SELECT count(*) FROM Transactions WHERE TRN_DESCRIPTION = 'split'")), ids.Count);
                 Assert.Equal(ids.Count, ids.Distinct().Count());
+                Assert.All(files, file => Assert.Equal(1, File.ReadLines(file).Count(line => line.StartsWith("\"id\""))));
             }
             finally
             {

@@ -195,7 +195,10 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                                         lineToWrite = PackRow(new PSComTable(dataRow), transactionType, form.OutputCSV);
                                     }
 
-                                    streamWriter.Write(headerLine);
+                                    if (countInFile++ == 0)
+                                    {
+                                        streamWriter.Write(headerLine);
+                                    }
                                     streamWriter.Write(lineToWrite);
                                 }
 
@@ -205,6 +208,7 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                                 fileStream.Close();
 
                                 archiveFileNr = archiveFileNr + 1;
+                                countInFile = 0;
                             }
                         }
                         else // do single file if not exceeding max available
@@ -226,7 +230,10 @@ namespace ElteLix.Administrator.ContextViews.Transactions
                                     lineToWrite = PackRow(new PSComTable(dataRow), transactionType, form.OutputCSV);
                                 }
 
-                                streamWriter.Write(headerLine);
+                                if (countInFile++ == 0)
+                                {
+                                    streamWriter.Write(headerLine);
+                                }
                                 streamWriter.Write(lineToWrite);
                             }
 

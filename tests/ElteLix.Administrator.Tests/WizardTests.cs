@@ -230,6 +230,25 @@ namespace ElteLix.Administrator.Tests
             Assert.IsType<QueueDetails>(wizard.ActivePage);
         }
 
+        [Fact]
+        public void DeviceConfigurationAssistant_QueuePageRemove_TakesOutTheSelectedQueueOnly()
+        {
+            WizardWorkFlowForm wizard = OpenAssistant("Remove device", "10.1.2.6");
+            GoToNewPrintGroupName(wizard);
+            Find<TextBox>(wizard, "textBoxPrintGroupName").Text = "Remove group";
+            Next(wizard);
+            Assert.IsType<QueueDetails>(wizard.ActivePage);
+            var queues = ((DataObjectDCA)wizard.WizardDataObject).SelectedQueues;
+            foreach (string name in new[] { "First", "Second", "Third" })
+                queues.Add(new QueueObject { Name = name });
+            var grid = (DevExpress.XtraGrid.Views.Grid.GridView)typeof(QueueDetails).GetField("gridView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard.ActivePage);
+            grid.ClearSelection();
+            grid.SelectRow(1);
+
+            Find<Button>(wizard, "removeQueueButton").PerformClick();
+            Assert.Equal(new[] { "First", "Third" }, queues.Select(q => q.Name));
+        }
+
         /// <summary>The batch load's password page on its own, shown and bound to the answers given.</summary>
         private static UserPassword ShowPasswordPage(Form form, UserBatchLoadDataObject data)
         {

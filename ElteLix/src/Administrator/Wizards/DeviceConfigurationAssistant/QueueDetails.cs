@@ -211,20 +211,17 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 
         private void removeQueueButton_Click(object sender, EventArgs e)
         {
-            // remove rows from the UI
+            // the rows selected in the UI
             int[] selectedRows = this.gridView1.GetSelectedRows();
             if (selectedRows.Length > 0)
             {
                 int verificationId = ((QueueObject)this.gridView1.GetRow(selectedRows[0])).verificationId;
 
-                // remove rows from the underlying data
+                // remove each selected row's queue once from the underlying data, which the grid is bound to
                 DataObjectDCA dataObjectDCA = (DataObjectDCA)this.WizardDataObject;
-                dataObjectDCA.SelectedQueues.RemoveAt(this.gridView1.GetDataSourceRowIndex(selectedRows[0]));
-
-                // remove the grid rows in reverse order b/c of deletion
-                for (int i = selectedRows.Length - 1; i >= 0; i--)
+                foreach (QueueObject queueObject in selectedRows.Select(h => (QueueObject)this.gridView1.GetRow(h)).ToList())
                 {
-                    this.gridView1.DeleteRow(selectedRows[i]);
+                    dataObjectDCA.SelectedQueues.Remove(queueObject);
                 }
             }
         }

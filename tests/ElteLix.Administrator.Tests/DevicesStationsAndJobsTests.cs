@@ -92,6 +92,37 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A device's online check that fails (the server does not answer) throws, and leaves its wait dialog's
+        /// progress listener off the SNMP refreshes.</summary>
+        [Fact]
+        public void DevicesView_FailedOnlineCheck_LeavesNoRefreshListener()
+        {
+            LogOnWithWindowlessSnapIn();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO ControlledDevice (Name, NetworkAddress, SNMPStateCheck) VALUES ('Checked printer', '10.9.9.9', 1)");
+            Assembly console = typeof(ControlledDevice).Assembly;
+            Type refresh = console.GetType("ElteLix.Administrator.ContextViews.Devices.ControlledDeviceSnmpRefresh");
+            Array collection = Array.CreateInstance(refresh, 1);
+            collection.SetValue(Activator.CreateInstance(refresh, BindingListCache.Cache.Populate<ControlledDevice>(true).Single(d => d.Name == "Checked printer"), SnmpDataRefreshType.OnlineState), 0);
+            // a port listened on that accepts no connection: the check waits out the timeout, as its dialog has shown
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            ElteLix.Uniprint.BaseComClient.Tests.ServerTestFixture.PointRegistryAt(((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
+            try
+            {
+                Assert.Throws<TargetInvocationException>(() => console.GetType("ElteLix.Administrator.ContextViews.Devices.DevicesDataView")
+                    .GetMethod("SNMPQueryExecute").Invoke(null, new object[] { collection, "Check", "Checking" }));
+            }
+            finally
+            {
+                silent.Stop();
+                Start();
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM ControlledDevice WHERE Name = 'Checked printer'");
+                BindingListCache.Cache.Populate<ControlledDevice>(true);
+                AdminGlobal.adminSnapIn = null;
+            }
+            Assert.Null(console.GetType("ElteLix.Administrator.ContextViews.Devices.SnmpDataRefresh").GetField("snmpDataRefreshed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+        }
+
         /// <summary>The release stations view shows a station's stored terminal type.</summary>
         [Fact]
         public void ReleaseStationsView_ShowsTheStoredTerminalType()

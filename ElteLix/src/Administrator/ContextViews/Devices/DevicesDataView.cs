@@ -298,10 +298,12 @@ namespace ElteLix.Administrator.ContextViews.Devices
                             throw;
                         }
                     }
+                    finally
+                    {
+                        SnmpDataRefresh.SnmpDataRefreshed -= handler;
+                    }
                 
                 }
-
-                SnmpDataRefresh.SnmpDataRefreshed -= handler;
 
                 return refreshType;
             }

@@ -138,6 +138,32 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>The grid item of a station's device kind, as the pane hands it to the station when the kind is changed.</summary>
+        private class DeviceKindItem : System.Windows.Forms.GridItem
+        {
+            public override System.Windows.Forms.GridItemCollection GridItems { get { return null; } }
+            public override System.Windows.Forms.GridItemType GridItemType { get { return System.Windows.Forms.GridItemType.Property; } }
+            public override string Label { get { return "EvritroStationDevice"; } }
+            public override System.Windows.Forms.GridItem Parent { get { return this; } }
+            public override PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public override object Value { get { return null; } }
+            public override bool Select() { return true; }
+        }
+
+        /// <summary>A station switched to PC (which clears its terminal type) and back to EDI gets an EDI terminal type again.</summary>
+        [Fact]
+        public void Station_SwitchedToPcAndBackToEdi_HasAnEdiTerminalType()
+        {
+            LogOn();
+            var station = new ContextViews.EvritroStations.EDIEvritroStation { TerminalType = ContextViews.EvritroStations.XmlTerminalType.Payment };
+            var changed = new System.Windows.Forms.PropertyValueChangedEventArgs(new DeviceKindItem(), null);
+            station.EvritroStationDevice = ContextViews.EvritroStations.EvritroStationDeviceType.PC;
+            station.PropertyGridOnPropertyChanged(null, changed);
+            station.EvritroStationDevice = ContextViews.EvritroStations.EvritroStationDeviceType.EDI;
+            station.PropertyGridOnPropertyChanged(null, changed);
+            Assert.IsType<ContextViews.EvritroStations.EDIGateway>(station.TerminalType);
+        }
+
         /// <summary>
         /// A release station's pane edit is saved once its zone is picked from the pane's ManagementZone drop-down, which
         /// lists the zones the roles view granted the administrator's role View and Modify (Read and Update) on; with no

@@ -1168,7 +1168,7 @@ namespace ElteLix.Administrator.ContextViews.EvritroStations
                 {
                     XmlTerminalType schemaAvailable = TerminalType;
                     this.TerminalType = null;
-                    PSStationSettings original = schemaAvailable.GetPsStationSettings();
+                    PSStationSettings original = schemaAvailable == null ? new PSStationSettings(null) : schemaAvailable.GetPsStationSettings();
                     this.TerminalType = original.GenerateEdiGateway();
                 }
                 this.HasMergeChanged = true;

@@ -106,6 +106,31 @@ namespace ElteLix.Administrator.Tests
         }
 
         [Fact]
+        public void CreateCheckBox_UntickedOnAPrivilegeOnlyToBeCreated_RemovesIt()
+        {
+            ConsoleTestFixture.LogOn();
+            var role = new Role { Name = "Unmakers" };
+            using (var form = new Form())
+            {
+                var editor = new ResourceObjectPrivilegeEditor();
+                form.Controls.Add(editor);
+                form.Show();
+                editor.Initialize("Role");
+                Type entry = typeof(ResourceObjectPrivilegeEditor).Assembly.GetType("ElteLix.Administrator.Security.UI.ResourcePrivilege");
+                Array none = Array.CreateInstance(entry, 0), created = Array.CreateInstance(entry, 1);
+                created.SetValue(Activator.CreateInstance(entry, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { role }, null), 0);
+                typeof(ResourceObjectPrivilegeEditor).GetMethod("SetupRoles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { new[] { role } });
+                typeof(ResourceObjectPrivilegeEditor).GetMethod("UpdatePrivileges", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { role, none, created });
+
+                var create = (CheckBox)editor.Controls.Find("createCheckBox", true).Single();
+                create.Checked = true;
+                create.Checked = false;
+                Assert.Equal(0, editor.Count);
+                Assert.Empty((System.Collections.IList)typeof(ResourceObjectPrivilegeEditor).GetField("createResourcePrivileges", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor));
+            }
+        }
+
+        [Fact]
         public void BasicView_GrantsZoneViewAndPrintJobRights_WhichAreStoredWhereTheDetailedEditorReadsThem()
         {
             ConsoleTestFixture.Start();

@@ -511,7 +511,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
                 if (createCheckBox.CheckState == CheckState.Checked)
                 {
                     if (
-                        resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) == null)
+                        resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) == null
+                        && createResourcePrivileges.FirstOrDefault(c => c.Instance == item.Value.ToString() && c.Principal == ((Role)item.Value).Name) == null)
                     {
                         rp = new ResourcePrivilege((Role)item.Value);
                         createResourcePrivileges.Add(rp);
@@ -520,7 +521,8 @@ namespace ElteLix.Administrator.ContextViews.Roles
 
                     createCheckBox.CheckState = CreateCheckBoxState();
                 }
-                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) != null))
+                else if ((createCheckBox.CheckState == CheckState.Unchecked) && (resourcePrivileges.FirstOrDefault(r => r.Instance == item.Value.ToString() && r.Principal == ((Role)item.Value).Name) != null
+                    || createResourcePrivileges.FirstOrDefault(c => c.Instance == item.Value.ToString() && c.Principal == ((Role)item.Value).Name) != null))
                 {
                     createResourcePrivileges.Remove(createResourcePrivileges.FirstOrDefault(c => c.Principal == ((Role)item.Value).Name && c.Instance == item.Value.ToString()));
                     createResourcePrivileges.Remove(focusedRop.ResourcePrivilege);

@@ -203,6 +203,41 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Two rows of the constraints editor's Selected list dragged and dropped on its Available list both move there.</summary>
+        [Fact]
+        public void ConstraintsEditor_TwoSelectedRowsDroppedOnTheAvailableList_MoveBoth()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            string[] names = { "Drop model A", "Drop model B", "Drop model C" };
+            foreach (string name in names)
+                ConsoleTestFixture.Act(list, DatabaseAction.Create, new ChargingModelCreate { Name = name });
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+
+            using (var form = new Form())
+            using (var editor = new ContextViews.UITypeEditors.ConstraintsEditorControl(null))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                Func<string, object> field = name => typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                Action<string, object[]> handler = (name, args) => typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, args);
+                var available = (DataObjectGrid)field("availableGridControl");
+                var selected = (DataObjectGrid)field("selectedGridControl");
+                foreach (string name in names)
+                    selected.AddItem(DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == name));
+                var grid = selected.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ChargingModel)grid.GetRow(h)).Name == "Drop model A"));
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ChargingModel)grid.GetRow(h)).Name == "Drop model C"));
+
+                // pressed in the Selected list, dragged, and released over the Available list
+                handler("OnSelectedGridMouseDown", new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                handler("OnAvailableGridDragDrop", new object[] { available, new DragEventArgs(new System.Windows.Forms.DataObject(grid.GetSelectedRows()), 0, 5, 5, DragDropEffects.Move, DragDropEffects.Move) });
+
+                Assert.Equal(new[] { "Drop model A", "Drop model C" }, available.AsBindingList.Cast<ChargingModel>().Select(m => m.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "Drop model B" }, selected.AsBindingList.Cast<ChargingModel>().Select(m => m.Name));
+            }
+        }
+
         /// <summary>A cost centre's child constraint lists: Selected lists the cost centres chosen in its temporary table, Available the others.</summary>
         [Fact]
         public void ChildConstraintLists_SelectedListsTheChosenCostCenterAndAvailableTheOthers()

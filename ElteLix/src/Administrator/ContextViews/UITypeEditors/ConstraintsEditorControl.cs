@@ -1054,10 +1054,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     IEnumerable<DataObject> selectedItems = from selectedItem in rowHandles
                                                             select DataObject.Clone(this.selectedGridControl.GridView.GetRow(selectedItem) as DataObject);
                     // Joining the Selected list with the dragged clones by Id yields the original
-                    // objects in list order rather than in drag order.
-                    IEnumerable<DataObject> orderedItems = from dataItem in selectedGridControl.AsBindingList
-                                                           join selectedItem in selectedItems on dataItem.Id equals selectedItem.Id
-                                                           select dataItem;
+                    // objects in list order rather than in drag order, listed before any of them
+                    // leaves the Selected list.
+                    IEnumerable<DataObject> orderedItems = (from dataItem in selectedGridControl.AsBindingList
+                                                            join selectedItem in selectedItems on dataItem.Id equals selectedItem.Id
+                                                            select dataItem).ToList();
 
                     foreach (DataObject selectedItem in orderedItems)
                     {
@@ -1109,9 +1110,9 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     // Construct a DataObject list joined using Id.
                     IEnumerable<DataObject> selectedItems = from selectedItem in rowHandles
                                                             select DataObject.Clone(availableGridControl.GridView.GetRow(selectedItem) as DataObject);
-                    IEnumerable<DataObject> orderedItems = from dataItem in this.availableGridControl.AsBindingList
-                                                           join selectedItem in selectedItems on dataItem.Id equals selectedItem.Id
-                                                           select dataItem;
+                    IEnumerable<DataObject> orderedItems = (from dataItem in this.availableGridControl.AsBindingList
+                                                            join selectedItem in selectedItems on dataItem.Id equals selectedItem.Id
+                                                            select dataItem).ToList();
 
                     foreach (DataObject selectedItem in orderedItems)
                     {

@@ -238,6 +238,41 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Rows of the constraints editor's Available list dragged and dropped on that list stay where they are, and so do the Selected rows.</summary>
+        [Fact]
+        public void ConstraintsEditor_AvailableRowsDroppedOnTheAvailableList_MoveNoRows()
+        {
+            var list = ConsoleTestFixture.LogOn();
+            string[] names = { "Drag model A", "Drag model B", "Drag model C" };
+            foreach (string name in names)
+                ConsoleTestFixture.Act(list, DatabaseAction.Create, new ChargingModelCreate { Name = name });
+            DataObject.Cache.RepopulateList(typeof(ChargingModel));
+
+            using (var form = new Form())
+            using (var editor = new ContextViews.UITypeEditors.ConstraintsEditorControl(null))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                Func<string, object> field = name => typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                Action<string, object[]> handler = (name, args) => typeof(ContextViews.UITypeEditors.ConstraintsEditorControl).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, args);
+                var available = (DataObjectGrid)field("availableGridControl");
+                var selected = (DataObjectGrid)field("selectedGridControl");
+                available.AddItem(DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == "Drag model A"));
+                available.AddItem(DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == "Drag model B"));
+                selected.AddItem(DataObject.Cache.FindObjects<ChargingModel>().Single(m => m.Name == "Drag model C"));
+                var grid = available.GridView;
+                grid.ClearSelection();
+                grid.SelectRow(Enumerable.Range(0, grid.RowCount).Single(h => ((ChargingModel)grid.GetRow(h)).Name == "Drag model A"));
+
+                // pressed in the Available list, dragged, and released over it
+                handler("OnAvailableGridMouseDown", new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                handler("OnAvailableGridDragDrop", new object[] { available, new DragEventArgs(new System.Windows.Forms.DataObject(grid.GetSelectedRows()), 0, 5, 5, DragDropEffects.Move, DragDropEffects.Move) });
+
+                Assert.Equal(new[] { "Drag model A", "Drag model B" }, available.AsBindingList.Cast<ChargingModel>().Select(m => m.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "Drag model C" }, selected.AsBindingList.Cast<ChargingModel>().Select(m => m.Name));
+            }
+        }
+
         /// <summary>A cost centre's child constraint lists: Selected lists the cost centres chosen in its temporary table, Available the others.</summary>
         [Fact]
         public void ChildConstraintLists_SelectedListsTheChosenCostCenterAndAvailableTheOthers()

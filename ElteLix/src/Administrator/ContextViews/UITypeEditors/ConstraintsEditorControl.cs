@@ -66,6 +66,11 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         /// </summary>
         private DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo downHitInfo = null;
         /// <summary>
+        /// The view downHitInfo was taken in: a drop reads the dragged row handles against it, so
+        /// only a drop on the other grid moves rows.
+        /// </summary>
+        private GridView downHitView = null;
+        /// <summary>
         /// Set while rows are moved between the two lists and cleared once the buttons have been
         /// updated.
         /// </summary>
@@ -934,6 +939,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                 // Recorded only when rows are selected, so a press with nothing selected does not
                 // set a drag start.
                 downHitInfo = availableGridControl.GridView.CalcHitInfo(e.Location);
+                downHitView = availableGridControl.GridView;
             }
             // this sets the source components for the Drag And Drop operation (e.g. routes data objects to the correct grid)
             if (sender is DataObjectGrid && ((DataObjectGrid)sender).Source != null)
@@ -961,6 +967,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
             {
                 // The same as the Available handler, with the grids swapped.
                 downHitInfo = selectedGridControl.GridView.CalcHitInfo(e.Location);
+                downHitView = selectedGridControl.GridView;
             }
 
             // this sets the source components for the Drag And Drop operation (e.g. routes data objects to the correct grid)
@@ -1043,10 +1050,10 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     OnRemoveItemButtonClick(this, null);
                 }
             }
-            else if (e.Data.GetDataPresent(typeof(int[])))
+            else if (e.Data.GetDataPresent(typeof(int[])) && downHitView == selectedGridControl.GridView)
             {
-                // The handles are read against the Selected view, so a drop here is treated as
-                // rows coming from the Selected grid.
+                // The handles are read against the Selected view, where the drag started; rows
+                // dragged within the Available grid stay where they are.
                 int[] rowHandles = (int[])e.Data.GetData(typeof(int[]));
                 if (rowHandles != null)
                 {
@@ -1089,8 +1096,8 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
         private void OnSelectedGridDragDrop(object sender, DragEventArgs e)
         {
             // The same as the Available drop with the grids swapped: handles are read against the
-            // Available view, and matching rows move into the Selected grid, stopping at the first
-            // Id already selected.
+            // Available view, where the drag started, and matching rows move into the Selected
+            // grid, stopping at the first Id already selected.
             if (!EnableEditing)
             {
                 if (addItemButton.Enabled)
@@ -1102,7 +1109,7 @@ namespace ElteLix.Administrator.ContextViews.UITypeEditors
                     OnRemoveItemButtonClick(this, null);
                 }
             }
-            else if (e.Data.GetDataPresent(typeof(int[])))
+            else if (e.Data.GetDataPresent(typeof(int[])) && downHitView == availableGridControl.GridView)
             {
                 int[] rowHandles = (int[])e.Data.GetData(typeof(int[]));
                 if (rowHandles != null)

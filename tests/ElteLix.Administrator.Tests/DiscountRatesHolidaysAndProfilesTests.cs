@@ -324,6 +324,27 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>The grouping editor's labels name the first and second grouped columns after a sort cell is toggled, which stores 0, -1 or 1 in it.</summary>
+        [Fact]
+        public void ExportGroupingEditControl_LabelsNameTheFirstAndSecondColumnsAfterASortCellIsToggled()
+        {
+            DataTable table = ContextViews.DataExports.Database.GetSimpleTable();
+            table.Rows.Add("Pages", 1, "Sum", true);
+            table.Rows.Add("Sides", 2, "Sum", true);
+            using (var editor = new ExportGroupingEditControl())
+            {
+                editor.DataSource = table;
+                var view = (DevExpress.XtraGrid.Views.Grid.GridView)((DevExpress.XtraGrid.GridControl)editor.Controls.Find("gridControl1", true).Single()).MainView;
+                var sort = (DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit)view.Columns["GroupBy"].ColumnEdit;
+
+                view.SetRowCellValue(0, view.Columns["GroupBy"], sort.GetValue(System.Windows.Forms.CheckState.Unchecked));
+                editor.GetType().GetMethod("repositoryItemComboBox1_EditValueChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] { null, System.EventArgs.Empty });
+
+                Assert.Equal("Pages", editor.Controls.Find("labelFirstGroupBy", true).Single().Text);
+                Assert.Equal("Sides", editor.Controls.Find("labelThenGroupBy", true).Single().Text);
+            }
+        }
+
         /// <summary>The grouping editor's grid lists the table assigned to the editor's DataSource.</summary>
         [Fact]
         public void ExportGroupingEditControl_ListsTheTableAssignedToIt()

@@ -128,8 +128,10 @@ namespace ElteLix.Administrator.ContextViews.DataExports
             if (dsWithoutNewRowSentinel == null || dsWithoutNewRowSentinel.Rows.Count == 0) this.labelFirstGroupBy.Text = this.labelThenGroupBy.Text = "Undefined";
             else
             {
-                this.labelFirstGroupBy.Text = (from r in dsWithoutNewRowSentinel.Select(null, "GroupBy ASC") where Convert.ToInt32(r["GroupBy"]) == 1 select r["ColumnName"] as string).FirstOrDefault() ?? "Undefined";
-                this.labelThenGroupBy.Text = (from r in dsWithoutNewRowSentinel.Select(null, "GroupBy ASC") where Convert.ToInt32(r["GroupBy"]) == 2 select r["ColumnName"] as string).FirstOrDefault() ?? "None";
+                // The rows come and are stored in grouping order; the GroupBy cell holds the sort
+                // toggle's 0, -1 or 1, not the order.
+                this.labelFirstGroupBy.Text = (from r in dsWithoutNewRowSentinel.Select() select r["ColumnName"] as string).FirstOrDefault() ?? "Undefined";
+                this.labelThenGroupBy.Text = (from r in dsWithoutNewRowSentinel.Select() select r["ColumnName"] as string).Skip(1).FirstOrDefault() ?? "None";
             }
         }
 

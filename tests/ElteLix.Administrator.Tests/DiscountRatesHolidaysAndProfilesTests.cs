@@ -298,6 +298,20 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("No model export", profile.Name);
         }
 
+        /// <summary>An export profile is read back with the settings it was saved with: active cost centres only, reset statistics and its target.</summary>
+        [Fact]
+        public void ExportProfile_IsReadBackWithItsSettings()
+        {
+            var list = LogOn();
+            Act(list, DatabaseAction.Create, new ExportProfileCreate { Name = "Settings export", ActiveCostCenterOnly = true, ResetStatistics = true, Target = NumberTarget.Multiple });
+
+            var read = new ExportProfile(Row(ExportProfile.Populate(AdminGlobal.DBClient), ExportProfilesMetaFields.Name, "Settings export"));
+
+            Assert.True(read.ActiveCostCenterOnly);
+            Assert.True(read.ResetStatistics);
+            Assert.Equal(NumberTarget.Multiple, read.Target);
+        }
+
         /// <summary>An export profile is stored with the name given on Insert; Run on it leaves its wait dialog closable: the run has ended, so its Cancel is Close.</summary>
         [Fact]
         public void Run_OfAnExportProfile_LeavesAWaitDialogTheUserCloses()

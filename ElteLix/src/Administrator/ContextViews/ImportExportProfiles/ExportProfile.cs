@@ -49,6 +49,9 @@ namespace ElteLix.Administrator.ContextViews.ImportExportProfiles
             {
                 dataRow
             });
+            ActiveCostCenterOnly = dataRow["ACTIVECOSTCENTERONLY"].GetDataRowValue<bool>();
+            ResetStatistics = dataRow["RESETSTATISTICS"].GetDataRowValue<bool>();
+            Target = (NumberTarget)dataRow["TARGET"].GetDataRowValue<int>();
         }
 
         public override void OnPropertyChanged(object sender, PropertyChangedEventArgs e)

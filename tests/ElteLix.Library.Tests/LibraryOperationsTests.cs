@@ -65,6 +65,19 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void WildcardFilter_FindsANameWithAnApostrophe()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            foreach (var name in new[] { "O'Brien", "O'Neil", "Obrien" })
+                table.Rows.Add(name);
+
+            var rows = table.Select(DataSetOperations.PrepareWildcardForDataTableSelect("O'B*", "Name"));
+
+            Assert.Equal("O'Brien", Assert.Single(rows)["Name"]);
+        }
+
+        [Fact]
         public void SignedXml_VerifiesWithItsKey_AndFailsOnceChanged()
         {
             using (var key = new RSACryptoServiceProvider(1024))

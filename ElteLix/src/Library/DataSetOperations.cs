@@ -244,7 +244,7 @@ namespace ElteLix.Library
         {
           source = "*";
         }
-        expression.AppendFormat("{0} {1} '{2}'", columnName, thresholdOperator, source);
+        expression.AppendFormat("{0} {1} '{2}'", columnName, thresholdOperator, source.Replace("'", "''"));
       }
       else 
       {

@@ -254,6 +254,19 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal("Hall", property.Value);
         }
 
+        /// <summary>A data object's descriptor of a shown, writable property is mandatory only while the property's behaviour is.</summary>
+        [Fact]
+        public void CustomPropertyDescriptor_IsMandatoryOnlyWhenItsPropertyIs()
+        {
+            var owner = new Environment();
+            var property = new DataObjectCustomProperty("Site", "Lab");
+            var descriptor = new DataObjectPropertyDescriptor(owner, ref property, new System.Attribute[0]);
+
+            Assert.False(descriptor.IsMandatory);
+            property.IsMandatory = true;
+            Assert.True(descriptor.IsMandatory);
+        }
+
         /// <summary>An empty, unfocused text box with a watermark shows the watermark once painted.</summary>
         [Fact]
         public void TextBox_EmptyAndUnfocused_ShowsItsWatermark()

@@ -251,7 +251,7 @@ namespace ElteLix.Administrator.ContextViews
         {
             get
             {
-                return IsBrowsable && !IsReadOnly;
+                return IsBrowsable && !IsReadOnly && this.PropertyBehaviour != null && this.PropertyBehaviour.IsMandatory;
             }
         }
 

@@ -105,6 +105,24 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>The privileges report of a role that may use and manage a printer says that it may manage it.</summary>
+        [Fact]
+        public void HtmlReport_OfAPrinterUsedAndManaged_GrantsManagePrinter()
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            Type entry = typeof(RolePrivilegesEditor).Assembly.GetType("ElteLix.Administrator.Security.UI.ResourcePrivilege");
+            Type writer = typeof(RolePrivilegesEditor).Assembly.GetType("ElteLix.Administrator.Security.UI.HtmlReportWriter");
+            object printer = Activator.CreateInstance(entry, any, null, new object[] { new Security.ResourceObject("Context:Devices", "Printer1") }, null);
+            entry.GetProperty("Privilege").SetValue(printer, (Privilege)(Privilege.BASIC | Privilege.MANAGE), null);
+            var privileges = (System.Collections.IList)Activator.CreateInstance(typeof(BindingList<>).MakeGenericType(entry));
+            privileges.Add(printer);
+
+            object report = Activator.CreateInstance(writer, any, null, new object[] { "Operators", privileges }, null);
+            writer.GetMethod("WriteRow").Invoke(report, new object[] { new DevExpress.XtraTreeList.Nodes.TreeListNode(0, null) });
+
+            Assert.Contains("Grant Operators Manage Printer on", (string)writer.GetMethod("GetHtmlContent").Invoke(report, null));
+        }
+
         [Fact]
         public void CreateCheckBox_UntickedOnAPrivilegeOnlyToBeCreated_RemovesIt()
         {

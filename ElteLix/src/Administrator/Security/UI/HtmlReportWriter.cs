@@ -40,8 +40,8 @@ namespace ElteLix.Administrator.Security.UI
 
 			if (resourcePrivilege.ResourceObject.IsPrinter())
 			{
-				// BASIC is tested before MANAGE, so a printer holding both shows "Use Printer".
-				if ((Privilege.BASIC & resourcePrivilege.Privilege)
+				// "Use Printer" only without MANAGE, so a printer holding both shows "Manage Printer".
+				if (((Privilege.BASIC | Privilege.MANAGE) & resourcePrivilege.Privilege)
 				    == Privilege.BASIC)
 				{
 					return "Use Printer";

@@ -76,7 +76,7 @@ namespace ElteLix.Administrator.Security
 
                     foreach (var permissionSetOther in permissionSetsOther)
                     {
-                        var grantedResourcesCommon = grantedResourcesThis.Intersect(permissionSetOther.Descendants("resource"));
+                        var grantedResourcesCommon = grantedResourcesThis.Intersect(permissionSetOther.Descendants("resource"), XNode.EqualityComparer);
 
                         if (grantedResourcesCommon.Count() == grantedResourcesThis.Count())
                         {

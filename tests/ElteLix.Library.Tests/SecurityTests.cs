@@ -99,6 +99,17 @@ namespace ElteLix.Library.Tests
         }
 
         [Fact]
+        public void XmlPermission_IsASubsetOfAnotherWhoseSetHoldsTheSameResources()
+        {
+            var one = new XmlPrincipalPermission("<permissions><permission><resource name=\"\" type=\"Context:Queues\" privileges=\"Access Context\"/></permission></permissions>");
+            var more = new XmlPrincipalPermission("<permissions>\n  <permission>\n    <resource name=\"\" type=\"Context:Queues\" privileges=\"Access Context\"/>\n"
+                + "    <resource name=\"\" type=\"Context:Devices\" privileges=\"Access Context\"/>\n  </permission>\n</permissions>");
+
+            Assert.True(one.IsSubsetOf(more));
+            Assert.False(more.IsSubsetOf(one));
+        }
+
+        [Fact]
         public void TemporaryPrivilege_LastsUntilDisposed()
         {
             var principal = LogOn();

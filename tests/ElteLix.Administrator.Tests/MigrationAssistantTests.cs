@@ -333,6 +333,18 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>Elements made without a display object are drawn and give a tool tip: a diagram section, and a release station/device pair.</summary>
+        [Fact]
+        public void DiagramElementsWithoutADisplayObject_AreDrawnAndGiveATooltip()
+        {
+            using (var bitmap = new System.Drawing.Bitmap(800, 400))
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                new ContextViews.OutputManagementOverview.SecureReleaseSectionDiagramElement().Draw(graphics, new System.Drawing.Rectangle(0, 0, 800, 400));
+                Assert.Equal(string.Empty, new ContextViews.OutputManagementOverview.TerminalDeviceDiagramElement().ToolTip());
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

@@ -367,7 +367,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         /// <param name="graphics">The device context.</param>
         public override void OnDrawForeground(Graphics graphics)
         {
-            OnDrawForeground(graphics, diagramElementSize, Image, DiagramObjectInterface.Name, DiagramTextColor(this), Enabled);
+            OnDrawForeground(graphics, diagramElementSize, Image, DiagramObjectInterface == null ? string.Empty : DiagramObjectInterface.Name, DiagramTextColor(this), Enabled);
         }
 
         /// <summary>
@@ -411,7 +411,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
         {
             if (DiagramObjectToolTip == null)
             {
-                return DiagramObjectInterface.Name;
+                return DiagramObjectInterface == null ? string.Empty : DiagramObjectInterface.Name;
             }
             return DiagramObjectToolTip(this);
         }

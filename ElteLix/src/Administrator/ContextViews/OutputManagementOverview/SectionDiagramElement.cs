@@ -65,7 +65,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
             /*
              * Decide on the left hand text.
              */
-            string left = DiagramObjectInterface.Name;
+            string left = DiagramObjectInterface == null ? Name : DiagramObjectInterface.Name;
 
             /*
              * Print the section name.

@@ -124,9 +124,30 @@ namespace ElteLix.Administrator.Tests
                 ((System.Windows.Forms.RadioButton)Field(page, "secureReleaseHere")).Checked = true;
                 typeof(AssistantPopupControl).GetMethod("okButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });
 
-                // The build reads the choice as its print option, and the OK goes on to the preview page.
+                // The build reads the choice as its print option, and the OK goes on to the next step, the devices page.
                 Assert.Equal(PrintOptionType.SECURERELEASEHERE, ((IConfigurationRequirement)setup.DataObject).PrintOption);
+                Assert.False(((PropertySheetSelector)Field(setup, "propertySheetSelectorDevices")).PropertySheet.IsClosed);
+            }
+            finally
+            {
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
+        [Fact]
+        public void MigrationAssistant_CancelOnTheEnvironmentPage_GoesBackToThePreviewPage_NotOnToTheDevicesPage()
+        {
+            LogOnWithWindowlessSnapIn();
+            try
+            {
+                // The environment page opened from its step, and its Cancel.
+                var setup = new ConfigurationSetup();
+                ((PropertySheetSelector)Field(setup, "propertySheetSelectorPrintEnvironment")).PropertySheet.Open();
+                Press(Field(setup, "printingEnvironmentControl"), "cancelButton_Click");
+
+                // The preview page, which its own Cancel leaves for the environment page, opens again; the devices page stays closed.
                 Assert.False(((PropertySheetSelector)Field(setup, "propertySheetSelectorBuildConfigurationPreview")).PropertySheet.IsClosed);
+                Assert.True(((PropertySheetSelector)Field(setup, "propertySheetSelectorDevices")).PropertySheet.IsClosed);
             }
             finally
             {

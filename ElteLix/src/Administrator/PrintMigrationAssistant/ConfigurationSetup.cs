@@ -436,19 +436,6 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 		private void printingEnvironmentPropertySheet_Closed(object sender, EventArgs e) {
 			if (printingEnvironmentControl.DialogResult == DialogResult.OK) {
 				ConfigurationAssistantDataObject.PrintingEnvironmentType = printingEnvironmentControl.PrintingEnvironmentType;
-				if (buildConfigurationPreviewPropertySheet == null) CreateBuildConfigurationPreviewPopup();
-				buildConfigurationPreviewPropertySheet.Closed += PropertySheet_Closed;
-				buildConfigurationPreviewPropertySheet.OnBeginAnimation.Invoke(buildConfigurationPreviewPropertySheet);
-
-				printingEnvironmentPropertySheet.Opened -= printingEnvironmentPropertySheet_Opened;
-				printingEnvironmentPropertySheet.Closed -= printingEnvironmentPropertySheet_Closed;
-				printingEnvironmentPropertySheet = null;
-
-				Administrator.MainForm.ReleaseRightControls();
-
-				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;
-			}
-			else if (printingEnvironmentControl.DialogResult == DialogResult.Cancel) {
 				if (deviceSelectionPropertySheet == null) CreateDeviceSelectionPopup();
 				deviceSelectionPropertySheet.Closed += PropertySheet_Closed;
 				deviceSelectionPropertySheet.OnBeginAnimation.Invoke(deviceSelectionPropertySheet);
@@ -460,6 +447,19 @@ namespace ElteLix.Administrator.PrintMigrationAssistant {
 				Administrator.MainForm.ReleaseRightControls();
 
 				deviceSelectionPropertySheet.Closed -= PropertySheet_Closed;
+			}
+			else if (printingEnvironmentControl.DialogResult == DialogResult.Cancel) {
+				if (buildConfigurationPreviewPropertySheet == null) CreateBuildConfigurationPreviewPopup();
+				buildConfigurationPreviewPropertySheet.Closed += PropertySheet_Closed;
+				buildConfigurationPreviewPropertySheet.OnBeginAnimation.Invoke(buildConfigurationPreviewPropertySheet);
+
+				printingEnvironmentPropertySheet.Opened -= printingEnvironmentPropertySheet_Opened;
+				printingEnvironmentPropertySheet.Closed -= printingEnvironmentPropertySheet_Closed;
+				printingEnvironmentPropertySheet = null;
+
+				Administrator.MainForm.ReleaseRightControls();
+
+				buildConfigurationPreviewPropertySheet.Closed -= PropertySheet_Closed;
 			}
 
 			AssistantPopupControl_OnDialogResult(sender, e);

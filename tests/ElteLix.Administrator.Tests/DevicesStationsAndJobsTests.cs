@@ -164,6 +164,42 @@ namespace ElteLix.Administrator.Tests
             Assert.IsType<ContextViews.EvritroStations.EDIGateway>(station.TerminalType);
         }
 
+        /// <summary>The grid item of a device's functions, as the pane hands it to the device when they are changed.</summary>
+        private class FunctionsItem : System.Windows.Forms.GridItem
+        {
+            public ManagedDeviceFunctionType Functions { get; set; }
+            public override System.Windows.Forms.GridItemCollection GridItems { get { return null; } }
+            public override System.Windows.Forms.GridItemType GridItemType { get { return System.Windows.Forms.GridItemType.Property; } }
+            public override string Label { get { return "ManagedDeviceFunctions"; } }
+            public override System.Windows.Forms.GridItem Parent { get { return this; } }
+            public override PropertyDescriptor PropertyDescriptor { get { return TypeDescriptor.GetProperties(typeof(ControlledDevice))["ManagedDeviceFunctions"]; } }
+            public override object Value { get { return Functions; } }
+            public override bool Select() { return true; }
+        }
+
+        /// <summary>A personal printer given the print function in the pane (copy not added) stays a personal printer: it is not made a copier.</summary>
+        [Fact]
+        public void Device_PrintFunctionAddedInThePane_KeepsItsKind()
+        {
+            LogOnWithWindowlessSnapIn();
+            AdminGlobal.DBClient.ExecuteNonQuery("INSERT INTO PrinterTypes (Id, Name) VALUES (16, 'Personal printer')");
+            try
+            {
+                var personal = BindingListCache.Cache.Populate<ContextViews.PrinterTypes.PrinterType>(true).Single(t => t.Id == 16);
+                var device = new ControlledDevice { Name = "Personal device", PrinterType = personal, ManagedDeviceFunctions = ManagedDeviceFunctionType.Print };
+                var changed = new System.Windows.Forms.PropertyValueChangedEventArgs(new FunctionsItem { Functions = ManagedDeviceFunctionType.Print }, ManagedDeviceFunctionType.Unmanaged);
+
+                Assert.Empty(device.PropertyGridOnPropertyChanged(null, changed));
+                Assert.Same(personal, device.PrinterType);
+            }
+            finally
+            {
+                AdminGlobal.DBClient.ExecuteNonQuery("DELETE FROM PrinterTypes WHERE Id = 16");
+                BindingListCache.Cache.Populate<ContextViews.PrinterTypes.PrinterType>(true);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
+
         /// <summary>
         /// A release station's pane edit is saved once its zone is picked from the pane's ManagementZone drop-down, which
         /// lists the zones the roles view granted the administrator's role View and Modify (Read and Update) on; with no

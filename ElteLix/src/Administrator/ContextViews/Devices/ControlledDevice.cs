@@ -1018,12 +1018,14 @@ namespace ElteLix.Administrator.ContextViews.Devices
 
         if (newManagedDeviceFunctionType != oldManagedDeviceFunctionType)
         {
-          if (AddCopierFunction(this))
+          if (newManagedDeviceFunctionType.HasFlag(ManagedDeviceFunctionType.Copy) &&
+            oldManagedDeviceFunctionType.HasNoFlags(ManagedDeviceFunctionType.Copy) && AddCopierFunction(this))
           {
             return new List<string> { "Copier Properties" };
           }
 
-          if (AddPrinterFunction(this))
+          if (newManagedDeviceFunctionType.HasFlag(ManagedDeviceFunctionType.Print) &&
+            oldManagedDeviceFunctionType.HasNoFlags(ManagedDeviceFunctionType.Print) && AddPrinterFunction(this))
           {
             return new List<string> { "Printer Properties" };
           }

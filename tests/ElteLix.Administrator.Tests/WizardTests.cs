@@ -249,6 +249,19 @@ namespace ElteLix.Administrator.Tests
             Assert.Equal(new[] { "First", "Third" }, queues.Select(q => q.Name));
         }
 
+        /// <summary>A print group option ticked puts back the pages the assistant opened with, its print environment and release station pages among them.</summary>
+        [Fact]
+        public void DeviceConfigurationAssistant_PrintGroupOptionTicked_KeepsThePrintEnvironmentAndReleaseStationPages()
+        {
+            var wizard = (ConfigurationAssistantWiz)OpenAssistant("Option device", "10.1.2.7");
+            Next(wizard);
+            Assert.IsType<PrintGroupOption>(wizard.ActivePage);
+            Find<RadioButton>(wizard, "newPrintGroup").Checked = true;
+
+            var listed = (System.Collections.Generic.List<WizardPage>)typeof(WizardWorkFlowForm).GetField("pages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+            Assert.Equal(new WizardPage[] { wizard.introPage, wizard.printEnvironmentTypePage }.Concat(wizard.printGroupsPages).Concat(wizard.queuesPages).Concat(wizard.releaseStationsPages).Concat(new[] { wizard.finalPage }), listed);
+        }
+
         /// <summary>The batch load's password page on its own, shown and bound to the answers given.</summary>
         private static UserPassword ShowPasswordPage(Form form, UserBatchLoadDataObject data)
         {

@@ -2,10 +2,10 @@
  * Offers a choice between an existing and a new print group and reshapes the wizard's page list to
  * suit. Each radio handler clears all pages, copies both flags to the wizard and adds the pages
  * back, starting with the intro and then the direct-print page or wizardPages according to the
- * isDirectPrint choice made earlier. The new-group path adds the whole printGroupsPages set, while
- * the existing-group path adds this page followed by the existing-group picker; both end with the
- * queue pages and the final page. Validity depends only on whether a job cost method with
- * EditedType exists.
+ * isDirectPrint choice made earlier, and the print environment page. The new-group path adds the
+ * whole printGroupsPages set, while the existing-group path adds this page followed by the
+ * existing-group picker; both end with the queue pages, the release station pages and the final
+ * page. Validity depends only on whether a job cost method with EditedType exists.
  */
 namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
 {
@@ -77,9 +77,9 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
             // select wizard pages
             this.ParentWizard.AddPage(wizard.introPage);
 
-            // The order here is intro, direct-print page or wizardPages, printGroupsPages,
-            // queuesPages, final page; this sequence has no print environment or release station
-            // pages. The active index goes back to the intro.
+            // The order here is intro, direct-print page or wizardPages, the print environment
+            // page, printGroupsPages, queuesPages, releaseStationsPages, final page. The active
+            // index goes back to the intro.
             if (wizard.isDirectPrint)
             {
                 this.ParentWizard.AddPage(wizard.directPrint);
@@ -89,8 +89,10 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 this.ParentWizard.AddPages(wizard.wizardPages);
             }
 
+            this.ParentWizard.AddPage(wizard.printEnvironmentTypePage);
             this.ParentWizard.AddPages(wizard.printGroupsPages);
             this.ParentWizard.AddPages(wizard.queuesPages);
+            this.ParentWizard.AddPages(wizard.releaseStationsPages);
             this.ParentWizard.AddPage(wizard.finalPage);
 
             // initially display the first page
@@ -121,11 +123,14 @@ namespace ElteLix.Administrator.Wizards.DeviceConfigurationAssistant
                 this.ParentWizard.AddPages(wizard.wizardPages);
             }
 
-            // The order here is intro, direct-print page or wizardPages, this page, the
-            // existing-group picker, queue pages, final page.
+            // The order here is intro, direct-print page or wizardPages, the print environment
+            // page, this page, the existing-group picker, queue pages, release station pages,
+            // final page.
+            this.ParentWizard.AddPage(wizard.printEnvironmentTypePage);
             this.ParentWizard.AddPage(wizard.printGroupOption);
             this.ParentWizard.AddPage(wizard.printGroupOptionExisting);
             this.ParentWizard.AddPages(wizard.queuesPages);
+            this.ParentWizard.AddPages(wizard.releaseStationsPages);
             this.ParentWizard.AddPage(wizard.finalPage);
 
             // initially display the first page

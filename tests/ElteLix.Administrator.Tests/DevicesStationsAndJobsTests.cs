@@ -280,6 +280,33 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.adminSnapIn = null;
             }
         }
+
+        private static void SyncDevices(Type deviceType, IBindingList devices)
+        {
+            typeof(Device).GetMethod("SyncDevices", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { deviceType, devices });
+        }
+
+        /// <summary>The device list, synchronised with the printer devices, keeps its controlled devices.</summary>
+        [Fact]
+        public void DeviceList_SyncedWithThePrinterDevices_KeepsItsControlledDevices()
+        {
+            LogOnWithWindowlessSnapIn();
+            Device controlled = Device.Of(new ControlledDevice { Name = "Synced device" });
+            BindingListCache.Cache.Populate<Device>(true).Add(controlled);
+            try
+            {
+                SyncDevices(typeof(ContextViews.PrinterDevices.PrinterDevice), new BindingList<ContextViews.PrinterDevices.PrinterDevice>());
+                Assert.Contains(controlled, BindingListCache.Cache.Populate<Device>());
+            }
+            finally
+            {
+                // the lists set and listened to by the synchronisation
+                ContextViews.PrinterDevices.PrinterDevice.DevicesList = null;
+                BindingListCache.Cache.Populate<ControlledDevice>(true);
+                BindingListCache.Cache.Populate<Device>(true);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
     
         /// <summary>A device's access time permissions, saved, rewrite their own kind and keep the device's permissions of another kind.</summary>
         [Fact]

@@ -622,6 +622,7 @@ namespace ElteLix.Administrator.ContextViews.Devices
         private static void SyncDevices(Type deviceType, IBindingList devices)
         {
             bool notEvritroControlled = deviceType.Equals(typeof(PrinterDevice));
+            DeviceControlType otherDeviceControl = notEvritroControlled ? DeviceControlType.EvritroControlled : DeviceControlType.WindowsPrinterObject;
             if (notEvritroControlled)
             {
                 PrinterDevice.DevicesList = devices;
@@ -641,21 +642,26 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 PrinterDevice.DevicesList.ListChanged += new ListChangedEventHandler(UncontrolledDevices_ListChanged);
             }
 
-            // First, remove all Device that are no longer found among the Device
+            // First, remove all Device (but those of the other control type) that are no longer found among the Device
             {
                 // This delegate cannot be converted into a LINQ statement s it would not refresh.
                 Predicate<Device> removeFunc = delegate(Device rs)
                                                         {
                                                             DataObject dataObject = (notEvritroControlled) ? rs.UncontrolledDevice : (DataObject)rs.ControlledDevice;
-                                                            return ((dataObject == null) || (!devices.Contains(dataObject)));
+                                                            return (rs.DeviceControl != otherDeviceControl) && ((dataObject == null) || (!devices.Contains(dataObject)));
                                                         };
 
                 DeviceMgr.GetInstance().Remove(removeFunc);
             }
 
-            // Now update the rest of the Device (not newly created ones will be mapped to these)
+            // Now update the rest of the Device of this control type (not newly created ones will be mapped to these)
             foreach (Device device in DeviceMgr.GetInstance())
             {
+                if (device.DeviceControl == otherDeviceControl)
+                {
+                    continue;
+                }
+
                 if (notEvritroControlled)
                 {
                     if (device.UncontrolledDevice == null)

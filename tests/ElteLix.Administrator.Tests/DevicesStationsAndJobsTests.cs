@@ -307,6 +307,31 @@ namespace ElteLix.Administrator.Tests
                 AdminGlobal.adminSnapIn = null;
             }
         }
+
+        /// <summary>The device list, synchronised with the printer devices, leaves their list whole.</summary>
+        [Fact]
+        public void DeviceList_SyncedWithThePrinterDevices_LeavesTheirListWhole()
+        {
+            LogOnWithWindowlessSnapIn();
+            var printer = new ContextViews.PrinterDevices.PrinterDevice { Name = "Synced printer", DeviceType = "(none)" };
+            var printers = new BindingList<ContextViews.PrinterDevices.PrinterDevice> { printer };
+            // a listed device (its row), of the printer
+            Device device = Device.Of(new ControlledDevice { Name = "Synced printer" });
+            device.DeviceObject = printer;
+            BindingListCache.Cache.Populate<Device>(true).Add(device);
+            try
+            {
+                SyncDevices(typeof(ContextViews.PrinterDevices.PrinterDevice), printers);
+                Assert.Equal(new[] { printer }, printers);
+            }
+            finally
+            {
+                ContextViews.PrinterDevices.PrinterDevice.DevicesList = null;
+                BindingListCache.Cache.Populate<ControlledDevice>(true);
+                BindingListCache.Cache.Populate<Device>(true);
+                AdminGlobal.adminSnapIn = null;
+            }
+        }
     
         /// <summary>A device's access time permissions, saved, rewrite their own kind and keep the device's permissions of another kind.</summary>
         [Fact]

@@ -642,6 +642,9 @@ namespace ElteLix.Administrator.ContextViews.Devices
                 PrinterDevice.DevicesList.ListChanged += new ListChangedEventHandler(UncontrolledDevices_ListChanged);
             }
 
+            // The devices are matched off on a copy, so the list set above keeps them all and raises no change.
+            devices = new BindingList<object>(devices.Cast<object>().ToList());
+
             // First, remove all Device (but those of the other control type) that are no longer found among the Device
             {
                 // This delegate cannot be converted into a LINQ statement s it would not refresh.

@@ -366,6 +366,23 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A label of three words is drawn a line under another, within the element.</summary>
+        [Fact]
+        public void DiagramElementLabelOfThreeWords_IsDrawnWithinTheElement()
+        {
+            var size = ContextViews.OutputManagementOverview.DiagramElement.CalculateSize(ContextViews.OutputManagementOverview.DiagramElementSize.Normal);
+            using (var bitmap = new System.Drawing.Bitmap(size.Width, size.Height * 2))
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(System.Drawing.Color.White);
+                ContextViews.OutputManagementOverview.DiagramElement.OnDrawForeground(graphics, ContextViews.OutputManagementOverview.DiagramElementSize.Normal,
+                    null, "Main print room", System.Drawing.Color.Black, true);
+                for (int y = size.Height; y < bitmap.Height; y++)
+                    for (int x = 0; x < bitmap.Width; x++)
+                        Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(x, y).ToArgb());
+            }
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

@@ -576,7 +576,7 @@ namespace ElteLix.Administrator.ContextViews.OutputManagementOverview
 
                         for (int i = 1; i < lc; ++i)
                         {
-                            graphics.DrawString(lines[i], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8 + (textHeight * i), imageSize.Width, textHeight), stringFormat);
+                            graphics.DrawString(lines[i], font, new SolidBrush(labelColor), new RectangleF(0, imageSize.Height - 8 + (font.Height * i), imageSize.Width, textHeight), stringFormat);
                         }
                     }
                     break;

@@ -383,6 +383,14 @@ namespace ElteLix.Administrator.Tests
             }
         }
 
+        /// <summary>A canvas larger than the size it is fitted into is shrunk into the middle of it.</summary>
+        [Fact]
+        public void CanvasFittedIntoASmallerSize_LiesInTheMiddleOfIt()
+        {
+            Assert.Equal(new System.Drawing.Rectangle(0, 50, 200, 100),
+                Controls.Diagram.Canvas.AdjustToFitInside(new System.Drawing.Rectangle(0, 0, 800, 400), new System.Drawing.Rectangle(0, 0, 200, 200)));
+        }
+
         private static void Press(object page, string button)
         {
             typeof(AssistantPopupControl).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, System.EventArgs.Empty });

@@ -435,6 +435,7 @@ namespace ElteLix.Administrator.Controls.Diagram
 
             newSource.Height = (int) (newSource.Height*scale);
             newSource.Width = (int) (newSource.Width*scale);
+            newSource.Offset(destinationCenter.X - newSource.Center().X, destinationCenter.Y - newSource.Center().Y);
 
             return newSource;
         }

@@ -50,5 +50,17 @@ namespace ElteLix.Administrator.Tests
                 Assert.Null(view.DeleteAction);
             }
         }
+
+        /// <summary>The prompts view takes its own settings when made: its name and the summary of its row count.</summary>
+        [Fact]
+        public void PromptsView_IsNamedAndSummarisesItsRows()
+        {
+            ConsoleTestFixture.LogOn();
+            using (var view = (DataObjectView)System.Activator.CreateInstance(typeof(DataObject).Assembly.GetType("ElteLix.Administrator.ContextViews.Prompts.PromptDataView"), true))
+            {
+                Assert.Equal("PromptDataView", view.Name);
+                Assert.Equal("No. of Rows={0}", view.GetType().GetProperty("SummaryFormat").GetValue(view));
+            }
+        }
     }
 }

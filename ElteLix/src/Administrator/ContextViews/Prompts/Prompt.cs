@@ -182,7 +182,7 @@ namespace ElteLix.Administrator.ContextViews.Prompts
 
     partial class PromptDataView : DataObjectView
     {
-        public PromptDataView() : base(typeof(Prompt)) { }
+        public PromptDataView() : base(typeof(Prompt)) { InitializeComponent(); }
 
         private void InitializeComponent()
         {

@@ -32,6 +32,7 @@ namespace Microsoft.ManagementConsole.Advanced
         private TimeSpan autoLength;
         private int running;
         private bool closeOnly;
+        private Thread waitorThread;
 
         public WaitDialog()
         {
@@ -332,10 +333,10 @@ namespace Microsoft.ManagementConsole.Advanced
         /// <summary>Shows the dialog on a thread of its own, so the caller can work; WaitDialogComplete ends it.</summary>
         public void StartWaitor()
         {
-            Thread thread = new Thread(() => { try { ShowDialog(); } catch (ObjectDisposedException) { } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
+            waitorThread = new Thread(() => { try { ShowDialog(); } catch (ObjectDisposedException) { } });
+            waitorThread.SetApartmentState(ApartmentState.STA);
+            waitorThread.IsBackground = true;
+            waitorThread.Start();
         }
 
         /// <summary>Runs the work on another thread and shows the dialog until it ends. Nested calls run and wait inline.</summary>
@@ -540,6 +541,13 @@ namespace Microsoft.ManagementConsole.Advanced
         {
             if (disposing)
             {
+                // A dialog shown on a thread of its own (StartWaitor) ends there before it is let go: the two threads
+                // must not draw and free it at once.
+                if (waitorThread != null && waitorThread != Thread.CurrentThread)
+                {
+                    Complete(DialogResult.OK);
+                    waitorThread.Join();
+                }
                 autoTimer.Dispose();
                 toolTip.Dispose();
             }
